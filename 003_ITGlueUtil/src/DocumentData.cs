@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace ITGlueUtil
+{
+    public class DocumentData
+    {
+        public string type { get; set; }
+        public Dictionary<string, object> attributes { get; set; }
+    }
+}

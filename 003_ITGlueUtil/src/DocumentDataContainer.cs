@@ -1,0 +1,7 @@
+namespace ITGlueUtil
+{
+    public class DocumentDataContainer
+    {
+        public DocumentData data { get; set; }
+    }
+}

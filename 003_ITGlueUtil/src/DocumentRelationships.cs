@@ -1,0 +1,7 @@
+namespace ITGlueUtil
+{
+    public class DocumentRelationships
+    {
+        public DocumentAttachmentsContainer attachments { get; set; }
+    }
+}

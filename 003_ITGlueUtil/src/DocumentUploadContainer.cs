@@ -1,0 +1,7 @@
+namespace ITGlueUtil
+{
+    public class DocumentUploadContainer
+    {
+        public DocumentUploadData[] data { get; set; }
+    }
+}

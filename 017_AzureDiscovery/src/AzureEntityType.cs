@@ -1,0 +1,16 @@
+namespace AzureDiscovery
+{
+    public enum AzureEntityType
+    {
+        Subscription,
+        ResourceGroup,
+        VirtualMachine,
+        LoadBalancer,
+        SqlServer,
+        Database,
+        CloudService,
+        Slot,
+        Role,
+        AppService
+    }
+}

@@ -1,0 +1,8 @@
+namespace AzureDiscovery.Interfaces
+{
+    public interface IAzureEntityModel
+    {
+        string Id { get; set; }
+        AzureEntityType EntityType { get; set; }
+    }
+}

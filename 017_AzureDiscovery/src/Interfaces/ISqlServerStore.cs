@@ -1,0 +1,11 @@
+using AzureDiscovery.Models;
+
+namespace AzureDiscovery.Interfaces
+{
+    public interface ISqlServerStore
+    {
+        void Store(SqlServerModel[] items);
+        void OnCancel();
+        void OnStoreFinished();
+    }
+}

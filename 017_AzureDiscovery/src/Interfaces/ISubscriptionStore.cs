@@ -1,0 +1,11 @@
+using AzureDiscovery.Models;
+
+namespace AzureDiscovery.Interfaces
+{
+    public interface ISubscriptionStore
+    {
+        void Store(SubscriptionModel[] items);
+        void OnCancel();
+        void OnStoreFinished();
+    }
+}

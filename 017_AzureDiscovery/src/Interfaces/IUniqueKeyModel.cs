@@ -1,0 +1,7 @@
+namespace AzureDiscovery.Interfaces
+{
+    public interface IUniqueKeyModel
+    {
+        string UniqueKey { get; set; }
+    }
+}

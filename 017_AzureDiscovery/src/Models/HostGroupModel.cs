@@ -1,0 +1,7 @@
+namespace AzureDiscovery.Models
+{
+    public class HostGroupModel : BaseAzureModel
+    {
+        public string[] Zones { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ComplianceMonitor.Core.Dtos
+{
+    public class CMoStandardSnapshot
+    {
+        public int Id { get; set; }
+
+        public string Name { get; set; }
+    }
+}

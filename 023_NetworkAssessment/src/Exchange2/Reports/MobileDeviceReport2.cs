@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using NetworkAssessment.style;
+using Independentsoft.Office.Word;
+using NetworkAssessment.Exchange2.Data;
+using System.Drawing;
+
+namespace NetworkAssessment.Exchange2.Reports
+{
+    /// <summary>
+    /// Counts the ActiveSync devices across all users in an Exchange assessment, once by model and
+    /// once by OS.
+    /// </summary>
+    public class MobileDeviceReport2
+    {
+        static string category = "Mobile Device Report";
+        public static int id = 1;
+
+        public static Independentsoft.Office.Word.Color _gray65 = new Independentsoft.Office.Word.Color(System.Drawing.Color.FromArgb(89, 89, 89));
+        public static string _defaultFontName = "Calibri";
+        public static int _spacesBetweenSections = 4;
+        public static System.Drawing.Font chartFont = new System.Drawing.Font(_defaultFontName, 18); 
+        public static System.Drawing.Font chartTitleFont = new System.Drawing.Font(_defaultFontName, 36);
+
+        private static IReportStyle _reportStyle;
+
+        /// <summary>
+        /// Returns device model to count, even though the method name says Os. Each device stats
+        /// entry counts once, so one user with two identical phones adds 2.
+        /// </summary>
+        public static Dictionary<string, int> GetMobileDeviceOsCounts(ExchangeAssessment2 data)
+        {
+            Dictionary<string, int> mobileDeviceModels = new Dictionary<string, int>();
+            foreach (ExchangeUser2 user in data.users2)
+            {
+                foreach (SortedDictionary<string, string> deviceStatItem in user.activeSyncDeviceStats)
+                {
+                    string deviceModel = ExchangeAssessment2.GetDictionaryValue(deviceStatItem, "DeviceModel", "");
+                    // Entries with a missing or empty DeviceModel are skipped. A value made only
+                    // of whitespace is still counted under its own key.
+                    if (deviceModel == "")
+                    {
+                        continue;
+                    }
+                    if (!mobileDeviceModels.ContainsKey(deviceModel))
+                    {
+                        mobileDeviceModels.Add(deviceModel, 1);
+                    }
+                    else
+                    {
+                        int updateVal = mobileDeviceModels[deviceModel];
+                        updateVal++;
+                        mobileDeviceModels[deviceModel] = updateVal;
+                    }
+                }
+            }
+
+            return mobileDeviceModels;
+        }
+
+        /// <summary>
+        /// Returns DeviceOS to count. Values that are empty or only whitespace are skipped, but
+        /// keys are stored untrimmed, so " iOS" and "iOS" are counted separately.
+        /// </summary>
+        public static Dictionary<string, int> GetMobileDeviceOsTypeCounts(ExchangeAssessment2 data)
+        {
+            Dictionary<string, int> mobileDeviceModels = new Dictionary<string, int>();
+            foreach (ExchangeUser2 user in data.users2)
+            {
+                string uid = user.userIndex;
+                foreach (SortedDictionary<string, string> deviceStatItem in user.activeSyncDeviceStats)
+                {
+                    string deviceModel = ExchangeAssessment2.GetDictionaryValue(deviceStatItem, "DeviceOS", "");
+                    // Trim is called directly on the returned value, so this relies on
+                    // GetDictionaryValue returning the "" default instead of null.
+                    if (!string.IsNullOrEmpty(deviceModel.Trim()))
+                    {
+                        if (!mobileDeviceModels.ContainsKey(deviceModel))
+                        {
+                            mobileDeviceModels.Add(deviceModel, 1);
+                        }
+                        else
+                        {
+                            int updateVal = mobileDeviceModels[deviceModel];
+                            updateVal++;
+                            mobileDeviceModels[deviceModel] = updateVal;
+                        }
+                    }
+                }
+            }
+
+            return mobileDeviceModels;
+        }
+    }
+}

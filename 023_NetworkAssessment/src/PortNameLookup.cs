@@ -1,0 +1,626 @@
+using System.Collections.Generic;
+
+namespace NetworkAssessment
+{
+    /// <summary>
+    /// Maps port numbers, given as decimal strings, to service names, with one table for UDP and
+    /// one for TCP. Both tables are built once when the class is first used and only read after
+    /// that.
+    /// </summary>
+    public static class PortNameLookup
+    {
+        /// <summary>
+        /// The two tables do not mirror each other. Some numbers exist in only one, and a few share
+        /// a number but differ in name, such as 512 being "biff" for UDP and "exec" for TCP.
+        /// </summary>
+        private static readonly Dictionary<string, string> udpPorts = BuildUdpPorts();
+        private static readonly Dictionary<string, string> tcpPorts = BuildTcpPorts();
+
+        /// <summary>
+        /// Lookup is an exact string match. "80" finds "http", but "080", " 80" or "80/udp" find
+        /// nothing. Null or unknown input gives an empty string, never null, so callers can print
+        /// the result directly.
+        /// </summary>
+        public static string GetUdpPortName(string portNumber)
+        {
+            return (portNumber != null && udpPorts.TryGetValue(portNumber, out var value)) ? value : "";
+        }
+        /// <summary>
+        /// Same rules as the UDP lookup: exact decimal string key, with an empty string for null or
+        /// unmatched input.
+        /// </summary>
+        public static string GetTcpPortName(string portNumber)
+        {
+            return (portNumber != null && tcpPorts.TryGetValue(portNumber, out var value)) ? value : "";
+        }
+
+        /// <summary>
+        /// Builds the UDP table. Dictionary.Add throws on a repeated key, so adding a number that
+        /// is already listed makes the static initializer fail. The whole class then becomes
+        /// unusable and throws TypeInitializationException on every call. Search for the number
+        /// before adding an entry.
+        /// </summary>
+        private static Dictionary<string, string> BuildUdpPorts()
+        {
+            // Uses the default ordinal string comparer, so keys must be written exactly as callers
+            // pass them, with no padding or leading zeros.
+            var lookup = new Dictionary<string, string>();
+            lookup.Add("7", "echo");
+            lookup.Add("9", "discard");
+            lookup.Add("13", "daytime");
+            lookup.Add("18", "msp");
+            lookup.Add("19", "chargen");
+            lookup.Add("21", "fsp");
+            lookup.Add("22", "ssh");
+            lookup.Add("37", "time");
+            lookup.Add("39", "rlp");
+            lookup.Add("49", "tacacs");
+            lookup.Add("50", "re-mail-ck");
+            lookup.Add("53", "domain");
+            lookup.Add("65", "tacacs-ds");
+            lookup.Add("67", "bootps");
+            lookup.Add("68", "bootpc");
+            lookup.Add("69", "tftp");
+            lookup.Add("70", "gopher");
+            lookup.Add("80", "http");
+            lookup.Add("88", "kerberos");
+            lookup.Add("104", "acr-nema");
+            lookup.Add("105", "csnet-ns");
+            lookup.Add("107", "rtelnet");
+            lookup.Add("109", "pop2");
+            lookup.Add("110", "pop3");
+            lookup.Add("111", "sunrpc");
+            lookup.Add("123", "ntp");
+            lookup.Add("129", "pwdgen");
+            lookup.Add("135", "loc-srv");
+            lookup.Add("137", "netbios-ns");
+            lookup.Add("138", "netbios-dgm");
+            lookup.Add("139", "netbios-ssn");
+            lookup.Add("143", "imap2");
+            lookup.Add("161", "snmp");
+            lookup.Add("162", "snmp-trap");
+            lookup.Add("163", "cmip-man");
+            lookup.Add("164", "cmip-agent");
+            lookup.Add("174", "mailq");
+            lookup.Add("177", "xdmcp");
+            lookup.Add("178", "nextstep");
+            lookup.Add("179", "bgp");
+            lookup.Add("191", "prospero");
+            lookup.Add("194", "irc");
+            lookup.Add("199", "smux");
+            lookup.Add("201", "at-rtmp");
+            lookup.Add("202", "at-nbp");
+            lookup.Add("204", "at-echo");
+            lookup.Add("206", "at-zis");
+            lookup.Add("209", "qmtp");
+            lookup.Add("210", "z3950");
+            lookup.Add("213", "ipx");
+            lookup.Add("220", "imap3");
+            lookup.Add("345", "pawserv");
+            lookup.Add("346", "zserv");
+            lookup.Add("347", "fatserv");
+            lookup.Add("369", "rpc2portmap");
+            lookup.Add("370", "codaauth2");
+            lookup.Add("371", "clearcase");
+            lookup.Add("372", "ulistserv");
+            lookup.Add("389", "ldap");
+            lookup.Add("406", "imsp");
+            lookup.Add("427", "svrloc");
+            lookup.Add("443", "https");
+            lookup.Add("444", "snpp");
+            lookup.Add("445", "microsoft-ds");
+            lookup.Add("464", "kpasswd");
+            lookup.Add("487", "saft");
+            lookup.Add("500", "isakmp");
+            lookup.Add("554", "rtsp");
+            lookup.Add("607", "nqs");
+            lookup.Add("610", "npmp-local");
+            lookup.Add("611", "npmp-gui");
+            lookup.Add("612", "hmmp-ind");
+            lookup.Add("623", "asf-rmcp");
+            lookup.Add("628", "qmqp");
+            lookup.Add("631", "ipp");
+            // The entries are not in numeric order, and lookup does not depend on order. Entries
+            // added out of sequence, like this run after 631, are valid, but they make duplicates
+            // easy to miss.
+            lookup.Add("512", "biff");
+            lookup.Add("513", "who");
+            lookup.Add("514", "syslog");
+            lookup.Add("517", "talk");
+            lookup.Add("518", "ntalk");
+            lookup.Add("520", "route");
+            lookup.Add("525", "timed");
+            lookup.Add("533", "netwall");
+            lookup.Add("538", "gdomap");
+            lookup.Add("546", "dhcpv6-client");
+            lookup.Add("547", "dhcpv6-server");
+            lookup.Add("548", "afpovertcp");
+            lookup.Add("549", "idfp");
+            lookup.Add("563", "nntps");
+            lookup.Add("587", "submission");
+            lookup.Add("636", "ldaps");
+            lookup.Add("655", "tinc");
+            lookup.Add("706", "silc");
+            lookup.Add("765", "webster");
+            lookup.Add("873", "rsync");
+            lookup.Add("992", "telnets");
+            lookup.Add("993", "imaps");
+            lookup.Add("994", "ircs");
+            lookup.Add("995", "pop3s");
+            // Some entries here are numbered out of sequence, such as 1194 before 1099. Check the
+            // whole table for an existing key before inserting a new one.
+            lookup.Add("1080", "socks");
+            lookup.Add("1093", "proofd");
+            lookup.Add("1094", "rootd");
+            lookup.Add("1194", "openvpn");
+            lookup.Add("1099", "rmiregistry");
+            lookup.Add("1214", "kazaa");
+            lookup.Add("1241", "nessus");
+            lookup.Add("1352", "lotusnote");
+            lookup.Add("1433", "ms-sql-s");
+            lookup.Add("1434", "ms-sql-m");
+            lookup.Add("1524", "ingreslock");
+            lookup.Add("1525", "prospero-np");
+            lookup.Add("1645", "datametrics");
+            lookup.Add("1646", "sa-msg-port");
+            lookup.Add("1649", "kermit");
+            lookup.Add("1677", "groupwise");
+            lookup.Add("1701", "l2f");
+            lookup.Add("1812", "radius");
+            lookup.Add("1813", "radius-acct");
+            lookup.Add("1863", "msnp");
+            lookup.Add("2000", "cisco-sccp");
+            lookup.Add("2049", "nfs");
+            lookup.Add("2086", "gnunet");
+            lookup.Add("2101", "rtcm-sc104");
+            lookup.Add("2119", "gsigatekeeper");
+            lookup.Add("2135", "gris");
+            lookup.Add("2401", "cvspserver");
+            lookup.Add("2430", "venus");
+            lookup.Add("2431", "venus-se");
+            lookup.Add("2432", "codasrv");
+            lookup.Add("2433", "codasrv-se");
+            lookup.Add("2583", "mon");
+            lookup.Add("2628", "dict");
+            lookup.Add("2792", "f5-globalsite");
+            lookup.Add("2811", "gsiftp");
+            lookup.Add("2947", "gpsd");
+            lookup.Add("3050", "gds-db");
+            lookup.Add("3130", "icpv2");
+            lookup.Add("3306", "mysql");
+            lookup.Add("3493", "nut");
+            lookup.Add("3632", "distcc");
+            lookup.Add("3689", "daap");
+            lookup.Add("3690", "svn");
+            lookup.Add("4031", "suucp");
+            lookup.Add("4094", "sysrqd");
+            lookup.Add("4369", "epmd");
+            lookup.Add("4373", "remctl");
+            lookup.Add("4353", "f5-iquery");
+            lookup.Add("4500", "ipsec-nat-t");
+            lookup.Add("4569", "iax");
+            lookup.Add("4691", "mtn");
+            lookup.Add("4899", "radmin-port");
+            lookup.Add("5002", "rfe");
+            lookup.Add("5050", "mmcc");
+            lookup.Add("5060", "sip");
+            lookup.Add("5061", "sip-tls");
+            lookup.Add("5190", "aol");
+            lookup.Add("5222", "xmpp-client");
+            lookup.Add("5269", "xmpp-server");
+            lookup.Add("5308", "cfengine");
+            lookup.Add("5353", "mdns");
+            lookup.Add("5432", "postgresql");
+            lookup.Add("5556", "freeciv");
+            lookup.Add("5672", "amqp");
+            lookup.Add("5688", "ggz");
+            lookup.Add("6000", "x11");
+            lookup.Add("6001", "x11-1");
+            lookup.Add("6002", "x11-2");
+            lookup.Add("6003", "x11-3");
+            lookup.Add("6004", "x11-4");
+            lookup.Add("6005", "x11-5");
+            lookup.Add("6006", "x11-6");
+            lookup.Add("6007", "x11-7");
+            lookup.Add("6346", "gnutella-svc");
+            lookup.Add("6347", "gnutella-rtr");
+            lookup.Add("6444", "sge-qmaster");
+            lookup.Add("6445", "sge-execd");
+            lookup.Add("6446", "mysql-proxy");
+            lookup.Add("7000", "afs3-fileserver");
+            lookup.Add("7001", "afs3-callback");
+            lookup.Add("7002", "afs3-prserver");
+            lookup.Add("7003", "afs3-vlserver");
+            lookup.Add("7004", "afs3-kaserver");
+            lookup.Add("7005", "afs3-volser");
+            lookup.Add("7006", "afs3-errors");
+            lookup.Add("7007", "afs3-bos");
+            lookup.Add("7008", "afs3-update");
+            lookup.Add("7009", "afs3-rmtsys");
+            lookup.Add("7100", "font-service");
+            lookup.Add("8080", "http-alt");
+            lookup.Add("9101", "bacula-dir");
+            lookup.Add("9102", "bacula-fd");
+            lookup.Add("9103", "bacula-sd");
+            lookup.Add("9667", "xmms2");
+            lookup.Add("10050", "zabbix-agent");
+            lookup.Add("10051", "zabbix-trapper");
+            lookup.Add("10080", "amanda");
+            lookup.Add("11371", "hkp");
+            lookup.Add("13720", "bprd");
+            lookup.Add("13721", "bpdbm");
+            lookup.Add("13722", "bpjava-msvc");
+            lookup.Add("13724", "vnetd");
+            lookup.Add("13782", "bpcd");
+            lookup.Add("13783", "vopied");
+            lookup.Add("22273", "wnn6");
+            // This trailing block restarts at lower numbers. Its keys must still be unique against
+            // everything listed above.
+            lookup.Add("750", "kerberos4");
+            lookup.Add("751", "kerberos-master");
+            lookup.Add("752", "passwd-server");
+            lookup.Add("2102", "zephyr-srv");
+            lookup.Add("2103", "zephyr-clt");
+            lookup.Add("2104", "zephyr-hm");
+            lookup.Add("106", "poppassd");
+            lookup.Add("779", "moira-ureg");
+            lookup.Add("808", "omirr");
+            lookup.Add("1001", "customs");
+            lookup.Add("1210", "predict");
+            lookup.Add("2150", "ninstall");
+            lookup.Add("2988", "afbackup");
+            lookup.Add("2989", "afmbackup");
+            lookup.Add("5354", "noclog");
+            lookup.Add("5355", "hostmon");
+            lookup.Add("5555", "rplay");
+            lookup.Add("8088", "omniorb");
+            lookup.Add("9359", "mandelspawn");
+            lookup.Add("10081", "kamanda");
+            lookup.Add("11201", "smsqp");
+            lookup.Add("15345", "xpilot");
+            lookup.Add("17001", "sgi-cmsd");
+            lookup.Add("17002", "sgi-crsd");
+            lookup.Add("17003", "sgi-gcd");
+            lookup.Add("20011", "isdnlog");
+            lookup.Add("20012", "vboxd");
+            lookup.Add("27374", "asp");
+            return lookup;
+        }
+        
+        /// <summary>
+        /// Builds the TCP table under the same rules as the UDP one: unique decimal-string keys,
+        /// any order, and a duplicate breaks class initialization.
+        /// </summary>
+        private static Dictionary<string, string> BuildTcpPorts()
+        {
+            // This is kept as a separate dictionary rather than shared with UDP, because names can
+            // differ by protocol for the same number. For example, 514 is "shell" here and
+            // "syslog" for UDP.
+            var lookup = new Dictionary<string, string>();
+            lookup.Add("1", "tcpmux");
+            lookup.Add("7", "echo");
+            lookup.Add("9", "discard");
+            lookup.Add("11", "systat");
+            lookup.Add("13", "daytime");
+            lookup.Add("15", "netstat");
+            lookup.Add("17", "qotd");
+            lookup.Add("18", "msp");
+            lookup.Add("19", "chargen");
+            lookup.Add("20", "ftp-data");
+            lookup.Add("21", "ftp");
+            lookup.Add("22", "ssh");
+            lookup.Add("23", "telnet");
+            lookup.Add("25", "smtp");
+            lookup.Add("37", "time");
+            lookup.Add("42", "nameserver");
+            lookup.Add("43", "whois");
+            lookup.Add("49", "tacacs");
+            lookup.Add("50", "re-mail-ck");
+            lookup.Add("53", "domain");
+            lookup.Add("57", "mtp");
+            lookup.Add("65", "tacacs-ds");
+            lookup.Add("67", "bootps");
+            lookup.Add("68", "bootpc");
+            lookup.Add("70", "gopher");
+            lookup.Add("77", "rje");
+            lookup.Add("79", "finger");
+            lookup.Add("80", "http");
+            lookup.Add("87", "link");
+            lookup.Add("88", "kerberos");
+            lookup.Add("95", "supdup");
+            lookup.Add("101", "hostnames");
+            lookup.Add("102", "iso-tsap");
+            lookup.Add("104", "acr-nema");
+            lookup.Add("105", "csnet-ns");
+            lookup.Add("107", "rtelnet");
+            lookup.Add("109", "pop2");
+            lookup.Add("110", "pop3");
+            lookup.Add("111", "sunrpc");
+            lookup.Add("113", "auth");
+            lookup.Add("115", "sftp");
+            lookup.Add("117", "uucp-path");
+            lookup.Add("119", "nntp");
+            lookup.Add("123", "ntp");
+            lookup.Add("129", "pwdgen");
+            lookup.Add("135", "loc-srv");
+            lookup.Add("137", "netbios-ns");
+            lookup.Add("138", "netbios-dgm");
+            lookup.Add("139", "netbios-ssn");
+            lookup.Add("143", "imap2");
+            lookup.Add("161", "snmp");
+            lookup.Add("162", "snmp-trap");
+            lookup.Add("163", "cmip-man");
+            lookup.Add("164", "cmip-agent");
+            lookup.Add("174", "mailq");
+            lookup.Add("177", "xdmcp");
+            lookup.Add("178", "nextstep");
+            lookup.Add("179", "bgp");
+            lookup.Add("191", "prospero");
+            lookup.Add("194", "irc");
+            lookup.Add("199", "smux");
+            lookup.Add("201", "at-rtmp");
+            lookup.Add("202", "at-nbp");
+            lookup.Add("204", "at-echo");
+            lookup.Add("206", "at-zis");
+            lookup.Add("209", "qmtp");
+            lookup.Add("210", "z3950");
+            lookup.Add("213", "ipx");
+            lookup.Add("220", "imap3");
+            lookup.Add("345", "pawserv");
+            lookup.Add("346", "zserv");
+            lookup.Add("347", "fatserv");
+            lookup.Add("369", "rpc2portmap");
+            lookup.Add("370", "codaauth2");
+            lookup.Add("371", "clearcase");
+            lookup.Add("372", "ulistserv");
+            lookup.Add("389", "ldap");
+            lookup.Add("406", "imsp");
+            lookup.Add("427", "svrloc");
+            lookup.Add("443", "https");
+            lookup.Add("444", "snpp");
+            lookup.Add("445", "microsoft-ds");
+            lookup.Add("464", "kpasswd");
+            lookup.Add("465", "urd");
+            lookup.Add("487", "saft");
+            lookup.Add("500", "isakmp");
+            lookup.Add("554", "rtsp");
+            lookup.Add("607", "nqs");
+            lookup.Add("610", "npmp-local");
+            lookup.Add("611", "npmp-gui");
+            lookup.Add("612", "hmmp-ind");
+            lookup.Add("628", "qmqp");
+            lookup.Add("631", "ipp");
+            // These entries after 631 are out of numeric order. A search for an existing key must
+            // cover the whole method, not just the nearby lines.
+            lookup.Add("512", "exec");
+            lookup.Add("513", "login");
+            lookup.Add("514", "shell");
+            lookup.Add("515", "printer");
+            lookup.Add("526", "tempo");
+            lookup.Add("530", "courier");
+            lookup.Add("531", "conference");
+            lookup.Add("532", "netnews");
+            lookup.Add("538", "gdomap");
+            lookup.Add("540", "uucp");
+            lookup.Add("543", "klogin");
+            lookup.Add("544", "kshell");
+            lookup.Add("546", "dhcpv6-client");
+            lookup.Add("547", "dhcpv6-server");
+            lookup.Add("548", "afpovertcp");
+            lookup.Add("549", "idfp");
+            lookup.Add("556", "remotefs");
+            lookup.Add("563", "nntps");
+            lookup.Add("587", "submission");
+            lookup.Add("636", "ldaps");
+            lookup.Add("655", "tinc");
+            lookup.Add("706", "silc");
+            lookup.Add("749", "kerberos-adm");
+            lookup.Add("765", "webster");
+            lookup.Add("873", "rsync");
+            lookup.Add("989", "ftps-data");
+            lookup.Add("990", "ftps");
+            lookup.Add("992", "telnets");
+            lookup.Add("993", "imaps");
+            lookup.Add("994", "ircs");
+            lookup.Add("995", "pop3s");
+            lookup.Add("1080", "socks");
+            lookup.Add("1093", "proofd");
+            lookup.Add("1094", "rootd");
+            lookup.Add("1194", "openvpn");
+            lookup.Add("1099", "rmiregistry");
+            lookup.Add("1214", "kazaa");
+            lookup.Add("1241", "nessus");
+            lookup.Add("1352", "lotusnote");
+            lookup.Add("1433", "ms-sql-s");
+            lookup.Add("1434", "ms-sql-m");
+            lookup.Add("1524", "ingreslock");
+            lookup.Add("1525", "prospero-np");
+            lookup.Add("1645", "datametrics");
+            lookup.Add("1646", "sa-msg-port");
+            lookup.Add("1649", "kermit");
+            lookup.Add("1677", "groupwise");
+            lookup.Add("1701", "l2f");
+            lookup.Add("1812", "radius");
+            lookup.Add("1813", "radius-acct");
+            lookup.Add("1863", "msnp");
+            lookup.Add("1957", "unix-status");
+            lookup.Add("1958", "log-server");
+            lookup.Add("1959", "remoteping");
+            lookup.Add("2000", "cisco-sccp");
+            lookup.Add("2010", "search");
+            lookup.Add("2049", "nfs");
+            lookup.Add("2086", "gnunet");
+            lookup.Add("2101", "rtcm-sc104");
+            lookup.Add("2119", "gsigatekeeper");
+            lookup.Add("2135", "gris");
+            lookup.Add("2401", "cvspserver");
+            lookup.Add("2430", "venus");
+            lookup.Add("2431", "venus-se");
+            lookup.Add("2432", "codasrv");
+            lookup.Add("2433", "codasrv-se");
+            lookup.Add("2583", "mon");
+            lookup.Add("2628", "dict");
+            lookup.Add("2792", "f5-globalsite");
+            lookup.Add("2811", "gsiftp");
+            lookup.Add("2947", "gpsd");
+            lookup.Add("3050", "gds-db");
+            lookup.Add("3130", "icpv2");
+            lookup.Add("3260", "iscsi-target");
+            lookup.Add("3306", "mysql");
+            lookup.Add("3493", "nut");
+            lookup.Add("3632", "distcc");
+            lookup.Add("3689", "daap");
+            lookup.Add("3690", "svn");
+            lookup.Add("4031", "suucp");
+            lookup.Add("4094", "sysrqd");
+            lookup.Add("4190", "sieve");
+            lookup.Add("4369", "epmd");
+            lookup.Add("4373", "remctl");
+            lookup.Add("4353", "f5-iquery");
+            lookup.Add("4569", "iax");
+            lookup.Add("4691", "mtn");
+            lookup.Add("4899", "radmin-port");
+            lookup.Add("5002", "rfe");
+            lookup.Add("5050", "mmcc");
+            lookup.Add("5060", "sip");
+            lookup.Add("5061", "sip-tls");
+            lookup.Add("5190", "aol");
+            lookup.Add("5222", "xmpp-client");
+            lookup.Add("5269", "xmpp-server");
+            lookup.Add("5308", "cfengine");
+            lookup.Add("5353", "mdns");
+            lookup.Add("5432", "postgresql");
+            lookup.Add("5556", "freeciv");
+            lookup.Add("5672", "amqp");
+            lookup.Add("5688", "ggz");
+            lookup.Add("6000", "x11");
+            lookup.Add("6001", "x11-1");
+            lookup.Add("6002", "x11-2");
+            lookup.Add("6003", "x11-3");
+            lookup.Add("6004", "x11-4");
+            lookup.Add("6005", "x11-5");
+            lookup.Add("6006", "x11-6");
+            lookup.Add("6007", "x11-7");
+            lookup.Add("6346", "gnutella-svc");
+            lookup.Add("6347", "gnutella-rtr");
+            lookup.Add("6444", "sge-qmaster");
+            lookup.Add("6445", "sge-execd");
+            lookup.Add("6446", "mysql-proxy");
+            lookup.Add("7000", "afs3-fileserver");
+            lookup.Add("7001", "afs3-callback");
+            lookup.Add("7002", "afs3-prserver");
+            lookup.Add("7003", "afs3-vlserver");
+            lookup.Add("7004", "afs3-kaserver");
+            lookup.Add("7005", "afs3-volser");
+            lookup.Add("7006", "afs3-errors");
+            lookup.Add("7007", "afs3-bos");
+            lookup.Add("7008", "afs3-update");
+            lookup.Add("7009", "afs3-rmtsys");
+            lookup.Add("7100", "font-service");
+            lookup.Add("8080", "http-alt");
+            lookup.Add("9101", "bacula-dir");
+            lookup.Add("9102", "bacula-fd");
+            lookup.Add("9103", "bacula-sd");
+            lookup.Add("9667", "xmms2");
+            lookup.Add("10809", "nbd");
+            lookup.Add("10050", "zabbix-agent");
+            lookup.Add("10051", "zabbix-trapper");
+            lookup.Add("10080", "amanda");
+            lookup.Add("11112", "dicom");
+            lookup.Add("11371", "hkp");
+            lookup.Add("13720", "bprd");
+            lookup.Add("13721", "bpdbm");
+            lookup.Add("13722", "bpjava-msvc");
+            lookup.Add("13724", "vnetd");
+            lookup.Add("13782", "bpcd");
+            lookup.Add("13783", "vopied");
+            lookup.Add("17500", "db-lsp");
+            lookup.Add("22125", "dcap");
+            lookup.Add("22128", "gsidcap");
+            lookup.Add("22273", "wnn6");
+            // This trailing block restarts at lower numbers. A new key must not collide with any
+            // entry listed earlier in this method.
+            lookup.Add("750", "kerberos4");
+            lookup.Add("751", "kerberos-master");
+            lookup.Add("754", "krb-prop");
+            lookup.Add("760", "krbupdate");
+            lookup.Add("901", "swat");
+            lookup.Add("1109", "kpop");
+            lookup.Add("2053", "knetd");
+            lookup.Add("2105", "eklogin");
+            lookup.Add("2111", "kx");
+            lookup.Add("2121", "iprop");
+            lookup.Add("871", "supfilesrv");
+            lookup.Add("1127", "supfiledbg");
+            lookup.Add("98", "linuxconf");
+            lookup.Add("106", "poppassd");
+            lookup.Add("775", "moira-db");
+            lookup.Add("777", "moira-update");
+            lookup.Add("783", "spamd");
+            lookup.Add("808", "omirr");
+            lookup.Add("1001", "customs");
+            lookup.Add("1178", "skkserv");
+            lookup.Add("1236", "rmtcfg");
+            lookup.Add("1300", "wipld");
+            lookup.Add("1313", "xtel");
+            lookup.Add("1314", "xtelw");
+            lookup.Add("1529", "support");
+            lookup.Add("2003", "cfinger");
+            lookup.Add("2150", "ninstall");
+            lookup.Add("2600", "zebrasrv");
+            lookup.Add("2601", "zebra");
+            lookup.Add("2602", "ripd");
+            lookup.Add("2603", "ripngd");
+            lookup.Add("2604", "ospfd");
+            lookup.Add("2605", "bgpd");
+            lookup.Add("2606", "ospf6d");
+            lookup.Add("2607", "ospfapi");
+            lookup.Add("2608", "isisd");
+            lookup.Add("2988", "afbackup");
+            lookup.Add("2989", "afmbackup");
+            lookup.Add("4224", "xtell");
+            lookup.Add("4557", "fax");
+            lookup.Add("4559", "hylafax");
+            lookup.Add("4600", "distmp3");
+            lookup.Add("4949", "munin");
+            lookup.Add("5051", "enbd-cstatd");
+            lookup.Add("5052", "enbd-sstatd");
+            lookup.Add("5151", "pcrd");
+            lookup.Add("5354", "noclog");
+            lookup.Add("5355", "hostmon");
+            lookup.Add("5666", "nrpe");
+            lookup.Add("5667", "nsca");
+            lookup.Add("5674", "mrtd");
+            lookup.Add("5675", "bgpsim");
+            lookup.Add("5680", "canna");
+            lookup.Add("6514", "syslog-tls");
+            lookup.Add("6566", "sane-port");
+            lookup.Add("6667", "ircd");
+            lookup.Add("8021", "zope-ftp");
+            lookup.Add("8081", "tproxy");
+            lookup.Add("8088", "omniorb");
+            lookup.Add("8990", "clc-build-daemon");
+            lookup.Add("9098", "xinetd");
+            lookup.Add("9418", "git");
+            lookup.Add("9673", "zope");
+            lookup.Add("10000", "webmin");
+            lookup.Add("10081", "kamanda");
+            lookup.Add("10082", "amandaidx");
+            lookup.Add("10083", "amidxtape");
+            lookup.Add("11201", "smsqp");
+            lookup.Add("15345", "xpilot");
+            lookup.Add("17004", "sgi-cad");
+            lookup.Add("20011", "isdnlog");
+            lookup.Add("20012", "vboxd");
+            lookup.Add("24554", "binkp");
+            lookup.Add("27374", "asp");
+            lookup.Add("30865", "csync2");
+            // The keys stay within the 16-bit port range, so 57000 and 60177 are valid numbers. A
+            // value above 65535 could never match a real port.
+            lookup.Add("57000", "dircproxy");
+            lookup.Add("60177", "tfido");
+            lookup.Add("60179", "fido");
+            return lookup;
+        }
+    }
+}

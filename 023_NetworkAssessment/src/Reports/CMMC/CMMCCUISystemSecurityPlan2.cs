@@ -1,0 +1,36 @@
+using NetworkAssessment.Reports.CMMC.Help;
+using NetworkAssessment.SQLite.Data;
+using Independentsoft.Office.Drawing;
+using Independentsoft.Office.Word;
+using Network_Detective.Utility;
+using System.Collections.Generic;
+using NetworkAssessment.Reports.Customization;
+using Paragraph = Independentsoft.Office.Word.Paragraph;
+using Table = Independentsoft.Office.Word.Table;
+using NetworkAssessment.Diagramming;
+using NetworkAssessment.Reports.Mitigation;
+using System.Linq;
+using NetworkAssessment.Utility;
+using NetworkAssessment.style;
+using static NetworkAssessment.Reports.CMMC.Help.CMMCHelp;
+using NLog;
+using System.Windows.Forms;
+
+namespace NetworkAssessment.Reports.CMMC
+{
+    public partial class CMMCCUISystemSecurityPlan2
+    {
+        public const string category = "CUI System Security Plan";
+        public const string TOPICIDTBD = "TOPICIDTBD";
+
+        public byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, List<NetworkAssessment.Survey.Model.Survey> surveys, AssessmentData ad, SecurityAssessment sa, List<WifiScan> wifiscans, Openvas.OpenVasBuilder ovb, string[] savedServices)
+        {
+            using (System.IO.Stream stream = new System.IO.MemoryStream())
+            {
+                GenerateDocument(theme, reportStyle, stream, surveys, ad, sa, wifiscans, ovb, savedServices);
+
+                return ((System.IO.MemoryStream)stream).ToArray();
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace NetworkAssessment.Reports.ComplianceManagerGRC.Util
+{
+    public class ControlTechnicalIssueMapping
+    {
+        public long ControlId { get; set; }
+        public string IssueCodeId { get; set; }
+    }
+}

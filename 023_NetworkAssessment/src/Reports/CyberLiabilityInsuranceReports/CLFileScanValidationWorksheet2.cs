@@ -1,0 +1,22 @@
+using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Model;
+using NetworkAssessment.Reports.Customization;
+using NetworkAssessment.Reports.Util;
+using NetworkAssessment.style;
+using NetworkAssessment.Survey.Model;
+using NetworkAssessment.Util;
+
+namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
+{
+    public class CLFileScanValidationWorksheet2
+    {
+        /// <summary>
+        /// Uses the ReportModernUtil builder without the trailing flag. Section numbering is forced
+        /// on the passed survey.
+        /// </summary>
+        public byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle, Survey.Model.Survey data)
+        {
+            data.ShowSectionNumbers = true;
+            return ReportModernUtil.GenerateSurveyResultsCLDocumentBytesReportModernization(theme, reportStyle, data);
+        }
+    }
+}

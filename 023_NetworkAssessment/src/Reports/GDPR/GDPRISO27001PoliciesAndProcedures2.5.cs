@@ -1,0 +1,393 @@
+using Independentsoft.Office;
+using Independentsoft.Office.Word;
+using NetworkAssessment.IL8N;
+using NetworkAssessment.Reports.Util;
+using System.Collections.Generic;
+
+namespace NetworkAssessment.Reports.GDPR
+{
+    public partial class GDPRISO27001PoliciesAndProcedures2
+    {
+        private static void AccessControl_4Sub4(WordDocument doc)
+        {
+            AddH2(doc, IL8NHelper._getstring(category, "S462", "[9.4.4] - USE OF PRIVILEGED UTILITY PROGRAMS"));
+            AddEmptyPara(doc);
+            AddPara(doc, IL8NHelper._getstring(category, "S463", "The organisation will restrict and tightly control the use of utility programs that contain the capability to override system and application controls. "));
+            AddEmptyPara(doc);
+            AddPara(doc, IL8NHelper._getstring(category, "S464", "Restrictions and controls shall include the following:"));
+            AddEmptyPara(doc);
+
+            AddPara25(doc, IL8NHelper._getstring(category, "S465", "a)	utility programs will be fully segregated from applications software"));
+            AddEmptyPara(doc);
+
+            AddPara25(doc, IL8NHelper._getstring(category, "S466", "b)	use of the utility programs* will be limited to minimum number of users necessary and authorised users will be granted Administrator privileges** necessary to use the utility program on a restricted basis"));
+            AddEmptyPara(doc);
+
+            AddPara25(doc, IL8NHelper._getstring(category, "S467", "c)	users requiring ad hoc use of the utility programs will be tightly controlled"));
+            AddEmptyPara(doc);
+
+            AddPara25(doc, IL8NHelper._getstring(category, "S469", "e)	all use of utility programs will be logged"));
+            AddEmptyPara(doc);
+
+            AddPara25(doc, IL8NHelper._getstring(category, "S470", "f)	all unnecessary utility programs will be disabled or removed from information processing systems"));
+            AddEmptyPara(doc);
+
+            AddPara25(doc, IL8NHelper._getstring(category, "S471", "g)	utility programs will not be made available to users that have access to applications where the segregation of duties must be maintained"));
+            AddEmptyPara(doc);
+
+            AddPara(doc, IL8NHelper._getstring(category, "S1262", "* Admin program use is limited to administrators"));
+            AddEmptyPara(doc);
+
+            AddPara(doc, IL8NHelper._getstring(category, "S1263", "** uses Windows Domain permissions"));
+            AddEmptyPara(doc);
+        }
+
+        private static void AccessControl_4Sub5(WordDocument doc)
+        {
+            AddH2(doc, IL8NHelper._getstring(category, "S1264", "[9.4.5] - ACCESS CONTROL TO PROGRAM SOURCE CODE"));
+            AddEmptyPara(doc);
+
+            AddParaBoldNormalReturn(doc, IL8NHelper._getstring(category, "S21", "Policy: "),
+                                                IL8NHelper._getstring(category, "S1366", "The organisation will restrict and tightly control access to program source code for programs that operate within the organisation's information processing system."));
+
+            AddParaReturn(doc, IL8NHelper._getstring(category, "S1367", "Restrictions and controls shall include the following:"));
+
+            AddPara25s(doc, new List<string>()
+                //bulleting done with alpha chars b/c not the same format they are using for the bullets above
+                {
+                    IL8NHelper._getstring(category, "S1368", "a)	program source libraries are not held in operational systems"),
+                    IL8NHelper._getstring(category, "S1369", "b)	program source code and libraries are managed according to established policies"),
+                    IL8NHelper._getstring(category, "S1370", "c)	information processing systems support personnel do not have unrestricted access to program source libraries"),
+                    IL8NHelper._getstring(category, "S1371", "d)	updating program source libraries and issuing of access to program source libraries to programmers is only performed after appropriate authorisation is received"),
+                    IL8NHelper._getstring(category, "S1372", "e)	program listings are held in a secure environment"),
+                    IL8NHelper._getstring(category, "S1373", "f)	an audit log is maintained of all accesses to program source libraries"),
+                    IL8NHelper._getstring(category, "S1374", "g)	maintaining and copying of program source libraries should be subject to strict change control procedures")
+                });
+
+            AddParaBoldNormalProcedureReturn(doc, IL8NHelper._getstring(category, "S1375", "Automated assessment and reporting tools will be used to assess compliance with the controls detailed above on a periodic basis."));
+        }
+
+        public static void AddH1(WordDocument doc, string text)
+        {
+            AddBM(doc, text);
+            OfficeWordAPIUtil.AddParagraphStyle(doc, text, "Heading 1");
+        }
+
+        public static void AddH1Return(WordDocument doc, string text)
+        {
+            AddH1(doc, text);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddH2(WordDocument doc, string text)
+        {
+            AddBM(doc, text);
+            OfficeWordAPIUtil.AddParagraphStyle(doc, text, "Heading 3");
+        }
+
+        public static void AddH2Return(WordDocument doc, string text)
+        {
+            AddH2(doc, text);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddParaBoldNormal(WordDocument doc, string boldtext, string normaltext)
+        {
+            Paragraph paragraph = new Paragraph();
+
+            Run boldRun = new Run(boldtext);
+            boldRun.Bold = ExtendedBoolean.True;
+
+            paragraph.Add(boldRun);
+            paragraph.Add(new Run(normaltext));
+            doc.Body.Add(paragraph);
+        }
+
+        public static void AddParaBoldNormalReturn(WordDocument doc, string boldtext, string normaltext)
+        {
+            AddParaBoldNormal(doc, boldtext, normaltext);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddParaBoldNormalPolicy(WordDocument doc, string normaltext)
+        {
+            AddParaBoldNormal(doc, IL8NHelper._getstring(category, "S21", "Policy: "), normaltext);
+        }
+
+        public static void AddParaBoldNormalPolicyReturn(WordDocument doc, string normaltext)
+        {
+            AddParaBoldNormalPolicy(doc, normaltext);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddParaBoldNormalProcedure(WordDocument doc, string normaltext)
+        {
+            AddParaBoldNormal(doc, IL8NHelper._getstring(category, "S24", "Procedure: "), normaltext);
+        }
+
+        public static void AddParaBoldNormalProcedureReturn(WordDocument doc, string normaltext)
+        {
+            AddParaBoldNormalProcedure(doc, normaltext);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddParaBoldNormalTrainingConsiderations(WordDocument doc, string normaltext)
+        {
+            AddParaBoldNormal(doc, IL8NHelper._getstring(category, "S1243", "Training Considerations: "), normaltext);
+        }
+
+        public static void AddParaBoldNormalTrainingConsiderationsReturn(WordDocument doc, string normaltext)
+        {
+            AddParaBoldNormalTrainingConsiderations(doc, normaltext);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddBorderParagraph(WordDocument doc, string text)
+        {
+            AddBM(doc, text);
+            doc.Body.Add(CreateBorderParagraph(text));
+        }
+
+        public static void AddBorderParagraphNoReturn(WordDocument doc, string text)
+        {
+            AddBorderParagraph(doc, text);
+        }
+
+        public static void AddPara25(WordDocument doc, string text)
+        {
+            OfficeWordAPIUtil.AddParagraph(doc, text, HorizontalAlignmentType.Left, false, false, false, 360);
+        }
+
+        public static void AddPara25Bullet(WordDocument doc, string text)
+        {
+            Paragraph para = new Paragraph();
+            para.Indentation = new Indentation();
+            para.Indentation.Left = 360;
+            para.Add(OfficeWordAPIUtil.GetBulletRun());
+            para.Add(new Run(text));
+            doc.Body.Add(para);
+        }
+
+        public static void AddPara25Return(WordDocument doc, string text)
+        {
+            AddPara25(doc, text);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddPara25BulletReturn(WordDocument doc, string text)
+        {
+            AddPara25Bullet(doc, text);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddPara25s(WordDocument doc, List<string> text)
+        {
+            foreach (string s in text)
+            {
+                AddPara25Return(doc, s);
+            }
+        }
+
+        public static void AddPara25sBullet(WordDocument doc, List<string> text)
+        {
+            foreach (string s in text)
+            {
+                AddPara25BulletReturn(doc, s);
+            }
+        }
+
+        public static void AddPara50(WordDocument doc, string text)
+        {
+            OfficeWordAPIUtil.AddParagraph(doc, text, HorizontalAlignmentType.Left, false, false, false, 720);
+        }
+
+        public static void AddPara50Return(WordDocument doc, string text)
+        {
+            AddPara50(doc, text);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddPara50s(WordDocument doc, List<string> text)
+        {
+            foreach (string s in text)
+            {
+                AddPara50Return(doc, s);
+            }
+        }
+
+        public static void AddPara100(WordDocument doc, string text)
+        {
+            OfficeWordAPIUtil.AddParagraph(doc, text, HorizontalAlignmentType.Left, false, false, false, 1440);
+        }
+
+        public static void AddPara100Return(WordDocument doc, string text)
+        {
+            AddPara100(doc, text);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddPara100s(WordDocument doc, List<string> text)
+        {
+            foreach (string s in text)
+            {
+                AddPara100Return(doc, s);
+            }
+        }
+
+        public static void AddPara(WordDocument doc, string text)
+        {
+            OfficeWordAPIUtil.AddParagraph(doc, text, HorizontalAlignmentType.Left, false, false);
+        }
+
+        public static void AddParaReturn(WordDocument doc, string text)
+        {
+            OfficeWordAPIUtil.AddParagraph(doc, text, HorizontalAlignmentType.Left, false, false);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddParaUnderline(WordDocument doc, string text)
+        {
+            OfficeWordAPIUtil.AddParagraph(doc, text, HorizontalAlignmentType.Left, false, false, true);
+        }
+
+        public static void AddParaUnderlineReturn(WordDocument doc, string text)
+        {
+            AddParaUnderline(doc, text);
+            AddEmptyPara(doc);
+        }
+
+        public static void AddEmptyPara(WordDocument doc)
+        {
+            OfficeWordAPIUtil.AddEmptyParagraph(doc);
+        }
+
+        public static Paragraph CreateBorderParagraph(string text)
+        {
+            Paragraph paragraph = new Paragraph();
+            Run textRun = new Run(text);
+            textRun.Bold = ExtendedBoolean.True;
+            if (OfficeWordAPIUtil.ReportModernizationEnabled)
+            {
+                textRun.FontSize = OfficeWordAPIUtil.Header2Size;
+            }
+            paragraph.Add(textRun);
+            OfficeWordAPIUtil.ChangeParagraphTextColor(paragraph, new RunContentColor(OfficeWordAPIUtil.SetColor("")));
+            ShadingPattern pattern = ShadingPattern.Clear;
+            Shading shading = new Shading(pattern);
+            shading.BackgroundColor = new Color(System.Drawing.Color.FromArgb(255, 242, 204));
+            paragraph.Shading = shading;
+
+            paragraph.Spacing = new Spacing();
+            paragraph.Spacing.Before = 120;
+            paragraph.Spacing.After = 240;
+
+            return paragraph;
+        }
+
+        public static void AddBookmarkHyperlink(WordDocument doc, string nonBMText, string hyperlinkText, int indent)
+        {
+            string BMid = SurveyResults.GetBookmarkId(hyperlinkText);
+            OfficeWordAPIUtil.AddHyperlinkToBookmark(BMid, hyperlinkText, nonBMText, doc, indent);
+        }
+
+        public static string GetIsoPPToCLeftPart(string s)
+        {
+            //"A.9.4	SYSTEM AND APPLICATION ACCESS CONTROL"
+            if (s.Contains(" - "))
+            {
+                string[] parts = s.Split(new string[] { " - " }, System.StringSplitOptions.None);
+                if (parts.Length > 0)
+                {
+                    return parts[0];
+                }
+                else //just in case
+                    return s;
+            }
+            else
+                return s;
+        }
+
+        public static string GetIsoPPToCRightPart(string s)
+        {
+            //"A.9.4	SYSTEM AND APPLICATION ACCESS CONTROL"
+            if (s.Contains(" - "))
+            {
+                string[] parts = s.Split(new string[] { " - " }, System.StringSplitOptions.None);
+                if (parts.Length > 1)
+                {
+                    return parts[1];
+                }
+                else //just in case
+                    return s;
+            }
+            else
+                return s;
+        }
+
+        public static void AddBM(WordDocument doc, string textToConvertForBMid)
+        {
+            OfficeWordAPIUtil.AddBookmark(SurveyResults.GetBookmarkId(textToConvertForBMid), doc);
+        }
+
+        public static void InsertTocParent(WordDocument doc, string parentHyperString, List<KeyValuePair<string, string>> subsectionsIdsAndTextKvps = null)
+        {
+            string BMid = SurveyResults.GetBookmarkId(parentHyperString);
+            string bookmarkText = GetIsoPPToCLeftPart(parentHyperString); //"A.9.4	SYSTEM AND APPLICATION ACCESS CONTROL"
+            string visibleText = GetIsoPPToCRightPart(parentHyperString);
+
+            ReportModernUtil.AddHyperlinkToBookmarkReportModernization(BMid, visibleText, bookmarkText, doc, subsectionsIdsAndTextKvps);
+        }
+
+        public static List<KeyValuePair<string, string>> MakeSubsectionsFromStrings(List<string> strings)
+        {
+            List<KeyValuePair<string, string>> subs = new List<KeyValuePair<string, string>>();
+            foreach (var s in strings)
+            {
+                subs.Add(new KeyValuePair<string, string>(SurveyResults.GetBookmarkId(s), s));
+            }
+
+            return subs;
+        }
+
+        public static void OutputTableOfContentsFromTocStrings(WordDocument doc, List<string> tocStrings)
+        {
+            string subChapterPrefix = "A.";
+            string mostRecentTopParentStr = "";
+            List<string> subs = new List<string>();
+            foreach (string tocStr in tocStrings)
+            {
+                if (tocStr.Equals(tocStrings[tocStrings.Count - 1])) //last item in list
+                {
+                    if (tocStr.StartsWith(subChapterPrefix)) //last item is a new parent
+                    {
+                        if (!string.IsNullOrEmpty(mostRecentTopParentStr))
+                            InsertTocParent(doc, mostRecentTopParentStr, MakeSubsectionsFromStrings(subs));
+                        InsertTocParent(doc, tocStr, MakeSubsectionsFromStrings(new List<string>()));
+                    }
+                    else //last item is a sub of the current parent
+                    {
+                        subs.Add(tocStr);
+                        InsertTocParent(doc, mostRecentTopParentStr, MakeSubsectionsFromStrings(subs));
+                    }
+                }
+                else if (tocStr.StartsWith(subChapterPrefix))
+                {
+                    if (string.IsNullOrEmpty(mostRecentTopParentStr))
+                    {
+                        mostRecentTopParentStr = tocStr;
+                    }
+                    else if (!string.IsNullOrEmpty(mostRecentTopParentStr)) //have to emit first
+                    {
+                        InsertTocParent(doc, mostRecentTopParentStr, MakeSubsectionsFromStrings(subs));
+                        subs.Clear();
+                        mostRecentTopParentStr = tocStr;
+                    }
+                }
+                else //it is a sub so add to list
+                {
+                    subs.Add(tocStr);
+                }
+            }
+        }
+    }
+}

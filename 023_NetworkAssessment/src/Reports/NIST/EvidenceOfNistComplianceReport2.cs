@@ -1,0 +1,43 @@
+using NetworkAssessment;
+using NetworkAssessment.Charts;
+using NetworkAssessment.Customization;
+using NetworkAssessment.Issue;
+using NetworkAssessment.Report.Charts;
+using NetworkAssessment.Reports.Customization;
+using NetworkAssessment.Reports.SpreadsheetOutputs.SECURITY_BREACH_EXPOSURE;
+using NetworkAssessment.Reports.Summary;
+using NetworkAssessment.SQLite.Architecture.Product.Surveyor.Windows;
+using NetworkAssessment.SQLite.Data;
+using NetworkAssessment.Survey.Model;
+using NetworkAssessment.Utils;
+using NetworkAssessment.style;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using static NetworkAssessment.Helpers;
+using static NetworkAssessment.Reports.NIST.PlaybookTableBuilder;
+using Parsers = NetworkAssessment.Parsers;
+
+namespace NetworkAssessment.Reports.NIST
+{
+    public partial class EvidenceOfNistComplianceReport2
+    {
+        public const string category = "Evidence of NIST Compliance";
+        private const string pelmevanTextTheyllNeverEnter = "PELMEVANTextThey'llNeverEnter";
+        
+
+
+        public byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, List<Survey.Model.Survey> surveys, AssessmentData ad, SecurityAssessment sa, ReportParameterCollection reportParameterCollection, Openvas.OpenVasBuilder ovb)
+        {
+            var ms = new MemoryStream();
+            GenerateDocument(theme, reportStyle, ms, surveys, ad, sa, reportParameterCollection, ovb);
+            return ms.ToArray();
+        }
+      
+
+
+    }
+}

@@ -1,0 +1,38 @@
+using Independentsoft.Office.Word;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace NetworkAssessment.Reports.Util.Infographics.Blocks
+{
+    public class DataWithImageBlock : IInfographicBlock
+    {
+        public string Label;
+        public List<KeyValuePair<string, string>> CaptionsAndData;
+        public Image Graphic;
+
+        public int FormatId;
+
+        public DataWithImageBlock(string label, List<KeyValuePair<string, string>> captionAndData, Image graphic, int formatId = -1)
+        {
+            Label = label;
+            CaptionsAndData = captionAndData;
+            Graphic = graphic;
+            FormatId = formatId;
+        }
+
+        public string GetBlockType()
+        {
+            return "DataWithImageBlock";
+        }
+
+        public BlockSize HorizontalSize()
+        {
+            return BlockSize.Large;
+        }
+
+        public BlockSize VerticalSize()
+        {
+            return BlockSize.Any;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Independentsoft.Office.Word;
+
+namespace NetworkAssessment.Reports.Util.Infographics.Blocks
+{
+    public class EmptyBlock : IInfographicBlock
+    {
+        public string GetBlockType()
+        {
+            return "EmptyBlock";
+        }
+
+        public BlockSize HorizontalSize()
+        {
+            return BlockSize.Any;
+        }
+        public BlockSize VerticalSize()
+        {
+            return BlockSize.Any;
+        }
+    }
+}

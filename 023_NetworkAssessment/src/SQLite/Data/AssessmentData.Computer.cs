@@ -1,0 +1,13 @@
+using System.Data.SQLite;
+
+using Utility;
+using NetworkAssessment.SQLite.Data;
+using NetworkAssessment.SQLite.Data.Interfaces;
+
+
+namespace NetworkAssessment.SQLite.Data
+{
+    public partial class AssessmentData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Utility;
+using NetworkAssessment.SQLite.Data;
+using NetworkAssessment.SQLite.Data.Interfaces;
+using Newtonsoft.Json;
+
+namespace NetworkAssessment.SQLite.Data {
+    partial class AssessmentData {
+    }
+}

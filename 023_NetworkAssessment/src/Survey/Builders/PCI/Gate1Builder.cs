@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using NetworkAssessment.Survey.Util;
+
+namespace NetworkAssessment.Survey.Builders.PCI
+{
+    /// <summary>
+    /// Builds the gate the user confirms once initial data collection is complete.
+    /// </summary>
+    public static class Gate1Builder
+    {
+        public static Model.Survey Generate()
+        {
+            var survey = new Model.Survey();
+            survey.Module = Model.Survey.InFormModule.PCI;
+            survey.Name = PciConstants.TITLE_GATE1;
+            survey.Instructions = "";
+            survey.FormType = Model.Survey.InFormType.Mixed;
+
+            AddCompletionCategory(survey);
+
+            // 5001 puts this gate first among the PCI worksheets.
+            survey.SortOrder = 5001;
+            survey.EnsureSurveyNotEmpty();
+            survey.SetAllTopicsMandatory();
+            survey.PopulateCategoryTopicSectionNumbersIfNotFilled();
+
+            return survey;
+        }
+
+        private static void AddCompletionCategory(Model.Survey survey)
+        {
+            var category = new Model.Category() { Name = "Gate 1 Completion", Id = "c1", Enabled = true };
+            category.Instructions = "";
+
+            // The empty string is the only tag, so the topic carries no lookup data.
+            category.AddYesNoTopic(@"Are all initial data collection complete?", "GATE1",
+                 "Mark the response as Yes when you are ready to move onto the next phase. You may wish to run additional local collection to further enhance your collection or continue without further collection.  For PCI Compliance purposes, a sampling may be sufficient. ",
+                 new List<string>() { "" });
+
+            survey.Categories.Add(category);
+        }
+    }
+}

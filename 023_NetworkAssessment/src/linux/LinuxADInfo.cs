@@ -1,0 +1,10 @@
+namespace NetworkAssessment.linux
+{
+    public class LinuxADInfo
+    {
+        public bool InUse = false;
+        public string DistinguishedNameSearchBase = "";
+        public string Hosts = "";
+        public string URI = "";
+    }
+}

@@ -1,0 +1,9 @@
+namespace SecurityDetective
+{
+	internal class ManagementObjectsSearcher
+	{
+		public ManagementObjectsSearcher()
+        {
+        }
+	}
+}

@@ -1,0 +1,22 @@
+using System.Diagnostics.Eventing.Reader;
+
+namespace SecurityDetective
+{
+    class WifiEventEntry
+    {
+        public string interfaceGuid = "";
+        public string interfaceDescription = "";
+        public string connectionMode = "";
+        public string profileName = "";
+        public string bbsType = "";
+        public string ssid = "";
+        public string connectionId = "";
+        public string utctime = "";
+        public string eventId = "";
+        public string phyType = "";
+        public string authenticationAlgorithm = "";
+        public string cipherAlgorithm = "";
+        public string onexEnabled = "";
+        public string nonBroadcast = "";
+    }
+}

@@ -1,0 +1,7 @@
+namespace AWSDataCollector
+{
+    public class Version
+    {
+        public static string version = "2026.10.23.01";
+    }
+}
