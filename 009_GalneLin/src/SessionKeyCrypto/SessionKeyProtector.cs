@@ -36,7 +36,9 @@ namespace GalneLin.SessionKeyCrypto
         // Creates the RSA provider used for wrapping.
         private static RSA CreateRsa()
         {
-            // RSACng relies on Windows CNG.
+            // RSACng relies on Windows CNG, which Mono lacks; there the OAEP-SHA256 stand-in wraps the key.
+            if (Type.GetType("Mono.Runtime") != null)
+                return new RsaOaep.RsaOaepSha256();
             return new RSACng();
         }
     }
