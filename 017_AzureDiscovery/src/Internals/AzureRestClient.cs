@@ -167,6 +167,7 @@ namespace AzureDiscovery.Internals
                 loginBaseUrl = "https://login.microsoftonline.us";
                 baseUrl = GCCBaseUrl;
             }
+            loginBaseUrl = _config.LoginBaseUrl ?? loginBaseUrl;
 
             if (Token != null)
                 return Token;
@@ -231,7 +232,7 @@ namespace AzureDiscovery.Internals
 
         public async Task<PublicIpAddress> GetLoadBalancerIp(string ipId, CancellationToken cancellationToken)
         {
-            var result = await ExecuteResponseAsync<PublicIpAddress>($"{ipId}?api-version=2018-07-01",
+            var result = await ExecuteAsync<PublicIpAddress>($"{ipId}?api-version=2018-07-01",
                 cancellationToken);
             return result;
         }
@@ -266,6 +267,7 @@ namespace AzureDiscovery.Internals
             {
                 BaseUrl = GCCBaseUrl;
             }
+            BaseUrl = _config.ManagementBaseUrl ?? BaseUrl;
 
             Logger?.Debug($"Requesting {urlPath} for tenant id {_config.TenantId.Cut(6)}.");
             cancellationToken.ThrowIfCancellationRequested();

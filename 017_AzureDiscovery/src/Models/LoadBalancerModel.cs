@@ -7,6 +7,7 @@ namespace AzureDiscovery.Models;
 public class LoadBalancerModel : BaseAzureModel, IUniqueKeyAzureEntityModel
 {
     [JsonPropertyName("properties")]
+    [JsonInclude]
     internal LoadBalancerPropertiesModel LoadBalancerProperties { get; set; } = new LoadBalancerPropertiesModel();
     public string InboundNatRules { get; set; }
     public string HealthProbe { get; set; }

@@ -113,9 +113,9 @@ public class ImageReference
 public class VmSizeModel
 {
     public string Name { get; set; }
-    public string NumberOfCores { get; set; }
-    public string OsDiskSizeInMb { get; set; }
-    public string ResourceDiskSizeInMb { get; set; }
-    public string MemoryInMb { get; set; }
-    public string MaxDataDiskCount { get; set; }
+    public int NumberOfCores { get; set; }
+    public int OsDiskSizeInMb { get; set; }
+    public int ResourceDiskSizeInMb { get; set; }
+    public int MemoryInMb { get; set; }
+    public int MaxDataDiskCount { get; set; }
 } 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using AzureDiscovery.Extensions;
 using AzureDiscovery.Interfaces;
 using AzureDiscovery.Models;
 using System.Data.SQLite;
@@ -334,8 +333,8 @@ namespace AzureDiscovery.SQLiteStore.Internals
                             hostName = string.Join(",", item.AppServiceProperties.HostName);
                         cmd.Parameters.AddWithValue("@HostName", hostName);
                         cmd.Parameters.AddWithValue("@Status", item.AppServiceProperties.Status);
-                        cmd.Parameters.AddWithValue("@ResourceGroupId", item.Id);
-                        cmd.Parameters.AddWithValue("@ResourceGroupName", item.Name);
+                        cmd.Parameters.AddWithValue("@ResourceGroupId", item.ResourceGroupId);
+                        cmd.Parameters.AddWithValue("@ResourceGroupName", item.ResourceGroupName);
                         cmd.Parameters.AddWithValue("@SubscriptionId", item.SubscriptionId);
                         cmd.Parameters.AddWithValue("@SubscriptionDisplayName", item.SubscriptionDisplayName);
                         cmd.ExecuteNonQuery();

@@ -1,0 +1,6 @@
+namespace AzureDiscovery.Interfaces
+{
+    public interface IUniqueKeyAzureEntityModel : IUniqueKeyModel, IAzureEntityModel
+    {
+    }
+}
