@@ -28,6 +28,7 @@ namespace LordeNia
                 string resultsFile = Util.ArgGetString(args, "-results", "results.txt");
                 string workdir = Util.ArgGetString(args, "-workdir", exeDir);
                 debugMode = Util.ArgHave(args, "-debug");
+                string baseUrl = Util.ArgGetString(args, "-baseurl", "https://secure.eicar.org/");
 
                 string tmpdir = System.IO.Path.Combine(workdir, "tmpdl");
                 resultsFile = System.IO.Path.Combine(workdir, resultsFile);
@@ -50,24 +51,24 @@ namespace LordeNia
                 // create a list of download tests
                 List<DownloadTest> tests = new List<DownloadTest>();
                 tests.Add(new DownloadTest(
-                     "https://secure.eicar.org/eicar.com",
+                     baseUrl + "eicar.com",
                      "275A021BBFB6489E54D471899F7DB9D1663FC695EC2FE2A2C4538AABF651FD0F"
                     ));
 
                 tests.Add(new DownloadTest(
-                     "https://secure.eicar.org/eicar_com.zip",
+                     baseUrl + "eicar_com.zip",
                      "2546DCFFC5AD854D4DDC64FBF056871CD5A00F2471CB7A5BFD4AC23B6E9EEDAD"
                     ));
 
                 tests.Add(new DownloadTest(
-                     "https://secure.eicar.org/eicarcom2.zip",
+                     baseUrl + "eicarcom2.zip",
                      "E1105070BA828007508566E28A2B8D4C65D192E9EAF3B7868382B7CAE747B397"
                     ));
 
 
                 string stdOut = "";
                 string stdErr = "";
-                string exe = "talrato.exe";
+                string exe = Path.Combine(exeDir, "talrato.exe");
                 string args2 = "";
                 string calcSha = "";
                 string fullpath = "";
