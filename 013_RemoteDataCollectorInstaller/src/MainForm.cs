@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Net;
+using Utility;
 using RemoteDataCollectorInstaller.Controls;
 using RemoteDataCollectorInstaller.fmit_na_ws;
 

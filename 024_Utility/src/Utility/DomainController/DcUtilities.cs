@@ -105,24 +105,24 @@ namespace Utility.DomainController
             }
             return de;
         }
-        public static List<DcDomain> GetDomainsAndOus(string user, string pwd, string dc, bool firstLevelOnly, bool includeAdv, bool useLdaps)
+        public static List<DcDomain> GetDomainsAndOus(string user, string pwd, string dc, bool firstLevelOnly, bool includeAdv, bool useLdaps = false)
         {
             List<string> debugList = new List<string>();
 
             return GetDomainsAndOus(user, pwd, dc, firstLevelOnly, includeAdv, ref debugList, useLdaps);
         }
-        public static List<DcDomain> GetDomainsAndOus(string user, string pwd, string dc, bool firstLevelOnly, bool includeAdv, ref List<string> debugList, bool useLdaps)
+        public static List<DcDomain> GetDomainsAndOus(string user, string pwd, string dc, bool firstLevelOnly, bool includeAdv, ref List<string> debugList, bool useLdaps = false)
         {
             string usersDomain = "";
             return GetDomainsAndOus(user, pwd, dc, firstLevelOnly, includeAdv, out usersDomain, ref debugList, useLdaps);
         }
 
-        public static List<DcDomain> GetDomainsAndOus(string user, string pwd, string dc, bool firstLevelOnly, bool includeAdv, out string usersDomain, bool useLdaps)
+        public static List<DcDomain> GetDomainsAndOus(string user, string pwd, string dc, bool firstLevelOnly, bool includeAdv, out string usersDomain, bool useLdaps = false)
         {
             List<string> debugList = new List<string>();
             return GetDomainsAndOus(user, pwd, dc, firstLevelOnly, includeAdv, out usersDomain, ref debugList, useLdaps);
         }
-        public static List<DcDomain> GetDomainsAndOus(string user, string pwd, string dc, bool firstLevelOnly, bool includeAdv, out string usersDomain, ref List<string> debugList, bool useLdaps)
+        public static List<DcDomain> GetDomainsAndOus(string user, string pwd, string dc, bool firstLevelOnly, bool includeAdv, out string usersDomain, ref List<string> debugList, bool useLdaps = false)
         {
             debugList = new List<string>();
             List<DcDomain> rtnVal = new List<DcDomain>();

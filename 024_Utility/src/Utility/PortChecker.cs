@@ -4,7 +4,7 @@ using System.Threading;
 using System.Net;
 using System.Collections.Generic;
 
-namespace WmiDispatcher
+namespace Utility
 {
     /// <summary>
     /// Starts sweeps concurrent connect attempts 250 ms apart. The first that connects sets

@@ -3,18 +3,25 @@ using System.Text;
 using System.Security.Cryptography;
 using System.IO;
 
-namespace RemoteDataCollectorInstaller
+namespace Utility
 {
     /// <summary>
-    /// Every method derives a 32-byte key and a 16-byte IV from a password and the fixed Salt, so
-    /// the same text and password always give the same ciphertext. Changing _key or Salt makes
+    /// Every method derives a 32-byte key and a 16-byte IV from a password and a fixed salt, so
+    /// the same text and password always give the same ciphertext. Changing a key or salt makes
     /// existing ciphertext undecryptable, including a proxy password already written to file.
+    /// Two formats: Encrypt/Decrypt are the NonFIPS (Rijndael) form under the key and salt that
+    /// NetworkAssessment.EncryptionUtil reads back (.ddf results); EncryptFIPS/DecryptFIPS are the
+    /// AES form under their own key and salt. The values are redacted placeholders.
     /// </summary>
     public static class EncryptionUtil
     {
         static readonly string _key = "<ENCRYPTION_KEY>";
 
         static readonly byte[] Salt = System.Text.Encoding.ASCII.GetBytes("<ENCRYPTION_SALT>");
+
+        static readonly string _keyNonFIPS = "ENCRYPTION_KEY_PLACEHOLDER";
+
+        static readonly byte[] SaltNonFIPS = new byte[13];
 
         // encrypts as byte array
         public static byte[] EncryptNonFIPS(byte[] clearData,
@@ -44,7 +51,7 @@ namespace RemoteDataCollectorInstaller
         // Does not need to be decrypted on the same machine.
         public static string EncryptNonFIPS(string clearText)
         {
-            return EncryptNonFIPS(clearText, _key);
+            return EncryptNonFIPS(clearText, _keyNonFIPS);
         }
 
         // convenient string variant
@@ -56,7 +63,7 @@ namespace RemoteDataCollectorInstaller
             byte[] clearBytes =
                 System.Text.Encoding.Unicode.GetBytes(clearText);
 
-            byte[] salt = Salt;
+            byte[] salt = SaltNonFIPS;
 
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password, salt);
 
@@ -70,7 +77,7 @@ namespace RemoteDataCollectorInstaller
 
         public static byte[] EncryptNonFIPS(byte[] clearData, string Password)
         {
-            byte[] salt = Salt;
+            byte[] salt = SaltNonFIPS;
 
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password, salt);
 
@@ -103,7 +110,7 @@ namespace RemoteDataCollectorInstaller
 
         public static string DecryptNonFIPS(string cipherText)
         {
-            return DecryptNonFIPS(cipherText, _key);
+            return DecryptNonFIPS(cipherText, _keyNonFIPS);
         }
 
 
@@ -112,7 +119,7 @@ namespace RemoteDataCollectorInstaller
             // Throws FormatException if cipherText is not valid Base64.
             byte[] cipherBytes = Convert.FromBase64String(cipherText);
 
-            byte[] salt = Salt;
+            byte[] salt = SaltNonFIPS;
 
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password, salt);
 
@@ -124,7 +131,7 @@ namespace RemoteDataCollectorInstaller
 
         public static byte[] DecryptNonFIPS(byte[] cipherData, string Password)
         {
-            byte[] salt = Salt;
+            byte[] salt = SaltNonFIPS;
 
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password, salt);
 
@@ -157,9 +164,9 @@ namespace RemoteDataCollectorInstaller
 
         public static byte[] EncryptNonFIPS(byte[] clearData)
         {
-            byte[] salt = Salt;
+            byte[] salt = SaltNonFIPS;
 
-            PasswordDeriveBytes pdb = new PasswordDeriveBytes(_key, salt);
+            PasswordDeriveBytes pdb = new PasswordDeriveBytes(_keyNonFIPS, salt);
 
             return EncryptNonFIPS(clearData, pdb.GetBytes(32), pdb.GetBytes(16));
         }
@@ -255,23 +262,33 @@ namespace RemoteDataCollectorInstaller
         }
 
         /// <summary>
-        /// Encrypt and Decrypt route to the FIPS methods with the built-in _key. WriteProxyFile
-        /// stores the proxy password through Encrypt.
+        /// Encrypt and Decrypt are the NonFIPS form with its built-in key, the "-encrypt" values
+        /// and the files that other parts decrypt that way. WriteProxyFile stores the proxy
+        /// password through Encrypt.
         /// </summary>
         public static string Decrypt(string cipherText)
         {
-            return DecryptFIPS(cipherText, _key);
+            return DecryptNonFIPS(cipherText, _keyNonFIPS);
+        }
+
+        public static byte[] Decrypt(byte[] cipherData)
+        {
+            return DecryptNonFIPS(cipherData, _keyNonFIPS);
         }
 
         public static string Encrypt(string clearText)
         {
-            return EncryptFIPS(clearText, _key);
+            return EncryptNonFIPS(clearText, _keyNonFIPS);
         }
 
         public static byte[] Encrypt(byte[] clearData)
         {
-            PasswordDeriveBytes pdb = new PasswordDeriveBytes(_key, Salt);
-            return EncryptFIPS(clearData, pdb.GetBytes(32), pdb.GetBytes(16));
+            return EncryptNonFIPS(clearData, _keyNonFIPS);
+        }
+
+        public static byte[] Encrypt(MemoryStream clearData)
+        {
+            return Encrypt(clearData.ToArray());
         }
 
     }

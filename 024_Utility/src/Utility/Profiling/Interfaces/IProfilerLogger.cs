@@ -1,0 +1,7 @@
+namespace Utility.Profiling.Interfaces
+{
+    public interface IProfilerLogger
+    {
+        void Trace(string message);
+    }
+}
