@@ -29,7 +29,7 @@ namespace AWSDataCollectionLib
                 InstanceType = instance.InstanceType,
                 Ipv6Address = instance.Ipv6Address,
                 KeyName = instance.KeyName,
-                LaunchTime = instance.LaunchTime,
+                LaunchTime = instance.LaunchTime.GetValueOrDefault(),
                 PrivateDnsName = instance.PrivateDnsName,
                 PrivateIpAddress = instance.PrivateIpAddress,
                 PublicDnsName = instance.PublicDnsName,
@@ -80,7 +80,7 @@ namespace AWSDataCollectionLib
                 IPv6CidrBlocks = vpc.Ipv6CidrBlockAssociationSet.Select(cidr => cidr.Ipv6CidrBlock).ToList().ListToString(),
                 DhcpOptionsID = vpc.DhcpOptionsId,
                 Tenancy = vpc.InstanceTenancy.Value,
-                IsDefault = vpc.IsDefault,
+                IsDefault = vpc.IsDefault.GetValueOrDefault(),
                 OwnerID = vpc.OwnerId
             };
 
@@ -97,7 +97,7 @@ namespace AWSDataCollectionLib
             {
                 KeyName = keyPairInfo.KeyName,
                 Type = keyPairInfo.KeyType,
-                CreateTime = keyPairInfo.CreateTime,
+                CreateTime = keyPairInfo.CreateTime.GetValueOrDefault(),
                 FingerPrint = keyPairInfo.KeyFingerprint,
                 KeyPairID = keyPairInfo.KeyPairId
             };
@@ -115,7 +115,7 @@ namespace AWSDataCollectionLib
                 GroupArn = placementGroup.GroupArn,
                 Strategy = placementGroup.Strategy,
                 State = placementGroup.State,
-                PartitionCount = placementGroup.PartitionCount
+                PartitionCount = placementGroup.PartitionCount.GetValueOrDefault()
             };
         }
 
@@ -128,17 +128,17 @@ namespace AWSDataCollectionLib
             return new EC2SnapshotPELMEVAN
             {
                 SnapshotID = snapshot.SnapshotId,
-                VolumeSize = snapshot.VolumeSize,
+                VolumeSize = snapshot.VolumeSize.GetValueOrDefault(),
                 Description = snapshot.Description,
                 StorageTier = snapshot.StorageTier,
                 State = snapshot.State,
-                StartTime = snapshot.StartTime,
+                StartTime = snapshot.StartTime.GetValueOrDefault(),
                 Progress = snapshot.Progress,
-                RestoreExpiryTime = snapshot.RestoreExpiryTime,
+                RestoreExpiryTime = snapshot.RestoreExpiryTime.GetValueOrDefault(),
                 VolumeID = snapshot.VolumeId,
                 OwnerID = snapshot.OwnerId,
                 OwnerAlias = snapshot.OwnerAlias,
-                Encrypted = snapshot.Encrypted,
+                Encrypted = snapshot.Encrypted.GetValueOrDefault(),
                 KmsKeyID = snapshot.KmsKeyId,
                 OutpostArn = snapshot.OutpostArn
             };
@@ -181,7 +181,7 @@ namespace AWSDataCollectionLib
                 OutpostARN = host.OutpostArn,
                 OwnerID = host.OwnerId,
                 AutoPlacement = host.AutoPlacement,
-                AllocationTime = host.AllocationTime
+                AllocationTime = host.AllocationTime.GetValueOrDefault()
             };
         }
 
@@ -197,15 +197,15 @@ namespace AWSDataCollectionLib
                 VolumeID = volume.VolumeId,
                 OutpostARN = volume.OutpostArn,
                 VolumeType = volume.VolumeType,
-                Size = volume.Size,
-                Iops = volume.Iops,
-                ThroughPut = volume.Throughput,
+                Size = volume.Size.GetValueOrDefault(),
+                Iops = volume.Iops.GetValueOrDefault(),
+                ThroughPut = volume.Throughput.GetValueOrDefault(),
                 SnapshotID = volume.SnapshotId,
-                Created = volume.CreateTime,
+                Created = volume.CreateTime.GetValueOrDefault(),
                 AvailabilityZone = volume.AvailabilityZone,
                 State = volume.State,
                 AttachmentsByInstanceID = volume.Attachments.Select(ins => ins.InstanceId).ToList().ListToString(),
-                Encrypted = volume.Encrypted,
+                Encrypted = volume.Encrypted.GetValueOrDefault(),
                 KMSKeyID = volume.KmsKeyId,
             };
         }
@@ -232,8 +232,8 @@ namespace AWSDataCollectionLib
                 NetworkInterfaceID = niid,
                 VpcID = natGateway.VpcId,
                 SubnetID = natGateway.SubnetId,
-                Created = natGateway.CreateTime,
-                DeleteTime = natGateway.DeleteTime
+                Created = natGateway.CreateTime.GetValueOrDefault(),
+                DeleteTime = natGateway.DeleteTime.GetValueOrDefault()
             };
         }
 
@@ -269,11 +269,11 @@ namespace AWSDataCollectionLib
                 OutpostARN = subnet.OutpostArn,
                 Ipv4CidrBlock = subnet.CidrBlock,
                 Ipv6CidrBlock = subnet.Ipv6CidrBlockAssociationSet.Select(ip => ip.Ipv6CidrBlock).ToList().ListToString(),
-                AvailableIpv4AddressCount = subnet.AvailableIpAddressCount,
+                AvailableIpv4AddressCount = subnet.AvailableIpAddressCount.GetValueOrDefault(),
                 AvailabilityZoneID = subnet.AvailabilityZoneId,
                 AvailabilityZone = subnet.AvailabilityZone,
-                IsDefaultForAZ = subnet.DefaultForAz,
-                MapPublicIpOnLaunch = subnet.MapPublicIpOnLaunch
+                IsDefaultForAZ = subnet.DefaultForAz.GetValueOrDefault(),
+                MapPublicIpOnLaunch = subnet.MapPublicIpOnLaunch.GetValueOrDefault()
             };
         }
         
@@ -294,8 +294,8 @@ namespace AWSDataCollectionLib
                 TunnelInsideIpVersion = vpnConnection.Options.TunnelInsideIpVersion,
                 Type = vpnConnection.Type,
                 Category = vpnConnection.Category,
-                StaticRoutesOnly = vpnConnection.Options.StaticRoutesOnly,
-                EnableAcceleration = vpnConnection.Options.EnableAcceleration,
+                StaticRoutesOnly = vpnConnection.Options.StaticRoutesOnly.GetValueOrDefault(),
+                EnableAcceleration = vpnConnection.Options.EnableAcceleration.GetValueOrDefault(),
                 LocalIPv4NetworkCidr = vpnConnection.Options.LocalIpv4NetworkCidr,
                 LocalIPv6NetworkCidr = vpnConnection.Options.LocalIpv6NetworkCidr
             };
@@ -320,7 +320,7 @@ namespace AWSDataCollectionLib
                 AccepterCIDR = connection.AccepterVpcInfo.CidrBlock,
                 RequesterRegion = connection.RequesterVpcInfo.Region,
                 AccepterRegion = connection.AccepterVpcInfo.Region,
-                Expiration = connection.ExpirationTime
+                Expiration = connection.ExpirationTime.GetValueOrDefault()
             };
         }
         

@@ -50,9 +50,10 @@ namespace AWSDataCollectionLib
             _logname = runName + ".log";
             _zipName = runName + ".aws";
             _directory = directory;
-            _logger = new BasicLogger(_directory+"\\"+_logname);
+            _logger = new BasicLogger(Path.Combine(_directory, _logname));
 
             Amazon.AWSConfigs.AWSRegion = "us-east-1";
+            Amazon.AWSConfigs.InitializeCollections = true;
             _passwordLock = passwordLock;
         }
 
@@ -68,7 +69,7 @@ namespace AWSDataCollectionLib
 
             progress.Report("Creating database");
             _logger.LogInformation("Starting AddDataToDB");
-            string databaseName = _directory + "\\" + _databaseFilename;
+            string databaseName = Path.Combine(_directory, _databaseFilename);
             string hardCodeConnectionString = "data source=" + databaseName + " ;Password=" + DB_PASSWORD + ";";
             
             if (!_passwordLock)

@@ -8,7 +8,7 @@ namespace SecurityDetective
         private static Object statusLock = new Object();
         private static string currentStatus = "";
 
-        public static void UpdateStatus(string status) { try { lock (statusLock) { currentStatus = status; File.WriteAllText(Path.Combine(DataCollection.workdir, "sdf-status.log"), "Completed"); } } catch{ } }
+        public static void UpdateStatus(string status) { try { lock (statusLock) { currentStatus = status; File.WriteAllText(Path.Combine(DataCollection.workdir, "sdf-status.log"), status); } } catch{ } }
 
         public static string GetStatus() { try { lock (statusLock) { return currentStatus; } } catch{ } return ""; }
     }

@@ -1095,7 +1095,7 @@ namespace SecurityDetective
                 }
 
                 Process proc = Process.GetProcessById(pidInt);
-                if (proc.ProcessName == "nddc")
+                if (proc.ProcessName == "sddc")
                 {
                     Console.WriteLine("Running.");
                     return;

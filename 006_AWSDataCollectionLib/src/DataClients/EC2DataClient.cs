@@ -8,7 +8,6 @@ using EC2Instance = Amazon.EC2.Model.Instance;
 using SGGroup = Amazon.EC2.Model.SecurityGroup;
 using System.Threading;
 using Amazon.Runtime;
-using AWSDataCollectionLib.Helpers;
 using Volume = Amazon.EC2.Model.Volume;
 
 namespace AWSDataCollectionLib.DataClients

@@ -2,8 +2,6 @@ using Amazon.EC2.Model;
 using Amazon.ResourceGroupsTaggingAPI;
 using Amazon.ResourceGroupsTaggingAPI.Model;
 using Amazon.Runtime;
-using AWSDataCollectionLib.Clients;
-using AWSDataCollectionLib.Collectors;
 using AWSDataCollectionLib.DataBase;
 using System;
 using System.Collections.Generic;

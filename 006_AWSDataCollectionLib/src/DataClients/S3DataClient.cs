@@ -55,7 +55,7 @@ namespace AWSDataCollectionLib.DataClients
                 var GetBucketEncryptionRequest = new GetBucketEncryptionRequest() { BucketName = bucket.BucketName };
                 var encrResponse = await _client.GetBucketEncryptionAsync(GetBucketEncryptionRequest, token);
                 var rules = encrResponse.ServerSideEncryptionConfiguration.ServerSideEncryptionRules;
-                bucket.BucketKeyEnabled = rules.Count > 0 ? rules.First().BucketKeyEnabled : false;
+                bucket.BucketKeyEnabled = rules.Count > 0 ? rules.First().BucketKeyEnabled.GetValueOrDefault() : false;
                 bucket.EncryptionAlgorithm = rules.Count > 0 ? rules.First().ServerSideEncryptionByDefault.ServerSideEncryptionAlgorithm.ToString() : "";
             }
             catch (Exception e)
@@ -152,7 +152,7 @@ namespace AWSDataCollectionLib.DataClients
             {
                 GetBucketPolicyStatusRequest request = new GetBucketPolicyStatusRequest() { BucketName = bucket.BucketName };
                 GetBucketPolicyStatusResponse polRes= await _client.GetBucketPolicyStatusAsync(request, token);
-                bucket.IsPublic = polRes.PolicyStatus.IsPublic;
+                bucket.IsPublic = polRes.PolicyStatus.IsPublic.GetValueOrDefault();
             }
             catch(Exception e)
             {
@@ -194,10 +194,10 @@ namespace AWSDataCollectionLib.DataClients
             {
                 var request = new GetPublicAccessBlockRequest() { BucketName = bucket.BucketName };
                 var res = await _client.GetPublicAccessBlockAsync(request, token);
-                bucket.BlockPublicAcls = res.PublicAccessBlockConfiguration.BlockPublicAcls;
-                bucket.BlockPublicPolicy = res.PublicAccessBlockConfiguration.BlockPublicPolicy;
-                bucket.IgnorePublicAcls = res.PublicAccessBlockConfiguration.IgnorePublicAcls;
-                bucket.RestrictPublicBuckets = res.PublicAccessBlockConfiguration.RestrictPublicBuckets;
+                bucket.BlockPublicAcls = res.PublicAccessBlockConfiguration.BlockPublicAcls.GetValueOrDefault();
+                bucket.BlockPublicPolicy = res.PublicAccessBlockConfiguration.BlockPublicPolicy.GetValueOrDefault();
+                bucket.IgnorePublicAcls = res.PublicAccessBlockConfiguration.IgnorePublicAcls.GetValueOrDefault();
+                bucket.RestrictPublicBuckets = res.PublicAccessBlockConfiguration.RestrictPublicBuckets.GetValueOrDefault();
             }
             catch (Exception e)
             {

@@ -15,7 +15,7 @@ namespace AWSDataCollectionLib.DataBase.Adapters
             new()
             {
                 BucketName = bucket.BucketName,
-                CreationDate = bucket.CreationDate
+                CreationDate = bucket.CreationDate.GetValueOrDefault()
             };
     }
 }

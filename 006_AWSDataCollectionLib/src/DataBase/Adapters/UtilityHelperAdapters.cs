@@ -4,9 +4,9 @@ using System.Text;
 
 namespace AWSDataCollectionLib.DataBase.Adapters
 {
-    internal class UtilityHelperAdapters
+    internal static class UtilityHelperAdapters
     {
-        internal static string ListToString<T>(List<T> list)
+        internal static string ListToString<T>(this List<T> list)
         {
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < list.Count; i++)
