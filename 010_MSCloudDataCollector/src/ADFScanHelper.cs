@@ -43,6 +43,7 @@ namespace MSCloudDataCollector
 
                 using (AzureGraphUtil.AzureGraphHelper agh = new AzureGraphUtil.AzureGraphHelper(UseGCCUrls))
                 {
+                    agh.GraphBaseUrl = agh.LoginBaseUrl = config.graphBaseUrl;
                     log.Write("Attempting login...");
 
                     bool connectTask = Task.Run(async () => await agh.ConnectWithClientSecret(TenantId, ClientId, ClientSecret)).Result;

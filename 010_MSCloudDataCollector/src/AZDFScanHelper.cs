@@ -30,7 +30,9 @@ namespace MSCloudDataCollector
                         ClientId = config.msCloudClientId,
                         ClientSecret = config.msCloudClientSecret,
                         TenantId = config.msCloudTenantId,
-                        UseGCCHighURLs = config.useGCCUrls
+                        UseGCCHighURLs = config.useGCCUrls,
+                        LoginBaseUrl = config.azureBaseUrl == "" ? null : config.azureBaseUrl,
+                        ManagementBaseUrl = config.azureBaseUrl == "" ? null : config.azureBaseUrl
                     }
                 };
 

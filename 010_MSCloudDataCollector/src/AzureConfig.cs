@@ -12,6 +12,8 @@ namespace MSCloudDataCollector
         public string msCloudClientSecret = "";
         public string msCloudTenantId = "";
         public bool useGCCUrls = false;
+        public string azureBaseUrl = "";
+        public string graphBaseUrl = "";
 
         public string workdir = ".";
         public List<string> parsingIssues = new List<string>();
@@ -146,6 +148,8 @@ namespace MSCloudDataCollector
             this.msCloudTenantId = MyUtility.ArgGetString(argList, "-mscloudtenantid", "");
 
             this.useGCCUrls = MyUtility.ArgGetBool(argList, "-usegccurls", false);
+            this.azureBaseUrl = MyUtility.ArgGetString(argList, "-azurebaseurl", "");
+            this.graphBaseUrl = MyUtility.ArgGetString(argList, "-graphbaseurl", "");
             this.usePlainCreds = MyUtility.ArgGetBool(argList, "-usePlainCreds", false);
             if (!this.usePlainCreds)
             {

@@ -21,18 +21,6 @@ namespace AzureGraphUtil
     /// </summary>
     public partial class AzureGraphHelper : IDisposable
     {
-        public List<string> Errors { get; set; }
-
-        readonly TaskUtils.Throttler throttler = TaskUtils.Throttler.Default; 
-
-
-        public int GeneralErrorsCount { get; set; } = 0;
-        public int CollectionStatusCount { get; set; } = 0;
-        int userCount = 0;
-        long startTick = 0;
-        DateTime? progressReportTime = null;
-
-
         private void LogError(string message, Exception ex, string failureMessage = null, bool ignoreNullReferenceEx = false)
         {
             lock (this)

@@ -117,6 +117,9 @@ namespace AzureGraphUtil {
         public int CollectionStatusCount { get; set; }
         public bool ConnectedFromToken { get; set; }
         public bool IsTokenExpiredDuringScan { get; private set; }
+        // Settings: another Graph base address and sign-in (token) base address; empty keeps the code's own.
+        public string GraphBaseUrl { get => baseUrl; set { if(!string.IsNullOrEmpty(value)) baseUrl = value.TrimEnd('/'); } }
+        public string LoginBaseUrl { get; set; }
 
         private string version = "2021.09.30.01";
         private DateTime startTime = DateTime.Now;
@@ -211,7 +214,7 @@ namespace AzureGraphUtil {
                     if(ClientApp is IPublicClientApplication publicApp) {
                         AuthResult = await publicApp.AcquireTokenInteractive(Scopes)
                             .WithAccount(accounts.FirstOrDefault())
-                            .WithPrompt(Prompt.SelectAccount)
+                            .WithPrompt(Microsoft.Identity.Client.Prompt.SelectAccount)
                             .ExecuteAsync().ConfigureAwait(false);
                     } else {
                         List<string> _lsScopes = new List<string>() { baseUrl + "/.default" };
@@ -241,6 +244,9 @@ namespace AzureGraphUtil {
 
                 if(UseGCCHighURLs) {
                     builder.WithAuthority(AzureCloudInstance.AzureUsGovernment, tenantId, true);
+                }
+                if(!string.IsNullOrEmpty(LoginBaseUrl)) {
+                    builder.WithHttpClientFactory(new LoginRedirectHttpClientFactory(LoginBaseUrl));
                 }
 
                 ClientApp = builder.Build();

@@ -203,6 +203,9 @@ namespace AzureGraphUtil
                            typeof(Microsoft.Graph.Models.Notebook),
                    typeof(Microsoft.Graph.Models.UserRegistrationDetails),
                    typeof(Microsoft.Graph.Models.Identity),
+                   typeof(Microsoft.Graph.Models.Permission),
+                   typeof(Microsoft.Graph.Models.SharePointIdentitySet),
+                   typeof(Microsoft.Graph.Models.AadUserConversationMember),
                 };
 
                 foreach (var t in listTypes)
@@ -272,7 +275,7 @@ namespace AzureGraphUtil
             return data;
         }
 
-        public void SaveObject(SQLiteTransaction transaction, StringBuilder sbReusedClearAtStart, SQLiteConnection db, IEnumerable<object>? o, string? label, string? parentId, string? propertyName = null)
+        public void SaveObject(SQLiteTransaction transaction, StringBuilder sbReusedClearAtStart, SQLiteConnection db, IEnumerable<object>? o, string? label, string? parentId = null, string? propertyName = null)
         {
             lock (transaction)
             {

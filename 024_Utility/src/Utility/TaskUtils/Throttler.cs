@@ -8,7 +8,7 @@ namespace Utility.TaskUtils
     /// Keeps calls under a rate: at most threshold calls within any window. ThrottleCheckAsync
     /// returns at once while under it, else waits until the oldest call leaves the window.
     /// </summary>
-    public class Throttler
+    public class Throttler : IDisposable
     {
         /// <summary>200 calls a second, the rate the Graph helper uses.</summary>
         public static readonly Throttler Default = new Throttler(TimeSpan.FromSeconds(1), 200);
@@ -42,6 +42,12 @@ namespace Utility.TaskUtils
                 }
                 await Task.Delay(wait > TimeSpan.Zero ? wait : TimeSpan.FromMilliseconds(1)).ConfigureAwait(false);
             }
+        }
+
+        /// <summary>Forgets the calls it counted (the Graph helper disposes it with itself).</summary>
+        public void Dispose()
+        {
+            lock (_locker) _calls.Clear();
         }
     }
 }
