@@ -9,7 +9,6 @@ using NPOI.HSSF.UserModel;
 using NPOI.HSSF.Extractor;
 using NPOI.XWPF.Extractor;
 using NPOI.XWPF.UserModel;
-using NPOI.HWPF.Model;
 using NPOI.HWPF.UserModel;
 
 namespace NetworkDetective

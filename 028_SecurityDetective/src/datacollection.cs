@@ -51,7 +51,8 @@ namespace SecurityDetective
 		public static bool forNda = false;
 
 
-		public static string defaultExternalServer = "203.0.113.10";
+		// SDC_PORT_SERVER points the port test at another server (a local echo server for a run here)
+		public static string defaultExternalServer = Environment.GetEnvironmentVariable("SDC_PORT_SERVER") ?? "203.0.113.10";
 
 		public static string defaultTcp = "21 25 53 80 123 135 137 138 139 443 445 6660 6661 6662 6663 6664 6665 6666 6667 6668 6669";
 		public static string defaultUdp = "69 135 137 138 139 161 162 514";

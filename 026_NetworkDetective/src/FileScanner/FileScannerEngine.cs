@@ -379,7 +379,7 @@ namespace NetworkDetective.FileScanner
                     bool handled = false;
 
                     var jns = new JsonForNetworkDetective();
-                    jns.JsonToText(filePath, cp.tmpTxtFile, out raiseError, out handled);
+                    jns.JsonToText(filePath, cp.tmpTxtFile, ref raiseError, ref handled);
 
                     if (handled)
                     {

@@ -1,5 +1,4 @@
 using Ionic;
-using Networkdetective;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -8,8 +7,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Diagnostics;
 using System.Windows.Forms;
-using NetworkDetective.GdprFiles;
-using NetworkDetective.FileExtensions;
 
 namespace NetworkDetective.Files
 {

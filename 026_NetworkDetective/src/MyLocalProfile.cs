@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+namespace NetworkDetective
+{
+    public class MyLocalProfile
+    {
+        public string sid = "";
+        public string localPath = "";
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Data.SQLite;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Xunit;
+
+namespace NetworkDetective.Tests
+{
+    // Runs the collector programs as a user does, each in its own process, and reads what they write.
+    public class ProgramTests
+    {
+        static readonly string ExeDir = AppDomain.CurrentDomain.BaseDirectory;
+
+        static string Run(string exe, params string[] args)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, exe) + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")));
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process p = Process.Start(psi))
+            {
+                var output = p.StandardOutput.ReadToEndAsync();
+                bool exited = p.WaitForExit(180000);
+                if (!exited) p.Kill();
+                Assert.True(exited);
+                Assert.Equal(0, p.ExitCode);
+                return output.Result;
+            }
+        }
+
+        static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ndtest-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        // Extracts the database of a .cdf/.ndf and returns the first value of the query.
+        static object QueryResult(string zip, string query)
+        {
+            string dir = NewDir();
+            ZipFile.ExtractToDirectory(zip, dir);
+            string db = Directory.GetFiles(dir, "*.s3db").Single();
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + db + ";Pooling=False;"))
+            {
+                conn.Open();
+                using (SQLiteCommand cmd = new SQLiteCommand(query, conn)) return cmd.ExecuteScalar();
+            }
+        }
+
+        [Theory]
+        [InlineData("gdprdc.exe")]
+        [InlineData("pcidc.exe")]
+        [InlineData("hipaadc.exe")]
+        public void Version_switch_prints_the_version(string exe)
+        {
+            Assert.Equal(NetworkDetective.Version.version, Run(exe, "-v").Trim());
+            Assert.Equal("version: " + NetworkDetective.Version.version, Run(exe, "-vf").Trim());
+        }
+
+        [Fact]
+        public void Local_run_writes_the_computer_into_the_cdf_and_the_scan_date()
+        {
+            string dir = NewDir();
+            Run("nddc.exe", "-local", "-silent", "-hipaa", "-workdir", dir, "-outbase", "pc1", "-comment", "first run");
+
+            string cdf = Path.Combine(dir, "pc1.cdf");
+            Assert.True(File.Exists(cdf));
+            Assert.True(DateTime.TryParse(File.ReadAllText(Path.Combine(dir, "scan-date.txt")), out _));
+            Assert.False(File.Exists(Path.Combine(dir, "pc1.s3db")));
+            Assert.Equal("True", QueryResult(cdf, "SELECT cdfRun FROM computers WHERE name = '" + Environment.MachineName + "'"));
+            Assert.Equal("cdf,hipaa", QueryResult(cdf, "SELECT value FROM collectionDetails WHERE property = 'scanType'"));
+            Assert.Equal("first run", QueryResult(cdf, "SELECT value FROM collectionDetails WHERE property = 'comment'"));
+        }
+
+        [Fact]
+        public void Network_run_collects_the_hosts_of_the_ranges_into_the_ndf_and_hides_the_password()
+        {
+            string dir = NewDir();
+            Run("nddc.exe", "-silent", "-workdir", dir, "-outbase", "site1", "-ipranges", "127.0.0.1", "-skipinternet",
+                "-credsuser", "CORP\\admin", "-credspwd", "secret", "-skipad");
+
+            string ndf = Path.Combine(dir, "site1.ndf");
+            Assert.True(File.Exists(ndf));
+            Assert.True(File.Exists(Path.Combine(dir, "site1.s3db")));
+            Assert.Equal(1L, QueryResult(ndf, "SELECT COUNT(*) FROM computers WHERE name = '127.0.0.1'"));
+            string args = (string)QueryResult(ndf, "SELECT value FROM collectionDetails WHERE property = 'args'");
+            Assert.DoesNotContain("secret", args);
+            Assert.Contains("-credspwd *", args);
+        }
+
+        [Fact]
+        public void Network_run_stops_when_the_work_folder_is_missing()
+        {
+            string missing = Path.Combine(NewDir(), "nothere");
+            string output = Run("nddc.exe", "-workdir", missing, "-outbase", "x");
+            Assert.Contains("does not exist", output);
+            Assert.False(Directory.Exists(missing));
+        }
+    }
+}
