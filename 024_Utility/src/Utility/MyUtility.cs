@@ -29,7 +29,7 @@ namespace Utility
     {
         #region Command line arguments
 
-        public static bool ArgHave(List<string> argList, string opt)
+        public static bool ArgHave(this List<string> argList, string opt)
         {
             foreach (string arg in argList)
             {
@@ -58,7 +58,7 @@ namespace Utility
         /// The value is the item after the first opt (compared without case); defaultVal when opt is
         /// absent or is the last item.
         /// </summary>
-        public static string ArgGetString(List<string> args, string opt, string defaultVal)
+        public static string ArgGetString(this List<string> args, string opt, string defaultVal)
         {
             for (int i = 0; i < args.Count; ++i)
             {
