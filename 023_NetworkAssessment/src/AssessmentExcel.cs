@@ -127,7 +127,7 @@ namespace NetworkAssessment
         /// sheet is never produced on this path and the "External Security Vulnerabilities" task
         /// row always shows unchecked.
         /// </summary>
-        public static byte[] GenerateAssessmentExcelBytes(NetworkAssessment data, bool onlySummary, bool makeReadOnly)
+        public static byte[] GenerateAssessmentExcelBytes(NetworkAssessmentModel data, bool onlySummary, bool makeReadOnly)
         {
             System.IO.MemoryStream ms = new System.IO.MemoryStream(); 
             GenerateAssessmentExcelDocument(ms, data, onlySummary, makeReadOnly, null);
@@ -137,7 +137,7 @@ namespace NetworkAssessment
         /// FileMode.Create replaces any existing file. The using block closes the file even if an
         /// exception escapes.
         /// </summary>
-        public static void GenerateAssessmentExcelFile(string fileName, NetworkAssessment data, bool onlySummary, bool makeReadOnly, VulnerabilityScan vulnData)
+        public static void GenerateAssessmentExcelFile(string fileName, NetworkAssessmentModel data, bool onlySummary, bool makeReadOnly, VulnerabilityScan vulnData)
         {
             using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Create))
             {
@@ -149,7 +149,7 @@ namespace NetworkAssessment
         /// for the whole build and restored at the end. Any exception is swallowed, so on failure
         /// the stream may be left empty and the caller gets no error.
         /// </summary>
-        public static void GenerateAssessmentExcelDocument(System.IO.Stream outStream, NetworkAssessment data, bool onlySummary, bool makeReadOnly, VulnerabilityScan vulnData)
+        public static void GenerateAssessmentExcelDocument(System.IO.Stream outStream, NetworkAssessmentModel data, bool onlySummary, bool makeReadOnly, VulnerabilityScan vulnData)
         {
             System.Globalization.CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentCulture;
 
@@ -391,7 +391,7 @@ namespace NetworkAssessment
             return cell1;
         }
 
-        public static void DiscoveryTasks(Workbook book, NetworkAssessment data, VulnerabilityScan vulnData)
+        public static void DiscoveryTasks(Workbook book, NetworkAssessmentModel data, VulnerabilityScan vulnData)
         {
             Worksheet sheet = new Worksheet("Discovery Tasks");
 
@@ -450,7 +450,7 @@ namespace NetworkAssessment
 
             book.Sheets.Add(sheet);
         }
-        public static void AssessmentSummary(Workbook book, NetworkAssessment data)
+        public static void AssessmentSummary(Workbook book, NetworkAssessmentModel data)
         {
             Worksheet sheet = new Worksheet("Assessment Summary");
 
@@ -1074,7 +1074,7 @@ namespace NetworkAssessment
         /// SQL servers come from the assessment as a whole. Only those that resolve to a computer
         /// in this domain get a row, and shading follows the index in the full list.
         /// </summary>
-        public static void SqlServers(Workbook book, Domain domain, NetworkAssessment data)
+        public static void SqlServers(Workbook book, Domain domain, NetworkAssessmentModel data)
         {
             Worksheet sheet = new Worksheet("MS SQL Servers");
             int row = 1;
@@ -1109,7 +1109,7 @@ namespace NetworkAssessment
         /// Loops over every scan record so that the summary cap counts only records that are domain
         /// computers with a web port up.
         /// </summary>
-        public static void WebServers(Workbook book, Domain domain, NetworkAssessment data)
+        public static void WebServers(Workbook book, Domain domain, NetworkAssessmentModel data)
         {
             Worksheet sheet = new Worksheet("Web Servers");
             int row = 1;
@@ -1454,7 +1454,7 @@ namespace NetworkAssessment
         /// Lists scan records flagged as non-AD, with the hostname appended when it differs from
         /// the IP.
         /// </summary>
-        public static void NonAdDevices(Workbook book, NetworkAssessment data)
+        public static void NonAdDevices(Workbook book, NetworkAssessmentModel data)
         {
             Worksheet sheet = new Worksheet("Non AD Devices");
             int row = 1;
@@ -1515,7 +1515,7 @@ namespace NetworkAssessment
         /// chart. Protocol values below 2 read a single list. Higher values read one list per
         /// range.
         /// </summary>
-        public static void MbsaAssessment(Workbook book, NetworkAssessment data)
+        public static void MbsaAssessment(Workbook book, NetworkAssessmentModel data)
         {
             Worksheet sheet = new Worksheet("MBSA");
             int row = 1;
@@ -1730,7 +1730,7 @@ namespace NetworkAssessment
         /// Builds a grid with one row per scanned host and one column per known port. Columns for
         /// ports that no host has open are hidden.
         /// </summary>
-        public static void ListeningPorts(Workbook book, NetworkAssessment data)
+        public static void ListeningPorts(Workbook book, NetworkAssessmentModel data)
         {
             Worksheet sheet = new Worksheet("Listening Ports");
 
@@ -1905,7 +1905,7 @@ namespace NetworkAssessment
         /// Writes one row per computer across all domains, with the hardware and OS columns filled
         /// only when Protocol is 2 or higher.
         /// </summary>
-        public static void ComputerDetails(Workbook book, NetworkAssessment data)
+        public static void ComputerDetails(Workbook book, NetworkAssessmentModel data)
         {
             Worksheet sheet = new Worksheet("Detailed Computer Analysis");
             int row = 1;
@@ -2149,7 +2149,7 @@ namespace NetworkAssessment
         /// Stacks the pie charts vertically on a "Charts" sheet. Any failure, including a chart
         /// that was never built, drops the whole sheet.
         /// </summary>
-        public static void CreateCharts(Workbook book, NetworkAssessment data)
+        public static void CreateCharts(Workbook book, NetworkAssessmentModel data)
         {
             try
             {
@@ -2235,7 +2235,7 @@ namespace NetworkAssessment
         /// Lists MBSA issues per computer for protocol 4 and above, merges each computer's name
         /// cell across its issue rows, and builds the patch chart.
         /// </summary>
-        public static void MbsaPatches(Workbook book, NetworkAssessment data)
+        public static void MbsaPatches(Workbook book, NetworkAssessmentModel data)
         {
             Worksheet sheet = new Worksheet("Patches");
             int row = 1;
@@ -2387,7 +2387,7 @@ namespace NetworkAssessment
         /// Writes one row per host in the external scan. Risk is High if the host has any
         /// vulnerability, Medium if it has only warnings, and Low otherwise.
         /// </summary>
-        public static void VulnerabilitySummary(Workbook book, NetworkAssessment data, VulnerabilityScan vulnData)
+        public static void VulnerabilitySummary(Workbook book, NetworkAssessmentModel data, VulnerabilityScan vulnData)
         {
             if (vulnData == null || vulnData.HostList.Count < 1)
                 return;
@@ -2480,7 +2480,7 @@ namespace NetworkAssessment
         /// Writes one block per host, made of a merged title row, a column header row and one row
         /// per issue.
         /// </summary>
-        public static void VulnerabilityDetails(Workbook book, NetworkAssessment data, VulnerabilityScan vulnData)
+        public static void VulnerabilityDetails(Workbook book, NetworkAssessmentModel data, VulnerabilityScan vulnData)
         {
             if (vulnData == null || vulnData.HostList.Count < 1)
                 return;

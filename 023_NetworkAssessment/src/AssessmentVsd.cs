@@ -67,7 +67,7 @@ namespace NetworkAssessment
         /// file names are fixed, so two exports sharing a working directory would write over each
         /// other.
         /// </summary>
-        public static void GenerateAssessmentDiagramVsdzip(IReportStyle reportStyle, Stream outStream, NetworkAssessment data, string workingDirectory)
+        public static void GenerateAssessmentDiagramVsdzip(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data, string workingDirectory)
         {
             _reportStyle = reportStyle;
             List<Diagram> docList = GenerateAssessmentDiagrams(data, false);
@@ -112,7 +112,7 @@ namespace NetworkAssessment
         /// exception is only logged, so a failure can leave outStream empty or partly written
         /// without telling the caller.
         /// </summary>
-        public static void GenerateAssessmentDiagramDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment data, int reportType = NetworkSiteDiagramReportInt)
+        public static void GenerateAssessmentDiagramDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data, int reportType = NetworkSiteDiagramReportInt)
         {
             _reportStyle = reportStyle;
             // GenerateAssessmentDiagrams always adds the non A/D printer and network device pages,
@@ -253,7 +253,7 @@ namespace NetworkAssessment
 		/// <summary>
 		/// Overload without vulnerability data; passes null for vulnData.
 		/// </summary>
-		public static List<Diagram> GenerateAssessmentDiagrams(NetworkAssessment data, bool onlySummary)
+		public static List<Diagram> GenerateAssessmentDiagrams(NetworkAssessmentModel data, bool onlySummary)
 		{
 			// Default is to not include vuln data
 			return GenerateAssessmentDiagrams(data, onlySummary, null);
@@ -368,7 +368,7 @@ namespace NetworkAssessment
 		/// Finds the first domain holding a computer with the Msba's IP. If no domain matches, both
 		/// outputs stay empty.
 		/// </summary>
-		private static void GetDomainAndHostnameForMsba(NetworkAssessment data, Msba msba, out string domain, out string hostname)
+		private static void GetDomainAndHostnameForMsba(NetworkAssessmentModel data, Msba msba, out string domain, out string hostname)
 		{
 			domain = string.Empty;
 			hostname = string.Empty;
@@ -388,7 +388,7 @@ namespace NetworkAssessment
 		/// inside ranges. Results whose IP matches no computer all share the key "|". Several
 		/// results for one machine are kept in the same list.
 		/// </summary>
-		private static Dictionary<string, List<Msba>> GetMsbaDictionary(NetworkAssessment data)
+		private static Dictionary<string, List<Msba>> GetMsbaDictionary(NetworkAssessmentModel data)
 		{
 			Dictionary<string, List<Msba>> osDictionary = new Dictionary<string, List<Msba>>();
 			foreach (Msba m in data.Msbas)
@@ -433,7 +433,7 @@ namespace NetworkAssessment
         /// return value is the y below the domain level, taken from the last domain, or the input y
         /// when there are no domains.
         /// </summary>
-        public static int AddDomainGraph(Diagram doc, NetworkAssessment data, string selectedOsName, int y, int deviceCount, int nonadprinterCount)
+        public static int AddDomainGraph(Diagram doc, NetworkAssessmentModel data, string selectedOsName, int y, int deviceCount, int nonadprinterCount)
         {
             int levelThreeOffset = y;
             int labelY = y;
@@ -1103,7 +1103,7 @@ namespace NetworkAssessment
         /// when the list is empty. Example: 28 computers fill 4 rows, and the return is
         /// y+60+360+80.
         /// </summary>
-        public static int AddComputerDetails(Diagram doc, NetworkAssessment data, string os, List<Computer> computers, int y)
+        public static int AddComputerDetails(Diagram doc, NetworkAssessmentModel data, string os, List<Computer> computers, int y)
         {
             Dictionary<string, List<Msba>> dict = GetMsbaDictionary(data);
             int origY = y;
@@ -1259,7 +1259,7 @@ namespace NetworkAssessment
         /// Same seven-per-row grid as the computer tiles, showing the printer name and server. data
         /// is not read.
         /// </summary>
-        public static int AddPrinterDetails(Diagram doc, NetworkAssessment data, List<Printer> printers, int y)
+        public static int AddPrinterDetails(Diagram doc, NetworkAssessmentModel data, List<Printer> printers, int y)
         {
             int origY = y;
             Image img = Resources.vsd_printer;
@@ -1311,7 +1311,7 @@ namespace NetworkAssessment
         /// Same grid for printers outside the directory, labelled by IP with server and comment
         /// below.
         /// </summary>
-        public static int AddNonadprinterDetails(Diagram doc, NetworkAssessment data, List<Printer> printers, int y)
+        public static int AddNonadprinterDetails(Diagram doc, NetworkAssessmentModel data, List<Printer> printers, int y)
         {
             int origY = y;
             Image img = Resources.vsd_printer;
@@ -1363,7 +1363,7 @@ namespace NetworkAssessment
         /// Same grid for scan records whose NonAd is not "FALSE". The calling method first replaces
         /// empty NonAd with "TRUE", so this ToUpper call is only safe after that.
         /// </summary>
-        public static int AddDeviceDetails(Diagram doc, NetworkAssessment data, int y)
+        public static int AddDeviceDetails(Diagram doc, NetworkAssessmentModel data, int y)
         {
             int origY = y;
             Image img = Resources.vsd_netdev;
@@ -1415,7 +1415,7 @@ namespace NetworkAssessment
         /// server OS pages and a printer page, then the non A/D printer and network device pages.
         /// Those last two are always added, even with no domains or devices. vulnData is not read.
         /// </summary>
-        public static List<Diagram> GenerateAssessmentDiagrams(NetworkAssessment data, bool onlySummary, VulnerabilityScan vulnData)
+        public static List<Diagram> GenerateAssessmentDiagrams(NetworkAssessmentModel data, bool onlySummary, VulnerabilityScan vulnData)
 		{
 			// order: domain, os, domain, os, etc.
 			List<Diagram> diagrams = new List<Diagram>();

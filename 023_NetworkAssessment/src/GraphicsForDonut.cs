@@ -32,7 +32,7 @@ namespace NetworkAssessment {
 			var bmp = new Bitmap(width * 5, height * 5);
 			// The bitmap is returned to the caller, which then owns and must dispose it; only the
 			// Graphics is disposed here.
-			using (var g = Graphics.FromImage(bmp)) {
+			using (var g = System.Drawing.Graphics.FromImage(bmp)) {
 				InitializeGraphics(g);
 
 				// Font sizes scale with width, so the chart keeps its proportions at any requested
@@ -70,7 +70,7 @@ namespace NetworkAssessment {
 			return path;
 		}
 
-		public static void InitializeGraphics(Graphics g) {
+		public static void InitializeGraphics(System.Drawing.Graphics g) {
 			
 			// Must run before any measuring or drawing so all coordinates are in unscaled units.
 			g.ScaleTransform(5, 5);
@@ -84,7 +84,7 @@ namespace NetworkAssessment {
 		/// Draws one ring segment per nonzero value, clockwise from 12 o'clock, with a 2-degree gap
 		/// after each.
 		/// </summary>
-		private static void DrawDonut(Graphics g, int total, float[] values, Color[] colors, Font totalFont, Font labelFont, GraphicsForDonutLegendValues lv) {
+		private static void DrawDonut(System.Drawing.Graphics g, int total, float[] values, Color[] colors, Font totalFont, Font labelFont, GraphicsForDonutLegendValues lv) {
 			var rectOuter = lv.OuterRect;
 			var rectInner = lv.InnerRect;
 
@@ -125,7 +125,7 @@ namespace NetworkAssessment {
 		/// <summary>
 		/// Draws the count above the caption, both centred on the donut centre.
 		/// </summary>
-		private static void DrawDonutCenterText(Graphics g, int total, Font totalFont, Font labelFont, string totalString, float centerX, float centerY) {
+		private static void DrawDonutCenterText(System.Drawing.Graphics g, int total, Font totalFont, Font labelFont, string totalString, float centerX, float centerY) {
 			string centerText = total.ToString();
 			SizeF totalTextSize = g.MeasureString(centerText, totalFont);
 			SizeF labelTextSize = g.MeasureString(totalString, labelFont);
@@ -144,7 +144,7 @@ namespace NetworkAssessment {
 				(centerY + totalTextSize.Height / 2f) - labelTextSize.Height / 2 + padding / 2);
 		}
 
-		private static void DrawLegend(Graphics g, string[] labels, float[] values, Color[] colors, Font legendFont, Font legendFontBold, GraphicsForDonutLegendValues lv) {
+		private static void DrawLegend(System.Drawing.Graphics g, string[] labels, float[] values, Color[] colors, Font legendFont, Font legendFontBold, GraphicsForDonutLegendValues lv) {
 			
 			// Legend rows follow the order of labels; colors and values need at least as many
 			// entries.
@@ -223,7 +223,7 @@ namespace NetworkAssessment {
 		/// Works out the donut size and legend positions so the legend fits to the right of the
 		/// donut within width.
 		/// </summary>
-		public static GraphicsForDonutLegendValues CalculateLegendValues(Graphics g, int width, int height, string[] labels, float[] values, Font legendFont, Font legendFontBold) {
+		public static GraphicsForDonutLegendValues CalculateLegendValues(System.Drawing.Graphics g, int width, int height, string[] labels, float[] values, Font legendFont, Font legendFontBold) {
 			float textHeight = g.MeasureString("M", legendFont).Height;
 
 			float boxSize = textHeight * 0.75f;

@@ -13,7 +13,6 @@ using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.Issues;
 using NetworkDetectiveHelper;
-using OverridesNA = Overrides.Reports.Util.OverridesNA;
 
 namespace NetworkAssessment
 {

@@ -1,11 +1,9 @@
 using Independentsoft.Office.Word;
-using NetworkAssessment.NMap.Data;
 using NetworkAssessment.Properties;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NmapUtil;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,12 +1,9 @@
-using NetworkAssessment.DataMappers;
-using NetworkAssessment.Finding;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using System.Collections.Generic;
 using static NetworkAssessment.Issue;
-using FilePath = Utility.Util.FilePath;
 
 namespace NetworkAssessment
 {

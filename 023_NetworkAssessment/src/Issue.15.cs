@@ -1,21 +1,16 @@
 using LumenWorks.Framework.IO.Csv;
 using NLog;
-using NetworkAssessment.Dns;
-using NetworkAssessment.Hipaa;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkAssessment.Windows;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
-using static NetworkAssessment.Windows.UserPermissionSpecifications;
 using System.Windows.Forms;
 using ComplianceMonitor.Core;
 using ComplianceMonitor.Core.Models;
-using NetworkAssessment.DotGov;
 
 namespace NetworkAssessment
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Data.Model;
 using NetworkAssessment.Util;
 using NetworkAssessment.IL8N;
 using System.Diagnostics;
@@ -12,8 +11,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.Presentation.XML;
-using NetworkAssessment.Reports.PDF;
 
 #pragma warning disable 0169
 

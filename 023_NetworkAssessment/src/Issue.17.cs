@@ -3,7 +3,6 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkDetective.RTPMDM;
 using System.Data.SQLite;
 using System.IO.Compression;
 using System.Linq;

@@ -1,14 +1,10 @@
 using Independentsoft.Office;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.SBL;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
 using System.Collections.Generic;
 using MindFusion.Charting;
-using NetworkAssessment.Common.Utils.Cipher;
-using NetworkAssessment.U2A.ProfileCaptures;
-using NetworkAssessment.VM;
 
 namespace NetworkAssessment
 {

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using ComplianceMonitor;
 using ComplianceMonitor.Core;
-using static NetworkAssessment.ArbitraryFunctions;
 using static NetworkAssessment.IL8N.IL8NHelper;
 using ITGlueUtil;
 using Ionic.Zip;

@@ -5,7 +5,6 @@ using NetworkAssessment.Reports.GDPR;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.GDPR.Util;
 using NetworkAssessment.Util;
-using BrivoLor.DataCollection.Assessments;
 
 namespace NetworkAssessment
 {

@@ -1,10 +1,6 @@
 using Independentsoft.Office.Word;
 using NetworkAssessment;
-using NetworkAssessment.appsecuritydb;
-using NetworkAssessment.devicedetail;
-using NetworkAssessment.GlausSimpleWrapper;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.iso27002.model;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.GDPR;
 using NetworkAssessment.Reports.GDPR.Util;
@@ -20,13 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Action = System.Action;
-using Category = NetworkAssessment.iso27002.model.Category;
-using CategoryStatus = NetworkAssessment.iso27002.model.CategoryStatus;
 using Font = System.Drawing.Font;
-using Row = NetworkAssessment.iso27002.model.Row;
-using Table = NetworkAssessment.iso27002.model.Table;
-using VirusScanner = NetworkAssessment.devicedetail.VirusScanner;
-using WindowsUpdate = NetworkAssessment.devicedetail.WindowsUpdate;
 
 namespace NetworkAssessment
 {

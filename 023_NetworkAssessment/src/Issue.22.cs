@@ -1,5 +1,3 @@
-using NetworkAssessment.Findings_Impl;
-using NetworkAssessment.Findings_Impl.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Util;
@@ -43,7 +41,7 @@ namespace NetworkAssessment
                 {
                     if (mitigatedIssueDetails.Contains(str))
                     {
-                        AddExtraInformation(issueDetail, str, isMitigated: true);
+                        AddExtraInformation(issueDetail, str, resolved: true);
                     }
                 }
                 catch (Exception)
@@ -54,7 +52,7 @@ namespace NetworkAssessment
             {
                 if (!IssueUtil.ContainsIssueDetailNewLogic(badItemsDetailsWithoutMitigated, str) && !IssueUtil.ContainsIssueDetailNewLogic(mitigatedIssueDetails, str))
                 {
-                    AddExtraInformation(issueDetail, str, isMitigated: true);
+                    AddExtraInformation(issueDetail, str, resolved: true);
                 }
             }
         }
@@ -87,7 +85,7 @@ namespace NetworkAssessment
 						{
 							if (mitigatedIssueDetails.Contains(str))
 							{
-								AddExtraInformation(issueDetail, str, isMitigated: true);
+								AddExtraInformation(issueDetail, str, resolved: true);
 							}
 						}
 						catch (Exception)
@@ -98,7 +96,7 @@ namespace NetworkAssessment
 					{
 						if (!IssueUtil.ContainsIssueDetailNewLogic(badItemsDetailsWithoutMitigated, str) && !IssueUtil.ContainsIssueDetailNewLogic(mitigatedIssueDetails, str))
 						{
-							AddExtraInformation(issueDetail, str, isMitigated: true);
+							AddExtraInformation(issueDetail, str, resolved: true);
 						}
 					}
 				}
@@ -135,7 +133,7 @@ namespace NetworkAssessment
                     string computerExtraInformationString = GetComputerExtraInformationStringNoOsVersion(ad, computerId);
                     if (mitigatedItemsDetails.Contains(computerExtraInformationString))
                     {
-                        AddExtraInformation(issueDetail, computerDetails, isMitigated: true);
+                        AddExtraInformation(issueDetail, computerDetails, resolved: true);
                     }
                 }
                 catch (Exception)
@@ -146,7 +144,7 @@ namespace NetworkAssessment
             {
                 if (!IssueUtil.ContainsIssueDetailNewLogic(badItemsDetailsWithoutMitigated, str) && !IssueUtil.ContainsIssueDetailNewLogic(mitigatedItemsDetails, str))
                 {
-                    AddExtraInformation(issueDetail, str, isMitigated: true);
+                    AddExtraInformation(issueDetail, str, resolved: true);
                 }
             }
         }
@@ -196,7 +194,7 @@ namespace NetworkAssessment
 
 					if (mitigatedItemsDetails.Contains(computerExtraInformationString))
 					{
-						AddExtraInformation(issueDetail, computerDetails, isMitigated: true);
+						AddExtraInformation(issueDetail, computerDetails, resolved: true);
 					}
 				}
 				catch (Exception)
@@ -207,7 +205,7 @@ namespace NetworkAssessment
 			{
 				if (!IssueUtil.ContainsIssueDetailNewLogic(badItemsDetailsWithoutMitigated, str) && !IssueUtil.ContainsIssueDetailNewLogic(mitigatedItemsDetails, str))
 				{
-					AddExtraInformation(issueDetail, str, isMitigated: true);
+					AddExtraInformation(issueDetail, str, resolved: true);
 				}
 			}
 		}

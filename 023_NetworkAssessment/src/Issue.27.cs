@@ -15,14 +15,10 @@ using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
 
 using System.Linq;
-using NetworkDetective.Data;
 using System.Threading;
 using System.Collections.Concurrent;
-using NetworkAssessment.Data.Additionaldata;
 using ComplianceMonitor.Core;
-using static NetworkAssessment.Data.IndividualItemMapCollection;
 using Image = System.Drawing.Image;
-using NetworkAssessment.Util.Compliance.AzAD;
 using NetworkDetectiveHelper;
 
 namespace NetworkAssessment

@@ -330,15 +330,15 @@ namespace NetworkAssessment
         /// </summary>
         public static List<Run> GetIssueRuns(IssueType issueType, VulnerabilityScan vulnData)
         {
-            return GetIssueRuns(issueType, (NetworkAssessment)null, vulnData, (OpenVas5Scan[])null);
+            return GetIssueRuns(issueType, (NetworkAssessmentModel)null, vulnData, (OpenVas5Scan[])null);
         }
 
         public static List<Run> GetIssueRuns(IssueType issueType, OpenVas5Scan[] scans)
         {
-            return GetIssueRuns(issueType, (NetworkAssessment)null, (VulnerabilityScan)null, scans);
+            return GetIssueRuns(issueType, (NetworkAssessmentModel)null, (VulnerabilityScan)null, scans);
         }
 
-        public static List<Run> GetIssueRuns(IssueType issueType, NetworkAssessment data)
+        public static List<Run> GetIssueRuns(IssueType issueType, NetworkAssessmentModel data)
         {
             return GetIssueRuns(issueType, data, (VulnerabilityScan)null, (OpenVas5Scan[])null);
         }

@@ -12,7 +12,7 @@ namespace NetworkAssessment
         /// case yields an empty list. Each run ends with its own spacing, so runs from consecutive
         /// findings can be joined without extra separators.
         /// </summary>
-        private static List<Run> GetIssueRuns(IssueType issueType, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
+        private static List<Run> GetIssueRuns(IssueType issueType, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
         {
             List<Run> issueRuns = new List<Run>();
             switch (issueType)

@@ -1,10 +1,7 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Domain;
-using NetworkAssessment.Reports.Law;
 using NetworkAssessment.Reports.Util;
-using NetworkDetectiveHelper.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,7 +74,7 @@ namespace NetworkAssessment
 			doc.Body.Add(p);
 		}
 
-		public static void AddIssueParagraph(WordDocument doc, IssueType issueType, string leadText, NetworkAssessment data)
+		public static void AddIssueParagraph(WordDocument doc, IssueType issueType, string leadText, NetworkAssessmentModel data)
 		{
 			// With the two trailing nulls, this call resolves to the NetworkAssessment,
 			// VulnerabilityScan, OpenVas5Scan[] overload rather than the SecurityAssessment one.
@@ -166,7 +163,7 @@ namespace NetworkAssessment
 		/// Only the first non-null source is rendered, in the order data, vulnData, scans. If all
 		/// three are null, the paragraph holds only the bold italic lead text.
 		/// </summary>
-		public static void AddIssueParagraph(WordDocument doc, IssueType issueType, string leadText, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
+		public static void AddIssueParagraph(WordDocument doc, IssueType issueType, string leadText, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
 		{
 
 			// The header goes in before the lead paragraph so that it sits above the detail in the

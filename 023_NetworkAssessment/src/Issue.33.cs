@@ -8,7 +8,6 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Report;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;

@@ -1,21 +1,17 @@
 namespace NetworkAssessment {
-    using ComplianceMonitor.Core.ComplianceData.Registry;
     using global::NetworkAssessment.Exchange2.Data;
     using global::NetworkAssessment.Openvas;
     using global::NetworkAssessment.Openvas.OpenVas7;
     using global::NetworkAssessment.Reports.ComplianceMonitor.Util;
-    using global::NetworkAssessment.Reports.Tools;
     using global::NetworkAssessment.Reports.Util;
     using global::NetworkAssessment.SQLite.Data;
     using global::NetworkAssessment.Util;
     using Independentsoft.Office.Word;
-    using NetworkDetectiveHelper.Common.OpenVasWrapper;
-    using NetworkDetectiveHelper.Common.OpenVasWrapper.OpenVas5;
     using System;
     using System.Collections.Generic;
     using System.Drawing;
     using System.Linq;
-    using Utility;
+    using global::Utility;
 
     public partial class Issue {
 
@@ -38,7 +34,7 @@ namespace NetworkAssessment {
             return HasIssue(issueType, null, null, scans);
         }
 
-        public static bool HasIssue(IssueType issueType, NetworkAssessment data) {
+        public static bool HasIssue(IssueType issueType, NetworkAssessmentModel data) {
             return HasIssue(issueType, data, null, null);
         }
 

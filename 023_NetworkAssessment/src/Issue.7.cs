@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Resources;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports;

@@ -6,13 +6,11 @@ using System.Data.Common;
 using NetworkAssessment.Util;
 
 using NetworkAssessment.IL8N;
-using NetworkAssessment.WordUtil;
 using Independentsoft.Office.Word;
 using System.IO;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Reports.Microsoft365;
 using System.Xml.Linq;
 using NetworkAssessment.Reports.Consolidated.Util;
 using NetworkAssessment.Survey.Builders.BDR;

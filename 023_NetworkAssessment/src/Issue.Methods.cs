@@ -5,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using static NetworkAssessment.Issue;
-using static NetworkAssessment.Util.GeneralMethods;
-using static NetworkAssessment.Util.GeneralRiskMethods;
 
 namespace NetworkAssessment
 {

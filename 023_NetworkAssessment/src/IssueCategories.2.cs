@@ -1,4 +1,3 @@
-using NetworkDetective.DataStructures;
 using System.Collections.Generic;
 
 namespace NetworkAssessment

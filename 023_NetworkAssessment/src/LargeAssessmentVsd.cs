@@ -36,7 +36,7 @@ namespace NetworkAssessment
         /// </summary>
         /// <param name="outStream">Out stream.</param>
         /// <param name="data">Data.</param>
-        public static void GenerateAssessmentDiagramDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment data)
+        public static void GenerateAssessmentDiagramDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data)
         {
             _reportStyle = reportStyle;
             try
@@ -125,7 +125,7 @@ namespace NetworkAssessment
         /// </summary>
         /// <param name="doc">Document.</param>
         /// <param name="data">Data.</param>
-        public static void GenerateAssessmentDiagrams(WordDocument doc, NetworkAssessment data, bool onlySummary)
+        public static void GenerateAssessmentDiagrams(WordDocument doc, NetworkAssessmentModel data, bool onlySummary)
         {
             GenerateAssessmentDiagrams(doc, data, onlySummary, null);
         }
@@ -251,7 +251,7 @@ namespace NetworkAssessment
         /// </summary>
         /// <param name="domain">Domain.</param>
         /// <param name="hostname">Hostname.</param>
-        private static void GetDomainAndHostnameForMsba(NetworkAssessment data, Msba msba, out string domain, out string hostname)
+        private static void GetDomainAndHostnameForMsba(NetworkAssessmentModel data, Msba msba, out string domain, out string hostname)
         {
             domain = string.Empty;
             hostname = string.Empty;
@@ -272,7 +272,7 @@ namespace NetworkAssessment
         /// </summary>
         /// <returns>The msba dictionary.</returns>
         /// <param name="data">Data.</param>
-        private static Dictionary<string, List<Msba>> GetMsbaDictionary(NetworkAssessment data)
+        private static Dictionary<string, List<Msba>> GetMsbaDictionary(NetworkAssessmentModel data)
         {
             Dictionary<string, List<Msba>> msbaDict = new Dictionary<string, List<Msba>>();
             foreach (Msba msba in data.Msbas)
@@ -318,7 +318,7 @@ namespace NetworkAssessment
         /// <param name="data">Data.</param>
         /// <param name="selectedOsName">Selected os name.</param>
         /// <param name="y">The y coordinate.</param>
-        public static int AddDomainGraph(Diagram doc, NetworkAssessment data, string selectedOsName, int y, int deviceCount, int nonadprinterCount)
+        public static int AddDomainGraph(Diagram doc, NetworkAssessmentModel data, string selectedOsName, int y, int deviceCount, int nonadprinterCount)
         {
             int maxY = y;
             int initialY = y;
@@ -976,7 +976,7 @@ namespace NetworkAssessment
         /// "domain|computer name". Each computer gets its own image card with its addresses, run
         /// date, risk counts and missing update count.
         /// </summary>
-        public static void AddComputersDetails(WordDocument document, NetworkAssessment data, string os, List<Computer> computers)
+        public static void AddComputersDetails(WordDocument document, NetworkAssessmentModel data, string os, List<Computer> computers)
         {
             Dictionary<string, List<Msba>> msbaDict = GetMsbaDictionary(data);
             Image workstationImg = Properties.Resources.vsd_workstation;
@@ -1124,7 +1124,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static int AddPrinterDetails(Diagram doc, NetworkAssessment data, List<Printer> printers, int y)
+        public static int AddPrinterDetails(Diagram doc, NetworkAssessmentModel data, List<Printer> printers, int y)
         {
             int maxY = y;
             Image printerImg = Properties.Resources.vsd_printer;
@@ -1174,7 +1174,7 @@ namespace NetworkAssessment
             return maxY;
         }
 
-        public static int AddNonadprinterDetails(Diagram doc, NetworkAssessment data, List<Printer> printers, int y)
+        public static int AddNonadprinterDetails(Diagram doc, NetworkAssessmentModel data, List<Printer> printers, int y)
         {
             int maxY = y;
             Image printerImg = Properties.Resources.vsd_printer;
@@ -1223,7 +1223,7 @@ namespace NetworkAssessment
             return maxY;
         }
 
-        public static int AddDeviceDetails(Diagram doc, NetworkAssessment data, int y)
+        public static int AddDeviceDetails(Diagram doc, NetworkAssessmentModel data, int y)
         {
             int maxY = y;
             Image deviceImg = Properties.Resources.vsd_netdev;
@@ -1280,7 +1280,7 @@ namespace NetworkAssessment
         /// </summary>
         /// <param name="document">Document.</param>
         /// <param name="data">Data.</param>
-        public static void GenerateAssessmentDiagrams(WordDocument document, NetworkAssessment data, bool onlySummary, VulnerabilityScan vulnData)
+        public static void GenerateAssessmentDiagrams(WordDocument document, NetworkAssessmentModel data, bool onlySummary, VulnerabilityScan vulnData)
         {
             // The thread culture sets the short date shown by RunDate.ToString("d") in the
             // computer details. With no culture on the data it falls back to en-US. A culture name

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace NetworkAssessment
 {
-	public class NetworkAssessment : Diffable
+	public class NetworkAssessmentModel : Diffable
 	{
 		private bool havePwdLastSet = false;
 		public bool HavePwdLastSet
@@ -2156,7 +2156,7 @@ namespace NetworkAssessment
 
 		public static string CleanUpString(string inStr)
 		{
-			return Reports.OfficeApiUtil.CleanUpString(inStr);
+			return OfficeApiUtil.CleanUpString(inStr);
 		}
 
 		/// <summary>

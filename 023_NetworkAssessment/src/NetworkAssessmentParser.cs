@@ -11,7 +11,7 @@ namespace NetworkAssessment
 {
     public class NetworkAssessmentParser
     {
-        public static NetworkAssessment ParseXml(byte[] xmlString)
+        public static NetworkAssessmentModel ParseXml(byte[] xmlString)
         {
             MemoryStream s = new MemoryStream();
             s.Write(xmlString, 0, xmlString.Length);
@@ -47,7 +47,7 @@ namespace NetworkAssessment
         private const uint PRINTER_ATTRIBUTE_MACHINE      = 0x00080000;
         private const uint PRINTER_ATTRIBUTE_FRIENDLY_NAME = 0x00100000;
 
-        public static NetworkAssessment ParseXmlDocument(XmlDocument xDoc)
+        public static NetworkAssessmentModel ParseXmlDocument(XmlDocument xDoc)
         {
             // The DNS-to-computer map is static and shared by every parse. Clearing it stops names
             // from an earlier document matching computers in this one.
@@ -58,7 +58,7 @@ namespace NetworkAssessment
             CultureInfo saveCulture = Thread.CurrentThread.CurrentCulture;
             
             //Create the NetworkAssessment object that will hold all our parsed info
-            NetworkAssessment assessment = new NetworkAssessment();
+            NetworkAssessmentModel assessment = new NetworkAssessmentModel();
 
             //Get the root node
             XmlNodeList rootNodes = xDoc.GetElementsByTagName("Root");
@@ -176,7 +176,7 @@ namespace NetworkAssessment
         /// needs every domain and scan record loaded. Product mapping runs last so it sees the
         /// computers attached to scan records by SetNonAD.
         /// </summary>
-        public static void DoFinalParseTasks(NetworkAssessment rValue)
+        public static void DoFinalParseTasks(NetworkAssessmentModel rValue)
         {
             foreach (Domain d in rValue.Domains)
                 DoCommonDomainTasks(d);
@@ -195,7 +195,7 @@ namespace NetworkAssessment
         /// overwrites any value read from the document. For hosts outside AD, the computer's empty
         /// IP and name are filled from the scan.
         /// </summary>
-        public static void SetNonAD(NetworkAssessment data)
+        public static void SetNonAD(NetworkAssessmentModel data)
         {
             foreach (ScanRecord sr in data.ScanRecords)
             {
@@ -240,7 +240,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessInternetAccess(XmlNode internetAccessNode, NetworkAssessment assessment)
+        public static void ProcessInternetAccess(XmlNode internetAccessNode, NetworkAssessmentModel assessment)
         {
             assessment.InternetAccess = new InternetAccess();
             foreach (XmlNode node in internetAccessNode.ChildNodes)
@@ -272,7 +272,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessMsba(XmlNode msbaNode, NetworkAssessment assessment)
+        public static void ProcessMsba(XmlNode msbaNode, NetworkAssessmentModel assessment)
         {
             assessment.Msbas = new  List<Msba>();
             foreach (XmlNode node in msbaNode.ChildNodes)
@@ -300,7 +300,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessMbsaRanges(XmlNode mbsaRangesNode, NetworkAssessment assessment)
+        public static void ProcessMbsaRanges(XmlNode mbsaRangesNode, NetworkAssessmentModel assessment)
         {
             // Reports with protocol below 5 use the older structured layout. The protocol element
             // must come before mbsas in the document, because child nodes are handled in order and
@@ -358,7 +358,7 @@ namespace NetworkAssessment
             } 
        }
 
-        public static void ProcessMbsaRangesOld(XmlNode mbsaRangesNode, NetworkAssessment assessment)
+        public static void ProcessMbsaRangesOld(XmlNode mbsaRangesNode, NetworkAssessmentModel assessment)
         {
             assessment.MsbaRanges = new List<MsbaRange>();
             foreach (XmlNode node in mbsaRangesNode.ChildNodes)
@@ -428,7 +428,7 @@ namespace NetworkAssessment
 
 
 
-        public static void ProcessOptions(XmlNode optionNode, NetworkAssessment assessment)
+        public static void ProcessOptions(XmlNode optionNode, NetworkAssessmentModel assessment)
         {
             foreach (XmlNode node in optionNode.ChildNodes)
             {
@@ -475,7 +475,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessEventLogs(XmlNode eventlogNode, NetworkAssessment assessment)
+        public static void ProcessEventLogs(XmlNode eventlogNode, NetworkAssessmentModel assessment)
         {
             assessment.EventLogs = new List<EventLog>();
             foreach (XmlNode child in eventlogNode.ChildNodes)
@@ -485,7 +485,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessEventLog(XmlNode baseNode, NetworkAssessment assessment)
+        public static void ProcessEventLog(XmlNode baseNode, NetworkAssessmentModel assessment)
         {
             try
             {
@@ -543,7 +543,7 @@ namespace NetworkAssessment
             catch { }
         }
 
-        public static void ProcessWhois(XmlNode whoisNode, NetworkAssessment assessment)
+        public static void ProcessWhois(XmlNode whoisNode, NetworkAssessmentModel assessment)
         {
             foreach (XmlNode child in whoisNode.ChildNodes)
             {
@@ -554,7 +554,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessExternalDomains(XmlNode externalDomainsNode, NetworkAssessment assessment)
+        public static void ProcessExternalDomains(XmlNode externalDomainsNode, NetworkAssessmentModel assessment)
         {
             assessment.ExternalDomains = new List<ExternalDomain>();
             foreach (XmlNode child in externalDomainsNode.ChildNodes)
@@ -564,7 +564,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessExternalDomain(XmlNode baseNode, NetworkAssessment assessment)
+        public static void ProcessExternalDomain(XmlNode baseNode, NetworkAssessmentModel assessment)
         {
             try
             {
@@ -616,7 +616,7 @@ namespace NetworkAssessment
             catch { }
         }
 
-        public static void ProcessMx(XmlNode mxrecordNode, NetworkAssessment assessment)
+        public static void ProcessMx(XmlNode mxrecordNode, NetworkAssessmentModel assessment)
         {
             assessment.MxRecords = new List<DnsRecord>();
             foreach (XmlNode child in mxrecordNode.ChildNodes)
@@ -644,7 +644,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessNetwork(XmlNode networkNode, NetworkAssessment assessment)
+        public static void ProcessNetwork(XmlNode networkNode, NetworkAssessmentModel assessment)
         {
             assessment.ScanRecords = new List<ScanRecord>();
             foreach (XmlNode node in networkNode.ChildNodes)
@@ -654,7 +654,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessNetworkRecord(XmlNode baseNode, NetworkAssessment assessment)
+        public static void ProcessNetworkRecord(XmlNode baseNode, NetworkAssessmentModel assessment)
         {
             try
             {
@@ -951,7 +951,7 @@ namespace NetworkAssessment
                 data.Add(key, value);
         }
 
-        public static void ProcessSqlServers(XmlNode sqlserversNode, NetworkAssessment assessment)
+        public static void ProcessSqlServers(XmlNode sqlserversNode, NetworkAssessmentModel assessment)
         {
             assessment.SqlServers = new List<SqlServer>();
             foreach (XmlNode node in sqlserversNode)
@@ -963,7 +963,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessSqlServer(XmlNode baseNode, NetworkAssessment assessment)
+        public static void ProcessSqlServer(XmlNode baseNode, NetworkAssessmentModel assessment)
         {
             try
             {
@@ -1005,7 +1005,7 @@ namespace NetworkAssessment
             catch { }
         }
 
-        public static void ProcessDomains(XmlNode domainsNode, NetworkAssessment assessment)
+        public static void ProcessDomains(XmlNode domainsNode, NetworkAssessmentModel assessment)
         {
             assessment.Domains = new List<Domain>();
             foreach(XmlNode node in domainsNode.ChildNodes)
@@ -1016,7 +1016,7 @@ namespace NetworkAssessment
         }
 
 
-        public static void ProcessDomain(XmlNode baseNode, NetworkAssessment assessment)
+        public static void ProcessDomain(XmlNode baseNode, NetworkAssessmentModel assessment)
         {
             try
             {
@@ -1639,7 +1639,7 @@ namespace NetworkAssessment
             catch {}
         }
 
-        public static void ProcessUsers(XmlNode domainNode, Domain d, NetworkAssessment assessment)
+        public static void ProcessUsers(XmlNode domainNode, Domain d, NetworkAssessmentModel assessment)
         {
             d.Users = new List<User>();
             foreach (XmlNode node in domainNode.ChildNodes)
@@ -1649,7 +1649,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessUser(XmlNode baseNode, Domain d, NetworkAssessment assessment)
+        public static void ProcessUser(XmlNode baseNode, Domain d, NetworkAssessmentModel assessment)
         {
             try
             {
@@ -1718,7 +1718,7 @@ namespace NetworkAssessment
 
         }
 
-        public static Computer ParseComputerNode(XmlNode computerNode, NetworkAssessment assessment, ref bool haveLogonEvents, ref bool haveLogonEventFailure)
+        public static Computer ParseComputerNode(XmlNode computerNode, NetworkAssessmentModel assessment, ref bool haveLogonEvents, ref bool haveLogonEventFailure)
         {
             Computer c = new Computer();
             c.Shares = new List<Share>();
@@ -2722,7 +2722,7 @@ namespace NetworkAssessment
             return c;
         }
 
-        public static void ProcessComputers(XmlNode domainNode, Domain d, NetworkAssessment assessment)
+        public static void ProcessComputers(XmlNode domainNode, Domain d, NetworkAssessmentModel assessment)
         {
             d.Computers = new List<Computer>();
             foreach (XmlNode node in domainNode.ChildNodes)
@@ -2837,7 +2837,7 @@ namespace NetworkAssessment
         }
 
 
-        public static void ProcessArpTable(XmlNode arpTableNode, NetworkAssessment assessment)
+        public static void ProcessArpTable(XmlNode arpTableNode, NetworkAssessmentModel assessment)
         {
             try
             {
@@ -2920,7 +2920,7 @@ namespace NetworkAssessment
             return rval;
         }
 
-        public static void ProcessNdts(XmlNode parentNode, NetworkAssessment assessment)
+        public static void ProcessNdts(XmlNode parentNode, NetworkAssessmentModel assessment)
         {
             CultureInfo originalCulture = Thread.CurrentThread.CurrentCulture;
             // Forces en-US so that double.TryParse reads "." as the decimal point in the tool
@@ -3650,7 +3650,7 @@ namespace NetworkAssessment
             return rValue.ToArray();
         }
 
-        public static void MapServiceProductsForComputers(NetworkAssessment data)
+        public static void MapServiceProductsForComputers(NetworkAssessmentModel data)
         {
             string localFile = "detectbyservice.txt";
             string[] lines = new string[0];
@@ -3942,7 +3942,7 @@ namespace NetworkAssessment
        }
 
 
-        public static void ProcessDhcpServers(XmlNode parentNode, NetworkAssessment assessment)
+        public static void ProcessDhcpServers(XmlNode parentNode, NetworkAssessmentModel assessment)
         {
             foreach (XmlNode child in parentNode.ChildNodes)
             {
@@ -3951,7 +3951,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessDhcpServer(XmlNode baseNode, NetworkAssessment assessment)
+        public static void ProcessDhcpServer(XmlNode baseNode, NetworkAssessmentModel assessment)
         {
             try
             {
@@ -4022,7 +4022,7 @@ namespace NetworkAssessment
         /// Map app to any computer that has it installed
         /// </summary>
 
-        public static void MapAppProductsForComputers(NetworkAssessment data)
+        public static void MapAppProductsForComputers(NetworkAssessmentModel data)
         {
             // Lines need three tab-separated fields: codes, app name or regex, and product name.
             // Without the file, no app products are mapped.
@@ -4150,7 +4150,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void SortGroupsAndUsers(NetworkAssessment data)
+        public static void SortGroupsAndUsers(NetworkAssessmentModel data)
         {
             try
             {
@@ -4170,7 +4170,7 @@ namespace NetworkAssessment
         /// Runs after sorting and after all domains are parsed. Group membership is stored as
         /// display names in ProcessGroup, so the users list must be complete first.
         /// </summary>
-        public static void SetGroupsForUser(NetworkAssessment data)
+        public static void SetGroupsForUser(NetworkAssessmentModel data)
         {
             foreach (Domain d in data.Domains)
             {
@@ -4365,7 +4365,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void ProcessRanAs(XmlNode parentNode, NetworkAssessment assessment)
+        public static void ProcessRanAs(XmlNode parentNode, NetworkAssessmentModel assessment)
         {
             foreach (XmlNode node in parentNode.ChildNodes)
             {
@@ -4452,7 +4452,7 @@ namespace NetworkAssessment
             c.Os.DepAvailable = Utility.GetXPathValue(parentNode, "depavailable", "");
         }
 
-        public static void SortDomains(NetworkAssessment data)
+        public static void SortDomains(NetworkAssessmentModel data)
         {
             try
             {

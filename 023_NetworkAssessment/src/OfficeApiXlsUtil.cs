@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
-using ChartWizard;
 using Independentsoft.Office;
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
@@ -9,7 +8,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using NetworkAssessment.style;
 using NLog;
-using NetworkAssessment.utility;
 
 namespace NetworkAssessment
 {

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using ProtoBuf;
-using Wintellect.Sterling.Networking;
 
 namespace NetworkAssessment
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using NetworkAssessment.SQLite.Data;
 using ProtoBuf;
-using Wintellect.Sterling.Networking;
 
 namespace NetworkAssessment
 {

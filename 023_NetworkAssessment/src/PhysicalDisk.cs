@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using NetworkAssessment.SQLite.Data;
 using ProtoBuf;
-using Wintellect.Sterling.Networking;
 
 namespace NetworkAssessment
 {

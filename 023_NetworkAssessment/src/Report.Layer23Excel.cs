@@ -73,7 +73,7 @@ namespace NetworkAssessment
 
         }
 
-        public static byte[] GenerateAssessmentExcelBytes(IReportStyle reportStyle, NetworkAssessment data)
+        public static byte[] GenerateAssessmentExcelBytes(IReportStyle reportStyle, NetworkAssessmentModel data)
         {
             var stream = new MemoryStream();
             GenerateAssessmentExcelDocument(reportStyle, stream, data);
@@ -81,7 +81,7 @@ namespace NetworkAssessment
             return stream.ToArray();
         }
 
-        public static void GenerateAssessmentExcelDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment data)
+        public static void GenerateAssessmentExcelDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data)
         {
             var orgCulture = Thread.CurrentThread.CurrentCulture;
             _reportStyle = reportStyle;
@@ -134,7 +134,7 @@ namespace NetworkAssessment
             if (row % 2 == 0) format = _formatProfileAlt;
             ReportExcel.AddToSheet(ref sheet, row++, new[] { tag, val, "", "", "", "" }, format);
         }
-        public static void AddDevice(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessment data, NetworkDevice nd, Dictionary<string, MacAddressMap> macAddressMap)
+        public static void AddDevice(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessmentModel data, NetworkDevice nd, Dictionary<string, MacAddressMap> macAddressMap)
         {
             // One worksheet per device, named from its IP and name.
             var sheet = ReportExcel.CreateWorksheet(ReportLayer23Detailed.GetDeviceIpAndName(nd));

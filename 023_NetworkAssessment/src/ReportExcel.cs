@@ -152,7 +152,7 @@ namespace NetworkAssessment
 
         // CellFormat cache section END
 
-        public static byte[] GenerateAssessmentExcelBytes(global::NetworkAssessment.style.IReportStyle reportStyle, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, bool onlySummary, bool makeReadOnly, bool haveSecAss)
+        public static byte[] GenerateAssessmentExcelBytes(global::NetworkAssessment.style.IReportStyle reportStyle, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, bool onlySummary, bool makeReadOnly, bool haveSecAss)
         {
             // GenerateAssessmentExcelBytes buffers the workbook in memory and returns it as a byte
             // array; an empty array means generation failed.
@@ -167,7 +167,7 @@ namespace NetworkAssessment
         /// Writes the whole workbook to outStream. The thread culture is switched to the
         /// assessment's culture for the run and restored afterwards, even when a step throws.
         /// </summary>
-        public static void GenerateAssessmentExcelDocument(global::NetworkAssessment.style.IReportStyle reportStyle, Stream outStream, NetworkAssessment data, bool onlySummary, bool makeReadOnly, VulnerabilityScan vulnData, OpenVas5Scan[] scans, bool haveSecAss)
+        public static void GenerateAssessmentExcelDocument(global::NetworkAssessment.style.IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data, bool onlySummary, bool makeReadOnly, VulnerabilityScan vulnData, OpenVas5Scan[] scans, bool haveSecAss)
         {
             // Captured before anything changes so the finally-style restore after the catch can
             // put it back.
@@ -471,7 +471,7 @@ namespace NetworkAssessment
             return cell;
         }
 
-        public static void DiscoveryTasks(Workbook book, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
+        public static void DiscoveryTasks(Workbook book, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
         {
             Independentsoft.Office.Spreadsheet.Worksheet sheet = CreateWorksheet(IL8NHelper._getstring(category, "S6", "Discovery Tasks"));
 
@@ -614,7 +614,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AssessmentSummary(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
+        public static void AssessmentSummary(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
         {
             Independentsoft.Office.Spreadsheet.Worksheet sheet = CreateWorksheet(IL8NHelper._getstring(category, "S45", "Assessment Summary"));
 
@@ -901,7 +901,7 @@ namespace NetworkAssessment
         /// The Users sheet has six columns when password-last-set data exists and four otherwise.
         /// The header, data rows and widths all branch on the same flag so they stay aligned.
         /// </summary>
-        public static void Users(Workbook book, Domain domain, NetworkAssessment data, global::NetworkAssessment.style.IReportStyle reportStyle)
+        public static void Users(Workbook book, Domain domain, NetworkAssessmentModel data, global::NetworkAssessment.style.IReportStyle reportStyle)
         {
             Independentsoft.Office.Spreadsheet.Worksheet sheet = CreateWorksheet(IL8NHelper._getstring(category, "S49", "Users") + "-" + domain.shortName);
             int row = 1;
@@ -1400,7 +1400,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void NonAdDevices(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessment data)
+        public static void NonAdDevices(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessmentModel data)
         {
             Independentsoft.Office.Spreadsheet.Worksheet sheet = CreateWorksheet(IL8NHelper._getstring(category, "S100", "Non AD Devices"));
 
@@ -1468,7 +1468,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void MbsaAssessment(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessment data)
+        public static void MbsaAssessment(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessmentModel data)
         {
             Independentsoft.Office.Spreadsheet.Worksheet sheet = CreateWorksheet(IL8NHelper._getstring(category, "S103", "Password Strength Assessment"));
             int row = 1;
@@ -1697,7 +1697,7 @@ namespace NetworkAssessment
             sheet[col, row] = cell;
         }
 
-        public static void ComputerDetails(Workbook book, NetworkAssessment data, global::NetworkAssessment.style.IReportStyle reportStyle)
+        public static void ComputerDetails(Workbook book, NetworkAssessmentModel data, global::NetworkAssessment.style.IReportStyle reportStyle)
         {
             Independentsoft.Office.Spreadsheet.Worksheet sheet = CreateWorksheet(IL8NHelper._getstring(category, "S108", "Detailed Computer Analysis"));
 
@@ -1898,7 +1898,7 @@ namespace NetworkAssessment
                         for (int i = 0; i < 16; i++) columns.Add("");
                     }
 
-                    string osText = NetworkAssessment.GetOsSpecificText(comp);
+                    string osText = NetworkAssessmentModel.GetOsSpecificText(comp);
                     columns.Add(osText);
 
                     CellFormat format = _formatTop;
@@ -1916,7 +1916,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void CreateCharts(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessment data)
+        public static void CreateCharts(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessmentModel data)
         {
             try
             {
@@ -1999,7 +1999,7 @@ namespace NetworkAssessment
             }
         }
 
-        public static void MbsaPatches(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessment data)
+        public static void MbsaPatches(Independentsoft.Office.Spreadsheet.Workbook book, NetworkAssessmentModel data)
         {
             Independentsoft.Office.Spreadsheet.Worksheet sheet = CreateWorksheet(IL8NHelper._getstring(category, "S139", "Patches"));
             int row = 1;
@@ -2138,7 +2138,7 @@ namespace NetworkAssessment
             return user;
         }
 
-        public static void VulnerabilitySummary(Workbook book, NetworkAssessment data, VulnerabilityScan vulnData)
+        public static void VulnerabilitySummary(Workbook book, NetworkAssessmentModel data, VulnerabilityScan vulnData)
         {
             if (vulnData == null || vulnData.HostList.Count < 1)
                 return;
@@ -2239,7 +2239,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void VulnerabilityDetails(Workbook book, NetworkAssessment data, VulnerabilityScan vulnData)
+        public static void VulnerabilityDetails(Workbook book, NetworkAssessmentModel data, VulnerabilityScan vulnData)
         {
             if (vulnData == null || vulnData.HostList.Count < 1)
                 return;
@@ -2400,7 +2400,7 @@ namespace NetworkAssessment
             return fmt;
         }
 
-        public static void AddSqlServersSection(Workbook book, NetworkAssessment data)
+        public static void AddSqlServersSection(Workbook book, NetworkAssessmentModel data)
         {
             List<SqlServer> ento = new List<SqlServer>();
 
@@ -2482,7 +2482,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AddWebServersSection(Workbook book, NetworkAssessment data)
+        public static void AddWebServersSection(Workbook book, NetworkAssessmentModel data)
         {
             Dictionary<String, List<WebServer>> domains = data.GetAllWebServers();
 
@@ -2549,7 +2549,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AddTimeServersSection(Workbook book, NetworkAssessment data)
+        public static void AddTimeServersSection(Workbook book, NetworkAssessmentModel data)
         {
             Dictionary<string, List<TimeServer>> domains = data.GetAllTimeServers();
 
@@ -2607,7 +2607,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AddExchangeServersSection(Workbook book, NetworkAssessment data)
+        public static void AddExchangeServersSection(Workbook book, NetworkAssessmentModel data)
         {
             Dictionary<String, List<ExchangeServer>> domains = data.GetAllExchangeServers();
 
@@ -2665,7 +2665,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AddPrinterSection(Workbook book, NetworkAssessment data)
+        public static void AddPrinterSection(Workbook book, NetworkAssessmentModel data)
         {
             try
             {
@@ -2867,7 +2867,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AddNetworkSharesSection(Workbook book, NetworkAssessment data)
+        public static void AddNetworkSharesSection(Workbook book, NetworkAssessmentModel data)
         {
             Dictionary<String, List<NetworkShares>> domains = data.GetAllNetworkShares();
 
@@ -2936,7 +2936,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AddListeningPortsSection(Workbook book, NetworkAssessment data)
+        public static void AddListeningPortsSection(Workbook book, NetworkAssessmentModel data)
         {
             Dictionary<string, List<ScanRecord>> domains = data.GetAllListeningPorts();
 
@@ -2964,7 +2964,7 @@ namespace NetworkAssessment
             if (noneList != null) ListeningPorts(book, IL8NHelper._getstring(category, "S158", "No Domain"), noneList, data);
         }
 
-        public static void ListeningPorts(Workbook book, string domainName, List<ScanRecord> all, NetworkAssessment data)
+        public static void ListeningPorts(Workbook book, string domainName, List<ScanRecord> all, NetworkAssessmentModel data)
         {
             Independentsoft.Office.Spreadsheet.Worksheet sheet = CreateWorksheet(IL8NHelper._getstring(category, "S114", "Listening Ports") + "-" + domainName);
 
@@ -3093,7 +3093,7 @@ namespace NetworkAssessment
             {
                 ScanRecord rec = (ScanRecord)all[i];
 
-                string newIp = NetworkAssessment.MakeSortableIp(rec.Ip);
+                string newIp = NetworkAssessmentModel.MakeSortableIp(rec.Ip);
                 if (!keypair.ContainsKey(newIp))
                     keypair.Add(newIp, rec);
             }
@@ -3212,7 +3212,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AddMajorAppsSection2(Workbook book, NetworkAssessment data)
+        public static void AddMajorAppsSection2(Workbook book, NetworkAssessmentModel data)
         {
             try
             {
@@ -3334,7 +3334,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void VulnerabilitySummary(Workbook book, NetworkAssessment data, OpenVas5Scan[] scans)
+        public static void VulnerabilitySummary(Workbook book, NetworkAssessmentModel data, OpenVas5Scan[] scans)
         {
             if (scans == null || scans.Length < 1)
                 return;
@@ -3420,7 +3420,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void VulnerabilityDetails(Workbook book, NetworkAssessment data, OpenVas5Scan[] scans)
+        public static void VulnerabilityDetails(Workbook book, NetworkAssessmentModel data, OpenVas5Scan[] scans)
         {
             if (scans == null || scans.Length < 1)
                 return;
@@ -3492,7 +3492,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AddEndpointSecurityAndBackupSection(Workbook book, NetworkAssessment data)
+        public static void AddEndpointSecurityAndBackupSection(Workbook book, NetworkAssessmentModel data)
         {
             // all is not cleared between domains, so each domain's sheet also contains the
             // computers of the domains before it.
@@ -3592,7 +3592,7 @@ namespace NetworkAssessment
                 List<SecurityCenter> s_fw_list = new List<SecurityCenter>();
                 List<SecurityCenter> s_bup_list = new List<SecurityCenter>();
 
-                NetworkAssessment.GetEndpointSoftware(comp, ref s_av_list, ref s_spy_list, ref s_fw_list, ref s_bup_list);
+                NetworkAssessmentModel.GetEndpointSoftware(comp, ref s_av_list, ref s_spy_list, ref s_fw_list, ref s_bup_list);
 
                 // A computer takes as many rows as its longest product list, and at least one.
                 int rowcnt = Math.Max(s_spy_list.Count, s_av_list.Count);
@@ -3859,7 +3859,7 @@ namespace NetworkAssessment
             book.Sheets.Add(sheet);
         }
 
-        public static void AddDhcpServersSection(Workbook book, NetworkAssessment data)
+        public static void AddDhcpServersSection(Workbook book, NetworkAssessmentModel data)
         {
             List<Dhcp> all = new List<Dhcp>();
 
@@ -4008,7 +4008,7 @@ namespace NetworkAssessment
             InheritedAce = 0x10,
         }
 
-        public static void AddHyperVServersSection(Workbook book, NetworkAssessment data)
+        public static void AddHyperVServersSection(Workbook book, NetworkAssessmentModel data)
         {
             Dictionary<string, List<Computer>> all = data.GetAllHyperVServers();
 
@@ -4077,7 +4077,7 @@ namespace NetworkAssessment
                     CellFormat format = _formatLeft;
                     if (i % 2 == 1) format = _formatAlt;
 
-                    string stateString = NetworkAssessment.HyperVGetStateString(guest.enabledState);
+                    string stateString = NetworkAssessmentModel.HyperVGetStateString(guest.enabledState);
 
                     string CompName = "";
                     if (j == 0) CompName = host.hostName;

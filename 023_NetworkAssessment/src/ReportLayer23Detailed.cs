@@ -1,5 +1,4 @@
 using Ionic.Zip;
-using NetworkAssessment.Helpers;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using System;
@@ -48,7 +47,7 @@ namespace NetworkAssessment
 
         static NetworkAssessment.style.IReportStyle _reportStyle = null;
 
-        public static byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessment data)
+        public static byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessmentModel data)
         {
             // Returns whatever the generator wrote; the array is empty if generation failed before
             // saving.
@@ -57,7 +56,7 @@ namespace NetworkAssessment
             return ms.ToArray();
         }
 
-        public static void GenerateAssessmentDocument(style.IReportStyle reportStyle, Stream outStream, NetworkAssessment data)
+        public static void GenerateAssessmentDocument(style.IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data)
         {
             System.Globalization.CultureInfo origCulture = Thread.CurrentThread.CurrentCulture;
             // The style is kept in a static field, so it is shared by every report generated from
@@ -384,7 +383,7 @@ namespace NetworkAssessment
         /// Each device section is a heading with its number and name, the profile table, then the
         /// ports table.
         /// </summary>
-        private static void AddDevice(WordDocument doc, NetworkDevice nd, Dictionary<string, MacAddressMap> macAddressMap, NetworkAssessment data, string section)
+        private static void AddDevice(WordDocument doc, NetworkDevice nd, Dictionary<string, MacAddressMap> macAddressMap, NetworkAssessmentModel data, string section)
         {
             OfficeApiUtil.AddParagraph(doc, section + " - " + GetDeviceIpAndName(nd), "Heading11", _defaultFontName);
             OfficeApiUtil.AddEmptyParagraph(doc, 1);
@@ -436,7 +435,7 @@ namespace NetworkAssessment
             doc.Body.Add(table);
         }
 
-        private static void AddPortsTable(WordDocument doc, NetworkDevice nd, Dictionary<string, MacAddressMap> macAddressMap, NetworkAssessment data)
+        private static void AddPortsTable(WordDocument doc, NetworkDevice nd, Dictionary<string, MacAddressMap> macAddressMap, NetworkAssessmentModel data)
         {
             ScanRecord sr = nd.scanRecord;
             Table table = new Table(StandardBorderStyle.Single);

@@ -48,7 +48,7 @@ namespace NetworkAssessment
         /// Returns an empty array when document generation fails, because
         /// GenerateAssessmentDiagramDocument swallows its exceptions.
         /// </summary>
-        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessment data)
+        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel data)
         {
             MemoryStream ms = new MemoryStream();
             GenerateAssessmentDiagramDocument(reportStyle, ms, data);
@@ -59,7 +59,7 @@ namespace NetworkAssessment
         /// Renders the full map centred on a white width x height canvas while keeping the aspect
         /// ratio. Returns PNG bytes despite the name, or null on any failure.
         /// </summary>
-        public static byte[] GenerateAssessmentDiagramJpegBytes(NetworkAssessment data, float width, float height)
+        public static byte[] GenerateAssessmentDiagramJpegBytes(NetworkAssessmentModel data, float width, float height)
         {
             try
             {
@@ -97,7 +97,7 @@ namespace NetworkAssessment
             OfficeApiUtil.AddEmptyParagraph(body);
         }
 
-        public static void GenerateAssessmentDiagramDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment data)
+        public static void GenerateAssessmentDiagramDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data)
         {
             // Saved before the swap so the thread culture can be restored at the end, including
             // after a failed build, since the catch below only logs.
@@ -359,7 +359,7 @@ namespace NetworkAssessment
         /// Side effects: sets shapeNode on every ScanRecord placed in this diagram and recounts
         /// data.fullDiagramElementsCreate.
         /// </summary>
-        public static Diagram GenerateFullDiagram(NetworkAssessment data)
+        public static Diagram GenerateFullDiagram(NetworkAssessmentModel data)
         {
             Dictionary<string, MacAddressMap> macAddressMap = data.GetMacAddressMapping();
             Diagram doc = new Diagram();
@@ -458,7 +458,7 @@ namespace NetworkAssessment
         }
 
         static System.Drawing.Color majorDeviceColor = System.Drawing.Color.FromArgb(255, 255, 255);
-        public static void BuildNetworkDiagram(Diagram doc, NetworkAssessment data, Dictionary<string, MacAddressMap> macAddressMap)
+        public static void BuildNetworkDiagram(Diagram doc, NetworkAssessmentModel data, Dictionary<string, MacAddressMap> macAddressMap)
         {
             // The count covers switches, attached devices and hub nodes, but not devices first
             // added by the switch-to-switch pass. It drives the sub-divided map threshold.
@@ -659,7 +659,7 @@ namespace NetworkAssessment
 
         }
 
-        public static Diagram GenerateMajorDevicesDiagram(NetworkAssessment data)
+        public static Diagram GenerateMajorDevicesDiagram(NetworkAssessmentModel data)
         {
             Diagram doc = new Diagram();
 
@@ -696,7 +696,7 @@ namespace NetworkAssessment
         /// Same as BuildNetworkDiagram, but only switches and routers are attached to switch ports,
         /// and no element count is kept.
         /// </summary>
-        public static void BuildMajorDevicesDiagram(Diagram doc, NetworkAssessment data)
+        public static void BuildMajorDevicesDiagram(Diagram doc, NetworkAssessmentModel data)
         {
             Dictionary<string, MacAddressMap> macAddressMap = data.GetMacAddressMapping();
             ResetScanRecordAdded(data.ScanRecords);
@@ -884,7 +884,7 @@ namespace NetworkAssessment
         }
 
 
-        public static Diagram GenerateDeviceDiagram(NetworkAssessment data, NetworkDevice nd)
+        public static Diagram GenerateDeviceDiagram(NetworkAssessmentModel data, NetworkDevice nd)
         {
             Diagram doc = new Diagram();
 
@@ -921,7 +921,7 @@ namespace NetworkAssessment
         /// Builds one switch's view: the chosen switch is yellow and its attached devices are
         /// shown, while the inter-switch pass still adds every linked switch pair in the network.
         /// </summary>
-        public static void BuildDeviceDiagram(Diagram doc, NetworkAssessment data, NetworkDevice nd)
+        public static void BuildDeviceDiagram(Diagram doc, NetworkAssessmentModel data, NetworkDevice nd)
         {
             Dictionary<string, MacAddressMap> macAddressMap = data.GetMacAddressMapping();
             ResetScanRecordAdded(data.ScanRecords);
@@ -1116,7 +1116,7 @@ namespace NetworkAssessment
         /// Builds one table of every scan record grouped by hostname, greying devices whose IPs all
         /// fall in nonConnectedDevices.
         /// </summary>
-        public static void AddAppendix(NetworkAssessment data, List<NetworkDevice> networkDevices, List<ScanRecord> nonConnectedDevices, WordDocument doc)
+        public static void AddAppendix(NetworkAssessmentModel data, List<NetworkDevice> networkDevices, List<ScanRecord> nonConnectedDevices, WordDocument doc)
         {
             ScanRecordComparerByIp myScanRecordComparer =
     new ScanRecordComparerByIp();

@@ -21,7 +21,6 @@ using NetworkAssessment.Reports.Util;
 using System.Globalization;
 using System.Threading;
 using System.Drawing.Imaging;
-using NetworkAssessmentHelper;
 using Independentsoft.Office.Word.ListParagraphs;
 
 namespace NetworkAssessment {
@@ -65,7 +64,7 @@ namespace NetworkAssessment {
         public static string _defaultFontName = "Calibri";
         public static WdColor _gray65 = new WdColor(System.Drawing.Color.FromArgb(89, 89, 89));
 
-        public static byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle,NetworkAssessment data)
+        public static byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle,NetworkAssessmentModel data)
         {
             MemoryStream ms = new MemoryStream();
             GenerateAssessmentDiagramDocument(reportStyle, ms, data);
@@ -78,7 +77,7 @@ namespace NetworkAssessment {
         /// the zip. Currently only the full map is exported, so the zip holds a single page.
         /// </summary>
         public static void GenerateAssessmentDiagramVsdzip(style.IReportStyle reportStyle,
-            Stream outStream, NetworkAssessment data, string workingDirectory)
+            Stream outStream, NetworkAssessmentModel data, string workingDirectory)
         {
             _reportStyle = reportStyle;
             List<Diagram> vdxList = new List<Diagram>();
@@ -131,7 +130,7 @@ namespace NetworkAssessment {
         /// The width and height parameters are not used. The image is always rendered at
         /// 10002x10002.
         /// </summary>
-        public static void GenerateAssessmentDiagramJpegFile(NetworkAssessment data, float width, float height, string fname)
+        public static void GenerateAssessmentDiagramJpegFile(NetworkAssessmentModel data, float width, float height, string fname)
         {
             byte[] imageBytes = GenerateAssessmentDiagramJpegBytes(data, 10002, 10002);
             System.IO.File.WriteAllBytes(fname, imageBytes);
@@ -143,7 +142,7 @@ namespace NetworkAssessment {
         /// 5.0 to 10002x5001 and sits 2500 pixels from the top. Any failure returns null rather
         /// than throwing.
         /// </summary>
-        public static byte[] GenerateAssessmentDiagramJpegBytes(NetworkAssessment data, float width, float height)
+        public static byte[] GenerateAssessmentDiagramJpegBytes(NetworkAssessmentModel data, float width, float height)
         {
             try
             {
@@ -172,7 +171,7 @@ namespace NetworkAssessment {
             }
         }
 
-        public static void GenerateAssessmentDocumentFile(string fileName, style.IReportStyle reportStyle, NetworkAssessment data)
+        public static void GenerateAssessmentDocumentFile(string fileName, style.IReportStyle reportStyle, NetworkAssessmentModel data)
         {
             FileStream fs = new FileStream(fileName, FileMode.Create);
             GenerateAssessmentDiagramDocument(reportStyle, fs, data);
@@ -195,7 +194,7 @@ namespace NetworkAssessment {
         /// contents must match those added in each section. Exceptions are written to the console
         /// and the document is not saved, so outStream may receive nothing.
         /// </summary>
-        public static void GenerateAssessmentDiagramDocument(style.IReportStyle reportStyle, Stream outStream, NetworkAssessment data)
+        public static void GenerateAssessmentDiagramDocument(style.IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data)
         {
             //this is a hack because autorun application is lingering in another cultur not en-US, this fixes that.
             CultureInfo oldCI = Thread.CurrentThread.CurrentCulture;
@@ -516,7 +515,7 @@ namespace NetworkAssessment {
         }
 
 
-        public static MindFusion.Diagramming.Diagram GenerateFullDiagram(NetworkAssessment data)
+        public static MindFusion.Diagramming.Diagram GenerateFullDiagram(NetworkAssessmentModel data)
         {
             Dictionary<string, MacAddressMap> macAddressMap = data.GetMacAddressMapping();
             MindFusion.Diagramming.Diagram diagram = new MindFusion.Diagramming.Diagram();
@@ -639,7 +638,7 @@ namespace NetworkAssessment {
         /// afterwards to decide whether to produce the sub-divided map and its table of contents
         /// entries.
         /// </summary>
-        public static void BuildNetworkDiagram(MindFusion.Diagramming.Diagram doc, NetworkAssessment data, Dictionary<string, MacAddressMap> macAddressMap)
+        public static void BuildNetworkDiagram(MindFusion.Diagramming.Diagram doc, NetworkAssessmentModel data, Dictionary<string, MacAddressMap> macAddressMap)
         {
             //this is a hack, the sub-divided map doesnt show up below ten elements.
             data.fullDiagramElementsCreate = 0;
@@ -903,7 +902,7 @@ namespace NetworkAssessment {
         }
 
 
-        public static MindFusion.Diagramming.Diagram GenerateMajorDevicesDiagram(NetworkAssessment data)
+        public static MindFusion.Diagramming.Diagram GenerateMajorDevicesDiagram(NetworkAssessmentModel data)
         {
             MindFusion.Diagramming.Diagram diagram = new MindFusion.Diagramming.Diagram();
             diagram.Bounds = new RectangleF(0, 0, 5000, 5000);
@@ -941,7 +940,7 @@ namespace NetworkAssessment {
         /// routers are attached. Workstations, servers and printers never receive nodes, apart from
         /// a switch that has no connections.
         /// </summary>
-        public static void BuildMajorDevicesDiagram(MindFusion.Diagramming.Diagram doc, NetworkAssessment data)
+        public static void BuildMajorDevicesDiagram(MindFusion.Diagramming.Diagram doc, NetworkAssessmentModel data)
         {
             Dictionary<string, MacAddressMap> macAddressMap = data.GetMacAddressMapping();
 
@@ -1170,7 +1169,7 @@ namespace NetworkAssessment {
             }
         }
 
-        public static MindFusion.Diagramming.Diagram GenerateDeviceDiagram(NetworkAssessment data, NetworkDevice nd)
+        public static MindFusion.Diagramming.Diagram GenerateDeviceDiagram(NetworkAssessmentModel data, NetworkDevice nd)
         {
             MindFusion.Diagramming.Diagram diagram = new MindFusion.Diagramming.Diagram();
             diagram.Bounds = new RectangleF(0, 0, 5000, 5000);
@@ -1207,7 +1206,7 @@ namespace NetworkAssessment {
         /// switch-to-switch links found across the whole scan. The switch itself is painted yellow
         /// to mark it as the subject of the map.
         /// </summary>
-        public static void BuildDeviceDiagram(MindFusion.Diagramming.Diagram doc, NetworkAssessment data, NetworkDevice nd)
+        public static void BuildDeviceDiagram(MindFusion.Diagramming.Diagram doc, NetworkAssessmentModel data, NetworkDevice nd)
         {
             Dictionary<string, MacAddressMap> macAddressMap = data.GetMacAddressMapping();
 
@@ -1442,7 +1441,7 @@ namespace NetworkAssessment {
         /// hostname follow, in alphabetical order because standardDevices is a SortedDictionary.
         /// Rows for devices that never got a map node are drawn in gray.
         /// </summary>
-        public static void AddAppendix(NetworkAssessment data,
+        public static void AddAppendix(NetworkAssessmentModel data,
             List<NetworkDevice> networkDevices, List<ScanRecord> nonConnectedDevices, WordDocument doc)
         {
             ScanRecordComparerByIp sortByIp = new ScanRecordComparerByIp();

@@ -33,13 +33,13 @@ namespace NetworkAssessment {
         static Image workstationImage = Properties.Resources.sd_workstation;
         static Image printerImage = Properties.Resources.sd_printer;
 
-        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessment data) {
+        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel data) {
             System.IO.MemoryStream s = new System.IO.MemoryStream();
             GenerateAssessmentDiagramDocument(reportStyle, s, data);
             return s.ToArray();
         }
 
-        public static void GenerateAssessmentDiagramVsdzip(IReportStyle reportStyle, System.IO.Stream outStream, NetworkAssessment data, String workingDirectory) {
+        public static void GenerateAssessmentDiagramVsdzip(IReportStyle reportStyle, System.IO.Stream outStream, NetworkAssessmentModel data, String workingDirectory) {
             _reportStyle = reportStyle;
             var diagramList = new List<Diagram>();
 
@@ -93,7 +93,7 @@ namespace NetworkAssessment {
             return null;
         }
 
-        public static void GenerateAssessmentDiagramJpegFile(NetworkAssessment data, float width, float height, string fname) {
+        public static void GenerateAssessmentDiagramJpegFile(NetworkAssessmentModel data, float width, float height, string fname) {
             // The JPEG written here is always 10002 x 10002 pixels.
             Byte[] lm = GenerateAssessmentDiagramJpegBytes(data, 10002f, 10002f);
             File.WriteAllBytes(fname, lm);
@@ -104,7 +104,7 @@ namespace NetworkAssessment {
         /// keeping proportions. For example, a 2000x1000 diagram on 10002x10002 scales by 5.001,
         /// giving 10002x5001 with white bands above and below.
         /// </summary>
-        public static Byte[] GenerateAssessmentDiagramJpegBytes(NetworkAssessment data, float width, float height) {
+        public static Byte[] GenerateAssessmentDiagramJpegBytes(NetworkAssessmentModel data, float width, float height) {
             try {
                 Diagram diagram = GenerateFullDiagram(data);
                 Bitmap b = diagram.CreateImage();
@@ -124,7 +124,7 @@ namespace NetworkAssessment {
       return null;
         }
 
-        public static void GenerateAssessmentDocumentFile(string fileName, IReportStyle reportStyle, NetworkAssessment data) {
+        public static void GenerateAssessmentDocumentFile(string fileName, IReportStyle reportStyle, NetworkAssessmentModel data) {
             using (FileStream outFile = new FileStream(fileName, FileMode.Create)) {
                 GenerateAssessmentDiagramDocument(reportStyle, outFile, data);
             }
@@ -154,7 +154,7 @@ namespace NetworkAssessment {
         /// empty, and restored at the end. If the culture name is invalid, the current culture is
         /// kept.
         /// </summary>
-        public static void GenerateAssessmentDiagramDocument(IReportStyle reportStyle, System.IO.Stream outStream, NetworkAssessment data) {
+        public static void GenerateAssessmentDiagramDocument(IReportStyle reportStyle, System.IO.Stream outStream, NetworkAssessmentModel data) {
             var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
             try {
                 if (String.IsNullOrEmpty(data.Culture)) System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
@@ -392,7 +392,7 @@ namespace NetworkAssessment {
             return rect;
         }
 
-        public static Diagram GenerateFullDiagram(NetworkAssessment data) {
+        public static Diagram GenerateFullDiagram(NetworkAssessmentModel data) {
             var macAddressMap = data.GetMacAddressMapping();
 
             var doc = new Diagram();
@@ -477,7 +477,7 @@ namespace NetworkAssessment {
             }
         }
 
-        public static void BuildNetworkDiagram(Diagram doc, NetworkAssessment data, Dictionary<string, MacAddressMap> macAddressMap) {
+        public static void BuildNetworkDiagram(Diagram doc, NetworkAssessmentModel data, Dictionary<string, MacAddressMap> macAddressMap) {
             data.fullDiagramElementsCreate = 0;
             // Clears shapeNode on every record. Each diagram builder starts from this reset, so
             // nodes from an earlier diagram are never reused in a new one.
@@ -621,7 +621,7 @@ namespace NetworkAssessment {
 
         static Color majorDeviceColor                   = Color.FromArgb(255, 255, 255);
 
-        public static Diagram GenerateMajorDevicesDiagram(NetworkAssessment data) {
+        public static Diagram GenerateMajorDevicesDiagram(NetworkAssessmentModel data) {
             var doc = new Diagram();
             doc.Bounds = new RectangleF(0, 0, 5000, 5000);
             doc.BackBrush = new MindFusion.Drawing.SolidBrush(Color.White);
@@ -654,7 +654,7 @@ namespace NetworkAssessment {
         /// The map includes only switches and routers. Every switch gets a node in the first loop,
         /// so links between switches in the second loop always have both ends.
         /// </summary>
-        public static void BuildMajorDevicesDiagram(Diagram doc, NetworkAssessment data) {
+        public static void BuildMajorDevicesDiagram(Diagram doc, NetworkAssessmentModel data) {
             var macAddressMap = data.GetMacAddressMapping();
 
             ResetScanRecordAdded(data.ScanRecords);
@@ -808,7 +808,7 @@ namespace NetworkAssessment {
         }
 
 
-        public static Diagram GenerateDeviceDiagram(NetworkAssessment data, NetworkDevice nd) {
+        public static Diagram GenerateDeviceDiagram(NetworkAssessmentModel data, NetworkDevice nd) {
             var doc = new Diagram();
             doc.Bounds = new RectangleF(0, 0, 5000, 5000);
             doc.BackBrush = new MindFusion.Drawing.SolidBrush(Color.White);
@@ -842,7 +842,7 @@ namespace NetworkAssessment {
         /// Switch-to-switch links are drawn for every switch pair in the scan, not only pairs
         /// involving this one.
         /// </summary>
-        public static void BuildDeviceDiagram(Diagram doc, NetworkAssessment data, NetworkDevice nd) {
+        public static void BuildDeviceDiagram(Diagram doc, NetworkAssessmentModel data, NetworkDevice nd) {
             var macAddressMap = data.GetMacAddressMapping();
             ResetScanRecordAdded(data.ScanRecords);
             var factory = doc.Factory;
@@ -989,7 +989,7 @@ namespace NetworkAssessment {
         }
 
 
-        public static void AddAppendix(NetworkAssessment data, List<NetworkDevice> networkDevices, List<ScanRecord> nonConnectedDevices, WordDocument doc) {
+        public static void AddAppendix(NetworkAssessmentModel data, List<NetworkDevice> networkDevices, List<ScanRecord> nonConnectedDevices, WordDocument doc) {
             var scanRecordComparer = new ScanRecordComparerByIp();
             nonConnectedDevices.Sort(scanRecordComparer);
 

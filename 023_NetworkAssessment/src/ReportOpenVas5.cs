@@ -59,7 +59,7 @@ namespace NetworkAssessment
 
         static IReportStyle _reportStyle = null;
 
-        public static byte[] GenerateDocumentBytes(IReportStyle reportStyle, string reportName, NetworkAssessment data, OpenVas5Scan[] scans)
+        public static byte[] GenerateDocumentBytes(IReportStyle reportStyle, string reportName, NetworkAssessmentModel data, OpenVas5Scan[] scans)
         {
             // GenerateDocument writes into this stream, and ToArray copies out everything written.
             MemoryStream outMemoryStream = new MemoryStream();
@@ -69,7 +69,7 @@ namespace NetworkAssessment
             return outMemoryStream.ToArray();
         }
 
-        public static void GenerateDocument(IReportStyle reportStyle, string reportName, Stream outStream, NetworkAssessment data, OpenVas5Scan[] scans)
+        public static void GenerateDocument(IReportStyle reportStyle, string reportName, Stream outStream, NetworkAssessmentModel data, OpenVas5Scan[] scans)
         {
             var cultureOld = System.Threading.Thread.CurrentThread.CurrentCulture;
             _reportStyle = reportStyle;

@@ -84,7 +84,7 @@ namespace NetworkAssessment
             _formatWingdingsAltGray = BuildCellFormat(dotGrayColor, alternateRowColor, false, Independentsoft.Office.Spreadsheet.Styles.VerticalAlignment.Bottom, Independentsoft.Office.Spreadsheet.Styles.HorizontalAlignment.Center, "Wingdings");
         }
 
-        public static byte[] GenerateDocumentBytes(IReportStyle reportStyle, NetworkAssessment data, OpenVas7Scan[] scans)
+        public static byte[] GenerateDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel data, OpenVas7Scan[] scans)
         {
             MemoryStream stream = new MemoryStream();
             ReportOpenVas7Excel.GenerateDocument(reportStyle, stream, data, scans);
@@ -125,7 +125,7 @@ namespace NetworkAssessment
             // restore culture after manipulating it for date formatting
             Thread.CurrentThread.CurrentCulture = originalCultureInfo;
         }
-        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment data, OpenVas7Scan[] scans)
+        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data, OpenVas7Scan[] scans)
         {
             System.Globalization.CultureInfo originalCultureInfo = Thread.CurrentThread.CurrentCulture;
             _reportStyle = reportStyle;

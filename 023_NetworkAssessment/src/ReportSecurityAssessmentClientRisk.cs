@@ -17,7 +17,6 @@ using LumenWorks.Framework.IO.Csv;
 using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using MindFusion.Drawing;
-using NetworkAssessment.Exceptions;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports;

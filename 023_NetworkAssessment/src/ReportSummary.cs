@@ -151,7 +151,7 @@ namespace NetworkAssessment
 		/// Returns the document as bytes for a single vulnerability scan. On failure the stream
 		/// stays empty, because GenerateAssessmentDocument logs the error and does not rethrow.
 		/// </summary>
-		public static byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessment data, bool makeReadOnly, VulnerabilityScan scan, Survey.Model.Survey survey)
+		public static byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessmentModel data, bool makeReadOnly, VulnerabilityScan scan, Survey.Model.Survey survey)
 		{
 			MemoryStream stream = new MemoryStream();
 			GenerateAssessmentDocument(reportStyle, stream, data, makeReadOnly, string.Empty, scan, null, survey);
@@ -162,7 +162,7 @@ namespace NetworkAssessment
 		/// Same as the overload above, but for a set of OpenVAS scans. Passing null for vulnData
 		/// makes the scan array the source of external findings.
 		/// </summary>
-		public static byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessment data, bool makeReadOnly, OpenVas5Scan[] scans, Survey.Model.Survey survey)
+		public static byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessmentModel data, bool makeReadOnly, OpenVas5Scan[] scans, Survey.Model.Survey survey)
 		{
 			MemoryStream stream = new MemoryStream();
 			GenerateAssessmentDocument(reportStyle, stream, data, makeReadOnly, string.Empty, null, scans, survey);
@@ -174,7 +174,7 @@ namespace NetworkAssessment
 		/// RiskScore must come before AssetSummary because it fills the static counters the asset
 		/// charts read. Any exception is logged and the stream is left without a saved document.
 		/// </summary>
-		public static void GenerateAssessmentDocument(style.IReportStyle reportStyle, Stream outStream, NetworkAssessment data, bool makeReadOnly, string coverImagePath, VulnerabilityScan vulnData, OpenVas5Scan[] scans, Survey.Model.Survey survey)
+		public static void GenerateAssessmentDocument(style.IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data, bool makeReadOnly, string coverImagePath, VulnerabilityScan vulnData, OpenVas5Scan[] scans, Survey.Model.Survey survey)
 		{
 			// The thread culture is switched to the assessment's culture so that numbers and dates
 			// follow it. It is put back after the catch, which handles every exception, so the
@@ -421,7 +421,7 @@ namespace NetworkAssessment
 		/// Writes the table of discovery tasks. A row is ticked when the matching collection option
 		/// was enabled.
 		/// </summary>
-		public static void DiscoveryTasks(Independentsoft.Office.Word.WordDocument doc, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
+		public static void DiscoveryTasks(Independentsoft.Office.Word.WordDocument doc, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
 		{
 			OfficeApiUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S5", "Discovery Tasks"), "Heading11", _defaultFontName);
 			OfficeApiUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S6", "The following discovery tasks were performed:"), Independentsoft.Office.Word.HorizontalAlignmentType.Justified, _defaultFontName, 22, false, false);
@@ -494,7 +494,7 @@ namespace NetworkAssessment
 		/// <summary>
 		/// Writes the risk meter image and the summary text for the computed score.
 		/// </summary>
-		public static void RiskScore(Independentsoft.Office.Word.WordDocument doc, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, Survey.Model.Survey survey)
+		public static void RiskScore(Independentsoft.Office.Word.WordDocument doc, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, Survey.Model.Survey survey)
 		{
 			OfficeApiUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S46", "Risk Score"), "Heading11", _defaultFontName);
 			OfficeApiUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S47", "The Risk Score is a value from 1 to 10, where 10 represents significant risk and potential issues.") + " ", Independentsoft.Office.Word.HorizontalAlignmentType.Justified, _defaultFontName, 22, false, false);
@@ -569,7 +569,7 @@ namespace NetworkAssessment
 		}
 
 		// This will get a count of the numbers of OUs that have at least one child object; i.e. the number of OUs that have been designed
-		public static int GetPopulatedOuCount(NetworkAssessment data)
+		public static int GetPopulatedOuCount(NetworkAssessmentModel data)
 		{
 			// Counts only real OUs that have at least one user, group, contact or computer.
 			// Containers are skipped.
@@ -597,7 +597,7 @@ namespace NetworkAssessment
 			return populatedOuCount;
 		}
 
-		public static int GetOfflineDcCount(NetworkAssessment data)
+		public static int GetOfflineDcCount(NetworkAssessmentModel data)
 		{
 			int offlineDcCount = 0;
 			foreach (Domain domain in data.Domains)
@@ -637,7 +637,7 @@ namespace NetworkAssessment
 		/// <summary>
 		/// my magical formula for calculating risk score
 		/// </summary>
-		public static int CalculateRiskScore(NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, int maxScore, Survey.Model.Survey survey)
+		public static int CalculateRiskScore(NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, int maxScore, Survey.Model.Survey survey)
 		{
 			// Sums weighted flags, one per kind of finding, and caps the total at maxScore. Each
 			// check adds 1 or 2 regardless of how large the underlying count is.
@@ -766,7 +766,7 @@ namespace NetworkAssessment
 		/// applies, followed by the survey threat notes. The order of the blocks is the order they
 		/// appear in the report.
 		/// </summary>
-		public static void IssuesSummary(Independentsoft.Office.Word.WordDocument doc, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, Survey.Model.Survey survey)
+		public static void IssuesSummary(Independentsoft.Office.Word.WordDocument doc, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, Survey.Model.Survey survey)
 		{
 			OfficeApiUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S54", "Issues Summary"), "Heading11", _defaultFontName);
 			OfficeApiUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S55", "This section contains a summary of issues detected during the Network Assessment process, and is based on industry-wide best practices for network health, performance, and security.") + " ", Independentsoft.Office.Word.HorizontalAlignmentType.Justified, _defaultFontName, 22, false, false);
@@ -934,7 +934,7 @@ namespace NetworkAssessment
 		/// Writes the asset, computer, user and group charts. It relies on _inactiveComputers and
 		/// the OS support counts having been filled by CalculateRiskScore.
 		/// </summary>
-		public static void AssetSummary(Independentsoft.Office.Word.WordDocument doc, NetworkAssessment data)
+		public static void AssetSummary(Independentsoft.Office.Word.WordDocument doc, NetworkAssessmentModel data)
 		{
 			Independentsoft.Office.Word.DrawingObject picture = null;
 
@@ -1326,7 +1326,7 @@ namespace NetworkAssessment
 		/// Collects every drive of every domain computer. Drives whose total cannot be parsed, or
 		/// is 0 or less, are left out.
 		/// </summary>
-		public static List<myDisk> GetDiskList(NetworkAssessment data)
+		public static List<myDisk> GetDiskList(NetworkAssessmentModel data)
 		{
 			List<myDisk> diskList = new List<myDisk>();
 			foreach (Domain domain in data.Domains)
@@ -1375,7 +1375,7 @@ namespace NetworkAssessment
 		/// Charts the average, newest and oldest OS install age of servers, in months, or writes a
 		/// message when no age could be read.
 		/// </summary>
-		public static void ServerAgingCharts(Independentsoft.Office.Word.WordDocument doc, NetworkAssessment data)
+		public static void ServerAgingCharts(Independentsoft.Office.Word.WordDocument doc, NetworkAssessmentModel data)
 		{
 			OfficeApiUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S75", "Server Aging"), "Heading11", _defaultFontName);
 			OfficeApiUtil.AddEmptyParagraph(doc);
@@ -1469,7 +1469,7 @@ namespace NetworkAssessment
 		/// <summary>
 		/// Same as ServerAgingCharts, for computers whose caption does not contain "SERVER".
 		/// </summary>
-		public static void WorkstationAgingCharts(Independentsoft.Office.Word.WordDocument doc, NetworkAssessment data)
+		public static void WorkstationAgingCharts(Independentsoft.Office.Word.WordDocument doc, NetworkAssessmentModel data)
 		{
 			OfficeApiUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S78", "Workstation Aging"), "Heading11", _defaultFontName);
 			OfficeApiUtil.AddEmptyParagraph(doc);
@@ -1554,7 +1554,7 @@ namespace NetworkAssessment
 		/// Writes three top-10 bar charts: capacity, percent used and free space. Nothing is
 		/// written, not even the heading, when no drive has a usable total.
 		/// </summary>
-		public static void DiskCapacityCharts(Independentsoft.Office.Word.WordDocument doc, NetworkAssessment data)
+		public static void DiskCapacityCharts(Independentsoft.Office.Word.WordDocument doc, NetworkAssessmentModel data)
 		{
 			List<ReportSummary.myDisk> diskList = GetDiskList(data);
 
@@ -1626,7 +1626,7 @@ namespace NetworkAssessment
 			bandwidthGauge.SetPointerValue(speedValue);
 			return bandwidthGauge;
 		}
-		public static void AddSpeedtestGauges(Independentsoft.Office.Word.WordDocument doc, NetworkAssessment data)
+		public static void AddSpeedtestGauges(Independentsoft.Office.Word.WordDocument doc, NetworkAssessmentModel data)
 		{
 			// There is no internet data in documentation mode, so the section is skipped entirely.
 			if (data.InternetAccess == null) // documentation mode

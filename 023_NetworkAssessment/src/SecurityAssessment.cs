@@ -8,8 +8,6 @@ using NetworkAssessment.Survey.Util;
 using System.Collections;
 using NetworkAssessment.SQLite.Data;
 using System.Runtime.Serialization;
-using NetworkAssessment.Survey.ViewModel;
-using NetworkDetective;
 
 namespace NetworkAssessment
 {

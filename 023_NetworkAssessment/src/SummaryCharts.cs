@@ -126,7 +126,7 @@ namespace NetworkAssessment
         /// Flattens every disk of every computer in every domain into myDisk values. Total and
         /// Avail are text; a value that does not parse is left at 0.
         /// </summary>
-        public static List<myDisk> GetDiskList(NetworkAssessment data)
+        public static List<myDisk> GetDiskList(NetworkAssessmentModel data)
         {
             List<myDisk> diskList = new List<myDisk>();
             foreach (Domain domain in data.Domains)
@@ -368,7 +368,7 @@ namespace NetworkAssessment
         /// DrawingObjects with a new collection, so only the chart from the last call stays on the
         /// sheet.
         /// </summary>
-        public static void DiskCapacityCharts(Worksheet sheet, NetworkAssessment data)
+        public static void DiskCapacityCharts(Worksheet sheet, NetworkAssessmentModel data)
         {
             List<myDisk> diskList = GetDiskList(data);
 
@@ -409,7 +409,7 @@ namespace NetworkAssessment
         /// positive total, no sheet is added. Any exception is swallowed, so sheets added before
         /// the failure stay in the workbook and the caller is not told.
         /// </summary>
-        public static void DiskCapacityCharts(Workbook book, NetworkAssessment data)
+        public static void DiskCapacityCharts(Workbook book, NetworkAssessmentModel data)
         {
             try
             {
@@ -614,7 +614,7 @@ namespace NetworkAssessment
         /// <summary>
         /// Only the capacity ranking is charted into the document.
         /// </summary>
-        public static void DiskCapacityCharts(WordDocument doc, NetworkAssessment data)
+        public static void DiskCapacityCharts(WordDocument doc, NetworkAssessmentModel data)
         {
             List<myDisk> diskList = GetDiskList(data);
 

@@ -84,7 +84,7 @@ namespace NetworkAssessment {
 		/// An OU counts once if it holds at least one user, group, contact or computer; an empty
 		/// domain adds nothing.
 		/// </summary>
-		public static int GetPopulatedOuCount( NetworkAssessment data )
+		public static int GetPopulatedOuCount( NetworkAssessmentModel data )
 		{
 			int count = 0;
 			foreach( Domain d in data.Domains ) {
@@ -96,7 +96,7 @@ namespace NetworkAssessment {
 			}
 			return count;
 		}
-		public static int GetOfflineDcCount( NetworkAssessment data )
+		public static int GetOfflineDcCount( NetworkAssessmentModel data )
 		{
 			int count = 0;
 			foreach( Domain d in data.Domains ) {

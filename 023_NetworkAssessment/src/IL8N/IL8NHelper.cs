@@ -349,9 +349,9 @@ namespace NetworkAssessment.IL8N
             return s.Substring(lBrace + 1, rBrace - 1).Trim();
         }
 
-        public static string _getstring(string _category, string id, string defaultString)
+        public static string _getstring(string category, string formid, string defaultString)
         {
-            return GetInstance().GetString(_category, id, defaultString);
+            return GetInstance().GetString(category, formid, defaultString);
         }
 
         /// <summary>

@@ -6,8 +6,6 @@ using ITGlueUtil;
 using Newtonsoft.Json.Linq;
 using NetworkAssessment.Util;
 using System.Text.RegularExpressions;
-using NetworkAssessment.MonitorServices;
-using NetworkAssessment.MonitorExchange;
 using NetworkAssessment.SQLite.Data;
 
 namespace NetworkAssessment.Itglue

@@ -2,17 +2,8 @@ using ITGlueUtil;
 using Newtonsoft.Json.Linq;
 using NLog;
 using NLog.LayoutRenderers.Wrappers;
-using NetworkAssessment.Extensions;
 using NetworkAssessment.aws;
-using NetworkAssessment.azure;
-using NetworkAssessment.Daos;
-using NetworkAssessment.ExportDatasetHelpers;
-using NetworkAssessment.ExportSets;
-using NetworkAssessment.mcam;
-using NetworkAssessment.PayloadClasses;
-using NetworkAssessment.RecommendationEngine;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.DataAccess;
 using NetworkAssessment.Util;
 using Newtonsoft.Json;
 using System;
@@ -21,9 +12,7 @@ using System.Dynamic;
 using System.Linq;
 using System.Media;
 using System.Data.SqlTypes;
-using NetworkAssessment.Itglue.PridavexExportFormatters;
 using static ITGlueUtil.ITGlueHelper;
-using NetworkAssessment.Analysis;
 
 namespace NetworkAssessment.Itglue
 {

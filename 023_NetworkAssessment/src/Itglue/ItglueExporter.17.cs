@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NetworkAssessment.NOQLite;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using ITGlueUtil;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ITGlueAPI;
-using ITGlueAPI.Model;
 using ITGlueUtil;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.SQLite.Reports;
@@ -10,7 +8,6 @@ using NetworkAssessment.Util;
 using Newtonsoft.Json.Linq;
 using Utility;
 using FlexibleAssetTypeManager = ITGlueUtil.FlexibleAssetTypeManager;
-using MasterForm = NetworkDetective.MasterForm;
 using System.Data;
 using System.Web;
 

@@ -16,7 +16,6 @@ using MindFusion.Drawing;
 using Cell = Independentsoft.Office.Spreadsheet.Cell;
 using Header = Independentsoft.Office.Odf.Header;
 using HorizontalAlignment = Independentsoft.Office.Odf.Enums.HorizontalAlignment;
-using Paragraph = Independentsoft.Office.Odf.Paragraph;
 using Row = Independentsoft.Office.Spreadsheet.Row;
 using ITGlueUtil;
 

@@ -1,7 +1,6 @@
 using Autofac;
 using ITGlueUtil;
 using Newtonsoft.Json.Linq;
-using NetworkAssessment.Settings;
 using NetworkAssessment.SQLite.Data;
 using System;
 using System.Collections.Generic;

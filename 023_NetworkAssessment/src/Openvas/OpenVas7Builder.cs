@@ -8,7 +8,6 @@ using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
 using NetworkAssessment.Reports;
 using System.Drawing;
-using NetworkAssessment.Reports.Word;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.SQLite.Reports;

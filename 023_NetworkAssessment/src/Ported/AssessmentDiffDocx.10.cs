@@ -132,7 +132,7 @@ namespace NetworkAssessment.Ported
         /// Builds the list of discovery tasks and puts a check mark against each task this
         /// assessment ran. vulnData may be null; networkAssessment must not be.
         /// </summary>
-        public static void AddDiscoveryTasksTable(Independentsoft.Office.Word.WordDocument assessmentDoc, NetworkAssessment networkAssessment, VulnerabilityScan vulnData)
+        public static void AddDiscoveryTasksTable(Independentsoft.Office.Word.WordDocument assessmentDoc, NetworkAssessmentModel networkAssessment, VulnerabilityScan vulnData)
         {
             var table = new Independentsoft.Office.Word.Tables.Table(Independentsoft.Office.Word.StandardBorderStyle.Single);
             // The first column is kept narrow because it holds only the check mark; the widths add

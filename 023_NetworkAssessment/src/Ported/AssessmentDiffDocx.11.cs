@@ -4,7 +4,6 @@ using Independentsoft.Office.Word.Numbering;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkDetective.Diagramming;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -14,7 +13,7 @@ namespace NetworkAssessment.Ported
     public partial class AssessmentDiffDocx {
         #region Assessment Diff Summary Table (ported from Docx/AssessmentDocx)
         public static void AddAssessmentSummaryTable(WordDocument assessmentDoc,
-            NetworkAssessment networkAssessment, NetworkAssessment oldNetworkAssessment, VulnerabilityScan vulnData, VulnerabilityScan oldVulnData)
+            NetworkAssessmentModel networkAssessment, NetworkAssessmentModel oldNetworkAssessment, VulnerabilityScan vulnData, VulnerabilityScan oldVulnData)
         {
             Table table = new Table(StandardBorderStyle.Single);
 
@@ -278,7 +277,7 @@ namespace NetworkAssessment.Ported
 
         #region Section 7 Patch Ranges (ported from Formatters/Docx/AssessmentDocx.cs)
 
-        public static void AddPatchRangesTable(WordDocument assessmentDoc, NetworkAssessment networkAssessment, NetworkAssessment oldNetworkAssessment)
+        public static void AddPatchRangesTable(WordDocument assessmentDoc, NetworkAssessmentModel networkAssessment, NetworkAssessmentModel oldNetworkAssessment)
         {
             // Each patch range gets its own heading paragraph and its own table, even when nothing
             // in it changed.

@@ -1,12 +1,7 @@
 using System.Drawing;
 
 using NetworkAssessment;
-using NetDetective.Core;
-using NetDetective.Core.Math;
-using NetDetective.Core.Data;
-using NetDetective.Core.Model;
 
-using CommonUtil;
 using NLog;
 
 using Independentsoft.Office;

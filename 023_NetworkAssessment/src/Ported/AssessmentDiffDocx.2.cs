@@ -276,7 +276,7 @@ namespace NetworkAssessment.Ported
         /// server takes two rows, new then old. The third column holds one paragraph per event-log
         /// entry.
         /// </summary>
-        public static void AddDhcpTable(WordDocument assessmentDoc, NetworkAssessment newData, NetworkAssessment oldData)
+        public static void AddDhcpTable(WordDocument assessmentDoc, NetworkAssessmentModel newData, NetworkAssessmentModel oldData)
         {
             Table table = new Table(Independentsoft.Office.Word.StandardBorderStyle.TableNormal);
             // The error column takes half the width, because each event entry adds a paragraph

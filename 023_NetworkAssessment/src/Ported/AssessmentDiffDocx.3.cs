@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using NetworkUtils;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
@@ -10,7 +9,7 @@ namespace NetworkAssessment.Ported
 {
     public partial class AssessmentDiffDocx
     {
-        public static void AddComputersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessment newData, Domain oldDomain, NetworkAssessment oldData)
+        public static void AddComputersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessmentModel newData, Domain oldDomain, NetworkAssessmentModel oldData)
         {
             var computerTable = new Table(StandardBorderStyle.Single2Point);
             // There is one width per column, six in all, matching the six header strings and the
@@ -282,7 +281,7 @@ namespace NetworkAssessment.Ported
             assessmentDoc.Body.Add(computerTable);
         }
 
-        public static void AddUsersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessment newData, Domain oldDomain, NetworkAssessment oldData)
+        public static void AddUsersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessmentModel newData, Domain oldDomain, NetworkAssessmentModel oldData)
         {
             var userTable = new Table(StandardBorderStyle.Single2Point);
             // There are five widths for the five user columns. Each row must supply exactly five

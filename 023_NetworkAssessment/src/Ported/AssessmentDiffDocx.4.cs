@@ -146,7 +146,7 @@ namespace NetworkAssessment.Ported {
                 // The column colour is applied first and the header colour second. Colouring
                 // column 0 also paints the header cell, so the second call restores the header
                 // shading.
-                OfficeApiUtil.SetColumnColor(table, 0, Color.Yellow);
+                OfficeApiUtil.SetColumnColor(table, 0, System.Drawing.Color.Yellow);
                 OfficeApiUtil.SetRowColor(table, 0, _colorHeaderRowColor);
             }
 
@@ -247,7 +247,7 @@ namespace NetworkAssessment.Ported {
             if (!hadResults) {
                 AddNoChangeRow(table, 5);
             } else {
-                OfficeApiUtil.SetColumnColor(table, 0, Color.Yellow);
+                OfficeApiUtil.SetColumnColor(table, 0, System.Drawing.Color.Yellow);
                 OfficeApiUtil.SetRowColor(table, 0, _colorHeaderRowColor);
             }
 
@@ -259,7 +259,7 @@ namespace NetworkAssessment.Ported {
         /// records from the new scan, then each changed record as a pair of rows with the new
         /// values followed by the old ones.
         /// </summary>
-        public static void AddWebServersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessment newData, Domain oldDomain, NetworkAssessment oldData) {
+        public static void AddWebServersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessmentModel newData, Domain oldDomain, NetworkAssessmentModel oldData) {
             // The Table
             var table = new Table(StandardBorderStyle.BorderAllGrid);
 
@@ -469,7 +469,7 @@ namespace NetworkAssessment.Ported {
             if (!hadResults) {
                 AddNoChangeRow(table, 5);
             } else {
-                OfficeApiUtil.SetColumnColor(table, 0, Color.Yellow);
+                OfficeApiUtil.SetColumnColor(table, 0, System.Drawing.Color.Yellow);
                 OfficeApiUtil.SetRowColor(table, 0, _colorHeaderRowColor);
             }
 
@@ -481,7 +481,7 @@ namespace NetworkAssessment.Ported {
         /// record is read from the new scan's list. Each domain pass goes through all records, with
         /// the domain used only to turn an IP address into a computer name.
         /// </summary>
-        public static void AddNonActiveDirectoryServersTable(WordDocument assessmentDoc, NetworkAssessment networkAssessment, NetworkAssessment oldNetworkAssessment) {
+        public static void AddNonActiveDirectoryServersTable(WordDocument assessmentDoc, NetworkAssessmentModel networkAssessment, NetworkAssessmentModel oldNetworkAssessment) {
             // The Table
             var table = new Table(StandardBorderStyle.BorderAllGrid);
 
@@ -619,7 +619,7 @@ namespace NetworkAssessment.Ported {
             if (!hadResults) {
                 AddNoChangeRow(table, 4);
             } else {
-                OfficeApiUtil.SetColumnColor(table, 0, Color.Yellow);
+                OfficeApiUtil.SetColumnColor(table, 0, System.Drawing.Color.Yellow);
                 OfficeApiUtil.SetRowColor(table, 0, _colorHeaderRowColor);
             }
 

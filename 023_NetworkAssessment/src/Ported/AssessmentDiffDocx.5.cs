@@ -9,7 +9,7 @@ namespace NetworkAssessment.Ported
 {
     public partial class AssessmentDiffDocx
     {
-        public static void AddExchangeServersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessment newData, Domain oldDomain, NetworkAssessment oldData)
+        public static void AddExchangeServersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessmentModel newData, Domain oldDomain, NetworkAssessmentModel oldData)
                 {
             //Exchange Servers Table
             Table table = new Table(StandardBorderStyle.SINGLE_THICK_LARGE_GAP);
@@ -110,7 +110,7 @@ namespace NetworkAssessment.Ported
         }
 
         public static void AddPrintersTable(WordDocument assessmentDoc, Domain newDomain,
-            NetworkAssessment newData, Domain oldDomain, NetworkAssessment oldData)
+            NetworkAssessmentModel newData, Domain oldDomain, NetworkAssessmentModel oldData)
         {
             //Printers Table
             Table table = new Table(StandardBorderStyle.SINGLE_THICK_LARGE_GAP);
@@ -193,7 +193,7 @@ namespace NetworkAssessment.Ported
             assessmentDoc.Body.Add(table);
         }
 
-        public static void AddTimeServersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessment newData, Domain oldDomain, NetworkAssessment oldData)
+        public static void AddTimeServersTable(WordDocument assessmentDoc, Domain newDomain, NetworkAssessmentModel newData, Domain oldDomain, NetworkAssessmentModel oldData)
            {
 
             //Time Servers Table
@@ -282,7 +282,7 @@ namespace NetworkAssessment.Ported
         }
 
         public static void AddSqlServersTable(WordDocument assessmentDoc, 
-            Domain newDomain, NetworkAssessment newData, Domain oldDomain, NetworkAssessment oldData)
+            Domain newDomain, NetworkAssessmentModel newData, Domain oldDomain, NetworkAssessmentModel oldData)
   {
             Table table = new Table(StandardBorderStyle.SINGLE_THICK_LARGE_GAP);
             // 16+17+16+16+16+16 = 97, with the extra point given to the computer name column.

@@ -2,7 +2,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using System;
 using System.Linq;
-using BELBELIO.Report.Common;
 
 namespace NetworkAssessment.Ported
 {
@@ -13,7 +12,7 @@ namespace NetworkAssessment.Ported
         /// assessment in the first data cell and from the old assessment in the second. Either
         /// assessment may have a null InternetAccess; its cell then keeps only the labels.
         /// </summary>
-        public static void AddInternetTable(WordDocument assessmentDoc, NetworkAssessment networkAssessment, NetworkAssessment oldNetworkAssessment)
+        public static void AddInternetTable(WordDocument assessmentDoc, NetworkAssessmentModel networkAssessment, NetworkAssessmentModel oldNetworkAssessment)
         {
             Table table = new Table(StandardBorderStyle.Single);
             var widths = new[] { 50, 50 };
@@ -78,7 +77,7 @@ namespace NetworkAssessment.Ported
         /// or joined between the two assessments. Domains that were neither added nor deleted
         /// produce nothing.
         /// </summary>
-        public static void AddExternalDomainsTable(WordDocument assessmentDoc, NetworkAssessment newData, NetworkAssessment oldData)
+        public static void AddExternalDomainsTable(WordDocument assessmentDoc, NetworkAssessmentModel newData, NetworkAssessmentModel oldData)
         {
             // Set to true as soon as any domain is written. It stays false only when no domain in
             // either list is Deleted or Added, and then the "No Change" paragraph is written at

@@ -17,7 +17,7 @@ namespace NetworkAssessment.Ported
 {
 	public partial class AssessmentDiffDocx
 	{
-		public static void AddMsbaRangesTable(WordDocument assessmentDoc, NetworkAssessment networkAssessment, NetworkAssessment oldNetworkAssessment)
+		public static void AddMsbaRangesTable(WordDocument assessmentDoc, NetworkAssessmentModel networkAssessment, NetworkAssessmentModel oldNetworkAssessment)
 		{
 
 			foreach (var msbaRange in networkAssessment.MsbaRanges)

@@ -16,7 +16,7 @@ namespace NetworkAssessment.Ported
         /// listed ports changed. Both assessments are dereferenced without checks, so neither may
         /// be null.
         /// </summary>
-        public static void AddListeningPortsTable(WordDocument assessmentDoc, NetworkAssessment networkAssessment, NetworkAssessment oldNetworkAssessment)
+        public static void AddListeningPortsTable(WordDocument assessmentDoc, NetworkAssessmentModel networkAssessment, NetworkAssessmentModel oldNetworkAssessment)
         {
             // The table style is chosen here. Cell colors for the header are set separately after
             // the header row is added.

@@ -9,7 +9,7 @@ namespace NetworkAssessment.Ported
 {
     public partial class AssessmentDiffDocx
     {
-        public static void AddDetailedServerTable(WordDocument assessmentDoc, NetworkAssessment networkAssessment, NetworkAssessment oldNetworkAssessment)
+        public static void AddDetailedServerTable(WordDocument assessmentDoc, NetworkAssessmentModel networkAssessment, NetworkAssessmentModel oldNetworkAssessment)
         {
             //add server by server table
             Table serverTable = new Table(StandardBorderStyle.BorderStyle2);

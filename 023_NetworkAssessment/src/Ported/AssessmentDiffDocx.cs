@@ -25,7 +25,7 @@ namespace NetworkAssessment.Ported
         /// Errors during generation are logged and swallowed, so on failure the returned array can
         /// be empty or hold only part of a document. The caller gets no exception either way.
         /// </summary>
-        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessment oldData, NetworkAssessment newData)
+        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel oldData, NetworkAssessmentModel newData)
         {
 
             MemoryStream streamout = new MemoryStream();
@@ -37,7 +37,7 @@ namespace NetworkAssessment.Ported
         /// This overload also passes the vulnerability scans. A non-null vulnData with hosts adds
         /// one more numbered entry to the contents page.
         /// </summary>
-        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessment oldData, NetworkAssessment newData, VulnerabilityScan vulnData, VulnerabilityScan oldVulnData)
+        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel oldData, NetworkAssessmentModel newData, VulnerabilityScan vulnData, VulnerabilityScan oldVulnData)
         {
             MemoryStream streamout = new MemoryStream();
             GenerateAssessmentDocument(reportStyle, streamout, oldData, newData, vulnData, oldVulnData);
@@ -48,7 +48,7 @@ namespace NetworkAssessment.Ported
         /// Convenience overload with no vulnerability data. Both scans are passed as null, so the
         /// contents page never lists the external vulnerabilities entry.
         /// </summary>
-        public static void GenerateAssessmentDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment oldData, NetworkAssessment newData)
+        public static void GenerateAssessmentDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel oldData, NetworkAssessmentModel newData)
         {
             GenerateAssessmentDocument(reportStyle, outStream, oldData, newData, null, null);
         }
@@ -58,7 +58,7 @@ namespace NetworkAssessment.Ported
         /// assessment, against oldData, the earlier one. The thread culture is switched while
         /// building and restored afterwards.
         /// </summary>
-        public static void GenerateAssessmentDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment oldData, NetworkAssessment newData, VulnerabilityScan vulnData, VulnerabilityScan oldVulnData)
+        public static void GenerateAssessmentDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel oldData, NetworkAssessmentModel newData, VulnerabilityScan vulnData, VulnerabilityScan oldVulnData)
         {
             // Captured before the try so the caller's culture can be put back at the end, whether
             // or not generation succeeds.

@@ -95,7 +95,7 @@ namespace NetworkAssessment.Ported
         }
 
         public static void AddWebServersSection(WordDocument assessmentDoc, bool onlySummary,
-            NetworkAssessment data)
+            NetworkAssessmentModel data)
         {
             // Keys are domain names and each value is that domain's server list. An empty key
             // collects the servers found outside any domain.
@@ -239,7 +239,7 @@ namespace NetworkAssessment.Ported
         }
 
         public static void AddTimeServersSection(WordDocument assessmentDoc, bool onlySummary,
-            NetworkAssessment data)
+            NetworkAssessmentModel data)
         {
             Dictionary<string, List<TimeServer>> allTimeServers = data.GetAllTimeServers();
             if (allTimeServers.Count < 1)
@@ -339,7 +339,7 @@ namespace NetworkAssessment.Ported
         }
 
         public static void AddExchangeServersSection(WordDocument assessmentDoc, bool onlySummary,
-            NetworkAssessment data)
+            NetworkAssessmentModel data)
         {
             Dictionary<string, List<ExchangeServer>> allExchangeServers = data.GetAllExchangeServers();
             if (allExchangeServers.Count < 1)
@@ -437,7 +437,7 @@ namespace NetworkAssessment.Ported
         }
 
         public static void AddNetworkSharesSection(WordDocument assessmentDoc, bool onlySummary,
-            NetworkAssessment data)
+            NetworkAssessmentModel data)
         {
             Dictionary<string, List<NetworkShares>> networkShares = data.GetAllNetworkShares();
             if (networkShares.Count < 1)
@@ -571,7 +571,7 @@ namespace NetworkAssessment.Ported
         }
 
         public static void AddListeningPortsSection(WordDocument assessmentDoc, bool onlySummary,
-            NetworkAssessment data)
+            NetworkAssessmentModel data)
         {
             // This follows the same per-domain pattern as the other sections, with no-domain
             // records written last. The whole assessment is also passed to each table.

@@ -4,7 +4,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Diagramming;
-using NetworkAssessment.Helper;
 using NetworkAssessment.IL8N;
 using NLog;
 using System;
@@ -17,7 +16,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Security.Policy;
 using System.Web;
-using Testably.Abstractions;
 using Utility;
 
 namespace NetworkAssessment.Ported
@@ -32,7 +30,7 @@ namespace NetworkAssessment.Ported
         /// has open, so the table width varies from domain to domain.
         /// </summary>
         public static void AddListeningPortsTable(WordDocument assessmentDoc, bool onlySummary, string domainName,
-                    List<ScanRecord> list, bool firstTable, NetworkAssessment networkAssessment)
+                    List<ScanRecord> list, bool firstTable, NetworkAssessmentModel networkAssessment)
         {
             // Later tables get a blank paragraph first, so that consecutive tables are separated.
             if (!firstTable)
@@ -60,7 +58,7 @@ namespace NetworkAssessment.Ported
                 // Records are keyed by the sortable form of the IP, so the table follows that
                 // key's order rather than the input order. When an IP appears more than once, only
                 // its first record is kept and later ones are ignored.
-                string sortableIp = NetworkAssessment.MakeSortableIp(scanRecord.Ip);
+                string sortableIp = NetworkAssessmentModel.MakeSortableIp(scanRecord.Ip);
                 if (!allPortsList.ContainsKey(sortableIp))
                     allPortsList.Add(sortableIp, scanRecord);
             }
@@ -531,7 +529,7 @@ namespace NetworkAssessment.Ported
             }
         }
         // Add Printers section
-        public static void AddPrintersSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment data, int headingFontSize, int tableFontSize)
+        public static void AddPrintersSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel data, int headingFontSize, int tableFontSize)
         {
             // When both the printer and the shared-printer collections are empty, only the "no
             // printers" message is written.

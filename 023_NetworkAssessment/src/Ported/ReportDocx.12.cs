@@ -122,7 +122,7 @@ namespace NetworkAssessment.Ported
             return meter;
         }
 
-        public static void AddSpeedtestGauges(WordDocument assessmentDoc, NetworkAssessment data)
+        public static void AddSpeedtestGauges(WordDocument assessmentDoc, NetworkAssessmentModel data)
         {
             if (data.InternetAccess == null)
             {
@@ -206,7 +206,7 @@ namespace NetworkAssessment.Ported
             // The bitmap is 50 pixels larger than the gauge in each direction and is filled white
             // first, so the gauge drawn at offset (25, 25) sits inside a 25-pixel white border.
             Bitmap bitmap = new System.Drawing.Bitmap(gauge.Width + 50, gauge.Height + 50);
-            Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
+            System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
             graphics.FillRectangle(Brushes.White, 0, 0, gauge.Width + 50, gauge.Height + 50);
             gauge.DrawToBitmap(bitmap, new Rectangle(25, 25, gauge.Width, gauge.Height));
 
@@ -215,7 +215,7 @@ namespace NetworkAssessment.Ported
             // Built the same way as the upload gauge, for the download speed.
             OvalGauge gauge2 = GetBandwidthMeter(downloadSpeedValue);
             Bitmap bitmap2 = new Bitmap(gauge2.Width + 50, gauge2.Height + 50);
-            Graphics graphics2 = Graphics.FromImage(bitmap2);
+            System.Drawing.Graphics graphics2 = System.Drawing.Graphics.FromImage(bitmap2);
             graphics2.FillRectangle(Brushes.White, 0, 0, gauge2.Width + 50, gauge2.Height + 50);
             gauge2.DrawToBitmap(bitmap2, new Rectangle(25, 25, gauge2.Width, gauge2.Height));
 
@@ -244,7 +244,7 @@ namespace NetworkAssessment.Ported
             OfficeApiUtil.AddEmptyParagraph(body);
         }
 
-        public static void AddPatchRangesTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+        public static void AddPatchRangesTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
         {
             foreach (MsbaRange msbaRange in networkAssessment.MsbaRanges)
             {
@@ -286,7 +286,7 @@ namespace NetworkAssessment.Ported
                 for (int i = 0; i < msbaRange.Msbas.Count; i++)
                 {
                     Msba msba = msbaRange.Msbas[i];
-                    string sortableIp = NetworkAssessment.MakeSortableIp(msba.Ip);
+                    string sortableIp = NetworkAssessmentModel.MakeSortableIp(msba.Ip);
                     if (!sortedIps.ContainsKey(sortableIp))
                         sortedIps.Add(sortableIp, msba);
                 }
@@ -434,7 +434,7 @@ namespace NetworkAssessment.Ported
             }//foreach msbarange
         }
 
-        public static void AddSpeedtestTable(WordDocument assessmentDoc, NetworkAssessment data)
+        public static void AddSpeedtestTable(WordDocument assessmentDoc, NetworkAssessmentModel data)
         {
             if (data.InternetAccess == null)
             {
@@ -568,7 +568,7 @@ namespace NetworkAssessment.Ported
         }
 
 
-        public static void AddMajorAppsSection2(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment data)
+        public static void AddMajorAppsSection2(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel data)
         {
             // Any failure is written to the console and ends the section, so tables already added
             // stay in the document and the rest are not added.

@@ -170,7 +170,7 @@ namespace NetworkAssessment.Ported {
         /// Scanned Windows machines outside AD, identified by NonAd other than "False" and a
         /// non-empty registry OS version, are gathered into a final "No Domain" table.
         /// </summary>
-        public static void AddSecurityAndBackupSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment data)
+        public static void AddSecurityAndBackupSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel data)
         {
             List<Computer> computerList = new List<Computer>();
             bool firstTableForDoc = true;
@@ -407,7 +407,7 @@ namespace NetworkAssessment.Ported {
             }
         }
 
-        public static void AddDhcpServersSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment data)
+        public static void AddDhcpServersSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel data)
         {
             List<Dhcp> dhcpForDomain = new List<Dhcp>();
             // This records whether any table has been written yet. If it is still true at the end,
@@ -490,7 +490,7 @@ namespace NetworkAssessment.Ported {
                         // spaces. Tabs are then removed, and the entries are joined with no
                         // separator between them.
                         string eventEntry = entry.Date + " " + entry.Time + " " + entry.Eventid + " " + entry.Message;
-                        eventEntry = NetworkAssessment.CleanUpString(eventEntry);
+                        eventEntry = NetworkAssessmentModel.CleanUpString(eventEntry);
                         eventEntry = eventEntry.Replace("\t", string.Empty);
                         errors += eventEntry;
                     }
@@ -524,7 +524,7 @@ namespace NetworkAssessment.Ported {
             }
         }
 
-        public static void AddHyperVServersSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment data)
+        public static void AddHyperVServersSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel data)
         {
             // Hosts are grouped under a domain key. A null or empty key collects hosts with no
             // domain, and that group is held back so its table is written after all the named
@@ -675,7 +675,7 @@ namespace NetworkAssessment.Ported {
                         OfficeApiUtil.AddEmptyParagraph(cells[0]);
                         cells[0].VerticallyMergedCell = new VerticallyMergedCell(MergeCellType.Continue);
                     }
-                    string state = NetworkAssessment.HyperVGetStateString(guest.enabledState);
+                    string state = NetworkAssessmentModel.HyperVGetStateString(guest.enabledState);
                     cells[1].Add(OfficeApiUtil.CreateParagraph(guest.elementName, HorizontalAlignmentType.Left, _defaultFontName, fontSize, bBold: false, bUseBoldFontForHeading: false));
                     cells[2].Add(OfficeApiUtil.CreateParagraph(state, HorizontalAlignmentType.Left, _defaultFontName, fontSize, bBold: false, bUseBoldFontForHeading: false));
                     cells[3].Add(OfficeApiUtil.CreateParagraph(guest.guestOperatingSystem, HorizontalAlignmentType.Left, _defaultFontName, fontSize, bBold: false, bUseBoldFontForHeading: false));

@@ -132,7 +132,7 @@ namespace NetworkAssessment.Ported
                 List<SecurityCenter> scAsList = new List<SecurityCenter>();
                 List<SecurityCenter> scFwList = new List<SecurityCenter>();
                 List<SecurityCenter> scBackList = new List<SecurityCenter>();
-                NetworkAssessment.GetEndpointSoftware(c, ref scAvList, ref scAsList, ref scFwList, ref scBackList);
+                NetworkAssessmentModel.GetEndpointSoftware(c, ref scAvList, ref scAsList, ref scFwList, ref scBackList);
                 // Each computer gets as many rows as its longest product list, and always at least
                 // one. With 2 antivirus, 0 antispyware, 1 firewall and 3 backup entries, it gets 3
                 // rows.

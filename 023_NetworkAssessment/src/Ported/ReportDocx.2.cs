@@ -12,19 +12,14 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Collections;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.classes.creator;
-using NetworkAssessment.Discover;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using Color = System.Drawing.Color;
 using HorizontalAlignmentType = Independentsoft.Office.Word.HorizontalAlignmentType;
-using Image = Independentsoft.Office.Word.Image;
 using Table = Independentsoft.Office.Word.Tables.Table;
 using TableRow = Independentsoft.Office.Word.Tables.TableRow;
-using NetworkAssessment.classes.domain.ComplianceBrief;
-using static NetworkAssessment.Reports.ReportGenerator;
 
 namespace NetworkAssessment.Ported
 {
@@ -39,7 +34,7 @@ namespace NetworkAssessment.Ported
         /// TOC numbers stop matching the heading numbers.
         /// </summary>
         public static void GenerateAssessmentDocument(IReportStyle reportStyle,
-                                                      Stream outStream, NetworkAssessment data,
+                                                      Stream outStream, NetworkAssessmentModel data,
                                                       bool onlySummary, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
         {
             //Set the thread's culture to ensure correct numeric format

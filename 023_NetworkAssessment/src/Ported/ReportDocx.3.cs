@@ -4,8 +4,6 @@ using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using Utility;
-using Utility.Svg;
-using Utility.Compression;
 using Image = System.Drawing.Image;
 using System.Drawing;
 using System.ComponentModel;
@@ -413,7 +411,7 @@ namespace NetworkAssessment.Ported
       }
     }
 
-    public static void AddComputersTable(Independentsoft.Office.Word.WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessment data)
+    public static void AddComputersTable(Independentsoft.Office.Word.WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessmentModel data)
     {
       // An empty computer list gets a single message paragraph in place of a table, so no table
       // with only a heading row is ever written.
@@ -616,7 +614,7 @@ namespace NetworkAssessment.Ported
       assessmentDoc.Body.Add(table);
     }
 
-    public static void AddServerAgingTable(Independentsoft.Office.Word.WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessment data)
+    public static void AddServerAgingTable(Independentsoft.Office.Word.WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessmentModel data)
     {
       DateTime runDate = data.RunDate;
 
@@ -650,7 +648,7 @@ namespace NetworkAssessment.Ported
       AddAgingTable(assessmentDoc, sortedComputers, runDate, IL8NHelper._getstring(category, "S34", "Servers"));
     }
 
-    public static void AddWorkstationAgingTable(Independentsoft.Office.Word.WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessment data)
+    public static void AddWorkstationAgingTable(Independentsoft.Office.Word.WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessmentModel data)
     {
       DateTime runDate = data.RunDate;
 
@@ -681,7 +679,7 @@ namespace NetworkAssessment.Ported
       AddAgingTable(assessmentDoc, sortedComputers, runDate, IL8NHelper._getstring(category, "S144", "Workstations"));
     }
 
-    public static void AddUsersTable(Independentsoft.Office.Word.WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessment data)
+    public static void AddUsersTable(Independentsoft.Office.Word.WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessmentModel data)
     {
       // Forwards with the final flag false; onlySummary and data are passed through unchanged.
       AddUsersTable(assessmentDoc, onlySummary, domain, data, false);

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using Independentsoft.Office.Word.Graphic;
 using System.Linq;
-using static Independentsoft.Office.Drawing.Charts.Format;
 using static NetworkAssessment.OfficeApiUtil;
 using NetworkAssessment.IL8N;
 
@@ -17,7 +16,7 @@ namespace NetworkAssessment.Ported
 #pragma warning disable CS0169, CS0414, CS1998
 
         // Export Users to Word doc
-        public static void AddUsersTable(WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessment data, bool forServiceAccounts)
+        public static void AddUsersTable(WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessmentModel data, bool forServiceAccounts)
         {
             int userRowCount = 0;
 
@@ -236,7 +235,7 @@ namespace NetworkAssessment.Ported
         }
 
         // OLD
-        public static void AddUsersTableOld(WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessment data)
+        public static void AddUsersTableOld(WordDocument assessmentDoc, bool onlySummary, Domain domain, NetworkAssessmentModel data)
         {
             // Create table
             Table usersTable = new Table(StandardBorderStyle.Grid1Light_Accent1);
@@ -313,7 +312,7 @@ namespace NetworkAssessment.Ported
         }
 
         // Export Non-AD Servers to Word doc.
-        public static void AddNonActiveDirectoryServersTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+        public static void AddNonActiveDirectoryServersTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
         {
             // Create Table
             Table nonActiveDirectoryServersTable = new Table(StandardBorderStyle.Grid1Light_Accent1);
@@ -398,7 +397,7 @@ namespace NetworkAssessment.Ported
         }
 
         // Export Internet Information to Word doc.
-        public static void AddInternetTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+        public static void AddInternetTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
         {
             Table internetTable = new Table(StandardBorderStyle.Grid1Light_Accent1);
             int[] colWidths = new int[] { 100 };
@@ -442,7 +441,7 @@ namespace NetworkAssessment.Ported
 
         
         // Export External Domains to Word doc.
-        public static void AddExternalDomainsTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+        public static void AddExternalDomainsTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
         {
             // With no external domains, nothing is added to the document, not even a heading.
             if (networkAssessment.ExternalDomains.Count < 1)

@@ -14,7 +14,7 @@ namespace NetworkAssessment.Ported
         /// This builds the per-computer MBSA table with Computer, IP and Assessment columns. In
         /// summary mode, a note with the left-out count follows the table.
         /// </summary>
-        public static void AddMsbaTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+        public static void AddMsbaTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
         {
             Table mbsaTable = new Table(StandardBorderStyle.Single);
             // These are the column widths passed to the row helper, and they add up to 100.
@@ -93,7 +93,7 @@ namespace NetworkAssessment.Ported
         /// This writes one captioned table for each MBSA IP range. Under each account-flag entry,
         /// the assessment cell lists the users with a weak, locked-out or disabled status.
         /// </summary>
-        public static void AddMsbaRangesTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+        public static void AddMsbaRangesTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
         {
             foreach (MsbaRange msbaRange in networkAssessment.MsbaRanges)
             {
@@ -126,7 +126,7 @@ namespace NetworkAssessment.Ported
                 for (int i = 0; i < msbaRange.Msbas.Count; i++)
                 {
                     Msba msba = msbaRange.Msbas[i];
-                    string key = NetworkAssessment.MakeSortableIp(msba.Ip);
+                    string key = NetworkAssessmentModel.MakeSortableIp(msba.Ip);
                     if (!sortedDictionary.ContainsKey(key))
                         sortedDictionary.Add(key, msba);
                 }
@@ -256,7 +256,7 @@ namespace NetworkAssessment.Ported
         /// This builds one detailed row per computer across all domains. The rows share a single
         /// table, with a single cap on rows.
         /// </summary>
-        public static void AddDetailedServerTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+        public static void AddDetailedServerTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
         {
             Table table = null;
             // flag stays true until the first computer is seen. The table is created at that

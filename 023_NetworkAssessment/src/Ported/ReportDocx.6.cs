@@ -12,7 +12,7 @@ namespace NetworkAssessment.Ported
         /// report. Ticks come from the option flags on networkAssessment. The external
         /// vulnerability row is ticked when either vulnData or scans holds results.
         /// </summary>
-        public static void AddDiscoveryTasksTable(WordDocument assessmentDoc, NetworkAssessment networkAssessment, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
+        public static void AddDiscoveryTasksTable(WordDocument assessmentDoc, NetworkAssessmentModel networkAssessment, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
         {
             Table ftable = new Table(StandardBorderStyle.TableGrid);
             // These are the relative widths of the tick, task and description columns, and every

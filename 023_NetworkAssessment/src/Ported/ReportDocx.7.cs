@@ -9,7 +9,6 @@ using Ionic.Zip;
 
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using Independentsoft.Office.Word.Charts;
 using Independentsoft.Office.Word.Drawing;
 using Independentsoft.Office.Word.GraphicsVector;
 using Independentsoft.Office.Word.Settings;
@@ -33,7 +32,7 @@ namespace NetworkAssessment.Ported
         /// one host. Otherwise they come from the OpenVAS scans, and if neither has data those rows
         /// are left out.
         /// </summary>
-        public static void AddAssessmentSummaryTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
+        public static void AddAssessmentSummaryTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment, VulnerabilityScan vulnData, OpenVas5Scan[] scans)
         {
             if (onlySummary)
             {
@@ -283,7 +282,7 @@ namespace NetworkAssessment.Ported
             foreach (string part in parts)
             {
                 String newword = "";
-                newword = NetworkAssessment.CleanUpString(part);
+                newword = NetworkAssessmentModel.CleanUpString(part);
 
                 Independentsoft.Office.Word.Run wrun = new Run(newword);
                 runs.Add(wrun);

@@ -5,7 +5,6 @@ using System.Drawing;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NLog;
-using Alignment = Independentsoft.Office.Word.Alignment;
 using Border = Independentsoft.Office.Word.Border;
 using Color = Independentsoft.Office.Word.Color;
 using ListItem = Independentsoft.Office.Word.ListItem;

@@ -13,7 +13,7 @@ namespace NetworkAssessment.Ported
         /// host name, OS, CPU, RAM and a details cell. The row index is used only to shade
         /// alternate rows.
         /// </summary>
-        public static void AddDetailedComputerTableRow(Computer computer, Table table, NetworkAssessment networkAssessment, int row)
+        public static void AddDetailedComputerTableRow(Computer computer, Table table, NetworkAssessmentModel networkAssessment, int row)
         {
             // first define the widths of the 5 columns
             int[] colWidths = { 11, 14, 10, 6, 59 };
@@ -459,7 +459,7 @@ namespace NetworkAssessment.Ported
         /// "No Domain" for the rest. When no table was written at all, a single "no servers"
         /// sentence is added instead.
         /// </summary>
-        public static void AddSqlServersSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment data)
+        public static void AddSqlServersSection(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel data)
         {
             // collect the sql servers of each domain
             List<SqlServer> copysqlServers = new List<SqlServer>();

@@ -2,25 +2,14 @@ using Ionic.BZip2;
 using MindFusion.Charting;
 using MindFusion.Charting.Labeling;
 using MindFusion.Charting.WinForms;
-using NetworkAssessment.PortGather;
 using NetworkAssessment.Ported;
 using NetworkAssessment.style;
-using NetworkDetective.DatumProcessers;
-using NetworkDetective.DatumProcessors;
-using NetworkDetective.NessusWebReport;
-using NetworkDetective.Services;
-using NetworkDetective.Tonerhistory;
 using Newtonsoft.Json;
 using System;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Security.Principal;
-using static NetworkAssessment.BackupsDetail.BackupCalculator;
-using static NetworkDetective.DatumProcessers.RmmSoftwareMatcher;
-using static NetworkDetective.DatumProcessers.SSLAndPatchOSDetect;
-using static NetworkDetective.OsVersionParser;
-using static NetworkDetective.PsAnalyzerForParsedReport;
 
 namespace NetworkAssessment.Ported
 {
@@ -31,7 +20,7 @@ namespace NetworkAssessment.Ported
         /// is seen by all code that reads this field until the next call replaces it.
         /// </summary>
         static style.IReportStyle _reportStyle;
-        public static Byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessment data, bool onlySummary)
+        public static Byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessmentModel data, bool onlySummary)
         {
             // The whole document is built in memory before ToArray copies it out, so memory use
             // grows with report size.
@@ -40,7 +29,7 @@ namespace NetworkAssessment.Ported
             return mem.ToArray();
         }
 
-        public static Byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, bool onlySummary)
+        public static Byte[] GenerateAssessmentDocumentBytes(style.IReportStyle reportStyle, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans, bool onlySummary)
         {
             MemoryStream mem = new MemoryStream();
             // Passing null for vulnData and scans, as the overload below does, gives a report
@@ -49,7 +38,7 @@ namespace NetworkAssessment.Ported
             return mem.ToArray();
         }
 
-        public static void GenerateAssessmentDocument(style.IReportStyle reportStyle, Stream outStream, NetworkAssessment data, bool onlySummary)
+        public static void GenerateAssessmentDocument(style.IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data, bool onlySummary)
         {
             // Both scan arguments are null here, so this overload never includes vulnerability
             // data.

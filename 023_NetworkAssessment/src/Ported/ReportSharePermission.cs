@@ -59,7 +59,7 @@ namespace NetworkAssessment.Ported
         /// Returns whatever GenerateAssessmentDocument wrote to the stream. Errors are swallowed
         /// there, so a failed build can return an empty or partial array instead of throwing.
         /// </summary>
-        public static byte[] GenerateAssessmentDocumentBytes(global::NetworkAssessment.style.IReportStyle reportStyle, NetworkAssessment data, bool onlySummary)
+        public static byte[] GenerateAssessmentDocumentBytes(global::NetworkAssessment.style.IReportStyle reportStyle, NetworkAssessmentModel data, bool onlySummary)
         {
             MemoryStream stream = new MemoryStream();
             ReportSharePermission.GenerateAssessmentDocument(reportStyle, stream, data, onlySummary);
@@ -74,7 +74,7 @@ namespace NetworkAssessment.Ported
         /// switched for the duration of the build so that translated labels and sorting follow
         /// data.Culture, then restored afterwards.
         /// </summary>
-        public static void GenerateAssessmentDocument(global::NetworkAssessment.style.IReportStyle reportStyle, Stream outStream, NetworkAssessment data, bool onlySummary)
+        public static void GenerateAssessmentDocument(global::NetworkAssessment.style.IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data, bool onlySummary)
         {
             // Captured before the try block so that the restore after the catch runs whether or
             // not the build throws.
@@ -752,7 +752,7 @@ namespace NetworkAssessment.Ported
         /// Writes the contents entries and, as a side effect, fills nonAdComputerList from the scan
         /// records. GenerateAssessmentDocument relies on that list later in the same call.
         /// </summary>
-        public static void AddTableOfContents(WordDocument doc, NetworkAssessment data)
+        public static void AddTableOfContents(WordDocument doc, NetworkAssessmentModel data)
         {
             OfficeApiUtil.AddParagraph(doc, IL8NHelper._getstring(category, "S26", "Table of Contents"), "Heading11", _defaultFontName);
             OfficeApiUtil.AddEmptyParagraph(doc, 1);

@@ -12,9 +12,6 @@ using System.Xml.Linq;
 using DVC = System.Drawing.Color;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.ExecutiveSummary.RiskAssessment;
-using NetworkAssessment.Reports.ExecutiveSummary;
-using NetworkAssessment.Reports.ReportUsers;
 
 namespace NetworkAssessment.Ported
 {
@@ -85,14 +82,14 @@ namespace NetworkAssessment.Ported
 		/// The exception in generation is caught inside GenerateAssessmentDocument, so these bytes
 		/// are whatever had reached the stream when it stopped.
 		/// </summary>
-		public static byte[] GenerateAssessmentDocumentBytes(global::NetworkAssessment.style.IReportStyle reportStyle, NetworkAssessment data, bool onlySummary)
+		public static byte[] GenerateAssessmentDocumentBytes(global::NetworkAssessment.style.IReportStyle reportStyle, NetworkAssessmentModel data, bool onlySummary)
 		{
 			var ms = new MemoryStream();
 			GenerateAssessmentDocument(reportStyle, ms, data, onlySummary);
 			return ms.ToArray();
 		}
 
-		public static void GenerateAssessmentDocument(global::NetworkAssessment.style.IReportStyle reportStyle, Stream outStream, NetworkAssessment data, bool onlySummary)
+		public static void GenerateAssessmentDocument(global::NetworkAssessment.style.IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data, bool onlySummary)
 		{
 			// The thread culture is replaced for the report (it drives localized formatting and
 			// the computer name sort) and put back after the catch, so a logged failure does not
@@ -238,7 +235,7 @@ namespace NetworkAssessment.Ported
 			else
 				return type;
 		}
-		public static void AddSharePermissionsByUserTable(WordDocument assessmentDoc, bool onlySummary, Domain domain, bool firstTable, NetworkAssessment networkAssessment, int sectionNumber)
+		public static void AddSharePermissionsByUserTable(WordDocument assessmentDoc, bool onlySummary, Domain domain, bool firstTable, NetworkAssessmentModel networkAssessment, int sectionNumber)
 		{
 			int cellFontSize = 20;
 			if (!firstTable)
@@ -581,7 +578,7 @@ namespace NetworkAssessment.Ported
 		/// The table of contents lists every user in the domain, including system users that get no
 		/// subsection, and numbers them in list order.
 		/// </summary>
-		public static void AddTableOfContents(WordDocument body, NetworkAssessment data)
+		public static void AddTableOfContents(WordDocument body, NetworkAssessmentModel data)
 		{
 			OfficeApiUtil.AddParagraph(body, IL8NHelper._getstring(category, "S17", "Table of Contents"), "Heading11", _defaultFontName);
 			OfficeApiUtil.AddEmptyParagraph(body, 1);

@@ -3,13 +3,7 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Headers;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Charting;
-using NetworkAssessment.Assessor;
-using NetworkAssessment.Data.ScanQuery;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Charts;
-using NetworkAssessment.Reports.ComplianceCharts.Model;
-using NetworkAssessment.Reports.MiddleTier.Models;
-using NetworkAssessment.Reports.Models;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
@@ -22,7 +16,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using NetworkDetectiveHelper;
-using NetworkAssessment.PasswordAudit;
 
 namespace NetworkAssessment.Reports
 {

@@ -4,24 +4,15 @@ using System.Linq;
 using System.Windows.Forms;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
-using Independentsoft.Office.Word.Charts.Series;
-using Independentsoft.Office.Word.Charts.ValueAxis;
-using Independentsoft.Office.Word.Charts.CategoryAxis;
-using Independentsoft.Office.Word.Charts;
 using Word = Independentsoft.Office.Word;
 using System.Drawing;
 using NetworkAssessment.Reports.Util;
 using System.Xml.Serialization;
-using HIPAAHelper;
-using ExecutiveReports.Helpers;
 
 using Independentsoft.Office.Word;
 using NetworkAssessment.Survey.Model;
 using System.Data.Common;
 using System.Data.SQLite;
-using ComplianceMonitor.DataAccess.Contexts;
-using ComplianceMonitor.Core.Properties;
-using ComplianceMonitor.DataAccess.Models;
 using IL8N = NetworkAssessment.IL8N.IL8NHelper;
 
 
@@ -30,7 +21,6 @@ namespace NetworkAssessment.Reports
     public partial class ComplianceHelper
     {
         #region initializaion
-        public static Color _colorAlternateRowColor;
 
 
         #endregion

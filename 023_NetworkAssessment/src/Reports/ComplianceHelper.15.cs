@@ -7,8 +7,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using Independentsoft.Office.Word.Tables;
-using Utility.Util;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 
 namespace NetworkAssessment.Reports
@@ -20,7 +20,7 @@ namespace NetworkAssessment.Reports
         /// <summary>
         /// Light grey, used as the fill for alternating table rows.
         /// </summary>
-        public static Color _colorAlternateRowColor = Color.FromArgb(242, 242, 242);
+        public static Color _colorAlternateRowColor = System.Drawing.Color.FromArgb(242, 242, 242);
 
 
         /// <summary>

@@ -1,4 +1,3 @@
-using AssessmentHelper2;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;

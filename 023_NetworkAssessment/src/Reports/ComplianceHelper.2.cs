@@ -11,11 +11,12 @@ using NetworkAssessment.Survey.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 
 namespace NetworkAssessment.Reports
 {
-    public class ComplianceHelper
+    public partial class ComplianceHelper
     {
         /// <summary>
         /// Writes the high and medium results of each scan into the Word document, one table per
@@ -387,7 +388,7 @@ namespace NetworkAssessment.Reports
                                     {
                                         OfficeWordAPIUtil.SetRowTextColor(header2, "ccw");
                                     }
-                                    Color tableColor = Color.White;
+                                    Color tableColor = System.Drawing.Color.White;
                                     CCW_count = CCW_count + 2;
                                 }
                             }

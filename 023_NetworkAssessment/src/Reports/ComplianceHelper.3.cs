@@ -7,21 +7,18 @@ using System.Linq;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.RemediationPlanReports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.Utilities;
 using static NetworkAssessment.Reports.HIPAAComplianceReports.Util.HIPAAIssueUtil;
 using static NetworkAssessment.Survey.Model.Survey;
 using Category = NetworkAssessment.Survey.Model.Category;
-using OperatingSystem = NetworkAssessment.Survey.Model.OperatingSystem;
 using Table = Independentsoft.Office.Word.Tables.Table;
 
 namespace NetworkAssessment.Reports
 {
     /// <summary>The compliance helper.</summary>
-    public class ComplianceHelper
+    public partial class ComplianceHelper
     {
         /*
          * Add High or Medium Risk Issues For (PCI, GDPR, HIPAA)

@@ -6,8 +6,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.Utility;
-using NetworkAssessmentCLI.Core;
 using System;
 using System.Collections.Generic;
 using System.IO.Abstractions;

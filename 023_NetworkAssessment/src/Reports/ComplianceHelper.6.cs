@@ -5,15 +5,12 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using LogUtil;
 using NetworkDetectiveHelper;
 using System;
 using System.Linq;
 using System.Collections.Generic;
 using NetworkAssessment.Util.CustomReports;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
-using NetworkAssessment.Reports.SecurityAssessmentReports.OutBoundSecurityReport;
-using NetworkAssessment.Reports.SecurityAssessmentReports.OutBoundSecurityReport2;
 
 namespace NetworkAssessment.Reports
 {

@@ -6,15 +6,12 @@ using System.Linq;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NDCommon;
-using NetworkAssessment.Common;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.XmlParser;
 
 namespace NetworkAssessment.Reports
 {

@@ -10,9 +10,7 @@ using Newtonsoft.Json.Linq;
 using NetworkAssessment.SQLite;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.Data;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Overrides;
 
 namespace NetworkAssessment.Util
 {

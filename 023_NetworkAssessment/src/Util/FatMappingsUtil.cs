@@ -1,7 +1,5 @@
 using NetworkAssessment.Properties;
 using System.Windows.Forms.VisualStyles;
-using ComplianceMonitor.Core.ServerClient;
-using ITGlue.Api.FlexibleAssetType;
 
 namespace NetworkAssessment.Util
 {

@@ -24,7 +24,7 @@ namespace NetworkAssessment.Util
             // 1) Resize to 32x32
             double[,] gray = new double[Size, Size];
             using (Bitmap resized = new Bitmap(Size, Size))
-            using (Graphics g = Graphics.FromImage(resized))
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(resized))
             {
                 // Scaling to 32x32 drops detail and aspect ratio, so only the broad structure
                 // affects the hash.

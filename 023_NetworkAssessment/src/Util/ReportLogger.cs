@@ -1,4 +1,3 @@
-using NetworkDetectiveHelper.Util;
 
 namespace NetworkAssessment.Util
 {

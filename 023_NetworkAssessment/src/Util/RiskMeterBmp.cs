@@ -17,7 +17,7 @@ namespace NetworkAssessment.Util
       try
       {
         //draw needle on bitmap
-        Graphics g = Graphics.FromImage(bitmap);
+        System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
 
         var x10 = 40;
         var x = x10;

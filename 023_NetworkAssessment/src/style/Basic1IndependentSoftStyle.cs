@@ -1,6 +1,7 @@
 using Independentsoft.Office.Word;
 using NetworkAssessment.Properties;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace NetworkAssessment.style
 {

@@ -5,6 +5,7 @@ using NetworkAssessment.Properties;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.IO;
 
 namespace NetworkAssessment.style

@@ -3,6 +3,7 @@ using Independentsoft.Office.Vml;
 using Independentsoft.Office.Word;
 using NetworkAssessment.Properties;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.IO;
 
 namespace NetworkAssessment.style

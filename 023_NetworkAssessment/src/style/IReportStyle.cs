@@ -8,14 +8,13 @@ namespace NetworkAssessment.style
     using Independentsoft.Office.Word.Tables;
     using System;
     using System.Drawing;
+    using Color = System.Drawing.Color;
     using System.Globalization;
     using System.Collections.Generic;
     using System.Windows.Forms;
     using global::NetworkAssessment.Util;
-    using Constants = global::NetworkAssessment.Util.Constants;
     using global::NetworkAssessment.SQLite.Data;
     using global::NetworkAssessment.Reports;
-    using Diagram;
     using System.Threading;
     using global::NetworkAssessment.Util.Issues.TELBEVAN;
 

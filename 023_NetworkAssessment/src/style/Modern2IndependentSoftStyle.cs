@@ -9,9 +9,9 @@ using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 using System.Windows.Forms;
-using Color = System.Drawing.Color;
 
 namespace NetworkAssessment.style
 {
@@ -40,11 +40,11 @@ namespace NetworkAssessment.style
         public int CompanyAreaHeight;
         public int MainImagePxWidth;
         public int MainImagePxHeight;
-        public static readonly Color COLOR_DARK_BLUE = Color.FromArgb(6, 31, 62);
+        public static readonly Color COLOR_DARK_BLUE = System.Drawing.Color.FromArgb(6, 31, 62);
         public static readonly RunContentColor RCC_DARK_BLUE = new RunContentColor() {
             Color = new Independentsoft.Office.Word.Color(COLOR_DARK_BLUE)
         };
-        public static readonly Color COLOR_LIGHT_BLUE = Color.FromArgb(49, 148, 203);
+        public static readonly Color COLOR_LIGHT_BLUE = System.Drawing.Color.FromArgb(49, 148, 203);
         public static readonly RunContentColor RCC_LIGHT_BLUE = new RunContentColor() {
             Color = new Independentsoft.Office.Word.Color(COLOR_LIGHT_BLUE)
         };
@@ -435,11 +435,11 @@ namespace NetworkAssessment.style
 
             Paragraph preparedForText =
                 InfographicUtil.GetPara(IL8NHelper._getstring("Defaults", nameof(TitleCode.S2), "Prepared for:"),
-                                        titleFontSizePts, FONT_OPEN_SANS, Color.Black);
+                                        titleFontSizePts, FONT_OPEN_SANS, System.Drawing.Color.Black);
             Paragraph clientNameText = InfographicUtil.GetPara(preparedForTrimmedToFitInTwoLines, titleFontSizePts,
                                         FONT_OPEN_SANS, COLOR_LIGHT_BLUE, HorizontalAlignmentType.Left, true);
             Paragraph dateText = InfographicUtil.GetPara(ReportDate ?? DateTime.Now.ToString(DateFormat), dateFontSizePts,
-                                        FONT_OPEN_SANS, Color.Black);
+                                        FONT_OPEN_SANS, System.Drawing.Color.Black);
 
             List<Paragraph> paragraphs = new List<Paragraph>();
             paragraphs.Add(preparedForText);
@@ -600,7 +600,7 @@ namespace NetworkAssessment.style
         private Cell GetDisclaimerCell()
         {
             Cell cell = new Cell();
-            Paragraph p = InfographicUtil.GetPara(GetDisclaimerText(), 16, FONT_OPEN_SANS, Color.Gray);
+            Paragraph p = InfographicUtil.GetPara(GetDisclaimerText(), 16, FONT_OPEN_SANS, System.Drawing.Color.Gray);
             int borderedAreaWidth = PageContentWidth;
             Table disclaimerSegment =
                 InfographicUtil.GetFixedSizeBlock(borderedAreaWidth, ConfidentialityTextAreaHeight,

@@ -216,7 +216,7 @@ namespace NetworkAssessment.style
             foreach (var palette in ColorPalettes)
             {
                 Bitmap thumbImg = new Bitmap(SIZEW_COLOR, SIZEH_COLOR);
-                Graphics g = Graphics.FromImage(thumbImg);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(thumbImg);
                 g.FillRectangle(new SolidBrush(palette.NetworkAssessmentColor), 0, 0, SIZEW_COLOR, SIZEH_COLOR / 3);
                 g.FillRectangle(new SolidBrush(palette.SecurityAssessmentColor), 0, SIZEH_COLOR / 3, SIZEW_COLOR, 2 * (SIZEH_COLOR / 3));
                 g.FillRectangle(new SolidBrush(palette.ExchangeAssessmentColor), 0, 2 * (SIZEH_COLOR / 3), SIZEW_COLOR, 3 * (SIZEH_COLOR / 3));

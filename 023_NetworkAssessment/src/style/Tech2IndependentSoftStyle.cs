@@ -7,10 +7,8 @@ using Independentsoft.Office.Word.Fonts;
 using Independentsoft.Office.Word.Sections;
 using System.IO;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.HTMLViewer;
 using Independentsoft.Office;
 using NetworkAssessment.style;
-using NetworkDetective.HTMLViewer;
 using NetworkAssessment.Reports.Util;
 
 namespace NetworkAssessment.style

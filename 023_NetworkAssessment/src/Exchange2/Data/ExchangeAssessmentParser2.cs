@@ -188,7 +188,7 @@ namespace NetworkAssessment.Exchange2.Data
             // Wrap this all in one big try catch in case the file is malformed, i.e. when we are checking the file
             try
             {
-                using (ZipFile zipfile = ZipFile.Read(inBytes))
+                using (ZipFile zipfile = ZipFile.Read(new System.IO.MemoryStream(inBytes)))
                 {
                     // look for the edf.dat file and use it to determine the exchange version
                     // if that file doesn't exist, return the empty exchange output file

@@ -1,5 +1,4 @@
 using NetworkAssessment.Exchange2.Data;
-using NetworkAssessment.ExcelReports;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using NetworkAssessment.Interfaces;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Drawing;
@@ -16,7 +15,6 @@ using System.Linq;
 
 using NetworkAssessment.Reports.Util;
 
-using NetworkAssessment.store;
 using NetworkAssessment.Util;
 using NetworkAssessment.Survey.Model;
 using System.Drawing;

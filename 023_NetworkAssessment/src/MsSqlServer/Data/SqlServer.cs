@@ -61,7 +61,7 @@ namespace NetworkAssessment.MsSqlServer.Data
 
             try
             {
-                using (ZipFile z = ZipFile.Read(inBytes))
+                using (ZipFile z = ZipFile.Read(new System.IO.MemoryStream(inBytes)))
                 {
                     string ddfDat = GetStringFromZipFile(z, "ddf/ddf.dat");
                     // A missing header entry gives an empty string, which fails this check and
@@ -131,7 +131,7 @@ namespace NetworkAssessment.MsSqlServer.Data
         {
             try
             {
-                Ionic.Zlib.CrcCalculatorStream ccs = zipfile[filePath].OpenReader();
+                Ionic.Crc.CrcCalculatorStream ccs = zipfile[filePath].OpenReader();
                 // The whole entry is read into one buffer sized from the stream length.
                 int inBytesResultLength = (int)ccs.Length;
                 byte[] inBytes = new byte[inBytesResultLength];

@@ -10,7 +10,7 @@ namespace NetworkAssessment.OpenPorts.Utils
     {
         public ZipFile GetZipFile(byte[] bytes)
         {
-            ZipFile zip = ZipFile.Read(bytes);
+            ZipFile zip = ZipFile.Read(new System.IO.MemoryStream(bytes));
             return zip;
         }
 

@@ -243,7 +243,7 @@ namespace NetworkAssessment.Openvas.OpenVas7
 
                 //open the scan retrieved, seen for the 1st time as the filedlg, and process it 
                 //zip1 = osvScan file contents
-                using (Ionic.Zip.ZipFile zip1 = Ionic.Zip.ZipFile.Read(inBytes))
+                using (Ionic.Zip.ZipFile zip1 = Ionic.Zip.ZipFile.Read(new System.IO.MemoryStream(inBytes)))
                 {
                     try
                     {
@@ -631,7 +631,7 @@ namespace NetworkAssessment.Openvas.OpenVas7
             List<SortedDictionary<string, string>> data = new List<SortedDictionary<string, string>>();
             try
             {
-                using (Ionic.Zip.ZipFile zip1 = Ionic.Zip.ZipFile.Read(scanBytes))
+                using (Ionic.Zip.ZipFile zip1 = Ionic.Zip.ZipFile.Read(new System.IO.MemoryStream(scanBytes)))
                 {
                     TextReader resultsReader = GetTextReaderFromZipFile(zip1, "detailedresults.csv");
                     List< SortedDictionary<string, string>> det = new List<SortedDictionary<string, string>>();

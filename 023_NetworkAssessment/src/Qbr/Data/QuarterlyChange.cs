@@ -56,15 +56,15 @@ namespace NetworkAssessment.Qbr.Data
         /// Fills every list, bucket and speed figure. A second call on the same instance fails,
         /// because InitializeStorageDictionaries adds keys that already exist.
         /// </summary>
-        public void DetermineChanges(NetworkAssessment oldData, NetworkAssessment newData)
+        public void DetermineChanges(NetworkAssessmentModel oldData, NetworkAssessmentModel newData)
         {
             object oldObj = oldData;
             object newObj = newData;
             // The differ works on object references and tags items with a DiffStatus. Added items
             // are read from the new tree and deleted items from the old tree.
             NetworkAssessmentDiffer.ApplyDifference(ref oldObj, ref newObj);
-            NetworkAssessment diffOldAssessment = (NetworkAssessment)oldObj;
-            NetworkAssessment diffNewAssessment = (NetworkAssessment)newObj;
+            NetworkAssessmentModel diffOldAssessment = (NetworkAssessmentModel)oldObj;
+            NetworkAssessmentModel diffNewAssessment = (NetworkAssessmentModel)newObj;
 
             foreach(Domain domain in diffNewAssessment.Domains)
             {

@@ -7,7 +7,6 @@ using Independentsoft.Office.Word.Tables;
 using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using MindFusion.Drawing;
-using NetworkAssessment.Assessment_VSD;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
@@ -66,8 +65,8 @@ namespace NetworkAssessment.Qbr.Reports
         /// Renders the report into a memory stream and returns its bytes. Errors inside generation
         /// are swallowed, so an empty or partial array is possible.
         /// </summary>
-        public static byte[] GenerateQuarterlyBusinessReviewReportDocumentBytes(IReportStyle reportStyle, NetworkAssessment oldData,
-            NetworkAssessment newData, VulnerabilityScan oldVulnData, VulnerabilityScan newVulnData, OpenVas5Scan[] oldScans, OpenVas5Scan[] newScans, Survey.Model.Survey survey)
+        public static byte[] GenerateQuarterlyBusinessReviewReportDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel oldData,
+            NetworkAssessmentModel newData, VulnerabilityScan oldVulnData, VulnerabilityScan newVulnData, OpenVas5Scan[] oldScans, OpenVas5Scan[] newScans, Survey.Model.Survey survey)
         {
             // The whole document is buffered in memory; ToArray copies the stream contents into a
             // new array whatever the current stream position is.
@@ -82,8 +81,8 @@ namespace NetworkAssessment.Qbr.Reports
         /// changes the shared static _reportStyle and the thread culture, so concurrent calls on
         /// other threads would interfere through the static fields.
         /// </summary>
-        public static void GenerateQuarterlyBusinessReviewReportDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment oldData,
-            NetworkAssessment newData, VulnerabilityScan oldVulnData, VulnerabilityScan newVulnData, OpenVas5Scan[] oldScans, OpenVas5Scan[] newScans, Survey.Model.Survey survey)
+        public static void GenerateQuarterlyBusinessReviewReportDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel oldData,
+            NetworkAssessmentModel newData, VulnerabilityScan oldVulnData, VulnerabilityScan newVulnData, OpenVas5Scan[] oldScans, OpenVas5Scan[] newScans, Survey.Model.Survey survey)
         {
             CultureInfo cur = Thread.CurrentThread.CurrentCulture;
             // The report style is held in a static field, so the most recent caller's style is the
@@ -475,7 +474,7 @@ namespace NetworkAssessment.Qbr.Reports
         /// the thirty-day computer and user counts and for the antivirus, backup and patch coverage
         /// percentages.
         /// </summary>
-        private static void AddPreviousQuarterKeyMetricsAchieved(WordDocument doc, NetworkAssessment oldData, NetworkAssessment newData)
+        private static void AddPreviousQuarterKeyMetricsAchieved(WordDocument doc, NetworkAssessmentModel oldData, NetworkAssessmentModel newData)
         {
             OfficeApiUtil.AddParagraph(doc, "2.1 - " + IL8NHelper._getstring(category, "S20", "Key Metrics"), "Heading11", _defaultFontName);
 
@@ -879,7 +878,7 @@ namespace NetworkAssessment.Qbr.Reports
         /// Section 2.2 shows computer, printer, user and storage changes and the external speed
         /// comparison from QuarterlyChange.DetermineChanges.
         /// </summary>
-        private static void AddPreviousQuarterChanges(WordDocument doc, NetworkAssessment oldData, NetworkAssessment newData)
+        private static void AddPreviousQuarterChanges(WordDocument doc, NetworkAssessmentModel oldData, NetworkAssessmentModel newData)
         {
             OfficeApiUtil.AddParagraph(doc, "2.2 - " + IL8NHelper._getstring(category, "S49", "Documentation of Changes"), "Heading11", _defaultFontName);
 
@@ -1050,7 +1049,7 @@ namespace NetworkAssessment.Qbr.Reports
             //end ndt
         }
 
-        private static void AddPreviousQuarterPerformanceReview(WordDocument doc, NetworkAssessment oldData, NetworkAssessment newData)
+        private static void AddPreviousQuarterPerformanceReview(WordDocument doc, NetworkAssessmentModel oldData, NetworkAssessmentModel newData)
         {
             OfficeApiUtil.AddParagraph(doc, "2 - " + IL8NHelper._getstring(category, "S7", "Previous Quarter Performance Review"), "Heading11", _defaultFontName);
             OfficeApiUtil.AddParagraph(doc, IL8NHelper._getstring(category, "S74", "In this section, we will review key metrics and significant changes to the network."), HorizontalAlignmentType.Left, _defaultFontName, 22, false, false);
@@ -1073,7 +1072,7 @@ namespace NetworkAssessment.Qbr.Reports
         /// data has none, improved when HasIssueImproved says so, and otherwise unimproved. Only
         /// the first test that matches applies.
         /// </summary>
-        private static void AddAddressedIssueStatus(WordDocument doc, Issue.IssueType issueType, NetworkAssessment oldData, NetworkAssessment newData, VulnerabilityScan oldVulnData, VulnerabilityScan newVulnData, OpenVas5Scan[] oldScans, OpenVas5Scan[] newScans)
+        private static void AddAddressedIssueStatus(WordDocument doc, Issue.IssueType issueType, NetworkAssessmentModel oldData, NetworkAssessmentModel newData, VulnerabilityScan oldVulnData, VulnerabilityScan newVulnData, OpenVas5Scan[] oldScans, OpenVas5Scan[] newScans)
         {
             PreviousIssueStatus issueStatus;
             if (!Issue.HasIssue(issueType, newData, newVulnData, newScans))
@@ -1114,7 +1113,7 @@ namespace NetworkAssessment.Qbr.Reports
         /// The two survey parameters are not read. Each issue type present in the old data is
         /// printed with its current status.
         /// </summary>
-        private static void AddAddressedIssues(WordDocument doc, NetworkAssessment oldData, NetworkAssessment newData, VulnerabilityScan oldVulnData,
+        private static void AddAddressedIssues(WordDocument doc, NetworkAssessmentModel oldData, NetworkAssessmentModel newData, VulnerabilityScan oldVulnData,
             VulnerabilityScan newVulnData, OpenVas5Scan[] oldScans, OpenVas5Scan[] newScans, Survey.Model.Survey oldSurvey, Survey.Model.Survey newSurvey)
         {
             IList<Issue.IssueType> issueTypes = new List<Issue.IssueType>()
@@ -1154,7 +1153,7 @@ namespace NetworkAssessment.Qbr.Reports
             }
         }
 
-        private static void AddCurrentIssues(WordDocument doc, NetworkAssessment data, VulnerabilityScan vulnData, OpenVas5Scan[] scans,
+        private static void AddCurrentIssues(WordDocument doc, NetworkAssessmentModel data, VulnerabilityScan vulnData, OpenVas5Scan[] scans,
             Survey.Model.Survey survey)
         {
             // Keep this list in step with the one in AddAddressedIssues so that previous and
@@ -1202,7 +1201,7 @@ namespace NetworkAssessment.Qbr.Reports
             }
         }
 
-        private static void AddIssuesReview(WordDocument doc, NetworkAssessment oldData, NetworkAssessment newData, VulnerabilityScan oldVulnData, VulnerabilityScan newVulnData, OpenVas5Scan[] oldScans,
+        private static void AddIssuesReview(WordDocument doc, NetworkAssessmentModel oldData, NetworkAssessmentModel newData, VulnerabilityScan oldVulnData, VulnerabilityScan newVulnData, OpenVas5Scan[] oldScans,
             OpenVas5Scan[] newScans)
         {
             OfficeApiUtil.AddParagraph(doc, "3 - " + IL8NHelper._getstring(category, "S9", "Issues Review"), "Heading11", _defaultFontName);

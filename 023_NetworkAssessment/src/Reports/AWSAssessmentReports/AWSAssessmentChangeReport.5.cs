@@ -1,8 +1,6 @@
 using Independentsoft.Office.Word;
 using MindFusion.Drawing;
-using NetworkAssessment.Drawing;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.SmartDiagram;
 using NetworkAssessment.SQLite.Data;
 using System;
 using System.Collections.Generic;

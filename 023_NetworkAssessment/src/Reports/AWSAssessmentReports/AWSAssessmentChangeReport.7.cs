@@ -2,20 +2,11 @@ using Autofac;
 using Independentsoft.Office;
 using Independentsoft.Office.Odf;
 using Independentsoft.Office.Word;
-using ITGlue;
 using NetworkAssessment.aws;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Database;
-using NetworkAssessment.SQLite.Models;
-using NetworkAssessment.SQLite.Services;
-using NetworkAssessmentReports._NetworkAssessmentBase;
-using NetworkAssessmentReports.Reports._Report;
-using NetworkAssessmentReports.Reports.AWSAssessmentReports;
-using NetworkAssessmentReports.Reports.WorkstationReport;
 using Newtonsoft.Json;
 using NLog;
-using SQLite.Document;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,12 +21,8 @@ using System.Web.UI.WebControls;
 using System.Windows.Forms;
 using System.Windows.Media;
 using Utility;
-using Utility.Network.Connections;
 using Color = System.Drawing.Color;
-using Application = Independentsoft.Office.Word.Application;
-using Font = Independentsoft.Office.Word.Font;
 using Point = System.Drawing.Point;
-using Table = Independentsoft.Office.Word.Table;
 using TextAlignment = Independentsoft.Office.Word.TextAlignment;
 using WordDocument = Independentsoft.Office.Word.WordDocument;
 
@@ -43,12 +30,9 @@ namespace NetworkAssessment.Reports.AWSAssessmentReports
 {
     public partial class AWSAssessmentChangeReport
     {
-        public const String category = "AWS Assessment Change Report";
 
 
-        private AwsData _aws;
 
-        private AwsData _awsOld;
 
 
         private void EC2LoadBalancersSection(WordDocument doc)

@@ -7,8 +7,6 @@ using System.Linq;
 using Independentsoft.Office;
 using System.Collections.Generic;
 using NetworkAssessment.Reports.Util;
-using static NetworkAssessment.Paths;
-using NetworkAssessment.Tasks.Report;
 using NetworkAssessment.IL8N;
 using System.Data;
 

@@ -17,10 +17,8 @@ using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.style;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Util;
-using NetworkUtils;
 using NetworkAssessment;
 using Independentsoft.Office;
-using NetworkAssessment.CommonUserInterface;
 
 namespace NetworkAssessment.Reports.AWSAssessmentReports
 {

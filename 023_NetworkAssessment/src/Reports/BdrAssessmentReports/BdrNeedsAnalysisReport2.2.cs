@@ -1,13 +1,11 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using ITGlueAPI.ModelsV2;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.BdrAssessmentReports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkDetective.Net.Data;
 using NLog;
 using System;
 using System.Collections.Generic;
@@ -17,7 +15,7 @@ using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 
 namespace NetworkAssessment.Reports.BdrAssessmentReports
 {
-    public class BdrNeedsAnalysisReport2
+    public partial class BdrNeedsAnalysisReport2
     {
         private static string category = "BdrNeedsAnalysisReport2";
 
@@ -254,7 +252,7 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
                                 excluded = true;
                                 // Excluded rows are shown in grey. Strikethrough is explicitly
                                 // turned off on the partition, total and used cells.
-                                OfficeApiUtil.SetRowTextColor(rp, Color.Gray);
+                                OfficeApiUtil.SetRowTextColor(rp, System.Drawing.Color.Gray);
                                 foreach (Run r in rpData[9].Content.OfType<Run>())
                                     r.SingleStrikethrough = ExtendedBoolean.False;
 

@@ -3,7 +3,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Obvenia;
-using NetworkAssessment.GlobalParameters;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -300,7 +299,7 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
                             if (excludedDrives.Contains(diskid))
                             {
                                 hasExcludedDisk = true;
-                                OfficeApiUtil.SetRowTextColor(row, Color.Gray);
+                                OfficeApiUtil.SetRowTextColor(row, System.Drawing.Color.Gray);
                                 // Only the partition, space and used cells are struck through. The
                                 // machine columns on a first row stay readable even when the disk
                                 // itself is excluded.

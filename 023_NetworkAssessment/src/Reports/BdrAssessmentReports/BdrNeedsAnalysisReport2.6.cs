@@ -5,13 +5,11 @@ using Independentsoft.Office.Word;
 using System.Drawing;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.info;
 using NetworkAssessment.Survey.Builders.BDR;
 using NetworkAssessment.Obvenia;
 using NetworkAssessment.Survey.Util;
 using MindFusion.Gauges;
 using NetworkAssessment.style;
-using NetworkAssessment.info.json;
 using System.Linq;
 using Independentsoft.Office.Word.Tables;
 

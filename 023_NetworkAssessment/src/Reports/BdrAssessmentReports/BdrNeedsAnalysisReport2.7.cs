@@ -8,19 +8,14 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Helpers;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Issue;
-using NetworkAssessment.ITPortal;
-using NetworkAssessment.ITPortal.Model;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.MSSurvey;
 using NetworkAssessment.Util;
-using NetworkAssessment.VisioReports;
 using MindFusion.Gauges.WinForms;
 using System.Windows.Forms;
 
@@ -28,7 +23,6 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
 {
     public partial class BdrNeedsAnalysisReport2
     {
-        private static string category = "BdrNeeds";
         private static string NO_OBVENIA_SOLUTION = "No devices found that match the requirements.";
 
         /**************************************************************************/

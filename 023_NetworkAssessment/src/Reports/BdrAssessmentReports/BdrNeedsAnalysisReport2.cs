@@ -18,8 +18,7 @@ using MindFusion.Gauges.WinForms;
 using NetworkAssessment.Configuration;
 using NetworkAssessment.Configuration.Model;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Issue;
-using NetworkAssessment.Perfmon;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -55,7 +54,6 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
         /// each other's style.
         /// </summary>
         static IReportStyle _reportStyle;
-        static string category;
 
         public static byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle,
             AssessmentData data, List<Survey.Model.Survey> surveys, bool isQuick, bool isForObvenia, string[] savedServices,

@@ -492,7 +492,7 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
             Paragraph[] chartRowData = new Paragraph[] { new Paragraph(), chartImagePara };
             ReportModernUtil.CreateRowReportModernization(chartRowData, cols_widths, chartImageTable, 0, "");
 
-            string totalStorage = Utility.Utility.GetBestBucketSizeString(device.GetTotalStorageBytes());
+            string totalStorage = Utility.GetBestBucketSizeString(device.GetTotalStorageBytes());
 
             Paragraph[] totalStorageRow = new Paragraph[]
             {
@@ -714,7 +714,7 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
                 case "gsuite":
                     return IL8NHelper._getstring(category, "S75", "G Suite");
                 default:
-                    return Utility.Utility.SplitCamelCase(saasDomainProductType);
+                    return Utility.SplitCamelCase(saasDomainProductType);
             }
         }
 

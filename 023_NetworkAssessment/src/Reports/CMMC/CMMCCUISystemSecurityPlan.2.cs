@@ -7,11 +7,6 @@ namespace NetworkAssessment.Reports.CMMC
 {
     public partial class CMMCCUISystemSecurityPlan
     {
-        /// <summary>
-        /// Used as the localization category for every string looked up in this report, so changing
-        /// it changes which translations are found.
-        /// </summary>
-        public const string category = "CUI System Security Plan";
 
         /// <summary>
         /// Returns true for a maxlevel of 3 or more. For example, 2 gives false and 3 or 5 give

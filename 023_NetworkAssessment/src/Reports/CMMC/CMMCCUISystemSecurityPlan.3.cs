@@ -15,16 +15,6 @@ namespace NetworkAssessment.Reports.CMMC
     public partial class CMMCCUISystemSecurityPlan
     {
         /// <summary>
-        /// This is the string-table category used for every localized lookup in this class, apart
-        /// from ResultToString, which reads the checklist's category.
-        /// </summary>
-        public const string category = "CUI System Security Plan";
-        /// <summary>
-        /// A placeholder topic id. It skips the checklist lookup, but the survey is still read
-        /// using this id.
-        /// </summary>
-        public const string TOPICIDTBD = "TOPICIDTBD";
-        /// <summary>
         /// Writes one control into the plan in this order: a number/text table, a row of three
         /// checkboxes, then the explanatory paragraphs. cid may be updated through the mitigation
         /// checks. oldIssueDetail is not read here.

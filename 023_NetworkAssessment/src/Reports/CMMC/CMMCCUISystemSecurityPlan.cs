@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using NetworkAssessment.Survey.Model;
 using System.Linq;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Cybersecurity;
 using NetworkAssessment.style;
 
 

@@ -6,7 +6,6 @@ namespace NetworkAssessment.Reports.CMMC
 
     public partial class CMMCCUISystemSecurityPlan2
     {
-        public const string category = "CUI System Security Plan";
 
         public bool HasLevel3(int maxlevel)
         {

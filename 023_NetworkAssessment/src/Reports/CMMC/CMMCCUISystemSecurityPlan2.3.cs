@@ -4,19 +4,13 @@ using System.Runtime.CompilerServices;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.NADU;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Reports.CMMC.Model;
-using NetworkAssessment.Reports.CMMC.POAM;
 using NetworkAssessment.Reports.CMMC.Util;
-using NetworkAssessment.Reports.Model;
-using NetworkAssessment.SQLite.CmmcCustomEoC;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using NetworkAssessment.Reports.CMMC.RA;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.IL8N;
@@ -25,9 +19,7 @@ namespace NetworkAssessment.Reports.CMMC
 {
     public partial class CMMCCUISystemSecurityPlan2
     {
-        public const string category = "CUI System Security Plan";
 
-        public const string TOPICIDTBD = "TOPICIDTBD";
         public static void InsertYesNoPlannedNACuiPlan(WordDocument doc,
                                                int maxlevel,
                                                int requiredlevel,

@@ -1,14 +1,11 @@
 using System;
-using ComplianceMonitor.Core.WordApi;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Drawing;
 using MindFusion.Drawing;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Properties;
-using NetworkAssessment.Reports.NIST.RiskAssessment;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Utility;
 using Utility;
 using static NetworkAssessment.Reports.CMMC.CMMCCUISystemSecurityPlan2;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;

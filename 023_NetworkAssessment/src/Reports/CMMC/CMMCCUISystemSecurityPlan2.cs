@@ -10,7 +10,7 @@ using Table = Independentsoft.Office.Word.Table;
 using NetworkAssessment.Diagramming;
 using NetworkAssessment.Reports.Mitigation;
 using System.Linq;
-using NetworkAssessment.Utility;
+using static NetworkAssessment.Utility;
 using NetworkAssessment.style;
 using static NetworkAssessment.Reports.CMMC.Help.CMMCHelp;
 using NLog;

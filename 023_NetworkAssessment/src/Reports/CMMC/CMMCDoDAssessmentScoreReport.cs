@@ -1,12 +1,6 @@
-using NetworkAssessment.DataRecovery;
-using NetworkAssessment.Enum;
-using NetworkAssessment.Functions.Generators;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.DataRecovery;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
-using NetworkAssessment.Utils;
-using NetworkAssessment.Utils.CSharp;
 using NetworkDetectiveHelper;
 using NLog;
 using System.Collections.Generic;

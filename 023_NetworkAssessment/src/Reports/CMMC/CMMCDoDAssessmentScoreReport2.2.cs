@@ -2,15 +2,9 @@ using System;
 using System.Collections.Generic;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Functions;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.ADRoleConverters;
 using NetworkAssessment.Reports.CMMC;
-using NetworkAssessment.Reports.Interfaces;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.ASRReport;
-using NetworkAssessment.Reports.Util.Management;
-using AsrTableIndex = NetworkAssessment.Reports.Util.ASRReport.AsrTableIndex;
 using Ionic.Zlib;
 using System.Linq;
 

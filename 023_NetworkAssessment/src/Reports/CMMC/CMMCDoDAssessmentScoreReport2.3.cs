@@ -11,7 +11,6 @@ namespace NetworkAssessment.Reports.CMMC
 {
     public partial class CMMCDoDAssessmentScoreReport2
     {
-        public const string category = "NIST SP 800-171 DoD Assessment Score Report";
 
         public static Color iowColorBrown = new Color(System.Drawing.Color.Brown);
         public static Color iowColorDarkGreen = new Color("008000");

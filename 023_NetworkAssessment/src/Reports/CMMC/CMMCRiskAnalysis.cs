@@ -5,8 +5,6 @@ using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.CMMC.Util;
 using NetworkAssessment.Reports.Consolidated.Util;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Network.Util;
-using NetworkAssessment.Reports.Security.Reports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
@@ -44,7 +42,7 @@ namespace NetworkAssessment.Reports.CMMC
 			public List<int> riskScore;
 		}
 		public string category = "CMMCRiskReport";
-		public byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, OpenVas7Scan[] scans, string[] savedServices, bool forBrivolorSnapshotReport = false)
+		public byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, OpenVas7Scan[] scans, string[] savedServices, bool forBrivolorSnapshotReport = false)
 		{
 			//the snapshot report doesn't use previous report data
 			if (forBrivolorSnapshotReport)
@@ -76,7 +74,7 @@ namespace NetworkAssessment.Reports.CMMC
 		/// contents: Overview, Discovery Tasks, Risk Score, Issue Graph, Issue Summary, then
 		/// Planned Issue Summary (omitted for snapshots).
 		/// </summary>
-		private void GenerateAssessmentDocument(ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, OpenVas7Scan[] scans, MemoryStream ms, string[] savedServices, CMMCRiskReportVariables cmmcRiskReportVariables)
+		private void GenerateAssessmentDocument(ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, OpenVas7Scan[] scans, MemoryStream ms, string[] savedServices, CMMCRiskReportVariables cmmcRiskReportVariables)
 		{
 			CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
 			reportStyle.SetRunDateAd(currentNetworkScanData, false);

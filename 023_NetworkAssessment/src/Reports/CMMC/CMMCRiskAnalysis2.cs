@@ -6,12 +6,9 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Properties;
-using NetworkAssessment.Reports.AsBuilt.Util;
 using NetworkAssessment.Reports.CMMC.Util;
 using NetworkAssessment.Reports.Consolidated.Util;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.OutsideInSecurity.Util;
-using NetworkAssessment.Reports.Remediation;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
@@ -49,7 +46,7 @@ namespace NetworkAssessment.Reports.CMMC
             OpenVasBuilder previousOpenVasBuilder,
             List<Survey.Model.Survey> currentSurveys,
             List<Survey.Model.Survey> previousSurveys,
-            NetworkAssessment assessmentData,
+            NetworkAssessmentModel assessmentData,
             OpenVas7Scan[] scans,
             string[] savedServices,
             bool forBrivolorSnapshotReport = false)
@@ -87,7 +84,7 @@ namespace NetworkAssessment.Reports.CMMC
             OpenVasBuilder previousOpenVasBuilder,
             List<Survey.Model.Survey> currentSurveys,
             List<Survey.Model.Survey> previousSurveys,
-            NetworkAssessment assessmentData,
+            NetworkAssessmentModel assessmentData,
             OpenVas7Scan[] scans,
             MemoryStream ms,
             string[] savedServices,

@@ -1,5 +1,4 @@
 using MindFusion.Diagramming;
-using NetworkAssessment.Portable;
 using NetworkAssessment.Reports.CMMC;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;

@@ -50,7 +50,7 @@ public class CMMCRiskTreatmentPlan
         List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans,
         OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder,
         List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys,
-        NetworkAssessment assessmentData, string[] savedServices, bool forCmmcReportSnapshot = false)
+        NetworkAssessmentModel assessmentData, string[] savedServices, bool forCmmcReportSnapshot = false)
     {
         // Must be set before generation, because the report name, the table of contents and the
         // planned-controls section all read this flag.
@@ -77,7 +77,7 @@ public class CMMCRiskTreatmentPlan
         List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans,
         OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder,
         List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys,
-        NetworkAssessment assessmentData, MemoryStream ms, IReportStyle reportStyle, string[] savedServices)
+        NetworkAssessmentModel assessmentData, MemoryStream ms, IReportStyle reportStyle, string[] savedServices)
     {
         CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
         // The run date is set on both the passed style and the scan data's own style. Only the

@@ -12,14 +12,10 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.style;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.OpenVas;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.CMMC.Util;
 using NetworkAssessment.Reports.Consolidated.Util;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Ordering;
-using NetworkAssessment.Reports.RiskTreatmentPlan;
-using NetworkAssessment.Reports.RiskTreatmentPlan.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
@@ -43,7 +39,7 @@ public class CMMCRiskTreatmentPlan2
             AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet,
             Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans,
             OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<Survey.Model.Survey> currentSurveys,
-            List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, string[] savedServices, bool forCmmcReportSnapshot = false)
+            List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, string[] savedServices, bool forCmmcReportSnapshot = false)
     {
         // Set flag for CMMC Report Snapshot
         isForCmmcReportSnapshot = forCmmcReportSnapshot;
@@ -64,7 +60,7 @@ public class CMMCRiskTreatmentPlan2
             AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet,
             Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans,
             OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<Survey.Model.Survey> currentSurveys,
-            List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, MemoryStream ms, IReportStyle reportStyle, string[] savedServices)
+            List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, MemoryStream ms, IReportStyle reportStyle, string[] savedServices)
     {
             CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
             reportStyle.SetRunDateAd(currentNetworkScanData, false);

@@ -1,6 +1,5 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Collection;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;

@@ -1,15 +1,10 @@
 using Independentsoft.Office.Word;
-using MSGraph.API.Licensing;
-using MSGraph.API.Services;
-using MSGraph.Licensing;
-using NetworkAssessment.Controls;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkAssessment.WMIReports.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NetworkAssessment.Bmps;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.Reports.Consolidated.ConsolidatedStatusReportCard2;
-using NetworkAssessment.Reports.ReportCard;
 using NetworkAssessment.SQLite;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;

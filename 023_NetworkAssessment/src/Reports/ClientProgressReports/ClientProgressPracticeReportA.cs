@@ -3,24 +3,16 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using MindFusion.Common;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.PracticeReports;
-using NetworkAssessment.Reports.TechReports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Util.CustomReports;
-using NetworkDetectiveControls;
-using NetworkDetectiveControls.style;
-using NetworkDetectiveData;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using static NetworkAssessment.Reports.PracticeReports.PracticeReportExecutiveSummary;
 using static NetworkAssessment.Reports.Util.SurveyResults;
-using static NetworkAssessment.Util.CustomReports.CustomReportAreas;
-using static NetworkDetectiveData.NetworkPlatform;
 
 #pragma warning disable 0675
 #pragma warning restore 0675

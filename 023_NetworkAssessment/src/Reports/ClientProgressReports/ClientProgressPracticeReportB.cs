@@ -5,16 +5,12 @@ using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Util.CustomReports;
-using NetworkDetectiveControls;
-using NetworkDetectiveControls.style;
-using NetworkDetectiveData;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Threading;
 using static NetworkAssessment.Reports.Util.SurveyResults;
-using static NetworkDetectiveData.NetworkPlatform;
 
 #pragma warning disable 0675
 #pragma warning restore 0675

@@ -4,19 +4,13 @@ using System.Linq;
 using System.Windows.Forms;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Charting;
-using NetworkAssessment.Charting.ClientProgress;
 using NetworkAssessment.Properties;
-using NetworkAssessment.Reports.Assessment;
 using NetworkAssessment.Reports.ClientProgressReports;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Scoring.Data;
 using NetworkAssessment.SQLite;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.Issues;
-using NetworkAssessment.Crypto;
-using NetworkAssessment.CrossObject;
 using NetworkAssessment.IL8N;
 using Y = NetworkAssessment.IL8N.IL8NHelper;
 
@@ -190,11 +184,6 @@ namespace NetworkAssessment.Reports.ClientProgressReports
         }
 
 
-        /// <summary>
-        /// Same value as the local category used in enUSStrings. Both must stay equal for keys
-        /// registered there to match lookups under this name.
-        /// </summary>
-        public const string category = "ClientProgressReport";
 
         public static void TestOutputAll(Independentsoft.Office.Word.WordDocument doc, List<ClientProgressAssessment> clientProgressAssessments, string[] savedServices)
         {

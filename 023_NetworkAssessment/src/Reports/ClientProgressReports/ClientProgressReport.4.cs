@@ -3,7 +3,6 @@ using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Footers;
 using Independentsoft.Office.Word.Headers;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Comparators;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -21,7 +20,6 @@ namespace NetworkAssessment.Reports.ClientProgressReports
 {
     public partial class ClientProgressReport
     {
-        public const string category = "ClientProgressReport";
 
         #region Effort Chart
 

@@ -14,7 +14,6 @@ namespace NetworkAssessment.Reports.ClientProgressReports
 
 
 		//category for IL8N:
-		public const string category = "ClientProgressReport";
 
 
 

@@ -9,9 +9,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Border = Independentsoft.Office.Word.Border;
 using ISection = Independentsoft.Office.Word.ISection;
-using Section = Independentsoft.Office.Word.Section;
 using StandardBorderStyle = Independentsoft.Office.Word.StandardBorderStyle;
-using Utility = NetworkAssessment.Reports.Util.Utility;
 using Row = Independentsoft.Office.Word.Tables.Row;
 using Cell = Independentsoft.Office.Word.Tables.Cell;
 using RightBorder = Independentsoft.Office.Word.RightBorder;
@@ -24,7 +22,6 @@ using LumenWorks.Framework.IO.Csv;
 namespace NetworkAssessment.Reports.ClientProgressReports {
     public partial class ClientProgressReport {
 
-        public const string category = "ClientProgressReport";
 
         /// <summary>
         /// Builds the "top 5 external vulnerabilities" table from the current scan. Findings are

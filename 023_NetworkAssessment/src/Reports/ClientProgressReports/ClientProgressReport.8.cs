@@ -7,15 +7,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms.DataVisualization.Charting;
-using static NetworkAssessment.Constants;
-using static NetworkAssessment.Reports.OfficeDocumentBuilder;
 using Cell = Independentsoft.Office.Word.Tables.Cell;
 using Color = Independentsoft.Office.Word.Color;
 using DocumentView = Independentsoft.Office.Word.DocumentView;
 using GraphicObjectProperties = Independentsoft.Office.Word.GraphicObjectProperties;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using Row = Independentsoft.Office.Word.Tables.Row;
-using Section = Independentsoft.Office.Word.Section;
 using TableWidthUnit = Independentsoft.Office.Word.Tables.TableWidthUnit;
 using TextRange = MindFusion.Charting.WinForms.TextRange;
 using VerticalAlignmentType = Independentsoft.Office.Word.VerticalAlignmentType;
@@ -26,8 +23,6 @@ using MindFusion.Charting;
 using MindFusion.Common;
 using NetworkAssessment.style;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Nmap;
-using NetworkAssessment.techline.Weekly;
 using NetworkAssessment.Reports.Consolidated;
 using MindFusion.Gauges.WinForms;
 
@@ -35,7 +30,6 @@ namespace NetworkAssessment.Reports.ClientProgressReports
 {
     public partial class ClientProgressReport
     {
-        public const string category = "ClientProgressReport";
 
         public static Table GetExtVulTop5TableAllAssessmentsUnused(WordDocument doc, List<ClientProgressAssessment> clientProgressAssessmentsFilteredSorted, IReportStyle reportStyle)
         {

@@ -2,17 +2,9 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using LumenWorks.Framework.IO.Csv;
-using NetworkAssessment.MSOfficeReports;
-using NetworkAssessment.Reports.Business;
 using NetworkAssessment.Reports.Consolidated;
-using NetworkAssessment.Reports.Domain;
-using NetworkAssessment.Reports.ExceptionReports;
-using NetworkAssessment.Reports.External;
-using NetworkAssessment.Reports.Users;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.DataObj;
-using NetworkAssessment.SQLite.Logic;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +12,7 @@ using Color = Independentsoft.Office.Word.Color;
 
 namespace NetworkAssessment.Reports.ClientProgressReports
     {
-    public class ClientProgressReport
+    public partial class ClientProgressReport
         {
         /// <summary>
         /// Column widths for the shared report table. The twelve values sum to 100, so changing one

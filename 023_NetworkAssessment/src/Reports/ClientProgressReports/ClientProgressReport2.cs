@@ -16,7 +16,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using Color = Independentsoft.Office.Word.Color;
-using NetworkAssessment.Window.Networking.Models.Issue;
 using System.Threading;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util.ClientProgressReports;

@@ -6,18 +6,11 @@ using Independentsoft.Office.Spreadsheet.Charts;
 using Independentsoft.Office.Spreadsheet.Drawings;
 using MindFusion.Common;
 using NetworkAssessment;
-using NetworkAssessment.Model;
-using NetworkAssessment.Reports.Header;
-using NetworkAssessment.Reports.ReportGeneration;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkAssessment.assessment;
-using NetworkAssessment.devices;
-using NetworkAssessment.Diagram;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.style;
-using NetworkAssessment.Utilities;
 using System.IO;
 using System.Linq;
 

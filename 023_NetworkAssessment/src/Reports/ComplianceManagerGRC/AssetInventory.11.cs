@@ -1,6 +1,5 @@
 #define NEW_AD_FOREST_TRUSTS
 
-using ComplianceManager;
 using Independentsoft.Office;
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Drawings;
@@ -10,8 +9,6 @@ using MindFusion.Diagramming;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.linux;
 using NetworkAssessment.macos;
-using NetworkAssessment.NAUpdates;
-using NetworkAssessment.ReportDrawing;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkDetectiveHelper;

@@ -7,8 +7,6 @@ using System.Linq;
 using Independentsoft.Office.Spreadsheet.Styles;
 using Independentsoft.Office.Spreadsheet;
 using NetworkAssessment.Reports.ComplianceManagerGRC.Util;
-using DevicesOverview = NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Assets.DevicesOverview;
-using DevicesOverviewNA = NetworkAssessment.Reports.ComplianceManagerGRC.Assets.DevicesOverview;
 using NetworkAssessment.macos;
 using NetworkAssessment.linux;
 

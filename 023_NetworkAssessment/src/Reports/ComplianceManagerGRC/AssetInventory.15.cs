@@ -1,16 +1,11 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using NetworkAssessment.SQLite.DatabaseCreator;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Utility;
-using NetworkAssessment.Database;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Internal.IntegrationReport;
 using NetworkAssessment.style;
-using NetworkAssessment.Extended.Domain;
 using Independentsoft.Office;
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
@@ -27,7 +22,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {
     public partial class AssetInventory
     {
-        #region From NetworkAssessment XLSXDocument
+        #region From NetworkAssessmentModel XLSXDocument
         public static void CloudUsers(Independentsoft.Office.Spreadsheet.Workbook book, CloudData cloudData, IReportStyle reportStyle)
         {
             string MicrosoftCloudReportYesString = MicrosoftCloudReportHelperNA.GetYesStringAzureADExcel();

@@ -17,10 +17,6 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
     /// </summary>
     public partial class AssetInventory
     {
-        /// <summary>
-        /// Category value for language translation strings.
-        /// </summary>
-        public const string category = "FullDetailExcelReport";
 
         // color for the alternate row for computers account table
         public static Color alternateRowColor = Color.FromArgb(255, 255, 220);

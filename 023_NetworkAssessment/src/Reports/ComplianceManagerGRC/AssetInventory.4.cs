@@ -4,7 +4,6 @@ using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
-using NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2;
 using NetworkAssessment.SQLite.Data;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC

@@ -12,7 +12,6 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using static NetworkAssessment.Util.Utils;
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
 using Independentsoft.Office.Spreadsheet.Drawing;

@@ -8,18 +8,9 @@ using NLog;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Testably.Abstractions;
 using Independentsoft.Office.Spreadsheet;
 using System.Linq;
-using ComplianceMonitor.ServiceListHelper;
-using NetworkAssessment.Imported;
-using Compliance.Azure.GraphApi;
-using NetworkAssessment.SQLite.Agent;
-using NetworkAssessment.ComplianceManager;
-using ComplianceMonitor.DAL.Models.DbModel;
-using Alsaria.Asset.Models;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Imported.JsonParser;
 using static MindFusion.Charting.Legend;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC

@@ -1,9 +1,7 @@
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
-using Independentsoft.Office.Xls;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.linux;
-using NetworkAssessment.settings;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using System;
@@ -12,8 +10,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Utility;
-using Utility.Logic;
-using static NetworkAssessment.DatabaseFileMetaData;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {
@@ -787,7 +783,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
 				values.Add("");
 			}
 
-			string miscellaneous = NetworkAssessment.GetOsSpecificText(computer);
+			string miscellaneous = NetworkAssessmentModel.GetOsSpecificText(computer);
 
 			values.Add(miscellaneous);
 

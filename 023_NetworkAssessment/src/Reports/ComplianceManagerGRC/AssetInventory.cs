@@ -2,7 +2,6 @@ using System;
 using System.IO;
 
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Config;
 
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Formulas;
@@ -10,30 +9,10 @@ using Independentsoft.Office.Spreadsheet.Styles;
 using Independentsoft.Office.Spreadsheet.Drawing;
 using NetworkAssessment.Openvas;
 using System.IO.Compression;
-using NetworkAssessment.Brarerel;
-using NetworkAssessment.MonitoredItems;
-using NetworkAssessment.SQLite.Utility;
 using System.Linq;
-using NetworkAssessment.Config.SettingsExport;
-using NetworkAssessment.Utility.IO;
-using NetworkAssessment.Reports.Recommendations;
-using NetworkAssessment.Reports.Recommendations.CategoryParsers;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Utilities.IL8N;
 using NetworkAssessment.style;
-using NetworkAssessment.Config.FileSystemModel;
-using NetworkAssessment.Reports.Recommendations.BestPractices;
-using NetworkAssessment.Features;
-using NetworkAssessment.Utility.Help;
-using NetworkAssessment.Reports.Recommendations.Recommendations;
-using NetworkAssessment.Features.SecurityIncidents;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Grabber.Asset;
-using NetworkAssessment.Services;
-using static NetworkAssessment.Reports.Recommendations.RecommendationConstants;
-using NetworkAssessment.Utility.Sort;
-using NetworkAssessment.Survey.Model.survey.ApplicationInventory.dataModels;
-using NetworkAssessment.SetupTypes;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC {
     public partial class AssetInventory {

@@ -23,9 +23,7 @@ using HorizontalAlignmentType = Independentsoft.Office.Word.HorizontalAlignmentT
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Diagrams;
 using NetworkAssessment.style;
-using NetworkAssessment.Reports.Consolidated.Model;
 using NetworkAssessment.IL8N;
 using NLog.LayoutRenderers;
 using NetworkAssessment.Openvas.OpenVas7;
@@ -54,7 +52,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                                                         List<global::NetworkAssessment.Openvas.OpenVas7.OpenVas7Scan> oldInternalScans,
                                                         List<Survey.Model.Survey> currentSurveys, 
                                                         List<Survey.Model.Survey> previousSurveys, 
-                                                        NetworkAssessment assessmentData,
+                                                        NetworkAssessmentModel assessmentData,
                                                         global::NetworkAssessment.Openvas.OpenVas7.OpenVas7Scan[] scans, 
                                                         string[] savedServices,
                                                         Issue.ReportParameterCollection reportParameterCollection,
@@ -104,7 +102,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                                                 List<global::NetworkAssessment.Openvas.OpenVas7.OpenVas7Scan> oldInternalScans,
                                                 List<Survey.Model.Survey> currentSurveys, 
                                                 List<Survey.Model.Survey> previousSurveys,
-                                                NetworkAssessment assessmentData, 
+                                                NetworkAssessmentModel assessmentData, 
                                                 global::NetworkAssessment.Openvas.OpenVas7.OpenVas7Scan[] scans, 
                                                 MemoryStream ms,
                                                 string[] savedServices,

@@ -1,4 +1,3 @@
-using CM2RiskAnalysis;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.ComplianceManagerGRC.Util;
 using NetworkAssessment.Reports.ComplianceMonitor.Util;

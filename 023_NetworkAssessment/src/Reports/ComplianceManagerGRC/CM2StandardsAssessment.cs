@@ -1,8 +1,6 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Diagrams.Network.ComplianceManagerGRC;
-using NetworkAssessment.Diagrams.Network.MappedNetworkDevice;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;

@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Linq;
 using System.Web;
 using static NetworkAssessment.IL8N.IL8NHelper;
-using static NetworkAssessment.Reports.ComplianceManagerGRC.Util;
+using NetworkAssessment.Reports.ComplianceManagerGRC.Util;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC

@@ -6,7 +6,6 @@ using Independentsoft.Office;
 using NetworkAssessment.Reports.ComplianceManagerGRC.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.ComplianceManagerGRC.CMSSPTransformedJSON;
 using System.Web;
 using Docs = Independentsoft.Office.Document;
 using MindFusion.Diagramming;

@@ -7,15 +7,10 @@ using Independentsoft.Office.Word.Tables;
 
 using MindFusion.Charting;
 
-using NetworkAssessment.AWS2;
-using NetworkAssessment.AWS2.Util;
-using NetworkAssessment.Azure2.Model;
-using NetworkAssessment.BIL.SettingsLib;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.ComplianceManagerGRC.Util;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.DarkWeb;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey;
@@ -26,10 +21,8 @@ using NetworkDetectiveHelper;
 
 using System.Collections.Generic;
 
-using static NetworkAssessment.Reports.Util.DarkWeb.DarkWebReport;
 
 using A = DocumentFormat.OpenXml.Drawing;
-using DarkWebUser = NetworkAssessment.Reports.Util.DarkWeb.DarkWebReport.User;
 using Hyperlink = DocumentFormat.OpenXml.Wordprocessing.Hyperlink;
 using PageOrientationValues = DocumentFormat.OpenXml.Wordprocessing.PageOrientationValues;
 using PageSize = DocumentFormat.OpenXml.Wordprocessing.PageSize;

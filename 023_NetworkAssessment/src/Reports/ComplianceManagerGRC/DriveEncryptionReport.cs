@@ -7,13 +7,9 @@ using System.Text;
 using System.IO;
 using System.Threading;
 using NetworkAssessment.Util;
-using NetworkAssessment.Reports.ComplianceManager;
-using NetworkAssessment.Reports.CMReport.Util;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Exceptions;
 using Independentsoft.Office.Drawing;
-using NetworkAssessment.OtherServices.NDConnect.Util;
 using NetworkAssessment.Reports.Util.GenericReportObjects;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using static NetworkAssessment.Reports.Util.OfficeApiXlsUtil;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
 using NetworkAssessment.Reports.Util;
-using static NetworkAssessment.Reports.Util.OfficeApiXlsUtil;
 using static NetworkAssessment.Reports.Util.SurveyResults;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC

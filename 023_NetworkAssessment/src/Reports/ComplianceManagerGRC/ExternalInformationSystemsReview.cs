@@ -3,7 +3,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC {
 
     using NetworkAssessment.Reports.Util;
     using NetworkAssessment.style;
-    using static NetworkAssessment.Survey.Model;
+    using NetworkAssessment.Survey.Model;
 
     /// <summary>
     /// Glue for the NaReport web service and the existing surveyResults report code.

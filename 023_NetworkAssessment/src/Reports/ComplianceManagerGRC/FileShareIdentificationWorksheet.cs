@@ -2,15 +2,10 @@ using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
 using System.IO;
 using static NetworkAssessment.IL8N.IL8NHelper;
-using NetworkAssessment.NetDetective;
-using static NetworkAssessment.Reports.Util.SectionResults;
-using static NetworkAssessment.Reports.Util.TableResults;
-using static NetworkAssessment.Reports.Util.TextResults;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
-using NetDetective.Survey.Model;
 using NetworkAssessment.Reports.ComplianceManagerGRC.Util;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC {

@@ -1,10 +1,7 @@
 using Independentsoft.Office.Word;
 using NetworkAssessment;
-using NetworkAssessment.Data;
-using NetworkAssessment.database;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.csv;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;

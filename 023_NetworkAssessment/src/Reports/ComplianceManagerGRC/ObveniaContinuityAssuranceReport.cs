@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
-using NetworkDetectiveHelper.Network;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using System;

@@ -1,5 +1,4 @@
 using System.Linq;
-using NetworkAssessment.report.survey;
 using NetworkAssessment.style;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC

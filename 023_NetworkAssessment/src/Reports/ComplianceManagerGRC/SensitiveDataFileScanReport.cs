@@ -3,7 +3,6 @@
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
 using Independentsoft.Office.Spreadsheet.Tables;
-using NetworkAssessment.Obvenia.Workplace;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util.Excel;
 using NetworkAssessment.SQLite.Data;

@@ -10,7 +10,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.View.Model.Compliance;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;

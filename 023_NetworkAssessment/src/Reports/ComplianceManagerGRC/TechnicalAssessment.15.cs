@@ -4,7 +4,6 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Telemetry.Data;
 using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;

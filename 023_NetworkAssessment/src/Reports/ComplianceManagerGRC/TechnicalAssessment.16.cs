@@ -11,9 +11,8 @@ using System.Linq;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {
-    public class TechnicalAssessment
+    public partial class TechnicalAssessment
     {
-        public const string category = "Technical Assessment";
 
         public static void AddListeningPortsTable(
             ref WordDocument assessmentDoc,
@@ -518,7 +517,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
             foreach (var line in parts)
             {
                 string outStr = "";
-                outStr = NetworkAssessment.CleanUpString(line);
+                outStr = NetworkAssessmentModel.CleanUpString(line);
                 Run newRun = new Run(outStr);
                 result.Add(newRun);
             }

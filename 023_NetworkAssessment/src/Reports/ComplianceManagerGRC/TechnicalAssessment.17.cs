@@ -1,20 +1,15 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using ITGlueAPI;
-using ITGlueAPI.ServiceObjects;
 using Microsoft.Win32;
 using MindFusion.Charting;
 using MindFusion.Charting.VisualStyles;
 using MindFusion.Charting.WinForms;
 using MindFusion.Drawing;
 using NetworkAssessment;
-using compliancemanager.core.data.managers.django;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkAssessment.Visio;
-using NetworkAssessment.Models.Data;
 using Newtonsoft.Json;
 using System;
 using System.Data;
@@ -29,9 +24,6 @@ using System.Diagnostics;
 using System.Web;
 using System.Linq.Expressions;
 using NLog;
-using NetworkAssessment.Reports.Shared;
-using NetworkAssessment.Reports.Data;
-using compliancemanager.core.contracts;
 using NetworkAssessment.Reports.Util;
 using System.Runtime.Remoting.Messaging;
 using System.ServiceModel.Security;
@@ -40,7 +32,6 @@ using System.Security;
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {
     using MindFusion.Drawing;
-    using ReportAPIResource.NetworkDocumentation;
 
     public partial class TechnicalAssessment
     {

@@ -7,7 +7,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Util.reportitemiterators;
 using Utility.Profiling;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC {

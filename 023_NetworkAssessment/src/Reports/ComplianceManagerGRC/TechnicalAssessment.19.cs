@@ -7,12 +7,7 @@ using WForm = System.Windows.Forms;
 
 using Utility;
 using Utility.Profiling;
-using Utility.AccountManager;
 
-using NetworkDetectiveHelper.Assessment.DetectionClient;
-using NetworkDetectiveHelper.Assessment.InformationGathering.AgentCollected;
-using NetworkDetectiveHelper.Assessment.InformationGathering.AgentCollected.UserActivity;
-using NetworkDetectiveHelper.Assessment.InformationGathering.AgentCollected.UserRights;
 
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
@@ -23,11 +18,9 @@ using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Headers;
 using Independentsoft.Office.Word.Footers;
 
-using NetworkAssessment.Survey.Exports;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.PopulationHealth;
 
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.Util;
@@ -36,12 +29,8 @@ using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {
-    using NetworkAssessment.charts;
     using NetworkAssessment.Util;
     using NetworkAssessment.style;
-    using NetworkDetectiveHelper.Assessment.InformationGathering.AgentCollected.ServerActivity;
-    using NetworkDetectiveHelper.Assessment.InformationGathering.AgentCollected.StorageDeviceHardware;
-    using NetworkDetectiveHelper.Assessment.InformationGathering.AgentCollected.StorageDeviceHealth;
     using System.Drawing;
     using Survey = NetworkAssessment.Survey.Model.Survey;
     /// <summary>

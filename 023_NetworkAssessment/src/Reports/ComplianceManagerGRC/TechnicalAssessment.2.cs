@@ -17,8 +17,6 @@ using NetworkAssessment.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Util.CustomReports;
-using Issue = NetworkAssessment.Reports.Util.ReportParameterHelper.Issue;
-using NetworkAssessment.Microsoft365.Model;
 using System.Linq.Expressions;
 using NetworkAssessment.IL8N;
 using System.Windows.Forms.VisualStyles;

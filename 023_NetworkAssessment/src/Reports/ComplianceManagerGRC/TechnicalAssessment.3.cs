@@ -1,24 +1,12 @@
 using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Word;
-using NetworkAssessment.AD.Util;
-using NetworkAssessment.AzureAD.Util.Queries;
-using NetworkAssessment.Compliance.TestResult;
-using NetworkAssessment.Compliance.TestResult.SQLite.Data;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.LdapAdAPI;
-using NetworkAssessment.NetInfo;
-using NetworkAssessment.Office365.Util;
-using NetworkAssessment.Reports.Data;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.SQLite.API;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Reports.Util;
-using NetworkAssessment.SQLite.Tools;
 using NetworkAssessment.Util;
 using System;
 using System.Data.SQLite;
 using System.IO;
-using ComplianceMonitor.Core.Logging;
 using ComplianceMonitor.Core.Services;
 using Path = System.IO.Path;
 

@@ -6,25 +6,15 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using MindFusion.Charting;
 using MindFusion.Drawing;
-using NetworkAssessment.CloudConnectors;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Reports.Charts;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.Util.AppStore;
-using NetworkAssessment.Util.Asset;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Util.MultiDomainHelper;
-using NetworkAssessment.Util.Profiling;
-using NetworkAssessment.Util.Tenable;
-using NetworkAssessment.Util.Type;
 using NetworkDetectiveHelper;
 using Utility;
-using static NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util.MicrosoftCloudReportHelper;
-using Color = NetworkAssessment.Util.Color;
 
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC

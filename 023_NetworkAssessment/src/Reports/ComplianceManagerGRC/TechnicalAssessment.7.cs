@@ -2,16 +2,11 @@ using System;
 using System.Collections.Generic;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.Console;
-using NetworkAssessment.Util.Identifiers;
-using Utility.Interfaces;
 using NetworkAssessment.Reports;
-using AADecryptionUtil = NetworkAssessment.Util.AADecryptionUtil;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Util.CustomReports;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.DeliverableDetails;
 using Utility;
 using NetworkAssessment.IL8N;
 

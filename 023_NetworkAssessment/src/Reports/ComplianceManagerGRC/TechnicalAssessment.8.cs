@@ -18,12 +18,9 @@ using Newtonsoft.Json;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.linux;
 using NetworkAssessment.macos;
-using NetworkAssessment.Network;
-using NetworkAssessment.Reports.Hipaa;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.Util.TableBuilders;
-using NetworkAssessment.Reports.Util.TableBuilders.DataTableBuilder;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
@@ -31,11 +28,6 @@ using NetworkAssessment.Util;
 using Utility;
 using Utility.Network;
 using Utility.Profiling;
-using ComplianceManager;
-using NetworkAssessment.DnsFirewall;
-using NetworkAssessment.Domains.AdvancedSecurity;
-using NetworkAssessment.Domains.Ids;
-using NetworkAssessment.windows;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {

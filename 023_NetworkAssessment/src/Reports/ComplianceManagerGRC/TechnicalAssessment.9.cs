@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using ComplianceMonitor.Core.Config;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
@@ -18,9 +17,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
 	#region Technical Assessment
 	public partial class TechnicalAssessment
 	{
-		public const string category = "Technical Assessment";
 
-		public static ProfilerLogger Profiler;
 
 		public static void AddComputersTableForDomain(ref WordDocument assessmentDoc, AssessmentData data, List<Computer> computers, bool forActiveComputers, bool isHipaa, IReportStyle reportStyle, PageChunkManager pcm, bool sortByName = false)
 		{

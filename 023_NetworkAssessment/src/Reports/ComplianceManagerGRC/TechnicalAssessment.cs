@@ -8,25 +8,16 @@ using Independentsoft.Office.Drawing.Charts;
 using Independentsoft.Office.Spreadsheet.Charts;
 using Independentsoft.Office.Spreadsheet;
 using Microsoft.Win32;
-using NetworkAssessment.Util.Charts;
-using Security = NetworkAssessment.Compliance.Security;
 using NetworkAssessment.Util.CustomReports;
 using NetworkAssessment.Reports.Customization;
-using AssessmentIssue = NetworkAssessment.Compliance.Issue;
 using Point = System.Drawing.Point;
-using SR = NetworkAssessment.Resources.Strings;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using Key = NetworkAssessment.Compliance.Key;
-using ExtendedOperatingSystemInfo = NetworkAssessment.Openvas.ExtendedOperatingSystemInfo;
 using NetworkAssessment.Openvas;
 using System.Windows.Forms;
 using NetworkAssessment.style;
 using FileInfo = System.IO.FileInfo;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.SurveyAnswers;
-using static NetworkAssessment.styles.ComplianceManager.NetworkAssessment.Util.StyleUtil;
-using Publisher = NetworkAssessment.Compliance.Publisher;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {

@@ -4,7 +4,6 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.ComplianceManagerGRC.Interfaces;
 using NetworkAssessment.Reports.ComplianceManagerGRC.Models;
 using NetworkAssessment.Reports.ComplianceManagerGRC.Util;
-using NetworkAssessment.Reports.Excel;
 using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;

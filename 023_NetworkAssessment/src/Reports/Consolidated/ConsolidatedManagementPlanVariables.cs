@@ -1,6 +1,5 @@
 using NetworkAssessment.style;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.IO;
 
 namespace NetworkAssessment.Reports.Consolidated
 {

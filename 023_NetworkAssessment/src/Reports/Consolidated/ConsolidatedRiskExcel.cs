@@ -65,7 +65,7 @@ namespace NetworkAssessment.Reports.Consolidated
             , NetworkAssessment.Openvas.OpenVasBuilder currentOpenVasBuilder, NetworkAssessment.Openvas.OpenVasBuilder previousOpenVasBuilder
             , List<NetworkAssessment.Openvas.OpenVas7.OpenVas7Scan> internalScans, List<NetworkAssessment.Openvas.OpenVas7.OpenVas7Scan> oldInternalScans
             , List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys
-            , NetworkAssessment assessmentData, String[] savedServices, NetworkAssessment.Issue.ReportParameterCollection reportParameterCollection
+            , NetworkAssessmentModel assessmentData, String[] savedServices, NetworkAssessment.Issue.ReportParameterCollection reportParameterCollection
             , CloudData currentMsCloudData = null, CloudData previousMsCloudData = null)
         {
             // Generation writes into this stream. ToArray copies its whole contents whatever the
@@ -97,7 +97,7 @@ namespace NetworkAssessment.Reports.Consolidated
             , NetworkAssessment.Openvas.OpenVasBuilder currentOpenVasBuilder, NetworkAssessment.Openvas.OpenVasBuilder previousOpenVasBuilder
             , List<NetworkAssessment.Openvas.OpenVas7.OpenVas7Scan> internalScans, List<NetworkAssessment.Openvas.OpenVas7.OpenVas7Scan> oldInternalScans
             , List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys
-            , NetworkAssessment assessmentData, MemoryStream ms, IReportStyle reportStyle
+            , NetworkAssessmentModel assessmentData, MemoryStream ms, IReportStyle reportStyle
             , String[] savedServices, NetworkAssessment.Issue.ReportParameterCollection reportParameterCollection
             , CloudData currentMsCloudData, CloudData previousMsCloudData)
         {

@@ -4,26 +4,17 @@ using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 using Microsoft.SqlServer.Server;
 using NetworkAssessment.Exchange2.Data;
-using NetworkAssessment.Exchange2.Data.Model;
-using NetworkAssessment.HardwareLibrary;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Util;
-using NetworkAssessment.Reports.Exchange2Report2.Util;
 using NetworkAssessment.Reports.ExchangeAssessmentReports;
-using NetworkAssessment.Reports.ExchangeAssessmentReports.ExchangeClientRiskReport2;
-using NetworkAssessment.Reports.Hipaa.Util;
-using NetworkAssessment.Reports.HvaReports2.Util;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
-using NetworkAssessment.Reports.NetworkAssessmentReports.NetworkClientRiskReport2;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using NetworkAssessment.Reports.SecurityAssessmentReports;
 using NetworkAssessment.Reports.SecurityAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.IssueDetailDictionary;
-using NetworkAssessment.Reports.Util.QualitySystem;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Builders.CyberLiability;
@@ -31,7 +22,6 @@ using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Util.ReportsHelper;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -43,65 +33,28 @@ using System.Threading;
 using Utility;
 using static Independentsoft.Office.Word.Sections.Section;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
-using Path = Independentsoft.Office.Word.Path;
 using Arc = Independentsoft.Office.Word.Arc;
 using Section = Independentsoft.Office.Word.Sections.Section;
-using static NetworkAssessment.Reports.Wifi.Constants.ReportConstants;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.Util.PCI;
-using static NetworkAssessment.Survey.Builders.CyberLiability.CyberLiabilityInputValidation;
 using MindFusion.Diagramming;
 using NetworkAssessment.Survey.Builders.Hipaa;
-using NetworkAssessment.Survey.Builders.RemoteSupportToolInventory;
 using System.Reflection;
-using NetworkAssessment.Util.Data;
 using MindFusion.Gauges.Compass;
 using LumenWorks.Framework.IO.Csv;
 using Ionic.Zip;
-using NetworkAssessment.Survey.Model.Csdac.DataViewModel;
-using NetworkAssessment.Util.Serialization;
-using NetworkAssessment.Survey.Validators.LSR;
 using NLog;
-using NetworkAssessment.Survey.Validators.PCI;
-using NetworkAssessment.Survey.Model.CustomWorksheets.DataModel;
-using NetworkAssessment.Survey.Util.DocumentSecurityWorksheet;
-using NetworkAssessment.Survey.Model.Csdac;
-using NetworkAssessment.Reports.Util.Persistent;
-using NetworkAssessment.Survey.Util.CIS;
 using MindFusion.Diagramming.Export.Visio;
-using NetworkAssessment.Reports.Util.BaseChart;
 using MindFusion.Gauges;
-using NetworkAssessment.SQLite.DataServices;
-using NetworkAssessment.Survey.Cic;
-using static NetworkAssessment.Util.DataUtil2;
-using ComplianceMonitor.Core.Database.Models;
 using System.IO.Compression;
 using System.Threading.Tasks;
-using NetworkAssessment.Survey.Builders.SRA;
-using NetworkAssessment.Util.Integrations.ITGlue_Integration.CustomSerializers;
-using NetworkAssessment.Reports.Util.Cic;
-using NetworkAssessment.Reports.Util.SortVars;
 using Ionic.Zlib;
 using System.Security.Principal;
-using NetworkAssessment.Data.ModuleData;
 using static NetworkAssessment.Openvas.OpenVas7Builder;
-using static NetworkAssessment.Reports.Util.VirtualizationUtil;
-using NetworkAssessment.Survey.Model.Builders.CyberLiability;
-using NetworkAssessment.Survey.Builders.Csdac;
-using NetworkAssessment.Survey.Model.Cic;
 using System.Data.SQLite;
-using WindowsUpdateHistoryEntry = NetworkAssessment.SQLite.Data.WindowsUpdateHistoryEntry;
-using NetworkAssessment.Survey.Model.RemoteSupportToolInventory;
-using NetworkAssessment.Exchange2.DataServices;
-using NetworkAssessment.SqlServer.Data;
 using MindFusion.Diagramming.Layout;
 using System.Drawing.Drawing2D;
-using NetworkAssessment.UI;
 using Independentsoft.Office.Word.Graphs;
-using NetworkAssessment.Reports.SecurityAssessmentReports.SecurityClientRiskReport2;
-using NetworkAssessment.Reports.Wifi2;
 using NetworkAssessment.Survey.Model.Hipaa;
-using NetworkAssessment.Survey.Model.Dow.Cdw;
 using NetworkAssessment.Reports.Consolidated.Util;
 
 
@@ -142,7 +95,7 @@ namespace NetworkAssessment.Reports.Consolidated
 		/// error during rendering is logged inside GenerateAssessmentDocument, so the caller may
 		/// get an empty array instead of an exception.
 		/// </summary>
-		public static byte[] GenerateAssessmentDocumentBytes(Customization.ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, ExchangeAssessment2 currentExchangeDataSet, ExchangeAssessment2 previousExchangeDataSet, Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, OpenVas7Scan[] scans, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, string passedReportName = CONSOLIDATED_RISK_REPORT_CATEGORY_NAME, bool forBrivolorSnapshotReport = false, CloudData currentMsCloudData = null, CloudData previousMsCloudData = null)
+		public static byte[] GenerateAssessmentDocumentBytes(Customization.ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, ExchangeAssessment2 currentExchangeDataSet, ExchangeAssessment2 previousExchangeDataSet, Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, OpenVas7Scan[] scans, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, string passedReportName = CONSOLIDATED_RISK_REPORT_CATEGORY_NAME, bool forBrivolorSnapshotReport = false, CloudData currentMsCloudData = null, CloudData previousMsCloudData = null)
 		{
             // A snapshot report compares nothing. Clearing every previous data set here stops each
             // module from computing previous issue details, so hasPrevious stays false unless the
@@ -253,7 +206,7 @@ namespace NetworkAssessment.Reports.Consolidated
 		/// numbers sections in the same order that the display steps claim numbers. Moving or
 		/// skipping a step changes both.
 		/// </summary>
-		private static void GenerateAssessmentDocument(Customization.ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, ExchangeAssessment2 currentExchangeDataSet, ExchangeAssessment2 previousExchangeDataSet, Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, OpenVas7Scan[] scans, MemoryStream ms, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, ConsolidatedRiskReport2Variables consolidatedRiskReport2Variables, CloudData currentMsCloudData, CloudData previousMsCloudData) {
+		private static void GenerateAssessmentDocument(Customization.ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, ExchangeAssessment2 currentExchangeDataSet, ExchangeAssessment2 previousExchangeDataSet, Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, OpenVas7Scan[] scans, MemoryStream ms, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, ConsolidatedRiskReport2Variables consolidatedRiskReport2Variables, CloudData currentMsCloudData, CloudData previousMsCloudData) {
 			var originalCulture = Thread.CurrentThread.CurrentCulture;
 			// The run date is set on the passed style and on the style held by the network data.
 			// The network data's style is the one used for the rest of the document.

@@ -1,7 +1,6 @@
 using NetworkAssessment.IL8N;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using static NetworkAssessment.Reports.ConsolidatedRiskReport;
 
 namespace NetworkAssessment.Reports.Consolidated
 {

@@ -7,7 +7,6 @@ using NetworkAssessment.Util;
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
-using NetworkAssessment.SecurityAssessmentReport.Model;
 using NetworkAssessment.Reports.SecurityAssessmentReports.Util;
 using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Util;
 using Independentsoft.Office;
@@ -16,18 +15,14 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.Misc;
 using NetworkAssessment.Reports.Consolidated.Util;
 
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Microsoft.Model;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.OpenVAS;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.Customization;
 using MindFusion.Diagramming;
 using MindFusion.Diagramming.Export;
-using NetworkAssessment.Reports.Microsoft;
 
 namespace NetworkAssessment.Reports.Consolidated
 {
@@ -45,7 +40,7 @@ namespace NetworkAssessment.Reports.Consolidated
         public const string CYBER_RISK_MANAGEMENT_PLAN_CATEGORY_NAME = "CyberRiskManagementPlan";
         public const string CYBER_RISK_PROFILE_MANAGEMENT_PLAN_SNAPSHOT_CATEGORY_NAME = "CyberRiskManagementPlanSnapshot";
 
-        public static byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, ExchangeAssessment2 currentExchangeDataSet, ExchangeAssessment2 previousExchangeDataSet, Survey currentIssueExceptionWorksheet, Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans, List<Survey> currentSurveys, List<Survey> previousSurveys, NetworkAssessment assessmentData, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, string passedReportName = CONSOLIDATED_MANAGEMENT_PLAN_REPORT_NAME, bool forBrivolorSnapshotReport = false, CloudData currentMsCloudData = null, CloudData previousMsCloudData = null)
+        public static byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, ExchangeAssessment2 currentExchangeDataSet, ExchangeAssessment2 previousExchangeDataSet, Survey currentIssueExceptionWorksheet, Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans, List<Survey> currentSurveys, List<Survey> previousSurveys, NetworkAssessmentModel assessmentData, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, string passedReportName = CONSOLIDATED_MANAGEMENT_PLAN_REPORT_NAME, bool forBrivolorSnapshotReport = false, CloudData currentMsCloudData = null, CloudData previousMsCloudData = null)
         {
             // A snapshot report ignores all earlier results, so every section is built through the
             // single-scan path with no crossed-out fixed items. previousMsCloudData and
@@ -121,7 +116,7 @@ namespace NetworkAssessment.Reports.Consolidated
             }
         }
 
-        private static void GenerateAssessmentDocument(ReportTheme theme, IReportStyle diss, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, ExchangeAssessment2 currentExchangeDataSet, ExchangeAssessment2 previousExchangeDataSet, Survey currentIssueExceptionWorksheet, Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans, List<Survey> currentSurveys, List<Survey> previousSurveys, NetworkAssessment assessmentData, MemoryStream ms, IReportStyle reportStyle, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, ConsolidatedManagementPlanVariables consolidatedManagementPlanVariables, CloudData currentMsCloudData, CloudData previousMsCloudData)
+        private static void GenerateAssessmentDocument(ReportTheme theme, IReportStyle diss, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, ExchangeAssessment2 currentExchangeDataSet, ExchangeAssessment2 previousExchangeDataSet, Survey currentIssueExceptionWorksheet, Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans, List<Survey> currentSurveys, List<Survey> previousSurveys, NetworkAssessmentModel assessmentData, MemoryStream ms, IReportStyle reportStyle, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, ConsolidatedManagementPlanVariables consolidatedManagementPlanVariables, CloudData currentMsCloudData, CloudData previousMsCloudData)
         {
             // Captures the thread's current culture. It is not used further in this method.
             System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;

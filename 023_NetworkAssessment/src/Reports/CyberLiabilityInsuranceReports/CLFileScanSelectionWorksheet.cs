@@ -1,4 +1,3 @@
-using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Model;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;

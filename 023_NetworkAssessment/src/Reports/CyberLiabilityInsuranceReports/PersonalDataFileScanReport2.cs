@@ -6,7 +6,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
-using NetworkAssessment.Data.Util;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.SecurityAssessmentReports;
 using NetworkAssessment.Reports.Util;

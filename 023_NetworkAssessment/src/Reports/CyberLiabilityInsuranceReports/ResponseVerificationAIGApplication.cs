@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
-using NetworkAssessment.ComplianceMonitor_Core.DTO;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Util;
 using NetworkAssessment.Reports.Customization;

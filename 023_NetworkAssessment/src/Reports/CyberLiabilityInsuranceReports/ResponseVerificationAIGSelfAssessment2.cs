@@ -12,7 +12,6 @@ using global::NetworkAssessment.Survey.Builders.CyberLiability;
 using global::NetworkAssessment.Survey.Model;
 using global::NetworkAssessment.Survey.Util;
 using global::NetworkAssessment.Util;
-using global::NetworkAssessment.Util.Setting;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

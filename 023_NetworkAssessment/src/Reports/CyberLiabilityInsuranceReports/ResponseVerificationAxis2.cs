@@ -6,11 +6,9 @@ using System.Linq;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 
-using NetworkAssessment.domain;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Security.Windows;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;

@@ -9,7 +9,6 @@ using Independentsoft.Office.Word.Sections;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Util;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_2.Section2Sub.Section2_1;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;

@@ -1,9 +1,7 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Headers;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Onvas.Util;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.CyberLiabilityInsuranceReports;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -11,11 +9,7 @@ using NetworkAssessment.Survey.Builders.CyberLiability;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkAssessment.Util.Excel;
 using NetworkAssessment.Util.Issues;
-using NetworkAssessment.Util.Words;
-using NetworkAssessment.Visio;
-using NetworkAssessment.Visio.Util;
 using NetworkAssessment.style;
 using NLog;
 using NLog.Targets;
@@ -28,7 +22,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Utility.Util;
 using static NetworkAssessment.Reports.Customization.ReportTheme;
 
 namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports

@@ -16,7 +16,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using static NetworkAssessment.CLIUtilityFunctions;
 
 namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
 {

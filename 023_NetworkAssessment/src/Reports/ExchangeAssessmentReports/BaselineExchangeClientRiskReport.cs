@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataGridViewAutoFilter;
 using Independentsoft.Office.Word;
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.Properties;

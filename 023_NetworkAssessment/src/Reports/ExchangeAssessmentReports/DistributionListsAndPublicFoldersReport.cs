@@ -15,7 +15,6 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkDetectiveHelpers.Util;
 
 namespace NetworkAssessment.Reports.ExchangeAssessmentReports
 {

@@ -13,7 +13,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using Issue = NetworkAssessment.Util.Issue;
 using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Drawing.Fonts;
 using Independentsoft.Office.Drawing.Tables;

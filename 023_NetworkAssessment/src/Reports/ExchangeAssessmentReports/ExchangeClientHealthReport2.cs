@@ -10,7 +10,7 @@ using Independentsoft.Office.Word.Drawing;
 using Independentsoft.Office.Word.Numbering;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Styles;
-using Issue;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;

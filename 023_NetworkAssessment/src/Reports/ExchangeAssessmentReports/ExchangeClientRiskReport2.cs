@@ -6,7 +6,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.Util;
-using Issue = NetworkAssessment.Reports.Util.Issue;
 using Independentsoft.Office.Word.Sections;
 using NetworkAssessment.Reports.ExchangeAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;

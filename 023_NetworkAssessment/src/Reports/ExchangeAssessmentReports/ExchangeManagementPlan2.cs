@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
-using Independentsoft.Office.Word.Charts;
 using Independentsoft.Office.Word.Drawing;
 using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Headers_and_Footers;
@@ -19,8 +18,6 @@ using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkDetective;
-using NetworkDetectiveHelper.Reports.ComplianceDB;
 
 namespace NetworkAssessment.Reports.ExchangeAssessmentReports
 {

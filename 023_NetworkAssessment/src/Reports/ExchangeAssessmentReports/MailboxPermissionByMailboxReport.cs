@@ -7,8 +7,6 @@ using Independentsoft.Office.Word.Graphs;
 using Independentsoft.Office.Word.Paragraphs;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Drawing;
-using NetworkAssessment.Reports.ExchangeAssessmentReports.Tables;
-using NetworkAssessment.Reports.Formulas;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Exchange2.Data;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Independentsoft.Office.Word;
-using Independentsoft.Office.Word.Chart;
 using System.Drawing;
 using Independentsoft.Office.Word.Enums;
 using Independentsoft.Office.Word.Paragraphs;
@@ -12,11 +11,8 @@ using System.Drawing.Drawing2D;
 using Independentsoft.Office.Word.Comments;
 using Independentsoft.Office.Word.Fields;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.AssessmentClasses;
-using NetworkAssessment.Class;
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.EmailCompressionService;
 using System.Linq;
 using NetworkAssessment.Reports.Customization;
 

@@ -9,11 +9,9 @@ using System.IO;
 using Microsoft.Win32;
 
 using NetworkAssessment;
-using NetworkAssessment.Charting;
 
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.ExchangeAssessment;
 using NetworkAssessment.Reports.Customization;
 
 using Independentsoft.Office;
@@ -22,9 +20,6 @@ using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 
 using System.Collections.Generic;
-using NetworkAssessment.Charting;
-using NetworkAssessment.ActiveDirectory;
-using NetworkAssessment.Exchange;
 using NetworkAssessment.Exchange2;
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.style;

@@ -1,5 +1,3 @@
-using Utility.Resources.Assessments;
-using NetworkAssessment.Data;
 using NetworkAssessment.IL8N;
 using Newtonsoft.Json.Linq;
 using NLog;

@@ -1,5 +1,3 @@
-using ComplianceMonitor.Core.Model;
-using ComplianceMonitor.Core.Model.Survey;
 using Independentsoft.Office;
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;

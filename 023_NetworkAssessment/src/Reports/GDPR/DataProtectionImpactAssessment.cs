@@ -15,7 +15,6 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Threading;
-using static NetworkAssessment.Reports.GDPR.Issue;
 
 namespace NetworkAssessment.Reports.GDPR
 {

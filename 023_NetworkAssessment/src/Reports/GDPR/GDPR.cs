@@ -2,24 +2,13 @@ using System;
 using System.Data.SQLite;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.Util.SQLite;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Data.Util;
-using NetworkAssessment.Data.Model;
-using NetworkAssessment.Data.LiteDB;
-using NetworkAssessment.Data;
-using NetworkAssessment.Survey.Prototypes;
 using NetworkAssessment.Util;
-using NetworkAssessment.UI.Modules;
-using CrowDesignerHelper;
 using System.IO.Compression;
 using LumenWorks.Framework.IO.Csv;
-using NetworkAssessment.License;
-using NetworkAssessment.UI.Modules.CloudSettings;
 using NLog;
 using System.Data.Common;
 using NetworkAssessment.Reports.GDPR;
-using SwitchSense;
 using NetworkAssessment.Reports.GDPR.Util;
 
 namespace NetworkAssessment.Reports.GDPR

@@ -12,7 +12,6 @@ using NetworkAssessment.Util;
 using NetworkAssessment.Reports.GDPR.Util;
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
-using User = NetworkAssessment.SQLite.Data.User;
 
 namespace NetworkAssessment.Reports.GDPR
 {

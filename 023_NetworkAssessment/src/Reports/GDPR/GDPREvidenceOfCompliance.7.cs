@@ -10,7 +10,6 @@ using NetworkAssessment.Survey;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkDetectiveHelper;
-using NetworkDetectiveHelper.DataProvider;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -5,9 +5,6 @@ using System.Linq;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Network.NEvo;
-using NetworkAssessment.Network.NEvo.Policy;
-using NetworkAssessment.NmapScanner2020;
 using NetworkAssessment.Reports.GDPR.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Builders.GDPR;
@@ -20,7 +17,6 @@ namespace NetworkAssessment.Reports.GDPR
 {
     public partial class GDPREvidenceOfCompliance2
     {
-        public static Independentsoft.Office.Word.Run periodRun;
 
         public static void SystemAcquisition(WordDocument doc,
             GDPRSurveyHelper surveyHelper,
@@ -407,7 +403,6 @@ namespace NetworkAssessment.Reports.GDPR
             return theRun;
         }
 
-        public static Independentsoft.Office.Word.RunContentColor redRunContentColor = new Independentsoft.Office.Word.RunContentColor(OfficeWordAPIUtil.SetColor("red"));
 
         public static Paragraph CreateBorderParagraph(List<string> evidenceCode)
         {
@@ -437,7 +432,6 @@ namespace NetworkAssessment.Reports.GDPR
             return theParagraph;
         }
 
-        public static Independentsoft.Office.Word.Underline singleUnderline = Independentsoft.Office.Word.Underline.Single;
 
         public static string NumDots(int count, int subCount)
         {

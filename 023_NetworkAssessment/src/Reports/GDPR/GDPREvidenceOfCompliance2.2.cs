@@ -3,11 +3,8 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using LumenWorks.Framework.IO.Csv;
 using MindFusion.Charting;
-using NetworkAssessment.Compliance;
-using NetworkAssessment.GDPR;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.GDPR.Util;
-using NetworkAssessment.Reports.GDPR.WordDocuments;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
@@ -20,9 +17,7 @@ namespace NetworkAssessment.Reports.GDPR
     // Evidence Of Compliance Parts 2
     public partial class GDPREvidenceOfCompliance2
     {
-        public const string category = "GDPR Evidence Of Compliance";
 
-        public static RunContentColor redRunContentColor = new RunContentColor(System.Drawing.Color.FromArgb(255, 0, 0));
         public static Underline singleUnderline = new Underline(UnderlineType.Single);
         public static Run periodRun = new Run(".");
 

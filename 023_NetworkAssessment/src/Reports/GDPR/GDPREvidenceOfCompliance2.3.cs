@@ -2,14 +2,10 @@ using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.GDPR.Util;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Services.Drawing;
-using NetworkAssessment.Services.KnowledgeBase;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using c = NetworkAssessment.Services.KnowledgeBase.ComplianceHelper;
-using h = NetworkAssessment.Services.TextHelpers.HTMLtoOpenXML;
 
 namespace NetworkAssessment.Reports.GDPR
 {

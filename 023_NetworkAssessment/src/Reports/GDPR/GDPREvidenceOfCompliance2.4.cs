@@ -6,9 +6,6 @@ using NetworkAssessment.Reports.GDPR.Util;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Test;
-using NetworkAssessment.ServiceProvider;
-using NetworkAssessment.ServiceProvider.Util;
 using NetworkAssessment.Survey.Model;
 
 using NetworkAssessment.IL8N;
@@ -17,8 +14,6 @@ namespace NetworkAssessment.Reports.GDPR
 {
     public partial class GDPREvidenceOfCompliance2
     {
-        public static Underline singleUnderline;
-        public static Run periodRun;
 
 
         // *****************************************************************

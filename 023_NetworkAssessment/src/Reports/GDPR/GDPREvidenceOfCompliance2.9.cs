@@ -1,10 +1,9 @@
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Model;
 using NetworkAssessment.Reports.GDPR.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Survey.Model.Survey;
+using static NetworkAssessment.Survey.Model.Survey;
 using System;
 using System.Collections.Generic;
 using System.IO;

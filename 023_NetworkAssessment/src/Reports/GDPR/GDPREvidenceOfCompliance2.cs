@@ -34,7 +34,7 @@ namespace NetworkAssessment.Reports.GDPR
         public static RunContentColor redRunContentColor = null;
         public static Run periodRedBoldRun = null;
 
-        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessment data, List<Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList, string[] savedServices)
+        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessmentModel data, List<Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList, string[] savedServices)
         {
             MemoryStream ms = new MemoryStream();
             System.Globalization.CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;

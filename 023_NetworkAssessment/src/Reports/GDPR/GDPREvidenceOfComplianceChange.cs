@@ -2,14 +2,11 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Sections;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Networks;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.Reports.tableStyle;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.survey.domain;
 using NetworkAssessment.Util;
 using NetworkAssessment.Reports.Customization;
 using System;
@@ -19,7 +16,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using NetworkAssessment.style;
-using NetworkAssessment.Win;
 
 namespace NetworkAssessment.Reports.GDPR
 {
@@ -43,7 +39,7 @@ namespace NetworkAssessment.Reports.GDPR
 		public static Run periodRedBoldRun = new Run(".");
 		public static Run redRun = OfficeWordAPIUtil.CreateRunColor(IL8NHelper._getstring(category, "S190", "RED"), false, false, false, "red");
 
-		public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, string reportName, NetworkAssessment networkAssessment, //
+		public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, string reportName, NetworkAssessmentModel networkAssessment, //
 			List<global::NetworkAssessment.Survey.Model.Survey> surveysAfter, AssessmentData s3dbDataAfter, SecurityAssessment securityDataAfter, List<OpenVas7Scan> internalScanListAfter, List<OpenVas7Scan> externalScansListAfter, //
 																																															 //
 			List<global::NetworkAssessment.Survey.Model.Survey> surveysBefore, AssessmentData s3dbDataBefore, SecurityAssessment securityDataBefore, List<OpenVas7Scan> internalScanListBefore, List<OpenVas7Scan> externalScansListBefore)

@@ -8,12 +8,6 @@ namespace NetworkAssessment.Reports.GDPR
 {
     public partial class GDPRISO27001PoliciesAndProcedures
         {
-        /// <summary>
-        /// Shared by every section writer as the first argument to each string lookup. It must hold
-        /// the intended category before any of these methods run, or every lookup in this part uses
-        /// whatever value it last held.
-        /// </summary>
-        private static string category;
 
         /// <summary>
         /// Writes section A.1. Every section writer adds to the end of the document body, so the

@@ -6,12 +6,6 @@ namespace NetworkAssessment.Reports.GDPR
     public partial class GDPRISO27001PoliciesAndProcedures
     {
         /// <summary>
-        /// Every string lookup in this file passes this field as its first argument, so all
-        /// sections resolve their text from the same category. It is shared and static, so it has
-        /// to hold the right category before any of these builders run.
-        /// </summary>
-        static string category;
-        /// <summary>
         /// Writes clause 6.1.5 (security in project management): a heading, the policy, the
         /// procedure, then the supporting paragraphs. Each block is followed by an empty paragraph
         /// for spacing, and the calls run in the order the text appears in the report.

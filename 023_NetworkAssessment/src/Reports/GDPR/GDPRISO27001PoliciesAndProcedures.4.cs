@@ -7,12 +7,6 @@ namespace NetworkAssessment.Reports.GDPR
     public partial class GDPRISO27001PoliciesAndProcedures
     {
         /// <summary>
-        /// Shared by every section builder in this class as the string-table category for each
-        /// _getstring lookup. It is static, so a value assigned before one document is generated
-        /// stays in force for the next unless it is set again.
-        /// </summary>
-        static string category;
-        /// <summary>
         /// Writes the termination access-revocation section: a heading, a policy with items a) to
         /// j), then a procedure with items a) to e). Each item is followed by an empty paragraph
         /// for spacing. The letters live inside the localised strings, not in code, so reordering

@@ -4,11 +4,9 @@ using Independentsoft.Office;
 using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Settings;
-using NetworkAssessment.Helpers;
 using Color = System.Drawing.Color;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using TextFormatting = Independentsoft.Office.Word.TextFormatting;
-using global::NetworkAssessment.BLL;
 using global::NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.GDPR

@@ -1,5 +1,4 @@
 using Independentsoft.Office.Word;
-using NetworkAssessment_CreateReports.selralio;
 using NetworkDetectiveHelper;
 using System;
 
@@ -7,7 +6,6 @@ namespace NetworkAssessment.Reports.GDPR
 {
     public partial class GDPRISO27001PoliciesAndProcedures
     {
-        private static string category = "GDPR ISO 27001 Policies And Procedures";
 
         /// <summary>
         /// Starts null, so code reading it before assignment gets no style.

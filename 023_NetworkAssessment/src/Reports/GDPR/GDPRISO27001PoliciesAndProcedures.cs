@@ -31,7 +31,7 @@ namespace NetworkAssessment.Reports.GDPR
         /// <param name="internalScanList">A list of all the internal scans</param>
         /// <param name="externalScanList">A list of all the external scans</param>
         /// <returns></returns>
-        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessment data, List<Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData,
+        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessmentModel data, List<Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData,
             List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList)
         {
             // The same stream is used by the success path and the catch block, so a failure

@@ -1,6 +1,5 @@
 using Independentsoft.Office.Document;
 using Independentsoft.Office.Word;
-using static NetworkAssessment.Reports.GDPR.GDPRISO27001PoliciesAndProceduresToDocX;
 using NetworkAssessment.IL8N;
 using static NetworkAssessment.IL8N.IL8NHelper;
 namespace NetworkAssessment.Reports.GDPR

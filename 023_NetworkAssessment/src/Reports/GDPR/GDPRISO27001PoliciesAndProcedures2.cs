@@ -18,7 +18,7 @@ namespace NetworkAssessment.Reports.GDPR
 {
   public partial class GDPRISO27001PoliciesAndProcedures2
   {
-    public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessment data, List<global::NetworkAssessment.Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList)
+    public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessmentModel data, List<global::NetworkAssessment.Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList)
     {
       MemoryStream memoryStream = new MemoryStream();
       CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;

@@ -8,11 +8,6 @@ namespace NetworkAssessment.Reports.GDPR
 {
     public partial class GDPRISO27001PoliciesAndProcedures
     {
-        /// <summary>
-        /// Every localized lookup in these sections uses this one category. The English text passed
-        /// alongside each key is what appears when no translation is found.
-        /// </summary>
-        private static string category;
 
         /// <summary>
         /// Writes clause 9.4.4 as plain lettered items indented a quarter inch, with an empty

@@ -8,23 +8,12 @@ using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using MindFusion.Drawing;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Json;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.Openvas.OpenVas7.Helpers;
-using NetworkAssessment.Openvas.OpenVas7.Types;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.GDPR.HelperClasses;
-using NetworkAssessment.Reports.GDPR.MySQL;
-using NetworkAssessment.Reports.GDPR.PostgreSQL;
-using NetworkAssessment.Reports.GDPR.Web_Server;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Data.AssessmentV1;
-using NetworkAssessment.SQLite.Helper;
-using NetworkAssessment.SQLite.Types;
-using NetworkAssessment.SQLite.Types.AssessmentV1;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey;
 using NetworkAssessment.Survey.Model;
@@ -76,7 +65,7 @@ namespace NetworkAssessment.Reports.GDPR
         /// the part built so far is saved and returned, so the caller gets bytes rather than an
         /// exception.
         /// </summary>
-        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessment data, List<Survey.Model.Survey> surveys, AssessmentData s3dbData, 
+        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessmentModel data, List<Survey.Model.Survey> surveys, AssessmentData s3dbData, 
             SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList)
         {
 

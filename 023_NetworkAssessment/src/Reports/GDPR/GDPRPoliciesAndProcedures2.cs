@@ -1,12 +1,8 @@
 using Independentsoft.Office.Word;
-using NetworkAssessment.Model;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports;
-using NetworkAssessment.Reports.AdvisorOnDemand;
 using NetworkAssessment.Reports.CMMC;
-using NetworkAssessment.Reports.Modernization;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Resources;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using System;
@@ -29,7 +25,7 @@ namespace NetworkAssessment.Reports.GDPR
         public static byte[] GenerateDocumentBytes(
             Customization.ReportTheme theme,
             IReportStyle reportStyle,
-            NetworkAssessment data,
+            NetworkAssessmentModel data,
             List<Survey.Model.Survey> surveys,
             SQLite.Data.AssessmentData s3dbData,
             SecurityAssessment securityData,
@@ -2230,7 +2226,7 @@ namespace NetworkAssessment.Reports.GDPR
                 if (indent == 0)
                 {
                     run.FontSize = 40;
-                    run.Color = new Independentsoft.Office.Word.RunContentColor(Util.ReportModernUtil.BLACK_70_PERCENT_IOWC);
+                    run.Color = new Independentsoft.Office.Word.RunContentColor(Util.ReportModernUtil.BLACK_70_PERCENT_WELREDEX);
                 }
                 else if (indent == 1)
                 {

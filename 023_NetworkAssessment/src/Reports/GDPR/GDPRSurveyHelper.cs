@@ -6,7 +6,6 @@ using NetworkAssessment.Survey.Builders.GDPR;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using ReportIssuesDynamicEngine;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -3618,7 +3617,7 @@ namespace NetworkAssessment.Reports.GDPR
                     {
                         // A computer is added once per routable address, so one with two public
                         // addresses appears twice.
-                        if (!Utility.Utility.IsNonRoutableIpAddress(str))
+                        if (!Utility.IsNonRoutableIpAddress(str))
                         {
                             computers.Add(com);
                         }
@@ -3994,7 +3993,7 @@ namespace NetworkAssessment.Reports.GDPR
                     // A hostname equal to the IP is treated as absent and only the IP is shown.
                     if (scanRecord.hostname != "" && (scanRecord.hostname != scanRecord.ip))
                     {
-                        hostname = Utility.Utility.GetComputerShortName(scanRecord.hostname).ToUpper();
+                        hostname = Utility.GetComputerShortName(scanRecord.hostname).ToUpper();
                     }
 
                     string line = SQLite.Data.AssessmentData.GetPortDescription(port) + " on ";

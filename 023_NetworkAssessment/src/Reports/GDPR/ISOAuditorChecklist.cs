@@ -16,7 +16,6 @@ using System.Drawing;
 using NetworkAssessment.Util;
 using NetworkAssessment.Reports.GDPR;
 using NetworkAssessment.Reports.GDPR.Util;
-using NetworkAssessment.Reports.HIPAA.Util;
 using NetworkAssessment.Reports.Util;
 
 namespace NetworkAssessment.Reports.GDPR {

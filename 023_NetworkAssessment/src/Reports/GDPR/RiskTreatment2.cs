@@ -10,7 +10,6 @@ using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
-using SecurityAssessment = NetworkAssessment.NetworkDetective.GDPR.SecurityAssessment;
 using NetworkAssessment.Util;
 using NetworkAssessment.style;
 using System.Threading;

@@ -5,22 +5,16 @@ using NetworkAssessment.Util;
 using NetworkAssessment.Reports.Util;
 using Independentsoft.Office.Word;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.DeviceController;
 using System.Data.SqlClient;
-using NetworkDetective.Adam.Data;
 using NetworkDetectiveHelper;
 using System.IO.Abstractions;
-using NetworkDetective.Servers.ActiveDirectory;
-using NetworkDetective;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
-    public class EvidenceOfCompliance
+    public partial class EvidenceOfCompliance
     {
 
-        private static string _category;
-        public static int id;
 
         /// <summary>
         /// Anti-Virus As Output.

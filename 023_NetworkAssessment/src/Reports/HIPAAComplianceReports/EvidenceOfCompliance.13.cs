@@ -4,20 +4,16 @@ using System.Data.SQLite;
 using System.Linq;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Collect;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Survey.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkAssessment.DataAccess;
 using NetworkAssessment;
 using Ionic.Zip;
 using System.Windows.Forms;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.Common;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {

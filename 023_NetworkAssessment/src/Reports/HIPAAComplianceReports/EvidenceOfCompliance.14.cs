@@ -8,9 +8,7 @@ using NetworkAssessment.SQLite.Data;
 using Table = Independentsoft.Office.Word.Tables.Table;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.DataSource.Util;
 using NetworkAssessment.Util;
-using NetworkAssessment.Reports.Survey;
 using NetworkAssessment.Survey.Model;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports

@@ -3,15 +3,9 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Sites.Model;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.Utilities;
-using NetworkDetective.SQLiteData.DAO;
-using NetworkDetective.SQLiteData.DataLoaders;
-using NetworkDetectiveHelper.DataAccessObjects.WindowsIdentify;
-using NetworkDetectiveHelper.QueryResults;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,12 +16,9 @@ using HIPAACCW = NetworkAssessment.Reports.HIPAAComplianceReports.Util.HIPAAIssu
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
-    public class EvidenceOfCompliance
+    public partial class EvidenceOfCompliance
     {
-        private static string _category;
 
-        public static bool sendeFax;
-        public static bool receiveeFax;
 
         private static void BusinessCloudServices(WordDocument doc,
             AssessmentData ad,

@@ -11,13 +11,8 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
     /// order: heading, one summary sentence chosen by the survey answer, then one comment paragraph
     /// for each survey entry that has a note.
     /// </summary>
-    public class EvidenceOfCompliance
+    public partial class EvidenceOfCompliance
     {
-        /// <summary>
-        /// Category key used for every string lookup in this class; the English text passed next to
-        /// each key is the fallback the lookup is given.
-        /// </summary>
-        private static string _category;
         
         /// <summary>
         /// Writes section 3 into doc in document order, so the order of the calls here is the order

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Database;
-using NetworkAssessment.Diagrams;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Properties;
-using NetworkAssessment.Reports.HippaReports;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.NetworkPlusComplianceReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;

@@ -7,7 +7,6 @@ using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Drawing;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using static NetworkAssessment.Util.ReportDataTables;
 using NetworkAssessment.Reports.Util;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using NetworkAssessment.Survey.Model;
@@ -15,21 +14,14 @@ using NetworkAssessment.Survey.Util;
 using static NetworkAssessment.Reports.HIPAAComplianceReports.Util.HIPAAIssueUtil;
 using NetworkDetectiveHelper;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Impl;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.Util.COLocation;
-using static NetworkAssessment.Reports.Util.OfficeOpenXMLWordAPI;
 using ComplianceMonitor.Core;
-using static NetworkAssessment.Reports.Util.COLocation.COLocationUtil;
-using static NetworkAssessment.Reports.Util.OPsBestPractices;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
-    public class EvidenceOfCompliance
+    public partial class EvidenceOfCompliance
     {
 
-        static String _category;
-        public static int id;
         private static void InformationSystemActivityReview(WordDocument doc, AssessmentData ad, Survey.Model.Survey userIdentificationWorksheet, List<HIPAACCW> ccwIssue)
         {
             OfficeWordAPIUtil.AddBookmark("Users1", doc);

@@ -1,9 +1,7 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using Network_Assessment;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.OfficeWord.Graphs;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;

@@ -1,15 +1,10 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Drawing;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Core;
 using NetworkAssessment.IL8N;
 using NetworkDetectiveHelper;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NWConsole2.Core;
-using NWConsole2.HIPAAIssueReportLibrary;
-using NWConsole2.Site.Export.Word;
-using NWConsole2.Site.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;

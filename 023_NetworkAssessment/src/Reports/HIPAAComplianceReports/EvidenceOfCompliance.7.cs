@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.HIPAA;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.Util;

@@ -4,7 +4,7 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Survey.Model.Survey;
+using static NetworkAssessment.Survey.Model.Survey;
 using System;
 using System.Collections.Generic;
 

@@ -1,26 +1,16 @@
 using ComplianceMonitor.Core;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.DataObjects;
-using NetworkAssessment.DataObjects.AD;
 using NetworkAssessment.Export;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.DataObjects;
-using NetworkAssessment.Reports.HIPAAComplianceReports.DataObjects;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.NetworkDocumentation.DocumentationReports;
-using NetworkAssessment.Reports.NetworkDocumentation.ReportSections;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.SecurityIssues;
-using NetworkAssessment.SecurityIssues.ITGlue;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkDetectiveHelper.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static NetworkAssessment.SecurityIssues.Issue;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {

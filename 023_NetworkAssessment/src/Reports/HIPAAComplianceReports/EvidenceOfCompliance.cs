@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Exchange2.Data;
-using NetworkAssessment.Exchange2.Report;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
@@ -17,7 +16,6 @@ using System.IO;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Enums;
 using Independentsoft.Office.Word.Sections;
-using NetworkAssessment.Reports.Util.IT_Glue_Import_Export_Generator;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {

@@ -3,9 +3,6 @@
 #region Namespace directives
 
 using Independentsoft.Office.Word;
-using NetworkAssessment.Auditing;
-using NetworkAssessment.Auditing.TestResult;
-using NetworkAssessment.FontAwesomeUtil;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Properties;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;

@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using SecurityAssessment;
 using NetworkDetectiveHelper;
 using NetworkAssessment.IL8N;
 

@@ -3,18 +3,13 @@ using System.Collections.Generic;
 using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Reports.CommonReport;
-using NetworkAssessment.Reports.CommonReport.Util;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.Util;
 using System.Linq;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Table;
 using Utility;
-using VulnerabilityController = NetworkAssessment.CVE.Controller.VulnerabilityController;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Survey.Model;
-using SecurityDataController = NetworkAssessment.Reports.CommonReport.SecurityDataController;
 using NetworkAssessment.Survey.Util;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports

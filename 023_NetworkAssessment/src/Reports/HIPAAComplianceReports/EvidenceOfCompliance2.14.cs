@@ -5,13 +5,11 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.HIPAA;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.NIST;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkDetectiveHelper;
-using NetworkSecurityReports;
 using STR = NetworkAssessment.IL8N.IL8NHelper;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports

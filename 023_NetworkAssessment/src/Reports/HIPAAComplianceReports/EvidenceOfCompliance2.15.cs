@@ -13,7 +13,7 @@ using System.Windows.Forms;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
-	public class EvidenceOfCompliance2
+	public partial class EvidenceOfCompliance2
 	{
 		private static string _category = "EvidenceOfCompliance";
 		public static int id = 0;

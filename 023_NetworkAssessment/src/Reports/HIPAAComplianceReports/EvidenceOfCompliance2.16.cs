@@ -3,7 +3,6 @@ using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Diagramming.Layout;
-using NetworkAssessment.Mobile_Scanner.Utilities;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 using NetworkAssessment.Reports.Util;

@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-using SQLite;
 using Independentsoft.Office.Word;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using TrackableVulnerabilities.General.Utility;
-using NetworkAssessment.Helper;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 using System.Net.NetworkInformation;
 
@@ -19,14 +16,8 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
     /// Static helpers that build parts of the HIPAA evidence-of-compliance report. All report text
     /// is looked up through the HIPAA string category.
     /// </summary>
-    public class EvidenceOfCompliance2
+    public partial class EvidenceOfCompliance2
     {
-        /// <summary>
-        /// The category is resolved once, when the type is first used. Every string lookup in this
-        /// class shares it.
-        /// </summary>
-        static string _category = IL8NHelper.AppStrCategory(IL8NWord.hipaa);
-        public static int id = 0;
 
         /// <summary>
         /// Adds to the caller's two lists the IPs that could not be scanned and the IPs that are

@@ -2,18 +2,13 @@ using Independentsoft.Office.Word;
 using MindFusion.Diagramming;
 using MindFusion.Diagramming.Layout;
 using MindFusion.Diagramming.Serialization;
-using NetworkAssessment.Common.Attributes;
-using NetworkAssessment.Common.Report;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.Quick;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.Model.Util;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkAssessmentData;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -21,13 +16,8 @@ using System.Linq;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
-    public class EvidenceOfCompliance2
+    public partial class EvidenceOfCompliance2
     {
-        /// <summary>
-        /// Category key passed to every localization lookup in this class. The third argument of
-        /// each lookup is the default text.
-        /// </summary>
-        private static string _category;
 
         /// <summary>
         /// Writes report sections 5.2 and 5.3, the application and data criticality analysis and

@@ -1,6 +1,5 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Code;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.Util;
@@ -11,7 +10,6 @@ using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static NetworkAssessment.Util.HandleDataCollectionError;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {

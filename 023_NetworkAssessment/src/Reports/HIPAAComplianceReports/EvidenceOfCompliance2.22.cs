@@ -3,17 +3,12 @@ using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.TextFields;
 using MindFusion.Charting.WinForms;
 using MindFusion.Diagramming;
-using NetworkAssessment.ComplianceScanData;
-using NetworkAssessment.Device;
-using NetworkAssessment.Disposition;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.NetworkData;
 using NetworkAssessment.Properties;
 using NetworkAssessment.Reports;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkDetectiveUtils;
 using NLog;
 using NLog.Targets;
 using System;
@@ -22,13 +17,8 @@ using System.Data;
 using System.Linq;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.AIChat;
-using NetworkAssessment.Survey.Constants;
 using static NetworkAssessment.Reports.HIPAAComplianceReports.Util.HIPAAIssueUtil;
-using NetworkAssessment.Diagram;
 using MindFusion.Diagramming.Export.Visio;
-using NetworkAssessment.Reports.NetworkDetectiveReports;
-using NetworkAssessment.Reports.HIPAAComplianceReports.Styles;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {

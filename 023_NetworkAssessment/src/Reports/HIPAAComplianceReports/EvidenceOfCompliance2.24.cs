@@ -13,9 +13,8 @@ using Row = Independentsoft.Office.Word.Tables.Row;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
-    public class EvidenceOfCompliance2
+    public partial class EvidenceOfCompliance2
     {
-        private static string _category;
         public static bool sendeFax = false;
         public static bool receiveeFax = false;
 

@@ -6,7 +6,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.Lib.LoopbackConnections;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using Table = Independentsoft.Office.Word.Tables.Table;
@@ -14,11 +13,8 @@ using Paragraph = Independentsoft.Office.Word.Paragraph;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
-    public class EvidenceOfCompliance2
+    public partial class EvidenceOfCompliance2
     {
-        private static string _category;
-        public static bool sendeFax = false;
-        public static bool receiveeFax = false;
 
         private static void BusinessAssociateContractsForSyncFolders(WordDocument doc, AssessmentData ad, Survey.Model.Survey onsiteSurvey, Survey.Model.Survey computerIdentificationSurvey, List<Util.HIPAAIssueUtil.HIPAACCW> ccwIssue)
         {

@@ -9,13 +9,12 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
     using NetworkAssessment.Reports.Util;
     using NetworkAssessment.Survey.Model;
     using NetworkAssessment.Util;
-    using NetworkAssessment.Utils;
     using NetworkDetectiveHelper;
     using System;
     using System.Collections.Generic;
     using System.Data.SQLite;
     using System.Runtime.CompilerServices;
-    using Utility;
+    using global::Utility;
 
     public partial class EvidenceOfCompliance2
     {

@@ -1,13 +1,11 @@
 using Independentsoft.Office.Tables;
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Model;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkDetective.Utilities.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

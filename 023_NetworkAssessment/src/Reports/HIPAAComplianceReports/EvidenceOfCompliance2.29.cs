@@ -16,21 +16,10 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
     /// public static, so values set by one report run persist into the next run in the same process
     /// unless they are reset.
     /// </summary>
-    public class EvidenceOfCompliance2
+    public partial class EvidenceOfCompliance2
     {
-        /// <summary>
-        /// This is the category key passed to every IL8NHelper lookup in this class. Renaming it
-        /// changes which translated strings are found, and the English defaults are used when no
-        /// match exists.
-        /// </summary>
-        private static string _category = "Evidence of HIPAA Policy Compliance";
         public static Dictionary<string, System.Drawing.Color> osColors = new Dictionary<string, System.Drawing.Color>();
 
-        /// <summary>
-        /// The counter is shared by all instances and all reports in the process because it is
-        /// static.
-        /// </summary>
-        public static int id = 1; //Helps keep the IDs for sending down to Word not conflict with each other
 
 
 
@@ -84,9 +73,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 
         public static bool hasDataCenter = false;
         public static bool hasDataCenterBA = false;
-        public static bool sendeFax = false;
         public static bool sendeFaxBA = false;
-        public static bool receiveeFax = false;
         public static bool receiveeFaxBA = false;
 
 

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using NetworkAssessment.HIPAACompliance.ComplianceWorksheet;
 using Independentsoft.Office;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Customer;
 using NetworkAssessment.Survey.Model;
 using Independentsoft.Office.Word;
-using XMLReport.Model;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports

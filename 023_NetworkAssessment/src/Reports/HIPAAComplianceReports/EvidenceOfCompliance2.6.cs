@@ -5,15 +5,11 @@ using System.Windows.Forms;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.InputFiles;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.ReportBuilder;
-using NetworkAssessment.Reports.Util.ChartsUtil;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Tree_Node_Classes;
 using NetworkAssessment.Util;
 using Tables = Independentsoft.Office.Word.Tables;
 

@@ -3,41 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Batch;
-using NetworkAssessment.Company;
-using NetworkAssessment.Discovery.Computers;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Logger;
-using NetworkAssessment.NetworkDevices.Devices;
-using NetworkAssessment.Reports.Appendix;
-using NetworkAssessment.Reports.Diagrams.Plan;
-using NetworkAssessment.Reports.HIPAAComplianceReports.House;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Settings;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.ExecutiveSummary;
-using NetworkAssessment.NetworkDevices.Model;
-using NetworkAssessment.NetworkDevices;
-using NetworkAssessment.NetworkDevices.Discovery;
-using NetworkAssessment.Task.Reports;
-using static NetworkAssessment.Discovery.UDPListeners.UDPListenerUtil;
 using static NetworkAssessment.Reports.HIPAAComplianceReports.Util.HIPAAIssueUtil;
 using ListByRiskDevice = NetworkAssessment.Reports.HIPAAComplianceReports.EvidenceOfCompliance2.ListByRiskDevice;
 using ListByCategory = NetworkAssessment.Reports.HIPAAComplianceReports.EvidenceOfCompliance2.ListByCategory;
 using ListByUser = NetworkAssessment.Reports.HIPAAComplianceReports.EvidenceOfCompliance2.ListByUser;
-using NetworkAssessment.Reports.Diagrams.Plan2.Router;
 using static NetworkAssessment.Reports.HIPAAComplianceReports.EvidenceOfCompliance2;
 using MindFusion.Diagramming.Export.DocX.Net;
-using High_Resolution_Timers;
-using NetworkAssessment.Utility;
 
-using NetworkAssessment.Reports.WordDocFromTemplate;
 
-using NetworkAssessment.Services;
-using static NetworkAssessment.Task.Agent.Agents.ScanSettings;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {

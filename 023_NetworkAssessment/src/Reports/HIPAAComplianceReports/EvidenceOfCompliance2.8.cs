@@ -1,11 +1,8 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Data;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.Model;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.Model;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;

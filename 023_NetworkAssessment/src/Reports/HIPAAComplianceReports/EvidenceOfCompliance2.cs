@@ -5,7 +5,6 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,11 +1,9 @@
-using ComplianceMonitor.Core.FileWriters;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.SnapShotBrivoLor;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;

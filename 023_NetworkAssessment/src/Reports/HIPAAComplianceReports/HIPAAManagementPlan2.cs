@@ -9,22 +9,14 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Metrics;
-using NetworkAssessment.Models;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Reports.Chargeback.Util;
-using NetworkAssessment.Reports.ComplianceReports.Util;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Reports.IssueMetrics;
-using NetworkAssessment.Reports.IT_Glue.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using ITGlue = NetworkAssessment.Reports.IT_Glue.Util.ITGlue;
-using ITGlueText = NetworkAssessment.Reports.IT_Glue.Util.ITGlueText;
 using Run = Independentsoft.Office.Word.Run;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports

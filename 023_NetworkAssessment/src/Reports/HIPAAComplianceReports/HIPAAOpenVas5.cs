@@ -73,7 +73,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
         /// <param name="data">Xml obtained from our sensors (server sensor mainly)</param>
         /// <returns></returns>
         /// 
-        public static byte[] GenerateDocumentBytes(global::NetworkAssessment.style.IReportStyle reportStyle, String reportName, NetworkAssessment data, OpenVas5Scan[] scans)
+        public static byte[] GenerateDocumentBytes(global::NetworkAssessment.style.IReportStyle reportStyle, String reportName, NetworkAssessmentModel data, OpenVas5Scan[] scans)
         {
             // Exceptions inside GenerateDocument are written to the console and not rethrown. The
             // array may therefore be empty or shorter than a full document.
@@ -82,7 +82,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
             return ms.ToArray();
         }
 
-        public static void GenerateDocumentFile(string fileName, String reportName, global::NetworkAssessment.style.IReportStyle reportStyle, NetworkAssessment data, OpenVas5Scan[] scans)
+        public static void GenerateDocumentFile(string fileName, String reportName, global::NetworkAssessment.style.IReportStyle reportStyle, NetworkAssessmentModel data, OpenVas5Scan[] scans)
         {
             // FileMode.Create overwrites an existing file with the same name.
             using (FileStream outStream = new FileStream(fileName, FileMode.Create))
@@ -91,7 +91,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
             }
         }
 
-        public static void GenerateDocument(global::NetworkAssessment.style.IReportStyle reportStyle, String reportName, Stream outStream, NetworkAssessment data, OpenVas5Scan[] scans)
+        public static void GenerateDocument(global::NetworkAssessment.style.IReportStyle reportStyle, String reportName, Stream outStream, NetworkAssessmentModel data, OpenVas5Scan[] scans)
         {
             // The culture is saved so it can be put back at the end, since only the end of the
             // method restores it.

@@ -15,14 +15,10 @@ using NetworkAssessment.style;
 using System.Web;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
-using NetworkAssessment.Data;
-using NetworkAssessment.Network;
 using NetworkAssessment.Util;
 using System.IO;
-using NetworkAssessment.Reports.Util.Charting;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Windows_Data;
 using NetworkAssessment.Openvas;
 using Independentsoft.Office;
 
@@ -56,8 +52,8 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
             AssessmentData data, AssessmentData previousNetworkScanData,
             SecurityAssessment sa, SecurityAssessment previousSecurityDataSet,
             List<WifiScan> wifiScans, List<WifiScan> previousWiFiScans,
-            List<Survey> currentSurveys, List<Survey> previousSurveys,
-            Survey issueExceptionWorksheet, Survey previousIssueExceptionWorksheet,
+            List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys,
+            Survey.Model.Survey issueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet,
             OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder,
             string[] savedServices, // ReportTable.ALL or all the selected domains
             bool forBrivolorSnapshotReport = false,

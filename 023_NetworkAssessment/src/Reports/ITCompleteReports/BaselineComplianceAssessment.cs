@@ -2,7 +2,6 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.ITCompleteReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.Util.Infographics;
 using NetworkAssessment.Reports.Util.Infographics.Blocks;
@@ -14,6 +13,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -54,21 +54,21 @@ namespace NetworkAssessment.Reports.ITCompleteReports
                 // null, and the Save call throws into the catch below, so nothing is written.
                 if (infographicStyle == 0)
                 {
-                    style.TextColor = Color.Black;
-                    style.HeaderTextAccentColor = Color.Black;
-                    style.ReferenceSectionTextColor = Color.Black;
-                    style.HeaderTextColor = Color.Black;
-                    style.BackgroundColor = Color.FromArgb(245, 185, 175);
-                    style.SecondaryBackgroundColor = Color.FromArgb(250, 229, 229);
-                    style.ReferenceSectionBackColor = Color.FromArgb(228, 72, 84);
+                    style.TextColor = System.Drawing.Color.Black;
+                    style.HeaderTextAccentColor = System.Drawing.Color.Black;
+                    style.ReferenceSectionTextColor = System.Drawing.Color.Black;
+                    style.HeaderTextColor = System.Drawing.Color.Black;
+                    style.BackgroundColor = System.Drawing.Color.FromArgb(245, 185, 175);
+                    style.SecondaryBackgroundColor = System.Drawing.Color.FromArgb(250, 229, 229);
+                    style.ReferenceSectionBackColor = System.Drawing.Color.FromArgb(228, 72, 84);
                     style.BlockFormatData = new List<InfographicStyle.BlockFormat>()
                         {
                             new InfographicStyle.BlockFormat()
                             {
                                 BackColor = style.ReferenceSectionBackColor,
-                                ForeColor = Color.Black,
+                                ForeColor = System.Drawing.Color.Black,
                                 FontOverride = "Roboto",
-                                AccentColors = new Color[] { Color.White }
+                                AccentColors = new Color[] { System.Drawing.Color.White }
                             },
                         };
                 }
@@ -77,7 +77,7 @@ namespace NetworkAssessment.Reports.ITCompleteReports
                     // Style 1 keeps the default background for the reference section and block so
                     // they match the page.
                     style.ReferenceSectionBackColor = style.BackgroundColor;
-                    style.HeaderTextAccentColor2 = Color.FromArgb(231, 120, 22); // yellowish orange
+                    style.HeaderTextAccentColor2 = System.Drawing.Color.FromArgb(231, 120, 22); // yellowish orange
 
 
 
@@ -86,7 +86,7 @@ namespace NetworkAssessment.Reports.ITCompleteReports
                             new InfographicStyle.BlockFormat()
                             {
                                 BackColor = style.BackgroundColor,
-                                ForeColor = Color.White,
+                                ForeColor = System.Drawing.Color.White,
                                 FontOverride = "Roboto",
                             },
                         };
@@ -221,11 +221,11 @@ namespace NetworkAssessment.Reports.ITCompleteReports
 
 
             var legend = new List<KeyValuePair<string, Color>>();
-            legend.Add(new KeyValuePair<string, Color>(covered, Color.FromArgb(170, 224, 186)));
-            legend.Add(new KeyValuePair<string, Color>(partiallyCovered, Color.FromArgb(245, 230, 145)));
-            legend.Add(new KeyValuePair<string, Color>(notCovered, Color.FromArgb(243, 149, 158)));
-            legend.Add(new KeyValuePair<string, Color>(unsure, Color.FromArgb(203, 203, 201)));
-            legend.Add(new KeyValuePair<string, Color>(notAssessed, Color.FromArgb(254, 254, 254)));
+            legend.Add(new KeyValuePair<string, Color>(covered, System.Drawing.Color.FromArgb(170, 224, 186)));
+            legend.Add(new KeyValuePair<string, Color>(partiallyCovered, System.Drawing.Color.FromArgb(245, 230, 145)));
+            legend.Add(new KeyValuePair<string, Color>(notCovered, System.Drawing.Color.FromArgb(243, 149, 158)));
+            legend.Add(new KeyValuePair<string, Color>(unsure, System.Drawing.Color.FromArgb(203, 203, 201)));
+            legend.Add(new KeyValuePair<string, Color>(notAssessed, System.Drawing.Color.FromArgb(254, 254, 254)));
 
 
             var categories = new List<AssessmentCategory>();

@@ -12,10 +12,7 @@ using NetworkAssessment.Util.CustomReports;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 
 using System.Linq;
-using NetworkAssessment.CyberReports;
-using NetworkAssessment.style.ReportModern;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Util.Charting;
 
 using NetworkAssessment.Reports;
 
@@ -26,12 +23,6 @@ using Independentsoft.Office.Drawing;
 
 
 using System.Data.Common;
-using NetworkAssessment.SecurityScoreCard;
-using NetworkAssessment.Compliance;
-using NetworkAssessment.Reports.ExpoP3;
-using NetworkAssessment.Reports.Util.DeviceAssessmentReportUtil;
-using NetworkAssessment.Reports.ReportLayout;
-using NetworkAssessment.Reports.ITAssessmentReports.Util;
 using static System.Net.Mime.MediaTypeNames;
 using System.Runtime;
 

@@ -2,7 +2,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Logic;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -37,7 +36,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports
             public CustomReportTemplate customReportTemplate = null;
         }
 
-        public static byte[] GenerateAssessmentDocumentBytes(Issue.ReportParameterCollection reportParameterCollection, NetworkAssessment.Reports.Customization.ReportTheme theme, NetworkAssessment.style.IReportStyle reportStyle, CloudData data, List<Survey> currentSurveys, CloudData oldData, List<Survey> previousSurveys, bool isBaseline = false, CustomReportTemplate passedCustomReportTemplate = null)
+        public static byte[] GenerateAssessmentDocumentBytes(Issue.ReportParameterCollection reportParameterCollection, NetworkAssessment.Reports.Customization.ReportTheme theme, NetworkAssessment.style.IReportStyle reportStyle, CloudData data, List<Survey.Model.Survey> currentSurveys, CloudData oldData, List<Survey.Model.Survey> previousSurveys, bool isBaseline = false, CustomReportTemplate passedCustomReportTemplate = null)
         {
             // A new variables object is made for each call and holds the style and template for
             // this document only, so nothing carries over between reports.
@@ -50,7 +49,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports
             return outStream.ToArray();
         }
 
-        public static void GenerateAssessmentDocument(Issue.ReportParameterCollection reportParameterCollection, NetworkAssessment.Reports.Customization.ReportTheme theme, NetworkAssessment.style.IReportStyle reportStyle, Stream outStream, CloudData data, List<Survey> currentSurveys, CloudData oldData, List<Survey> previousSurveys, bool isBaseline, ManagementPlan2Variables managementPlan2Variables)
+        public static void GenerateAssessmentDocument(Issue.ReportParameterCollection reportParameterCollection, NetworkAssessment.Reports.Customization.ReportTheme theme, NetworkAssessment.style.IReportStyle reportStyle, Stream outStream, CloudData data, List<Survey.Model.Survey> currentSurveys, CloudData oldData, List<Survey.Model.Survey> previousSurveys, bool isBaseline, ManagementPlan2Variables managementPlan2Variables)
         {
 
             // The report culture is applied to the whole thread while the document is built. The
@@ -120,7 +119,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports
         }
 
 
-        public static void MSCloudManagmentPlan(Issue.ReportParameterCollection reportParameterCollection, Independentsoft.Office.Word.WordDocument doc, CloudData data, List<Survey> currentSurveys, CloudData oldData, List<Survey> previousSurveys, bool forConsolidatedManagementPlan2, int sectionNumberForConsolidated = -1)
+        public static void MSCloudManagmentPlan(Issue.ReportParameterCollection reportParameterCollection, Independentsoft.Office.Word.WordDocument doc, CloudData data, List<Survey.Model.Survey> currentSurveys, CloudData oldData, List<Survey.Model.Survey> previousSurveys, bool forConsolidatedManagementPlan2, int sectionNumberForConsolidated = -1)
         {
             // The bookmark is placed before the heading so that a link to "msmp" lands at the
             // start of this section.

@@ -1,7 +1,5 @@
 using System;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Data;
-using NetworkAssessment.MRR;
 using NetworkAssessment.Util;
 using System.Drawing;
 
@@ -9,11 +7,9 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word.Formatting;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Network;
 using NetworkAssessment.Util.CustomReports;
 using System.Collections.Generic;
 using System.Linq;
-using NetworkAssessment.ITGlue;
 using System.Threading;
 using System.Globalization;
 using NetworkAssessment.IL8N;

@@ -18,8 +18,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using ComplianceMonitor.Core.Data;
-using NetworkAssessment.Reports.Util.CustomReports;
 using NetworkAssessment.IL8N;
 using static NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.MicrosoftCloudPracticeReportC;
 

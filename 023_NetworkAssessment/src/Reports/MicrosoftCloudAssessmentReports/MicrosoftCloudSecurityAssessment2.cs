@@ -1,7 +1,5 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Drawings;
-using NetworkAssessment.DataProcessor.Scan;
-using NetworkAssessment.DataProcessor.ScanDevice;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
@@ -11,7 +9,6 @@ using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkDetective.DataStructures;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -38,7 +35,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports
         /// This builds the report into memory and returns its bytes. If generation fails, the error
         /// is only logged, and the result can be an empty array.
         /// </summary>
-        public static byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle, CloudData data, List<Survey> currentSurveys, CustomReportTemplate passedCustomReportTemplate = null)
+        public static byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle, CloudData data, List<Survey.Model.Survey> currentSurveys, CustomReportTemplate passedCustomReportTemplate = null)
         {
             MicrosoftCloudSecurityAssessmentVariables microsoftCloudSecurityAssessmentVariables = new MicrosoftCloudSecurityAssessmentVariables();
             microsoftCloudSecurityAssessmentVariables.customReportTemplate = passedCustomReportTemplate;
@@ -59,7 +56,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports
         /// it is set to landscape, its header padding is set to 80, and its report name is set.
         /// Those changes persist on the caller's object.
         /// </summary>
-        public static void GenerateAssessmentDocument(ReportTheme theme, IReportStyle reportStyle, Stream outStream, CloudData data, List<Survey> currentSurveys, MicrosoftCloudSecurityAssessmentVariables microsoftCloudSecurityAssessmentVariables)
+        public static void GenerateAssessmentDocument(ReportTheme theme, IReportStyle reportStyle, Stream outStream, CloudData data, List<Survey.Model.Survey> currentSurveys, MicrosoftCloudSecurityAssessmentVariables microsoftCloudSecurityAssessmentVariables)
         {
             var currentCulture = Thread.CurrentThread.CurrentCulture;
             microsoftCloudSecurityAssessmentVariables._reportStyle = reportStyle;

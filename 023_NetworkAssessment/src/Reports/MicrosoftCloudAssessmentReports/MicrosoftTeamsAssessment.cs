@@ -9,14 +9,8 @@ using System.Drawing;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Data.Cloud;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 
-using OfficeUtil = NetworkAssessment.Reports.Util.OfficeUtil;
-using ReportDataCache = NetworkAssessment.ReportDataCache;
-using NARandom = NetworkAssessment.Util.NARandom;
-using ComputerSurvey = NetworkAssessment.Data.ComputerSurvey;
-using CloudConfiguredEventSurvey = NetworkAssessment.Data.Cloud.CloudConfiguredEventSurvey;
 using System.Linq;
 using LumenWorks.Framework.IO.Csv;
 using Newtonsoft.Json;

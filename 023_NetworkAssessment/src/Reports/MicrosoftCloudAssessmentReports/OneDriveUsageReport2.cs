@@ -1,6 +1,5 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
-using Independentsoft.Office.Word.Charts;
 using Independentsoft.Office.Word.Figures;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Styles;

@@ -8,8 +8,6 @@ using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using MindFusion.Drawing;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.AnalyticReports;
-using NetworkAssessment.Reports.AnalyticReports.Util;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;

@@ -8,10 +8,8 @@ using Autofac;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Sections;
-using NetworkAssessment.Defaults;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Structure;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
@@ -19,13 +17,11 @@ using NetworkAssessment.Util.Issues;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Builders.NIST;
 using NetworkAssessment.Reports.HIPAAComplianceReports;
-using NetworkAssessment.Reports.HealthConnect;
 using NetworkAssessment.Util;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.IL8N;
-using Issue;
+using static NetworkAssessment.Issue;
 
-using static NetworkAssessment.IL8N.IL8NWord;
 
 namespace NetworkAssessment.Reports.NIST
 {

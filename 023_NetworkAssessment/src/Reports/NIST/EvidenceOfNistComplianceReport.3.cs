@@ -19,7 +19,6 @@ namespace NetworkAssessment.Reports.NIST
 
     public partial class EvidenceOfNistComplianceReport
     {
-        public const string category = "Evidence of NIST Compliance";
 
         public static void ProtectionAgainstMaliciousSoftwareAvOutputNist(WordDocument doc, AssessmentData ad, List<string> notDetected, List<string> missingAv)
         {

@@ -12,7 +12,6 @@ namespace NetworkAssessment.Reports.NIST
 {
     public partial class EvidenceOfNistComplianceReport
     {
-        public const string category = "Evidence of NIST Compliance";
 
         /// <summary>
         /// Adds to the caller's lists and never resets them, so entries from earlier calls stay.

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
 using Utility;
-using NetworkAssessment.Reports.Dlp;
 
 using Ionic.Zip;
 using NetworkAssessment.Survey.Util;
@@ -17,11 +16,6 @@ namespace NetworkAssessment.Reports.NIST
 {
     public partial class EvidenceOfNistComplianceReport
     {
-        /// <summary>
-        /// Resource category passed to IL8NHelper._getstring with each string key. If it changes,
-        /// every lookup in this report moves to a different set of translations.
-        /// </summary>
-        public const string category = "Evidence of NIST Compliance";
 
         /// <summary>
         /// Writes the table of contents as a fixed outline. There are six top-level entries:

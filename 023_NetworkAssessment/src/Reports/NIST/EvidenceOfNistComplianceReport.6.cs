@@ -1,55 +1,25 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NetworkAssessment.Ftp;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.SQLite;
-using NetworkAssessment.Formatting;
 using NetworkAssessment.Util;
-using NetworkAssessment.Environment.Model;
-using NetworkAssessment.OS.Util;
-using NetworkAssessment.OS.Model;
-using NetworkAssessment.Lan.Util;
-using NetworkAssessment.Exchange.Model;
-using NetworkAssessment.Environment.Util;
-using NetworkAssessment.Wsus.Model;
-using NetworkAssessment.GroupPolicy.Util;
-using NetworkAssessment.GroupPolicy.Model;
-using NetworkAssessment.Testing;
 using MindFusion.Diagramming.Layout;
-using NetworkAssessment.HIPAA.Util;
-using NetworkAssessment.Threats.Util;
-using NetworkAssessment.SARA;
-using NetworkAssessment.DashboardService;
 using NetworkAssessment.Openvas;
 using System.Windows.Forms;
-using ComplianceMonitor.Core.SOC.Vulnerability;
 using MindFusion.Common;
 using NLog;
-using NetworkAssessment.Vulnerability;
-using NetworkAssessment.HIPAA;
-using NetworkAssessment.Appointments;
-using static NetworkAssessment.Appointments.Appointments;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
-using ITGlueUtil.ITGlue;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Util.Report;
 
 namespace NetworkAssessment.Reports.NIST
 {
     public partial class EvidenceOfNistComplianceReport
     {
-        public const String category = "Evidence of NIST Compliance";
-        /// <summary>
-        /// Passed as the passing-response value when a topic must always be rendered as failed. It
-        /// has to stay a string no respondent would type, or such a topic could be reported as
-        /// passed.
-        /// </summary>
-        private static String pelmevanTextTheyllNeverEnter = "PELMEVANTextThey'llNeverEnter";
 
         /// <summary>
         /// Writes the evidence for one topic. If the topic passed, the optional passed text,

@@ -6,12 +6,8 @@ using Independentsoft.Office.Word;
 using Newtonsoft.Json;
 using NetworkDetectiveHelper;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.NIST;
 using NetworkAssessment.IL8N;
 using System.Windows.Forms;
-using NetworkAssessment.Reports.Util.Word;
-using NetworkAssessment.NotationConstants;
-using NetworkAssessment.PortScan;
 using System.Runtime;
 
 namespace NetworkAssessment.Reports.NIST {

@@ -7,7 +7,6 @@ namespace NetworkAssessment.Reports.NIST
 {
     public partial class EvidenceOfNistComplianceReport2
     {
-        public const string category = "Evidence of NIST Compliance";
 
         public static void ProtectionAgainstMaliciousSoftwareAvOutputNist(WordDocument doc, NetworkAssessment.SQLite.Data.AssessmentData ad, List<string> notDetected, List<string> missingAv)
         {

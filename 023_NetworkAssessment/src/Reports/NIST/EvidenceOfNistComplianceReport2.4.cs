@@ -1,32 +1,16 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.IR;
-using NetworkAssessment.IR.Model;
-using NetworkAssessment.KnowBe4;
-using NetworkAssessment.LIB;
-using NetworkAssessment.RA;
-using NetworkAssessment.ReportsRA.Util;
-using NetworkAssessment.ReportsRA;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Properties;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.Model;
-using NetworkAssessment.Reports.Vulnerabilities;
-using NetworkAssessment.Reports.vulnerabilities222;
-using NetworkAssessment.Survey.Components.Categories;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using OpenVasReport;
-using OpenVasReport.OpenVas7;
-using SpartaReport;
-using Survey.Controls;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.ServiceModel;
-using static NetworkAssessment.Database.Database;
 
 namespace NetworkAssessment.Reports.NIST
 {

@@ -19,7 +19,6 @@ namespace NetworkAssessment.Reports.NIST
 	public partial class EvidenceOfNistComplianceReport2
 	{
 
-		public const string category = "Evidence of NIST Compliance";
 
         public void PopulateNotDetectedMissingAv(Survey.Model.Survey wsTITLE_ANTIVIRUS_VERIFICATION_WORKSHEET, ref List<string> notDetected, ref List<string> missingAv)
         {

@@ -1,34 +1,15 @@
-using Auditor;
 using Independentsoft.Office.Word;
 using Ionic.Zip;
 using MindFusion.Diagramming;
 using MindFusion.Diagramming.Export.Visio;
 using MindFusion.Diagramming.WinForms;
 using MindFusion.Gauges.WinForms;
-using NetworkAssessment.Modernization;
-using NetworkAssessment.Network.Scanning;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Remediation;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Sgml;
-using NetworkAssessment.Survey.Builder;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkDetective;
-using NetworkDetective.CVEandCWE;
-using NetworkDetective.DataSerialization;
-using NetworkDetective.Helper;
-using NetworkDetective.POCO;
-using NetworkDetective.Remediation.POCO;
-using NetworkDetective.Ruckus.POCO;
-using NetworkDetective.S3.POCO;
-using NetworkDetective.Security.POCO;
-using NetworkDetective.SonicWall.POCO;
-using NetworkDetective.WatchGuard.POCO;
-using NetworkDetectiveHelper.POCO;
 using Newtonsoft.Json;
-using SynAssessmentInterviewBuilder;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -44,9 +25,7 @@ namespace NetworkAssessment.Reports.NIST
 {
     public partial class EvidenceOfNistComplianceReport2
     {
-        public const string category = "Evidence of NIST Compliance";
 
-        private const string pelmevanTextTheyllNeverEnter = "PELMEVANTextThey'llNeverEnter";
 
         public static string NumDots(int count, int count2 = -1, int count3 = -1)
         {

@@ -1,15 +1,8 @@
 using NetworkAssessment;
-using NetworkAssessment.Charts;
-using NetworkAssessment.Customization;
-using NetworkAssessment.Issue;
-using NetworkAssessment.Report.Charts;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.SpreadsheetOutputs.SECURITY_BREACH_EXPOSURE;
-using NetworkAssessment.Reports.Summary;
-using NetworkAssessment.SQLite.Architecture.Product.Surveyor.Windows;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Utils;
 using NetworkAssessment.style;
 using Newtonsoft.Json;
 using System.Collections.Generic;
@@ -17,9 +10,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using static NetworkAssessment.Helpers;
-using static NetworkAssessment.Reports.NIST.PlaybookTableBuilder;
-using Parsers = NetworkAssessment.Parsers;
 
 namespace NetworkAssessment.Reports.NIST
 {

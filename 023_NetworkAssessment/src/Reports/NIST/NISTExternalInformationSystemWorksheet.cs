@@ -1,5 +1,4 @@
 using NetworkDetectiveHelper;
-using NetworkAssessment.Network.Model;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;

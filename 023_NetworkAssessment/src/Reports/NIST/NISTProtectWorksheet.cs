@@ -1,5 +1,4 @@
 using NetworkDetectiveHelper;
-using NetworkAssessment.Network.Model;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
@@ -7,7 +6,6 @@ using System.IO;
 using System.Linq;
 using Utility;
 using NetworkAssessment.IL8N;
-using Reports;
 
 namespace NetworkAssessment.Reports.NIST
 {

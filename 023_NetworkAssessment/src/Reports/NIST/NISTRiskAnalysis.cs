@@ -2,12 +2,10 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment;
-using NetworkAssessment.External_Computers;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports;
-using NetworkAssessment.Reports.Consolidated.Analysis;
 using NetworkAssessment.Reports.Consolidated.Util;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
@@ -60,7 +58,7 @@ namespace NetworkAssessment.Reports.NIST
            OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder,
            List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans,
            List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys,
-           NetworkAssessment assessmentData, OpenVas7Scan[] scans, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, bool forNISTSnapshotReport = false)
+           NetworkAssessmentModel assessmentData, OpenVas7Scan[] scans, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, bool forNISTSnapshotReport = false)
         {
 
             // A snapshot report never compares against an earlier assessment, so every previous
@@ -110,7 +108,7 @@ namespace NetworkAssessment.Reports.NIST
             OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder,
             List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans,
             List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys,
-            NetworkAssessment assessmentData, OpenVas7Scan[] scans, MemoryStream ms, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, NISTRiskReportVariables nistRiskReportVariables)
+            NetworkAssessmentModel assessmentData, OpenVas7Scan[] scans, MemoryStream ms, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, NISTRiskReportVariables nistRiskReportVariables)
         {
             // The run date is set on both the passed style and the style on the scan data. The
             // scan data's style is the one used for the rest of the document.

@@ -9,7 +9,6 @@ using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using NetworkAssessment.Reports.SecurityAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.NIST.Util;
-using NetworkAssessment.Reports.Graph;
 using NetworkAssessment.style;
 using NetworkAssessment.SQLite.Data;
 using NetworkDetectiveHelper;
@@ -21,8 +20,6 @@ using System.Drawing;
 using NetworkAssessment.Survey.Model;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Excel;
-using ComplianceMonitor.Utility.GraphMakes;
 using ITGlueUtil;
 
 namespace NetworkAssessment.Reports.NIST
@@ -77,7 +74,7 @@ namespace NetworkAssessment.Reports.NIST
             List<OpenVas7Scan> oldInternalScans,
             List<Survey.Model.Survey> currentSurveys,
             List<Survey.Model.Survey> previousSurveys,
-            NetworkAssessment assessmentData,
+            NetworkAssessmentModel assessmentData,
             OpenVas7Scan[] scans,
             string[] savedServices,
             Issue.ReportParameterCollection reportParameterCollection,
@@ -129,7 +126,7 @@ namespace NetworkAssessment.Reports.NIST
             List<OpenVas7Scan> oldInternalScans,
             List<Survey.Model.Survey> currentSurveys,
             List<Survey.Model.Survey> previousSurveys,
-            NetworkAssessment assessmentData,
+            NetworkAssessmentModel assessmentData,
             OpenVas7Scan[] scans,
             MemoryStream ms,
             string[] savedServices,

@@ -1,19 +1,15 @@
-using NetworkAssessment.Network.Model;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using System.Collections.Generic;
 using NetworkAssessment.IL8N;
 using Utility;
 using NetworkDetectiveHelper;
-using static NetworkAssessment.Reports.NewReportObject;
 using System.Collections.Generic;
 using NetworkAssessment.IL8N;
 using System.Linq;
-using NetworkAssessment.Network.Model;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Util;
-using Reports;
 
 namespace NetworkAssessment.Reports.NIST
 {

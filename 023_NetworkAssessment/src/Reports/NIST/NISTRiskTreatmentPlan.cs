@@ -3,16 +3,13 @@ using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Sections;
 using NetworkDetectiveHelper;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.NetScanInterface;
 using NetworkAssessment.Reports.Consolidated.Util;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using NetworkAssessment.Reports.NIST.Util;
 using NetworkAssessment.Reports.SecurityAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Shared.Scanning;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLiteDB.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using System;
@@ -40,7 +37,7 @@ namespace NetworkAssessment.Reports.NIST
             Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet,
             List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, Openvas.OpenVasBuilder currentOpenVasBuilder, Openvas.OpenVasBuilder previousOpenVasBuilder,
             List<Openvas.OpenVas7.OpenVas7Scan> internalScans, List<Openvas.OpenVas7.OpenVas7Scan> oldInternalScans, List<Survey.Model.Survey> currentSurveys,
-            List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection,
+            List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection,
             bool forNISTSnapshotReport = false)
         {
 
@@ -60,7 +57,7 @@ namespace NetworkAssessment.Reports.NIST
             AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet,
             Survey.Model.Survey currentIssueExceptionWorksheet, Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans,
             List<WifiScan> previousWiFiScans, Openvas.OpenVasBuilder currentOpenVasBuilder, Openvas.OpenVasBuilder previousOpenVasBuilder, List<Openvas.OpenVas7.OpenVas7Scan> internalScans,
-            List<Openvas.OpenVas7.OpenVas7Scan> oldInternalScans, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, MemoryStream ms,
+            List<Openvas.OpenVas7.OpenVas7Scan> oldInternalScans, List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, MemoryStream ms,
             IReportStyle reportStyle, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection)
         {
 

@@ -37,7 +37,7 @@ namespace NetworkAssessment.Reports.NIST
 
         public byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, Survey.Model.Survey currentIssueExceptionWorksheet,
             Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans,
-           List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, bool forNISTSnapshotReport = false)
+           List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, bool forNISTSnapshotReport = false)
         {
             _forNISTSnapshotReport = forNISTSnapshotReport;
             var ms = new MemoryStream();
@@ -49,7 +49,7 @@ namespace NetworkAssessment.Reports.NIST
 
         private void GenerateAssessmentDocument(ReportTheme theme, IReportStyle diss, AssessmentData currentNetworkScanData, AssessmentData previousNetworkScanData, SecurityAssessment currentSecurityDataSet, SecurityAssessment previousSecurityDataSet, Survey.Model.Survey currentIssueExceptionWorksheet,
             Survey.Model.Survey previousIssueExceptionWorksheet, List<WifiScan> currentWiFiScans, List<WifiScan> previousWiFiScans, OpenVasBuilder currentOpenVasBuilder, OpenVasBuilder previousOpenVasBuilder, List<OpenVas7Scan> internalScans, List<OpenVas7Scan> oldInternalScans,
-           List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessment assessmentData, MemoryStream ms, IReportStyle reportStyle, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection)
+           List<Survey.Model.Survey> currentSurveys, List<Survey.Model.Survey> previousSurveys, NetworkAssessmentModel assessmentData, MemoryStream ms, IReportStyle reportStyle, string[] savedServices, Issue.ReportParameterCollection reportParameterCollection)
         {
             reportStyle.SetRunDateAd(currentNetworkScanData);
             currentNetworkScanData.reportStyle.SetRunDateAd(currentNetworkScanData);

@@ -1,14 +1,9 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.TableContents;
-using NetworkAssessment.Common.Right.Util;
-using NetworkAssessment.Logging;
-using NetworkAssessment.Output.Csv.Util;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.SQLite.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkAssessment.Util.Word;
 using System.Data.SqlClient;
 using System.IO;
 using System.IO.Compression;

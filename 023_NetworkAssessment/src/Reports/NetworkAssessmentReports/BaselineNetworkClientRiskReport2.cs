@@ -1,11 +1,9 @@
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.style;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkDetectiveHelper.Common;
 using System.Collections.Generic;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

@@ -1,29 +1,14 @@
-using NetworkAssessment.CommonCore.Discovery.Computer;
-using NetworkAssessment.Logging;
-using NetworkAssessment.Output.Csv.Util;
 using NetworkAssessment.Reports.NIST.Util;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.Word;
 using NetworkAssessment.style;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkDetectiveHelper.Common;
-using NetworkDetectiveHelper.Common.Win32API.AccountInformation;
 using System.Collections.Generic;
 using MindFusion.Charting;
-using NetworkAssessment.Charting.Util;
-using NetworkAssessment.Output.Visio.Util;
-using NetworkAssessment.RMM.Agents;
-using NetworkAssessment.RMM.Agents.Util;
-using static NetworkAssessment.CommonCore.Util.ListUtil;
-using NetworkAssessment.CommonCore.Util;
-using NetworkAssessment.Reports.HipaaRemediationPlan;
 using MindFusion.Common;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Copyright;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -11,7 +11,6 @@ using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Parser;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.Util.Infographics;

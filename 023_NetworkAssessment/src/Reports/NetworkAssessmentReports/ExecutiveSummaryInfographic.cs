@@ -1,6 +1,4 @@
 using Independentsoft.Office.Word;
-using MfInterfaces;
-using MfInterfaces.Visio;
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
@@ -20,11 +18,11 @@ using NetworkAssessment.Reports.Util.Infographics.Renderer;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.TeamsAssessmentReport;
 using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -70,22 +68,22 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
                 if (infographicStyle == 0)
                 {
-                    style.TextColor = Color.Black;
-                    style.HeaderTextAccentColor = Color.White;
-                    style.HeaderTextAccentColor2 = Color.FromArgb(118, 58, 48);
+                    style.TextColor = System.Drawing.Color.Black;
+                    style.HeaderTextAccentColor = System.Drawing.Color.White;
+                    style.HeaderTextAccentColor2 = System.Drawing.Color.FromArgb(118, 58, 48);
                     style.HeaderFont = style.TitleFont;
-                    style.BackgroundColor = Color.FromArgb(245, 185, 175);
-                    style.SecondaryBackgroundColor = Color.FromArgb(250, 229, 229);
-                    style.TertiaryBackgroundColor = Color.FromArgb(228, 72, 84);
-                    style.BlockFormatData = new List<InfographicStyle.BlockFormat>() { new InfographicStyle.BlockFormat { ForeColor = Color.White } };
+                    style.BackgroundColor = System.Drawing.Color.FromArgb(245, 185, 175);
+                    style.SecondaryBackgroundColor = System.Drawing.Color.FromArgb(250, 229, 229);
+                    style.TertiaryBackgroundColor = System.Drawing.Color.FromArgb(228, 72, 84);
+                    style.BlockFormatData = new List<InfographicStyle.BlockFormat>() { new InfographicStyle.BlockFormat { ForeColor = System.Drawing.Color.White } };
                 }
                 else if (infographicStyle == 1)
                 {
-                    style.HeaderTextAccentColor = Color.White;
-                    style.HeaderTextAccentColor2 = Color.FromArgb(255, 186, 21);
+                    style.HeaderTextAccentColor = System.Drawing.Color.White;
+                    style.HeaderTextAccentColor2 = System.Drawing.Color.FromArgb(255, 186, 21);
                     style.HeaderFont = style.TitleFont;
-                    style.TertiaryBackgroundColor = Color.Gray;
-                    style.BlockFormatData = new List<InfographicStyle.BlockFormat>() { new InfographicStyle.BlockFormat { ForeColor = Color.White } };
+                    style.TertiaryBackgroundColor = System.Drawing.Color.Gray;
+                    style.BlockFormatData = new List<InfographicStyle.BlockFormat>() { new InfographicStyle.BlockFormat { ForeColor = System.Drawing.Color.White } };
                 }
 
                 ExecutiveSummaryData esData = new ExecutiveSummaryData
@@ -425,11 +423,11 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         {
             return new Color[]
             {
-                Color.Gray, // No Data
-                Color.FromArgb(111, 229, 35), // Risk Score 0 (Green)
-                Color.FromArgb(33, 127, 114), // Risk Score 1-50 (Blue)
-                Color.FromArgb(249, 111, 43), // Risk Score 51-70 (Orange)
-                Color.FromArgb(242, 15, 37) // Risk Score 71 - (Red)
+                System.Drawing.Color.Gray, // No Data
+                System.Drawing.Color.FromArgb(111, 229, 35), // Risk Score 0 (Green)
+                System.Drawing.Color.FromArgb(33, 127, 114), // Risk Score 1-50 (Blue)
+                System.Drawing.Color.FromArgb(249, 111, 43), // Risk Score 51-70 (Orange)
+                System.Drawing.Color.FromArgb(242, 15, 37) // Risk Score 71 - (Red)
             };
         }
 
@@ -516,7 +514,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             block.DefineTable(ColumnWidths, RowHeights);
 
             // “POTENTIAL DATA BREACH LIABILITY
-            block.AddText(IL8NHelper._getstring(category, "S12", "POTENTIAL DATA BREACH LIABILITY"), "Calibri", 26, Color.White, 1, 1, true, false, false, 3, 1);
+            block.AddText(IL8NHelper._getstring(category, "S12", "POTENTIAL DATA BREACH LIABILITY"), "Calibri", 26, System.Drawing.Color.White, 1, 1, true, false, false, 3, 1);
 
             // Adjust font size based on length
             int fontPixels = 30;
@@ -540,12 +538,12 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 fontPixels = 20;
             }
 
-            block.AddText(String.Format("{0}{1:N0}", theme.CurrencySymbol, data.TotalLiability), "Calibri", fontPixels, data.TotalLiability > 0 ? Color.Red : Color.Green, 2, 2, false, false, false, 1, 1);
+            block.AddText(String.Format("{0}{1:N0}", theme.CurrencySymbol, data.TotalLiability), "Calibri", fontPixels, data.TotalLiability > 0 ? System.Drawing.Color.Red : System.Drawing.Color.Green, 2, 2, false, false, false, 1, 1);
 
             // “OVERALL FULL ISSUE SCORE
-            block.AddText(IL8NHelper._getstring(category, "S13", "OVERALL FULL ISSUE SCORE"), "Calibri", 26, Color.White, 1, 4, true, false, false, 3, 1);
+            block.AddText(IL8NHelper._getstring(category, "S13", "OVERALL FULL ISSUE SCORE"), "Calibri", 26, System.Drawing.Color.White, 1, 4, true, false, false, 3, 1);
 
-            block.AddText(data.OverallIssueScore.ToString(), "Calibri", 30, data.OverallIssueScore > 0 ? Color.Red : Color.Green, 2, 5, false, false, false, 1, 1);
+            block.AddText(data.OverallIssueScore.ToString(), "Calibri", 30, data.OverallIssueScore > 0 ? System.Drawing.Color.Red : System.Drawing.Color.Green, 2, 5, false, false, false, 1, 1);
 
             return block;
         }

@@ -1,7 +1,6 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Headers;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Diffable;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.macos;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
@@ -337,7 +336,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(table);
@@ -363,7 +362,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
         public static void SetColorAndBoldingIfNever(string dateString, 
             bool userDisabled, 
-            Diffable.Diffable.DiffStatusOptions diffStatus, 
+            Diffable.DiffStatusOptions diffStatus, 
             bool changedNew, 
             ref bool isBold, 
             ref string colorString)

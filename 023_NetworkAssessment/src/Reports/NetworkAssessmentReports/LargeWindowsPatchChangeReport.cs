@@ -1,5 +1,4 @@
 using Independentsoft.Office.Doc;
-using MeasAPI;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Properties;
 using NetworkAssessment.Reports.Util;

@@ -1,6 +1,5 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using EnumerableExtension;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
@@ -10,6 +9,7 @@ using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 using System.Globalization;
 using System.IO;
@@ -1797,8 +1797,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         // integer text or "0".
                         if (!crit1StringVisual.Equals(crit2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr8.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr8.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr8.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr8.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     if (!string.IsNullOrEmpty(imp1StringVisual) || !string.IsNullOrEmpty(imp2StringVisual))
@@ -1832,8 +1832,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         ReportModernUtil.AddRowToTableReportModernization(overviewTable, hr9, 1, OfficeWordAPIUtil.ReportModernizationTableType);
                         if (!imp1StringVisual.Equals(imp2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr9.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr9.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr9.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr9.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     if (!string.IsNullOrEmpty(other1StringVisual) || !string.IsNullOrEmpty(other2StringVisual))
@@ -1867,8 +1867,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         ReportModernUtil.AddRowToTableReportModernization(overviewTable, hr10, 1, OfficeWordAPIUtil.ReportModernizationTableType);
                         if (!other1StringVisual.Equals(other2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr10.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr10.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr10.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr10.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     if (!string.IsNullOrEmpty(patch1StringVisual) || !string.IsNullOrEmpty(patch2StringVisual))
@@ -1902,8 +1902,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         ReportModernUtil.AddRowToTableReportModernization(overviewTable, ymca1, 1, OfficeWordAPIUtil.ReportModernizationTableType);
                         if (!patch1StringVisual.Equals(patch2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ymca1.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ymca1.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ymca1.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ymca1.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     if (!string.IsNullOrEmpty(service1StringVisual) || !string.IsNullOrEmpty(service2StringVisual))
@@ -1937,8 +1937,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         ReportModernUtil.AddRowToTableReportModernization(overviewTable, socialfai1, 1, OfficeWordAPIUtil.ReportModernizationTableType);
                         if (!service1StringVisual.Equals(service2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)socialfai1.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)socialfai1.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)socialfai1.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)socialfai1.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     overviewTable = OfficeWordAPIUtil.TableTextSize(overviewTable);
@@ -2003,8 +2003,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         OfficeWordAPIUtil.AddRowToTableWithAllBlackLineBorders(table45, hr8);
                         if (!crit1StringVisual.Equals(crit2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr8.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr8.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr8.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr8.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     if (!string.IsNullOrEmpty(imp1StringVisual) || !string.IsNullOrEmpty(imp2StringVisual))
@@ -2037,8 +2037,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         OfficeWordAPIUtil.AddRowToTableWithAllBlackLineBorders(table45, hr9);
                         if (!imp1StringVisual.Equals(imp2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr9.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr9.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr9.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr9.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     if (!string.IsNullOrEmpty(other1StringVisual) || !string.IsNullOrEmpty(other2StringVisual))
@@ -2071,8 +2071,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         OfficeWordAPIUtil.AddRowToTableWithAllBlackLineBorders(table45, hr10);
                         if (!other1StringVisual.Equals(other2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr10.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr10.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr10.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)hr10.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     if (!string.IsNullOrEmpty(patch1StringVisual) || !string.IsNullOrEmpty(patch2StringVisual))
@@ -2105,8 +2105,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         OfficeWordAPIUtil.AddRowToTableWithAllBlackLineBorders(table45, ymca1);
                         if (!patch1StringVisual.Equals(patch2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ymca1.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ymca1.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ymca1.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ymca1.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     if (!string.IsNullOrEmpty(service1StringVisual) || !string.IsNullOrEmpty(service2StringVisual))
@@ -2139,8 +2139,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         OfficeWordAPIUtil.AddRowToTableWithAllBlackLineBorders(table45, socialfai1);
                         if (!service1StringVisual.Equals(service2StringVisual))
                         {
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)socialfai1.Content[1], Color.Yellow);
-                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)socialfai1.Content[2], Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)socialfai1.Content[1], System.Drawing.Color.Yellow);
+                            OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)socialfai1.Content[2], System.Drawing.Color.Yellow);
                         }
                     }
                     table45 = OfficeWordAPIUtil.TableTextSize(table45);
@@ -2444,46 +2444,46 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 ip = OfficeWordAPIUtil.AddRowToTableWithBottomBlackLine(overviewTable, hr2);
             }
 
-            Color switche = Color.FromArgb(242, 242, 242);
+            Color switche = System.Drawing.Color.FromArgb(242, 242, 242);
 
             // isGreenRowInTable is never set to true in this method, so the IP cell is not shaded
             // here.
             if (isGreenRowInTable)
             {
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[1], Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[1], System.Drawing.Color.Yellow);
             }
 
 
             if (isGreen)
             {
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[2], Color.Yellow);
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[3], Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[2], System.Drawing.Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[3], System.Drawing.Color.Yellow);
 
             }
             if (isGreen2)
             {
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[4], Color.Yellow);
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[5], Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[4], System.Drawing.Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[5], System.Drawing.Color.Yellow);
 
             }
             if (isGreen3)
             {
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[6], Color.Yellow);
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[7], Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[6], System.Drawing.Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[7], System.Drawing.Color.Yellow);
 
 
             }
             if (isGreen4)
             {
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[8], Color.Yellow);
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[9], Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[8], System.Drawing.Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[9], System.Drawing.Color.Yellow);
 
 
             }
             if (isGreen5)
             {
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[10], Color.Yellow);
-                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[11], Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[10], System.Drawing.Color.Yellow);
+                OfficeWordAPIUtil.SetCellShade((Independentsoft.Office.Word.Tables.Cell)ip.Content[11], System.Drawing.Color.Yellow);
             }
 
         }

@@ -15,7 +15,6 @@ using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
-using DTO.Core.Entities.SyncToCloud;
 using NetworkAssessment.Reports.Customization;
 using static NetworkAssessment.Reports.Customization.ReportTheme;
 using Utility.Profiling.Interfaces;

@@ -474,7 +474,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         // Filtered apps are skipped and not counted. If all of them are filtered,
                         // the table, now holding only its header, is still added before "None
                         // Detected".
-                        if (NetworkAssessment.FilterApp(app)) continue;
+                        if (NetworkAssessmentModel.FilterApp(app)) continue;
 
                         Paragraph[] cells = new Paragraph[2];
                         cells[0] = OfficeWordAPIUtil.CreateParagraph(app.Name, HorizontalAlignmentType.Left, false, false, false);

@@ -7,7 +7,6 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Drawing;
-using DataVisualization.Charting;
 
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -21,7 +20,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
    public partial class NetworkAssetDetailReport
    {
 
-      static String category = "Asset Detail";
 
       /// <summary>
       /// Hex RGB string for alternate table rows; the same colour as _altRowColor (255, 255, 220).
@@ -45,7 +43,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
          "fax"
       };
 
-      public static string _defaultFontName = "Calibri";
       public static int tableFontSize = 18;
 
       public static Color _gray65 = new Color(System.Drawing.Color.FromArgb(89, 89, 89));
@@ -59,8 +56,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
       /// Same colour as alternateRowColor, kept as a System.Drawing value for code that needs one.
       /// </summary>
       public static System.Drawing.Color _altRowColor = System.Drawing.Color.FromArgb(255, 255, 220);
-      public static System.Drawing.Bitmap imageSc = Properties.Resources.seccenter;
-      public static System.Drawing.Bitmap imageSv = Properties.Resources.wservices2;
 
       public static Dictionary<string, string> theIssuesWithExceptions = new Dictionary<string, string>();
 

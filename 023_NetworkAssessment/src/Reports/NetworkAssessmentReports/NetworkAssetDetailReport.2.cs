@@ -6,7 +6,6 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 
 
-using NetworkAssessment.Reports.NDFileUtilities;
 using NetworkAssessment.Reports.Util;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

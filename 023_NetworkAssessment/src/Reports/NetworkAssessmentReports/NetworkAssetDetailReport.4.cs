@@ -5,32 +5,19 @@ using System.Text;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Settings;
-using Independentsoft.Office.Word.Header;
 using IN = Independentsoft.Office.Word.Footer;
 using Ionic.Zip;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Helpers;
 using LumenWorks.Framework.IO.Csv;
-using IL8Description = NetworkAssessment.IL8N.IL8Description;
-using NetworkAssessment.Graph;
 using NetworkAssessment.IL8N;
 using System.Drawing;
-using NetworkAssessment.SQLite.Data.Utils;
-using NetworkAssessment.Task;
-using NetworkAssessment.Reports.Models;
 using System.ComponentModel;
 using MindFusion.Charting.WinForms;
 using MindFusion.Charting;
 using MindFusion.Drawing;
-using NetworkAssessment.Survey.Utils.UIEntities.Datatable;
-using NetworkAssessment.Reports.Tasks;
 
-using ReportGeneratorLibrary.NetworkDetective.SurveyForm;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Survey.View;
-using NetworkAssessment.Survey.Utils.UIEntities;
-using NetworkAssessment.Survey.Module;
 using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
 using Image = System.Drawing.Image;
@@ -354,7 +341,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         /// Lists only printers whose group key starts with "Networked". If there are none, the
         /// header-only table is dropped and a "None Detected" paragraph is added instead.
         /// </summary>
-        public static void AddPrintersTable(WordDocument doc, NetworkAssessment data)
+        public static void AddPrintersTable(WordDocument doc, NetworkAssessmentModel data)
         {
             Dictionary<string, List<Printer>> printerList = data.GetAllPrinters();
             List<Printer> combinedPrinterList = new List<Printer>();

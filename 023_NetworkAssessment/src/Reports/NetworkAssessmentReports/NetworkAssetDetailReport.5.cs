@@ -4,36 +4,22 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Reports.Util;
 using System.Drawing;
-using NetworkAssessment.Reports.BarCode;
-using NetworkAssessment.AdvAssessment;
-using NetworkAssessment.Networks.DangerousProcesses;
 using System.Drawing.Imaging;
-using NetworkAssessment.AdvAssessment.Eol;
-using NetworkAssessment.NetworkRecon;
-using NetworkAssessment.Networks.ServerServices;
 using MindFusion.Diagramming.Export.Visio;
-using NetworkAssessment.Reports.Diagraming;
 using Independentsoft.Office.Drawing;
-using NetworkDetectiveHelper.VisceRecon;
 using Microsoft.Win32;
-using Shape = Independentsoft.Office.Drawing.Shape;
 using RectangleShape = Independentsoft.Office.Drawing.RectangleShape;
 using Color = Independentsoft.Office.Word.Color;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using Run = Independentsoft.Office.Word.Run;
-using System.ServiceProcess;
-using NetworkAssessment.Devices;
-using NetworkAssessment.Scans;
 using MindFusion.Charting.WinForms;
 using MindFusion.Drawing;
-using ScheduleType = NetworkAssessment.Networks.ScheduleType;
-using NetworkAssessment.Networks;
 using NetworkAssessment.IL8N;
 using System.Linq;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
-	public class NetworkAssetDetailReport
+	public partial class NetworkAssetDetailReport
 	{
 		static string category = "AssessmentDetailReport";
 

@@ -4,7 +4,6 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.Views;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

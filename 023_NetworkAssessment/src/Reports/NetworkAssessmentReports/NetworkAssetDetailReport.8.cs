@@ -9,7 +9,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using Table = Independentsoft.Office.Word.Tables.Table;
-using Volume = NetworkAssessment.Reports.Util.Volume;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -8,7 +8,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     using Independentsoft.Office.Word.Sections;
     using Independentsoft.Office.Word.Tables;
     using NetworkAssessment;
-    using NetworkAssessment.Axit;
     using NetworkAssessment.IL8N;
     using NetworkAssessment.Reports;
     using NetworkAssessment.Reports.Customization;
@@ -18,14 +17,12 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     using NetworkAssessment.style;
     using NetworkAssessment.Survey.Model;
     using NetworkAssessment.Util;
-    using NetworkDetective.Risk;
     using System;
     using System.Collections.Generic;
     using System.Drawing;
     using System.Drawing.Imaging;
     using System.IO;
     using System.Linq;
-    using Testably.Abstractions;
 
     public class NetworkClientHealthReport2
     {
@@ -33,8 +30,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         public bool displaySection = true;
 
         public byte[] GenerateAssessmentDocumentBytes(ReportTheme theme, IReportStyle reportStyle,
-                                            AssessmentData data, bool makeReadOnly, Survey.Model.Survey survey, List<IssueDetail> surveyIssues, Survey.Model.Survey issueExceptionWorksheet,
-                                            AssessmentData oldData, Survey.Model.Survey oldSurvey, List<IssueDetail> oldSurveyIssues, Survey.Model.Survey oldIssueExceptionWorksheet,
+                                            AssessmentData data, bool makeReadOnly, global::NetworkAssessment.Survey.Model.Survey survey, List<IssueDetail> surveyIssues, global::NetworkAssessment.Survey.Model.Survey issueExceptionWorksheet,
+                                            AssessmentData oldData, global::NetworkAssessment.Survey.Model.Survey oldSurvey, List<IssueDetail> oldSurveyIssues, global::NetworkAssessment.Survey.Model.Survey oldIssueExceptionWorksheet,
                                             string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, string reportName = "Health Report", bool isBaseline = false)
         {
             // The stream is filled by GenerateAssessmentDocument; if generation fails it stays
@@ -58,8 +55,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         public IReportStyle _reportStyle;
 
         public void GenerateAssessmentDocument(ReportTheme theme, IReportStyle reportStyle, System.IO.Stream outStream,
-                                              AssessmentData data, bool makeReadOnly, Survey.Model.Survey survey, List<IssueDetail> surveyIssues, Survey.Model.Survey issueExceptionWorksheet,
-                                              AssessmentData oldData, Survey.Model.Survey oldSurvey, List<IssueDetail> oldSurveyIssues, Survey.Model.Survey oldIssueExceptionWorksheet,
+                                              AssessmentData data, bool makeReadOnly, global::NetworkAssessment.Survey.Model.Survey survey, List<IssueDetail> surveyIssues, global::NetworkAssessment.Survey.Model.Survey issueExceptionWorksheet,
+                                              AssessmentData oldData, global::NetworkAssessment.Survey.Model.Survey oldSurvey, List<IssueDetail> oldSurveyIssues, global::NetworkAssessment.Survey.Model.Survey oldIssueExceptionWorksheet,
                                               string[] savedServices, Issue.ReportParameterCollection reportParameterCollection, string reportName = "Health Report", bool isBaseline = false)
         {
             // The thread culture is saved here and put back after the try/catch, so the culture
@@ -182,7 +179,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         /// The numbering continues in order, so when no comparison is made, Unresolved Issues is
         /// numbered 2 instead of 3.
         /// </summary>
-        public void TableOfContent(WordDocument doc, Survey.Model.Survey survey, AssessmentData data, bool isCompare)
+        public void TableOfContent(WordDocument doc, global::NetworkAssessment.Survey.Model.Survey survey, AssessmentData data, bool isCompare)
         {
             int count = 1;
             OfficeWordAPIUtil.AddParagraphStyle(doc, IL8NHelper._getstring(category, "S139", "Table of Contents"), "Heading 1");

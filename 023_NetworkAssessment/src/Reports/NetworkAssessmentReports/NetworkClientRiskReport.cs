@@ -32,7 +32,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 	public class NetworkClientRiskReport
 	{
 		public const string category = "ReportSummary";
-		public static Utility.Profiling.ProfilerLogger Profiler = new Utility.Profiling.ProfilerLogger(false, @"C:\temp\NetworkClientRiskReportProfileLog.txt");
+		public static global::Utility.Profiling.ProfilerLogger Profiler = new global::Utility.Profiling.ProfilerLogger(false, @"C:\temp\NetworkClientRiskReportProfileLog.txt");
 
 		/// <summary>
 		/// Per-report state passed to every section. Counts are filled once by
@@ -1621,7 +1621,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 	{
 		Profiler.Trace("Start");
 		BandwidthGauge bandwidthMeter = new BandwidthGauge(width, height);
-		bandwidthMeter.BackColor = Color.White;
+		bandwidthMeter.BackColor = System.Drawing.Color.White;
 		bandwidthMeter.SetPointerValue(speedValue);
 		Profiler.Trace("End");
 		return bandwidthMeter;

@@ -17,7 +17,6 @@ using System.IO.Compression;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Data.DbObjects;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Reports;
 using NetworkAssessment.Survey.Util;
@@ -1967,7 +1966,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         {
             Profiler.Trace("Start");
             BandwidthGauge g = new BandwidthGauge(width, height);
-            g.BackColor = Color.White;
+            g.BackColor = System.Drawing.Color.White;
             g.SetPointerValue(speedValue);
 
             Profiler.Trace("End");

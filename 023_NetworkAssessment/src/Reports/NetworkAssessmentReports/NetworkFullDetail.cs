@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Reports.Util;
@@ -10,20 +11,10 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite.Data;
 using System.Collections.Concurrent;
 using System.Data;
-using NetworkAssessment.Utility;
-using NetworkAssessment.Reports.NetworkAssessmentReports.Picasso;
-using NetworkAssessment.Reports.NetworkAssessmentReports.SqlConverter;
-using NetworkAssessment.OfficeFileInterfaces.ExcelFiles;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 
-using Operation = NetworkAssessment.SQLite.Data.Operation;
 using NetworkAssessment.Survey;
-using NetworkAssessment.Survey.Report;
-using NetworkAssessment.Core.Model.AppData;
-using NetworkAssessment.Core.Util.DataOptions;
-using NetworkAssessment.Core.Util.AzureUsers;
-using NetworkAssessment.Core.Model.UAC;
 
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

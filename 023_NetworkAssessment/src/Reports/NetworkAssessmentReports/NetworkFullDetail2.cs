@@ -10,21 +10,17 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkDetectiveHelper.Util;
 using Newtonsoft.Json;
 using System.Data;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using Utility;
 using MindFusion.Common;
 using System.Linq;
-using NetworkAssessment.Reports.NetworkAssessmentReports.Util.ExchangeHelpers;
-using NetworkAssessment.Reports.Util.ExchangeHelpers;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Util.Charts;
 using Independentsoft.Office.Drawing;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using LumenWorks.Framework.IO.Csv;
-using ModelShared.ITGlue;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

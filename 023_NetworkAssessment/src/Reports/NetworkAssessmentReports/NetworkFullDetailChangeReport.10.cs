@@ -1,17 +1,10 @@
 using Independentsoft.Office.Word;
 using MindFusion.Diagramming;
 using NetworkAssessment;
-using NetworkAssessment.Analysis;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Interprete;
-using NetworkAssessment.Notifications.Report;
-using NetworkAssessment.Reports.Comparisons;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessmentHelper;
-using NetworkAssessmentReports;
-using NetworkAssessmentReports.Util;
 using System.Collections.Generic;
 using System;
 

@@ -14,7 +14,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
     public partial class NetworkFullDetailChangeReport
     {
-        public const string category = "Assessment Diff Docx";
 
         public static void AddMsbaRangesTable(ref WordDocument assessmentDoc, AssessmentData networkAssessment, AssessmentData oldNetworkAssessment, PageChunkManager pcm)
         {

@@ -1,35 +1,14 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.AssessmentCharts;
-using NetworkAssessment.Composite;
-using NetworkAssessment.DialogBuilder;
-using NetworkAssessment.DiscoveryTask;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Reports.Builder;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.CustomReports;
-using NetworkAssessment.SecurityScoreReporting;
-using NetworkAssessment.SecurityScoreReporting.Scores.Ad;
-using NetworkAssessment.SecurityScoreReporting.Scores.Deprecated.AD;
-using NetworkAssessment.SecurityScoreReporting.Scores.Security;
-using NetworkAssessment.SecurityScoreReporting.Scores.Security.AccountPolicies;
-using NetworkAssessment.SecurityScoreReporting.Scores.Security.AuditPolicies;
-using NetworkAssessment.SecurityScoreReporting.Scores.Security.CommonScores;
-using NetworkAssessment.SecurityScoreReporting.Scores.Security.Firewall;
-using NetworkAssessment.SecurityScoreReporting.Scores.Security.LocalSecurityPolicies;
-using NetworkAssessment.SecurityScoreReporting.Scores.Security.WindowsServices;
-using NetworkAssessment.SmtpScan;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
 using Newtonsoft.Json;
 using NLog;
-using OpenVAS.Omp;
-using SecurityData;
-using ServerComponents.MachineUsage;
-using ServerComponents.UnitTests;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -39,17 +18,8 @@ using System.Linq;
 using System.Security.AccessControl;
 using System.Text.RegularExpressions;
 using static MindFusion.Diagramming.ActionHandler;
-using static NetworkAssessment.AssessmentCharts.AssessmentCharts;
-using static NetworkAssessment.Reports.Builder.ExposedData;
-using static NetworkAssessment.Reports.Util.AdditionalTableOptions;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
-using static NetworkAssessment.SecurityScoreReporting.Recommendations.ScoreRecommendation;
 using static NetworkAssessment.SQLite.Data.AssessmentData;
-using static NetworkAssessment.SQLite.Data.SecurityDAO.GroupPolicyData;
-using static NetworkAssessment.Util.Constants;
-using static NetworkAssessment.Util.License.LicenseController;
-using static NetworkAssessment.Util.License.LicenseController.LicenseOptionsGroup;
-using static NetworkAssessment.Util.PDF;
 #nullable enable
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
@@ -215,7 +185,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 			{
 				// Tints the Change Status column of the data rows; the header row keeps its own
 				// colour.
-				OfficeWordAPIUtil.SetColumnColorNonHeaders( table, 0, Color.LightGray );
+				OfficeWordAPIUtil.SetColumnColorNonHeaders( table, 0, System.Drawing.Color.LightGray );
 			}
 
 			OfficeWordAPIUtil.TableTextSize( table );

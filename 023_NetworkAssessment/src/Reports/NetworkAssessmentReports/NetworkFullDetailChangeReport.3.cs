@@ -5,11 +5,9 @@ using System.IO;
 using System.Linq;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using MetadataAnalyzer.Data.Linq;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.ItGlue;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
@@ -19,7 +17,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
     public partial class NetworkFullDetailChangeReport
     {
-        public const string category = "Assessment Diff Docx";
 
 
         public static void TableOfContents(ref WordDocument doc, AssessmentData newData, VulnerabilityScan vulnData,
@@ -357,7 +354,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(table);
             OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, table);
@@ -566,7 +563,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 table.Content.RemoveAt(0);
             }
             else
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, System.Drawing.Color.LightGray);
 
             OfficeWordAPIUtil.TableTextSize(table);
             OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, table);

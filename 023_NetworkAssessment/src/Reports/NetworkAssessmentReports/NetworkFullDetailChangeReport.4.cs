@@ -2,26 +2,15 @@ using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word;
 using System.Collections.Generic;
 using System.Linq;
-using NetworkDetectiveData;
 using LocalAccount = NetworkAssessment.LocalAccount;
 using NetworkAssessment.Reports.Util;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
-using NetworkAssessment.format;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.style;
 using System;
 using System.Drawing;
 using NetworkAssessment.Util;
-using Computer = NetworkAssessment.SQLite.Data.Objects.Computer;
-using Nic = NetworkAssessment.SQLite.Data.Objects.Nic;
-using NetworkAssessment.SQLite.Data.Objects;
 using NetworkAssessment.SQLite.Data;
-using ITGlue_Util.Util.DiffMerge;
-using ITGlue_Util;
-using NetworkAssessment.assessments;
-using NetworkDetective.Utils;
-using NetworkAssessment.Forms;
-using NetworkAssessment.service;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports {
     public partial class NetworkFullDetailChangeReport {

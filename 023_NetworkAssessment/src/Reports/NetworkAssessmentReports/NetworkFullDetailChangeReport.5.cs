@@ -8,11 +8,9 @@ using NetworkAssessment.style;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using AssessmentRazor.Reports.Util;
 using NetworkAssessment.IL8N;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word;
-using ITGlueAPI.Types;
 using System.Security.Cryptography.X509Certificates;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
@@ -279,7 +277,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(assessmentTable, 0, Color.LightGray);                                    
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(assessmentTable, 0, System.Drawing.Color.LightGray);                                    
             }
             
             OfficeWordAPIUtil.TableTextSize(assessmentTable);  

@@ -7,10 +7,6 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Text;
-using NetworkAssessment.Scanner;
-using NetworkAssessment.Reports.Scan;
-using NetworkAssessment.Reports.Explorer;
-using NetworkAssessment.SQLite.Access_Utils;
 using Independentsoft.Office.Word.Tables;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

@@ -5,27 +5,10 @@ using System.Windows.Forms;
 using Ionic.Zip;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Docx;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.NetworkInfrastructureServers;
-using NetworkAssessment.NetworkShares;
-using NetworkAssessment.NetworkSQL;
-using NetworkAssessment.OSSupport;
-using NetworkAssessment.printerSupport;
-using NetworkAssessment.ReportVariables;
-using NetworkAssessment.ToDo;
-using NetworkAssessment.VulnScanner;
-using NetworkAssessment.ws2012;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.ComputerSupport;
-using NetworkAssessment.agentconflict;
-using NetworkAssessment.ToDo.questionaireAnswers;
 using NetworkAssessment.Util;
-using NetworkAssessment.transcode;
-using NetworkAssessment.wsusScanner;
-using NetworkScanner.Networking;
-using NetworkAssessment.Log;
 
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
@@ -293,7 +276,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(table);
 
@@ -450,7 +433,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(table);
 

@@ -1,7 +1,6 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.NetworkAssessmentReports.RLReports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
@@ -14,7 +13,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
     public partial class NetworkFullDetailChangeReport
     {
-        public const string category = "Assessment Diff Docx";
 
         public static void AddExchangeServersTable(ref WordDocument assessmentDoc, SqlDomain newDomain, AssessmentData newData, SqlDomain oldDomain, AssessmentData oldData, PageChunkManager pcm)
         {
@@ -104,7 +102,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 
             } else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(t, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(t, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(t);
@@ -219,7 +217,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(t, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(t, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(t);
@@ -314,7 +312,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
             } else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(t, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(t, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(t);

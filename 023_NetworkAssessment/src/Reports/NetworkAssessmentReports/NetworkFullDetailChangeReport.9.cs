@@ -4,13 +4,11 @@ using Independentsoft.Office.Word;
 using NetworkAssessment.Reports.Util;
 using System.Drawing;
 using Independentsoft.Office.Word.Enums;
-using NetworkAssessment.Models;
 using System;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.IL8N;
 using System.Linq;
 using NetworkAssessment.Util;
-using NetworkAssessment.DocTemplates;
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
     public partial class NetworkFullDetailChangeReport
@@ -138,7 +136,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(sqlAccountsTable, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(sqlAccountsTable, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(sqlAccountsTable);
@@ -241,7 +239,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(sqlAccountsTable, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(sqlAccountsTable, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(sqlAccountsTable);
@@ -341,7 +339,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(sqlAccountsTable, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(sqlAccountsTable, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(sqlAccountsTable);

@@ -7,14 +7,11 @@ using System.Drawing;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Charting.NetworkAssessmentReports;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Domains;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkDetectiveDatabaseLib.DatabaseModel;
 using NLog;
 using Utility.Profiling;
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
@@ -98,7 +95,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(table);
             OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, table);
@@ -191,7 +188,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(table);
             OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, table);
@@ -286,7 +283,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(table);
             OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, table);

@@ -145,7 +145,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(timeServerTable, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(timeServerTable, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(timeServerTable);
             OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, timeServerTable);
@@ -285,7 +285,7 @@ OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(category, "S86", "Active
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(sqlServerTable, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(sqlServerTable, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(sqlServerTable);
             OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, sqlServerTable);
@@ -414,7 +414,7 @@ OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(category, "S86", "Active
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(networkShareTable, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(networkShareTable, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(networkShareTable);
             OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, networkShareTable);

@@ -3,20 +3,17 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
-using NetworkAssessment.DataSet;
 using LumenWorks.Framework.IO.Csv;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Escher;
 using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Tables;
 using Utility.Profiling;
-using NetworkAssessment.Cluster;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite.Data;
 using Independentsoft.Office.Word.FormFields;
 using NetworkAssessment.Util;
-using static NetworkAssessment.ManagedDataSet.AMSI;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -5,7 +5,6 @@ using Independentsoft.Office.Word;
 using System.Drawing;
 using Utility;
 
-using NetworkAssessment.Model.Report;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Util;
@@ -328,7 +327,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(dnsTable, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(dnsTable, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(dnsTable);

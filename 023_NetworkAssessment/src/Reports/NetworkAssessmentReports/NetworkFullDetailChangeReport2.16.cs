@@ -6,42 +6,14 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using System.Collections.Generic;
-using Utility.ADFilter;
-using NetworkAssessment.Converters;
 using Utility;
-using Utility.Dns;
-using Utility.Network.WMI.DTOs;
-using NetworkAssessment.Util.Site.Data.DataFilter;
-using NetworkAssessment.Activex.ScriptData.ScriptRunner.Resource;
-using NetworkAssessment.Reports.Util.Scanalyzer.ReportData;
-using NetworkAssessment.Reports.Util.Scanalyzer;
-using Independentsoft.Office.Word.Charts;
-using NetworkAssessment.Reports.Util.Report;
-using NetworkAssessment.Reports.Util.Utils;
-using Utility.Util;
-using Utility.ServicePortProtocolDatabase;
-using Utility.Security;
 using Utility.Network;
-using NetworkAssessment.Data;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
-using NetworkAssessment.Reports.Util.Users;
-using NetworkAssessment.Activex.ScriptData.ScriptRunner;
-using NetworkAssessment.Reports.Util.Ssl;
-using NetworkAssessment.Util.Site.Data;
-using Utility.Network.Firewall;
-using NetworkAssessment.Red.NetworkAssessment;
-using NetworkAssessment.Activex;
-using NetworkAssessment.Reports.Util.NetworkScanalyzer;
-using NetworkAssessment.Activex.ScriptData.ScriptRunner.ScriptComm;
-using NetworkAssessment.Exchange;
-using NetworkAssessment.Red;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
     public partial class NetworkFullDetailChangeReport2
     {
-        public const string category = "Assessment Diff Docx";
-        public static Utility.Profiling.ProfilerLogger Profiler;
 
         public static void AddListeningPortsTable(ref WordDocument assessmentDoc, AssessmentData networkAssessment, AssessmentData oldNetworkAssessment, PageChunkManager pcm)
         {

@@ -1,28 +1,14 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Analysis;
-using NetworkAssessment.CommonUtils;
-using NetworkAssessment.ComplianceMonitor.Core;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Modules;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Properties;
-using NetworkAssessment.Reports.DataTable;
-using NetworkAssessment.Reports.ExecDataProcessing;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.SSHSNMP;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.TruContext;
-using NetworkAssessment.TruContext.Data;
-using NetworkAssessment.TruContext.Data.Data;
-using NetworkAssessment.VsifFileUtils;
 using NetworkAssessment.Util;
-using NetworkAssessment.XmlUtil;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using NetworkAssessment.Windows;
-using NetworkAssessment.Reports.DrawShape;
 using Utility;
 using Utility.Profiling;
 
@@ -146,7 +132,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(workTable, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(workTable, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(workTable);

@@ -3,7 +3,6 @@ using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Reports.Helper;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;

@@ -5,10 +5,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Text.RegularExpressions;
 using Utility;
-using Utility.Network.Export;
 using Independentsoft.Office.Word.Numbering;
-using NetworkAssessment.Reports.Mbsa.Charts;
-using NetworkDetectiveHelper.Shared.At;
 using System.Diagnostics;
 using Utility.Profiling;
 
@@ -16,7 +13,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
     public partial class NetworkFullDetailChangeReport2
     {
-        public static ProfilerLogger Profiler = new ProfilerLogger(false, @"C:\temp\NetworkFullDetailChangeReport2_ProfileLog.txt");
         public static string NEVER_STRING = Utility.GetNeverDateString();
         public static string ENABLED_STRING = "enabled";
         public static string DISABLED_STRING = "disabled";

@@ -14,7 +14,6 @@ using Utility.Profiling;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports {
 	public partial class NetworkFullDetailChangeReport2 {
-		public const string category = "Assessment Diff Docx";
 		public static ProfilerLogger Profiler = ProfilerLogger.GetProfilerLogger(typeof(NetworkFullDetailChangeReport2));
 
 		public static void TableOfContentsNonModernized(WordDocument doc, AssessmentData newData, VulnerabilityScan vulnData, AssessmentData oldData, OpenVasBuilder openVasBuilder, int reportType, OpenVasBuilder previousOpenVasBuilder, NetworkFullDetailChangeReportVariables2 networkFullDetailChangeReportVariables) {

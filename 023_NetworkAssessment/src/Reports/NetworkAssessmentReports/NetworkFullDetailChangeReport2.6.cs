@@ -11,11 +11,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using NetworkAssessment.IL8N;
-using NetworkDetectiveHelper.Domain.Entities;
-using NetworkDetectiveHelper.SQLite.Data;
 using Utility.Profiling;
-using MLogger = Utility.Logger.MLogger;
-using NetworkDetectiveHelper.Converters.Util;
 
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

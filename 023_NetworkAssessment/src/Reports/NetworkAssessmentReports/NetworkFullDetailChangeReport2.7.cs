@@ -384,7 +384,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             else
             {
                 // Only the status column of data rows is shaded; the header keeps its own styling.
-                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, Color.LightGray);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.SetColumnColorNonHeaders(table, 0, System.Drawing.Color.LightGray);
             }
             OfficeWordAPIUtil.TableTextSize(table);
             OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, table);

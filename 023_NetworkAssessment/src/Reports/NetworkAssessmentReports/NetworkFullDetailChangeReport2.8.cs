@@ -11,7 +11,6 @@ using NetworkAssessment.Util;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using Newtonsoft.Json;
-using NetworkAssessment.Reports.Util.TableEntryTypes;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

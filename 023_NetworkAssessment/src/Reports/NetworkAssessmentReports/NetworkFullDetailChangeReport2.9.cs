@@ -1,14 +1,7 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Administration;
-using NetworkAssessment.Assessments;
-using NetworkAssessment.Configuration;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.NetworkModel;
-using NetworkAssessment.Reports.Overview;
-using NetworkAssessment.Resources;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Utility;
 using NetworkAssessment.Util;
 using NetworkDetectiveHelper;
 using Newtonsoft.Json;
@@ -20,7 +13,6 @@ using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.SQLite.Access;
 using Utility.Profiling;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
@@ -403,7 +395,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(tableResults, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(tableResults, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(tableResults);
@@ -553,7 +545,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                OfficeWordAPIUtil.SetColumnColorNonHeaders(tableResults, 0, Color.LightGray);
+                OfficeWordAPIUtil.SetColumnColorNonHeaders(tableResults, 0, System.Drawing.Color.LightGray);
             }
 
             OfficeWordAPIUtil.TableTextSize(tableResults);

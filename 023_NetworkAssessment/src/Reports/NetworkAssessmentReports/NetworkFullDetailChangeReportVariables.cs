@@ -5,7 +5,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Drawing;
 using Ionic.Zip;
-using DataVisualization.Charting;
 
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;

@@ -1,14 +1,11 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 
-using NetworkAssessment.Ipbrain;
 using System.IO;
 using System;
 using NetworkAssessment.Survey.Model;
 using System.Collections.Generic;
 using System.Linq;
-using NetworkAssessment.Astegraph;
-using Diagram;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;

@@ -246,7 +246,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports {
                         // Filtered apps are skipped but are still part of apps.Count. If every app
                         // is filtered, the header-only table is still added, and "None Detected"
                         // is printed after it.
-                        if (NetworkAssessment.FilterApp(app)) {
+                        if (NetworkAssessmentModel.FilterApp(app)) {
                            continue;
                         }
 

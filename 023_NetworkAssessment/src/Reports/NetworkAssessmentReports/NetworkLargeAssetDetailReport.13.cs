@@ -1,15 +1,11 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Columns;
-using NetworkAssessment.Database;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.linux;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.View;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.windows;
-using NetworkScanner;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -18,7 +14,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 // Shortening names
-using NmapPort = NetworkAssessment.linux.Port;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using Table = Independentsoft.Office.Word.Tables.Table;
 

@@ -7,7 +7,6 @@ using System.ComponentModel.Design;
 using System.IO;
 using System.Linq;
 using Utility;
-using static NetworkDetectiveHelper.ListViewExtensions;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

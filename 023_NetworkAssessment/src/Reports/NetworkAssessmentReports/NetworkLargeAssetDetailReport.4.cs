@@ -4,21 +4,11 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Drawing;
-using NetworkAssessment.SQLite.Config;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.Compliance;
 using System.Collections.Concurrent;
-using NetworkAssessment.OfficeData;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Node;
-using NetworkAssessment.AssetTiger;
-using NetworkAssessment.Input;
-using NetworkAssessment.Chart;
 using System.Runtime.Serialization.Formatters.Binary;
-using NetworkAssessment.Reports.Headers;
-using PridavexExports;
-using NetworkAssessment.Reports.Sites;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

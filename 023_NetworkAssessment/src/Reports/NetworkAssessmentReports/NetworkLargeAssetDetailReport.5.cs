@@ -1,17 +1,13 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Diagramming;
-using NetworkAssessment.Customization.Logging;
-using NetworkAssessment.Data;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Graphing;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Util.Logging;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;
@@ -21,11 +17,8 @@ using System.Windows;
 using Independentsoft.Office.Word.Headers_footers;
 using Independentsoft.Office.Word.Colors;
 using Independentsoft.Office.Word.Lists;
-using NetworkAssessment.SQLite.Data.Db;
-using NetworkAssessment.Data.SupportingData;
 using System.Security.Policy;
 using System.Reflection.Emit;
-using NetworkAssessment.Util.TaskScheduler;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -1,7 +1,5 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Offline;
-using NetworkAssessment.Reports.NetworkAssessmentReports.AssessmentInterface;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -12,23 +10,14 @@ using NetworkAssessment.Util.CustomReports;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 
-using static NetworkAssessment.Util.SimpleMapDetail;
-using static NetworkAssessment.Reports.NetworkAssessmentReports.SiteProfileReport;
-using NetworkAssessment.SQLite.Report;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Survey.Statement;
-using NetworkAssessment.Settings;
 using ICSharpCode.SharpZipLib.Zip;
 using System.IO;
-using Testably.Abstractions;
-using NetworkAssessment.Util.Logging;
 using Newtonsoft.Json;
 using System.Linq.Expressions;
-using NetworkAssessment.Offline.DataAccess;
-using NetworkAssessment.Offline.Caches;
-using NetworkAssessment.Offline.InterManager;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports {
     public partial class NetworkLargeAssetDetailReport {

@@ -4,13 +4,12 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     using Independentsoft.Office.Word;
     using Independentsoft.Office.Word.Tables;
     using NetworkAssessment.IL8N;
-    using NetworkAssessment.Io;
     using NetworkAssessment.Reports.Util;
     using NetworkAssessment.SQLite.Data;
     using NetworkAssessment.style;
     using NetworkAssessment.Util;
     using NetworkAssessment.Util.CustomReports;
-    using Utility;
+    using global::Utility;
 
     public partial class NetworkLargeAssetDetailReport
     {

@@ -7,15 +7,12 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using Utility;
 using NetworkAssessment.style;
-using NetworkAssessment.style.ReportFormat;
 using NetworkAssessment.IL8N;
 using System.Threading;
 using System.Linq;
-using Itg;
 using NetworkAssessment.Util;
 using System.Runtime.CompilerServices;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.windows;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

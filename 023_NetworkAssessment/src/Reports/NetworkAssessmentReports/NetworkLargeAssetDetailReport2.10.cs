@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Windows;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Util.Visitors;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
 using NetworkAssessment.SQLite.Data;
@@ -14,12 +13,10 @@ using System.Security.AccessControl;
 
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Util.ChargingBlokCreators;
 using Independentsoft.Office.Word.Tables;
 
 public partial class NetworkLargeAssetDetailReport2
 {
-    public const string category = "Asset Detail";
 
 
     /// <summary>

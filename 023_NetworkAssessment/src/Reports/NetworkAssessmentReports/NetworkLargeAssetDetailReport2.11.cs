@@ -6,7 +6,6 @@ using System.Text;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Drawing;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -301,7 +300,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     {
                         // Filtered applications are skipped and not counted, so a list made only
                         // of filtered entries is reported as "None Detected".
-                        if (NetworkAssessment.FilterApp(app))
+                        if (NetworkAssessmentModel.FilterApp(app))
                             continue;
 
                         Paragraph[] cellDataApp = new Paragraph[2];

@@ -4,19 +4,13 @@ using NetworkAssessment.SQLite.Data;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using static NetworkAssessment.Reports.NetworkAssessmentReports.NetworkAssessmentReport;
 using MindFusion.Diagramming;
-using NetworkAssessment.AuthoritySource;
 using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
 using NetworkAssessment.Util.CustomReports;
 using static NetworkAssessment.Reports.Util.ReportModernUtil;
-using static NetworkAssessment.Reports.Util.ReportHelperUtil;
 using Newtonsoft.Json;
-using NetworkAssessment.ExternalData.Recommendation;
-using NetworkAssessment.Connectwise;
-using static NetworkAssessment.Reports.Util.HelperUtils.ComputerHelper2;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

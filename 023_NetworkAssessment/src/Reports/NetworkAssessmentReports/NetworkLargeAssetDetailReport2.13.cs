@@ -11,27 +11,14 @@ using Independentsoft.Office.Drawing; // LineStyle
 using Independentsoft.Office.Word.Fields; // TitleOfTableTableField
 using Independentsoft.Office.Word.Tables; // Table
 using NetworkAssessment.IL8N; // Used to internationalize the report
-using NetworkAssessmentReports;
-using static NetworkAssessment.Reports.Util.GraphBuilder2;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Util;
-using static NetworkAssessment.ComputerForm;
 using System.Security;
-using static NetworkAssessment.Util.NoConnAttemptSW;
-using NetworkAssessment.CVE;
-using NetworkAssessment.CVE.Model;
-using static NetworkAssessment.Report_Constructor.clsChartControl.clsSupportedWindowsInfo;
-using NetworkAssessment.Reports.Util.DataAggregation;
 using System.Reflection.Emit;
 using NetworkAssessment.Util.CustomReports;
 using System.Web;
-using NetworkAssessment.Util.Stats;
 using System.Security.Policy;
-using NetworkAssessment.Report_Constructor;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
-using ComplianceMonitor.Core.Data.Models;
-using ComplianceMonitor.Core.Visio;
-using ComplianceMonitor.Core.Visio.Model;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.linux;
 

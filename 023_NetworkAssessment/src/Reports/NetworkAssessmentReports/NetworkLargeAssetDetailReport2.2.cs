@@ -2,11 +2,7 @@ using Independentsoft.Office;
 using Independentsoft.Office.Logging;
 using Independentsoft.Office.Odf;
 using Independentsoft.Office.Word;
-using NetworkAssessment.DataCollection.Cloud.Office365;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Model;
-using NetworkAssessment.Model.Assets;
-using NetworkAssessment.Reports.ReportTypes;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
@@ -16,7 +12,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Linq;
-using static Independentsoft.Office.Word.DocumentProperties;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

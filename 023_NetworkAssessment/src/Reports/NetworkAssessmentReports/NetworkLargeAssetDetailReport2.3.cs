@@ -6,7 +6,6 @@ using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Headers;
 using Independentsoft.Office.Word.Footers;
 using Independentsoft.Office.Word.Drawing;
-using Independentsoft.Office.Word.Drawing.Shapes;
 using NetworkAssessment;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
@@ -17,7 +16,6 @@ using MindFusion.Gauges.WinForms;
 using MindFusion.Gauges;
 using System.Text.RegularExpressions;
 using NetworkAssessment.Reports.Util;
-using Share = NetworkAssessment.SQLite.Data.Share;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -5,17 +5,12 @@ using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.microenums;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.Util.SNMPMapping;
 using Independentsoft.Office.Word.Lists;
 using System.Windows.Forms.DataVisualization.Charting;
 using MindFusion.Drawing;
-using NetworkAssessment.Reports.data;
-using NetworkAssessment.Reports.Util.CodeTimers;
 using Newtonsoft.Json;
-using NetworkAssessment.SQLite.Data.Tagging;
 using NLog;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

@@ -12,9 +12,8 @@ using RichTextBox = System.Windows.Forms.RichTextBox;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
-    public class NetworkLargeAssetDetailReport2
+    public partial class NetworkLargeAssetDetailReport2
     {
-        public const String category = "Asset Detail";
 
         /// <summary>
         /// Builds the patch table and appends it to the document only when a scan result exists;

@@ -10,26 +10,16 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Util.CustomReports;
 using Autofac;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.NetworkDiagram;
 using MindFusion.Diagramming;
 using NetworkAssessment.Util;
 using static NetworkAssessment.IL8N.IL8NHelper;
 using MindFusion.Diagramming.Export;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
-using NetworkAssessment.Reports.Util.ItGlue;
-using NetworkAssessment.Util.NetworkDrives;
-using NetworkAssessment.Reports.NetworkAssessmentReports.ADReport;
-using NetworkAssessment.Reports.NetworkAssessmentReports.TrackerReport.TrackerTask;
-using Branding = NetworkAssessment.Util.Branding;
-using NetworkAssessment.Reports.NetworkAssessmentReports.TrackerReport;
 using System.Windows.Forms;
-using NetworkAssessment.Reports.Util.ReportModernization;
-using NetworkAssessment.Util.InstalledSoftware;
-using NetworkAssessment.Reports.Util.ScoreFactor;
 using Drawing = System.Drawing;
 using System.Drawing.Printing;
-using NetworkAssessment.Reports.NetworkAssessmentReports.SummaryReport.DataCollection;
 using NetworkAssessment.Survey.Model;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

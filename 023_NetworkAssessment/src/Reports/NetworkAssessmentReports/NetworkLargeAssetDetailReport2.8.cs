@@ -6,7 +6,7 @@ using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
 using System.Runtime.InteropServices.ComTypes;
 using System.ComponentModel.Design.Serialization;
-using static Utility;
+using static NetworkAssessment.Utility;
 using NetworkAssessment.Reports.Util;
 using MindFusion.Diagramming;
 using NetworkAssessment.IL8N;

@@ -16,7 +16,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite;
-using NetworkDetective;
 using System.Linq;
 using System.Net.NetworkInformation;
 

@@ -1,4 +1,3 @@
-using DiagJson;
 using Independentsoft.Office.Word;
 using MindFusion.Diagramming;
 using MindFusion.Gauges;
@@ -12,7 +11,6 @@ using NetworkAssessment.Survey;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkDetectiveExceptions;
 using NetworkDetectiveHelper;
 using System;
 using System.Collections.Generic;

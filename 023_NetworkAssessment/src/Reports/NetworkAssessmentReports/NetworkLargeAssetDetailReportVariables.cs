@@ -6,25 +6,17 @@ using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Word;
 using MindFusion.Diagramming;
 using NLog;
-using NetworkAssessment.Common;
-using NetworkAssessment.Classes;
 
-using NetworkAssessment.dataObj;
 
-using NetworkAssessment.Exceptions;
 
-using NetworkAssessment.Helper;
 
 using NetworkAssessment.IL8N;
 
-using NetworkAssessment.Lib;
 
 using NetworkAssessment.Util;
 
 using NetworkAssessment.style;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Charts;
-using NetworkAssessment.DesignChart;
 
 
 

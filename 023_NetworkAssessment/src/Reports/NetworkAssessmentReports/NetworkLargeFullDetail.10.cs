@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Helpers;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -18,9 +17,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     /// <summary>
     /// Builds the per-domain listening-ports table for the assessment document.
     /// </summary>
-    public class NetworkLargeFullDetail
+    public partial class NetworkLargeFullDetail
     {
-        public static ProfilerLogger Profiler;
 
         /// <summary>
         /// Writes one heading and one table for a domain. Each record in list becomes one row,
@@ -697,7 +695,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             {
                 string testLine = "";
                 // Each line is passed through CleanUpString before it becomes a run.
-                testLine = NetworkAssessment.CleanUpString(line);
+                testLine = NetworkAssessmentModel.CleanUpString(line);
                 Run oRun = new Run(testLine);
                 list.Add(oRun);
             }

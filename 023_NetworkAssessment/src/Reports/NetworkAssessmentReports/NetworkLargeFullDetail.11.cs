@@ -1,13 +1,10 @@
 using Autofac;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Custom.Reports;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Network.Local;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.UIForms;
 using NetworkAssessment.Util;
 using ProtoBuf;
 using System;

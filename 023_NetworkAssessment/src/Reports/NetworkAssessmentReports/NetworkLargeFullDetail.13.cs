@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Document_Builder;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

@@ -1,16 +1,12 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Reports.NetworkAssessmentReports.Site;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkAssessment.config;
-using NetworkAssessment.graphs;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.style;
-using NetworkDetective.ASUDTool.Report.NetworkAssessmentReports;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -19,7 +15,6 @@ using System.Drawing;
 using System.Linq;
 using Independentsoft;
 using Ionic.Zlib;
-using NetworkAssessment.commSymantec;
 using Utility.Profiling;
 using static NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2;
 

@@ -7,7 +7,6 @@ using System.Xml.Linq;
 
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Drawing;
 
 using Utility.Profiling;
 
@@ -16,13 +15,12 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.AssetClassification;
 using OfficeApiUtil = NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using MindFusion.Charting.WinForms;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
-    public class NetworkLargeFullDetail
+    public partial class NetworkLargeFullDetail
     {
         public static System.Xml.Linq.XNamespace ns = (System.Xml.Linq.XNamespace)"http://schemas.openxmlformats.org/wordprocessingml/2006/main";
 

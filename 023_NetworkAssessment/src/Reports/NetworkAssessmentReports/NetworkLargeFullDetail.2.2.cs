@@ -1,12 +1,11 @@
 using System.Collections.Generic;
-using ComplianceMonitor.Core.Helpers;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Reports.Totals.Data;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Survey.Model.Survey;
+using static NetworkAssessment.Survey.Model.Survey;
 using NetworkAssessment.Util;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 using Utility.Profiling;
 using NetworkAssessment.SQLite.Data;

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using ComplianceMonitor.Core.Helpers;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Reports.Totals.Data;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 using Utility.Profiling;
 using Table = Independentsoft.Office.Word.Tables.Table;

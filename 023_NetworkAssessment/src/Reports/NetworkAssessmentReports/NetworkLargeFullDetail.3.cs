@@ -2,10 +2,8 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Reports.OfficeIntegration;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.ServerDomainUtil;
 using NetworkAssessment.Survey;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
@@ -15,19 +13,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using ComplianceMonitor.Core.RiskData;
-using NetworkAssessment.Reports.HIPAAReport;
-using NetworkAssessment.ServerDomainUtil.AssessmentMap;
-using NetworkAssessment.Util.CompanyDoc;
 using static NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
-    public class NetworkLargeFullDetail
+    public partial class NetworkLargeFullDetail
     {
-        public const string CYBER_RISK_NETWORK_FULL_DETAIL_REPORT_CATEGORY_NAME = "Cyber Risk Full Detail Report";
-        public static string _defaultFontName;
-        public static ProfilerLogger Profiler;
 
         public static void AddDiscoveryTasksTable(ref WordDocument doc, AssessmentData data, PageChunkManager pcm, NetworkLargeFullDetail2Variables networkLargeFullDetailVariables, int count)
         {

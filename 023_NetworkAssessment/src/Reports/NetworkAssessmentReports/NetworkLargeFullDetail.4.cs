@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using HtmlAgilityPack;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Chart;
-using NetworkAssessment.Compliance.Ussf;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Excel;
-using NetworkAssessment.Settings;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using Utility.Profiling;
@@ -27,9 +22,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     using NetworkAssessment.SQLite.Data;
     using NetworkAssessment.style;
     using global::NetworkAssessment.macos;
-    using Utility;
+    using global::Utility;
 
-    using ComplianceMonitor.ViewModel.Report.DataModel.PatchSecurity;
 
     /// <summary>
     /// The network large full detail.

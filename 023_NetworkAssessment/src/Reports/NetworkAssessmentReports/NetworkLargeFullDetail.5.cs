@@ -1,11 +1,7 @@
-using ComplianceMonitor.Core.Util;
-using HipaaCore;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
-using NetworkDetective.Core;
-using NetworkDetective.Models;
 using NetworkDetectiveHelper;
 using System;
 using System.Collections.Generic;
@@ -13,16 +9,11 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Utility;
 using Utility.Profiling;
-using DynamicLevenshtein;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using DnsRecordExtractor;
 using System.Data;
-using NetworkAssessment.Survey.Recommendations;
 using NetworkAssessment.style;
-using NetworkAssessmentReports;
 using NetworkAssessment.Util;
-using ComplianceMonitor.Core.AssessmentProgress_Models;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using ComplianceMonitor.Core.Helpers;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Reports.Totals.Data;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Survey.Model.Survey;
+using static NetworkAssessment.Survey.Model.Survey;
 using NetworkAssessment.Util;
 using Utility.Profiling;
 using Table = Independentsoft.Office.Word.Tables.Table;

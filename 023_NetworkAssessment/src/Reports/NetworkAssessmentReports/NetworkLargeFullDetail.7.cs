@@ -8,7 +8,7 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.macos;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Survey.Model.Survey;
+using static NetworkAssessment.Survey.Model.Survey;
 using NetworkAssessment.linux;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Data;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.Util;

@@ -11,14 +11,12 @@ using Ionic.Zip;
 using Independentsoft.Office.Word.Tables;
 using Table = Independentsoft.Office.Word.Tables.Table;
 using System.Web;
-using Independentsoft.Office.Word.Charts;
 using Utility.Profiling;
 using NetworkAssessment.IL8N;
 using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.Win32;
 using NetworkAssessment.Util;
-using NetworkAssessment.Reports.BarChartBuilder;
 using MindFusion.Charting;
 using MindFusion.Drawing;
 

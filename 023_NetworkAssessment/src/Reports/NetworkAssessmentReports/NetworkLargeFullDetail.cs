@@ -12,12 +12,7 @@ using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Visual_Diagram;
-using NetworkAssessment.Visual_Diagram.Network;
-using NetworkAssessment.Visual_Diagram.Network.Path;
 using Utility;
-using Utility.Models;
-using Utility.Models.Issue;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports {
     public partial class NetworkLargeFullDetail {

@@ -9,13 +9,7 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Utility.Profiling;
 using System.Data;
-using NetworkAssessment.SQLite.Analysis;
-using Utility.Definitions;
-using static NetworkAssessment.ReportingConst;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Report;
-using NetworkAssessment.Util.Report;
-using Utility.Definitions.Output;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.IL8N;
 

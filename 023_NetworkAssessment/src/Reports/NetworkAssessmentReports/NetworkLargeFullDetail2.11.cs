@@ -1,4 +1,3 @@
-using ITGlueAPI.Api.Types.Flexible_Asset_Types;
 
 using System;
 using System.Collections.Generic;
@@ -15,7 +14,6 @@ using MindFusion.Drawing;
 using NetworkAssessment;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.macos;
-using NetworkAssessment.Reports.PdfDocumentClasses;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;

@@ -1,33 +1,20 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using ComplianceMonitor.Core.Utils;
-using MongoAssessments.Data.Accessibility.AssessmentSummary;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.WebService.Compliance;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Msbalib;
-using NetworkAssessment.Model;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
-using SshNetworkLibrary;
 using Utility.Profiling;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Helpers.DigitalSignature;
-using ITGlueAPI.ProSuite;
-using ITGlueAPI.ProSuite.Model;
 using NetworkAssessment.Survey;
-using NetworkAssessment.Survey.MonitoringProduct;
-using NetworkAssessment.Utils;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
-    public class NetworkLargeFullDetail2
+    public partial class NetworkLargeFullDetail2
     {
-        public static string _defaultFontName;
-        static public ProfilerLogger Profiler;
 
         public static void AddNetworkSharesTable(ref WordDocument assessmentDoc, AssessmentData data, String domainName, List<SqlComputer> list, bool firstTable, PageChunkManager pcm)
         {

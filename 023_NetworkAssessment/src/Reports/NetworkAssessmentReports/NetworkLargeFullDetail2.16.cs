@@ -1,15 +1,11 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Compliance.Report;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Report;
-using NetworkAssessment.Reports.CleanUp;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
-using NetworkAssessmentHelper;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -689,7 +685,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
                 // Each line is cleaned on its own, after splitting, so cleanup cannot merge or
                 // move line breaks.
-                exceptionLine = NetworkAssessment.CleanUpString(excep);
+                exceptionLine = NetworkAssessmentModel.CleanUpString(excep);
 
 
                 Run r = new Run(exceptionLine);

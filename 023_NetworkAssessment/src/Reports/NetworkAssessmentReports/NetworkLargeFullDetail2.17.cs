@@ -1,8 +1,5 @@
 using Independentsoft.Office.Word;
-using NetworkAssessment.Data.Util;
-using NetworkAssessment.INIFile;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.NetlogonETL;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
@@ -16,7 +13,6 @@ using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using Borders = Independentsoft.Office.Word.Borders;
 using Document = Independentsoft.Office.Word.Document;
 using ListItem = Independentsoft.Office.Word.ListItem;
-using Settings = NetworkAssessment.Properties.Settings;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -5,9 +5,6 @@ using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static NetworkAssessment.Diagram.ServiceChangeMap;
-using static NetworkAssessment.Diagram.SpeedMap;
-using static NetworkAssessment.NetworkInventory210.IP;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

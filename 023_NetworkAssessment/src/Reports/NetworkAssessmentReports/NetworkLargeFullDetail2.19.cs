@@ -14,7 +14,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 	using MindFusion.Diagramming;
 	using MindFusion.Diagramming.Export;
 
-	using NetworkAssessment.Reports.Assessment;
 	using NetworkAssessment.Reports.Util;
 	using NetworkAssessment.SQLite.Data;
 	using NetworkAssessment.style;

@@ -3,7 +3,6 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Model;
 using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
@@ -17,7 +16,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     /// Builds the per-host guest tables for the full detail report, and the numbered heading
     /// prefixes.
     /// </summary>
-    public class NetworkLargeFullDetail2
+    public partial class NetworkLargeFullDetail2
     {
         /// <summary>
         /// Adds one heading and one table for a domain, with one block of rows per host. When

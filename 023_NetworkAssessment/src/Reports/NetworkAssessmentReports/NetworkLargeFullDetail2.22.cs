@@ -9,7 +9,6 @@ using NetworkAssessment.style;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.AzureADAssessment2;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -8,7 +8,7 @@ using Color = Independentsoft.Office.Word.Color;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
-    public class NetworkLargeFullDetail2
+    public partial class NetworkLargeFullDetail2
     {
         
 
@@ -234,6 +234,6 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         public static System.Drawing.Bitmap imageSv = NetworkAssessment.Properties.Resources.wservices2;
         public static int tableFontSize = 20;
 
-        public static Utility.Profiling.ProfilerLogger Profiler = new Utility.Profiling.ProfilerLogger(false, @"C:\temp\NetworkLargeFullDetail2ProfileLog.txt");
+        public static global::Utility.Profiling.ProfilerLogger Profiler = new global::Utility.Profiling.ProfilerLogger(false, @"C:\temp\NetworkLargeFullDetail2ProfileLog.txt");
     }
 }

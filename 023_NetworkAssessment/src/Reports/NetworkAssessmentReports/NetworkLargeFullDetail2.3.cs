@@ -22,8 +22,7 @@ using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Util.CustomReports.Model;
-using Issue;
+using static NetworkAssessment.Issue;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
-using NetworkAssessment.CustomReportTemplates;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.OfficeAPI.Interop.MSWord;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Outpost;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Util.SurveyProtections;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

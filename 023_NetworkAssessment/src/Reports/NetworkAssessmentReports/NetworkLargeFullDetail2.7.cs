@@ -2,13 +2,9 @@ using Autofac;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Diagramming;
 using MindFusion.Diagramming.Layout;
-using NetworkAssessment.Computer;
-using NetworkAssessment.Data;
-using NetworkAssessment.Entities;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Securken;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using System;
@@ -20,14 +16,7 @@ using System.Linq;
 using Independentsoft.Office.Word;
 using System.Threading;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports;
-using NetworkAssessment.GapAnalysisReports;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
-using NetworkAssessment.RiskAnalysis;
-using ZSpitz.Util;
-using NetworkAssessment.DualMonitoring;
-using NetworkAssessment.SecurityCoverage;
-using NetworkAssessment.CryptoGuard;
-using NetworkAssessment.DnsDomainCheck;
 using System.Windows.Forms;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports

@@ -1,17 +1,9 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Admin;
-using NetworkAssessment.Admin.Model;
-using NetworkAssessment.Algorithms;
-using NetworkAssessment.Collection;
-using NetworkAssessment.Collection.Collection;
-using NetworkAssessment.Common;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Licensing;
-using NetworkAssessment.Reports.MeasurementPaperReports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Survey.Model.Survey;
+using static NetworkAssessment.Survey.Model.Survey;
 using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
@@ -19,7 +11,6 @@ using System.Data.SQLite;
 using System.Diagnostics;
 using System.Linq;
 using System.Xml.Linq;
-using Utility.Logging;
 using Utility.Profiling;
 
 /*--------------------------------------------------------------------
@@ -36,18 +27,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     /// policy tree by OU, and local accounts. Each method appends to the document it is given and
     /// ends with a profiler trace.
     /// </summary>
-    public class NetworkLargeFullDetail2
+    public partial class NetworkLargeFullDetail2
     {
-        /// <summary>
-        /// Static and shared by all methods. It must be set before AddGroupPolicyList runs, because
-        /// that method uses it as the font of its summary paragraph.
-        /// </summary>
-        public static string _defaultFontName;
-        /// <summary>
-        /// Static and shared by every method. Each method calls Trace on it at the end, so it must
-        /// be assigned before any of them runs.
-        /// </summary>
-        public static ProfilerLogger Profiler;
 
         public static void AddDomainControllersTable(ref WordDocument assessmentDoc, AssessmentData data, SqlDomain domain, PageChunkManager pcm)
         {

@@ -2,7 +2,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.macos;
-using NetworkAssessment.Multirow;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;

@@ -1,5 +1,4 @@
 using Ionic.Zlib;
-using NetworkAssessment.DeepScan;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -19,28 +18,11 @@ using MindFusion.Charting.WinForms;
 using MindFusion.Diagramming;
 using MindFusion.Diagramming.Export;
 using MindFusion.Drawing;
-using NetworkAssessment.Security.Analysis;
-using NetworkAssessment.Security.DataCollection;
-using NetworkAssessment.Security.Model;
-using NetworkAssessment.Security.Reporting;
-using NetworkAssessment.Security.Analysis.PasswordPolicy;
-using NetworkAssessment.Security.DataCollection.DllWrappers.Net32;
-using NetworkAssessment.Security.Reporting.Charts;
 using NetworkAssessment.Survey;
-using NetworkAssessment.Utils;
 using Utility;
-using Utility.Email;
-using Utility.Email.Credentials;
-using Utility.Forms;
-using Utility.ModifyRegistry;
-using Utility.Network.Wmi.WmiProcessor;
-using Utility.Service;
-using Utility.Strings;
-using Utility.XmlObject.Reader;
 using Cursors = System.Windows.Forms.Cursors;
 using Independentsoft.Office.Drawing;
 #if COMPLIANCE
-using ComplianceMonitor.Core.ServerInformation;
 using ComplianceMonitor.Core;
 #endif
 

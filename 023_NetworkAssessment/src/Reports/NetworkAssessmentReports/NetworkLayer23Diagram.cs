@@ -12,6 +12,7 @@ using NetworkAssessment.style;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
@@ -101,7 +102,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
                 foreach (var hub in hubs)
                 {
-                    var color = NetworkLayer23Diagram2.GetColorGradient(Color.FromArgb(0, 0, 255), hubColorCounter);
+                    var color = NetworkLayer23Diagram2.GetColorGradient(System.Drawing.Color.FromArgb(0, 0, 255), hubColorCounter);
                     foreach (var l in hub.GetAllLinks())
                     {
                         linkQualityLookup[l] = new Tuple<Color, bool>(color, false);
@@ -117,7 +118,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 }
                 foreach (var l2Hub in l2Hubs)
                 {
-                    var color = NetworkLayer23Diagram2.GetColorGradient(Color.FromArgb(0, 0, 255), hubColorCounter);
+                    var color = NetworkLayer23Diagram2.GetColorGradient(System.Drawing.Color.FromArgb(0, 0, 255), hubColorCounter);
                     foreach (var l in l2Hub.GetAllLinks())
                     {
                         linkQualityLookup[l] = new Tuple<Color, bool>(color, false);
@@ -132,7 +133,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
                 foreach (var networkSwitch in switches)
                 {
-                    var color = NetworkLayer23Diagram2.GetSwitchColorGradient(Color.Black, switchColorCounter);
+                    var color = NetworkLayer23Diagram2.GetSwitchColorGradient(System.Drawing.Color.Black, switchColorCounter);
                     switchIconLineColorLookup[networkSwitch] = color;
 
                     foreach (var l in networkSwitch.GetAllLinks())
@@ -150,7 +151,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
                 foreach (var router in routers)
                 {
-                    var color = NetworkLayer23Diagram2.GetSwitchColorGradient(Color.Black, switchColorCounter);
+                    var color = NetworkLayer23Diagram2.GetSwitchColorGradient(System.Drawing.Color.Black, switchColorCounter);
 
                     foreach (var l in router.GetAllLinks())
                     {
@@ -234,7 +235,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                             shape.LineThickness = switchBorder;
                         }
                         else
-                            shape.FillColor = Color.FromArgb(220, 220, 255);
+                            shape.FillColor = System.Drawing.Color.FromArgb(220, 220, 255);
                         var shapeId = VisioXMLUtil.AddShape(vsd, page, shape);
 
                         shapeIdLookup.Add(node, shapeId);

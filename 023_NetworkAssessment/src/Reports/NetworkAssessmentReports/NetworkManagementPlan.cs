@@ -13,7 +13,6 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkDetective.Services;
 using NLog;
 using Table = Independentsoft.Office.Word.Tables.Table;
 using Paragraph = Independentsoft.Office.Word.Paragraph;

@@ -1,10 +1,8 @@
 using Independentsoft.Office.Word;
-using Independentsoft.Office.Word.Charts;
 using Independentsoft.Office.Word.Pictures;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.OfficeUtilities;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;

@@ -1,5 +1,3 @@
-using Compliance.ThirdParty.Services;
-using FJIT.Collections.Generic;
 using Independentsoft.Office.Interfaces;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Numbering;

@@ -14,7 +14,6 @@ using NetworkAssessment;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Reports.Customization;
-using TaldeNix;
 
 
 
@@ -2429,28 +2428,28 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             // and 11 for service packs.
             if ( criticalStringsNotEquals )
             {
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[2], Color.Yellow );
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[3], Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[2], System.Drawing.Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[3], System.Drawing.Color.Yellow );
             }
             if ( importantStringsNotEqual )
             {
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[4], Color.Yellow );
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[5], Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[4], System.Drawing.Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[5], System.Drawing.Color.Yellow );
             }
             if ( otherStringsNotEqual )
             {
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[6], Color.Yellow );
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[7], Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[6], System.Drawing.Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[7], System.Drawing.Color.Yellow );
             }
             if ( securityStringsNotEqual )
             {
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[8], Color.Yellow );
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[9], Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[8], System.Drawing.Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[9], System.Drawing.Color.Yellow );
             }
             if ( servicePacksStringsNotEqual )
             {
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[10], Color.Yellow );
-                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[11], Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[10], System.Drawing.Color.Yellow );
+                OfficeWordAPIUtil.SetCellShade( (Cell) insertRow.Content[11], System.Drawing.Color.Yellow );
             }
         }
 

@@ -9,7 +9,6 @@ using System.Drawing;
 using NetworkAssessment.Reports.Customization;
 using System.IO;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.LHNSurvey;
 using static NetworkAssessment.style.IReportStyle;
 using NetworkAssessment.style;
 using NetworkAssessment.SQLite.Data;

@@ -1,14 +1,12 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Fields;
-using NetworkAssessment._Utils;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
-using NetworkDetectiveCommon;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
@@ -19,16 +17,12 @@ using System.Text.RegularExpressions;
 using System.Windows.Interop;
 using System.IO;
 using System.Data;
-using ComplianceMonitor.Reports.AdministratorReports;
 using System.Threading;
 using System.Globalization;
 using Independentsoft.Office.Word.Styles;
-using NetworkAssessment.Data;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 using Independentsoft.Office;
-using NetworkAssessment.Report;
 using Independentsoft.Office.Word.Sections;
-using NetworkAssessment.ITG.API;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

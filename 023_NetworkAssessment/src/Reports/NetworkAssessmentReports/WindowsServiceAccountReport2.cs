@@ -7,7 +7,6 @@ using System.Threading;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Client;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using NetworkAssessment.Object.OpenVas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.SQLite.Data;

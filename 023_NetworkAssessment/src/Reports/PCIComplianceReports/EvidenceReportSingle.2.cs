@@ -4,26 +4,17 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Linq;
 using System.Xml.Serialization;
-using Testably.Abstractions;
-using NetworkAssessment.Core.Interfaces.FileSystem;
-using NetworkAssessment.Common.Services.FileSystem;
 using Utility;
-using Utility.Permissions;
 
 using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Word.Tables;
 
 using NetworkAssessment.IL8N;
-using ASCSModel = Model;
 using NetworkDetectiveHelper;
 using NetworkAssessment.SQLite;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Common.Services.Update;
 using ComplianceMonitor.Core;
 using System.Windows.Forms;
-using NetworkAssessment.DataCapture;
-using NetworkAssessment.SQL.Queries;
-using NetworkAssessment.Core.Reports;
 using MindFusion.Gauges.WinForms;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports

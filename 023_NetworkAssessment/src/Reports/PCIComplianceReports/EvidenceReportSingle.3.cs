@@ -1,13 +1,10 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Settings;
-using Independentsoft.Office.Word.Shapes;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Drawing;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.GeneratedReports;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.DataObjects;
 using NetworkAssessment.SQLite;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;

@@ -1,8 +1,6 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Data;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.ITGlue.Model;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;

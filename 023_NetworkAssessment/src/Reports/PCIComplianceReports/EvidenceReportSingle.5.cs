@@ -7,27 +7,19 @@ using NetworkAssessment.Reports.PCIComplianceReports;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using NetworkAssessment.Survey.Util;
-using Constraint = NetworkAssessment.Survey.Model.Constraint;
-using Question = NetworkAssessment.Survey.Model.Question;
 using Topic = NetworkAssessment.Survey.Model.Topic;
 using System.Linq;
-using NetworkAssessment.SQLite.Reports.Devices;
 using System.Data;
 using ICSharpCode.SharpZipLib.Zip;
 using Independentsoft.Office.OpenXml;
-using NetworkAssessment.SQLite.Reports.Reports;
-using NetworkAssessment.DataModules.Backend.Profile;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite.Reports.PCI;
 using NetworkAssessment.SQLite.Data;
 using NetworkDetectiveHelper;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
-using NetworkAssessment.appcompatItems;
-using NetworkAssessment.SQLite.Reports.PCI.Users;
 using NetworkAssessment.style;
 using System.Net.NetworkInformation;
-using Diffable = NetworkAssessment.SQLite.Data.Diffable;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports
 {

@@ -3,8 +3,6 @@ using Independentsoft.Office.Word.Annotations;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Diagramming;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Configuration;
-using NetworkAssessment.Reports.Diagram;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Builders.PCI;
@@ -18,17 +16,8 @@ using System.Data.Common;
 using System.Drawing;
 using System.Linq;
 using Utility;
-using static NetworkAssessment.Reports.Configuration.EvidenceThresholds;
-using static NetworkAssessment.Reports.Configuration.PCIEvidenceThreshholds;
-using static NetworkAssessment.Reports.Diagram.NDDiagram;
-using static NetworkAssessment.Reports.EvidenceReport;
-using static NetworkAssessment.Reports.PCIComplianceReports.PCIReportHelper;
-using static NetworkAssessment.Reports.PCIComplianceReports.PCIReportHelper.Remediation;
-using static NetworkAssessment.Reports.PCIComplianceReports.ReportsV2.Stubs;
-using static NetworkAssessment.Reports.Util.DatabaseUtil;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using static NetworkAssessment.SQLite.Data.AssessmentData;
-using static NetworkAssessment.Survey.Model.Question;
 namespace NetworkAssessment.Reports.PCIComplianceReports
 {
     public partial class EvidenceReportSingle

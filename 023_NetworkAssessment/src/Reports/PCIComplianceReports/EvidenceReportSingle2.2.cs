@@ -1,9 +1,4 @@
 using Independentsoft.Office.Word;
-using NetworkAssessment.Classes;
-using NetworkAssessment.Extensions;
-using NetworkAssessment.FDO.GDPRCompliance;
-using NetworkAssessment.FDO.PCIComplianceData;
-using NetworkAssessment.FDO.TestimonyReportData;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.Util;

@@ -2,14 +2,10 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.IO;
-using NetworkAssessment.Reports.PCIComplianceReports.ReportSections;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkDetective;
-using NetworkDetective.Security;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -19,7 +15,7 @@ using Independentsoft.Office.Word.Styles;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports
 {
-    public class EvidenceReportSingle2
+    public partial class EvidenceReportSingle2
     {
         public static int id = 0;
         /// <summary>

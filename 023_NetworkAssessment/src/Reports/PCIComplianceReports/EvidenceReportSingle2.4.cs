@@ -1,4 +1,3 @@
-using Device.Logging;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;

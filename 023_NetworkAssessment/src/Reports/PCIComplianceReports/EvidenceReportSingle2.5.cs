@@ -3,17 +3,14 @@ using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Themes;
-using NetworkAssessment.Data;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.SQLite.Reports.PCI;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using System;
 using System.Drawing.Imaging;
-using NetworkAssessment.ExceptionManager;
 using System.Linq;
 using System.Web;
-using NetworkAssessment.Assessment;
 using NetworkAssessment.Util;
 
 using NetworkAssessment.Survey.Model;

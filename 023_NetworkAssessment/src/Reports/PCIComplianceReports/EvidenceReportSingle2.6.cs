@@ -7,18 +7,15 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Security.AccessControl;
 using System;
 using System.Linq;
 using System.Windows.Forms;
 using static NetworkAssessment.Survey.Builders.PCI.PciConstants;
-using static NetworkAssessment.Reports.PCIComplianceReports.BaseReport_Wineffect;
-using NetworkAssessment.Models.PCIComplianceModels;
 using System.Data.Common;
 using NetworkDetectiveHelper;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Reports.Graphs;
-using NetworkAssessment.Survey.FormUserControls;
 using Independentsoft.Office;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports
@@ -36,9 +33,9 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
             // Maps each domain id to that domain's user topics. Every topic is expected to carry
             // the numeric user id in its first tag.
             var fullDictionary = GetDomainUserDictionary(ad, userIdentificationTopics, true);
-            Color headerColor = Color.FromArgb(79, 129, 189);
-            Color subHeaderColor = Color.FromArgb(184, 204, 228);
-            Color subHeader2Color = Color.FromArgb(219, 229, 241);
+            Color headerColor = System.Drawing.Color.FromArgb(79, 129, 189);
+            Color subHeaderColor = System.Drawing.Color.FromArgb(184, 204, 228);
+            Color subHeader2Color = System.Drawing.Color.FromArgb(219, 229, 241);
 
             // Whole section, heading included, is skipped when no domain has user topics.
             // hasIssues and areMitigated are then left untouched.

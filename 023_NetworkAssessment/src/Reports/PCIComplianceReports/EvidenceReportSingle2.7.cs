@@ -6,7 +6,6 @@ using Independentsoft.Office.Word.Tables;
 using Shape = Independentsoft.Office.Word.Drawing.Shape;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.Model.Answers;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Reports.Util;

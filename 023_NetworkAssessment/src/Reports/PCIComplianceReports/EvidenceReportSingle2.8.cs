@@ -22,7 +22,6 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
     {
         private static string categorySingle = "Evidence Report";
         public static Dictionary<string, Color> osColors = new Dictionary<string, Color>();
-        public static int id = 1;
 
         public static Independentsoft.Office.Word.Color _gray65 = new Independentsoft.Office.Word.Color(Color.FromArgb(89,89,89));
         public static Independentsoft.Office.Word.Color _black = new Independentsoft.Office.Word.Color(Color.Black);

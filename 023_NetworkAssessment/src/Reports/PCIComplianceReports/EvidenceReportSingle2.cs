@@ -1,16 +1,13 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.TableStyles;
-using NetworkAssessment.AssessmentDataTableAdapters;
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.RiskReport;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Wifi.Model;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;

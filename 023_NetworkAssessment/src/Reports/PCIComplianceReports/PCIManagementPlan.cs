@@ -9,7 +9,6 @@ using NetworkAssessment.Util;
 using Independentsoft.Office.Word.Sections;
 using NetworkAssessment.Reports.Customization;
 using System.Linq;
-using NetworkAssessment.Reports.E5_Reports;
 
 
 namespace NetworkAssessment.Reports.PCIComplianceReports

@@ -16,7 +16,6 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using Category = NetworkAssessment.Survey.Model.Category;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
-using RE = Utility.REUtil;
 using NetworkAssessment.style;
 using Table = Independentsoft.Office.Word.Tables.Table;
 using Independentsoft.Office.Word.Tables;

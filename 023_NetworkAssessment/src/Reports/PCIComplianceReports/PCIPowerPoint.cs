@@ -5,12 +5,10 @@ using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Openvas.Factory;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Data.Xml;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;
@@ -20,8 +18,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using static NetworkAssessment.Util.Issue;
-using static NetworkAssessment.Util.WifiScanDetail;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports
 {

@@ -9,7 +9,6 @@ using System.Drawing;
 using NetworkAssessment.IL8N;
 using System.IO;
 using System.Threading;
-using static Issue;
 using System.Linq;
 using System.Globalization;
 

@@ -15,8 +15,6 @@ using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.attributes;
-using NetworkAssessment.Reports.Attributes;
 using NetworkAssessment.SQLite.Data;
 
 

@@ -9,7 +9,6 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
 using Newtonsoft.Json;
-using static Issue;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports
 {

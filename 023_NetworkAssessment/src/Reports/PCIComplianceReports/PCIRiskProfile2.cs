@@ -11,19 +11,16 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkAssessment.WifiScanning;
 using NetworkDetectiveHelper;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using NetworkAssessment.Reports.CybersecurityAssessment;
 using NetworkAssessment.style;
 using Hyperlink = Independentsoft.Office.Word.Hyperlink;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using Run = Independentsoft.Office.Word.Run;
-using VerticalAlignment = Independentsoft.Office.Word.Tables.VerticalAlignment;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports
 {

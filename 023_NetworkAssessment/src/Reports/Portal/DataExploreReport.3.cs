@@ -5,7 +5,7 @@ using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.SQLite.Data;
-using Issue;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Util;

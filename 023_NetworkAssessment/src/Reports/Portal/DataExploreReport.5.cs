@@ -2,17 +2,14 @@ using Independentsoft.Office.OleObject;
 using NetworkAssessment.Reports.SecurityAssessmentReports;
 using NetworkAssessment.Reports.SecurityAssessmentReports.Util;
 using NetworkAssessment.Security.SQLite.Data;
-using NetworkAssessment.Sharepoint;
 using NetworkAssessment.SQLite.Data;
-using Sharepoint.Assessment;
-using Sharepoint.Migration;
 using System;
 using System.Collections.Generic;
 using System.CodeDom;
 using System.Data.SqlClient;
 using System.Linq;
 using Utility;
-using static NetworkAssessment.Reports.Portal.DataExplore;
+using NetworkAssessment.Reports.Portal.DataExplore;
 
 namespace NetworkAssessment.Reports.Portal
 {
@@ -79,7 +76,7 @@ namespace NetworkAssessment.Reports.Portal
                     // A purely numeric right is a raw access mask with no named right. It is shown
                     // as, for example, "Special (2032127)". Named rights such as "FullControl"
                     // pass through unchanged.
-                    if (Utility.Utility.IsInteger(temp.Rights))
+                    if (Utility.IsInteger(temp.Rights))
                     {
                         temp.Rights = $"Special ({temp.Rights})";
                     }
@@ -185,7 +182,7 @@ namespace NetworkAssessment.Reports.Portal
             {
                 // Filtered applications are skipped entirely, so they add nothing to the count or
                 // the version list.
-                if (NetworkAssessment.FilterApp(app))
+                if (NetworkAssessmentModel.FilterApp(app))
                     continue;
 
                 var temp = new DataExplore.ComputerApplications { };

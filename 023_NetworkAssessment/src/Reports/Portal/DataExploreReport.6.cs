@@ -8,10 +8,8 @@ namespace NetworkAssessment.Reports.Portal
 {
     public partial class DataExploreReport
     {
-        public class IndexedShares
+        public partial class IndexedShares
         {
-            public List<ShareWithACL> everyOneShares;
-            public Dictionary<string, List<ShareWithACL>> trusteeNameToDomainShares;
         }
         public IndexedShares GetTrusteeNameToDomainShares(List<Share> domainShares, List<User> users, Dictionary<string, List<Group>> groupsByUserDN)
         {

@@ -500,7 +500,7 @@ namespace NetworkAssessment.Reports.Portal
         /// <summary>
         /// Share lookup grouped by trustee name, with shares granted to everyone kept apart.
         /// </summary>
-        public class IndexedShares
+        public partial class IndexedShares
         {
             public Dictionary<string, List<ShareWithACL>> trusteeNameToDomainShares { get; set; }
             public List<ShareWithACL> everyOneShares { get; set; }

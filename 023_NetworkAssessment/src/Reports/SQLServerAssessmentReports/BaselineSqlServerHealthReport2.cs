@@ -1,4 +1,3 @@
-using NetworkAssessment.Network.PowerShell;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.style;
 

@@ -24,7 +24,6 @@ using Independentsoft.Office;
 using Independentsoft.Office.StreamingProvider;
 using NetworkAssessment.style;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Service;
 
 
 

@@ -3,7 +3,6 @@ using Independentsoft.Office.Word.Headers;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
-using NetworkDetectiveHelper.Database.Models.SQL;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -11,8 +11,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.style;
-using NetworkAssessment.RiskEstimator;
-using NetworkAssessment.Inventory.SQLServer;
 using NetworkAssessment.Util.CustomReports;
 
 namespace NetworkAssessment.Reports.SQLServerAssessmentReports

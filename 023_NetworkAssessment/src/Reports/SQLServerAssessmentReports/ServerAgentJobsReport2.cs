@@ -1,9 +1,7 @@
-using ComplianceMonitor.Core.Extensions;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.style;
-using NetworkAssessment.utils;
 using System;
 using System.Collections.Generic;
 using System.IO;

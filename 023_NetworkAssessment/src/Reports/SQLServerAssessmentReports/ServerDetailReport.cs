@@ -9,6 +9,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Globalization;
 using System.Threading;
 using NetworkAssessment.Reports.Util;
@@ -381,8 +382,8 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
 
         private static void ApplyTableStyle(Table table)
         {
-            Color headerColor = Color.FromArgb(68, 114, 196);
-            Color alternateRowColor = Color.FromArgb(217, 226, 243);
+            Color headerColor = System.Drawing.Color.FromArgb(68, 114, 196);
+            Color alternateRowColor = System.Drawing.Color.FromArgb(217, 226, 243);
 
             int rowCount = 0;
             foreach (Row row in table.Content)
@@ -392,7 +393,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
                     OfficeApiUtil.SetRowColor(table, rowCount, headerColor);
                     for (int i = 0; i < row.Content.Count; i++)
                     {
-                        OfficeApiUtil.SetCellTextColor(row, i, Color.White);
+                        OfficeApiUtil.SetCellTextColor(row, i, System.Drawing.Color.White);
                     }
                 }
                 else
@@ -411,8 +412,8 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
 
         private static void ApplyDatabaseTableStyle(Table table)
         {
-            Color headerColor = Color.FromArgb(68, 114, 196);
-            Color alternateRowColor = Color.FromArgb(217, 226, 243);
+            Color headerColor = System.Drawing.Color.FromArgb(68, 114, 196);
+            Color alternateRowColor = System.Drawing.Color.FromArgb(217, 226, 243);
 
             int rowCount = 0;
             Color rowColor = alternateRowColor;
@@ -423,7 +424,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
                     OfficeApiUtil.SetRowColor(table, rowCount, headerColor);
                     for (int i = 0; i < row.Content.Count; i++)
                     {
-                        OfficeApiUtil.SetCellTextColor(row, i, Color.White);
+                        OfficeApiUtil.SetCellTextColor(row, i, System.Drawing.Color.White);
                     }
                 }
                 else
@@ -469,7 +470,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
                 {
                     if (rowColor == alternateRowColor)
                     {
-                        rowColor = Color.White;
+                        rowColor = System.Drawing.Color.White;
 
                     }
                     else
@@ -483,8 +484,8 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
 
         private static void ApplyInformationTableStyle(Table table)
         {
-            Color headerColor = Color.FromArgb(68, 114, 196);
-            Color alternateRowColor = Color.FromArgb(217, 226, 243);
+            Color headerColor = System.Drawing.Color.FromArgb(68, 114, 196);
+            Color alternateRowColor = System.Drawing.Color.FromArgb(217, 226, 243);
 
             int rowCount = 0;
             foreach (Row row in table.Content)

@@ -5,7 +5,7 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.style;
-using Issue;
+using static NetworkAssessment.Issue;
 
 namespace NetworkAssessment.Reports.SecurityAssessmentReports
 {

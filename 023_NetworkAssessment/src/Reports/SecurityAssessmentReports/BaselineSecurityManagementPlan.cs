@@ -2,7 +2,6 @@ using Independentsoft.Office.Odf;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.DataDrivenReports;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using System.Collections.Generic;

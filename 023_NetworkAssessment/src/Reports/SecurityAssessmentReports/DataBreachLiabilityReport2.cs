@@ -1393,7 +1393,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             // add saved icons to a new bitmap with chart
 
             Bitmap newImage = new Bitmap(chartBitmap.Width + 75, chartBitmap.Height);
-            Graphics g = Graphics.FromImage(newImage);
+            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(newImage);
             System.Drawing.Brush brush = System.Drawing.Brushes.White;
             g.FillRectangle(brush, new System.Drawing.Rectangle(0, 0, newImage.Width, newImage.Height));
             g.DrawImage(chartBitmap, 75, 0);
@@ -1502,7 +1502,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             // add saved icons to a new bitmap with chart
 
             Bitmap newImage = new Bitmap(chartBitmap.Width + 25, chartBitmap.Height);
-            Graphics g = Graphics.FromImage(newImage);
+            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(newImage);
             System.Drawing.Brush brush = System.Drawing.Brushes.White;
             g.FillRectangle(brush, new System.Drawing.Rectangle(0, 0, newImage.Width, newImage.Height));
             g.DrawImage(chartBitmap, 25, 0);

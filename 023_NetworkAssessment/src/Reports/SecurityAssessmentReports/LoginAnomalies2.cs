@@ -8,16 +8,13 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Anomaly;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Exceptions;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Util.CustomReports;
 using NetworkDetectiveHelper;
-using NetworkDetectiveHelper.Controls;
 
 namespace NetworkAssessment.Reports.SecurityAssessmentReports {
     public class LoginAnomalies2 {

@@ -18,6 +18,7 @@ using NetworkDetectiveHelper;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.style;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using NetworkAssessment.IL8N;
 using System.Threading;
 using System.Globalization;

@@ -7,7 +7,6 @@ using NetworkAssessment.IL8N;
 using System.Globalization;
 using NetworkAssessment.Util.CustomReports;
 using NetworkAssessment.Util;
-using NetworkAssessment.Data;
 using System.Xml.Linq;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;

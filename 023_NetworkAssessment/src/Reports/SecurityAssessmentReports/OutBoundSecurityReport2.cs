@@ -12,7 +12,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using static NetworkAssessment.Reports.Util.ChartsAndGraphs;
 using System.Collections.Generic;
-using static NetworkAssessment.vulnerability.windows.SecHoleInstalledSecurityList;
 using Independentsoft.Office.Word.Headers;
 using Independentsoft.Office.Word.Footers;
 using Independentsoft.Office.Word.TextProperties;
@@ -20,29 +19,17 @@ using Independentsoft.Office.Word.ComplexFieldCharacters;
 using Independentsoft.Office.Word.Fields;
 using System.Linq;
 using MindFusion.Drawing;
-using NetworkAssessment.vulnerability.network;
 using System.Xml.Linq;
-using NetworkAssessment.Reports.SupplementalReports;
 using NetworkAssessment.Reports.SecurityAssessmentReports;
 using System.Collections.ObjectModel;
-using static NetworkAssessment.vulnerability.exposure.SecurityAssessment.ProtocolResult;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
-using static NetworkAssessment.Survey.Model.SurveyQuestionsModel;
-using CommonNetworkDetectiveHelper;
-using static NetworkAssessment.Pdf.HTMLToPDFHelper;
-using static CommonNetworkDetectiveHelper.SecurityAssessment;
-using static NetworkAssessment.vulnerability.network.WifiSecurityAssessment;
 // For IL8N
 using NetworkAssessment.IL8N;
-using static NetworkAssessment.BusinessObject.BusinessObject;
 using Color = System.Drawing.Color;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkAssessment.Excel;
 using Document = Independentsoft.Office.Word.Document;
-using NetworkAssessment.vulnerability.device;
-using static NetworkDetectiveHelper.ServerRoleEvaluation;
 
 namespace NetworkAssessment.Reports.SecurityAssessmentReports
 {

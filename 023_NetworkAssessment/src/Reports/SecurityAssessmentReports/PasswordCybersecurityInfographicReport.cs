@@ -10,7 +10,7 @@ using NetworkAssessment.Reports.Util.Infographics;
 using NetworkAssessment.Reports.Util.Infographics.Blocks;
 using System.IO;
 using NetworkAssessment.SQLite.Data;
-using Issue;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.Reports.Util.Infographics.Renderer;
 
 namespace NetworkAssessment.Reports.SecurityAssessmentReports

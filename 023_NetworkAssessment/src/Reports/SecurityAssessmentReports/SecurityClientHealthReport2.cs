@@ -6,7 +6,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Model;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.Customization;

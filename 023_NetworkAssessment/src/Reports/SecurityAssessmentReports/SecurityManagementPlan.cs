@@ -13,7 +13,6 @@ using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.SecurityAssessmentReports.Util;
 using NetworkAssessment.style;
-using Issue = NetworkAssessment.Util.Issue;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;

@@ -16,9 +16,7 @@ using NetworkAssessment.style;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Util;
-using NetworkAssessment.Monitor;
 using NetworkAssessment.Survey;
-using NetworkAssessment.Asset;
 
 namespace NetworkAssessment.Reports.SecurityAssessmentReports
 {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using NetworkAssessment;
 using System.Xml.Linq;
-using NetworkAssessment.security;
 using NetworkAssessment.SQLite.Data;
 using System.Xml.XPath;
 using Independentsoft.Office.Word.Fonts;
@@ -14,7 +13,6 @@ using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using Independentsoft.Office.Word;
 using NetworkAssessment.style;
-using NetworkAssessment.Reports.RiskAssessmentExecSummary;
 using NetworkAssessment.IL8N;
 using Ionic.Zip;
 

@@ -1,6 +1,5 @@
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Entities;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;

@@ -4,7 +4,6 @@ using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Structured;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Charting;
-using NetworkAssessment.Interfaces;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
@@ -17,9 +16,7 @@ using static NetworkAssessment.SQLite.Data.AssessmentData;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.SecurityAssessmentReports;
-using NetworkAssessment.SecurityClasses;
 using NetworkAssessment.Reports;
-using ComplianceMonitor.Core.Models.ASR;
 using ITGlueUtil;
 
 namespace NetworkAssessment.Reports.SecurityAssessmentReports

@@ -16,10 +16,7 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Reports.Customization;
 using ComplianceMonitor.Core;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.stats;
-using NetworkAssessment.Log;
 using NetworkAssessment.SQLite;
-using NetworkAssessment.RemoteWork;
 
 using Independentsoft.Office.Spreadsheet;
 

@@ -3,7 +3,6 @@ using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.LogonReports;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;

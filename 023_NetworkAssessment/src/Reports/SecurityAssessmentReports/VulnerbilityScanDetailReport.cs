@@ -64,7 +64,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                                                  ReportTheme theme,
                                                  IReportStyle reportStyle,
                                                  string reportName,
-                                                 NetworkAssessment data,
+                                                 NetworkAssessmentModel data,
                                                  OpenVas7Scan[] scans,
                                                  string moduleName,
                                                  bool isExternalReportSwitch,
@@ -186,7 +186,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                                             ReportTheme theme,
                                             IReportStyle reportStyle,
                                             string reportName,
-                                            NetworkAssessment data,
+                                            NetworkAssessmentModel data,
                                             OpenVas7Scan[] scans,
                                             string moduleName)
         {

@@ -50,7 +50,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         /// AddNoVulnsFoundWithScanData and TableOfContentAndSummarySectionOnly compare against
         /// these same strings.
         /// </summary>
-        public static byte[] GenerateDocumentBytes(global::NetworkAssessment.Util.PageChunkManager pcm, ReportTheme theme, style.IReportStyle reportStyle, string reportName, NetworkAssessment data, Openvas.OpenVas7.OpenVas7Scan[] scans, string moduleName, bool isExternalReportSwitch, SQLite.Data.AssessmentData assessmentData = null)
+        public static byte[] GenerateDocumentBytes(global::NetworkAssessment.Util.PageChunkManager pcm, ReportTheme theme, style.IReportStyle reportStyle, string reportName, NetworkAssessmentModel data, Openvas.OpenVas7.OpenVas7Scan[] scans, string moduleName, bool isExternalReportSwitch, SQLite.Data.AssessmentData assessmentData = null)
         {
             // Sets the run date from the assessment data and scans before the document is built.
             reportStyle.SetRunDateAdOpenvas(assessmentData, scans);
@@ -161,7 +161,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         /// then the summary, the detail charts and one page per host. Null scans produce the
         /// no-data text, and an empty array produces the no-vulnerabilities text.
         /// </summary>
-        public static void GenerateDocument(global::NetworkAssessment.Util.PageChunkManager pcm, ReportTheme theme, style.IReportStyle reportStyle, string reportName, Stream outStream, NetworkAssessment data, Openvas.OpenVas7.OpenVas7Scan[] scans, string moduleName)
+        public static void GenerateDocument(global::NetworkAssessment.Util.PageChunkManager pcm, ReportTheme theme, style.IReportStyle reportStyle, string reportName, Stream outStream, NetworkAssessmentModel data, Openvas.OpenVas7.OpenVas7Scan[] scans, string moduleName)
         {
             System.Globalization.CultureInfo savedculture = System.Threading.Thread.CurrentThread.CurrentCulture;
             _reportStyle = reportStyle;

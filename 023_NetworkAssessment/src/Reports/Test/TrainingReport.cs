@@ -5,7 +5,6 @@ using System.Threading;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Network;
 using NetworkAssessment.Properties;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;

@@ -1,17 +1,11 @@
 using Independentsoft.Office.Word;
-using NetworkAssessment.Data;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.Reports.FourteenPointWord.StyledTables;
 using NetworkAssessment.Reports.GDPR.Util;
-using NetworkAssessment.Reports.UKGDPR.Processors;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.SQLite.Cache;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Surveyor;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkAssessment.Vulnerability;
 using System.Collections.Generic;
 
 namespace NetworkAssessment.Reports.UKGDPR {

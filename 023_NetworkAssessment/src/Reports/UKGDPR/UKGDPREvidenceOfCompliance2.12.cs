@@ -6,7 +6,6 @@ namespace NetworkAssessment.Reports.UKGDPR
 {
     public partial class UKGDPREvidenceOfCompliance2
     {
-        public const string category = "UK GDPR Evidence Of Compliance";  
 
 		public static void TableOfContents(WordDocument doc, bool isWorkGroup)
         {

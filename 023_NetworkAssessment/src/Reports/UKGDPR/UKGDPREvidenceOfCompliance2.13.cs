@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Network;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.GDPR.Util;
 using NetworkAssessment.Reports.Util;
@@ -16,9 +15,8 @@ using NetworkAssessment.Util;
 
 namespace NetworkAssessment.Reports.UKGDPR;
 
-public class UKGDPREvidenceOfCompliance2
+public partial class UKGDPREvidenceOfCompliance2
 {
-    public const string category = "UK GDPR Evidence Of Compliance";
     private static IReportStyle _reportStyle = null;
 
     public static RunContentColor redRunContentColor = new RunContentColor();

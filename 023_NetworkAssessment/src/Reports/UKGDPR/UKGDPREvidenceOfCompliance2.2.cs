@@ -8,11 +8,9 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
-using NetworkDetective;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Issue = NetworkAssessment.Analyze.Issues.Issue;
 
 namespace NetworkAssessment.Reports.UKGDPR
 {

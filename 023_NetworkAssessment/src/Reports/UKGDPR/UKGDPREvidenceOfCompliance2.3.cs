@@ -6,7 +6,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Builders.GDPR;
-using NetworkAssessment.Survey.BusinessObjects.GDPR;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;

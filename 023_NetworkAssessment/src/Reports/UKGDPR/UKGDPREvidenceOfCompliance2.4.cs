@@ -2,7 +2,6 @@ using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports;
-using NetworkAssessment.Reports.Compliance;
 using NetworkAssessment.Reports.GDPR.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -12,7 +11,6 @@ using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
 using System.Collections.Generic;
 using System.Linq;
-using static NetworkAssessment.Util.Issue;
 
 namespace NetworkAssessment.Reports.UKGDPR
 {

@@ -7,8 +7,6 @@ using NetworkAssessment.IL8N;
 using System;
 using System.Collections.Generic;
 
-using static NetworkAssessment.Reports.UKGDPR.UKGDPRClientSummaryReport;
-using static NetworkAssessment.Reports.UKGDPR.UKGDPREvidenceOfCompliance;
 
 using static NetworkAssessment.IL8N.IL8NHelper;
 

@@ -1,28 +1,20 @@
 using Independentsoft.Office.Word;
-using NetworkAssessment.Compliance.Reports.Gdpr.maps;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.Openvas.UI;
 using NetworkAssessment.Reports.GDPR.Util;
-using NetworkAssessment.Reports.GDPR.Util.MeetingInfo;
-using NetworkAssessment.Reports.SecurityAssessmentReports.OutBoundSecurityReport2;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Reports.Util.SecurityRisk;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Builders.GDPR;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkAssessment.Util.NVT;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
-using static NetworkAssessment.Openvas.OpenVas7.OpenVas7Solution;
-using static NetworkAssessment.Util.ComplianceHR;
 using Table = Independentsoft.Office.Word.Tables.Table;
 
 namespace NetworkAssessment.Reports.UKGDPR

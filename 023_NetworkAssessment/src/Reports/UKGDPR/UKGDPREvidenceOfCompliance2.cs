@@ -7,12 +7,9 @@ using Independentsoft.Office.Word.Paragraphs;
 using Independentsoft.Office.Word.Sections;
 using Newtonsoft.Json;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Issue;
-using NetworkAssessment.Issue.Generator;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.Reports.Configuration.Util;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Customization.Configuration;
 using NetworkAssessment.Reports.GDPR.Util;
 using NetworkAssessment.Reports.UKGDPR.Util;
 using NetworkAssessment.Reports.Util;
@@ -22,7 +19,6 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
-using NetworkDetectiveHelper.NET.AssessmentConfiguration;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,7 +35,7 @@ namespace NetworkAssessment.Reports.UKGDPR
     {
         public const string category = "UK GDPR Evidence Of Compliance";
 
-        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessment data, List<NetworkAssessment.Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList, string[] savedServices)
+        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessmentModel data, List<NetworkAssessment.Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList, string[] savedServices)
         {
             MemoryStream memoryStream = new MemoryStream();
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Reports.Helpers;
 using Independentsoft.Office.Word.Borders;
 using Independentsoft.Office.Word.Tables.Borders;
 using NetworkAssessment.IL8N;

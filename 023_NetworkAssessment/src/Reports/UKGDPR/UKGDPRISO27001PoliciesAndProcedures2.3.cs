@@ -8,7 +8,6 @@ namespace NetworkAssessment.Reports.UKGDPR
 {
     public partial class UKGDPRISO27001PoliciesAndProcedures2
     {
-        static string category;
 
         private static void OrganisationOfInfo_1Sub9(Independentsoft.Office.Word.WordDocument doc)
         {

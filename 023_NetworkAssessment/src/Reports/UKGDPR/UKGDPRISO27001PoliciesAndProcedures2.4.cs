@@ -7,7 +7,6 @@ namespace NetworkAssessment.Reports.UKGDPR
 {
     public partial class UKGDPRISO27001PoliciesAndProcedures2
     {
-        static string category;
 
         static void HumanResource_3Sub2(WordDocument doc)
         {

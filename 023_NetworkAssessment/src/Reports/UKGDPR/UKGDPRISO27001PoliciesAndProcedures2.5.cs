@@ -1,19 +1,13 @@
 using Independentsoft.Office.Word;
 using System.Linq;
-using NetworkAssessment.Classes;
 using Microsoft.Win32;
 using MindFusion.Diagramming.Export.Visio.VdxObjects;
-using NetworkAssessment.Classes.Calculate;
-using NetworkAssessment.Classes.Devices;
-using NetworkAssessment.Classes.SecureScore;
-using static ITGlueAPI.SetupGlueCompany;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.UKGDPR
 {
     public partial class UKGDPRISO27001PoliciesAndProcedures2
     {
-        private static string category = "UKGDPRISO27001PoliciesAndProcedures2";
 
         private static void AccessControl_2(WordDocument doc)
         {

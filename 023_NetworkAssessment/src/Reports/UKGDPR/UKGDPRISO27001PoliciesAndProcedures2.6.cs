@@ -8,13 +8,11 @@ using System;
 using static NetworkAssessment.Reports.Util.SurveyResults;
 
 using static NetworkAssessment.IL8N.IL8NHelper;
-using Table = Independentsoft.Office.Word.Table;
 
 namespace NetworkAssessment.Reports.UKGDPR
 {
     public partial class UKGDPRISO27001PoliciesAndProcedures2
     {
-        static string category = "ISO27001PoliciesProcedures";
 
         /// <summary>
         /// SECTION 3.9.1

@@ -6,7 +6,6 @@ namespace NetworkAssessment.Reports.UKGDPR
 {
     public partial class UKGDPRISO27001PoliciesAndProcedures2
     {
-        static string category = "UKGDPRISO27001PoliciesAndProcedures2";
 
         public static List<string> GetTocStrings()
         {

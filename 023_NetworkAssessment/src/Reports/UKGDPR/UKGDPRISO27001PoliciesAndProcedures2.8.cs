@@ -1,17 +1,7 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Forms.Util;
 using NetworkAssessment.IL8N;
-using NetworkDetective;
-using NetworkDetective.DataStorage.NetworkModel;
-using NetworkDetective.ExternalDataIntegration.SearchInfo;
 using NetworkDetectiveHelper;
-using NetworkDetectiveHelper.IPScanning;
-using NetworkDetectiveHelper.Risks;
-using NetworkDetectiveHelper.Visio;
-using NetworkDetectiveHelper.Vulnerabilities;
-using NetworkDetectiveReport.Gauges;
-using NetworkAssessment.Data;
 using NetworkAssessment.Reports.Util;
 using System.Collections.Generic;
 using System.Data.SQLite;

@@ -1,14 +1,11 @@
 using Independentsoft.Office.Word;
-using NetworkAssessment.Model;
 using NetworkAssessment.style;
-using NetworkDetectiveHelper.ServerRole;
 using System;
 
 namespace NetworkAssessment.Reports.UKGDPR
 {
     public partial class UKGDPRISO27001PoliciesAndProcedures2
     {
-        private static string category = "UK GDPR ISO 27001 Policies And Procedures";
         private static IReportStyle _reportStyle = null;
 
         public static RunContentColor redRunContentColor = new RunContentColor();

@@ -11,11 +11,9 @@ using NetworkAssessment.SQLite.Data;
 using Independentsoft.Office;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Models;
 using NetworkAssessment.style;
 using System.IO;
 using System.Globalization;
-using NetworkAssessment.Reports.GDPR.Table_Line;
 using NetworkAssessment.Util;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using Run = Independentsoft.Office.Word.Run;
@@ -26,7 +24,7 @@ namespace NetworkAssessment.Reports.UKGDPR
     public partial class UKGDPRISO27001PoliciesAndProcedures2
     {
         public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle,
-            NetworkAssessment data, List<Survey.Model.Survey> surveys, AssessmentData s3dbData,
+            NetworkAssessmentModel data, List<Survey.Model.Survey> surveys, AssessmentData s3dbData,
             SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList)
         {
             var pdfStream = new MemoryStream();

@@ -31,7 +31,7 @@ namespace NetworkAssessment.Reports.UKGDPR
 
         #endregion
 
-        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessment data, List<global::NetworkAssessment.Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList)
+        public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessmentModel data, List<global::NetworkAssessment.Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList)
         {
             MemoryStream memoryStream = new MemoryStream();
             System.Globalization.CultureInfo originalCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
@@ -1756,7 +1756,7 @@ namespace NetworkAssessment.Reports.UKGDPR
                 if (indent == 0)
                 {
                     hr.FontSize = 40;
-                    hr.Color = new RunContentColor(ReportModernUtil.BLACK_70_PERCENT_IOWC);
+                    hr.Color = new RunContentColor(ReportModernUtil.BLACK_70_PERCENT_WELREDEX);
                 }
                 else if (indent == 1)
                 {

@@ -1,4 +1,3 @@
-using DataHealthHelper;
 using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using MindFusion.Common.Utilities;

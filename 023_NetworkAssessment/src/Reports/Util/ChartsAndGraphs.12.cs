@@ -8,14 +8,7 @@ using MindFusion.Diagramming;
 using MindFusion.Diagramming.Export.Visio;
 using MindFusion.Drawing;
 using NetworkAssessment.IL8N;
-using NetworkDetective;
-using NetworkPerformer;
-using NetworkPerformer.Import;
-using NetworkPerformer.Import.Nmap;
-using NetworkDetective.Utility;
 using NetworkDetectiveHelper;
-using ParetoHelper;
-using NetworkAssessment.Utility;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -24,7 +17,6 @@ using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using NetworkAssessment.Utility.Helpers;
 
 namespace NetworkAssessment.Reports.Util
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Newtonsoft.Json;
-using NetworkAssessment.Reports.ReportModernization.Model;
 using MindFusion.Charting.WinForms;
 using System.Drawing.Imaging;
 using MindFusion.Charting;

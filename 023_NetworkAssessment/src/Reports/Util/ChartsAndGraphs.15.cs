@@ -1,4 +1,3 @@
-using NetworkAssessment.Reports.Compliance;
 using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using System;

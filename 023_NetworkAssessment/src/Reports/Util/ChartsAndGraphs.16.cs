@@ -4,9 +4,6 @@ using System.Drawing.Imaging;
 using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using MindFusion.Drawing;
-using NetworkDetective;
-using NetworkDetective.BCDR;
-using Utility.Sgt.Reports;
 using Brush = MindFusion.Drawing.Brush;
 using SolidBrush = MindFusion.Drawing.SolidBrush;
 using Color = System.Drawing.Color;
@@ -16,15 +13,9 @@ using Rectangle = System.Drawing.Rectangle;
 
 namespace NetworkAssessment.Reports.Util
 {
-    public class ChartsAndGraphs
+    public partial class ChartsAndGraphs
     {
-        public static string DefaultFontName;
 
-        public static Independentsoft.Office.Word.Color TitleColor;
-        public static Independentsoft.Office.Word.Color SubTitleColor;
-        public static Independentsoft.Office.Word.Color XAxisColor;
-        public static Independentsoft.Office.Word.Color YAxisColor;
-        public static Independentsoft.Office.Word.Color OutlineColor;
         
         public static Bitmap GetChartImageBiggerFont(BarChart chart, ExtraChartSettingsReportModernization extraChartSettingsReportModernization = null)
         {
@@ -144,7 +135,7 @@ namespace NetworkAssessment.Reports.Util
                 Bitmap myBitmap = new Bitmap(chart.Width - 16, chart.Height -16);
                 chart.DrawToBitmap(myBitmap, new Rectangle(0, 0, chart.Width - 16, chart.Height -16));
                 bitmap = new Bitmap(originalWidth, originalHeight);
-                Graphics g = Graphics.FromImage(bitmap);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
                 g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
@@ -259,7 +250,7 @@ namespace NetworkAssessment.Reports.Util
                 Bitmap myBitmap = new Bitmap(chart.Width - 16, chart.Height - 16);
                 chart.DrawToBitmap(myBitmap, new Rectangle(0, 0, chart.Width - 16, chart.Height - 16));
                 bitmap = new Bitmap(originalWidth, originalHeight);
-                Graphics g = Graphics.FromImage(bitmap);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
                 g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
@@ -330,7 +321,7 @@ namespace NetworkAssessment.Reports.Util
                 Bitmap myBitmap = new Bitmap(chart.Width - 17, chart.Height - 17);
                 chart.DrawToBitmap(myBitmap, new Rectangle(0, 0, chart.Width - 17, chart.Height - 17));
                 bitmap = new Bitmap(originalWidth, originalHeight);
-                Graphics g = Graphics.FromImage(bitmap);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
                 g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
@@ -404,7 +395,7 @@ namespace NetworkAssessment.Reports.Util
                 Bitmap myBitmap = new Bitmap(chart.Width - 17, chart.Height - 17);
                 chart.DrawToBitmap(myBitmap, new Rectangle(0, 0, chart.Width - 17, chart.Height - 17));
                 bitmap = new Bitmap(originalWidth, originalHeight);
-                Graphics g = Graphics.FromImage(bitmap);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
                 g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
@@ -475,7 +466,7 @@ namespace NetworkAssessment.Reports.Util
                 Bitmap myBitmap = new Bitmap(chart.Width , chart.Height );
                 chart.DrawToBitmap(myBitmap, new Rectangle(0, 0, chart.Width, chart.Height));
                 bitmap = new Bitmap(originalWidth, originalHeight);
-                Graphics g = Graphics.FromImage(bitmap);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
                 g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;

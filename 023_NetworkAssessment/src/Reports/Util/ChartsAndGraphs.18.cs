@@ -245,7 +245,7 @@ namespace NetworkAssessment.Reports.Util
                 Bitmap mybitmap = new Bitmap(chart.Width, chart.Height);
                 chart.DrawToBitmap(mybitmap, new Rectangle(0, 0, chart.Width, chart.Height));
                 chartImage = new Bitmap(width, height);
-                Graphics g = Graphics.FromImage(chartImage);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(chartImage);
                 g.CompositingQuality = CompositingQuality.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                 g.SmoothingMode = SmoothingMode.HighQuality;
@@ -304,7 +304,7 @@ namespace NetworkAssessment.Reports.Util
                 Bitmap mybitmap = new Bitmap(chart.Width, chart.Height);
                 chart.DrawToBitmap(mybitmap, new Rectangle(0, 0, chart.Width, chart.Height));
                 chartImage = new Bitmap(width, height);
-                Graphics g = Graphics.FromImage(chartImage);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(chartImage);
                 g.CompositingQuality = CompositingQuality.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                 g.SmoothingMode = SmoothingMode.HighQuality;
@@ -351,7 +351,7 @@ namespace NetworkAssessment.Reports.Util
                 Bitmap mybitmap = new Bitmap(chart.Width, chart.Height);
                 chart.DrawToBitmap(mybitmap, new Rectangle(0, 0, chart.Width, chart.Height));
                 chartImage = new Bitmap(width, height);
-                Graphics g = Graphics.FromImage(chartImage);
+                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(chartImage);
                 g.CompositingQuality = CompositingQuality.HighQuality;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                 g.SmoothingMode = SmoothingMode.HighQuality;

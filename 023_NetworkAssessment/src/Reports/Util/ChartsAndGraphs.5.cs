@@ -9,7 +9,6 @@ using System.IO;
 using NetworkAssessment.IL8N;
 using Path = System.IO.Path;
 using Alignment = MindFusion.Charting.Alignment;
-using NetworkAssessment.Reports.OfficeOpenXML;
 using NetworkAssessment.Reports;
 
 namespace NetworkAssessment.Reports.Util

@@ -1,8 +1,6 @@
 using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using MindFusion.Drawing;
-using NetworkDetective.Data;
-using NetworkDetective.DataTable;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using MindFusion.Drawing;
-using NetworkDetectiveHelper.Logging;
-using NetworkDetectiveHelper.Models.NetworkInspection;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;

@@ -5,7 +5,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.HeaderFooter;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.PHIPortalExport;
 using NetworkAssessment.Reports.Util.TableBuilders;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
@@ -421,13 +420,13 @@ namespace NetworkAssessment.Reports.Util
             byte[] roundedRectBytes = ImageToByte(roundRectImage);
 
             var drawingObject = Graphics.GetPictureFloatingBackgroundXY(
-                image: roundedRectBytes,
-                pxWidth: pxWidth,
-                pxHeight: pxHeight,
-                pxPositionX: xpos,
-                pxPositionY: ypos,
-                isSquare: false,
-                trueForInfront_falseForBehind: false);
+                imageBytes: roundedRectBytes,
+                width: pxWidth,
+                height: pxHeight,
+                offsetpx: xpos,
+                offsetpy: ypos,
+                centered: false,
+                showInFront: false);
 
             var colorLegendRun = new Run();
             colorLegendRun.Add(drawingObject);
@@ -445,14 +444,14 @@ namespace NetworkAssessment.Reports.Util
             byte[] imageBytes = ImageToByte(bitmap);
 
             var drawingObject = Graphics.GetPictureFloatingBackgroundXY(
-                image: imageBytes,
-                pxWidth: pxWidth,
-                pxHeight: pxHeight,
-                pxPositionX: xpos,
+                imageBytes: imageBytes,
+                width: pxWidth,
+                height: pxHeight,
+                offsetpx: xpos,
                 // Y coordinate of the top of the picture
-                pxPositionY: ypos,
-                isSquare: false,
-                trueForInfront_falseForBehind: false);
+                offsetpy: ypos,
+                centered: false,
+                showInFront: false);
 
             var colorLegendRun = new Run();
             colorLegendRun.Add(drawingObject);

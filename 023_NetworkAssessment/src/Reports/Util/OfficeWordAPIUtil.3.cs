@@ -627,7 +627,7 @@ namespace NetworkAssessment.Reports.Util
         /// This is the standard header. It uses the header colour and 10-unit top and bottom
         /// margins, and the first num cells get a right border in the same colour as the fill.
         /// </summary>
-        public static Independentsoft.Office.Word.Tables.Row AddHeaderRowToTable(Independentsoft.Office.Word.Tables.Table table, Independentsoft.Office.Word.Tables.Row row, int num)
+        public static Independentsoft.Office.Word.Tables.Row AddHeaderRowToTable(Independentsoft.Office.Word.Tables.Table table, Independentsoft.Office.Word.Tables.Row row, int num = 0)
         {
             int counter = 0;
 

@@ -85,7 +85,7 @@ namespace NetworkAssessment.Reports.Util
             return cell;
         }
 
-        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, int cellWidthPct, string cellAlignment)
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, int cellWidthPct, string cellAlignment = "top")
         {
             Cell cell = new Cell();
             cell.Width = new Width(TableWidthUnit.Pct, cellWidthPct);
@@ -176,7 +176,7 @@ namespace NetworkAssessment.Reports.Util
         }
 
         //Default alignment for CellAlignment is top
-        public static Cell CellAlignment(Cell cell, string alignment)
+        public static Cell CellAlignment(Cell cell, string alignment = "top")
         {
             // Matching is case-insensitive, and any value other than center or bottom gives top. A
             // null alignment throws before any default applies.

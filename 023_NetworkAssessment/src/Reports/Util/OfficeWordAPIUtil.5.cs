@@ -784,7 +784,7 @@ namespace NetworkAssessment.Reports.Util
             cell.Shading = shd;
         }
 
-        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline)
+        public static Paragraph CreateParagraph(string text = "", HorizontalAlignmentType horizontalAlignmentType = HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false)
         {
             Run run = CreateRun(text, bold, italic, underline);
             Paragraph para = new Paragraph();

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
-using Independentsoft.Office.Word.Shapes;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.Security;
 using NetworkAssessment.Reports.VulScan;
-using NetworkAssessment.Staleness;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
-using NetworkDetective.Admin;
 using Table = Independentsoft.Office.Word.Tables.Table;
 using Underline = Independentsoft.Office.Word.Underline;
 
@@ -40,7 +36,7 @@ namespace NetworkAssessment.Reports.Util
             return new RunContentColor(new Independentsoft.Office.Word.Color(color));
         }
 
-        public static void AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline)
+        public static void AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType = Independentsoft.Office.Word.HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false)
         {
             Independentsoft.Office.Word.Paragraph pg = CreateParagraph(text, horizontalAlignmentType, bold, italic, underline);
             doc.Body.Add(pg);
@@ -381,7 +377,7 @@ namespace NetworkAssessment.Reports.Util
         /// Every run gets the default font size and name for both ASCII and high-ANSI text, so
         /// mixed text renders in one font.
         /// </summary>
-        public static Run CreateRun(string text, bool bold, bool italic, bool underline)
+        public static Run CreateRun(string text, bool bold = false, bool italic = false, bool underline = false)
         {
             Run run = new Run();
             run.AddText(text);

@@ -38,14 +38,14 @@ namespace NetworkAssessment.Reports.Util
             Run run = CreateRun(
                 IL8NHelper._getstring(category, "S125", "PCI DSS Guidance:"),
                 bold: true,
-                italics: true,
+                italic: true,
                 underline: false);
             // The leading space keeps the body text from running into the label, which has no
             // trailing space of its own.
             Run run2 = CreateRun(
                 " " + text,
                 bold: false,
-                italics: true,
+                italic: true,
                 underline: false
                 );
             par.Add(run);
@@ -677,7 +677,7 @@ namespace NetworkAssessment.Reports.Util
         /// <param name="table"></param>
         /// <param name="headerRows"></param>
         /// <returns></returns>
-        public static Table ApplyTableStyleToSurveyTable(Table table, int headerRows)
+        public static Table ApplyTableStyleToSurveyTable(Table table, int headerRows = 0)
         {
             // The new table is created before the null check. For null input the original null
             // table is returned, not an empty one.

@@ -22,7 +22,6 @@ using Ionic.Zlib;
 using MindFusion.Diagramming;
 using NetworkAssessment.Reports;
 using Utility;
-using static NetworkAssessment.Reports.Util.OfficeApiUtil;
 
 namespace NetworkAssessment.Reports.Util
 {

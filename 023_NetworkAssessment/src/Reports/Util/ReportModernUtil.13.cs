@@ -8,7 +8,6 @@ using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.SQLite.Model;
-using NetworkAssessment.SQLite.Model.Security;
 using NetworkAssessment.Survey.Builders.CyberLiability;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;

@@ -1,4 +1,3 @@
-using NetworkAssessment.Assessment.Model.assessment;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Util;

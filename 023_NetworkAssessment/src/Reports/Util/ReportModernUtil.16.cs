@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.OtherHelperClassReport;
 using NetworkAssessment.Survey.Builders.CyberLiability;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkDetective.File_Generation.Model;
-using NetworkDetective.Utilities.Report.ConsoleAndDatagridviewTables;
 using Word = Independentsoft.Office.Word;
 
 namespace NetworkAssessment.Reports.Util {

@@ -73,7 +73,7 @@ namespace NetworkAssessment.Reports.Util
             // properties after the loop would affect all those cells at once.
             RightBorder right = new RightBorder();
             right.Style = StandardBorderStyle.Single;
-            right.Color = BLACK_50_PERCENT_IOWC;
+            right.Color = BLACK_50_PERCENT_WELREDEX;
             right.Width = 15;
 
             foreach (Cell blah in row.Content)
@@ -101,7 +101,7 @@ namespace NetworkAssessment.Reports.Util
                 {//Bottom border, black 14%
                     BottomBorder bottom = new BottomBorder();
                     bottom.Style = StandardBorderStyle.Single;
-                    bottom.Color = BLACK_14_PERCENT_IOWC;
+                    bottom.Color = BLACK_14_PERCENT_WELREDEX;
                     bottom.Width = 15;
                     blah.BottomBorder = bottom;
                 }

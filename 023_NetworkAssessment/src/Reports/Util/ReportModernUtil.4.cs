@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkDetectiveHelper.UserControls;
 using NetworkDetectiveHelper;
-using NetworkAssessment.Reports.Containts;
 
 namespace NetworkAssessment.Reports.Util
 {
@@ -64,7 +62,7 @@ namespace NetworkAssessment.Reports.Util
                 }
                 Run run = new Run(trueHyperlinkText);
                 run.FontSize = 22;
-                run.Color = new RunContentColor(BLACK_70_PERCENT_IOWC);
+                run.Color = new RunContentColor(BLACK_70_PERCENT_WELREDEX);
                 Paragraph paragraph = new Paragraph();
                 paragraph.Add(run);
                 cell3.Add(paragraph);
@@ -74,7 +72,7 @@ namespace NetworkAssessment.Reports.Util
                     Paragraph paragraph3 = new Paragraph();
                     Run run2 = new Run(retOutText);
                     run2.FontSize = 18;
-                    run2.Color = new RunContentColor(BLACK_70_PERCENT_IOWC);
+                    run2.Color = new RunContentColor(BLACK_70_PERCENT_WELREDEX);
                     paragraph3.Add(run2);
                     cell3.Add(paragraph3);
                 }
@@ -123,7 +121,7 @@ namespace NetworkAssessment.Reports.Util
                 run.Add(text);
 
                 link.Add(run);
-                run.Color = new RunContentColor(BLACK_70_PERCENT_IOWC);
+                run.Color = new RunContentColor(BLACK_70_PERCENT_WELREDEX);
 
                 Paragraph paragraph = new Paragraph();
                 paragraph.Add(link);
@@ -134,7 +132,7 @@ namespace NetworkAssessment.Reports.Util
                     Paragraph paragraph3 = new Paragraph();
                     Run run2 = new Run(retOutText);
                     run2.FontSize = 18;
-                    run2.Color = new RunContentColor(BLACK_70_PERCENT_IOWC);
+                    run2.Color = new RunContentColor(BLACK_70_PERCENT_WELREDEX);
                     paragraph3.Add(run2);
                     cell3.Add(paragraph3);
                 }
@@ -271,7 +269,7 @@ namespace NetworkAssessment.Reports.Util
                 }
                 Run run = new Run(trueHyperlinkText);
                 run.FontSize = 22;
-                run.Color = new RunContentColor(BLACK_70_PERCENT_IOWC);
+                run.Color = new RunContentColor(BLACK_70_PERCENT_WELREDEX);
 
                 Paragraph paragraph = new Paragraph();
                 paragraph.Add(run);
@@ -282,7 +280,7 @@ namespace NetworkAssessment.Reports.Util
                     Paragraph paragraph3 = new Paragraph();
                     Run run2 = new Run(retOutText);
                     run2.FontSize = 18;
-                    run2.Color = new RunContentColor(BLACK_70_PERCENT_IOWC);
+                    run2.Color = new RunContentColor(BLACK_70_PERCENT_WELREDEX);
                     paragraph3.Add(run2);
                     cell3.Add(paragraph3);
                 }
@@ -329,7 +327,7 @@ namespace NetworkAssessment.Reports.Util
                 run.Add(text);
 
                 link.Add(run);
-                run.Color = new RunContentColor(BLACK_70_PERCENT_IOWC);
+                run.Color = new RunContentColor(BLACK_70_PERCENT_WELREDEX);
 
                 Paragraph paragraph = new Paragraph();
                 paragraph.Add(link);
@@ -340,7 +338,7 @@ namespace NetworkAssessment.Reports.Util
                     Paragraph paragraph3 = new Paragraph();
                     Run run2 = new Run(retOutText);
                     run2.FontSize = 18;
-                    run2.Color = new RunContentColor(BLACK_70_PERCENT_IOWC);
+                    run2.Color = new RunContentColor(BLACK_70_PERCENT_WELREDEX);
                     paragraph3.Add(run2);
                     cell3.Add(paragraph3);
                 }

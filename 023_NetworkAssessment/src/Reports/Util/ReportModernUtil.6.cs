@@ -15,9 +15,7 @@ using Independentsoft.Office.Word.Tables;
 using Autofac;
 using MindFusion.Charting.Gdi;
 using MindFusion.Charting.WinForms.Samples;
-using NetworkAssessment.Model2;
 using System.Drawing.Drawing2D;
-using ReportInfo;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.Util
@@ -442,7 +440,7 @@ namespace NetworkAssessment.Reports.Util
 
                 try
                 {
-                    using (Graphics g = Graphics.FromImage(img))
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(img))
                     {
                         //enhance smoothing
                         g.SmoothingMode = SmoothingMode.AntiAlias;
@@ -574,7 +572,7 @@ namespace NetworkAssessment.Reports.Util
             {
                 try
                 {
-                    using (Graphics g = Graphics.FromImage(img))
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(img))
                     {
                         //enhance smoothing
                         g.SmoothingMode = SmoothingMode.AntiAlias;

@@ -1,10 +1,4 @@
 using Ionic.Zip;
-using NetworkAssessment.Data_Export;
-using NetworkAssessment.DocGenerators;
-using NetworkAssessment.Models.Remediation;
-using NetworkAssessment.Models_User_Management;
-using NetworkAssessment.PrintingOffice;
-using NetworkAssessment.Reports_User_Management;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -14,13 +8,10 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Linq;
-using static Utility.Analytics.AnalyticsReport;
-using static Utility.Analytics.AnalyticsReport.Data_Export.SownloadTable;
-using static Utility.Analytics.AnalyticsReport.Data_Export.SownloadTable.SownloadData;
 
 namespace NetworkAssessment.Reports.Util
 {
-    public class ReportModernUtil
+    public partial class ReportModernUtil
     {
 
         /// <summary>
@@ -72,7 +63,7 @@ namespace NetworkAssessment.Reports.Util
             {
                 try
                 {
-                    using (Graphics graphics = Graphics.FromImage(bmp))
+                    using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bmp))
                     {
                         graphics.SmoothingMode = SmoothingMode.AntiAlias;
                         graphics.CompositingQuality = CompositingQuality.HighQuality;
@@ -188,7 +179,7 @@ namespace NetworkAssessment.Reports.Util
             {
                 try
                 {
-                    using (Graphics graphics = Graphics.FromImage(bmp))
+                    using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bmp))
                     {
                         graphics.SmoothingMode = SmoothingMode.AntiAlias;
                         graphics.CompositingQuality = CompositingQuality.HighQuality;
@@ -311,7 +302,7 @@ namespace NetworkAssessment.Reports.Util
             {
                 try
                 {
-                    using (Graphics graphics = Graphics.FromImage(bmp))
+                    using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bmp))
                     {
                         graphics.SmoothingMode = SmoothingMode.AntiAlias;
                         graphics.CompositingQuality = CompositingQuality.HighQuality;
@@ -415,7 +406,7 @@ namespace NetworkAssessment.Reports.Util
             {
                 try
                 {
-                    using (Graphics graphics = Graphics.FromImage(bmp))
+                    using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bmp))
                     {
                         graphics.SmoothingMode = SmoothingMode.AntiAlias;
                         graphics.CompositingQuality = CompositingQuality.HighQuality;

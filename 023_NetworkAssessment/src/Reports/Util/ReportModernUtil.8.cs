@@ -1,23 +1,9 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
-using NetworkAssessment.Reports.AppScannerReports.Util;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.DocumentedSummaryReport.Util;
-using NetworkAssessment.Reports.LicenseAssessment;
-using NetworkAssessment.Reports.Logo;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports;
-using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.D2D;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
-using NetworkAssessment.Reports.NetworkPerformanceSummaryReport;
-using NetworkAssessment.Reports.Reseller;
-using NetworkAssessment.Reports.ResellerLevel1Audits.ResellerIntake;
-using NetworkAssessment.Reports.SiteOverview;
-using NetworkAssessment.Reports.StorageAssessmentReports.ExecutiveSummaryReport;
-using NetworkAssessment.Reports.Style;
-using NetworkAssessment.Reports.TroubleshootSummaryReport;
-using NetworkAssessment.Reports.VMWareAssessmentReports.ExecutiveSummaryReport;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Style;
 using MindFusion.Drawing;
 using System;
 using System.Collections.Generic;
@@ -72,7 +58,7 @@ namespace NetworkAssessment.Reports.Util
                     using (MemoryStream ms = new MemoryStream())
                     {
                         OtherCharts.GetDateTimeXDecimalYStackedColumnChartImage(IL8N._getstring(category, "S93", "Emails Sent in Past ") + dayParam.ToString() + IL8N._getstring(category, "S94", " Days"), ms, reportStyle, emailSent, "",
-                            Color.SkyBlue, dateTimeIntervalType, autoStep, labelFormat, reduceMaxAndMin);
+                            System.Drawing.Color.SkyBlue, dateTimeIntervalType, autoStep, labelFormat, reduceMaxAndMin);
                         doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageStreamScale(ms, 866, 271, HorizontalAlignmentType.Center));
                     }
                 }
@@ -100,7 +86,7 @@ namespace NetworkAssessment.Reports.Util
                     {
                         OtherCharts.GetDateTimeXDecimalYStackedColumnLineChartImage(IL8N._getstring(category, "S96", "Emails Received in Past ") + dayParam.ToString() + IL8N._getstring(category, "S94", " Days"), ms, reportStyle,
                             emailReceived, IL8N._getstring(category, "S97", "# Read in Past ") + dayParam.ToString() + IL8N._getstring(category, "S94", " Days"),
-                            Color.Green, emailRead, IL8N._getstring(category, "S98", "# Received in Past ") + dayParam.ToString() + IL8N._getstring(category, "S94", " Days"), Color.Black,
+                            System.Drawing.Color.Green, emailRead, IL8N._getstring(category, "S98", "# Received in Past ") + dayParam.ToString() + IL8N._getstring(category, "S94", " Days"), System.Drawing.Color.Black,
                             dateTimeIntervalType, autoStep, labelFormat, reduceMaxAndMin, Docking.Bottom);
                         doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageStreamScale(ms, 866, 271, HorizontalAlignmentType.Center));
                     }

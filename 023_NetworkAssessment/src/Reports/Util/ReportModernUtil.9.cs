@@ -1,7 +1,5 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Output;
-using NetworkAssessment.project;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;

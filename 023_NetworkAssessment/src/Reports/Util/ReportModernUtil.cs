@@ -3,7 +3,6 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Common;
 
 namespace NetworkAssessment.Reports.Util
 {
@@ -212,7 +211,7 @@ namespace NetworkAssessment.Reports.Util
             style.RunProperties.Bold = isBold;
             style.RunProperties.Italic = isItalic;
             style.RunProperties.Color = new RunContentColor(
-                BLACK_70_PERCENT_IOWC);
+                BLACK_70_PERCENT_WELREDEX);
             style.RunProperties.Fonts.AsciiFont =
                 OfficeWordAPIUtil.DefaultFontName;
 
@@ -417,7 +416,7 @@ namespace NetworkAssessment.Reports.Util
             style.RunProperties.Bold = isBold;
             style.RunProperties.Italic = isItalic;
             style.RunProperties.Color = new RunContentColor(
-                BLACK_70_PERCENT_IOWC);
+                BLACK_70_PERCENT_WELREDEX);
             style.RunProperties.Fonts.AsciiFont =
                 OfficeWordAPIUtil.DefaultFontName;
 

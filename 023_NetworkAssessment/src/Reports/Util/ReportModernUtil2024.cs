@@ -9,19 +9,12 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.SQLite;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using DocCol = NetworkAssessment.OfficeWordAPIUtil.DocumentColumns;
-using DocRow = NetworkAssessment.OfficeWordAPIUtil.DocumentRows;
-using NetSqlite = NetworkAssessment.SQLiteUtil.NetSqlite;
 using TableCell = Independentsoft.Office.Word.Tables.Cell;
 using TableRow = Independentsoft.Office.Word.Tables.Row;
-using NetworkDetective.Common;
-using NetworkAssessment.OfficeWord;
-using NetworkAssessment.Reports.Controls.RiskScore;
 using NetworkAssessment;
-using NetworkAssessment.ReportTemplates;
-using NetworkAssessment.Reports.Controls;
 using NetworkAssessment.Reports;
 
 namespace NetworkAssessment.Reports.Util
@@ -93,7 +86,7 @@ namespace NetworkAssessment.Reports.Util
 
             SolidBrush myBrush = new SolidBrush(baseColor);
 
-            SolidBrush unusedSpaceBrush = new SolidBrush(Color.LightGray); //for unused space    
+            SolidBrush unusedSpaceBrush = new SolidBrush(System.Drawing.Color.LightGray); //for unused space    
 
             Font stringFont = new Font("Arial", 27, FontStyle.Bold, GraphicsUnit.Point);
 
@@ -107,7 +100,7 @@ namespace NetworkAssessment.Reports.Util
             {
                 try
                 {
-                    using (Graphics g = Graphics.FromImage(bmp))
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
                     {
                         #region Anti aliasing
 
@@ -119,7 +112,7 @@ namespace NetworkAssessment.Reports.Util
 
                         #endregion Anti aliasing
 
-                        g.Clear(Color.White);
+                        g.Clear(System.Drawing.Color.White);
 
                         // A subtitle with no title matches neither branch, so only the bars are
                         // drawn under the blank header area.
@@ -128,7 +121,7 @@ namespace NetworkAssessment.Reports.Util
                             #region Write Title
                             if (!string.IsNullOrEmpty(title))
                             {
-                                g.DrawRectangle(new Pen(Color.White), 0, 30, 1920, 105);
+                                g.DrawRectangle(new Pen(System.Drawing.Color.White), 0, 30, 1920, 105);
                                 g.DrawString(title, new Font("Arial", 53, FontStyle.Bold), new SolidBrush(baseColor), new RectangleF(0, 30, 1920, 105), new StringFormat() { Alignment = StringAlignment.Center });
                             }
                             #endregion Write Title
@@ -137,10 +130,10 @@ namespace NetworkAssessment.Reports.Util
                         {
                             #region Write Title and Subtitle   
 
-                            g.DrawRectangle(new Pen(Color.White), 0, 30, 1920, 63);
+                            g.DrawRectangle(new Pen(System.Drawing.Color.White), 0, 30, 1920, 63);
                             g.DrawString(title, new Font("Arial", 41, FontStyle.Bold), new SolidBrush(baseColor), new RectangleF(0, 30, 1920, 63), new StringFormat() { Alignment = StringAlignment.Center });
 
-                            g.DrawRectangle(new Pen(Color.White), 0, 93, 1920, 42);
+                            g.DrawRectangle(new Pen(System.Drawing.Color.White), 0, 93, 1920, 42);
                             g.DrawString(subTitle, new Font("Arial", 30, FontStyle.Bold), new SolidBrush(baseColor), new RectangleF(0, 93, 1920, 42), new StringFormat() { Alignment = StringAlignment.Center });
 
                             #endregion Write Title and Subtitle                                          
@@ -193,19 +186,19 @@ namespace NetworkAssessment.Reports.Util
                             Point loc3 = new Point(loc2.X + width + width2 + 9, (int)(loc2.Y + recYOffsetAdjust));
                             // Outlines the label area in white on a white background, so nothing
                             // visible is added.
-                            g.DrawRectangle(new Pen(Color.White, 1), loc3.X, loc3.Y, stringSizeOne.Width, stringSizeOne.Height);
+                            g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), loc3.X, loc3.Y, stringSizeOne.Width, stringSizeOne.Height);
                             g.DrawString(s1, stringFont, new SolidBrush(chartColors[0]), loc3);
 
                             SizeF stringSizeTwo = new SizeF();
                             stringSizeTwo = g.MeasureString(s2, stringFont);
                             Point loc4 = new Point(loc3.X + (int)stringSizeOne.Width, (int)(loc2.Y + recYOffsetAdjust));
-                            g.DrawRectangle(new Pen(Color.White, 1), loc4.X, loc4.Y, stringSizeTwo.Width, stringSizeTwo.Height);
+                            g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), loc4.X, loc4.Y, stringSizeTwo.Width, stringSizeTwo.Height);
                             g.DrawString(s2, stringFont, new SolidBrush(chartColors[1]), loc4);
 
                             SizeF stringSizeThree = new SizeF();
                             stringSizeThree = g.MeasureString(s3, stringFont);
                             Point loc5 = new Point(loc4.X + (int)stringSizeTwo.Width, (int)(loc2.Y + recYOffsetAdjust));
-                            g.DrawRectangle(new Pen(Color.White, 1), loc5.X, loc5.Y, stringSizeThree.Width, stringSizeThree.Height);
+                            g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), loc5.X, loc5.Y, stringSizeThree.Width, stringSizeThree.Height);
                             g.DrawString(s3, stringFont, Brushes.Black, loc5);
                             #endregion
 
@@ -227,7 +220,7 @@ namespace NetworkAssessment.Reports.Util
             {
                 try
                 {
-                    using (Graphics g = Graphics.FromImage(bmp))
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
                     {
                         #region Anti aliasing
 
@@ -239,7 +232,7 @@ namespace NetworkAssessment.Reports.Util
 
                         #endregion Anti aliasing
 
-                        g.Clear(Color.White);
+                        g.Clear(System.Drawing.Color.White);
 
                         for (int i = 0; i < vals1.Length; i++)
                         {
@@ -275,19 +268,19 @@ namespace NetworkAssessment.Reports.Util
                             SizeF stringSizeOne = new SizeF();
                             stringSizeOne = g.MeasureString(s1, stringFont);
                             Point loc3 = new Point(loc2.X + width + width2 + 9, (int)(loc2.Y + recYOffsetAdjust));
-                            g.DrawRectangle(new Pen(Color.White, 1), loc3.X, loc3.Y, stringSizeOne.Width, stringSizeOne.Height);
+                            g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), loc3.X, loc3.Y, stringSizeOne.Width, stringSizeOne.Height);
                             g.DrawString(s1, stringFont, new SolidBrush(chartColors[0]), loc3);
 
                             SizeF stringSizeTwo = new SizeF();
                             stringSizeTwo = g.MeasureString(s2, stringFont);
                             Point loc4 = new Point(loc3.X + (int)stringSizeOne.Width, (int)(loc2.Y + recYOffsetAdjust));
-                            g.DrawRectangle(new Pen(Color.White, 1), loc4.X, loc4.Y, stringSizeTwo.Width, stringSizeTwo.Height);
+                            g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), loc4.X, loc4.Y, stringSizeTwo.Width, stringSizeTwo.Height);
                             g.DrawString(s2, stringFont, new SolidBrush(chartColors[1]), loc4);
 
                             SizeF stringSizeThree = new SizeF();
                             stringSizeThree = g.MeasureString(s3, stringFont);
                             Point loc5 = new Point(loc4.X + (int)stringSizeTwo.Width, (int)(loc2.Y + recYOffsetAdjust));
-                            g.DrawRectangle(new Pen(Color.White, 1), loc5.X, loc5.Y, stringSizeThree.Width, stringSizeThree.Height);
+                            g.DrawRectangle(new Pen(System.Drawing.Color.White, 1), loc5.X, loc5.Y, stringSizeThree.Width, stringSizeThree.Height);
                             g.DrawString(s3, stringFont, Brushes.Black, loc5);
                             #endregion
 

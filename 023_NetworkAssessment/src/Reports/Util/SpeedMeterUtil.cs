@@ -76,7 +76,7 @@ namespace NetworkAssessment.Reports.Util
         private static OvalGauge GetBandwidthMeter(float speedValue, int width, int height)
         {
             var gauge = new BandwidthGauge(width, height, max, min, step);
-            gauge.BackColor = Color.White;
+            gauge.BackColor = System.Drawing.Color.White;
             gauge.SetPointerValue(speedValue);
             return gauge;          
         }

@@ -1,4 +1,3 @@
-using NetworkDetectiveHelper.SelfAssessment;
 using System;
 using System.Linq;
 using static NetworkAssessment.IL8N.IL8NHelper;
@@ -8,11 +7,6 @@ namespace NetworkAssessment.Reports.Util
 	public partial class SurveyResults
 	{
       
-		/// <summary>
-		/// This field holds the resource name used by _getstring. It is set at the start of each
-		/// call and reset at the end, as described at the reset.
-		/// </summary>
-		public static string categoryResx;
 
 		/// <summary>
 		///   Translations of all unique values for all nist survey questions

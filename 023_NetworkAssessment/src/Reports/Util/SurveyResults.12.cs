@@ -12,12 +12,6 @@ namespace NetworkAssessment.Reports.Util
 {
     public partial class SurveyResults
     {
-        /// <summary>
-        /// Holds the resource set name that the translation calls use. It is static, so every
-        /// caller shares it. TranslationsNistProtectWorksheet points it at the survey for the
-        /// length of one call, then sets it back to the report default before returning.
-        /// </summary>
-        public static string categoryResx = null;
 
         #region translations
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NetworkDetectiveHelper;
 using Independentsoft.Office.Word;
-using NetworkAssessment.Reports.ReportTypes.Dfd;
-using NetworkAssessment.Reports.BoundInterfaces;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.Util

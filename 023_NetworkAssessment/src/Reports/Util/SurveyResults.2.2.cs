@@ -1,12 +1,10 @@
 using Independentsoft.Office.Spreadsheet;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Utility;
 using System;
 using NetworkAssessment.Survey.Model.Hipaa;
 using NetworkAssessment.Survey.Builders;
 using NetworkAssessment.Survey.Builders.PCI;
-using NetworkAssessment.Survey.Builders.CustomDescriptions;
 using NetworkAssessment.Reports.Util;
 using Independentsoft.Office.Word;
 using NetworkDetectiveHelper;
@@ -37,11 +35,6 @@ namespace NetworkAssessment.Reports.Util
             return val;
         }
 
-        /// <summary>
-        /// Static and mutable; the title translators swap it per survey and put back "Survey
-        /// Results Docx New" when done.
-        /// </summary>
-        public static string categoryResx = "Survey Results Docx New";
 
         private static IReportStyle _reportStyle = null;
         private delegate void FormatInformTableCell(Independentsoft.Office.Spreadsheet.Cell cell, string value, int column);

@@ -3,7 +3,6 @@ using Independentsoft.Office.Word.ParagraphProperties;
 using Independentsoft.Office.Word.Sections;
 using MindFusion.Diagramming;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Network;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;

@@ -3,23 +3,14 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Diagramming;
 using MindFusion.Diagramming.Export;
-using NetworkAssessment.Gpo;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Logic;
-using NetworkAssessment.Model;
 using NetworkAssessment.Properties;
-using NetworkAssessment.Reports.Model;
 using NetworkAssessment.Survey.Builders.CyberLiability;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkDetective;
-using NetworkDetective.Importers.DameWare;
-using NetworkDetective.Migration;
-using NetworkDetective.Visio;
 using NLog;
 using NLog.Targets;
 using ProtoBuf;
-using SurveyQuestions;
 using System;
 using System.Collections.Generic;
 using System.IO.Compression;
@@ -27,7 +18,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using static NetworkAssessment.Survey.Util.SurveyHelper;
-using static NetworkDetective.Importers.CSV.DataLoader;
 
 namespace NetworkAssessment.Reports.Util
 {

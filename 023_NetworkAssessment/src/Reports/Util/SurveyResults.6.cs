@@ -7,7 +7,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkDetective.VersionOut;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
 using Table = Independentsoft.Office.Word.Tables.Table;

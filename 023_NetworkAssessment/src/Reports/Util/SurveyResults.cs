@@ -5,23 +5,17 @@ using Independentsoft.Office.Document;
 using Independentsoft.Office.Spreadsheet.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.style;
-using NetworkAssessment.style.html;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkAssessment.xls;
 using Newtonsoft.Json;
 using System.Web;
 using NetworkAssessment.Reports.Customization;
 using System.Drawing;
 using static NetworkAssessment.Survey.Util.SurveyHelper;
-using static NetworkAssessment.style.html.HTMLTheme;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Spreadsheet;
-using NetworkAssessmentAnalysisConfig.Model;
-using NetworkAssessment.Report.Util;
-using NetworkAssessment.Survey.Model.GDPR;
 
 namespace NetworkAssessment.Reports.Util {
     public partial class SurveyResults {

@@ -1,6 +1,5 @@
 using NetworkAssessment.Properties;
 using NetworkAssessment.Util;
-using NetworkAssessment.Utility;
 using NetworkDetectiveHelper;
 using System;
 using System.Drawing;
@@ -12,7 +11,7 @@ namespace NetworkAssessment.Reports.Util
 {
     public class TextMeasurer : IDisposable
     {
-        private Graphics _graphics;
+        private System.Drawing.Graphics _graphics;
         private Font _font;
         private StringFormat _sf = new StringFormat(StringFormatFlags.LineLimit);
         private float _lineHeight;
@@ -26,7 +25,7 @@ namespace NetworkAssessment.Reports.Util
         {
             // The 1x1 bitmap exists only to supply a Graphics for measuring and is not drawn on.
             var dummyBitmap = new Bitmap(1, 1);
-            _graphics = Graphics.FromImage(dummyBitmap);
+            _graphics = System.Drawing.Graphics.FromImage(dummyBitmap);
             var fontFamily = GetFont(font);
             FontStyle fontStyle = FontStyle.Regular;
             if (bold) fontStyle |= FontStyle.Bold;

@@ -1,10 +1,7 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.AppUtil;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Misc;
-using NetworkAssessment.Reports.TechAssessment;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using System;
@@ -16,7 +13,6 @@ namespace NetworkAssessment.Reports.VulScan
 {
     public partial class VulScanExecutiveSummaryReport
     {
-        private IReportStyle _reportStyle = null;
 
         #region APPENDIX: MOST RECENT INTERNAL AND EXTERNAL SCANS
 

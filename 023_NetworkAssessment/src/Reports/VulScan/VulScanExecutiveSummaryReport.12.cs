@@ -1,19 +1,15 @@
 using Independentsoft.Office.Word;
 using MindFusion.Drawing;
-using NetworkAssessment.Models;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.VulScan.Util;
 using NetworkDetectiveHelper;
-using WordTable = Independentsoft.Office.Word.Table;
 using WordTableHeightType = Independentsoft.Office.Word.TableHeightType;
 using MindFusion.Charting.Labels;
 using MindFusion.Charting;
 using System.Drawing;
 using WordTextWrapping = Independentsoft.Office.Word.TextWrapping;
-using NetworkAssessment.Helpers;
 
 using System.Web;
-using Color = Independentsoft.Office.Drawing.Color;
 using WordColor = Independentsoft.Office.Word.Color;
 using Document = Independentsoft.Office.Word.Document;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
@@ -28,11 +24,6 @@ namespace NetworkAssessment.Reports.VulScan
         /// below, so change both copies together or charts and text will stop matching.
         /// </summary>
         public static WordColor IOWC_BLACK = new WordColor("#001D30"); // Independentsoft.Office.Word
-        /// <summary>
-        /// Static initialisers run in the order they are written, so each RunContentColor must stay
-        /// below the WordColor it wraps, or it would receive null.
-        /// </summary>
-        public static RunContentColor RCC_BLACK = new RunContentColor(IOWC_BLACK); // Independentsoft.Office.Word
 
         /// <summary>
         /// System.Drawing colours are for chart rendering; Word runs use the IOWC_/RCC_ pair with
@@ -40,10 +31,8 @@ namespace NetworkAssessment.Reports.VulScan
         /// </summary>
         public static System.Drawing.Color COLOR_GRAY = ColorTranslator.FromHtml("#626D7A"); //System.Drawing
         public static WordColor IOWC_GRAY = new WordColor("#626D7A"); // Independentsoft.Office.Word
-        public static RunContentColor RCC_GRAY = new RunContentColor(IOWC_GRAY); // Independentsoft.Office.Word
 
         public static WordColor IOWC_LIGHTPURPLE = new WordColor("#4C69ED"); // Independentsoft.Office.Word
-        public static RunContentColor RCC_LIGHTPURPLE = new RunContentColor(IOWC_LIGHTPURPLE); // Independentsoft.Office.Word
 
         public static WordColor IOWC_BGMEDIUMTEXT = new WordColor("#974F0C"); // Independentsoft.Office.Word
         public static RunContentColor RCC_BGMEDIUMTEXT = new RunContentColor(IOWC_BGMEDIUMTEXT); // Independentsoft.Office.Word

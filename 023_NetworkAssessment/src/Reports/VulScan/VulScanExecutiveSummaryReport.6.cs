@@ -3,7 +3,6 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.VulScan;
-using NetworkDetective;
 using Newtonsoft.Json.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -1,12 +1,7 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Exporters;
-using NetworkAssessment.Helpers.NetworkDetectiveHelper;
-using NetworkAssessment.ITUtil;
-using NetworkAssessment.Report;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Scan.Definition;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

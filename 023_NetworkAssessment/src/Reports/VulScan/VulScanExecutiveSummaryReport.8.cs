@@ -6,6 +6,7 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 namespace NetworkAssessment.Reports.VulScan
 {
     public partial class VulScanExecutiveSummaryReport

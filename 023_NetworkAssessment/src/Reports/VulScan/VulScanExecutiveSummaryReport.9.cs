@@ -4,8 +4,6 @@ using Independentsoft.Office.Word.Enums;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Tables.Enums;
 using MindFusion.Charting.WinForms;
-using NetworkAssessment.Database;
-using NetworkAssessment.Model;
 using NetworkAssessment.Properties;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.VulScan.Util;
@@ -15,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 using Utility;
 

@@ -7,11 +7,8 @@ using System.Linq;
 using System.Security.Principal;
 using System.Web;
 using NetworkAssessment;
-using NetworkAssessment.Charting;
-using NetworkAssessment.LogParser;
 using NetworkAssessment.SQLite.Data.Interfaces;
 using NetworkAssessment.Util;
-using NetworkAssessmentWeb;
 using NetworkDetectiveHelper;
 
 

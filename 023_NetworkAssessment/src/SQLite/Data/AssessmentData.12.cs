@@ -1,27 +1,9 @@
-using com.eiboc.sw.CLRWinReg;
 using Microsoft.Win32;
-using NetworkAssessment.Common;
-using NetworkAssessment.DAL.SQLite;
-using NetworkAssessment.Data;
-using NetworkAssessment.DataCollector.Security;
-using NetworkAssessment.DataCollector.Utility;
-using NetworkAssessment.device.detailitems;
-using NetworkAssessment.external.firewall;
-using NetworkAssessment.HIPAA;
-using NetworkAssessment.Interfaces;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Interfaces;
 using NetworkAssessment.linux;
-using NetworkAssessment.LinuxUpdates;
 using NetworkAssessment.macos;
 using NetworkAssessment.SQLite.Data.Interfaces;
-using NetworkAssessment.SQLite.DataCollector;
-using NetworkAssessment.windows;
-using NetworkAssessment.windows.adapters;
-using NetworkAssessment.windows.services;
-using NetworkAssessment.windows.updates;
 using NLog;
-using SSMPCore;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -34,7 +16,6 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using TestableIO.System.IO.Abstractions;
 
 namespace NetworkAssessment.SQLite.Data
 {
@@ -81,7 +62,7 @@ namespace NetworkAssessment.SQLite.Data
                 // Include accepts for the run date.
                 if (computer.Include(runDate))
                 {
-                    if ((windows.os.Risks.IsOsUnsupported(computer.osBestValue, DateTime.Now)))
+                    if ((Risks.IsOsUnsupported(computer.osBestValue, DateTime.Now)))
                     {
                         computers.Add(computer);
                     }
@@ -99,7 +80,7 @@ namespace NetworkAssessment.SQLite.Data
             {
                 Computer computer = GetComputerDetails(computerId, ComputerParts.Base);
                 // No run-date filter is applied here, so excluded computers are listed too.
-                if ((windows.os.Risks.IsOsWindowsHome(computer.osBestValue)))
+                if ((Risks.IsOsWindowsHome(computer.osBestValue)))
                 {
                     computers.Add(computer);
                 }
@@ -115,7 +96,7 @@ namespace NetworkAssessment.SQLite.Data
             foreach (int computerId in computerIdsAll)
             {
                 Computer computer = GetComputerDetails(computerId, ComputerParts.Base);
-                if ((windows.os.Risks.IsOsWindowsEducation(computer.osBestValue)))
+                if ((Risks.IsOsWindowsEducation(computer.osBestValue)))
                 {
                     computers.Add(computer);
                 }
@@ -210,11 +191,11 @@ namespace NetworkAssessment.SQLite.Data
 
                         // https://support.microsoft.com/en-us/help/13853/windows-lifecycle-fact-sheet
 
-                        if (windows.os.Risks.IsOsUnsupported(computer.osBestValue, DateTime.Now))
+                        if (Risks.IsOsUnsupported(computer.osBestValue, DateTime.Now))
                         {
                             osNotSupportedCount++;
                         }
-                        else if (windows.os.Risks.IsOsInExtendedSupport(computer.osBestValue, DateTime.Now))
+                        else if (Risks.IsOsInExtendedSupport(computer.osBestValue, DateTime.Now))
                         {
                             osExtendedSupportedCount++;
                         }
@@ -259,11 +240,11 @@ namespace NetworkAssessment.SQLite.Data
 
                         // https://support.microsoft.com/en-us/help/13853/windows-lifecycle-fact-sheet
 
-                        if (windows.os.Risks.IsOsUnsupported(computer.osBestValue, DateTime.Now))
+                        if (Risks.IsOsUnsupported(computer.osBestValue, DateTime.Now))
                         {
                             osNotSupportedCount++;
                         }
-                        else if (windows.os.Risks.IsOsInExtendedSupport(computer.osBestValue, DateTime.Now))
+                        else if (Risks.IsOsInExtendedSupport(computer.osBestValue, DateTime.Now))
                         {
                             osExtendedSupportedCount++;
                         }
@@ -297,9 +278,9 @@ namespace NetworkAssessment.SQLite.Data
 
                 // Extended support is only reported for a computer that is not already
                 // unsupported, matching the order used in GetOsSupportedCounts.
-                if ((windows.os.Risks.IsOsUnsupported(computer.osBestValue, DateTime.Now)) == false)
+                if ((Risks.IsOsUnsupported(computer.osBestValue, DateTime.Now)) == false)
                 {
-                    if (windows.os.Risks.IsOsInExtendedSupport(computer.osBestValue, DateTime.Now))
+                    if (Risks.IsOsInExtendedSupport(computer.osBestValue, DateTime.Now))
                     {
                         computers.Add(computer);
                     }

@@ -778,14 +778,5 @@ namespace NetworkAssessment.SQLite.Data
             return retData;
         }
 
-        /// <summary>
-        /// Escapes single quotes so a value can be placed inside a quoted SQL text literal.
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            // Doubles single quotes so the value can sit inside a quoted SQL literal. A null value
-            // stays null and is added to the query as empty text.
-            return value?.Replace("'", "''");
-        }
     }
 }

@@ -14,12 +14,7 @@ namespace NetworkAssessment.SQLite.Data
 {
     public partial class AssessmentData : IDisposable
     {
-        public SQLiteDatabase db { get; set; }
 
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
 
         public List<NetworkDevice> GetSwitchesAndRouters()
         {

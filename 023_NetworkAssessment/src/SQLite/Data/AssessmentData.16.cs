@@ -6,8 +6,6 @@ using System.Data;
 
 using NetworkAssessment.macos;
 using NetworkAssessment.linux;
-using NetworkAssessment.windows;
-using NetworkAssessment.NetworkDevices;
 using NetworkAssessment.Reports;
 
 namespace NetworkAssessment.SQLite.Data
@@ -209,7 +207,7 @@ namespace NetworkAssessment.SQLite.Data
         {
             bool hasLinux = false;
 
-            string sql = "select count(*) from computers where " + NetworkAssessmentReports.NetworkLargeFullDetail2.MakeSearchTextForLinuxComputerList();
+            string sql = "select count(*) from computers where " + global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.MakeSearchTextForLinuxComputerList();
 
             DataTable dt = new DataTable();
             db.GetDataTable(sql, ref dt);

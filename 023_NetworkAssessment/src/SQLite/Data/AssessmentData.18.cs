@@ -10,8 +10,6 @@ using ComplianceMonitor.Core.Models;
 using NetworkAssessment.SQLite.Data.Helpers;
 using NetworkAssessment.SQLite.Data.Interfaces;
 using Autofac;
-using NetworkAssessment.Core.NuGet;
-using NetworkAssessment.SQLite.Data.Models;
 
 namespace NetworkAssessment.SQLite.Data
 {
@@ -1073,12 +1071,6 @@ namespace NetworkAssessment.SQLite.Data
             return ret;
         }
 
-        private static string EscapeSqlLiteral(string value)
-        {
-            // Doubles single quotes so the value stays one SQL string literal. A null value
-            // becomes the empty string.
-            return value == null ? "" : value.Replace("'", "''");
-        }
 
     }
 }

@@ -22,7 +22,7 @@ namespace NetworkAssessment.SQLite.Data
             bool r = false;
             DataTable dt = new DataTable();
 
-            db.GetDataTable("select updatesOutput from mbsas", out dt);
+            db.GetDataTable("select updatesOutput from mbsas", ref dt);
 
             foreach (DataRow row in dt.Rows)
             {
@@ -107,7 +107,7 @@ namespace NetworkAssessment.SQLite.Data
 
             var dt = new DataTable();
 
-            var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains order by name;", out dt);
+            var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains order by name;", ref dt);
 
             foreach (System.Data.DataRow row in dt.Rows)
             {
@@ -143,7 +143,7 @@ namespace NetworkAssessment.SQLite.Data
 
             var dt = new DataTable();
 
-            var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains order by name;", out dt);
+            var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains order by name;", ref dt);
 
             foreach (System.Data.DataRow row in dt.Rows)
             {
@@ -170,7 +170,7 @@ namespace NetworkAssessment.SQLite.Data
 
             // A row is kept when either name or shortName is non-empty. Rows where both are NULL
             // are also excluded, because comparisons with NULL are not true.
-            var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains where name <> '' OR shortName <> '' order by name", out dt);
+            var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains where name <> '' OR shortName <> '' order by name", ref dt);
 
             foreach (System.Data.DataRow row in dt.Rows)
             {
@@ -204,7 +204,7 @@ namespace NetworkAssessment.SQLite.Data
 
             var dt = new DataTable();
 
-            var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains order by name;", out dt);
+            var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains order by name;", ref dt);
 
             foreach (System.Data.DataRow row in dt.Rows)
             {
@@ -251,7 +251,7 @@ namespace NetworkAssessment.SQLite.Data
 
         var dt = new DataTable();
 
-        var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains order by name;", out dt);
+        var err = db.GetDataTable("SELECT id, name, maxPwdAge, shortName, isWorkgroup from domains order by name;", ref dt);
 
         foreach (System.Data.DataRow row in dt.Rows)
             {
@@ -273,7 +273,7 @@ namespace NetworkAssessment.SQLite.Data
                 substitute = OTHER_KEY;
             }
 
-        List<Computer> computersNegativeDomainId = GetComputers("domainId = -1");
+        Dictionary<string, int> computersNegativeDomainId = GetComputers("domainId = -1");
 
         if (computersNegativeDomainId.Count > 0)
             {
@@ -349,7 +349,7 @@ namespace NetworkAssessment.SQLite.Data
     {
         DataTable dt = new DataTable();
 
-        db.GetDataTable($"select distinct domain from externalDomains order by domain COLLATE NOCASE", out dt);
+        db.GetDataTable($"select distinct domain from externalDomains order by domain COLLATE NOCASE", ref dt);
 
         foreach (DataRow row in dt.Rows)
         {
@@ -389,7 +389,7 @@ public bool HasComputersTable()
             DataTable dt = new DataTable();
             try
                 {
-                string err = db.GetDataTable("select id from computers limit 1", out dt);
+                string err = db.GetDataTable("select id from computers limit 1", ref dt);
                 if (err == "")
                 {
                     cacheHasComputersTable = "y";
@@ -418,7 +418,7 @@ public bool HasComputersTable()
             DataTable dt = new DataTable();
             try
                 {
-                string err = db.GetDataTable("select id from darkwebid limit 1", out dt);
+                string err = db.GetDataTable("select id from darkwebid limit 1", ref dt);
                 if (err == "")
                 {
                     cacheHasDwidTable = "y";
@@ -460,7 +460,7 @@ public bool HasComputersTable()
             try
                 {
                 string tn = "darkWebForTelbevanNoSubscriptionCollectionDetails";
-                string err = db.GetDataTable($"select id from {tn} limit 1", out dt);
+                string err = db.GetDataTable($"select id from {tn} limit 1", ref dt);
                 if (err == "")
                 {
                     cacheHasDarkWebForTelbevanNoSubscriptionCollectionDetailsTable = "y";
@@ -495,7 +495,7 @@ public bool HasComputersTable()
             try
                 {
                 string tn = "idAgent";
-                string err = db.GetDataTable($"select results from {tn} where results not like 'ERROR:%' limit 1", out dt);
+                string err = db.GetDataTable($"select results from {tn} where results not like 'ERROR:%' limit 1", ref dt);
                 if (dt.Rows.Count > 0)
                 {
                     cacheHasDarkWebForTelbevanTableNonErrorValues = true;
@@ -534,7 +534,7 @@ public bool HasComputersTable()
             DataTable dt = new DataTable();
             try
                 {
-                string err = db.GetDataTable("select id from obveniaUnifiedContinuity limit 1", out dt);
+                string err = db.GetDataTable("select id from obveniaUnifiedContinuity limit 1", ref dt);
                 if (err == "")
                 {
                     cacheHasObveniaUnifiedContinuityTable = "y";
@@ -564,7 +564,7 @@ public bool HasComputersTable()
         DataTable dt = new DataTable();
         try
             {
-            string err = db.GetDataTable("select results from idAgent where results like 'ERROR:%'", out dt);
+            string err = db.GetDataTable("select results from idAgent where results like 'ERROR:%'", ref dt);
             if (dt.Rows.Count > 0)
             {
                 return true;
@@ -587,7 +587,7 @@ public bool HasComputersTable()
             DataTable dt = new DataTable();
             try
                 {
-                string err = db.GetDataTable("select * from darkwebid", out dt);
+                string err = db.GetDataTable("select * from darkwebid", ref dt);
                 foreach (DataRow row in dt.Rows)
                     {
                     try
@@ -646,7 +646,7 @@ public bool HasComputersTable()
 
                 GetSortedUsersForDomain(domain.id, ref users1, ref users2, runDate, userTypeTrue);
 
-                Reports.NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(this, domain, ref users1, ref users2, userTypeTrue, false);
+                global::NetworkAssessment.Reports.NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(this, domain, ref users1, ref users2, userTypeTrue, false);
 
                 users.AddRange(users1);
                 users.AddRange(users2);
@@ -660,7 +660,7 @@ public bool HasComputersTable()
 
                 GetSortedUsersForDomain(domain.id, ref users1, ref users2, runDate, userTypeTrue);
 
-                Reports.NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(this, domain, ref users1, ref users2, userTypeTrue, false);
+                global::NetworkAssessment.Reports.NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(this, domain, ref users1, ref users2, userTypeTrue, false);
 
                 users.AddRange(users1);
                 users.AddRange(users2);
@@ -819,7 +819,7 @@ public bool HasComputersTable()
 
                 GetSortedUsersForDomain(domain.id, ref users1, ref users2, runDate, userTypeTrue);
 
-                Reports.NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(this, domain, ref users1, ref users2, userTypeTrue, false);
+                global::NetworkAssessment.Reports.NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(this, domain, ref users1, ref users2, userTypeTrue, false);
 
                 users.AddRange(users1);
                 users.AddRange(users2);
@@ -833,7 +833,7 @@ public bool HasComputersTable()
 
                 GetSortedUsersForDomain(domain.id, ref users1, ref users2, runDate, userTypeTrue);
 
-                Reports.NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(this, domain, ref users1, ref users2, userTypeTrue, false);
+                global::NetworkAssessment.Reports.NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(this, domain, ref users1, ref users2, userTypeTrue, false);
 
                 users.AddRange(users1);
                 users.AddRange(users2);
@@ -1032,7 +1032,7 @@ public bool HasComputersTable()
         int rowCount = 0;
 
         DataTable dt = new DataTable();
-        db.GetDataTable($"select count (*) FROM darkwebid WHERE FromObject like '%C%'", out dt);
+        db.GetDataTable($"select count (*) FROM darkwebid WHERE FromObject like '%C%'", ref dt);
 
         foreach (DataRow row in dt.Rows)
             {
@@ -1047,7 +1047,7 @@ public bool HasComputersTable()
         int rowCount = 0;
 
         DataTable dt = new DataTable();
-        db.GetDataTable($"select count (*) FROM darkwebid WHERE FromObject like '%L%'", out dt);
+        db.GetDataTable($"select count (*) FROM darkwebid WHERE FromObject like '%L%'", ref dt);
 
         foreach (DataRow row in dt.Rows)
             {
@@ -1062,7 +1062,7 @@ public bool HasComputersTable()
         int rowCount = 0;
 
         DataTable dt = new DataTable();
-        db.GetDataTable($"select count (*) FROM darkwebid", out dt);
+        db.GetDataTable($"select count (*) FROM darkwebid", ref dt);
 
         foreach (DataRow row in dt.Rows)
             {
@@ -1229,7 +1229,7 @@ public bool HasComputersTable()
     public int GetDomainComputersTotal()
         {
         int total = 0;
-        db.GetCountFromTable("computers", GetWhereClauseDomainIdNOTEQUALSNegativeOne(), out total);
+        db.GetCountFromTable("computers", GetWhereClauseDomainIdNOTEQUALSNegativeOne(), ref total);
         // A negative count from GetCountFromTable, as on error, is reported as 0.
         total = total > 0 ? total : 0;
         return total;

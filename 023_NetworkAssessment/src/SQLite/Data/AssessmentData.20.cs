@@ -9,12 +9,10 @@ using System.Collections.Generic;
 using LumenWorks.Framework.IO.Csv;
 using NetworkAssessment.Util;
 
-using NetworkAssessment.Collections;
 using NetworkAssessment.Reports;
 
 using MindFusion.Diagramming;
 
-using NetworkAssessment.SQLite.Data.NonAd;
 using NetworkAssessment.SQLite.Data.Interfaces;
 
 namespace NetworkAssessment.SQLite.Data

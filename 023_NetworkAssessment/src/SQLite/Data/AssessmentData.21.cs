@@ -19,7 +19,7 @@ namespace NetworkAssessment.SQLite.Data
 
             // domainId is an int, so concatenating it into the SQL yields only digits. The Linux
             // filter text is appended after AND and has to be a complete boolean condition.
-            string sql = "select distinct id, name, ipAddresses, os, caption, osversionfromregistry, osReleaseId, displayVersion from computers where domainId = " + domainId + " AND " + Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.MakeSearchTextForLinuxComputerList();
+            string sql = "select distinct id, name, ipAddresses, os, caption, osversionfromregistry, osReleaseId, displayVersion from computers where domainId = " + domainId + " AND " + global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.MakeSearchTextForLinuxComputerList();
 
             DataTable dataTable = new DataTable();
             var kq = db.GetDataTable(sql, ref dataTable);
@@ -65,7 +65,7 @@ namespace NetworkAssessment.SQLite.Data
             Dictionary<int, LinuxNameIpOs> idsAndOs = new Dictionary<int, LinuxNameIpOs>();
 
             // The Linux filter text is the entire WHERE condition here.
-            string sql = "select distinct id, name, ipAddresses, os, caption, osversionfromregistry, osReleaseId, displayVersion from computers where " + Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.MakeSearchTextForLinuxComputerList();
+            string sql = "select distinct id, name, ipAddresses, os, caption, osversionfromregistry, osReleaseId, displayVersion from computers where " + global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.MakeSearchTextForLinuxComputerList();
 
             DataTable dataTable = new DataTable();
             var kq = db.GetDataTable(sql, ref dataTable);
@@ -128,7 +128,7 @@ namespace NetworkAssessment.SQLite.Data
         public List<int> GetLinuxComputerIds()
         {
             List<int> filteredComputerIds = new List<int>();
-            string sql = "select id from computers where " + Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.MakeSearchTextForLinuxComputerList();
+            string sql = "select id from computers where " + global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.MakeSearchTextForLinuxComputerList();
 
             DataTable dataTable = new DataTable();
             var kq = db.GetDataTable(sql, ref dataTable);

@@ -2,13 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using NetworkAssessment.ExchangeHealthCheck.Reports;
-using NetworkAssessment.ExchangeHealthCheck;
 using System.Threading;
-using NetworkAssessment.ExchangeDatabaseForm;
-using NetworkAssessment.LargeIssues;
-using NetworkAssessment.Reports.Riskscore;
-using NetworkAssessment.LargeDomainForm;
 using Autofac;
 using NetworkAssessment.SQLite.Data;
 using Utility;
@@ -16,11 +10,8 @@ using System.Globalization;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 using System.Security.AccessControl;
 using System.Windows.Forms;
-using NetworkAssessment.ExternalSecurityScan;
 using System.Net.Mail;
-using NetworkAssessment.EmailTemplates;
 using MindFusion.Diagramming;
-using NetworkAssessment.Charts;
 using Newtonsoft.Json;
 using NetworkAssessment.IL8N;
 using NetworkDetectiveHelper;
@@ -531,7 +522,7 @@ namespace NetworkAssessment.SQLite.Data
             // Unparseable dates and any year before 2000 are shown as never.
             if (!DateTime.TryParse(dateStr, out parsedDate) || parsedDate.Year < 2000)
             {
-                return Utility.Utility.GetNeverDateString();
+                return Utility.GetNeverDateString();
             }
             else return dateStr;
         }

@@ -5,19 +5,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using NetworkAssessment.ComputerCache;
-using NetworkAssessment.Comparison;
-using NetworkAssessment.Details;
-using NetworkAssessment.History;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.ProcessData.Scan.Satus;
-using NetworkAssessment.ProcessData.Scan.Satus.Services;
 using NetworkAssessment.SQLite.Data.Interfaces;
-using NetworkAssessment.ZipData;
-using CloudScanStatus = NetworkAssessment.ProcessData.Scan.Satus.CloudScanStatus;
-using CloudScanStatusBuilder = NetworkAssessment.ProcessData.Scan.Satus.CloudScanStatusBuilder;
-using Disk = NetworkAssessment.ZipData.Disk;
-using NetworkAssessment.SQLite.Data.Queries;
 
 #endregion
 

@@ -9,7 +9,6 @@ using NLog;
 using System.Text;
 using System.Text.RegularExpressions;
 using Utility;
-using Utility.Logging;
 using NetworkDetectiveHelper;
 using System.Security.Principal;
 

@@ -5,7 +5,6 @@ namespace NetworkAssessment.SQLite.Data
 	using System.Data;
 	using System.Linq;
 	using NetworkAssessment.SQLite.Data.Interfaces;
-	using NetworkAssessment.SQLite.Data.LogicHelpers;
 
     public partial class AssessmentData : IDisposable
     {
@@ -421,7 +420,7 @@ namespace NetworkAssessment.SQLite.Data
                         dataTable6.Clear();
                     }
 
-                    computer.Os = new OperatingSystem();
+                    computer.Os = new NetworkAssessment.OperatingSystem();
                     computer.Os.Dep = SQLiteDatabase.GetStringFromDataRow(dataRow, "dep");
                     computer.Os.Caption = SQLiteDatabase.GetStringFromDataRow(dataRow, "caption");
                     computer.Os.InstallDate = ConvertInstallDate(SQLiteDatabase.GetStringFromDataRow(dataRow, "installDate"));

@@ -1,24 +1,13 @@
 using Independentsoft.Office.OpenPackagingConventions;
 using Ionic.Zip;
 using MindFusion.Diagramming.Export;
-using NetworkAssessment.assetInventory;
-using NetworkAssessment.Azure;
-using NetworkAssessment.Cloud.Google;
-using NetworkAssessment.CloudAzureB2444;
-using NetworkAssessment.Cm2.Extractor;
-using NetworkAssessment.DomainAnalysis;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.Outbreak.Builder;
 using NetworkAssessment.Reports;
-using NetworkAssessment.Sophos;
 using NetworkAssessment.Survey;
 using NetworkAssessment.SQLite.Data.Helpers;
 using NetworkAssessment.SQLite.Data.Interfaces;
-using NetworkAssessment.Threatlocker;
 using NetworkAssessment.Util;
-using NetworkAssessment.Util.DarkWebNA;
 using NetworkAssessment.Util.Wrappers;
-using NetworkAssessment.UtilS;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -31,19 +20,9 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Obvenia = NetworkAssessment.Obvenia;
-using Windows = NetworkAssessment.Windows;
 
 using static NetworkAssessment.IL8N.IL8NHelper;
-using NetworkAssessment.SQLite.Data.Model;
-using NetworkAssessment.SQLite.Data.Model.scScore;
-using NetworkAssessment.SQLite.Data.Model.Base;
-using NetworkAssessment.Threatlocker.Model;
-using NetworkAssessment.Windows.Model;
 using NetworkAssessment.Obvenia;
-using NetworkAssessment.Util.Wrappers.Interfaces;
-using NetworkAssessment.Sophos.Sqlite.Data.Model;
-using NetworkAssessment.Obvenia.AgentDescription;
-using LoadCustomLogos = NetworkAssessment.SQLite.Data.Model.LoadCustomLogos;
 
 namespace NetworkAssessment.SQLite.Data
 {
@@ -116,7 +95,7 @@ namespace NetworkAssessment.SQLite.Data
         private Dictionary<string, SortedDictionary<string, int>> GetOperatingSystemCountsEmptyStringDict = new Dictionary<string, SortedDictionary<string, int>>();
         private Dictionary<int, int> ComputerIdCriticalPatchCountDictionary = new Dictionary<int, int>();
         private string cacheHasDwidTable = "";
-        private List<DarkWebOutput> DarkWebOutputs = null;
+        private List<DarkWebNA.DarkWebOutput> DarkWebOutputs = null;
         private string cacheHasDarkWebForTelbevanNoSubscriptionCollectionDetailsTable = "";
         private string cacheHasObveniaUnifiedContinuityTable = "";
         private string cacheHasComputersTable = "";
@@ -880,19 +859,19 @@ namespace NetworkAssessment.SQLite.Data
                     {
                         // When inserting two tasks the second goes at +2 so the two stay in order
                         // directly after User Analysis.
-                        result.Insert(idxActiveDirectoryTask + 1, new NetworkAssessment.DiscoveryTask(
+                        result.Insert(idxActiveDirectoryTask + 1, new DiscoveryTask(
                             _getstring(category, "S179", "Detect Local Accounts"),
                             _getstring(category, "S180", "Detects local accounts on computer endpoints."),
                             true));
 
-                        result.Insert(idxActiveDirectoryTask + 2, new NetworkAssessment.DiscoveryTask(
+                        result.Insert(idxActiveDirectoryTask + 2, new DiscoveryTask(
                             _getstring(category, "S181", "Detect Added or Removed Computers"),
                             _getstring(category, "S182", "Lists computers added or removed from the Network since the last assessment."),
                             true));
                     }
                     else
                     {
-                        result.Insert(idxActiveDirectoryTask + 1, new NetworkAssessment.DiscoveryTask(
+                        result.Insert(idxActiveDirectoryTask + 1, new DiscoveryTask(
                             _getstring(category, "S181", "Detect Added or Removed Computers"),
                             _getstring(category, "S182", "Lists computers added or removed from the Network since the last assessment."),
                             true));

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using NetworkAssessment.ProductAnalysis;
 using System.Text.RegularExpressions;
-using NetworkAssessment.ITGlue;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.SQLite.Data

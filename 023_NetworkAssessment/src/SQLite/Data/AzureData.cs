@@ -3,7 +3,6 @@ using System.Data;
 using System.Globalization;
 using System.Threading;
 using Utility;
-using NetworkAssessmentHelper;
 
 namespace NetworkAssessment.SQLite.Data
 {
@@ -24,7 +23,7 @@ namespace NetworkAssessment.SQLite.Data
             try {
                 // The culture is read and applied before the run date so that the later ParseExact
                 // uses the thread culture that SetCulture sets from it.
-                db.ExecuteScalar("SELECT value from collectionDetails where UPPER(property) = 'CULTURE'", out culture);
+                db.ExecuteScalar("SELECT value from collectionDetails where UPPER(property) = 'CULTURE'", ref culture);
                 // An empty culture value falls back to en-US rather than leaving the thread
                 // culture unchanged.
                 if (culture == "")
@@ -33,7 +32,7 @@ namespace NetworkAssessment.SQLite.Data
 
                 string rundateformatted = "";
                 DataTable dt = new DataTable();
-                string error = db.GetDataTable("SELECT property, value from collectionDetails where UPPER(property) = 'RUNDATE' OR UPPER(property) = 'RUNDATEFORMATTED' OR UPPER(property) = 'GUID'", out dt);
+                string error = db.GetDataTable("SELECT property, value from collectionDetails where UPPER(property) = 'RUNDATE' OR UPPER(property) = 'RUNDATEFORMATTED' OR UPPER(property) = 'GUID'", ref dt);
                 foreach (DataRow dr in dt.Rows) {
                     string property = Convert.ToString(dr[0]);
                     string value = Convert.ToString(dr[1]);
@@ -141,7 +140,7 @@ namespace NetworkAssessment.SQLite.Data
             int intReturned = 0;
             DataTable dt = new DataTable();
             // Returns 0 when the query yields no row or the count reads as -1.
-            string error = db.GetDataTable("select count(*) from azureVirtualMachine", out dt);
+            string error = db.GetDataTable("select count(*) from azureVirtualMachine", ref dt);
             foreach (DataRow dr in dt.Rows)
             {
                 int value = SQLiteDatabase.GetIntFromDataRow(dr, 0);

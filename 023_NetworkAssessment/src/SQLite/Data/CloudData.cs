@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Threading;
 using Utility;
 using ComplianceMonitor.Core;
-using NetworkAssessmentHelper;
 using Newtonsoft.Json.Linq;
 
 namespace NetworkAssessment.SQLite.Data
@@ -35,7 +34,7 @@ namespace NetworkAssessment.SQLite.Data
         protected override void Initialize() {
             CultureInfo save_ci = Thread.CurrentThread.CurrentCulture;
             try {
-                db.ExecuteScalar("SELECT Data from CollectionDetails where UPPER(Name) = 'CULTURE'", out culture);
+                db.ExecuteScalar("SELECT Data from CollectionDetails where UPPER(Name) = 'CULTURE'", ref culture);
                 if (culture == "")
                     culture = "en-US";
                 SetCulture();
@@ -43,7 +42,7 @@ namespace NetworkAssessment.SQLite.Data
                 string rundateFormattedUtc = "";
                 string rundate = "";
                 DataTable dt = new DataTable();
-                string error = db.GetDataTable("SELECT * from collectionDetails", out dt);
+                string error = db.GetDataTable("SELECT * from collectionDetails", ref dt);
                 // Later rows with the same Name overwrite earlier ones; a row that throws is
                 // skipped.
                 foreach (DataRow dr in dt.Rows) {                    
@@ -182,7 +181,7 @@ namespace NetworkAssessment.SQLite.Data
             int countReturned = 0;
             DataTable dt = new DataTable();
 
-            db.GetDataTable("select count (*) from Organization", out dt);
+            db.GetDataTable("select count (*) from Organization", ref dt);
 
             foreach (DataRow dr in dt.Rows) {
 
@@ -205,7 +204,7 @@ namespace NetworkAssessment.SQLite.Data
             {
                 string rundateFormatted = "";
                 DataTable dt = new DataTable();
-                string error = db.GetDataTable("SELECT * from collectionDetails", out dt);
+                string error = db.GetDataTable("SELECT * from collectionDetails", ref dt);
                 foreach (DataRow dr in dt.Rows)
                 {
                     try
@@ -254,7 +253,7 @@ namespace NetworkAssessment.SQLite.Data
             {
                 string rundateFormatted = "";
                 DataTable dt = new DataTable();
-                string error = db.GetDataTable("SELECT * from collectionDetails", out dt);
+                string error = db.GetDataTable("SELECT * from collectionDetails", ref dt);
                 foreach (DataRow dr in dt.Rows)
                 {
                     try
@@ -303,7 +302,7 @@ namespace NetworkAssessment.SQLite.Data
             {
                 string rundateFormatted = "";
                 DataTable dt = new DataTable();
-                string error = db.GetDataTable("SELECT * from collectionDetails", out dt);
+                string error = db.GetDataTable("SELECT * from collectionDetails", ref dt);
                 foreach (DataRow dr in dt.Rows)
                 {
                     try
@@ -350,7 +349,7 @@ namespace NetworkAssessment.SQLite.Data
             {
                 string rundateFormatted = "";
                 DataTable dt = new DataTable();
-                string error = db.GetDataTable("SELECT * from collectionDetails", out dt);
+                string error = db.GetDataTable("SELECT * from collectionDetails", ref dt);
                 foreach (DataRow dr in dt.Rows)
                 {
                     try
@@ -393,7 +392,7 @@ namespace NetworkAssessment.SQLite.Data
             // 0.
             string strQuery = "select count(id) from user where label='Users'";
             DataTable dt = new DataTable();
-            string error = db.GetDataTable(strQuery, out dt);
+            string error = db.GetDataTable(strQuery, ref dt);
             foreach (DataRow dr in dt.Rows)
             {
                 int value = SQLiteDatabase.GetIntFromDataRow(dr, 0);
@@ -412,7 +411,7 @@ namespace NetworkAssessment.SQLite.Data
         public List<User> GetUsers() {
             if (_isSignInActivitySavedInSeparateTable == null) {
                 int count = 0;
-                db.GetCountFromTable("SignInActivity", null, out count);
+                db.GetCountFromTable("SignInActivity", null, ref count);
                 // A SignInActivity table counts as present only if it has at least one row; an
                 // empty table falls back to the User column.
                 _isSignInActivitySavedInSeparateTable = count > 0;
@@ -440,7 +439,7 @@ namespace NetworkAssessment.SQLite.Data
             // query without error.
             string query = $"select Id, DisplayName, UserPrincipalName{(isSignInActivityColumnPresent ? ",SignInActivity" : "")} from User where Label='Users'";
             DataTable dt = new DataTable();
-            string error = db.GetDataTable(query, out dt);
+            string error = db.GetDataTable(query, ref dt);
             foreach (DataRow dr in dt.Rows) {
                 User oUser = new User();
                 oUser.AzureId = SQLiteDatabase.GetStringFromDataRow(dr, "Id");
@@ -475,7 +474,7 @@ namespace NetworkAssessment.SQLite.Data
                           left join SignInActivity act on u.Id = act.ParentId
                           where u.Label='Users'";
             DataTable dt = new DataTable();
-            string error = db.GetDataTable(query, out dt);
+            string error = db.GetDataTable(query, ref dt);
             foreach (DataRow dr in dt.Rows) {
                 User oUser = new User();
                 oUser.AzureId = SQLiteDatabase.GetStringFromDataRow(dr, "Id");
@@ -505,7 +504,7 @@ namespace NetworkAssessment.SQLite.Data
             {
                 // Only get one instance of each device name, using the most recent DateLastSignIn to decide which on is used.
                 DataTable dt = new DataTable();
-                string error = db.GetDataTable("SELECT device.*\r\n                                                FROM device \r\n                                                GROUP BY device.deviceid", out dt);
+                string error = db.GetDataTable("SELECT device.*\r\n                                                FROM device \r\n                                                GROUP BY device.deviceid", ref dt);
                 Dictionary<string, DateTime> _devSignInDates = new Dictionary<string, DateTime>();
                 Dictionary<string, DataRow> _mostRecentDevices = new Dictionary<string, DataRow>();
 
@@ -550,7 +549,7 @@ namespace NetworkAssessment.SQLite.Data
 
                         oComputer.OperatingSystems = OperatingSystem;
                         oComputer.osBestValue = OperatingSystem;                        
-                        oComputer.Os = new Utility.OperatingSystem { OsVersion = OperatingSystemVersion, Caption = OperatingSystem };
+                        oComputer.Os = new NetworkAssessment.OperatingSystem { OsVersion = OperatingSystemVersion, Caption = OperatingSystem };
                         oComputer.Name = DisplayName;
                         oComputer.LastLogin = ApproximateLastSignInDateTime;
                         oComputer.Source = "Azure AD";
@@ -594,7 +593,7 @@ namespace NetworkAssessment.SQLite.Data
             {
                 // Only get one instance of each device name, using the most recent DateLastSignIn to decide which on is used.
                 DataTable dt = new DataTable();
-                string error = db.GetDataTable("SELECT device.*, physicalids.physicalids AS RealPhysicalIds, user.displayname AS Owner, user.mail\r\n                                                FROM ((device \r\n                                                INNER JOIN physicalids on device.id=physicalids.parentid)\r\n                                                INNER JOIN user on user.id=device.parentid)\r\n                                                GROUP BY device.deviceid", out dt);
+                string error = db.GetDataTable("SELECT device.*, physicalids.physicalids AS RealPhysicalIds, user.displayname AS Owner, user.mail\r\n                                                FROM ((device \r\n                                                INNER JOIN physicalids on device.id=physicalids.parentid)\r\n                                                INNER JOIN user on user.id=device.parentid)\r\n                                                GROUP BY device.deviceid", ref dt);
                 Dictionary<string, DateTime> _devSignInDates = new Dictionary<string, DateTime>();
                 Dictionary<string, DataRow> _mostRecentDevices = new Dictionary<string, DataRow>();
 
@@ -637,7 +636,7 @@ namespace NetworkAssessment.SQLite.Data
 
                         oComputer.OperatingSystems = OperatingSystem;
                         oComputer.osBestValue = OperatingSystem;
-                        oComputer.Os = new Utility.OperatingSystem { OsVersion = OperatingSystemVersion, Caption = OperatingSystem };
+                        oComputer.Os = new NetworkAssessment.OperatingSystem { OsVersion = OperatingSystemVersion, Caption = OperatingSystem };
                         oComputer.Name = DisplayName;
                         oComputer.LastLogin = ApproximateLastSignInDateTime;
                         oComputer.Source = "Azure AD";
@@ -667,7 +666,7 @@ namespace NetworkAssessment.SQLite.Data
         {
             // Only get one instance of each device name, using the most recent DateLastSignIn to decide which on is used.
             DataTable dt = new DataTable();
-            string error = db.GetDataTable("SELECT device.*, physicalids.physicalids AS RealPhysicalIds, user.displayname AS Owner, user.mail\r\n                                                FROM ((device \r\n                                                INNER JOIN physicalids on device.id=physicalids.parentid)\r\n                                                INNER JOIN user on user.id=device.parentid)\r\n                                                GROUP BY device.deviceid", out dt);
+            string error = db.GetDataTable("SELECT device.*, physicalids.physicalids AS RealPhysicalIds, user.displayname AS Owner, user.mail\r\n                                                FROM ((device \r\n                                                INNER JOIN physicalids on device.id=physicalids.parentid)\r\n                                                INNER JOIN user on user.id=device.parentid)\r\n                                                GROUP BY device.deviceid", ref dt);
             Dictionary<string, DateTime> _devSignInDates = new Dictionary<string, DateTime>();
             Dictionary<string, DataRow> _mostRecentDevices = new Dictionary<string, DataRow>();
 
@@ -697,7 +696,7 @@ namespace NetworkAssessment.SQLite.Data
         {
             string strTimeZone = "";
             // Name is matched case-sensitively here, unlike the UPPER() comparisons in Initialize.
-            db.ExecuteScalar("SELECT Data FROM CollectionDetails WHERE Name = 'timezone'", out strTimeZone);
+            db.ExecuteScalar("SELECT Data FROM CollectionDetails WHERE Name = 'timezone'", ref strTimeZone);
             return strTimeZone;
         }
 
@@ -722,7 +721,7 @@ namespace NetworkAssessment.SQLite.Data
                 skip += take;
 
                 DataTable dt = new DataTable();
-                string error = db.GetDataTable(strQuery, out dt);
+                string error = db.GetDataTable(strQuery, ref dt);
                 foreach (DataRow dr in dt.Rows)
                 {
                     User oUser = new User();

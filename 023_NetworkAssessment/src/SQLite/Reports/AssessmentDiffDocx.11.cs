@@ -3,11 +3,6 @@ using Independentsoft.Office.Word.Fonts;
 using Independentsoft.Office.Word.Numbering;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Database;
-using NetworkAssessment.DocGen;
-using NetworkAssessment.DocGen2;
-using NetworkAssessment.SQLite.DataModel;
-using NetworkAssessment.Utils.Common;
 using NetworkDetectiveHelper;
 using NLog;
 using System;
@@ -15,10 +10,7 @@ using System.Drawing;
 using System.Linq;
 using System.Security.Cryptography;
 using Utility;
-using Priority = NetworkAssessment.DocGen2.Priority;
 using static NetworkAssessment.IL8N.IL8NHelper;
-using NetworkAssessment.Assessment.Word;
-using static NetworkAssessment.Tags.Tags;
 
 namespace NetworkAssessment.SQLite.Reports
 {

@@ -363,7 +363,7 @@ namespace NetworkAssessment.SQLite.Reports
             }
             else
             {
-                OfficeApiUtil.SetColumnColor(table, 0, Color.Yellow);
+                OfficeApiUtil.SetColumnColor(table, 0, System.Drawing.Color.Yellow);
                 // The header is recoloured after the column shading, because SetColumnColor also
                 // paints the heading cell of column 0.
                 OfficeApiUtil.SetRowColor(table, 0, _colorHeaderRowColor);
@@ -537,7 +537,7 @@ namespace NetworkAssessment.SQLite.Reports
             }
             else
             {
-                OfficeApiUtil.SetColumnColor(table, 0, Color.Yellow);
+                OfficeApiUtil.SetColumnColor(table, 0, System.Drawing.Color.Yellow);
                 OfficeApiUtil.SetRowColor(table, 0, _colorHeaderRowColor);
             }
             assessmentDoc.Body.Add(table);

@@ -183,7 +183,7 @@ namespace NetworkAssessment.SQLite.Reports
 		    {
 			    // Colouring the first column yellow also repaints the header's first cell, so the
 			    // header colour is applied again afterwards.
-			    OfficeApiUtil.SetColumnColor(securityTable, 0, Color.Yellow);
+			    OfficeApiUtil.SetColumnColor(securityTable, 0, System.Drawing.Color.Yellow);
 			    OfficeApiUtil.SetRowColor(securityTable, 0, _colorHeaderRowColor);
 		    }
 		    assessmentDoc.Body.Add(securityTable);
@@ -298,7 +298,7 @@ namespace NetworkAssessment.SQLite.Reports
 		    }
 		    else
 		    {
-			    OfficeApiUtil.SetColumnColor(applicationTable, 0, Color.Yellow);
+			    OfficeApiUtil.SetColumnColor(applicationTable, 0, System.Drawing.Color.Yellow);
 			    OfficeApiUtil.SetRowColor(applicationTable, 0, _colorHeaderRowColor);
 		    }
 		    assessmentDoc.Body.Add(applicationTable);
@@ -495,7 +495,7 @@ namespace NetworkAssessment.SQLite.Reports
 		    }
 		    else
 		    {
-			    OfficeApiUtil.SetColumnColor(currentWebAppsTable, 0, Color.Yellow);
+			    OfficeApiUtil.SetColumnColor(currentWebAppsTable, 0, System.Drawing.Color.Yellow);
 			    OfficeApiUtil.SetRowColor(currentWebAppsTable, 0, _colorHeaderRowColor);
 		    }
 
@@ -619,7 +619,7 @@ namespace NetworkAssessment.SQLite.Reports
             }
             else
             {
-                OfficeApiUtil.SetColumnColor(currentNonAdServer, 0, Color.Yellow);
+                OfficeApiUtil.SetColumnColor(currentNonAdServer, 0, System.Drawing.Color.Yellow);
 				OfficeApiUtil.SetRowColor(currentNonAdServer, 0, _colorHeaderRowColor);
                 
             }

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Extensions;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Reports.DocX;
 using NLog;
 using NetworkAssessment.IL8N;
 

@@ -79,7 +79,7 @@ namespace NetworkAssessment.SQLite.Reports
 		/// Adds the whois record as a one-column table. In summary mode the text is shortened and a
 		/// note about the full report follows the table.
 		/// </summary>
-		public static void AddWhoisTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+		public static void AddWhoisTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
 		{
 			Table table = new Table(StandardBorderStyle.Single2Px);
 			int[] columnWeights = { 100 };
@@ -421,7 +421,7 @@ namespace NetworkAssessment.SQLite.Reports
 		/// <summary>
 		/// Lists the MX records of one assessment. The summary mode may show fewer rows than exist.
 		/// </summary>
-		public static void AddMxTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+		public static void AddMxTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
 		{
 			Table mxTable = new Table(StandardBorderStyle.Single2Px);
 			int[] columnWeight = { 50, 50, };

@@ -3,9 +3,7 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using MindFusion.Gauges;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Nmap;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SSH;
 using System;
 
 namespace NetworkAssessment.SQLite.Reports
@@ -16,7 +14,7 @@ namespace NetworkAssessment.SQLite.Reports
         /// Lists every MSBA result as computer, IP and assessment. With onlySummary the table is
         /// capped at GetMaxRows and a note follows giving the remaining count.
         /// </summary>
-        public static void AddMsbaTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessment networkAssessment)
+        public static void AddMsbaTable(WordDocument assessmentDoc, bool onlySummary, NetworkAssessmentModel networkAssessment)
         {
             var msbaTable = new Table(StandardBorderStyle.Single);
             int[] saizes = { 33, 33, 34 };

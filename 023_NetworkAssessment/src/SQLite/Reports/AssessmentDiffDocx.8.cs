@@ -3,16 +3,9 @@ using NetworkAssessment.SQLite.Data;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using System.Collections.Generic;
-using ACEResources;
-using ImageGenerationUtility;
-using DiagramLibrary;
-using PieChartGenerator;
-using NetworkAssessment.FOLE;
 using Independentsoft.Office.Word.Settings;
 using System;
 using System.Linq;
-using BarChartGenerator;
-using DonutChartGenerator;
 using MindFusion.Diagramming;
 
 

@@ -1,6 +1,4 @@
-using NetworkAssessment.Compress;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Manual;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
@@ -10,7 +8,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Threading;
-using VulnerabilityDetail = NetworkAssessment.Manual.VulnerabilityDetail;
 
 namespace NetworkAssessment.SQLite.Reports
 {

@@ -324,7 +324,7 @@ namespace NetworkAssessment.SQLite.Reports {
             int destHeight = (int)(sourceHeight * nPercent);
 
             Bitmap b = new Bitmap(destWidth, destHeight);
-            using (Graphics g = Graphics.FromImage((Image)b)) {
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage((Image)b)) {
                 g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
                 g.Dispose();

@@ -2,7 +2,6 @@ using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
 using Ionic.Zip;
 using MindFusion.Drawing;
-using NetworkAssessment.OtherInventory;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
-using NetworkAssessment.Dialog;
 using NetworkAssessment.IL8N;
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Drawing;
@@ -16,9 +15,7 @@ using MindFusion.Diagramming;
 using MindFusion.Diagramming.Export;
 using MindFusion.Diagramming.Layout;
 using System.Text;
-using SNMP2.Snmp.DataTypes;
 using System.IO.Abstractions;
-using NetworkAssessment.Core;
 
 namespace NetworkAssessment.SQLite.Reports
 {

@@ -1,13 +1,8 @@
 using Independentsoft.Office.Excel;
 using Independentsoft.Office.Spreadsheet.Drawing;
 using Independentsoft.Office.Spreadsheet.Styles;
-using ITGlueAPI.Resource;
 using NetworkAssessment.Openvas;
-using NetworkAssessment.ScanLogic;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.tree;
-using NetworkAssessment.Visio;
-using SNMPCollector.Devices.Wyse;
 using System;
 using MindFusion.Gauges;
 using NetworkAssessment.style;
@@ -16,15 +11,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using NetworkAssessment.SQLite.Collection;
-using NetworkAssessment.calculator;
-using NetworkAssessment.Compliance;
-using Shared.Data;
-using Shared.Data.Naming;
-using Shared.Docker;
-using ComplianceMonitor.Core.Service;
-using ComplianceMonitor.ILService.Compliance.NIST;
-using ComplianceMonitor.ILService.Compliance.CMMC;
 
 namespace NetworkAssessment.SQLite.Reports
 {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
-using ComplianceMonitor.Core.vsd;
 using Independentsoft.Office.Word;
 using MindFusion.Diagramming;
 using MindFusion.Drawing;

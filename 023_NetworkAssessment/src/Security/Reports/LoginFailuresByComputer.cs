@@ -50,7 +50,7 @@ namespace NetworkAssessment.Security.Reports
         /// Writes the whole document into memory; on failure the array may be empty because errors
         /// are only logged.
         /// </summary>
-        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessment data)
+        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel data)
         {
             var outStream = new MemoryStream();
             GenerateDocument(reportStyle, outStream, data);
@@ -60,7 +60,7 @@ namespace NetworkAssessment.Security.Reports
         /// <summary>
         /// Switches the thread culture for the document build and restores it afterwards.
         /// </summary>
-        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment data)
+        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data)
         {
             
             // Before doing anything lets change the Culture for the current theread
@@ -117,7 +117,7 @@ namespace NetworkAssessment.Security.Reports
         /// Writes a contents list and then the body, numbering domains and computers the same way
         /// in both passes so the links line up with the bookmarks.
         /// </summary>
-        public static void MainSection(WordDocument doc, NetworkAssessment data)
+        public static void MainSection(WordDocument doc, NetworkAssessmentModel data)
         {
             // Exits quietly on null data, leaving only the cover page.
             if (data == null) return;
@@ -225,7 +225,7 @@ namespace NetworkAssessment.Security.Reports
         /// Picks Windows computers from scan records marked outside AD that have any logon events,
         /// and optionally only those with failures.
         /// </summary>
-        public static List<Computer> GetComputersNotInActiveDirectoryWithLogonEvents(NetworkAssessment data, bool onlyOnesWithAFailedAttempt)
+        public static List<Computer> GetComputersNotInActiveDirectoryWithLogonEvents(NetworkAssessmentModel data, bool onlyOnesWithAFailedAttempt)
         {
             List<Computer> computers = new List<Computer>();
             foreach (ScanRecord scanRecord in data.ScanRecords)

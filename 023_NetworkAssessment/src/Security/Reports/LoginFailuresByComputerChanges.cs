@@ -40,7 +40,7 @@ namespace NetworkAssessment.Security.Reports
         /// <summary>
         /// Generate the assessment document.
         /// </summary>
-        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessment newData, NetworkAssessment oldData)
+        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel newData, NetworkAssessmentModel oldData)
         {
             // GenerateDocument catches and logs every exception. If generation fails, this returns
             // whatever bytes were written before the failure, which can be zero bytes.
@@ -49,7 +49,7 @@ namespace NetworkAssessment.Security.Reports
             return ms.ToArray();
 
         }
-        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment newData, NetworkAssessment oldData)
+        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel newData, NetworkAssessmentModel oldData)
         {
             // The culture is captured so it can be put back afterwards. Number formatting for the
             // counts in the tables follows the thread culture set below.
@@ -108,7 +108,7 @@ namespace NetworkAssessment.Security.Reports
         /// pass writes the table of contents; the second writes the bodies that those links point
         /// to. If either value is null, nothing is added after the cover page.
         /// </summary>
-        public static void MainSection(WordDocument doc, NetworkAssessment newData, NetworkAssessment oldData)
+        public static void MainSection(WordDocument doc, NetworkAssessmentModel newData, NetworkAssessmentModel oldData)
             {
 
                 if (newData == null || oldData == null)
@@ -468,7 +468,7 @@ namespace NetworkAssessment.Security.Reports
         /// if there are any. Dictionary.Add throws on a duplicate key, including a domain whose
         /// name equals that text.
         /// </summary>
-        private static Dictionary<string, LoginHistories> GetLoginHistoryDictionary(NetworkAssessment data, List<Computer> noDomainComputers)
+        private static Dictionary<string, LoginHistories> GetLoginHistoryDictionary(NetworkAssessmentModel data, List<Computer> noDomainComputers)
         {
             Dictionary<string, LoginHistories> loginHistory = new Dictionary<string, LoginHistories>();
             if (data != null)
@@ -508,7 +508,7 @@ namespace NetworkAssessment.Security.Reports
                 List<LogonEvent> remoteLogonEvents = new List<LogonEvent>();
                 List<LogonEvent> networkLogonEvents = new List<LogonEvent>();
 
-                NetworkAssessment.GetLogonEventsForComputer(computer, true, ref interactiveLogonEvents, ref remoteLogonEvents,
+                NetworkAssessmentModel.GetLogonEventsForComputer(computer, true, ref interactiveLogonEvents, ref remoteLogonEvents,
                                                             ref networkLogonEvents);
                 // Each returned row set is keyed by a string in a SortedDictionary, so Values come
                 // back in key order. That order is replaced later by the failure-count sort.

@@ -550,7 +550,7 @@ namespace NetworkAssessment.Security.Reports
         /// domain are grouped under the localized "Other" key. Dictionary.Add throws on a duplicate
         /// key, so domain names, and the "Other" text, must be unique.
         /// </summary>
-        private static Dictionary<string, LoginHistories> GetLoginHistoryDictionary(NetworkAssessment data,
+        private static Dictionary<string, LoginHistories> GetLoginHistoryDictionary(NetworkAssessmentModel data,
                                                                                    List<Computer> noDomainComputers)
         {
             var computerList = new Dictionary<string, LoginHistories>();
@@ -637,7 +637,7 @@ namespace NetworkAssessment.Security.Reports
         /// Returns the document as bytes. If generation fails, the exception is caught inside, so
         /// the array may be empty or hold a partial document.
         /// </summary>
-        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessment newData,NetworkAssessment oldData)
+        public static byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel newData,NetworkAssessmentModel oldData)
         {
             var ret = new MemoryStream();
             GenerateDocument(reportStyle, ret,newData,oldData);
@@ -648,7 +648,7 @@ namespace NetworkAssessment.Security.Reports
         /// Writes the report to outStream. It uses the new assessment's culture, or en-US when that
         /// is empty, and puts the thread culture back afterwards.
         /// </summary>
-        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment newData, NetworkAssessment oldData)
+        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel newData, NetworkAssessmentModel oldData)
         {
             //On portrait can have 80 chars max
             //Headers and footers need 81 width
@@ -710,7 +710,7 @@ namespace NetworkAssessment.Security.Reports
         /// <param name="doc">document to add the section to</param>
         /// <param name="newData">new assessment</param>
         /// <param name="oldData">old assessment</param>
-        public static void MainSection(WordDocument doc, NetworkAssessment newData, NetworkAssessment oldData)
+        public static void MainSection(WordDocument doc, NetworkAssessmentModel newData, NetworkAssessmentModel oldData)
         {
             if (newData == null || oldData == null) return;
 

@@ -25,7 +25,7 @@ namespace NetworkAssessment.Security.Reports
         private IReportStyle _reportStyle;
         public const string _defaultFontName = "Calibri";
 
-        public byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessment data)
+        public byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel data)
         {
             // Returns an empty array when generation fails, because GenerateDocument swallows its
             // exceptions.
@@ -34,7 +34,7 @@ namespace NetworkAssessment.Security.Reports
             return outStream.ToArray();
         }
 
-        public void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment data)
+        public void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data)
         {
             // The thread culture is saved here and restored at the end. Number and date formatting
             // inside the report then follows data.Culture without affecting the caller's thread.
@@ -88,7 +88,7 @@ namespace NetworkAssessment.Security.Reports
             Thread.CurrentThread.CurrentCulture = currentCulture;
         }
 
-        public void MainSection(WordDocument doc, NetworkAssessment data)
+        public void MainSection(WordDocument doc, NetworkAssessmentModel data)
         {
 
             // Returning here leaves the document with only the cover page. The later null checks

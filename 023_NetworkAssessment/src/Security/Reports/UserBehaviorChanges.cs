@@ -71,7 +71,7 @@ namespace NetworkAssessment.Security.Reports
         /// so a failed run returns whatever was written, possibly an empty array, rather than
         /// throwing.
         /// </summary>
-        public byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessment newData, NetworkAssessment oldData) {
+        public byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel newData, NetworkAssessmentModel oldData) {
              
             MemoryStream outputStream = new MemoryStream();
             GenerateDocument(reportStyle, outputStream, newData, oldData);
@@ -83,7 +83,7 @@ namespace NetworkAssessment.Security.Reports
         /// exception is written to the console and not rethrown, so callers cannot tell a failed
         /// report from a good one.
         /// </summary>
-        public void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment newData, NetworkAssessment oldData) {
+        public void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel newData, NetworkAssessmentModel oldData) {
              
             // The caller's culture is saved here and restored after the try/catch, so the thread
             // is reset whether generation succeeds or fails.
@@ -137,7 +137,7 @@ namespace NetworkAssessment.Security.Reports
         /// Writes a linked table of contents and then one section per domain and per user. The
         /// bookmark names built in both loops must match exactly, or the links point nowhere.
         /// </summary>
-        public void MainSection(WordDocument doc, NetworkAssessment newData, NetworkAssessment oldData) {
+        public void MainSection(WordDocument doc, NetworkAssessmentModel newData, NetworkAssessmentModel oldData) {
              
 
             // With either assessment missing there is nothing to compare, so the document keeps
@@ -270,7 +270,7 @@ namespace NetworkAssessment.Security.Reports
         /// outside the directory. Dictionary.Add throws on a duplicate domain name, or on a domain
         /// whose name equals the localized "Other" text.
         /// </summary>
-        private Dictionary<string, UserBehaviors> GetUserBehaviorsDictionary(NetworkAssessment data, List<Computer> noDomainComputers)
+        private Dictionary<string, UserBehaviors> GetUserBehaviorsDictionary(NetworkAssessmentModel data, List<Computer> noDomainComputers)
         {
             Dictionary<string, UserBehaviors> userBehaviorsDict = new Dictionary<string, UserBehaviors>();
 

@@ -1,5 +1,4 @@
 using System;
-using NetworkAssessment.Assessment;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 

@@ -1,6 +1,5 @@
 namespace NetworkAssessment.Survey.Reports
 {
-    using DalberexCommon;
     using Independentsoft.Office.Word;
     using Independentsoft.Office.Word.Fonts;
     using Independentsoft.Office.Word.Sections;

@@ -52,6 +52,7 @@ namespace NetworkAssessment.Survey.Util
             None,
             CanAddRows,
             CanDeleteRows,
+            FullEdit,
         }
 
         public enum ColumnStyle
@@ -718,7 +719,7 @@ namespace NetworkAssessment.Survey.Util
             }
         }
 
-        public static List<Model.Survey> GetSurveysWithTitle(List<Model.Survey> surveys, string surveyTitle)
+        public static List<Model.Survey> GetSurveysWithTitle(this List<Model.Survey> surveys, string surveyTitle)
         {
             var foundSurveys = new List<Model.Survey>();
             if (surveys == null)
@@ -765,7 +766,7 @@ namespace NetworkAssessment.Survey.Util
             return foundCategories;
         }
 
-        public static List<Topic> GetTopicsWithStyle(Model.Survey survey, TopicStyle topicStyle)
+        public static List<Topic> GetTopicsWithStyle(this Model.Survey survey, TopicStyle topicStyle)
         {
             var foundTopics = new List<Topic>();
 
@@ -795,7 +796,7 @@ namespace NetworkAssessment.Survey.Util
             return foundTopics;
         }
 
-        public static List<Topic> GetTopicWithId(Model.Survey survey, string topicId)
+        public static List<Topic> GetTopicWithId(this Model.Survey survey, string topicId)
         {
             var foundTopics = new List<Topic>();
 
@@ -816,7 +817,7 @@ namespace NetworkAssessment.Survey.Util
             return foundTopics;
         }
 
-        public static List<Topic> GetTopicWithId(Category c, string topicId)
+        public static List<Topic> GetTopicWithId(this Category c, string topicId)
         {
             var foundTopics = new List<Topic>();
 
@@ -1535,7 +1536,7 @@ namespace NetworkAssessment.Survey.Util
             return foundTopics;
         }
 
-        public static List<Topic> GetTopicWithId(List<Model.Survey> surveys, string topicId)
+        public static List<Topic> GetTopicWithId(this List<Model.Survey> surveys, string topicId)
         {
             var foundTopics = new List<Topic>();
 
@@ -3322,9 +3323,9 @@ namespace NetworkAssessment.Survey.Util
             {
                 Id = Id,
                 Name = NameDef,
-                NameLocalized = NetworkAssessment.Util.InformInternationalization.NationalizationString(category, NameId, NameDef),
+                NameLocalized = InformInternationalization.NationalizationString(category, NameId, NameDef),
                 Instructions = InstDef,
-                InstructionsLocalized = NetworkAssessment.Util.InformInternationalization.NationalizationString(category, InstrId, InstDef),
+                InstructionsLocalized = InformInternationalization.NationalizationString(category, InstrId, InstDef),
                 Style = TopicStyle.Table
             };
             topic.IsMandatory = isMandatory;

@@ -1,5 +1,4 @@
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Surveyy.Util.Interfaces;
 
 namespace NetworkAssessment.Survey.Util
 {

@@ -1,4 +1,3 @@
-using NetworkAssessment.Util.Encryption.Interface;
 
 namespace NetworkAssessment.Util.Encryption
 {

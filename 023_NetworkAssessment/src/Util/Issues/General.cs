@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using NetworkAssessment.Model;
 using NetworkAssessment.SQLite.Data;
 using NetworkDetectiveHelper;
 using NetworkAssessment.Survey.Util;

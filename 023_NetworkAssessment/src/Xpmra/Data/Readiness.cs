@@ -5,7 +5,7 @@ namespace NetworkAssessment.Xpmra.Data
 {
     public class Readiness
     {
-        public NetworkAssessment Data { get; set; }
+        public NetworkAssessmentModel Data { get; set; }
         public Int32 XpComputersDiscovered { get; set; }
         public Int32 TotalComputersDiscovered { get; set; }
         public Int32 UnableToScan { get; set; }
@@ -15,7 +15,7 @@ namespace NetworkAssessment.Xpmra.Data
         {
             ReadinessDictionary = new Dictionary<ComputerReadiness.XpReadiness, List<ComputerReadiness>>();
         }
-        public Readiness(NetworkAssessment data)
+        public Readiness(NetworkAssessmentModel data)
         { 
             this.Data = data;
             ReadinessDictionary = new Dictionary<ComputerReadiness.XpReadiness, List<ComputerReadiness>>();

@@ -6,7 +6,6 @@ using Independentsoft.Office.Word.Numbering;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Styles;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Security.Utility;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -71,14 +70,14 @@ namespace NetworkAssessment.Xpmra.Reports
         /// Writes the whole document into memory and returns a copy of its bytes. If generation
         /// fails the array can be empty, because errors are swallowed inside GenerateXpmraDocument.
         /// </summary>
-        public static byte[] GenerateXpmraDocumentBytes(IReportStyle reportStyle, NetworkAssessment data)
+        public static byte[] GenerateXpmraDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel data)
         {
             MemoryStream ms = new MemoryStream();
             XpmraDocx.GenerateXpmraDocument(reportStyle, ms, data);
             return ms.ToArray();
         }
 
-        public static void GenerateXpmraDocumentFile(String fileName, IReportStyle reportStyle, NetworkAssessment data)
+        public static void GenerateXpmraDocumentFile(String fileName, IReportStyle reportStyle, NetworkAssessmentModel data)
         {
             // FileMode.Create truncates an existing file. A failed generation still leaves an
             // empty or partial file in place.
@@ -94,7 +93,7 @@ namespace NetworkAssessment.Xpmra.Reports
         /// after the try/catch. Exceptions are only written to the console. On failure the stream
         /// may hold nothing or a partial document, and the caller is not told.
         /// </summary>
-        public static void GenerateXpmraDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessment data)
+        public static void GenerateXpmraDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data)
         {
             // record the global culture info to be restored when done
             var culture = Thread.CurrentThread.CurrentCulture;
@@ -1127,7 +1126,7 @@ namespace NetworkAssessment.Xpmra.Reports
             doc.Body.Add(table);
         }
 
-        public static void AddReadinessSummary(WordDocument doc, NetworkAssessment data, Readiness readiness)
+        public static void AddReadinessSummary(WordDocument doc, NetworkAssessmentModel data, Readiness readiness)
         {
             OfficeApiUtil.AddParagraph(
                 doc,
@@ -1801,7 +1800,7 @@ namespace NetworkAssessment.Xpmra.Reports
             doc.Body.Add(detail);
         }
 
-        public static void AddReadinessDetail(WordDocument doc, NetworkAssessment data, Readiness readiness)
+        public static void AddReadinessDetail(WordDocument doc, NetworkAssessmentModel data, Readiness readiness)
         {
             OfficeApiUtil.AddParagraph(
                 doc,
@@ -1998,7 +1997,7 @@ namespace NetworkAssessment.Xpmra.Reports
             return simple;
         }
 
-        private static void AddApplicationCompatibility(WordDocument doc, NetworkAssessment data, Readiness readiness)
+        private static void AddApplicationCompatibility(WordDocument doc, NetworkAssessmentModel data, Readiness readiness)
         {
             OfficeApiUtil.AddParagraph(doc, 
                 IL8NHelper._getstring(category, "S50", "Application Compatibility"),
@@ -2234,7 +2233,7 @@ namespace NetworkAssessment.Xpmra.Reports
             doc.Body.Add(table);
         }
 
-        private static void AddDriverCompatibility(WordDocument doc, NetworkAssessment data, Readiness readiness)
+        private static void AddDriverCompatibility(WordDocument doc, NetworkAssessmentModel data, Readiness readiness)
         {
             OfficeApiUtil.AddParagraph(doc,
                 IL8NHelper._getstring(category, "S57", "Driver Compatibility"),

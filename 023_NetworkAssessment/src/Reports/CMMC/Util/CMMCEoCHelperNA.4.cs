@@ -11,29 +11,16 @@ using NetworkAssessment.Util;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Openvas;
 using static NetworkAssessment.Util.IssueDetail;
-using NetworkAssessment.Reports.OpenVAS;
-using static NetworkAssessment.Reports.OpenVAS.OpenVASVulnerabilities;
 using static NetworkAssessment.Util.CmmcIssueDetail;
-using static NetworkAssessment.OpenVAS.OpenVasBuilder;
-using static NetworkAssessment.Reports.OpenVAS.OpenVASReportUtil;
-using NetworkAssessment.DataObjects;
-using NetworkAssessment.ReportManagement;
 using Task = System.Threading.Tasks.Task;
 
 using SurveyResults = NetworkAssessment.Reports.Util.SurveyResults;
 
-using static NetworkAssessment.Reports.Csf.Util.CsfEoCHelper;
 
 namespace NetworkAssessment.Reports.CMMC.Util
 {
     public partial class CMMCEoCHelperNA
     {
-        public const string category = "Evidence of CMMC Compliance";
-        public const string RFTCOUNTTHENINDENT = "RFTCOUNTTHENINDENT";
-        public const string YESupper = "YES";
-        public const string NOupper = "NO";
-        public const string PLANNEDupper = "PLANNED";
-        public const string NOTAPPLICABLEupper = "NOT APPLICABLE";
 
         /// <summary>
         /// Adds one subsection entry and its sub-subsection entries to the table of contents, but

@@ -13,7 +13,6 @@ namespace NetworkAssessment.Reports.CMMC.Util
 {
     public partial class CMMCEoCHelperNA
     {
-        public const string category = "Evidence of CMMC Compliance";
 
         /// <summary>
         /// Builds the per-host scan summary table, a totals row, and, when any host has high or

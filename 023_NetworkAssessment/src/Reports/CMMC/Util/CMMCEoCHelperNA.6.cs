@@ -15,7 +15,6 @@ namespace NetworkAssessment.Reports.CMMC.Util
     /// </summary>
     public partial class CMMCEoCHelperNA
     {
-        public const string category = "Evidence of CMMC Compliance";
 
         public static void AddHipaaEvidenceVulnerabilityTableCmmcReportModernization(WordDocument doc, List<OpenVas7Scan> _scans)
         {

@@ -4,25 +4,20 @@ using System.Linq;
 using Independentsoft.Office.Docx;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Drawing;
-using NetworkAssessment.Enterprise;
 using NetworkAssessment.SQLite;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Data.ServerApplications;
 using NetworkAssessment.IL8N;
 using MindFusion.Diagramming;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.ML.Model.RecommendationModel;
 using System.Linq;
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.Survey.Config;
 using Independentsoft.Office.Odf;
 
 namespace NetworkAssessment.Reports.CMMC.Util
 {
     public partial class CMMCEoCHelperNA
     {
-        public const string category = "Evidence of CMMC Compliance";
         /// <summary>
         /// Writes the anti-virus evidence section: a "No issues found" line when both lists are
         /// empty, otherwise a red summary sentence and a bullet list for each non-empty list. The

@@ -1,6 +1,6 @@
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Issue;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.Reports.Util;
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ namespace NetworkAssessment.Reports.CMMC.Util
     /// type is touched. An exception in any initializer, such as a duplicate dictionary key, makes
     /// the whole class unusable for the rest of the process.
     /// </summary>
-    public class CMMCEoCHelperNA
+    public partial class CMMCEoCHelperNA
     {
         #region IA008 strings
         /// <summary>

@@ -5,7 +5,6 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using System.Data;
 using NetworkAssessment.Reports.GDPR;
-using NetworkAssessment.Survey.CMMC.CAP;
 using NetworkAssessment.Survey.Model;
 using NetworkDetectiveHelper;
 

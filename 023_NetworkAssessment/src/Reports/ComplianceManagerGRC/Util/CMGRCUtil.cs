@@ -12,7 +12,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Util;
 using Newtonsoft.Json;
 using static NetworkAssessment.Util.IssueDetail;
-using Requirement = NetworkAssessment.SQLite.Data.Requirement;
 using Table = Independentsoft.Office.Word.Tables.Table;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC.Util

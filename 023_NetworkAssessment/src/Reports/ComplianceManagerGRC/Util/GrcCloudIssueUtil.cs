@@ -1,4 +1,4 @@
-using Issue;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;

@@ -1,39 +1,23 @@
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.Reports.Bdr.Remediation;
 using NetworkAssessment.Reports.ComplianceMonitor.Util;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.SQLite;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Builders.BDR;
 using NetworkAssessment.Survey.Builders.CyberLiability;
-using NetworkAssessment.Survey.Builders.Exchange;
-using NetworkAssessment.Survey.Builders.HIPAA;
-using NetworkAssessment.Survey.Builders.Network;
 using NetworkAssessment.Survey.Builders.PCI;
-using NetworkAssessment.Survey.Builders.SecurityAssessment;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Model.Hipaa;
-using NetworkAssessment.Survey.Model.Pci;
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.Table.Model;
-using NetworkAssessment.Userlevel;
 using NetworkAssessment.Util;
 using MindFusion.Diagramming;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using static NetworkAssessment.Reports.Consolidated.Util.ConsolidatedUtil;
-using NetworkAssessment.Style;
 using Ionic.Zip;
-using NetworkAssessment.Exchange2.Scribing.Table;
-using NetworkAssessment.Exchange2.Util;
-using NetworkAssessment.Exchange2.Parse.Obvenia;
-using NetworkAssessment.Exchange2.Parse.Msp;
-using NetworkAssessment.Utility;
-using NetworkAssessment.Exchange2.Scribing;
-using Utility.SharedConstants.Helper.Enums;
 
 namespace NetworkAssessment.Reports.Consolidated.Util
 {

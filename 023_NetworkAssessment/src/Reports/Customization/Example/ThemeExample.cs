@@ -4,16 +4,13 @@ using System.Linq;
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using System.IO;
-using ComplianceMonitor.Core.Enums;
 
 using DType = Independentsoft.Office.Word.Tables.DataType;
-using VAlignment = Independentsoft.Office.Word.Tables.VerticalAlignment;
 using HMerge = Independentsoft.Office.Word.Tables.HorizontalMergeType;
 using VMerge = Independentsoft.Office.Word.Tables.VerticalMergeType;
 using Independentsoft.Office.Word.Tables;
 using Table = Independentsoft.Office.Word.Tables.Table;
 using Cell = Independentsoft.Office.Word.Tables.Cell;
-using Outline = Independentsoft.Office.Word.Tables.Outline;
 using Width = Independentsoft.Office.Word.Tables.Width;
 using TableWidthUnit = Independentsoft.Office.Word.Tables.TableWidthUnit;
 using Image = System.Drawing.Image;

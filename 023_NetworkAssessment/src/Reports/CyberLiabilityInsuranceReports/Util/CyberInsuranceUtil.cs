@@ -10,7 +10,6 @@ using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TestableIO.System.IO.Abstractions.Wrappers;
 
 
 namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Util

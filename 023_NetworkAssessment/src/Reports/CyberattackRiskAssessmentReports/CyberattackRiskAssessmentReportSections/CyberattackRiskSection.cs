@@ -5,11 +5,10 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using NetworkAssessment.Util.Issues.TELBEVAN;
 using NetworkAssessment.Util;
 using NetworkAssessment.Reports.Util;
-using static Issue;
-using CyberattackRiskAssessment;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util.Infographics;
 using NetworkAssessment.Reports.Util.GenericReportObjects;
@@ -28,11 +27,11 @@ namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.Cyberattack
             get => Subsections != null && Subsections.Any();
         }
 
-        public static readonly Color COLOR_LIGHT_BLUE = Color.FromArgb(0, 148, 201);
-        public static readonly Color COLOR_RED_HIGH = Color.FromArgb(206, 24, 30);
-        public static readonly Color COLOR_YELLOW_MED = Color.FromArgb(253, 189, 19);
-        public static readonly Color COLOR_GREED_LOW = Color.FromArgb(13, 177, 75);
-        public static readonly Color COLOR_GRAY_NA = Color.FromArgb(134, 136, 138);
+        public static readonly Color COLOR_LIGHT_BLUE = System.Drawing.Color.FromArgb(0, 148, 201);
+        public static readonly Color COLOR_RED_HIGH = System.Drawing.Color.FromArgb(206, 24, 30);
+        public static readonly Color COLOR_YELLOW_MED = System.Drawing.Color.FromArgb(253, 189, 19);
+        public static readonly Color COLOR_GREED_LOW = System.Drawing.Color.FromArgb(13, 177, 75);
+        public static readonly Color COLOR_GRAY_NA = System.Drawing.Color.FromArgb(134, 136, 138);
 
         public const string FONT_ROBOTO = "Roboto";
         public const string FONT_ROBOTO_MEDIUM = "Roboto Medium";

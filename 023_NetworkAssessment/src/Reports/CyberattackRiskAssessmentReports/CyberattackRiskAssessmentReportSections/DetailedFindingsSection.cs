@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
-using static Issue;
 using NetworkAssessment.Util.Issues.TELBEVAN;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Util;
-using CyberattackRiskAssessment;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util.GenericReportObjects;
 

@@ -4,24 +4,13 @@ using System.Linq;
 using System.Data.SQLite;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkAssessment.Util.SQLite;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Data.Util;
-using NetworkAssessment.Data.Model;
-using NetworkAssessment.Data.LiteDB;
-using NetworkAssessment.Data;
-using NetworkAssessment.Survey.Prototypes;
 using NetworkAssessment.Util;
-using NetworkAssessment.UI.Modules;
-using CrowDesignerHelper;
 using System.IO.Compression;
 using LumenWorks.Framework.IO.Csv;
-using NetworkAssessment.License;
-using NetworkAssessment.UI.Modules.CloudSettings;
 using NLog;
 using System.Data.Common;
 using NetworkAssessment.Reports.GDPR;
-using SwitchSense;
 
 namespace NetworkAssessment.Reports.GDPR.Util
 {

@@ -9,7 +9,6 @@ using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
-using SatisfactionSurvey.reports.HIPAAComplianceReports;
 using System;
 using System.Collections.Generic;
 using System.Data;

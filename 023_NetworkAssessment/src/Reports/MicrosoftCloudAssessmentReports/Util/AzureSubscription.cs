@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Diagrams;
 using MindFusion.Diagramming;
-using NetworkAssessment.Visio;
 
 namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util {
 	public class AzureSubscription {

@@ -7,7 +7,7 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using Issue;
+using static NetworkAssessment.Issue;
 using NetworkAssessment.Reports.Util;
 
 namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util

@@ -11,13 +11,9 @@ using System.Data;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
-using NetworkAssessment.BLL;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Model;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.DataBuilders;
-using NetworkDetectiveExtensions;
 
 namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
 {

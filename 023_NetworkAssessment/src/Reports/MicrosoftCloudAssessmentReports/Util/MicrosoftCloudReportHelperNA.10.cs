@@ -1,12 +1,6 @@
 using Autofac;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Interface.V3;
-using NetworkAssessment.JsonData;
-using NetworkAssessment.LogicalDataModel;
-using NetworkAssessment.LogicalDataModel.Shared;
-using NetworkAssessment.Network;
-using NetworkAssessment.Network.Maps;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util.Model;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;

@@ -1,5 +1,4 @@
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Report;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using System;
@@ -8,7 +7,6 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using static NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util.MicrosoftHelper;
 
 namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
 {

@@ -10,7 +10,6 @@ using Independentsoft.Office.Word.Properties;
 using Independentsoft.Office.Word.Enums;
 using System.Data;
 using NetworkAssessment.IL8N;
-using BasicExcel;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using static NetworkAssessment.Reports.Util.ReportModernUtil;
 using System.Web.Util;

@@ -12,7 +12,6 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
 {
     public partial class MicrosoftCloudReportHelperNA
     {
-        public const string category = "Microsoft Cloud";
 
         public static Table GetProxyAddressesTable(CloudData data)
         {

@@ -1,6 +1,5 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Helpers;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;

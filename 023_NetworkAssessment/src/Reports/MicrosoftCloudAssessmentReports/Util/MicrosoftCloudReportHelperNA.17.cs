@@ -16,8 +16,6 @@ using MindFusion.Diagramming.Export.Visio;
 using NetworkAssessment.SQLite.Data;
 using System.Threading;
 using System.Globalization;
-using NetworkAssessment.UTT;
-using static NetworkAssessment.UTT.StringDateTimeUTTConvertTimeZoneConfiguration;
 using NetworkAssessment.IL8N;
 using Newtonsoft.Json.Linq;
 

@@ -15,7 +15,6 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
 {
 	public partial class MicrosoftCloudReportHelperNA
 	{
-		public const string category = "Microsoft Cloud";
 
 		public static void PopulateOutlookUserDetailData(CloudData data, int dayParam, ref List<KeyValuePair<string, long>>? displayNameAndEmailsSentLastDaysKvpList, ref List<KeyValuePair<string, long>>? displayNameAndEmailsReceivedLastDaysKvpList, ref List<KeyValuePair<string, long>>? displayNameAndEmailsReadLastDaysKvpList, ref List<KeyValuePair<string, long>>? displayNameAndEmailsUnreadLastDaysKvpList)
 		{

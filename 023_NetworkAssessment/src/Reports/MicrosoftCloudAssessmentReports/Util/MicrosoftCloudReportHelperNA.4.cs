@@ -1,7 +1,6 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.MicrosoftCloud;
 using NetworkAssessment.Reports.Util;
 using System;
 using System.Collections.Generic;
@@ -9,7 +8,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms.DataVisualization.Charting;
-using static NetworkAssessment.Reports.Util.ReadWordTemplate;
 using NetworkAssessment.SQLite.Data;
 using System.Globalization;
 using Newtonsoft.Json.Linq;

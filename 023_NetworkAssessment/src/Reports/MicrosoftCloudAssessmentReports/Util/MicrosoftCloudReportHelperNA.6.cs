@@ -13,7 +13,6 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
 {
     public partial class MicrosoftCloudReportHelperNA
     {
-        public const string category = "Microsoft Cloud";
 
         public static string GetActivityAuditListHashKey(Dictionary<string, string> directoryAuditIdAndUserPrincipalNamesDict, MicrosoftCloudActivityTypeTargetResourceRow activity)
         {

@@ -4,7 +4,6 @@ using System.Linq;
 
 using Independentsoft.Office.Word.Tables;
 
-using NetworkAssessment.Utilities.Logging;
 using NetworkAssessment.Util;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
@@ -12,7 +11,6 @@ using Newtonsoft.Json.Linq;
 using System.Data;
 using System.Net.NetworkInformation;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Cloud.Model.Json;
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
 using Independentsoft.Office.Word;

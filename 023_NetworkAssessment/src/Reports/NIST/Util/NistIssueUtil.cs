@@ -1,15 +1,9 @@
-using NetworkAssessment.CommonCore.Discovery.Computer;
-using NetworkAssessment.Logging;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.MissionCritical;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
-using NetworkAssessment.Util.Word;
-using NetworkDetectiveHelper.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,7 @@ using NetworkAssessment.Util;
 using System.Collections.Generic;
 using System.Drawing;
 using NetworkAssessment.Survey.Model;
-using Issue;
+using static NetworkAssessment.Issue;
 using Independentsoft.Office.Drawing;
 using Independentsoft.Office;
 #pragma warning disable IDE0011 // Add braces

@@ -5,7 +5,7 @@ using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using Issue;
+using static NetworkAssessment.Issue;
 #pragma warning disable IDE0011 // Add braces
 #pragma warning disable IDE0018 // Inline variable declaration
 #pragma warning disable CS0168 // Variable is declared but never used

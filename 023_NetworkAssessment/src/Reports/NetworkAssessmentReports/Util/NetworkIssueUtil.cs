@@ -7,9 +7,8 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Builders.CyberLiability;
 using NetworkAssessment.Util;
-using Issue;
+using static NetworkAssessment.Issue;
 using System.Linq;
-using NetworkAssessment.Reports.NetworkAssessmentReports.Builders.MSListing;
 #pragma warning disable IDE0011 // Add braces
 #pragma warning disable IDE0018 // Inline variable declaration
 #pragma warning disable CS0168 // Variable is declared but never used

@@ -67,7 +67,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
         /// <summary>
         /// This function will get the UKG_GDPR formatted IssueDetaills for the passed in data.
         /// </summary>
-        public static List<IssueDetail> GetIssueDetailsUKGDPR(AssessmentData ad, SecurityAssessment sa, List<Survey.Model.Survey> surveys, String[] savedServices, List<IssueDetail> oldIssueList, IReportStyle reportStyle, List<OpenVas7Scan> externalScanList, List<OpenVas7Scan> internalScanList, bool forBrivolorSnapshotReport = false)
+        public static List<IssueDetail> GetIssueDetailsUKGDPR(AssessmentData ad, SecurityAssessment sa, List<global::NetworkAssessment.Survey.Model.Survey> surveys, String[] savedServices, List<IssueDetail> oldIssueList, IReportStyle reportStyle, List<OpenVas7Scan> externalScanList, List<OpenVas7Scan> internalScanList, bool forBrivolorSnapshotReport = false)
         {
             List<IssueDetail> newIssueList = new List<IssueDetail>();
             Dictionary<string, string>MitigationReasonList = new Dictionary<string, string>();
@@ -140,7 +140,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
 
 
 
-        public static List<IssueDetail> GetIssueDetailsISO27001(AssessmentData ad, SecurityAssessment sa, List<Survey.Model.Survey> surveys, String[] savedServices, List<IssueDetail> oldIssueList, IReportStyle reportStyle, List<OpenVas7Scan> externalScanList, List<OpenVas7Scan> internalScanList, bool forBrivolorSnapshotReport = false)
+        public static List<IssueDetail> GetIssueDetailsISO27001(AssessmentData ad, SecurityAssessment sa, List<global::NetworkAssessment.Survey.Model.Survey> surveys, String[] savedServices, List<IssueDetail> oldIssueList, IReportStyle reportStyle, List<OpenVas7Scan> externalScanList, List<OpenVas7Scan> internalScanList, bool forBrivolorSnapshotReport = false)
         {
             List<IssueDetail> newIssueList = new List<IssueDetail>();
             Dictionary<string, string> MitigationReasonList = new Dictionary<string, string>();
@@ -276,7 +276,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
                         access.IsPrivileged = (cell.Cells[2].Value == null ? "" : cell.Cells[2].Value.ToString());
                         access.LastLogin = (cell.Cells[3].Value == null ? "" : cell.Cells[3].Value.ToString());
                         access.AccountType = (cell.Cells[4].Value == null ? "" : cell.Cells[4].Value.ToString());
-                        if (UserReview.Module == Survey.Model.Survey.InFormModule.CMMC)
+                        if (UserReview.Module == global::NetworkAssessment.Survey.Model.Survey.InFormModule.CMMC)
                         {
                             access.Authorised = (cell.Cells[6].Value == null ? "" : cell.Cells[6].Value.ToString());
                         }
@@ -285,7 +285,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
                             access.Authorised = (cell.Cells[5].Value == null ? "" : cell.Cells[5].Value.ToString());
                         }
                         List<String> Split_Id = topic.Id.Split('_').ToList();//Id :"SUR_UKGDPR_USER_T1_D0_T2_D0"
-                        if(UserReview.Module == Survey.Model.Survey.InFormModule.CMMC)
+                        if(UserReview.Module == global::NetworkAssessment.Survey.Model.Survey.InFormModule.CMMC)
                         {
                             access.DomainName = Split_Id[5];
                         }
@@ -1018,7 +1018,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return testPass;
         }
 
-        public static List<ExternalPortClass> GDPR_PCI_MissingPortJustificationDisplay(Survey.Model.Survey ExternalPort)
+        public static List<ExternalPortClass> GDPR_PCI_MissingPortJustificationDisplay(global::NetworkAssessment.Survey.Model.Survey ExternalPort)
         {
             List<ExternalPortClass> finalList = new List<ExternalPortClass>();
             List<ExternalPortClass> exList = GetExternalPort(ExternalPort);
@@ -1032,7 +1032,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return finalList;
         }
 
-        public static List<ExternalPortClass> GetExternalPort(Survey.Model.Survey ExternalPort)
+        public static List<ExternalPortClass> GetExternalPort(global::NetworkAssessment.Survey.Model.Survey ExternalPort)
         {
             List<ExternalPortClass> exList = new List<ExternalPortClass>();
             var category = ExternalPort.Categories;
@@ -1075,7 +1075,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return exList;
         }
 
-        public static List<ExternalPortClass> GDPR_PCI_SecurityFeaturesNotDocumented(Survey.Model.Survey ExternalPort)
+        public static List<ExternalPortClass> GDPR_PCI_SecurityFeaturesNotDocumented(global::NetworkAssessment.Survey.Model.Survey ExternalPort)
         {
             List<ExternalPortClass> finalList = new List<ExternalPortClass>();
             List<ExternalPortClass> exList = GetExternalPort(ExternalPort);
@@ -1163,7 +1163,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return generic;
         }
 
-        public static List<string> GDPR_PCI_FormerEmployeeWithEnabledAccount(Survey.Model.Survey UserReview)
+        public static List<string> GDPR_PCI_FormerEmployeeWithEnabledAccount(global::NetworkAssessment.Survey.Model.Survey UserReview)
         {
             List<string> finalList = new List<string>();
             List<UserAccess> accessList = OutputUserAccessTable(UserReview);
@@ -1175,7 +1175,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return finalList;
         }
 
-        public static List<string> GDPR_PCI_PotentialFormerEmployeeWithEnabledAccount(IReportStyle reportStyle, Survey.Model.Survey UserReview, AssessmentData assessmentScanData)
+        public static List<string> GDPR_PCI_PotentialFormerEmployeeWithEnabledAccount(IReportStyle reportStyle, global::NetworkAssessment.Survey.Model.Survey UserReview, AssessmentData assessmentScanData)
         {
             List<string> finalList = new List<string>();
             List<UserAccess> accessList = OutputUserAccessTable(UserReview);
@@ -1278,14 +1278,14 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return finalList;
         }
 
-        public static bool GDPR_PCI_InteractiveLoginByFormerEmployeeOrVendor(Survey.Model.Survey UserReview)
+        public static bool GDPR_PCI_InteractiveLoginByFormerEmployeeOrVendor(global::NetworkAssessment.Survey.Model.Survey UserReview)
         {
             bool testPass = true;
             List<UserAccess> accessList = OutputUserAccessTable(UserReview);
             return testPass;
         }
 
-        public static List<string> GDPR_PCI_VendorNotInUse(Survey.Model.Survey UserReview)
+        public static List<string> GDPR_PCI_VendorNotInUse(global::NetworkAssessment.Survey.Model.Survey UserReview)
         {
             List<string> finalList = new List<string>();
             List<UserAccess> accessList = OutputUserAccessTable(UserReview);
@@ -1297,7 +1297,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return finalList;
         }
 
-        public static List<string> GDPR_PCI_FormerVendorWithEnabledAccount(Survey.Model.Survey UserReview)
+        public static List<string> GDPR_PCI_FormerVendorWithEnabledAccount(global::NetworkAssessment.Survey.Model.Survey UserReview)
         {
             List<string> finalList = new List<string>();
             List<UserAccess> accessList = OutputUserAccessTable(UserReview);
@@ -1309,7 +1309,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return finalList;
         }
 
-        public static List<string> GDPR_PCI_PotentialFormerVendorWithEnabledAccount(AssessmentData assessmentScanData, Survey.Model.Survey UserReview)
+        public static List<string> GDPR_PCI_PotentialFormerVendorWithEnabledAccount(AssessmentData assessmentScanData, global::NetworkAssessment.Survey.Model.Survey UserReview)
         {
             List<string> accountList = GDPR_PCI_FormerVendorWithEnabledAccount(UserReview);
             List<string> finalList = new List<string>();
@@ -1593,7 +1593,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return computerList;
         }
 
-        public static List<SecuringApps> SecuringAppList(Survey.Model.Survey ISO27001ComplianceQuestionnaire)
+        public static List<SecuringApps> SecuringAppList(global::NetworkAssessment.Survey.Model.Survey ISO27001ComplianceQuestionnaire)
         {
             List<SecuringApps> lsFinal = new List<SecuringApps>();
             List<SecuringApps> ls = new List<SecuringApps>();
@@ -1618,7 +1618,7 @@ namespace NetworkAssessment.Reports.UKGDPR.Util
             return lsFinal;
         }
 
-        public static List<UserAccess> GDPR_PotentialTerminatedUsers(Survey.Model.Survey UserReview)
+        public static List<UserAccess> GDPR_PotentialTerminatedUsers(global::NetworkAssessment.Survey.Model.Survey UserReview)
         {
             List<UserAccess> results = new List<UserAccess>();
             List<string> terminatedTypes = new List<string> { "Former User", "Former Third Party" };

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Reports.Util.OfficeReports;
 
 namespace NetworkAssessment.Reports.Util.TableBuilders
 {

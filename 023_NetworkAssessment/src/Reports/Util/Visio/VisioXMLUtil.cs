@@ -1,5 +1,3 @@
-using NetworkAssessment.Reports.Fortigate;
-using NetworkAssessment.Reports.Network.EnterpriseLayout;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

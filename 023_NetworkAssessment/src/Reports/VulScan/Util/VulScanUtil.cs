@@ -1,4 +1,3 @@
-using NetworkAssessment.Helpers;
 using NetworkAssessment.KnownExploitedVulnerabilities.Models;
 using NetworkDetectiveHelper;
 using System;

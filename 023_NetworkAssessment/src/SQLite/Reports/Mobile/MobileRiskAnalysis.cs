@@ -672,7 +672,7 @@ namespace NetworkAssessment.SQLite.Reports.Mobile
             return drawing;
         }
 
-        public static void SummarySection(WordDocument doc, NetworkAssessment data1, NetworkAssessment data2)
+        public static void SummarySection(WordDocument doc, NetworkAssessmentModel data1, NetworkAssessmentModel data2)
         {
             // First add the header
             OfficeApiUtil.AddParagraph(doc, IL8NHelper._getstring(_category, "S23", "Assessment Summary"), "Heading11", _defaultFontName);

@@ -15,7 +15,6 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Security.SQLite.Reports;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Util;
 using NetworkAssessment.style;
 using Color = System.Drawing.Color;
 

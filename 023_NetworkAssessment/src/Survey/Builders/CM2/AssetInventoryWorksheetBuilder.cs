@@ -1,5 +1,3 @@
-using ComplianceMonitor.Core.Compliance.Category;
-using Computer = ComplianceMonitor.Core.Domain.Computer;
 using NetworkAssessment.Reports;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;

@@ -1,4 +1,3 @@
-using NetworkAssessment.Obvenia.Workplace;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using System.Collections.Generic;

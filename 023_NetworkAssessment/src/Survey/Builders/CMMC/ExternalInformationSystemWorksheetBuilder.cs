@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using Network_Detective.Utility.Extensions;
 
 namespace NetworkAssessment.Survey.Builders.CMMC
 {

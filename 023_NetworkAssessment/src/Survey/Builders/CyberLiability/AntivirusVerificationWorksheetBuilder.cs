@@ -1,4 +1,3 @@
-using ComplianceMonitor.Core.UserDomain;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Util;

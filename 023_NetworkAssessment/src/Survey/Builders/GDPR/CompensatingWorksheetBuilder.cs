@@ -5,7 +5,6 @@ using System.Linq;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Reports.GDPR;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.Service;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;

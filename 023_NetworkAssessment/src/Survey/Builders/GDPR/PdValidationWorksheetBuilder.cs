@@ -1,8 +1,6 @@
-using NetworkAssessment.Audit.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using NetworkDetectiveHelper.FileScanner;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,9 +4,6 @@ using System.Linq;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.UserDetection;
-using ComplianceMonitor.Core.UserDomain;
-using NetworkDetectiveHelper.ReportHelper.Model.Custom;
 using NetworkAssessment.style;
 
 namespace NetworkAssessment.Survey.Builders.GDPR

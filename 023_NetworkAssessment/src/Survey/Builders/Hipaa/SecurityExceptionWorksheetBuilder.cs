@@ -1,6 +1,5 @@
 using NetworkAssessment.Openvas;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Survey.Generator.Hipaa;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Model.Hipaa;
 using NetworkAssessment.Survey.Util;

@@ -6,15 +6,12 @@ using System.Data.SQLite;
 using NetworkAssessment.Survey.Util;
 using System;
 using NetworkAssessment.Util;
-using NetworkAssessment.NetworkDetective;
-using NetDetective = NetworkAssessment.NetworkDetective;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Reports.NetworkAssessmentReports.Util;
 using NetworkAssessment.Reports.SecurityAssessmentReports.Util;
 using NetworkAssessment.Reports.NIST.Util;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
-using CompensatingControlLibrary;
 using NetworkAssessment.Survey.Builders.Shared;
 
 namespace NetworkAssessment.Survey.Builders.NIST

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Logging;
 using NetworkAssessment.SQLite.Data;
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Logging;
 using NetworkAssessment.SQLite.Data;
 
 

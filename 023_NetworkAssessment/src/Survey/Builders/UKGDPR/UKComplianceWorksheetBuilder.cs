@@ -1,4 +1,3 @@
-using NetworkAssessment.Layout;
 using NetworkAssessment.Survey.Builders.GDPR;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;

@@ -1,4 +1,3 @@
-using NetworkAssessment.Data;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;

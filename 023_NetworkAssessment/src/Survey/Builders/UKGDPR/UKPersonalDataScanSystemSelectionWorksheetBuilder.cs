@@ -1,4 +1,3 @@
-using NetworkAssessment.Data;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;

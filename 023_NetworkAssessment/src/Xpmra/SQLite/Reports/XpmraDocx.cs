@@ -5,7 +5,6 @@ using Independentsoft.Office.Word.Numbering;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.model;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Issue;
+using static NetworkAssessment.Issue;
 
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util.Services.Interfaces;
 using NetworkAssessment.SQLite.Data;

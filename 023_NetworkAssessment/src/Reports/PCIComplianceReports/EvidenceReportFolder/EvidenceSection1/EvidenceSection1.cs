@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Extensions;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection1

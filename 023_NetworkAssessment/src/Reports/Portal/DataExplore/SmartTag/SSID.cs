@@ -1,7 +1,6 @@
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Util;
 using ProtoBuf;
-using static NetworkAssessment.EmailDLPAssessment;
 
 namespace NetworkAssessment.Reports.Portal.DataExplore.SmartTag
 {

@@ -1,6 +1,7 @@
 using Independentsoft.Office.Word;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {

@@ -1,5 +1,6 @@
 using Independentsoft.Office.Word;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {

@@ -2,6 +2,7 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {

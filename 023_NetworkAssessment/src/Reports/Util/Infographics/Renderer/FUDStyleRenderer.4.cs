@@ -1,10 +1,10 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Reports.Util.Infographics.Blocks;
-using NetworkAssessment.Reports.Util.Infographics.Layout;
 using NetworkAssessment.style;
 using System;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace NetworkAssessment.Reports.Util.Infographics.Renderer
 {
@@ -68,13 +68,13 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
         public static InfographicStyle GetDefaultStyle(string fontOverride = "", string headerFontOverride = "")
         {
             InfographicStyle infoStyle = new InfographicStyle();
-            infoStyle.SetHeaderStyle(Color.White, Color.Black, String.IsNullOrEmpty(headerFontOverride) ? "Calibri Light" : headerFontOverride);
-            infoStyle.SetTitleStyle(Color.White, String.IsNullOrEmpty(fontOverride) ? "Calibri" : fontOverride);
-            infoStyle.SetTextStyle(Color.White, "Calibri");
-            infoStyle.SetReferenceSectionStyleSingleFont(Color.Black, Color.White, String.IsNullOrEmpty(fontOverride) ? "Calibri" : fontOverride);
-            infoStyle.BackgroundColor = Color.FromArgb(88, 89, 91); //88,89,91
-            infoStyle.SecondaryBackgroundColor = Color.Black;
-            infoStyle.TertiaryBackgroundColor = Color.Black;
+            infoStyle.SetHeaderStyle(System.Drawing.Color.White, System.Drawing.Color.Black, String.IsNullOrEmpty(headerFontOverride) ? "Calibri Light" : headerFontOverride);
+            infoStyle.SetTitleStyle(System.Drawing.Color.White, String.IsNullOrEmpty(fontOverride) ? "Calibri" : fontOverride);
+            infoStyle.SetTextStyle(System.Drawing.Color.White, "Calibri");
+            infoStyle.SetReferenceSectionStyleSingleFont(System.Drawing.Color.Black, System.Drawing.Color.White, String.IsNullOrEmpty(fontOverride) ? "Calibri" : fontOverride);
+            infoStyle.BackgroundColor = System.Drawing.Color.FromArgb(88, 89, 91); //88,89,91
+            infoStyle.SecondaryBackgroundColor = System.Drawing.Color.Black;
+            infoStyle.TertiaryBackgroundColor = System.Drawing.Color.Black;
             return infoStyle;
         }
 
@@ -91,13 +91,13 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
             int size = 290;
             float scale = (float)riskMeter.Width / (float)size;
             //bg circle
-            Color bc = Color.FromArgb(202, 255, 255, 255);
+            Color bc = System.Drawing.Color.FromArgb(202, 255, 255, 255);
             InfographicUtil.ScribeCircle(output, new Point(width / 2, width / 2), width / 2, bc);
             //trail
             int trailTipHeight = 25;
             if (addTrail)
             {
-                InfographicUtil.ScribeCircle(output, new Point(width / 2, width), trailTipHeight, Color.White);
+                InfographicUtil.ScribeCircle(output, new Point(width / 2, width), trailTipHeight, System.Drawing.Color.White);
 
                 //draw dotted line
                 int DotWidth = 4;
@@ -110,7 +110,7 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
                     {
                         for (int i = 0; i < DotHeight && (dh + i) < height; ++i)
                         {
-                            output.SetPixel(dw, dh + i, Color.White);
+                            output.SetPixel(dw, dh + i, System.Drawing.Color.White);
                         }
                     }
                 }

@@ -2,7 +2,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Types;
 using NetworkAssessment.Reports.Util.Infographics.Blocks;
-using NetworkDetectiveHelper.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;

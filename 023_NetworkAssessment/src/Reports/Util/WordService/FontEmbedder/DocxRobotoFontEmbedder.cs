@@ -7,8 +7,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
 using System.Linq;
 using NLog;
-using NetworkDetectiveHelper.MockableZip;
-using NetworkAssessment.Utility;
 using System.Runtime;
 
 namespace NetworkAssessment.Reports.Util.WordService.FontEmbedder

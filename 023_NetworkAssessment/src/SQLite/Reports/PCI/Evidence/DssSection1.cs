@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using System.Web;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Security.Rules;
 using NetworkAssessment.Security.SQLite.Data;
 using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.SQLite;
 using Utility;
-using Helper.Features.NetAssess;
 using NetworkAssessment.Survey.Util;
 
 namespace NetworkAssessment.SQLite.Reports.PCI.Evidence

@@ -3,18 +3,11 @@ using System.Web;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Survey;
-using NetworkAssessment.SQLite.Reports.Data;
 using NetworkAssessment.Reports;
-using NetworkAssessment.Security.Rules;
 using NetworkAssessment.Security.SQLite.Data;
-using NetworkAssessment.Survey.Builders.CIS;
 using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.SQLite;
-using NetworkAssessment.Util.LinkBuilder;
 using Utility;
-using Helper.Features.NetAssess;
 using NetworkAssessment.Survey.Util;
 
 namespace NetworkAssessment.SQLite.Reports.PCI.Evidence

@@ -3,12 +3,9 @@ using System.Web;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.Security.Rules;
 using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.SQLite;
 using Utility;
-using Helper.Features.NetAssess;
 using Ionic.Zip;
 using Newtonsoft.Json.Linq;
 

@@ -14,7 +14,6 @@ using Value   = Independentsoft.Office.Word.Tables.Value;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Builders.PCI;
-using NetworkAssessment.Logging;
 
 namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
 {

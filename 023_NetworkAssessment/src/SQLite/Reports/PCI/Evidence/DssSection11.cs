@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using NetworkAssessment.Logging;
 
 using Independentsoft.Office.Word;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Reports.Word;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Builders.PCI;

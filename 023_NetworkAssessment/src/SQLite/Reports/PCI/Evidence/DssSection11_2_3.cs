@@ -2,7 +2,6 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
 {
     using Independentsoft.Office.Word;
     using Independentsoft.Office.Word.Tables;
-    using ITGlue.Utility;
     using NetworkAssessment.Openvas.OpenVas7;
     using NetworkAssessment.Survey.Builders.PCI;
     using NetworkAssessment.Survey.Model;

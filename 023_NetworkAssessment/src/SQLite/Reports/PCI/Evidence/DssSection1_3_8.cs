@@ -13,7 +13,6 @@ using NetworkAssessment.Survey.Builders;
 using NetworkAssessment.Survey.Builders.PCI;
 using System.Drawing;
 using NetworkAssessment.Ported;
-using Utility = NetworkDetective.Utilities.Utility;
 
 namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
 {

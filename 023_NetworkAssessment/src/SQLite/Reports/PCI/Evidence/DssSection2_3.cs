@@ -628,7 +628,7 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
                 string compName = "";
                 // The computer name is left blank when the hostname is just the IP. Otherwise the
                 // short name is shown in upper case.
-                if (scanRecord.ip != scanRecord.hostname) compName = Utility.Utilities.Utility.GetComputerShortName(scanRecord.hostname).ToUpper();
+                if (scanRecord.ip != scanRecord.hostname) compName = Utility.GetComputerShortName(scanRecord.hostname).ToUpper();
 
                 computerName.Add(OfficeApiUtil.CreateParagraph(compName, HorizontalAlignmentType.Justify, PciEvidence._defaultFontName, 16));
                 // A listening port gets the checkmark marker text in red. A port that is not

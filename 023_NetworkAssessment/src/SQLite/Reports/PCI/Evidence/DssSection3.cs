@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using NetworkAssessment.SQLite.Data;
 using Utility;
 using NLog;
-using NetworkAssessment.Survey.Persist;
 using NetworkAssessment.Survey.Util;
 using Independentsoft.Office.Word.Tables;
 using Row = Independentsoft.Office.Word.Tables.Row;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using NetworkAssessment.SQLite.Data;
 using Utility;
 using NLog;
-using NetworkAssessment.Survey.Persist;
 using NetworkAssessment.Survey.Util;
 using System.Linq;
 using NetworkAssessment.Survey.Builders.PCI;

@@ -17,7 +17,7 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
     /// </summary>
     public static class DssSection6_2
     {
-        public static void AddReportSection(WordDocument doc, AssessmentData data, List<Survey.Model.Survey> surveys)
+        public static void AddReportSection(WordDocument doc, AssessmentData data, List<global::NetworkAssessment.Survey.Model.Survey> surveys)
         {
             OfficeApiUtil.AddBookmark("Section2.6.2", doc);
             OfficeApiUtil.AddParagraph(doc, "2.6.2 Ensure that all system components and software are protected from known vulnerabilities by installing applicable vendor-supplied security patches", "Heading31", PciEvidence._defaultFontName);
@@ -33,7 +33,7 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
             List<Msba> allMbsas = data.GetMbsaUpdatesOutput();
             allMbsas.AddRange(data.GetMbsaPatchSummaryFromWindowsUpdates());
 
-            Survey.Model.Survey cwSurvey = SurveyHelper.GetFirstSurveyWithTitle(surveys, PciConstants.TITLE_COMPENSATINGCONTROLSWORKSHEET);
+            global::NetworkAssessment.Survey.Model.Survey cwSurvey = SurveyHelper.GetFirstSurveyWithTitle(surveys, PciConstants.TITLE_COMPENSATINGCONTROLSWORKSHEET);
             // Without the compensating controls worksheet, the section ends after its
             // introduction, so no table, alerts or timeliness verdict are written.
             if (cwSurvey == null) { return; }

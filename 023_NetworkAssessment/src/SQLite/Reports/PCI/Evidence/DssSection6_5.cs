@@ -6,7 +6,6 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
-using IoLogger = Utility.IoLogger;
 using NLog;
 
 namespace NetworkAssessment.SQLite.Reports.PCI.Evidence

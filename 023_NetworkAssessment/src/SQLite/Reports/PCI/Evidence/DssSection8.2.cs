@@ -3,7 +3,6 @@ using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
-using NetworkDetective.Serializers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

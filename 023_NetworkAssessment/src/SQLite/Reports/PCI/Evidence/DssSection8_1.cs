@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using Independentsoft.Office.Word;
-using RunData = NetworkAssessment.Data.Model.RunData;
 using NLog;
-using DataUtil = NetworkAssessment.Util.DataUtil;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Builders.PCI;
-using NetworkAssessment.SQLite.Reports.Model.PCI;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Survey.Util;
 using Independentsoft.Office;

@@ -1,9 +1,6 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.Model.Diffs;
-using NetworkAssessment.Model.Report.Word.Sections.PCI;
-using NetworkAssessment.Model.Report.Word.Sections.PCI.Evidence;
 using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;

@@ -243,13 +243,13 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
                 {
                     // Cell indexes are zero-based: 1 is the justification column, and 2 and 3 are
                     // the insecure and documented columns.
-                    OfficeApiUtil.SetCellTextColor(rx, 1, Color.Red);
+                    OfficeApiUtil.SetCellTextColor(rx, 1, System.Drawing.Color.Red);
                 }
 
                 if (data4[kp.Key] == "Undocumented")
                 {
-                    OfficeApiUtil.SetCellTextColor(rx, 2, Color.Red);
-                    OfficeApiUtil.SetCellTextColor(rx, 3, Color.Red);
+                    OfficeApiUtil.SetCellTextColor(rx, 2, System.Drawing.Color.Red);
+                    OfficeApiUtil.SetCellTextColor(rx, 3, System.Drawing.Color.Red);
                 }
             }
 
@@ -475,7 +475,7 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
                                 }
                                 else
                                 {
-                                    OfficeApiUtil.SetCellTextColor(rx, 1, Color.Red);
+                                    OfficeApiUtil.SetCellTextColor(rx, 1, System.Drawing.Color.Red);
                                 }
                             }
 
@@ -514,7 +514,7 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
                                 }
                                 else
                                 {
-                                    OfficeApiUtil.SetCellTextColor(rx, 2, Color.Red);
+                                    OfficeApiUtil.SetCellTextColor(rx, 2, System.Drawing.Color.Red);
                                 }
                             }
                         }

@@ -77,7 +77,7 @@ namespace NetworkAssessment.Util.Issues.TELBEVAN.Issues
                 var timeInDays = string.Empty;
                 var passwordSettings = data.AD.GetPasswordSettings(domain.id);
                 data.AD.GetSortedUsersForDomain(domain.id, ref active_users, ref inactive_users, data.AD.runDate, false);
-                NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(data.AD, domain, ref active_users, ref inactive_users, true, false);
+                global::NetworkAssessment.Reports.NetworkAssessmentReports.WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(data.AD, domain, ref active_users, ref inactive_users, true, false);
 
                 active_users.AddRange(inactive_users);
                 foreach (User user in active_users)

@@ -1,5 +1,4 @@
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Util.Issues.TELBEVAN.Proprietaries;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using NetworkAssessment.Data;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Openvas;

@@ -1,4 +1,3 @@
-using NetworkAssessment.CA_Integration;
 using System.Collections.Generic;
 using NetworkAssessment.SQLite.Data;
 

@@ -1,5 +1,4 @@
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Util.Issues.TELBEVAN.Issue;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,9 +1,7 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Image;
 using NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_5.Section5Sub;
-using NetworkAssessment.Reports.PCIComplianceReports.PCIComplianceSection3Folder;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Builders.PCI;
@@ -12,7 +10,6 @@ using NetworkAssessment.Survey.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static NetworkAssessment.Reports.Util.FileStructuerUtil;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_5
 {

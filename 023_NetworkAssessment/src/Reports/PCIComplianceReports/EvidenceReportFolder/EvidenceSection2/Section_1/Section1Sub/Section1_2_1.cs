@@ -8,10 +8,8 @@ using System.Collections.Generic;
 using Independentsoft.Office.Word;
 
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Utility;
 using System.Linq;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Exporter;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_1.Section1Sub
 {

@@ -2,18 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using NetworkAssessment.Utility;
 using NetworkAssessment.SQLite.Data;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using SG = NetworkAssessment.Survey.Util.SurveyHelper;
 using PC = NetworkAssessment.Survey.Builders.PCI.PciConstants;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Reports.Base;
 using NetworkAssessment.Properties;
 using OU = NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 
-using RU = NetworkAssessment.Reports.Util.ReportUtil;
 using System.Data.SQLite;
 using NetworkAssessment.IL8N;
 

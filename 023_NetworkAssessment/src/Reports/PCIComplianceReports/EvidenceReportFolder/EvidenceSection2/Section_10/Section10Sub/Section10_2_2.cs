@@ -1,6 +1,5 @@
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.PCIComplianceReports.wordAPI.AssessmentSampling.Models;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Builders.PCI;

@@ -1,7 +1,6 @@
 using Independentsoft.Office.Word;
 using System.Collections.Generic;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Extensions;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.IL8N;
 

@@ -1,7 +1,6 @@
 using Independentsoft.Office.Word;
 using System.Collections.Generic;
 using NetworkAssessment.Reports.Util;
-using NetworkAssessment.Extensions;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.IL8N;

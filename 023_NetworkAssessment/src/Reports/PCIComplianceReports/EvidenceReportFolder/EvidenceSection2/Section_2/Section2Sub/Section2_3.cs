@@ -6,7 +6,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;
-using NetworkAssessment.Survey.Survey;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
 using System;

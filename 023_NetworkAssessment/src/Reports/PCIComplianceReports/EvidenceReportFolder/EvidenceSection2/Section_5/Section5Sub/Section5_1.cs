@@ -2,8 +2,6 @@ using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_5.Section5Sub._5_1Sub;
-using NetworkAssessment.Reports.PCIComplianceReports.PCIComplianceSection3Folder;
-using NetworkAssessment.Reports.PdfStructure;
 using NetworkAssessment.SQLite;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Builders.PCI;
@@ -11,7 +9,6 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using System;
 using System.Collections.Generic;
-using static NetworkAssessment.Reports.Util.FileStructuerUtil;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_5.Section5Sub
 {

@@ -1,7 +1,6 @@
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.PCIComplianceReports.PCIComplianceSection3Folder;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Builders.PCI;
@@ -9,8 +8,6 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using System;
 using System.Collections.Generic;
-using UtilityClass;
-using static NetworkAssessment.Reports.Util.FileStructuerUtil;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_6.Section6Sub
 {

@@ -8,7 +8,6 @@ using NetworkAssessment.Survey.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static NetworkAssessment.Reports.Util.FileStructuerUtil;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_6.Section6Sub
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.ComplianceMonitor.Survey.Builders.PCI;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;

@@ -9,7 +9,6 @@ using Independentsoft.Office.Word.Tables;
 
 using NetworkAssessment.IL8N;
 using NetworkAssessment.style;
-using NetworkAssessment.Local.Common;
 using NetworkAssessment.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
@@ -19,6 +18,7 @@ using NetworkAssessment.Reports.Util;
 using System.Net.Mime;
 using System.Security.Policy;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_8.Section8Sub._8_1Sub
@@ -465,9 +465,9 @@ namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.Ev
 			Dictionary<int, List<Topic>> domainUserDictionary = GetDomainUserDictionary(ad, userIdentificationTopics, true);
 
 
-			Color primaryColor = Color.FromArgb(79, 129, 189);
-			Color secondaryColor = Color.FromArgb(184, 204, 228);
-			Color tertiaryColor = Color.FromArgb(219, 229, 241);
+			Color primaryColor = System.Drawing.Color.FromArgb(79, 129, 189);
+			Color secondaryColor = System.Drawing.Color.FromArgb(184, 204, 228);
+			Color tertiaryColor = System.Drawing.Color.FromArgb(219, 229, 241);
 
 			// When no former users exist, even the heading is skipped, and hasIssues /
 			// areMitigated are not touched.

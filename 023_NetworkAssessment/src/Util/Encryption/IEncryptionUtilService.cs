@@ -1,0 +1,7 @@
+namespace NetworkAssessment.Util.Encryption
+{
+    public interface IEncryptionUtilService
+    {
+        string Decrypt(string cipherText);
+    }
+}

@@ -1,0 +1,16 @@
+namespace NetworkAssessment.aws
+{
+    /// <summary>An AWS IAMRole as AwsData reads it from the AWS scan database.</summary>
+    public class IAMRole
+    {
+        public string RoleId { get; set; }
+        public string RoleName { get; set; }
+        public string Path { get; set; }
+        public string Description { get; set; }
+        public string CreateDate { get; set; }
+        public string ARN { get; set; }
+        public string LastUsedDate { get; set; }
+        public string LastUsedRegion { get; set; }
+        public int MaxSessionDurationSeconds { get; set; }
+    }
+}

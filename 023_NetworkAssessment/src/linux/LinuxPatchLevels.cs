@@ -1,0 +1,12 @@
+namespace NetworkAssessment
+{
+    /// <summary>The kind of a pending Linux package update.</summary>
+    public enum LinuxPatchLevels
+    {
+        Security,
+        Update,
+        Backport,
+        Bugfix,
+        Other
+    }
+}
