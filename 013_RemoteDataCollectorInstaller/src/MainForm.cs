@@ -183,9 +183,10 @@ namespace RemoteDataCollectorInstaller
             // set before the first web service call.
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             fmit_na_ws.fmit_na_ws service = new fmit_na_ws.fmit_na_ws();
-            // Overrides the generated default address, which is plain HTTP. This one client
-            // instance is shared by the credentials and configure screens.
-            service.Url = "https://go.example/remotews3/fmit_na_ws.asmx";
+            // Overrides the generated default address, which is plain HTTP, with the FmitServiceUrl
+            // setting (HTTPS). This one client instance is shared by the credentials and configure
+            // screens.
+            service.Url = Properties.Settings.Default.FmitServiceUrl;
             return service;
         }
 

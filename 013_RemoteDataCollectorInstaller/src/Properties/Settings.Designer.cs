@@ -22,5 +22,14 @@ namespace RemoteDataCollectorInstaller.Properties {
                 return ((string)(this["RemoteDataCollectorInstaller_fmit_na_ws_fmit_na_ws"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://go.example/remotews3/fmit_na_ws.asmx")]
+        public string FmitServiceUrl {
+            get {
+                return ((string)(this["FmitServiceUrl"]));
+            }
+        }
     }
 }
