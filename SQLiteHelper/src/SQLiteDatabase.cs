@@ -145,5 +145,46 @@ namespace SQLiteHelper
             }
             return "";
         }
+
+        /// <summary>Row count of the table (where clause optional); "" on success or the error message.</summary>
+        public string GetCountFromTable(string table, string whereClause, ref int count)
+        {
+            count = -1;
+            DataTable t = new DataTable();
+            string err = GetDataTable("select count(*) from " + table + (string.IsNullOrEmpty(whereClause) ? "" : " where " + whereClause), ref t);
+            if (err == "") count = Convert.ToInt32(t.Rows[0][0]);
+            return err;
+        }
+
+        /// <summary>The column's value in the first matching row ("" when there is none).</summary>
+        public string GetStringFromDatabase(string table, string column, string whereClause, ref string retVal)
+        {
+            DataTable t = new DataTable();
+            string err = GetDataTable("select " + column + " from " + table + (string.IsNullOrEmpty(whereClause) ? "" : " where " + whereClause), ref t);
+            if (err == "") retVal = t.Rows.Count > 0 ? Convert.ToString(t.Rows[0][0]) : "";
+            return err;
+        }
+
+        /// <summary>Creates missing tables (with an id key) and adds missing columns: table → column → type.</summary>
+        public void UpdateDatabase(Dictionary<string, Dictionary<string, string>> tables)
+        {
+            int affected = 0;
+            foreach (KeyValuePair<string, Dictionary<string, string>> table in tables)
+            {
+                DataTable cols = new DataTable();
+                if (GetDataTable("pragma table_info(" + table.Key + ")", ref cols) != "" || cols.Rows.Count == 0)
+                {
+                    ExecuteNonQuery("create table if not exists " + table.Key + " (id INTEGER PRIMARY KEY NOT NULL)", ref affected);
+                    cols = new DataTable();
+                    GetDataTable("pragma table_info(" + table.Key + ")", ref cols);
+                }
+                List<string> existing = new List<string>();
+                foreach (DataRow r in cols.Rows) existing.Add(Convert.ToString(r["name"]));
+                foreach (KeyValuePair<string, string> col in table.Value)
+                {
+                    if (!existing.Contains(col.Key)) ExecuteNonQuery("alter table " + table.Key + " add column " + col.Key + " " + col.Value, ref affected);
+                }
+            }
+        }
     }
 }

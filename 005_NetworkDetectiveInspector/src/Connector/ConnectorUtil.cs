@@ -145,7 +145,7 @@ namespace NetworkDetectiveInspector.Connector
                         FileInfo f = new FileInfo(e.FileName);
                         if (localExts.Contains(f.Extension.ToLower()))
                         {
-                            exts.AddToUniqueList(f.Extension.ToUpper().Replace(".", ""));
+                            MyUtility.AddToUniqueList(exts, f.Extension.ToUpper().Replace(".", ""));
                         }
                     }
                 }

@@ -32,7 +32,7 @@ namespace NetworkDetectiveInspector.Flags
             else
             {
                 // The JSON is encrypted; decrypt it before parsing.
-                flagsJson = NetworkDetectiveHelper.EncryptionUtil.Decrypt(flagsJson);
+                flagsJson = Utility.EncryptionUtil.Decrypt(flagsJson);
 
                 // The decrypted text must be a top-level array; anything else makes JArray.Parse
                 // throw.

@@ -158,7 +158,7 @@ namespace NetworkDetectiveInspector.RobotParameters
                     {
                         // The cast expects a System.Version base object; anything else throws and
                         // is swallowed by the catch below.
-                        Version version = (Version)psOutput[0].BaseObject;
+                        System.Version version = (System.Version)psOutput[0].BaseObject;
                         result = version.ToString();
                     }
                 }

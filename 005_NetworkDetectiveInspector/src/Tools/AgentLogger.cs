@@ -82,16 +82,16 @@ namespace NetworkDetectiveInspector.Tools
             }
         }
 
-        public void LogInfo(string message, LogAccessModifier accessModifier = LogAccessModifier.Default)
-            => LogString(LogLevel.Info, message, accessModifier);
+        public void LogInfo(string message, LogAccessModifier accessModifier = LogAccessModifier.Public)
+            => LogString(LogLevel.Information, message, accessModifier);
 
-        public void LogError(Exception exception, LogAccessModifier accessModifier = LogAccessModifier.Default)
+        public void LogError(Exception exception, LogAccessModifier accessModifier = LogAccessModifier.Public)
             => LogString(LogLevel.Error, exception.ToString(), accessModifier);
 
-        public void LogWarning(string message, LogAccessModifier accessModifier = LogAccessModifier.Default)
+        public void LogWarning(string message, LogAccessModifier accessModifier = LogAccessModifier.Public)
             => LogString(LogLevel.Warning, message, accessModifier);
 
-        public void LogDebug(string message, LogAccessModifier accessModifier = LogAccessModifier.Default)
+        public void LogDebug(string message, LogAccessModifier accessModifier = LogAccessModifier.Public)
             => LogString(LogLevel.Debug, message, accessModifier);
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace NetworkDetectiveInspector.Tools
         {
             if (e == null || string.IsNullOrEmpty(e.Message)) return;
 
-            LogString(LogLevel.Command, $"[{e.LoggerBaseName}] {e.Message}", LogAccessModifier.Default);
+            LogString(LogLevel.Information, $"[{e.LoggerBaseName}] {e.Message}", LogAccessModifier.Public);
         }
 
         private static RSAParameters ImportRsaPublicKeyPkcs1(byte[] der)

@@ -16,8 +16,6 @@ using Utility;
 using NetworkDetectiveHelper;
 using System.Security.Principal;
 using NetworkDetectiveInspector.ScanTransferService;
-using ReportScansResolvers;
-using Testably.Abstractions.FileSystem.Interface;
 
 namespace NetworkDetectiveInspector.Threads.CommandRunner
 {

@@ -63,7 +63,7 @@ namespace NetworkDetectiveInspector.Threads.Reporter
         List<string> adfFiles = new List<string>();
         List<string> azdfFiles = new List<string>();
         List<string> awsFiles = new List<string>();
-        IReporterTransfer _reporterTransfer;
+        NetworkDetectiveHelper.Service.ReporterTransfer.Interfaces.IReporterTransfer _reporterTransfer;
 
         public ReporterThread()
         {

@@ -45,7 +45,7 @@ namespace NetworkDetectiveInspector.Threads.RepositoryManager
             log.PreviousDirectory = Program.applicationPath + @"\log\previous";
             log.LogsToKeep = Work.config.logsToKeep;
             log.Open();
-            log.Write("Version: " + Threads.Version.version);
+            log.Write("Version: " + Version.version);
             log.Write("Device ID: " + Work.deviceId);
             log.Write("Entering main flow...");
   

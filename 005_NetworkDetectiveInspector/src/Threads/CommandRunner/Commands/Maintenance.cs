@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using NetworkDetectiveInspector.Scanners.Win;
 using System.Threading;
 
 namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands

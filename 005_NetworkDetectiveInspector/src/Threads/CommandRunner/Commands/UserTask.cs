@@ -15,7 +15,6 @@ using System.Timers;
 using System.Runtime.CompilerServices;
 using System.Security;
 using Microsoft.VisualBasic;
-using ReportScansResolvers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Utility;

@@ -5,6 +5,7 @@ namespace NetworkDetectiveInspector.com.evlatro.go2 {
     using System.Web.Services.Protocols;
     using System;
     using System.Xml.Serialization;
+    using NetworkDetectiveInspector.com.evlatro.go;
     
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.9032.0")]

@@ -11,15 +11,13 @@ using System.Management.Automation;
 using SQLiteHelper;
 using NetworkDetectiveHelper;
 using NetworkDetectiveHelper.Merger;
+using SqliteHelper = NetworkDetectiveHelper.SqliteHelper;
 using UnitrendsUtil;
 
 using NetworkDetectiveInspector.Threads.Tasks;
-using NetworkDetectiveInspector.Utility;
+using Utility;
 using NetworkDetectiveInspector.Threads.CollectionRunner.Collections.WmiDispatcher;
-using NetworkDetectiveInspector.Threads.Schedules;
-using NetworkDetectiveInspector.com.evlatro.demo;
 using NetworkDetectiveInspector.com.evlatro.go;
-using NetworkDetectiveInspector.com.evlatro.s3;
 using System.Security.Principal;
 using NetworkDetectiveInspector.Abds;
 using NetworkDetectiveInspector.Unitrends;

@@ -1,0 +1,229 @@
+// Stand-in for the appliance back end (not the real service). A small HTTP server on 127.0.0.1 that answers the
+// SOAP 1.1 calls the agent's clients post (fmit_na_ws.asmx, ScanTransfer.svc, LogTransfer.svc, ZoneScanTransfer.svc,
+// ConnectorStorage.svc): it hands out the tasks it is given, keeps every call and everything the agent sends
+// (command results, statuses, parameters, logs, uploads), and serves the files it is given for download.
+// A registration code it is given registers a device; the Windows product key is always refused.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+
+namespace ApplianceBackend
+{
+    /// <summary>One call as received: service path, operation and parameters (element name → inner XML or text).</summary>
+    public class Call
+    {
+        public string Service;
+        public string Method;
+        public Dictionary<string, XElement> Parameters = new Dictionary<string, XElement>();
+
+        public string Get(string name) => Parameters.TryGetValue(name, out XElement e) ? e.Value : null;
+        public byte[] GetBytes(string name) => Parameters.TryGetValue(name, out XElement e) && e.Value != "" ? Convert.FromBase64String(e.Value) : null;
+    }
+
+    /// <summary>A queued task: name, site, parameters and site parameters.</summary>
+    public class BackendTask
+    {
+        public int Id;
+        public string Name;
+        public string SiteName = "";
+        public Dictionary<string, string> Parameters = new Dictionary<string, string>();
+        public Dictionary<string, string> SiteParameters = new Dictionary<string, string>();
+    }
+
+    public class BackendServer : IDisposable
+    {
+        public static readonly XNamespace Ns = "http://evlatro.com/";
+        static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
+
+        private readonly HttpListener listener = new HttpListener();
+        private readonly Queue<BackendTask> tasks = new Queue<BackendTask>();
+        private readonly List<Call> calls = new List<Call>();
+
+        /// <summary>Registration codes accepted by AddOrangeId.</summary>
+        public HashSet<string> RegistrationCodes = new HashSet<string>();
+        /// <summary>Files GetScan serves, by id.</summary>
+        public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        /// <summary>Add-on codes answered to GetAddonsForAppliance, connectors per site, and the available agent version ("" = none).</summary>
+        public List<string> Addons = new List<string>();
+        public Dictionary<string, List<string>> Connectors = new Dictionary<string, List<string>>();
+        public string AvailableVersion = "";
+        /// <summary>Where uploads are also written (logs, scans, command results); null keeps them in memory only.</summary>
+        public string OutputFolder = null;
+
+        public string Endpoint { get; private set; }
+
+        public BackendServer Start(int port = 0)
+        {
+            if (port == 0)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+            }
+            Endpoint = "http://127.0.0.1:" + port + "/";
+            listener.Prefixes.Add(Endpoint);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+            return this;
+        }
+
+        public void Dispose()
+        {
+            if (listener.IsListening) listener.Stop();
+            listener.Close();
+        }
+
+        public void AddTask(BackendTask task)
+        {
+            lock (tasks) tasks.Enqueue(task);
+        }
+
+        /// <summary>The calls received so far (a copy).</summary>
+        public List<Call> Calls
+        {
+            get { lock (calls) return calls.ToList(); }
+        }
+
+        /// <summary>Waits up to timeoutMs for a call matching the test; null when none came.</summary>
+        public Call WaitFor(Func<Call, bool> test, int timeoutMs)
+        {
+            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            while (DateTime.UtcNow < end)
+            {
+                Call c = Calls.FirstOrDefault(test);
+                if (c != null) return c;
+                Thread.Sleep(200);
+            }
+            return null;
+        }
+
+        private void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = listener.GetContext(); }
+                catch (Exception) { return; }
+                ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    try { Answer(ctx); }
+                    catch (Exception) { try { ctx.Response.Abort(); } catch (Exception) { } }
+                });
+            }
+        }
+
+        private void Answer(HttpListenerContext ctx)
+        {
+            string body;
+            using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+            XElement op = XDocument.Parse(body).Root.Element(Soap + "Body").Elements().First();
+            Call call = new Call { Service = ctx.Request.Url.AbsolutePath.Trim('/'), Method = op.Name.LocalName };
+            foreach (XElement p in op.Elements()) call.Parameters[p.Name.LocalName] = p;
+            lock (calls) calls.Add(call);
+            Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + call.Service + " " + call.Method);
+
+            XElement response = new XElement(Ns + (call.Method + "Response"));
+            string fault = Handle(call, response, ctx.Request.RemoteEndPoint.Address.ToString());
+            XElement content = fault == null ? response
+                : new XElement(Soap + "Fault", new XElement("faultcode", "soap:Server"), new XElement("faultstring", fault));
+            byte[] bytes = Encoding.UTF8.GetBytes(new XDocument(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", Soap), new XElement(Soap + "Body", content))).ToString(SaveOptions.DisableFormatting));
+            ctx.Response.StatusCode = fault == null ? 200 : 500;
+            ctx.Response.ContentType = "text/xml; charset=utf-8";
+            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            ctx.Response.Close();
+        }
+
+        /// <summary>Fills the response for one call; returns a fault text instead when the call fails.</summary>
+        private string Handle(Call call, XElement r, string remoteIp)
+        {
+            string result = call.Method + "Result";
+            switch (call.Method)
+            {
+                case "CanConnect": r.Add(new XElement(Ns + result, "true")); break;
+                case "GetRequestorIp": r.Add(new XElement(Ns + result, remoteIp)); break;
+                case "GetAvailableVersion": r.Add(new XElement(Ns + result, AvailableVersion)); break;
+                case "GetAddonsForAppliance": r.Add(StringArray(result, Addons)); break;
+                case "GetConnectorsForRobotSite":
+                    List<string> ids;
+                    Connectors.TryGetValue(call.Get("siteName") ?? "", out ids);
+                    r.Add(new XElement(Ns + result, (ids ?? new List<string>()).Select(id => new XElement(Ns + "Connector", new XElement(Ns + "ConnectorId", id)))));
+                    break;
+                case "GetScanFileKeysForReporter":
+                case "GetFormFileKeysForReporter": r.Add(StringArray(result, new List<string>())); break;
+                case "AddOrangeId":
+                    if (!RegistrationCodes.Contains(call.Get("registrationCode") ?? "")) return "Unknown registration code.";
+                    r.Add(new XElement(Ns + result, Guid.NewGuid().ToString("N").Substring(0, 16).ToUpper()));
+                    break;
+                case "GetApplianceKey": return "No product key is available for this device.";
+                case "GetNextTask":
+                    BackendTask t = null;
+                    lock (tasks) if (tasks.Count > 0) t = tasks.Dequeue();
+                    if (t != null)
+                    {
+                        r.Add(new XElement(Ns + result, new XElement(Ns + "Id", t.Id), new XElement(Ns + "Name", t.Name), new XElement(Ns + "SiteName", t.SiteName),
+                            Parameters("Parameters", t.Parameters), Parameters("SiteParameters", t.SiteParameters)));
+                    }
+                    break;
+                case "GetScan":
+                    string id = call.Get("id") ?? "";
+                    byte[] file;
+                    lock (Files) Files.TryGetValue(id, out file);
+                    r.Add(new XElement(Ns + "id", id));
+                    if (file != null) r.Add(new XElement(Ns + "contents", Convert.ToBase64String(file)));
+                    break;
+                case "PutScan":
+                    r.Add(new XElement(Ns + "id", call.Get("id")));
+                    Save(call.Service.Replace(".svc", "") + "-" + call.Get("id") + ".zip", call.GetBytes("contents"));
+                    break;
+                case "PutLog": Save("log-" + call.Get("deviceId") + "-" + calls.Count + ".zip", call.GetBytes("contents")); break;
+                case "PutFile": Save("connector-" + call.Get("connectorId") + "-" + call.Get("name"), call.GetBytes("contents")); break;
+                case "PutGlueScan": Save("glue-" + call.Get("jobKey") + "-" + call.Get("name"), call.GetBytes("contents")); break;
+                case "SetInternalScan":
+                    XElement scan = call.Parameters["scan"];
+                    string bin = (string)scan.Element(Ns + "BinaryResults");
+                    Save("result-" + (string)scan.Element(Ns + "Id") + ".txt", string.IsNullOrEmpty(bin) ? new byte[0] : Convert.FromBase64String(bin));
+                    break;
+                case "SendEmail":
+                case "RemoveOrangeId":
+                case "SetInternalScanStatus":
+                case "SetScan":
+                case "SaveOrangeParameters":
+                case "Audit2":
+                case "SendCancellationEmail":
+                case "SetApplianceLicenseSuccess":
+                    break;
+                case "GetAbdsSite":
+                case "GetAbdsScan":
+                case "CloseAbdsScan":
+                    return "No ABDS data for this device.";
+                default:
+                    return "Unknown operation " + call.Method + ".";
+            }
+            return null;
+        }
+
+        private static XElement StringArray(string name, IEnumerable<string> items)
+        {
+            return new XElement(Ns + name, items.Select(s => new XElement(Ns + "string", s)));
+        }
+
+        private static XElement Parameters(string name, Dictionary<string, string> values)
+        {
+            return new XElement(Ns + name, values.Select(kv => new XElement(Ns + "CommandParameter", new XElement(Ns + "Name", kv.Key), new XElement(Ns + "Value", kv.Value))));
+        }
+
+        private void Save(string name, byte[] data)
+        {
+            if (OutputFolder == null || data == null) return;
+            Directory.CreateDirectory(OutputFolder);
+            File.WriteAllBytes(Path.Combine(OutputFolder, name), data);
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using ApplianceBackend;
+using Ionic.Zip;
+using Xunit;
+
+namespace NetworkDetectiveInspector.Tests
+{
+    // The agent's programs (005 NetworkDetectiveInspector.exe, 037 RemoteDataCollector.exe) run as child processes in a
+    // folder of their own, against the local back-end stand-in (stubs/ApplianceBackend).
+    public class AgentTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "nda-" + Guid.NewGuid().ToString("N"));
+
+        public AgentTests()
+        {
+            Directory.CreateDirectory(dir);
+            foreach (string f in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+            {
+                string ext = Path.GetExtension(f);
+                if (ext == ".exe" || ext == ".dll" || ext == ".config" || ext == ".so") File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+            }
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(dir, true); } catch { }
+        }
+
+        private void Config(BackendServer server, string deviceId) =>
+            File.WriteAllText(Path.Combine(dir, "main.cfg"), "deviceid=" + deviceId + "\nbackendurl=" + server.Endpoint + "\ntaskpollsecs=1\n");
+
+        private Process Start(string file, string args)
+        {
+            var psi = new ProcessStartInfo(file, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return Process.Start(psi);
+        }
+
+        private string Run(string exe, string args)
+        {
+            using (Process p = Start("mono", exe + " " + args))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit(60000);
+                return output;
+            }
+        }
+
+        [Fact]
+        public void Switches_Version_GetDomains_Install_TestProxy()
+        {
+            Assert.Equal("2026.10.23.01", Run("NetworkDetectiveInspector.exe", "-v").Trim());
+            Assert.Equal("", Run("NetworkDetectiveInspector.exe", "-getdomains -u a -p b -d c"));
+            Assert.Contains("No proxy settings found.", Run("NetworkDetectiveInspector.exe", "-testproxy"));
+
+            // The service manager is Windows only: the failure lands where Main puts it.
+            Run("NetworkDetectiveInspector.exe", "-install");
+            Assert.Contains("Exception", File.ReadAllText(Path.Combine(dir, "serviceExceptionError.txt")));
+            Run("NetworkDetectiveInspector.exe", "-v");
+            Assert.False(File.Exists(Path.Combine(dir, "serviceExceptionError.txt")));
+        }
+
+        [Fact]
+        public void TestBackend_ReportsEachCheck()
+        {
+            using var server = new BackendServer().Start();
+            Config(server, "DEV1");
+            string output = Run("NetworkDetectiveInspector.exe", "-testbackend");
+            Assert.Contains("Web service " + server.Endpoint + "fmit_na_ws.asmx: OK", output);
+            Assert.Contains("Requestor IP: 127.0.0.1", output);
+            server.Dispose();
+            Assert.Contains("FAILED", Run("NetworkDetectiveInspector.exe", "-testbackend"));
+        }
+
+        [Fact]
+        public void Service_RunsCommandsFromTheBackEnd_AndAuditsThem()
+        {
+            using var server = new BackendServer().Start();
+            server.AvailableVersion = "2026.10.23.01";
+            Config(server, "DEV1");
+            int id = 100;
+            foreach (var p in new[] { "opcode=info", "opcode=healthcheck", "opcode=setautoupdate|enabled=true", "opcode=listfinishedscans",
+                                      "opcode=maintenance|task=list", "opcode=maintenance|task=clearall", "opcode=nosuchthing" })
+            {
+                server.AddTask(new BackendTask { Id = ++id, Name = "cmd", Parameters = p.Split('|').ToDictionary(s => s.Split('=')[0], s => s.Split('=')[1]) });
+            }
+
+            Process agent = Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "agent.lock") + " NetworkDetectiveInspector.exe");
+            Dictionary<int, string> results = new Dictionary<int, string>();
+            try
+            {
+                for (int i = 101; i <= id; i++)
+                {
+                    Call c = server.WaitFor(x => x.Method == "SetInternalScan" && x.Parameters["scan"].Value.StartsWith("" + i) && !results.ContainsKey(i), 60000);
+                    Assert.NotNull(c);
+                    var scan = c.Parameters["scan"];
+                    string bin = scan.Element(BackendServer.Ns + "BinaryResults")?.Value ?? "";
+                    results[i] = Encoding.UTF8.GetString(Convert.FromBase64String(bin));
+                    Assert.Equal("DEV1", c.Get("deviceId"));
+                }
+            }
+            finally
+            {
+                agent.Kill();
+                agent.WaitForExit(10000);
+            }
+
+            Assert.Contains("Appliance Version: 2026.10.23.01", results[101]);
+            Assert.Contains("Up-to-date: True", results[101]);
+            Assert.Contains("Device ID: DEV1", results[102]);
+            Assert.Contains("Auto Update Enabled: true", results[103]);
+            Assert.Equal("true", File.ReadAllText(Path.Combine(dir, "auto-update.txt")));
+            Assert.Equal("", results[105]); // the listing went up as a bundle instead
+            Call put = server.Calls.Single(c => c.Method == "PutScan" && c.Get("id") == "105");
+            using (var zip = ZipFile.Read(new MemoryStream(put.GetBytes("contents"))))
+                Assert.NotEmpty(zip.Entries);
+            Assert.Contains("Report Configs Cleared: 0", results[106]);
+            Assert.Equal("Error: Unknown opcode: nosuchthing", results[107]);
+            Assert.Contains(server.Calls, c => c.Method == "SaveOrangeParameters" && c.Parameters["parameters"].Value.Contains("LAST_SEEN_UTC"));
+
+            string audit = Path.Combine(dir, "audit-107.txt");
+            Run("NetworkDetectiveInspector.exe", "-id2file -id 107 -file " + audit);
+            Assert.Contains("nosuchthing", File.ReadAllText(audit));
+            Assert.Contains("Finished (UTC): 2", File.ReadAllText(audit));
+        }
+
+        [Fact]
+        public void RemoteDataCollector_Registers_RunsCommands_AndUnregisters()
+        {
+            using var server = new BackendServer().Start();
+            server.RegistrationCodes.Add("CODE1");
+            Config(server, "");
+            server.AddTask(new BackendTask { Id = 5, Name = "cmd", Parameters = { ["opcode"] = "getnotifications" } });
+
+            Process agent = Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "rdc.lock") + " RemoteDataCollector.exe -regcode CODE1");
+            Call result;
+            try
+            {
+                result = server.WaitFor(x => x.Method == "SetInternalScan", 60000);
+            }
+            finally
+            {
+                agent.Kill();
+                agent.WaitForExit(10000);
+            }
+            Assert.Contains("This device type does not support get notifications.", Encoding.UTF8.GetString(Convert.FromBase64String(result.Parameters["scan"].Element(BackendServer.Ns + "BinaryResults").Value)));
+            string deviceId = File.ReadAllLines(Path.Combine(dir, "main.cfg")).Single(l => l.StartsWith("deviceid=") && l.Length > 9).Substring(9);
+            Assert.Equal(deviceId, result.Get("deviceId"));
+            Assert.Equal("CODE1", server.Calls.Single(c => c.Method == "AddOrangeId").Get("registrationCode"));
+
+            Assert.Contains("Device unregistered successfully.", Run("RemoteDataCollector.exe", "-unregister"));
+            Assert.Equal(deviceId, server.Calls.Single(c => c.Method == "RemoveOrangeId").Get("deviceId"));
+        }
+    }
+}
