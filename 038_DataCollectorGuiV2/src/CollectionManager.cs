@@ -902,6 +902,8 @@ namespace DataCollectorGuiV2
         //-----------------------------------------------------------------------------------
         public static void StartCollectionsFromCmdLine(string[] args, bool forHipaa, bool forPci)
         {
+            WizardData.cwd = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
+
             if(Utility.MyUtility.ArgHave(args, "-v"))
             {
                 Console.WriteLine(NetworkDetective.Version.version);
@@ -964,7 +966,7 @@ namespace DataCollectorGuiV2
             bool sdc = scanType.Contains("sdc");
                 
             string comment = Utility.MyUtility.ArgGetString(argList, "-comment", "");
-            outbase = Utility.MyUtility.ArgGetString(argList, "-outbase", "");
+            string outbase = Utility.MyUtility.ArgGetString(argList, "-outbase", "");
 
             string outfolder = Utility.MyUtility.ArgGetString(argList, "-outdir", "");
             string localname = NetworkDetective.DataCollection.GetLocalRunOutbase();
@@ -988,7 +990,7 @@ namespace DataCollectorGuiV2
                 pdfTimeoutMins = 60;
 
 
-            StartCollections(ndc, ldc, sdc, file, comment, forHipaa, pciScanType, forHipaaDeep, false, false, forPii, "", "", "", skipPdfs, skipZips, pdfTimeoutMins);
+            StartCollections(ndc, ldc, sdc, file, comment, forHipaa, pciScanType, forHipaaDeep, false, false, forPii, "", "", "", skipPdfs, skipZips, pdfTimeoutMins, false, argList);
 
 
 

@@ -14,10 +14,8 @@ using System.Threading;
 using System.Xml.XPath;
 
 using System.Management;
-using NetworkDetective.Cloud;
 using System.Xml.Serialization;
 using System.Data.SqlClient;
-using Microsoft.SqlServer.Management.Smo;
 using System.Security;
 using NetworkDetective;
 using System.Diagnostics;
@@ -311,6 +309,52 @@ namespace DataCollectorGuiV2
         public void ShowError(string title, string message)
         {
             MessageBox.Show(this, message, title);
+        }
+
+        public static bool HaveFlag(List<string> flags, string flag)
+        {
+            return MyUtility.ArgHave(flags, flag);
+        }
+
+        public static string GetFlagValue(List<string> flags, string flag)
+        {
+            return MyUtility.ArgGetString(flags, flag, "");
+        }
+
+        public void SetWizardButtons(bool backVisible, bool backEnabled, bool nextVisible, bool nextEnabled)
+        {
+            if (wizardEngine == null) return;
+            wizardEngine.SetBackButton(backVisible, backEnabled);
+            wizardEngine.SetNextButton(nextVisible, nextEnabled);
+        }
+
+        public void SetDomainLabel(bool isDomain)
+        {
+            WizardData.isActiveDirectory = isDomain;
+        }
+
+        public bool SaveRuntimeSettingToFile(string file)
+        {
+            return WizardData.SaveRuntimeSettingToFile(file);
+        }
+
+        public void ShowAdvancedOptionsForm()
+        {
+            DataCollectorGuiV2.Forms.AdvancedForm form = new DataCollectorGuiV2.Forms.AdvancedForm();
+            form.LoadSettings();
+            form.ShowDialog(this);
+            form.SaveSettings();
+            wizardEngine.LoadSettings();
+        }
+
+        /// <summary>Tells the run screen which parts of the collection the advanced options skip.</summary>
+        public void SetSkipMsg()
+        {
+            List<string> skips = WizardData.GetRuntimeFlags().Where(f => f.StartsWith("-skip")).ToList();
+            foreach (Control c in wizardPanel.Controls)
+            {
+                if (c is RunScreen) ((RunScreen)c).SetSkipMsg(skips.Count == 0 ? "" : "Skipping: " + string.Join(" ", skips));
+            }
         }
 
         /// <summary>
@@ -688,6 +732,7 @@ namespace DataCollectorGuiV2
             // imageList1
             // 
             this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            if (this.imageList1.Images.Count == 0) this.imageList1.Images.AddRange(new System.Drawing.Image[] { global::DataCollectorGuiV2.Properties.Resources.icons8_checkmark_50, global::DataCollectorGuiV2.Properties.Resources.icons8_delete_50 });
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "icons8-checkmark-50.png");
             this.imageList1.Images.SetKeyName(1, "icons8-delete-50.png");

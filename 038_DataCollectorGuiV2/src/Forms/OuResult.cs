@@ -1,4 +1,4 @@
-namespace DataCollectorGui
+namespace DataCollectorGuiV2
 {
     public class OuResult
     {

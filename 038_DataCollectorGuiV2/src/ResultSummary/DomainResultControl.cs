@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using NetworkDetectiveHelper;
 
-namespace DataCollectorGui
+namespace DataCollectorGuiV2.ResultSummary
 {
     /// <summary>
     /// Plain per-domain counters. Nothing here ties accessible plus non-accessible to the total, or

@@ -9,9 +9,11 @@ using System.IO;
 using Utility;
 using Utility.DomainController;
 
-namespace DataCollectorGui.Screens
+using DataCollectorGuiV2.Wizard;
+
+namespace DataCollectorGuiV2.Screens
 {
-    public class CredentialsScreen : System.Windows.Forms.UserControl
+    public class ActiveDirectoryScreen : WizardScreen
     {
         private MainForm _mainForm;
         private Label label11;
@@ -45,10 +47,10 @@ namespace DataCollectorGui.Screens
         private Label adErrorLabel;
         private System.ComponentModel.IContainer components = null;
 
-        public CredentialsScreen(MainForm mainForm)
+        public ActiveDirectoryScreen()
         {
             InitializeComponent();
-            _mainForm = mainForm;
+            _mainForm = WizardData.mainForm;
             this.BackColor = System.Drawing.SystemColors.Window;
             SetMsg("", System.Drawing.Color.Black);
         }
@@ -210,7 +212,7 @@ namespace DataCollectorGui.Screens
                 flags.Add(credsDc);
             }
 
-            if (radioButtonDomain.Checked && !NdSettings.skipAd) flags.Add("-ad");
+            if (radioButtonDomain.Checked && !WizardData.skipAd) flags.Add("-ad");
         }
 
         private void radioButtonCredsCurrent_CheckedChanged(object sender, EventArgs e)
@@ -387,7 +389,7 @@ namespace DataCollectorGui.Screens
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CredentialsScreen));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ActiveDirectoryScreen));
             label11 = new Label();
             radioButtonNoDomain = new RadioButton();
             credsUserTextBox = new System.Windows.Forms.TextBox();
@@ -610,5 +612,43 @@ namespace DataCollectorGui.Screens
             this.ResumeLayout(false);
             this.PerformLayout();
         }
-    }
+    
+        #region Wizard Functions
+
+        public override bool OnShow()
+        {
+            screenTitle = "Active Directory";
+            SetFirstTime();
+            return base.OnShow();
+        }
+
+        public override bool OnNext()
+        {
+            return ValidateControls(true);
+        }
+
+        public override bool OnFinish()
+        {
+            List<string> flags = new List<string>();
+            AddFlags(flags);
+            WizardData.isActiveDirectory = radioButtonDomain.Checked;
+            WizardData.credsUser = MyUtility.ArgGetString(flags, "-credsuser", "");
+            WizardData.credsPwd = WizardData.credsUser != "" ? credsPwd : "";
+            WizardData.credsDc = MyUtility.ArgGetString(flags, "-addc", "");
+            WizardData.detectedDomains = new List<string>();
+            foreach (DcDomain d in domainList) WizardData.detectedDomains.Add(d.domainName);
+            // the domains screen follows only for a domain
+            wizardEngine.LoadScreens(false);
+            wizardEngine.SetStepsForSelectedScanTypes();
+            return base.OnFinish();
+        }
+
+        public override void LoadSettings()
+        {
+            LoadSettings(WizardData.GetRuntimeFlags());
+            base.LoadSettings();
+        }
+
+        #endregion
+}
 }

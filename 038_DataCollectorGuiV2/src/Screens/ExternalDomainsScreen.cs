@@ -5,13 +5,15 @@ using System.Windows.Forms;
 using System.IO;
 using NetworkDetective;
 
-namespace DataCollectorGui.Screens
+using DataCollectorGuiV2.Wizard;
+
+namespace DataCollectorGuiV2.Screens
 {
-    public class ExternalDomainsScreen : UserControl
+    public class ExternalDomainsScreen : WizardScreen
     {
         private MainForm _mainForm;
         private Label label1;
-        private DalveLin.WaterMarkTextBox addTextBox;
+        private Controls.WaterMarkTextBox addTextBox;
         private Button clearButton;
         private Button importButton;
         private CheckBox idAgentCheckBox;
@@ -21,10 +23,10 @@ namespace DataCollectorGui.Screens
         public List<string> externalDomainList = new List<string>();
         private System.ComponentModel.IContainer components = null;
 
-        public ExternalDomainsScreen(MainForm mainForm)
+        public ExternalDomainsScreen()
         {
             InitializeComponent();
-            _mainForm = mainForm;
+            _mainForm = WizardData.mainForm;
             this.BackColor = System.Drawing.SystemColors.Window;
         }
 
@@ -66,7 +68,7 @@ namespace DataCollectorGui.Screens
 
             if (domainList != "")
             {
-                if (!NdSettings.skipWhoIs)
+                if (!WizardData.skipWhoIs)
                 {
                     flags.Add("-whois");
                 }
@@ -75,7 +77,7 @@ namespace DataCollectorGui.Screens
 
                 // -idagent needs both the setting to allow it and the box to be checked. OnShow
                 // unchecks the box when it is not allowed.
-                if (NdSettings.skipIdAgent == false)
+                if (WizardData.skipIdAgent == false)
                 {
                     if (idAgentCheckBox.Checked)
                     {
@@ -169,7 +171,7 @@ namespace DataCollectorGui.Screens
             SetControls();
         }
 
-        public void OnShow()
+        public override bool OnShow()
         {
             if (Utility.Version.allowIdAgent == false)
             {
@@ -179,6 +181,7 @@ namespace DataCollectorGui.Screens
             SetControls();
             addTextBox.Focus();
             this.ActiveControl = addTextBox;
+            return base.OnShow();
         }
 
         private void importButton_Click(object sender, EventArgs e)
@@ -269,7 +272,7 @@ namespace DataCollectorGui.Screens
             importButton = new Button();
             idAgentCheckBox = new CheckBox();
             darkWebErrorLabel = new Label();
-            addTextBox = new DalveLin.WaterMarkTextBox();
+            addTextBox = new Controls.WaterMarkTextBox();
             this.SuspendLayout();
             // 
             // label1
@@ -376,5 +379,29 @@ namespace DataCollectorGui.Screens
             this.ResumeLayout(false);
             this.PerformLayout();
         }
-    }
+    
+        #region Wizard Functions
+
+        public override bool OnNext()
+        {
+            return ValidateControls();
+        }
+
+        public override bool OnFinish()
+        {
+            List<string> flags = new List<string>();
+            AddFlags(flags);
+            WizardData.externalDomains = Utility.MyUtility.ArgGetList(flags, "-externaldomains");
+            WizardData.idAgent = Utility.MyUtility.ArgHave(flags, "-idagent");
+            return base.OnFinish();
+        }
+
+        public override void LoadSettings()
+        {
+            LoadSettings(WizardData.GetRuntimeFlags());
+            base.LoadSettings();
+        }
+
+        #endregion
+}
 }

@@ -1,4 +1,4 @@
-namespace DataCollectorGui.Screens
+namespace DataCollectorGuiV2.Screens
 {
     partial class IpRangesScreen
     {
@@ -11,7 +11,7 @@ namespace DataCollectorGui.Screens
         private System.Windows.Forms.Button importButton;
         private System.Windows.Forms.CheckBox minimalImpactCheckBox;
         private System.Windows.Forms.Button clearButton;
-        private DataCollectorGui.WaterMarkTextBox addTextBox;
+        private Controls.WaterMarkTextBox addTextBox;
         private System.Windows.Forms.ListBox ipListBox;
         private System.Windows.Forms.LinkLabel addLinkLabel;
 
@@ -44,7 +44,7 @@ namespace DataCollectorGui.Screens
             this.clearButton = new System.Windows.Forms.Button();
             this.ipListBox = new System.Windows.Forms.ListBox();
             this.addLinkLabel = new System.Windows.Forms.LinkLabel();
-            this.addTextBox = new DataCollectorGui.WaterMarkTextBox();
+            this.addTextBox = new Controls.WaterMarkTextBox();
             this.SuspendLayout();
             // 
             // label3

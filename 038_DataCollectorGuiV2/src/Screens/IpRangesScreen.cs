@@ -12,20 +12,22 @@ using System.Collections.Generic;
 using Utility.Network;
 using Utility;
 
-namespace DataCollectorGui.Screens
+using DataCollectorGuiV2.Wizard;
+
+namespace DataCollectorGuiV2.Screens
 {
-    public partial class IpRangesScreen : UserControl
+    public partial class IpRangesScreen : WizardScreen
     {
         MainForm _mainForm;
         public int totalIps = 0;
         int ipCountForWarning = 2000; //Prompt the user if they go over this number
 
         public List<string> ipRangeList = new List<string>();
-        public IpRangesScreen(MainForm mainForm)
+        public IpRangesScreen()
         {
             InitializeComponent();
 
-            _mainForm = mainForm;
+            _mainForm = WizardData.mainForm;
             this.BackColor = System.Drawing.SystemColors.Window;
             
             BuildDefaultIpRange();
@@ -407,12 +409,37 @@ namespace DataCollectorGui.Screens
             }
         }
 
-        public void OnShow()
+        public override bool OnShow()
         {
             // Focus does nothing while the control cannot take focus yet, so ActiveControl is also
             // set to make the text box active once shown.
             addTextBox.Focus();
             this.ActiveControl = addTextBox;
+            return base.OnShow();
         }
-    }
+    
+        #region Wizard Functions
+
+        public override bool OnNext()
+        {
+            return ValidateControls();
+        }
+
+        public override bool OnFinish()
+        {
+            List<string> flags = new List<string>();
+            AddFlags(flags);
+            WizardData.ipRanges = MyUtility.ArgGetList(flags, "-ipranges");
+            WizardData.netThreads = MyUtility.ArgGetInt(flags, "-threads", 0);
+            return base.OnFinish();
+        }
+
+        public override void LoadSettings()
+        {
+            if (WizardData.ipRanges.Count > 0) LoadSettings(WizardData.GetRuntimeFlags());
+            base.LoadSettings();
+        }
+
+        #endregion
+}
 }

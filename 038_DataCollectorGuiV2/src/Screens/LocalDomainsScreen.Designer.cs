@@ -1,4 +1,4 @@
-namespace DataCollectorGui.Screens
+namespace DataCollectorGuiV2.Screens
 {
     partial class LocalDomainsScreen
     {

@@ -3,25 +3,25 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using Forensics.WMIControl;
-using Forensics.ADTools;
 using Utility;
 
 
-namespace DataCollectorGui.Screens
+using DataCollectorGuiV2.Wizard;
+
+namespace DataCollectorGuiV2.Screens
 {
-    public partial class LocalDomainsScreen : UserControl
+    public partial class LocalDomainsScreen : WizardScreen
     {
         MainForm _mainForm;
 
         public List<string> selectedDomains = new List<string>();
         public string domain = "";
         public bool allDomains = false;
-        public LocalDomainsScreen(MainForm mainForm)
+        public LocalDomainsScreen()
         {
             InitializeComponent();
 
-            _mainForm = mainForm;
+            _mainForm = WizardData.mainForm;
             this.BackColor = System.Drawing.SystemColors.Window;
         }
 
@@ -107,5 +107,37 @@ namespace DataCollectorGui.Screens
 
 
         }
-    }
+    
+        #region Wizard Functions
+
+        public override bool OnShow()
+        {
+            screenTitle = "Local Domains";
+            SetDomains(string.Join(",", WizardData.detectedDomains));
+            return base.OnShow();
+        }
+
+        public override bool OnNext()
+        {
+            return ValidateControls();
+        }
+
+        public override bool OnFinish()
+        {
+            List<string> flags = new List<string>();
+            AddFlags(flags);
+            WizardData.adDomains = MyUtility.ArgGetList(flags, "-addomains");
+            return base.OnFinish();
+        }
+
+        public override void LoadSettings()
+        {
+            selectedDomains = new List<string>(WizardData.adDomains);
+            radioButtonDomainsSpecify.Checked = selectedDomains.Count > 0;
+            radioButtonDomainsAll.Checked = selectedDomains.Count == 0;
+            base.LoadSettings();
+        }
+
+        #endregion
+}
 }

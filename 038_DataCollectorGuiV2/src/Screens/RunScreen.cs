@@ -6,12 +6,14 @@ using System.IO;
 using System.Windows.Forms;
 using System.Threading;
 
-namespace DataCollectorGui.Screens
+using DataCollectorGuiV2.Wizard;
+
+namespace DataCollectorGuiV2.Screens
 {
     /// <summary>
     /// Summary description for RunScreen.
     /// </summary>
-    public class RunScreen : System.Windows.Forms.UserControl
+    public class RunScreen : WizardScreen
     {
         private MainForm _mainForm = null;
         private System.Windows.Forms.TextBox commentTextBox;
@@ -40,12 +42,13 @@ namespace DataCollectorGui.Screens
 
         private System.ComponentModel.IContainer components = null;
 
-        public RunScreen(MainForm mainForm)
+        public RunScreen(bool analyzer)
         {
             InitializeComponent();
 
-            _mainForm = mainForm;
+            _mainForm = WizardData.mainForm;
             this.BackColor = SystemColors.Window;
+            this.analyzer = analyzer;
 
             // Replaces the last four characters of label15, the "zip." ending. For example,
             // "...<basename>.zip." becomes "...<basename>.hdf.". The text must keep a
@@ -194,7 +197,7 @@ namespace DataCollectorGui.Screens
 
             SetFileExtentions();
 
-            if (NdSettings.settingLoaded == false)
+            if (WizardData.settingLoaded == false)
             {
                 this.outputFile.Text = fileName;
                 this.outputFolder.Text = folderName;
@@ -228,7 +231,7 @@ namespace DataCollectorGui.Screens
                 return;
             }
 
-            DataCollectorGui.Analyzer.AnalyzerForm af = new Analyzer.AnalyzerForm(_mainForm.Text, _mainForm.Icon, false, "run.ndp");
+            Analyzer.AnalyzerForm af = new Analyzer.AnalyzerForm(_mainForm.Text, _mainForm.Icon, false, "run.ndp");
             af.skipExitQuestion = true;
             af.ShowDialog();
         }
@@ -256,7 +259,7 @@ namespace DataCollectorGui.Screens
         public void AddFlagsForSdf(List<string> flags)
         {
             flags.Add("-sdfbase");
-            flags.Add(MainForm.localName);
+            flags.Add(WizardData.localName);
             flags.Add("-sdfdir");
             flags.Add(outfolder);
             if (comment != "")
@@ -552,5 +555,50 @@ namespace DataCollectorGui.Screens
             this.PerformLayout();
         }
         #endregion
-    }
+    
+        #region Wizard Functions
+
+        bool analyzer = false;
+
+        public override bool OnShow()
+        {
+            screenTitle = analyzer ? "Run Analyzer" : "Run";
+            SetButtonsAndOutput(!analyzer && !MainForm.forBdr, !analyzer, Environment.GetFolderPath(Environment.SpecialFolder.Desktop), WizardData.outbase != "" ? WizardData.outbase : DefaultOutbase(), false);
+            if (WizardData.outdir != "") outputFolder.Text = WizardData.outdir;
+            SetForAnalyzer();
+            _mainForm.SetSkipMsg();
+            wizardEngine.SetNextButtonText("Start");
+            return base.OnShow();
+        }
+
+        static string DefaultOutbase()
+        {
+            return "NetworkDetective-" + string.Format("{0:yyyyMMdd}", DateTime.Now);
+        }
+
+        public override bool OnNext()
+        {
+            return analyzer || ValidateControls();
+        }
+
+        public override bool OnFinish()
+        {
+            if (!analyzer)
+            {
+                WizardData.outdir = outfolder;
+                WizardData.outbase = outfile;
+                WizardData.comment = comment != "" ? commentTextBox.Text : "";
+            }
+            wizardEngine.SetNextButtonText("Next");
+            return base.OnFinish();
+        }
+
+        public override void LoadSettings()
+        {
+            LoadSettings(WizardData.GetRuntimeFlags());
+            base.LoadSettings();
+        }
+
+        #endregion
+}
 }

@@ -1,4 +1,4 @@
-namespace DataCollectorGui.Screens
+namespace DataCollectorGuiV2.Screens
 {
     partial class VmwareScreen
     {
@@ -31,9 +31,9 @@ namespace DataCollectorGui.Screens
             this.bgw = new System.ComponentModel.BackgroundWorker();
             this.msgLabel = new System.Windows.Forms.Label();
             this.credsPanel = new System.Windows.Forms.Panel();
-            this.hostTextBox = new WaterMarkTextBox();
-            this.userTextBox = new WaterMarkTextBox();
-            this.pwdTextBox = new WaterMarkTextBox();
+            this.hostTextBox = new Controls.WaterMarkTextBox();
+            this.userTextBox = new Controls.WaterMarkTextBox();
+            this.pwdTextBox = new Controls.WaterMarkTextBox();
             this.credsPanel.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -217,10 +217,10 @@ namespace DataCollectorGui.Screens
         #endregion
 
         private System.Windows.Forms.Button clearButton;
-        private WaterMarkTextBox hostTextBox;
+        private Controls.WaterMarkTextBox hostTextBox;
         private System.Windows.Forms.Label label1;
-        private WaterMarkTextBox userTextBox;
-        private WaterMarkTextBox pwdTextBox;
+        private Controls.WaterMarkTextBox userTextBox;
+        private Controls.WaterMarkTextBox pwdTextBox;
         private System.Windows.Forms.Button testButton;
         private System.Windows.Forms.LinkLabel addLinkLabel;
         private System.Windows.Forms.CheckBox skipTestCheckBox;

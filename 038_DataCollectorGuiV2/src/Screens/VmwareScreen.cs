@@ -6,9 +6,11 @@ using System.Linq;
 using System.Windows.Forms;
 using NetworkDetective;
 
-namespace DataCollectorGui.Screens
+using DataCollectorGuiV2.Wizard;
+
+namespace DataCollectorGuiV2.Screens
 {
-    public partial class VmwareScreen : UserControl
+    public partial class VmwareScreen : WizardScreen
     {
         /// <summary>
         /// Set only by AddFlags: true after a -vmware flag was written, false otherwise.
@@ -30,10 +32,10 @@ namespace DataCollectorGui.Screens
 
         #region Basic Methods
 
-        public VmwareScreen(MainForm mainForm)
+        public VmwareScreen()
         {
             InitializeComponent();
-            this._mainForm = mainForm;
+            this._mainForm = WizardData.mainForm;
             this.BackColor = SystemColors.Window;
 
             msgLabel.Text = "";
@@ -389,5 +391,35 @@ namespace DataCollectorGui.Screens
         {
 
         }
-    }
+    
+        #region Wizard Functions
+
+        public override bool OnShow()
+        {
+            screenTitle = "VMware";
+            return base.OnShow();
+        }
+
+        public override bool OnNext()
+        {
+            return ValidateControls();
+        }
+
+        public override bool OnFinish()
+        {
+            List<string> flags = new List<string>();
+            AddFlags(flags);
+            WizardData.vmwareServers = Utility.MyUtility.ArgGetList(flags, "-vmware");
+            return base.OnFinish();
+        }
+
+        public override void LoadSettings()
+        {
+            listView.Items.Clear();
+            LoadSettings(WizardData.GetRuntimeFlags());
+            base.LoadSettings();
+        }
+
+        #endregion
+}
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace DataCollectorGui.Analyzer.Controls.NetworkComputers {
+namespace DataCollectorGuiV2.Analyzer.Controls.NetworkComputers {
   /// <summary>
   /// Holds data for each computer for display in the analyzer
   /// </summary>
@@ -24,7 +24,7 @@ namespace DataCollectorGui.Analyzer.Controls.NetworkComputers {
     public bool success = false;
     public bool partial = false;
     public string canceleStatus = "";
-    public int nextStatusCheck = 0;
+    public long nextStatusCheck = 0;
     public string inAd = "";
 
     public string wmiUser = "";

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Windows.Forms;
+using DataCollectorGuiV2.Screens;
+using DataCollectorGuiV2.Wizard;
+using Xunit;
+
+namespace DataCollectorGuiV2.Tests
+{
+    // The wizard itself (needs a display: run under xvfb-run), driven through its public members.
+    public class GuiTests
+    {
+        static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T) return (T)c;
+                T inner = Find<T>(c);
+                if (inner != null) return inner;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void Wizard_goes_from_the_scan_type_to_the_screens_of_the_chosen_collectors()
+        {
+            using (MainForm form = new MainForm(CollectionType.COLLECTION_TYPE_NORMAL))
+            {
+                WizardEngine engine = Find<ScanTypeScreen>(form).wizardEngine;
+                Assert.IsType<ScanTypeScreen>(engine.CurrentScreen);
+
+                WizardData.ndfChecked = false; WizardData.cdfChecked = true; WizardData.sdfChecked = false; WizardData.sdfNetChecked = false;
+                engine.LoadSettings();
+                form.SimulateNext();
+                Assert.IsType<FileScannerScreen>(engine.CurrentScreen);
+
+                form.SimulateNext();
+                Assert.IsType<RunScreen>(engine.CurrentScreen);
+                Assert.Equal("Start", Find<RunScreen>(form).FindForm().Controls.Find("nextButton", true).Single().Text);
+
+                form.SimulateBack();
+                form.SimulateBack();
+                WizardData.ndfChecked = true;
+                engine.LoadSettings();
+                form.SimulateNext();
+                Assert.IsType<ScanOptionsScreen>(engine.CurrentScreen);
+            }
+        }
+
+        [Fact]
+        public void Active_directory_screen_wants_a_domain_user_password_and_controller()
+        {
+            using (MainForm form = new MainForm(CollectionType.COLLECTION_TYPE_NORMAL))
+            {
+                ActiveDirectoryScreen screen = Find<ActiveDirectoryScreen>(form);
+                screen.LoadSettings(new List<string>() { "-credsuser", "admin", "-credspwd", "pwd", "-addc", "dc1" });
+                Assert.False(screen.ValidateControls(false));
+                screen.LoadSettings(new List<string>() { "-credsuser", "CORP\\admin", "-credspwd", "", "-addc", "dc1" });
+                Assert.False(screen.ValidateControls(false));
+                screen.LoadSettings(new List<string>() { "-credsuser", "CORP\\admin", "-credspwd", "pwd", "-addc", "dc1" });
+                Assert.True(screen.ValidateControls(false));
+                screen.LoadSettings(new List<string>() { "-credsuser", "", "-addc", "" });
+                Assert.True(screen.ValidateControls(false));
+            }
+        }
+    
+        [Fact]
+        public void Wizard_runs_the_chosen_collectors_and_bundles_their_files()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dcg2-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("SDC_PORT_SERVER", "127.0.0.1");
+            // the collectors work in the program's folder, which holds the security collector's blank database
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "blank-sdf-database.s3db"), Path.Combine(dir, "blank-sdf-database.s3db"));
+            using (MainForm form = new MainForm(CollectionType.COLLECTION_TYPE_NORMAL))
+            {
+                WizardEngine engine = Find<ScanTypeScreen>(form).wizardEngine;
+                WizardData.cwd = dir;
+                WizardData.outdir = dir;
+                WizardData.outbase = "gui1";
+                WizardData.ndfChecked = false; WizardData.cdfChecked = true; WizardData.sdfChecked = true; WizardData.sdfNetChecked = false;
+                WizardData.skipSdfPorts = true;
+                WizardData.skipSdfUrls = true;
+                engine.LoadSettings();
+                form.SimulateNext();
+                for (int i = 0; i < 8 && !(engine.CurrentScreen is RunScreen); i++) form.SimulateNext();
+                Assert.IsType<RunScreen>(engine.CurrentScreen);
+                form.SimulateNext();
+
+                DateTime end = DateTime.Now.AddMinutes(3);
+                while (!(engine.CurrentScreen is FinishScreen) && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(100);
+                }
+                Assert.IsType<FinishScreen>(engine.CurrentScreen);
+            }
+            string local = MainForm.GetLocalName();
+            using (ZipArchive z = ZipFile.OpenRead(Path.Combine(dir, "gui1.zip")))
+                Assert.Equal(new[] { local + ".cdf", local + ".ldf", local + ".sdf", "scan-date.txt" }.OrderBy(n => n, StringComparer.Ordinal),
+                    z.Entries.Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal));
+        }
+}
+}
