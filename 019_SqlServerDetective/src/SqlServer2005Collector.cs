@@ -406,7 +406,7 @@ namespace SqlServerDetective
       {
         s.TaskAvgCount = Convert.ToInt32(r[0]);
         s.TaskAvgRunnableTaskCount = Convert.ToInt32(r[1]);
-        s.TaskAvgRunnableTaskCount = Convert.ToInt32(r[2]);
+        s.TaskAvgPendingDiskIoCount = Convert.ToInt32(r[2]);
       }
     }
 

@@ -542,7 +542,7 @@ WHERE scheduler_id < 255 OPTION (RECOMPILE);";
             {
                 s.TaskAvgCount = Convert.ToInt32(row[0]);
                 s.TaskAvgRunnableTaskCount = Convert.ToInt32(row[1]);
-                s.TaskAvgRunnableTaskCount = Convert.ToInt32(row[2]);
+                s.TaskAvgPendingDiskIoCount = Convert.ToInt32(row[2]);
             }
         }
         #endregion

@@ -612,7 +612,7 @@ AVG(pending_disk_io_count) AS [AvgPendingDiskIOCount] FROM sys.dm_os_schedulers 
             {
                 s.TaskAvgCount = Convert.ToInt32(r[0]);
                 s.TaskAvgRunnableTaskCount = Convert.ToInt32(r[1]);
-                s.TaskAvgRunnableTaskCount = Convert.ToInt32(r[2]);
+                s.TaskAvgPendingDiskIoCount = Convert.ToInt32(r[2]);
             }
         }
 

@@ -315,7 +315,7 @@ namespace SqlServerDetective
             {
                 s.TaskAvgCount = Convert.ToInt32(row[0]);
                 s.TaskAvgRunnableTaskCount = Convert.ToInt32(row[1]);
-                s.TaskAvgRunnableTaskCount = Convert.ToInt32(row[2]);
+                s.TaskAvgPendingDiskIoCount = Convert.ToInt32(row[2]);
             }
         }
         private void QueryCpuUtilizations(NetworkAssessment.SqlServer s)

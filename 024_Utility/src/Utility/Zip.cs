@@ -77,9 +77,10 @@ namespace Utility
                 z.ExtractAll(dir, ExtractExistingFileAction.OverwriteSilently);
         }
 
+        /// <summary>Writes zip holding folder and everything in it, under the folder's own name ("ddf/ddf.dat").</summary>
         public static void CompressFolder(string zip, string folder)
         {
-            CompressFolder(zip, folder, false, true);
+            WriteFolder(zip, folder, FileName(folder.TrimEnd('\\', '/')), true, null, "");
         }
 
         public static void CompressFolder(string zip, string folder, bool withFolderPath)
