@@ -2511,10 +2511,10 @@ namespace NetworkAssessment
                                         if (user.Tags.Count > 0)
                                         {
                                             int userId = Convert.ToInt32(user.Tags[0]);
-                                            NetworkAssessment.SQLite.Data.User sUser = data.GetUserById(userId);
+                                            NetworkAssessment.User sUser = data.GetUserById(userId);
 
                                             // A user id with no stored user is skipped.
-                                            if (sUser == default(NetworkAssessment.SQLite.Data.User))
+                                            if (sUser == default(NetworkAssessment.User))
                                             {
                                                 continue;
                                             }

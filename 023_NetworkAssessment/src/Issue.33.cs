@@ -13,6 +13,7 @@ using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
 using Utility;
 
+using Independentsoft.Office;
 namespace NetworkAssessment
 {
     public partial class Issue

@@ -16,7 +16,7 @@ using System.Text.RegularExpressions;
 using Color = System.Drawing.Color;
 namespace NetworkAssessment
 {
-    public class OfficeApiUtil
+    public static class OfficeApiUtil
     {
 
         public static Independentsoft.Office.Word.Color hyperLinkColor = new Independentsoft.Office.Word.Color("Blue");
@@ -25,14 +25,14 @@ namespace NetworkAssessment
 
         #region AddParagraph, GetParagraph, CreateParagraph
 
-        public static void AddParagraph(WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
             string fontName, int fontSize, bool bold, bool italic, bool underline)
         {
             Paragraph paragraph = CreateParagraph(text, horizontalAlignmentType, fontName, fontSize, bold, italic, underline);
             doc.Body.Add(paragraph);
         }
 
-        public static void AddParagraph(WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
             string fontName, int fontSize, bool bold, bool italic, bool underline, bool keepNext)
         {
             Paragraph paragraph = CreateParagraph(text, horizontalAlignmentType, fontName, fontSize, bold, italic, underline);
@@ -43,7 +43,7 @@ namespace NetworkAssessment
             doc.Body.Add(paragraph);
         }
 
-        public static void AddParagraph(WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
             string fontName, int fontSize, bool bold, bool italic)
         {
             Paragraph paragraph = CreateParagraph(text, horizontalAlignmentType,
@@ -249,13 +249,13 @@ bool bold, bool italic, bool underline)
         }
 
 
-        public static void AddParagraph(WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
     string fontName, int fontSize, bool bold, bool italic, Independentsoft.Office.Word.Color runColor)
         {
             AddParagraph(doc, text, horizontalAlignmentType, fontName, fontSize, bold, italic, runColor, false);
         }
 
-        public static void AddParagraph(WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
             string fontName, int fontSize, bool bold, bool italic, Independentsoft.Office.Word.Color runColor, bool keepNext)
         {
 
@@ -273,7 +273,7 @@ bool bold, bool italic, bool underline)
 
             doc.Body.Add(paragraph1);
         }
-        public static void AddParagraph(Cell cell, string text, HorizontalAlignmentType horizontalAlignmentType,
+        public static void AddParagraph(this Cell cell, string text, HorizontalAlignmentType horizontalAlignmentType,
     string fontName, int fontSize, bool bold, bool italic, Independentsoft.Office.Word.Color runColor)
         {
 
@@ -290,7 +290,7 @@ bool bold, bool italic, bool underline)
         }
 
 
-        public static void AddParagraph(WordDocument doc, string text, string styleName)
+        public static void AddParagraph(this WordDocument doc, string text, string styleName)
         {
             Independentsoft.Office.Word.Run paragraphRun1 = new Independentsoft.Office.Word.Run();
             paragraphRun1.AddText(text);
@@ -302,17 +302,17 @@ bool bold, bool italic, bool underline)
             doc.Body.Add(paragraph);
         }
 
-        public static void AddParagraph(WordDocument doc, string text, string styleName, string fontName)
+        public static void AddParagraph(this WordDocument doc, string text, string styleName, string fontName)
         {
             AddParagraph(doc, text, styleName, fontName, false, false);
         }
 
-        public static void AddParagraph(WordDocument doc, string text, string styleName, string fontName, bool italic)
+        public static void AddParagraph(this WordDocument doc, string text, string styleName, string fontName, bool italic)
         {
             AddParagraph(doc, text, styleName, fontName, italic, false);
         }
 
-        public static void AddParagraph(WordDocument doc, string text, string styleName, string fontName, bool italic, bool keepNext)
+        public static void AddParagraph(this WordDocument doc, string text, string styleName, string fontName, bool italic, bool keepNext)
         {
             Independentsoft.Office.Word.Run paragraphRun1 = new Independentsoft.Office.Word.Run();
             paragraphRun1.AddText(text);
@@ -780,9 +780,9 @@ string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPa
         }
 
         public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType horizontalAlignmentType,
-    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern)
+    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern = null)
         {
-            Row row = CreateRow(contents, horizontalAlignmentType, fontName, fontSize, bold, italic, pctWidth, shadingPattern);
+            Row row = CreateRow(contents, horizontalAlignmentType, fontName, fontSize, bold, italic, pctWidth, shadingPattern ?? ShadingPattern.Clear);
             table.Add(row);
             return row;
         }
@@ -792,43 +792,43 @@ string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPa
 
 
         public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
-    string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, ShadingPattern shadingPattern)
+    string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, ShadingPattern shadingPattern = null)
         {
-            Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern);
+            Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern ?? ShadingPattern.Clear);
             table.Add(row);
             return row;
         }
 
 
         public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
-    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern)
+    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern = null)
         {
-            Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern);
+            Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern ?? ShadingPattern.Clear);
             table.Add(row);
             return row;
         }
 
         public static Row AddRowToTable(Table table, String inFormType, string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
-    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern)
+    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern = null)
         {
-            Row row = CreateRow(inFormType, contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern);
+            Row row = CreateRow(inFormType, contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern ?? ShadingPattern.Clear);
             table.Add(row);
             return row;
         }
 
 
         public static Row AddRowToTable(Table table, Paragraph[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
-    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern)
+    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern = null)
         {
-            Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern);
+            Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern ?? ShadingPattern.Clear);
             table.Add(row);
             return row;
         }
 
         public static Row AddRowToTable(Table table, Paragraph[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
-string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, ShadingPattern shadingPattern)
+string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, ShadingPattern shadingPattern = null)
         {
-            Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern);
+            Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern ?? ShadingPattern.Clear);
             table.Add(row);
             return row;
         }
@@ -860,25 +860,25 @@ string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, S
 
         #region EmptyParagraph
 
-        public static void AddEmptyParagraph(WordDocument doc, int times)
+        public static void AddEmptyParagraph(this WordDocument doc, int times)
         {
             for (int i = 0; i < times; i++)
                 AddEmptyParagraph(doc);
         }
 
-        public static void AddEmptyParagraph(WordDocument doc)
+        public static void AddEmptyParagraph(this WordDocument doc)
         {
             Paragraph paragraph = new Paragraph();
             doc.Body.Add(paragraph);
         }
 
-        public static void AddEmptyParagraph(Cell cell, int times)
+        public static void AddEmptyParagraph(this Cell cell, int times)
         {
             for (int i = 0; i < times; i++)
                 AddEmptyParagraph(cell);
         }
 
-        public static void AddEmptyParagraph(Cell cell)
+        public static void AddEmptyParagraph(this Cell cell)
         {
             Paragraph paragraph = new Paragraph();
             cell.Add(paragraph);

@@ -23,6 +23,7 @@ using System.Threading;
 using System.Drawing.Imaging;
 using Independentsoft.Office.Word.ListParagraphs;
 
+using Independentsoft.Office;
 namespace NetworkAssessment {
     public class ReportLayer23Diagram2 {
 
@@ -423,7 +424,7 @@ namespace NetworkAssessment {
             wide = Convert.ToInt32(Math.Round(bmp.Width / maxRatio));
             high = Convert.ToInt32(Math.Round(bmp.Height / maxRatio));
 
-            DrawingObject drawingObj = Drawing.Graphics.GetPicture(s.ToArray(), wide, high);
+            DrawingObject drawingObj = global::NetworkAssessment.Graphics.GetPicture(s.ToArray(), wide, high);
             Independentsoft.Office.Word.Run run = new Independentsoft.Office.Word.Run();
             run.Add(drawingObj);
 

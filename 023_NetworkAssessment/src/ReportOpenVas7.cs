@@ -20,6 +20,7 @@ using Drawing = System.Drawing;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using Table = Independentsoft.Office.Word.Tables.Table;
 
+using Independentsoft.Office;
 namespace NetworkAssessment
 {
     public class ReportOpenVas7

@@ -10,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using static NetworkAssessment.IssueLogic.Issue;
+using static global::NetworkAssessment.Issue;
 
 namespace NetworkAssessment.IssueLogic
 {

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Ported
 {
     public partial class AssessmentDiffDocx {

@@ -37,23 +37,23 @@ namespace NetworkAssessment.Reports
             // Labels start with the HIPAA strings, so any module other than HIPAA or GDPR keeps
             // the HIPAA wording and HIPAA report key.
             string reportIl8n = "Evidence of HIPAA Policy Compliance";
-            string _policyLabel = IL8N._getstring(reportIl8n, "S85", "Policy");
-            string _settingLabel = IL8N._getstring(reportIl8n, "S86", "Setting");
-            string _computersLabel = IL8N._getstring(reportIl8n, "S83", "Computers");
-            string _allSampleLabel = IL8N._getstring(reportIl8n, "S87", "All Sampled");
-            string ENFORCE_PASSWORD_HISTORY = IL8N._getstring(reportIl8n, "S88", "ENFORCE PASSWORD HISTORY");
-            string MAXIMUM_PASSWORD_AGE = IL8N._getstring(reportIl8n, "S89", "MAXIMUM PASSWORD AGE");
-            string MINIMUM_PASSWORD_LENGTH = IL8N._getstring(reportIl8n, "S90", "MINIMUM PASSWORD LENGTH");
-            string PASSWORD_MUST_MEET_COMPLEXITY_REQUIREMENTS = IL8N._getstring(reportIl8n, "S91", "PASSWORD MUST MEET COMPLEXITY REQUIREMENTS");
-            string ENABLED_LABEL = IL8N._getstring(reportIl8n, "S92", "ENABLED");
-            string DISABLED_LABEL = IL8N._getstring(reportIl8n, "S93", "DISABLED");
-            string ACCOUNT_LOCKOUT_DURATION = IL8N._getstring(reportIl8n, "S94", "ACCOUNT LOCKOUT DURATION");
-            string NOT_APPLICABLE_LABEL = IL8N._getstring(reportIl8n, "S95", "NOT APPLICABLE");
-            string ACCOUNT_LOCKOUT_THRESHOLD = IL8N._getstring(reportIl8n, "S96", "ACCOUNT LOCKOUT THRESHOLD");
-            string RESET_ACCOUNT_LOCKOUT_COUNTER_AFTER = IL8N._getstring(reportIl8n, "S97", "RESET ACCOUNT LOCKOUT COUNTER AFTER");
-            string AUDIT_OBJECT_ACCESS = IL8N._getstring(reportIl8n, "S98", "AUDIT OBJECT ACCESS");
-            string NO_AUDITING = IL8N._getstring(reportIl8n, "S99", "NO AUDITING");
-            string AUDIT_LOGON_EVENTS = IL8N._getstring(reportIl8n, "S100", "AUDIT LOGON EVENTS");
+            string _policyLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S85", "Policy");
+            string _settingLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S86", "Setting");
+            string _computersLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S83", "Computers");
+            string _allSampleLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S87", "All Sampled");
+            string ENFORCE_PASSWORD_HISTORY = IL8N.IL8NHelper._getstring(reportIl8n, "S88", "ENFORCE PASSWORD HISTORY");
+            string MAXIMUM_PASSWORD_AGE = IL8N.IL8NHelper._getstring(reportIl8n, "S89", "MAXIMUM PASSWORD AGE");
+            string MINIMUM_PASSWORD_LENGTH = IL8N.IL8NHelper._getstring(reportIl8n, "S90", "MINIMUM PASSWORD LENGTH");
+            string PASSWORD_MUST_MEET_COMPLEXITY_REQUIREMENTS = IL8N.IL8NHelper._getstring(reportIl8n, "S91", "PASSWORD MUST MEET COMPLEXITY REQUIREMENTS");
+            string ENABLED_LABEL = IL8N.IL8NHelper._getstring(reportIl8n, "S92", "ENABLED");
+            string DISABLED_LABEL = IL8N.IL8NHelper._getstring(reportIl8n, "S93", "DISABLED");
+            string ACCOUNT_LOCKOUT_DURATION = IL8N.IL8NHelper._getstring(reportIl8n, "S94", "ACCOUNT LOCKOUT DURATION");
+            string NOT_APPLICABLE_LABEL = IL8N.IL8NHelper._getstring(reportIl8n, "S95", "NOT APPLICABLE");
+            string ACCOUNT_LOCKOUT_THRESHOLD = IL8N.IL8NHelper._getstring(reportIl8n, "S96", "ACCOUNT LOCKOUT THRESHOLD");
+            string RESET_ACCOUNT_LOCKOUT_COUNTER_AFTER = IL8N.IL8NHelper._getstring(reportIl8n, "S97", "RESET ACCOUNT LOCKOUT COUNTER AFTER");
+            string AUDIT_OBJECT_ACCESS = IL8N.IL8NHelper._getstring(reportIl8n, "S98", "AUDIT OBJECT ACCESS");
+            string NO_AUDITING = IL8N.IL8NHelper._getstring(reportIl8n, "S99", "NO AUDITING");
+            string AUDIT_LOGON_EVENTS = IL8N.IL8NHelper._getstring(reportIl8n, "S100", "AUDIT LOGON EVENTS");
 
             // The labels read here also serve as the keys the highlighting below compares against,
             // so each policy test only matches under the report key chosen for this module.
@@ -61,45 +61,45 @@ namespace NetworkAssessment.Reports
             {
                 case Survey.Model.Survey.InFormModule.HIPAA:
                     reportIl8n = "Evidence of HIPAA Policy Compliance";
-                    _policyLabel = IL8N._getstring(reportIl8n, "S85", "Policy");
-                    _settingLabel = IL8N._getstring(reportIl8n, "S86", "Setting");
-                    _computersLabel = IL8N._getstring(reportIl8n, "S83", "Computers");
-                    _allSampleLabel = IL8N._getstring(reportIl8n, "S87", "All Sampled");
-                    ENFORCE_PASSWORD_HISTORY = IL8N._getstring(reportIl8n, "S88", "ENFORCE PASSWORD HISTORY");
-                    MAXIMUM_PASSWORD_AGE = IL8N._getstring(reportIl8n, "S89", "MAXIMUM PASSWORD AGE");
-                    MINIMUM_PASSWORD_LENGTH = IL8N._getstring(reportIl8n, "S90", "MINIMUM PASSWORD LENGTH");
-                    PASSWORD_MUST_MEET_COMPLEXITY_REQUIREMENTS = IL8N._getstring(reportIl8n, "S91", "PASSWORD MUST MEET COMPLEXITY REQUIREMENTS");
-                    ENABLED_LABEL = IL8N._getstring(reportIl8n, "S92", "ENABLED");
-                    DISABLED_LABEL = IL8N._getstring(reportIl8n, "S93", "DISABLED");
-                    ACCOUNT_LOCKOUT_DURATION = IL8N._getstring(reportIl8n, "S94", "ACCOUNT LOCKOUT DURATION");
-                    NOT_APPLICABLE_LABEL = IL8N._getstring(reportIl8n, "S95", "NOT APPLICABLE");
-                    ACCOUNT_LOCKOUT_THRESHOLD = IL8N._getstring(reportIl8n, "S96", "ACCOUNT LOCKOUT THRESHOLD");
-                    RESET_ACCOUNT_LOCKOUT_COUNTER_AFTER = IL8N._getstring(reportIl8n, "S97", "RESET ACCOUNT LOCKOUT COUNTER AFTER");
-                    AUDIT_OBJECT_ACCESS = IL8N._getstring(reportIl8n, "S98", "AUDIT OBJECT ACCESS");
-                    NO_AUDITING = IL8N._getstring(reportIl8n, "S99", "NO AUDITING");
-                    AUDIT_LOGON_EVENTS = IL8N._getstring(reportIl8n, "S100", "AUDIT LOGON EVENTS");
+                    _policyLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S85", "Policy");
+                    _settingLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S86", "Setting");
+                    _computersLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S83", "Computers");
+                    _allSampleLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S87", "All Sampled");
+                    ENFORCE_PASSWORD_HISTORY = IL8N.IL8NHelper._getstring(reportIl8n, "S88", "ENFORCE PASSWORD HISTORY");
+                    MAXIMUM_PASSWORD_AGE = IL8N.IL8NHelper._getstring(reportIl8n, "S89", "MAXIMUM PASSWORD AGE");
+                    MINIMUM_PASSWORD_LENGTH = IL8N.IL8NHelper._getstring(reportIl8n, "S90", "MINIMUM PASSWORD LENGTH");
+                    PASSWORD_MUST_MEET_COMPLEXITY_REQUIREMENTS = IL8N.IL8NHelper._getstring(reportIl8n, "S91", "PASSWORD MUST MEET COMPLEXITY REQUIREMENTS");
+                    ENABLED_LABEL = IL8N.IL8NHelper._getstring(reportIl8n, "S92", "ENABLED");
+                    DISABLED_LABEL = IL8N.IL8NHelper._getstring(reportIl8n, "S93", "DISABLED");
+                    ACCOUNT_LOCKOUT_DURATION = IL8N.IL8NHelper._getstring(reportIl8n, "S94", "ACCOUNT LOCKOUT DURATION");
+                    NOT_APPLICABLE_LABEL = IL8N.IL8NHelper._getstring(reportIl8n, "S95", "NOT APPLICABLE");
+                    ACCOUNT_LOCKOUT_THRESHOLD = IL8N.IL8NHelper._getstring(reportIl8n, "S96", "ACCOUNT LOCKOUT THRESHOLD");
+                    RESET_ACCOUNT_LOCKOUT_COUNTER_AFTER = IL8N.IL8NHelper._getstring(reportIl8n, "S97", "RESET ACCOUNT LOCKOUT COUNTER AFTER");
+                    AUDIT_OBJECT_ACCESS = IL8N.IL8NHelper._getstring(reportIl8n, "S98", "AUDIT OBJECT ACCESS");
+                    NO_AUDITING = IL8N.IL8NHelper._getstring(reportIl8n, "S99", "NO AUDITING");
+                    AUDIT_LOGON_EVENTS = IL8N.IL8NHelper._getstring(reportIl8n, "S100", "AUDIT LOGON EVENTS");
                     break;
                 case Survey.Model.Survey.InFormModule.GDPR:
                     // GDPR uses its own report key and string ids, so its translations are looked
                     // up separately from the HIPAA ones.
                     reportIl8n = "GDPR Evidence Of Compliance";
-                    _policyLabel = IL8N._getstring(reportIl8n, "S320", "Policy");
-                    _settingLabel = IL8N._getstring(reportIl8n, "S321", "Setting");
-                    _computersLabel = IL8N._getstring(reportIl8n, "S275", "Computers");
-                    _allSampleLabel = IL8N._getstring(reportIl8n, "S322", "All Sampled");
-                    ENFORCE_PASSWORD_HISTORY = IL8N._getstring(reportIl8n, "S323", "ENFORCE PASSWORD HISTORY");
-                    MAXIMUM_PASSWORD_AGE = IL8N._getstring(reportIl8n, "S324", "MAXIMUM PASSWORD AGE");
-                    MINIMUM_PASSWORD_LENGTH = IL8N._getstring(reportIl8n, "S325", "MINIMUM PASSWORD LENGTH");
-                    PASSWORD_MUST_MEET_COMPLEXITY_REQUIREMENTS = IL8N._getstring(reportIl8n, "S326", "PASSWORD MUST MEET COMPLEXITY REQUIREMENTS");
-                    ENABLED_LABEL = IL8N._getstring(reportIl8n, "S327", "ENABLED");
-                    DISABLED_LABEL = IL8N._getstring(reportIl8n, "S328", "DISABLED");
-                    ACCOUNT_LOCKOUT_DURATION = IL8N._getstring(reportIl8n, "S329", "ACCOUNT LOCKOUT DURATION");
-                    NOT_APPLICABLE_LABEL = IL8N._getstring(reportIl8n, "S330", "NOT APPLICABLE");
-                    ACCOUNT_LOCKOUT_THRESHOLD = IL8N._getstring(reportIl8n, "S331", "ACCOUNT LOCKOUT THRESHOLD");
-                    RESET_ACCOUNT_LOCKOUT_COUNTER_AFTER = IL8N._getstring(reportIl8n, "S332", "RESET ACCOUNT LOCKOUT COUNTER AFTER");
-                    AUDIT_OBJECT_ACCESS = IL8N._getstring(reportIl8n, "S333", "AUDIT OBJECT ACCESS");
-                    NO_AUDITING = IL8N._getstring(reportIl8n, "S334", "NO AUDITING");
-                    AUDIT_LOGON_EVENTS = IL8N._getstring(reportIl8n, "S335", "AUDIT LOGON EVENTS");
+                    _policyLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S320", "Policy");
+                    _settingLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S321", "Setting");
+                    _computersLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S275", "Computers");
+                    _allSampleLabel = IL8N.IL8NHelper._getstring(reportIl8n, "S322", "All Sampled");
+                    ENFORCE_PASSWORD_HISTORY = IL8N.IL8NHelper._getstring(reportIl8n, "S323", "ENFORCE PASSWORD HISTORY");
+                    MAXIMUM_PASSWORD_AGE = IL8N.IL8NHelper._getstring(reportIl8n, "S324", "MAXIMUM PASSWORD AGE");
+                    MINIMUM_PASSWORD_LENGTH = IL8N.IL8NHelper._getstring(reportIl8n, "S325", "MINIMUM PASSWORD LENGTH");
+                    PASSWORD_MUST_MEET_COMPLEXITY_REQUIREMENTS = IL8N.IL8NHelper._getstring(reportIl8n, "S326", "PASSWORD MUST MEET COMPLEXITY REQUIREMENTS");
+                    ENABLED_LABEL = IL8N.IL8NHelper._getstring(reportIl8n, "S327", "ENABLED");
+                    DISABLED_LABEL = IL8N.IL8NHelper._getstring(reportIl8n, "S328", "DISABLED");
+                    ACCOUNT_LOCKOUT_DURATION = IL8N.IL8NHelper._getstring(reportIl8n, "S329", "ACCOUNT LOCKOUT DURATION");
+                    NOT_APPLICABLE_LABEL = IL8N.IL8NHelper._getstring(reportIl8n, "S330", "NOT APPLICABLE");
+                    ACCOUNT_LOCKOUT_THRESHOLD = IL8N.IL8NHelper._getstring(reportIl8n, "S331", "ACCOUNT LOCKOUT THRESHOLD");
+                    RESET_ACCOUNT_LOCKOUT_COUNTER_AFTER = IL8N.IL8NHelper._getstring(reportIl8n, "S332", "RESET ACCOUNT LOCKOUT COUNTER AFTER");
+                    AUDIT_OBJECT_ACCESS = IL8N.IL8NHelper._getstring(reportIl8n, "S333", "AUDIT OBJECT ACCESS");
+                    NO_AUDITING = IL8N.IL8NHelper._getstring(reportIl8n, "S334", "NO AUDITING");
+                    AUDIT_LOGON_EVENTS = IL8N.IL8NHelper._getstring(reportIl8n, "S335", "AUDIT LOGON EVENTS");
                     break;
             }
             Table t = Reports.Util.OfficeWordAPIUtil.BasicTable();

@@ -525,7 +525,7 @@ namespace NetworkAssessment.Reports
         /// Returns the localized plural suffix, or "" when count is exactly 1. A count of 0 still
         /// gets the suffix, as in "0 items".
         /// </summary>
-        public static string HasS(int count, Survey.Model.Survey.InFormModule module)
+        public static string HasS(int count, Survey.Model.Survey.InFormModule module = Survey.Model.Survey.InFormModule.NA)
         {
             string category = "Full Detail Report";
             string sColumnText = IL8NHelper._getstring(category, "S110", "s");

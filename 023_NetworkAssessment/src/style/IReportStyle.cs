@@ -424,7 +424,7 @@ namespace NetworkAssessment.style
         /// carries over, even when assessmentData is null. RunDate itself is left unchanged when
         /// the data is null.
         /// </summary>
-        public void SetRunDateAd(AssessmentData assessmentData, bool checkCloudAzureRunDate)
+        public void SetRunDateAd(AssessmentData assessmentData, bool checkCloudAzureRunDate = false)
         {
             HasRunDateFormatted = false;
             RunDateFormatted = DateTime.MinValue;

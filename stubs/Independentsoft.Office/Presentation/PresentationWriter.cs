@@ -155,7 +155,7 @@ namespace Independentsoft.Office.Presentation
                 foreach (object element in group.Elements)
                 {
                     if (element is Shape shape) sb.Append(ShapeXml(shape));
-                    else if (element is Picture picture && picture.ImageData != null) sb.Append(PictureXml(picture));
+                    else if (element is Independentsoft.Office.Drawing.Picture picture && picture.ImageData != null) sb.Append(PictureXml(picture));
                     else if (element is GraphicFrame frame) sb.Append(FrameXml(frame));
                     else if (element is GroupShape inner) sb.Append(Tree(part, inner, "p:grpSp"));
                 }
@@ -197,14 +197,14 @@ namespace Independentsoft.Office.Presentation
             return sb.Append("</p:sp>").ToString();
         }
 
-        private string PictureXml(Picture picture)
+        private string PictureXml(Independentsoft.Office.Drawing.Picture picture)
         {
             string rid = current.GetIdOfPart(AddImage(picture));
             return "<p:pic><p:nvPicPr>" + NvPr(picture.ID, picture.Name) + "<p:cNvPicPr>" + PictureLocks(picture) + "</p:cNvPicPr><p:nvPr/></p:nvPicPr><p:blipFill>"
                 + BlipFillContent(picture, rid) + "</p:blipFill><p:spPr>" + ShapePropertiesContent(picture.ShapeProperties) + "</p:spPr></p:pic>";
         }
 
-        private ImagePart AddImage(Picture picture)
+        private ImagePart AddImage(Independentsoft.Office.Drawing.Picture picture)
         {
             string type = ImageContentType(picture.FileName);
             ImagePart image;

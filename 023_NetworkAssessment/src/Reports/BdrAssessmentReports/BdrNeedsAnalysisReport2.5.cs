@@ -68,7 +68,7 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
                     }
                     catch (Exception e)
                     {
-                        Util.ReportLogger.Log(e);
+                        global::NetworkAssessment.Util.ReportLogger.Log(e);
                     }
 
                 }
@@ -104,7 +104,7 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
                         }
                         catch (Exception e)
                         {
-                            Util.ReportLogger.Log(e);
+                            global::NetworkAssessment.Util.ReportLogger.Log(e);
                         }
                     }
                 }

@@ -2,6 +2,7 @@ using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Drawing.Tables;
 using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
+using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
@@ -22,6 +23,7 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Builders.BDR;
 using NetworkAssessment.Obvenia;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.BdrAssessmentReports
 {
     public class BdrPowerPoint

@@ -10,6 +10,8 @@ using Table = Independentsoft.Office.Drawing.Tables.Table;
 using Independentsoft.Office;
 using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
+using Picture = Independentsoft.Office.Presentation.Drawing.Picture;
+using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 using Independentsoft.Office.Drawing.PathShapes;
 using System.IO;
 using NetworkAssessment.Survey.Model;

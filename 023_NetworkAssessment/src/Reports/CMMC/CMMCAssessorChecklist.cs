@@ -18,7 +18,7 @@ using System.Drawing;
 using NetworkAssessment.Reports.CMMC;
 using NetworkAssessment.Classic.util;
 using NetworkAssessment.IL8N;
-using SecurityAssessment = NetworkAssessment.SQLite.Data.SecurityAssessment;
+using SecurityAssessment = global::NetworkAssessment.SecurityAssessment;
 using Font = Independentsoft.Office.Spreadsheet.Font;
 using Color = System.Drawing.Color;
 

@@ -516,7 +516,7 @@ namespace NetworkAssessment.Reports.CMMC
                 SetStyles();
 
                 var api = new OfficeWordAPIUtil(theme);
-                var chartsAndGraphs = new Util.ChartsAndGraphs(theme);
+                var chartsAndGraphs = new global::NetworkAssessment.Reports.Util.ChartsAndGraphs(theme);
 
                 var workbook = new Independentsoft.Office.Spreadsheet.Workbook();
 

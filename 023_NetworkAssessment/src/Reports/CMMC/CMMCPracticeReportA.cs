@@ -18,6 +18,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.CMMC
 {
     public class CMMCPracticeReportA

@@ -19,6 +19,7 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;
 
 #pragma warning disable CA1416
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.CMMC;
 
 /// <summary>

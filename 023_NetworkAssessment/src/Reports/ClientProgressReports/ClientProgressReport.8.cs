@@ -26,6 +26,7 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Reports.Consolidated;
 using MindFusion.Gauges.WinForms;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.ClientProgressReports
 {
     public partial class ClientProgressReport

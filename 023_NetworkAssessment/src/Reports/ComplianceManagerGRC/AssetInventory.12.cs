@@ -192,20 +192,20 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
 
                     var accountValues = new[]
                     {
-                            new Util.StringOrInt(""), // Computer name placeholder
-                            new Util.StringOrInt(account.UserName),
-                            new Util.StringOrInt(strEnabled),
-                            new Util.StringOrInt(account.DisplayName),
-                            new Util.StringOrInt(passwordLastSetTime),
-                            new Util.StringOrInt(accountExpires),
-                            new Util.StringOrInt("", account.MinDaysBetweenPasswordChange, false),
-                            new Util.StringOrInt("", account.MaxDaysBetweenPasswordChange, false),
-                            new Util.StringOrInt("", account.NumDaysWarningBeforePasswordChange, false),
-                            new Util.StringOrInt(lastLogin),
-                            new Util.StringOrInt(account.Gecos),
-                        new Util.StringOrInt(groups)
+                            new global::NetworkAssessment.Util.StringOrInt(""), // Computer name placeholder
+                            new global::NetworkAssessment.Util.StringOrInt(account.UserName),
+                            new global::NetworkAssessment.Util.StringOrInt(strEnabled),
+                            new global::NetworkAssessment.Util.StringOrInt(account.DisplayName),
+                            new global::NetworkAssessment.Util.StringOrInt(passwordLastSetTime),
+                            new global::NetworkAssessment.Util.StringOrInt(accountExpires),
+                            new global::NetworkAssessment.Util.StringOrInt("", account.MinDaysBetweenPasswordChange, false),
+                            new global::NetworkAssessment.Util.StringOrInt("", account.MaxDaysBetweenPasswordChange, false),
+                            new global::NetworkAssessment.Util.StringOrInt("", account.NumDaysWarningBeforePasswordChange, false),
+                            new global::NetworkAssessment.Util.StringOrInt(lastLogin),
+                            new global::NetworkAssessment.Util.StringOrInt(account.Gecos),
+                        new global::NetworkAssessment.Util.StringOrInt(groups)
                     };
-                    Util.StringOrInt.AddToSheet(ref sheet, currentRow++, accountValues, fontFormat, formatInt, _formatWingdings);
+                    global::NetworkAssessment.Util.StringOrInt.AddToSheet(ref sheet, currentRow++, accountValues, fontFormat, formatInt, _formatWingdings);
                 }
                 AddToSheet(ref sheet, computerStart, new[] { computerName }, fontFormat);
 
@@ -256,12 +256,12 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                     members = OfficeApiXlsUtil.TruncateTo32767Chars(members);
                     var grpValues = new[]
                     {
-                            new Util.StringOrInt(""), // Computer name placeholder
-                            new Util.StringOrInt(grp.GroupName),
-                            new Util.StringOrInt("", grp.Gid, false),
-                        new Util.StringOrInt(members)
+                            new global::NetworkAssessment.Util.StringOrInt(""), // Computer name placeholder
+                            new global::NetworkAssessment.Util.StringOrInt(grp.GroupName),
+                            new global::NetworkAssessment.Util.StringOrInt("", grp.Gid, false),
+                        new global::NetworkAssessment.Util.StringOrInt(members)
                     };
-                    Util.StringOrInt.AddToSheet(ref sheet, currentRow++, grpValues, fontFormat, formatInt, _formatWingdings);
+                    global::NetworkAssessment.Util.StringOrInt.AddToSheet(ref sheet, currentRow++, grpValues, fontFormat, formatInt, _formatWingdings);
                 }
                 AddToSheet(ref sheet, computerStart, new[] { computerName }, fontFormat);
 

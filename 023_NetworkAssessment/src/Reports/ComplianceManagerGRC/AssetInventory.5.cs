@@ -123,7 +123,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
             {
                 if (data.HasDwidOrIdAgentTable())
                 {
-                    darkWebOutputList = Util.DarkWebNA.GetDarkWebOutputsFromDarkWebIdTableOrIdAgentDarkNet(data);
+                    darkWebOutputList = global::NetworkAssessment.Util.DarkWebNA.GetDarkWebOutputsFromDarkWebIdTableOrIdAgentDarkNet(data);
                     foreach (User user in users)
                     {
                         string domainName = "";
@@ -469,7 +469,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                         }
 
                         compromiseCredential = compromiseDateDictionary[u.UserName];
-                        var passwordLastSetBeforeCompromiseDate = Util.DarkWebNA.PasswordLastSetBeforeLastCompromiseDate(compromiseDateValueDictionary, u, ap);
+                        var passwordLastSetBeforeCompromiseDate = global::NetworkAssessment.Util.DarkWebNA.PasswordLastSetBeforeLastCompromiseDate(compromiseDateValueDictionary, u, ap);
                         if (passwordLastSetBeforeCompromiseDate)
                         {
                             compromiseCf = _formatLeftRed;

@@ -7,7 +7,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
     {
         public static void TableOfContents(WordDocument doc, bool systemInformationWorksheetPresent)
         {
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
 
                 AddH1(doc, IL8N.IL8NHelper._getstring(category, "S4", "System Security Plan"));
@@ -18,13 +18,13 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                 List<KeyValuePair<string, string>> kvps = new List<KeyValuePair<string, string>>();
                 if (systemInformationWorksheetPresent)
                 {
-                    kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S8", "System Name")), IL8N.IL8NHelper._getstring(category, "S8", "System Name")));
-                    kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S9", "System Categorization")), IL8N.IL8NHelper._getstring(category, "S9", "System Categorization")));
-                    kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S10", "System Identifier")), IL8N.IL8NHelper._getstring(category, "S10", "System Identifier")));
-                    kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S11", "Organization Responsible for Information System")), IL8N.IL8NHelper._getstring(category, "S11", "Organization Responsible for Information System")));
-                    kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S12", "Information Owner")), IL8N.IL8NHelper._getstring(category, "S12", "Information Owner")));
-                    kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S13", "System Owner")), IL8N.IL8NHelper._getstring(category, "S13", "System Owner")));
-                    kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S14", "Function and Purpose")), IL8N.IL8NHelper._getstring(category, "S14", "Function and Purpose")));
+                    kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S8", "System Name")), IL8N.IL8NHelper._getstring(category, "S8", "System Name")));
+                    kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S9", "System Categorization")), IL8N.IL8NHelper._getstring(category, "S9", "System Categorization")));
+                    kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S10", "System Identifier")), IL8N.IL8NHelper._getstring(category, "S10", "System Identifier")));
+                    kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S11", "Organization Responsible for Information System")), IL8N.IL8NHelper._getstring(category, "S11", "Organization Responsible for Information System")));
+                    kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S12", "Information Owner")), IL8N.IL8NHelper._getstring(category, "S12", "Information Owner")));
+                    kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S13", "System Owner")), IL8N.IL8NHelper._getstring(category, "S13", "System Owner")));
+                    kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S14", "Function and Purpose")), IL8N.IL8NHelper._getstring(category, "S14", "Function and Purpose")));
 
                 }
 
@@ -32,41 +32,41 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                 levelNum++;
                 kvps.Clear();
 
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S16", "2.1 - System Environment")), IL8N.IL8NHelper._getstring(category, "S16", "2.1 - System Environment")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S17", "2.2 - Computer Asset and Non-Active Directory Device Inventory")), IL8N.IL8NHelper._getstring(category, "S17", "2.2 - Computer Asset and Non-Active Directory Device Inventory")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S18", "2.2.1 - System Hardware Inventory")), IL8N.IL8NHelper._getstring(category, "S18", "2.2.1 - System Hardware Inventory")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S19", "2.2.2 - Network Diagram")), IL8N.IL8NHelper._getstring(category, "S19", "2.2.2 - Network Diagram")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S20", "2.2.3 - Software Application Inventory")), IL8N.IL8NHelper._getstring(category, "S20", "2.2.3 - Software Application Inventory")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S21", "2.3 - System Boundaries")), IL8N.IL8NHelper._getstring(category, "S21", "2.3 - System Boundaries")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S22", "2.3.1 - External Information Systems")), IL8N.IL8NHelper._getstring(category, "S22", "2.3.1 - External Information Systems")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S23", "2.3.2 - External IP Address and Port Use Summary")), IL8N.IL8NHelper._getstring(category, "S23", "2.3.2 - External IP Address and Port Use Summary")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S24", "2.3.3 - Web Servers")), IL8N.IL8NHelper._getstring(category, "S24", "2.3.3 - Web Servers")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S25", "2.3.4 - Local Mail Servers")), IL8N.IL8NHelper._getstring(category, "S25", "2.3.4 - Local Mail Servers")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S26", "2.4 - Hardware and Software Maintenance and Ownership")), IL8N.IL8NHelper._getstring(category, "S26", "2.4 - Hardware and Software Maintenance and Ownership")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S16", "2.1 - System Environment")), IL8N.IL8NHelper._getstring(category, "S16", "2.1 - System Environment")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S17", "2.2 - Computer Asset and Non-Active Directory Device Inventory")), IL8N.IL8NHelper._getstring(category, "S17", "2.2 - Computer Asset and Non-Active Directory Device Inventory")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S18", "2.2.1 - System Hardware Inventory")), IL8N.IL8NHelper._getstring(category, "S18", "2.2.1 - System Hardware Inventory")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S19", "2.2.2 - Network Diagram")), IL8N.IL8NHelper._getstring(category, "S19", "2.2.2 - Network Diagram")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S20", "2.2.3 - Software Application Inventory")), IL8N.IL8NHelper._getstring(category, "S20", "2.2.3 - Software Application Inventory")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S21", "2.3 - System Boundaries")), IL8N.IL8NHelper._getstring(category, "S21", "2.3 - System Boundaries")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S22", "2.3.1 - External Information Systems")), IL8N.IL8NHelper._getstring(category, "S22", "2.3.1 - External Information Systems")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S23", "2.3.2 - External IP Address and Port Use Summary")), IL8N.IL8NHelper._getstring(category, "S23", "2.3.2 - External IP Address and Port Use Summary")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S24", "2.3.3 - Web Servers")), IL8N.IL8NHelper._getstring(category, "S24", "2.3.3 - Web Servers")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S25", "2.3.4 - Local Mail Servers")), IL8N.IL8NHelper._getstring(category, "S25", "2.3.4 - Local Mail Servers")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S26", "2.4 - Hardware and Software Maintenance and Ownership")), IL8N.IL8NHelper._getstring(category, "S26", "2.4 - Hardware and Software Maintenance and Ownership")));
 
                 AddBookmarkHyperlink(doc, levelNum, IL8N.IL8NHelper._getstring(category, "S476", "System Environment"), kvps);
                 levelNum++;
                 kvps.Clear();
 
                 // NIST SP 800-171 Rev2 controls
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S28", "3.1 - Access Control")), IL8N.IL8NHelper._getstring(category, "S28", "3.1 - Access Control")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S29", "3.2 - Awareness and Training")), IL8N.IL8NHelper._getstring(category, "S29", "3.2 - Awareness and Training")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S30", "3.3 - Audit and Accountability")), IL8N.IL8NHelper._getstring(category, "S30", "3.3 - Audit and Accountability")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S31", "3.4 - Configuration Management")), IL8N.IL8NHelper._getstring(category, "S31", "3.4 - Configuration Management")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S32", "3.5 - Identification and Authentication")), IL8N.IL8NHelper._getstring(category, "S32", "3.5 - Identification and Authentication")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S33", "3.6 - Incident Response")), IL8N.IL8NHelper._getstring(category, "S33", "3.6 - Incident Response")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S34", "3.7 - Maintenance")), IL8N.IL8NHelper._getstring(category, "S34", "3.7 - Maintenance")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S35", "3.8 - Media Protection")), IL8N.IL8NHelper._getstring(category, "S35", "3.8 - Media Protection")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S36", "3.9 - Personnel Security")), IL8N.IL8NHelper._getstring(category, "S36", "3.9 - Personnel Security")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S37", "3.10 - Physical Protection")), IL8N.IL8NHelper._getstring(category, "S37", "3.10 - Physical Protection")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S38", "3.11 - Risk Assessment")), IL8N.IL8NHelper._getstring(category, "S38", "3.11 - Risk Assessment")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S39", "3.12 - Security Assessment")), IL8N.IL8NHelper._getstring(category, "S39", "3.12 - Security Assessment")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S40", "3.13 - System and Communications Protection")), IL8N.IL8NHelper._getstring(category, "S40", "3.13 - System and Communications Protection")));
-                kvps.Add(new KeyValuePair<string, string>(Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S41", "3.14 - System and Information Integrity")), IL8N.IL8NHelper._getstring(category, "S41", "3.14 - System and Information Integrity")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S28", "3.1 - Access Control")), IL8N.IL8NHelper._getstring(category, "S28", "3.1 - Access Control")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S29", "3.2 - Awareness and Training")), IL8N.IL8NHelper._getstring(category, "S29", "3.2 - Awareness and Training")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S30", "3.3 - Audit and Accountability")), IL8N.IL8NHelper._getstring(category, "S30", "3.3 - Audit and Accountability")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S31", "3.4 - Configuration Management")), IL8N.IL8NHelper._getstring(category, "S31", "3.4 - Configuration Management")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S32", "3.5 - Identification and Authentication")), IL8N.IL8NHelper._getstring(category, "S32", "3.5 - Identification and Authentication")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S33", "3.6 - Incident Response")), IL8N.IL8NHelper._getstring(category, "S33", "3.6 - Incident Response")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S34", "3.7 - Maintenance")), IL8N.IL8NHelper._getstring(category, "S34", "3.7 - Maintenance")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S35", "3.8 - Media Protection")), IL8N.IL8NHelper._getstring(category, "S35", "3.8 - Media Protection")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S36", "3.9 - Personnel Security")), IL8N.IL8NHelper._getstring(category, "S36", "3.9 - Personnel Security")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S37", "3.10 - Physical Protection")), IL8N.IL8NHelper._getstring(category, "S37", "3.10 - Physical Protection")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S38", "3.11 - Risk Assessment")), IL8N.IL8NHelper._getstring(category, "S38", "3.11 - Risk Assessment")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S39", "3.12 - Security Assessment")), IL8N.IL8NHelper._getstring(category, "S39", "3.12 - Security Assessment")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S40", "3.13 - System and Communications Protection")), IL8N.IL8NHelper._getstring(category, "S40", "3.13 - System and Communications Protection")));
+                kvps.Add(new KeyValuePair<string, string>(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(IL8N.IL8NHelper._getstring(category, "S41", "3.14 - System and Information Integrity")), IL8N.IL8NHelper._getstring(category, "S41", "3.14 - System and Information Integrity")));
                 AddBookmarkHyperlink(doc, levelNum, IL8N.IL8NHelper._getstring(category, "S477", "System Security Requirements"), kvps);
 
 
-                Util.OfficeWordAPIUtil.AddPageBreak(doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddPageBreak(doc);
             }
             else
             {
@@ -115,7 +115,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                 AddBookmarkHyperlink(doc, "", IL8N.IL8NHelper._getstring(category, "S39", "3.12 - Security Assessment"), 1);
                 AddBookmarkHyperlink(doc, "", IL8N.IL8NHelper._getstring(category, "S40", "3.13 - System and Communications Protection"), 1);
                 AddBookmarkHyperlink(doc, "", IL8N.IL8NHelper._getstring(category, "S41", "3.14 - System and Information Integrity"), 1);
-                Util.OfficeWordAPIUtil.AddPageBreak(doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddPageBreak(doc);
             }
         }
         public static void OverviewSectionTextDefault(WordDocument doc)

@@ -11,7 +11,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
         {
             MemoryStream outStream = new MemoryStream();
             data.ShowSectionNumbers = true;
-            Util.SurveyResults.GenerateSurveyResultsExcelInformTables(reportStyle, outStream, data, true);
+            global::NetworkAssessment.Reports.Util.SurveyResults.GenerateSurveyResultsExcelInformTables(reportStyle, outStream, data, true);
             return outStream.ToArray();
         }
     }

@@ -2,6 +2,7 @@ using NetworkAssessment.IL8N;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
+using static NetworkAssessment.Reports.Consolidated.ConsolidatedRiskReport;
 namespace NetworkAssessment.Reports.Consolidated
 {
     /// <summary>

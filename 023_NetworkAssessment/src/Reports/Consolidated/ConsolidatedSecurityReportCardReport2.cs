@@ -25,6 +25,7 @@ using Cell = Independentsoft.Office.Word.Tables.Cell;
 using Color = Independentsoft.Office.Word.Color;
 using NetworkAssessment.Util.CustomReports;
 
+using static NetworkAssessment.Issue;
 namespace NetworkAssessment.Reports.Consolidated
 {
     public class ConsolidatedSecurityReportCardReport2

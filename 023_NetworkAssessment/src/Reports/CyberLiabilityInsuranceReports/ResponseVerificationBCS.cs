@@ -18,8 +18,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Serialization;
-using static NetworkAssessment.Util.Issue;
-using Issue = NetworkAssessment.Util.Issue;
+using static global::NetworkAssessment.Issue;
+using Issue = global::NetworkAssessment.Issue;
 
 namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports {
     /// <summary>

@@ -14,8 +14,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Threading;
-using static NetworkAssessment.Util.Issue;
-using Issue = NetworkAssessment.Util.Issue;
+using static global::NetworkAssessment.Issue;
+using Issue = global::NetworkAssessment.Issue;
 
 namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports {
     /// <summary>

@@ -53,7 +53,7 @@ namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports
                 }
                 catch (Exception ex)
                 {
-                    Util.ReportLogger.Log(ex);
+                    global::NetworkAssessment.Util.ReportLogger.Log(ex);
                 }
 
                 Thread.CurrentThread.CurrentCulture = currentCulture;
@@ -330,7 +330,7 @@ namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports
         }
 
         public void AddIssuesSheets(Independentsoft.Office.Spreadsheet.Workbook book, AssessmentData ad, SecurityAssessment sa, 
-            string[] savedServices, Openvas.OpenVasBuilder openVasBuilder, List<WifiScan> wifiScans, Util.Issue.ReportParameterCollection reportParameterCollection)
+            string[] savedServices, Openvas.OpenVasBuilder openVasBuilder, List<WifiScan> wifiScans, global::NetworkAssessment.Issue.ReportParameterCollection reportParameterCollection)
         {
             List<string> addedSheetNames = new List<string>();
 

@@ -19,6 +19,8 @@ using Independentsoft.Office.Drawing.Tables;
 using Independentsoft.Office.Odf.Handler;
 using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
+using Picture = Independentsoft.Office.Presentation.Drawing.Picture;
+using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 using Independentsoft.Office.Presentation.Handler;
 using Table = Independentsoft.Office.Drawing.Tables.Table;
 using Row = Independentsoft.Office.Drawing.Tables.Row;

@@ -559,7 +559,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                         }
                         else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                         {
-                            Bitmap securitybitmap = ChartsAndGraphs.PieChartBigger(countLimitDictionary, IL8NHelper._getstring(category, "S13", "Retention Policy"), false, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                            Bitmap securitybitmap = ChartsAndGraphs.PieChartBigger(countLimitDictionary, IL8NHelper._getstring(category, "S13", "Retention Policy"), false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
 
                             // The bigger renderer draws at a larger size and the image is shown at
                             // a third. For example, a 1800x1200 bitmap is placed as 600x400.
@@ -568,7 +568,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                         }
                         else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                         {
-                            Bitmap securitybitmap = ChartsAndGraphs.PieChartBigger(countLimitDictionary, IL8NHelper._getstring(category, "S13", "Retention Policy"), true, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                            Bitmap securitybitmap = ChartsAndGraphs.PieChartBigger(countLimitDictionary, IL8NHelper._getstring(category, "S13", "Retention Policy"), true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
 
                             //same in dark and light theme
                             doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(securitybitmap, securitybitmap.Width / 3, securitybitmap.Height / 3, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
@@ -737,14 +737,14 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                         }
                         else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                         {
-                            Bitmap securitybitmap = ChartsAndGraphs.PieChartBigger(countLimitDictionary, IL8NHelper._getstring(category, "S13", "Retention Policy"), false, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                            Bitmap securitybitmap = ChartsAndGraphs.PieChartBigger(countLimitDictionary, IL8NHelper._getstring(category, "S13", "Retention Policy"), false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
 
                             doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(securitybitmap, securitybitmap.Width / 3, securitybitmap.Height / 3, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
                             securitybitmap.Dispose();
                         }
                         else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                         {
-                            Bitmap securitybitmap = ChartsAndGraphs.PieChartBigger(countLimitDictionary, IL8NHelper._getstring(category, "S13", "Retention Policy"), true, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                            Bitmap securitybitmap = ChartsAndGraphs.PieChartBigger(countLimitDictionary, IL8NHelper._getstring(category, "S13", "Retention Policy"), true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
 
                             //same in dark and light theme
                             doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(securitybitmap, securitybitmap.Width / 3, securitybitmap.Height / 3, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
@@ -901,7 +901,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
 
                 //fim: list top
 
-                Util.ExtraChartSettingsReportModernization extraChartSettings = new Util.ExtraChartSettingsReportModernization(true, false, false, -1);
+                global::NetworkAssessment.Reports.Util.ExtraChartSettingsReportModernization extraChartSettings = new global::NetworkAssessment.Reports.Util.ExtraChartSettingsReportModernization(true, false, false, -1);
 
                 // An estimate of how many lines the section text takes, about 160 characters per
                 // line, halved. For example, 500 characters gives ceil(3.125/2)+1 = 3. Empty text
@@ -942,7 +942,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                     }
                     else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
+                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
 
                         if (lines > 5)
                         {
@@ -962,7 +962,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                     }
                     else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
+                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
 
                         if (lines > 5)
                         {
@@ -992,13 +992,13 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                     }
                     else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
+                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
                         doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, secbitmap.Width / (5 - padding), secbitmap.Height / (5 - padding), Independentsoft.Office.Word.HorizontalAlignmentType.Left));
                         secbitmap.Dispose();
                     }
                     else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
+                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
                         doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, secbitmap.Width * 3 / 11, secbitmap.Height * 3 / 11, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
                         secbitmap.Dispose();
                     }
@@ -1092,7 +1092,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                     }
                     else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
                         // Width is fixed at 576 while height is 30% of the bitmap, so the aspect
                         // ratio depends on the rendered height.
                         doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, 576, secbitmap.Height * 3 / 10, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
@@ -1100,7 +1100,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                     }
                     else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
                         doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, 576, secbitmap.Height * 3 / 10, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
                         secbitmap.Dispose();
                     }
@@ -1116,13 +1116,13 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                     }
                     else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
                         doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, secbitmap.Width * 3 / 10, secbitmap.Height * 3 / 10, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
                         secbitmap.Dispose();
                     }
                     else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
                         doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, secbitmap.Width * 3 / 10, secbitmap.Height * 3 / 10, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
                         secbitmap.Dispose();
                     }
@@ -1229,13 +1229,13 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                 }
                 else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                 {
-                    Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
+                    Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
                     doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, 576, secbitmap.Height * 3 / 10, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
                     secbitmap.Dispose();
                 }
                 else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                 {
-                    Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
+                    Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
                     doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, 576, secbitmap.Height * 3 / 10, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
                     secbitmap.Dispose();
                 }
@@ -1251,7 +1251,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                 }
                 else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                 {
-                    Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
+                    Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
                     // Fixed width 544 and 85% of a third of the height. The integer division
                     // happens before the 0.85 multiply.
                     doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, 544, (int)(secbitmap.Height / 3 * 0.85), Independentsoft.Office.Word.HorizontalAlignmentType.Left));
@@ -1259,7 +1259,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                 }
                 else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                 {
-                    Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
+                    Bitmap secbitmap = ChartsAndGraphs.Security_ExternalVulnerabilitiesBigger(IL8NHelper._getstring(category, "S17", "Top") + " " + maxQuotaValuesBarChartRange + " " + IL8NHelper._getstring(category, "S15", "Mailbox Sizes") + " (MB)", listValues, userList, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), extraChartSettings);
                     doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(secbitmap, 640, secbitmap.Height / 3, Independentsoft.Office.Word.HorizontalAlignmentType.Left));
                     secbitmap.Dispose();
                 }

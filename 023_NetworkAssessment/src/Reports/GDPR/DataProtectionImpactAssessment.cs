@@ -16,6 +16,7 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 
+using static NetworkAssessment.Issue;
 namespace NetworkAssessment.Reports.GDPR
 {
     /// <summary>

@@ -2195,7 +2195,7 @@ namespace NetworkAssessment.Reports.GDPR
 
         public static void AddBookmarkHyperlink(Independentsoft.Office.Word.WordDocument doc, string nonBMText, string hyperlinkText, int indent)
         {
-            string bookmarkId = Util.SurveyResults.GetBookmarkId(hyperlinkText);
+            string bookmarkId = global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(hyperlinkText);
 
             AddHyperlinkToBookmarkGDPRPP(bookmarkId, hyperlinkText, nonBMText, doc, indent);
 
@@ -2226,26 +2226,26 @@ namespace NetworkAssessment.Reports.GDPR
                 if (indent == 0)
                 {
                     run.FontSize = 40;
-                    run.Color = new Independentsoft.Office.Word.RunContentColor(Util.ReportModernUtil.BLACK_70_PERCENT_WELREDEX);
+                    run.Color = new Independentsoft.Office.Word.RunContentColor(global::NetworkAssessment.Reports.Util.ReportModernUtil.BLACK_70_PERCENT_WELREDEX);
                 }
                 else if (indent == 1)
                 {
                     run.Bold = Independentsoft.Office.ExtendedBoolean.False;
                     run.FontSize = 32;
-                    run.Color = new Independentsoft.Office.Word.RunContentColor(Util.ReportModernUtil.GetThemeSecondaryColorLighter());
-                    if (Util.ReportModernUtil.IsTheme2020ModernBlack())
+                    run.Color = new Independentsoft.Office.Word.RunContentColor(global::NetworkAssessment.Reports.Util.ReportModernUtil.GetThemeSecondaryColorLighter());
+                    if (global::NetworkAssessment.Reports.Util.ReportModernUtil.IsTheme2020ModernBlack())
                     {
-                        run.Color = new Independentsoft.Office.Word.RunContentColor(Util.ReportModernUtil.GetThemeSecondaryColorLighter());
+                        run.Color = new Independentsoft.Office.Word.RunContentColor(global::NetworkAssessment.Reports.Util.ReportModernUtil.GetThemeSecondaryColorLighter());
                     }
                 }
                 else
                 {
                     run.Bold = Independentsoft.Office.ExtendedBoolean.False;
                     run.FontSize = 24;
-                    run.Color = new Independentsoft.Office.Word.RunContentColor(Util.ReportModernUtil.GetThemeSecondaryColorLighter());
-                    if (Util.ReportModernUtil.IsTheme2020ModernBlack())
+                    run.Color = new Independentsoft.Office.Word.RunContentColor(global::NetworkAssessment.Reports.Util.ReportModernUtil.GetThemeSecondaryColorLighter());
+                    if (global::NetworkAssessment.Reports.Util.ReportModernUtil.IsTheme2020ModernBlack())
                     {
-                        run.Color = new Independentsoft.Office.Word.RunContentColor(Util.ReportModernUtil.GetThemeSecondaryColorLighter());
+                        run.Color = new Independentsoft.Office.Word.RunContentColor(global::NetworkAssessment.Reports.Util.ReportModernUtil.GetThemeSecondaryColorLighter());
                     }
                 }
             }
@@ -2266,7 +2266,7 @@ namespace NetworkAssessment.Reports.GDPR
 
         public static void AddBM(WordDocument doc, string textToConvertForBMid)
         {
-            OfficeWordAPIUtil.AddBookmark(Util.SurveyResults.GetBookmarkId(textToConvertForBMid), doc, null, null);
+            OfficeWordAPIUtil.AddBookmark(global::NetworkAssessment.Reports.Util.SurveyResults.GetBookmarkId(textToConvertForBMid), doc, null, null);
         }
 
         public static void TableOfContents(Independentsoft.Office.Word.WordDocument doc)

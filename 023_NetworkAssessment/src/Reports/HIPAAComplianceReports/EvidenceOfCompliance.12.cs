@@ -10,6 +10,7 @@ using NetworkDetectiveHelper;
 using System.IO.Abstractions;
 using NetworkAssessment.IL8N;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
     public partial class EvidenceOfCompliance

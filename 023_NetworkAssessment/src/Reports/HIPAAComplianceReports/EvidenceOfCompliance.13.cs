@@ -238,7 +238,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
             bool removeableDriveBool = false;
             try
             {
-                List<NetworkAssessment.SQLite.Data.PhysicalDisk> pdList = ad.GetPhysicalDisks(true);
+                List<global::NetworkAssessment.PhysicalDisk> pdList = ad.GetPhysicalDisks(true);
                 // Only the presence of disks decides whether a finding is shown. The listed items
                 // come from the ccwIssue strings, not from pdList.
                 removeableDriveBool = pdList.Count > 0;

@@ -39,34 +39,34 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
             // section.
             OfficeWordAPIUtil.AddBookmark("Servers1", doc, null, null);
 
-            OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N._getstring(_category, "S241", "5.1 - Protection from Malicious Software"), "Heading 2");
+            OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(_category, "S241", "5.1 - Protection from Malicious Software"), "Heading 2");
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
             Paragraph section1Point21Point1Paragraph = new Paragraph();
             // The citation run is bold and the description run plain, and both share one paragraph
             // inside the bordered block.
             Run section1Point21Point1_1Run = OfficeWordAPIUtil.CreateRun(IL8N._getstringSectional(_category, "S242", "§164.308(a)(5)(ii)(b): "), true, false, false);
-            Run section1Point21Point1_2Run = OfficeWordAPIUtil.CreateRun(IL8N._getstring(_category, "S243", "Protection from Malicious Software - Procedures for guarding against, detecting, and reporting malicious software."), false, false, false);
+            Run section1Point21Point1_2Run = OfficeWordAPIUtil.CreateRun(IL8N.IL8NHelper._getstring(_category, "S243", "Protection from Malicious Software - Procedures for guarding against, detecting, and reporting malicious software."), false, false, false);
             section1Point21Point1Paragraph.Add(section1Point21Point1_1Run);
             section1Point21Point1Paragraph.Add(section1Point21Point1_2Run);
             ReportModernUtil.AddBorderedTextBlockReportModernization(doc, new List<Independentsoft.Office.Word.Paragraph>() { section1Point21Point1Paragraph });
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-            OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N._getstring(_category, "S244", "Endpoint Security Summary"), "Heading 3");
+            OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(_category, "S244", "Endpoint Security Summary"), "Heading 3");
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
 
-            Run endpointSecurityDescriptionPart1Run = new Run(IL8N._getstring(_category, "S245", "This section contains a listing of detected Antivirus, Antispyware, Firewall, and Backup information as detected through "));
+            Run endpointSecurityDescriptionPart1Run = new Run(IL8N.IL8NHelper._getstring(_category, "S245", "This section contains a listing of detected Antivirus, Antispyware, Firewall, and Backup information as detected through "));
 
             Run securityCenterText = OfficeWordAPIUtil.SecurityCenter_Logo();
 
-            Run securityCenterRun = OfficeWordAPIUtil.CreateRun(" " + IL8N._getstring(_category, "S246", "Security Center"), false, true, true);
+            Run securityCenterRun = OfficeWordAPIUtil.CreateRun(" " + IL8N.IL8NHelper._getstring(_category, "S246", "Security Center"), false, true, true);
 
-            Run DescriptionAndRun = new Run(IL8N._getstring(_category, "S247", " and/or "));
+            Run DescriptionAndRun = new Run(IL8N.IL8NHelper._getstring(_category, "S247", " and/or "));
 
             Run installedServicesText = OfficeWordAPIUtil.InstalledServices_Logo();
-            Run installedServicesRun = OfficeWordAPIUtil.CreateRun(" " + IL8N._getstring(_category, "S248", "Installed Services"), false, true, true);
+            Run installedServicesRun = OfficeWordAPIUtil.CreateRun(" " + IL8N.IL8NHelper._getstring(_category, "S248", "Installed Services"), false, true, true);
 
-            Run endpointSecurityDescriptionPart2Run = new Run(IL8N._getstring(_category, "S249", " for major vendors. This list is categorized by domain membership."));
+            Run endpointSecurityDescriptionPart2Run = new Run(IL8N.IL8NHelper._getstring(_category, "S249", " for major vendors. This list is categorized by domain membership."));
             Paragraph endpointSecurityDescriptionSRef = new Paragraph();
 
             endpointSecurityDescriptionSRef.Add(endpointSecurityDescriptionPart1Run);
@@ -83,13 +83,13 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 
             OfficeWordAPIUtil.AddEmptyParagraph(doc);
 
-            Run p1r1_ = new Run(IL8N._getstring(_category, "S250", "The 'Name' column contains either the name of the product, "));
-            Run p1r9 = OfficeWordAPIUtil.CreateRunColor(IL8N._getstring(_category, "S251", "None"), false, false, false, "red");
-            Run p1r10_ = new Run(IL8N._getstring(_category, "S252", " indicating the machine returned information but no product was found, or <empty> indicating information was not obtainable. Further, a status of "));
+            Run p1r1_ = new Run(IL8N.IL8NHelper._getstring(_category, "S250", "The 'Name' column contains either the name of the product, "));
+            Run p1r9 = OfficeWordAPIUtil.CreateRunColor(IL8N.IL8NHelper._getstring(_category, "S251", "None"), false, false, false, "red");
+            Run p1r10_ = new Run(IL8N.IL8NHelper._getstring(_category, "S252", " indicating the machine returned information but no product was found, or <empty> indicating information was not obtainable. Further, a status of "));
             Run p1r11 = OfficeWordAPIUtil.Check_MarkRun();
-            Run p1r11_ = new Run(IL8N._getstring(_category, "S253", " indicates 'yes', "));
+            Run p1r11_ = new Run(IL8N.IL8NHelper._getstring(_category, "S253", " indicates 'yes', "));
             Run p1r12 = OfficeWordAPIUtil.X_MarkRun();
-            Run p1r12_ = new Run(IL8N._getstring(_category, "S254", " indicates 'no', or <empty> indicates that a status was not available."));
+            Run p1r12_ = new Run(IL8N.IL8NHelper._getstring(_category, "S254", " indicates 'no', or <empty> indicates that a status was not available."));
 
             Paragraph p1 = new Paragraph();
             p1.Add(p1r1_);
@@ -348,7 +348,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                 }
             }
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 2);
-            OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N._getstring(_category, "S255", "Endpoint Security Assessment"), "Heading 3");
+            OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(_category, "S255", "Endpoint Security Assessment"), "Heading 3");
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
             // The assessment output follows the summary tables, after they have been starred.
@@ -360,9 +360,9 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
             if (ad.WasMBSAUpdatesRun() || ad.MbsaWindowsUpdateListHasValues())
             {
                 OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                OfficeWordAPIUtil.AddParagraph(doc, IL8N._getstring(_category, "S261", "Security Patch Summary"), HorizontalAlignmentType.Left, true, true, false);
+                OfficeWordAPIUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(_category, "S261", "Security Patch Summary"), HorizontalAlignmentType.Left, true, true, false);
                 OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                OfficeWordAPIUtil.AddParagraph(doc, IL8N._getstring(_category, "S262", "This section contains the patching status of computers using Windows Updates to determine need. Computers with missing patches are highlighted in red."), HorizontalAlignmentType.Left, false, false, false);
+                OfficeWordAPIUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(_category, "S262", "This section contains the patching status of computers using Windows Updates to determine need. Computers with missing patches are highlighted in red."), HorizontalAlignmentType.Left, false, false, false);
                 OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
                 // The patch ranges table comes before the assessment heading and takes ccwIssue so
@@ -371,7 +371,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 
                 OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
                 OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                OfficeWordAPIUtil.AddParagraph(doc, IL8N._getstring(_category, "S263", "Security Patch Assessment"), HorizontalAlignmentType.Left, true, true, false);
+                OfficeWordAPIUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(_category, "S263", "Security Patch Assessment"), HorizontalAlignmentType.Left, true, true, false);
                 OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
 
@@ -389,7 +389,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                 if (noResults.Count > 0)
                 {
                     Paragraph p1np = new Paragraph();
-                    Run p1np_2r = OfficeWordAPIUtil.CreateRunColor(IL8N._getstring(_category, "S264", "Automated detection was unable to be completed on "), true, false, false, "red");
+                    Run p1np_2r = OfficeWordAPIUtil.CreateRunColor(IL8N.IL8NHelper._getstring(_category, "S264", "Automated detection was unable to be completed on "), true, false, false, "red");
                     Run p1np_3r = new Run();
                     // The count and the word "computer" are joined here without translation. One
                     // gives "1 computer" and three give "3 computers".
@@ -397,7 +397,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                         p1np_3r = OfficeWordAPIUtil.CreateRunColor(noResults.Count.ToString() + " computers", true, false, true, "red");
                     else
                         p1np_3r = OfficeWordAPIUtil.CreateRunColor(noResults.Count.ToString() + " computer", true, false, true, "red");
-                    Run p1np_4r = OfficeWordAPIUtil.CreateRunColor(IL8N._getstring(_category, "S265", ". The computers should be investigated to assure the latest patches have been applied."), true, false, false, "red");
+                    Run p1np_4r = OfficeWordAPIUtil.CreateRunColor(IL8N.IL8NHelper._getstring(_category, "S265", ". The computers should be investigated to assure the latest patches have been applied."), true, false, false, "red");
                     p1np.Add(p1np_2r);
                     p1np.Add(p1np_3r);
                     p1np.Add(p1np_4r);
@@ -411,7 +411,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                 if (missingPatch.Count > 0)
                 {
                     Paragraph p2 = new Paragraph();
-                    Run p2_1r = OfficeWordAPIUtil.CreateRunColor(IL8N._getstring(_category, "S266", "Critical security patches are missing on "), true, false, false, "red");
+                    Run p2_1r = OfficeWordAPIUtil.CreateRunColor(IL8N.IL8NHelper._getstring(_category, "S266", "Critical security patches are missing on "), true, false, false, "red");
 
                     Run p2_2r = new Run();
                     if (missingPatch.Count > 1)
@@ -419,7 +419,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                     else
                         p2_2r = OfficeWordAPIUtil.CreateRunColor(missingPatch.Count.ToString() + " computer", true, false, true, "red");
 
-                    Run p2_3r = OfficeWordAPIUtil.CreateRunColor(IL8N._getstring(_category, "S267", ". These patches should be applied as soon as possible to prevent or restrict the spread of malicious software."), true, false, false, "red");
+                    Run p2_3r = OfficeWordAPIUtil.CreateRunColor(IL8N.IL8NHelper._getstring(_category, "S267", ". These patches should be applied as soon as possible to prevent or restrict the spread of malicious software."), true, false, false, "red");
                     p2.Add(p2_1r);
                     p2.Add(p2_2r);
                     p2.Add(p2_3r);
@@ -469,7 +469,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                     {
                         p2.Add(starRun);
                         OfficeWordAPIUtil.SetParagraphTextColor(p2, "ccw");
-                        OfficeWordAPIUtil.AddParagraph(doc, IL8N._getstring(_category, "S363", "* See Security Exception Worksheet"), HorizontalAlignmentType.Left, false, false, false, "ccw", true);
+                        OfficeWordAPIUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(_category, "S363", "* See Security Exception Worksheet"), HorizontalAlignmentType.Left, false, false, false, "ccw", true);
                     }
                 }
                 else
@@ -477,7 +477,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                     // This line is reached only when the scan data exists and no computer is
                     // missing patches. Computers that could not be scanned are reported above it
                     // in their own paragraph.
-                    OfficeWordAPIUtil.AddParagraph(doc, IL8N._getstring(_category, "S268", "No missing security patches"), HorizontalAlignmentType.Left, false, true, false);
+                    OfficeWordAPIUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(_category, "S268", "No missing security patches"), HorizontalAlignmentType.Left, false, true, false);
                     OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
                 }
             }

@@ -16,6 +16,7 @@ using System.Linq;
 using System.Threading;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
     // Management Plan

@@ -5,6 +5,8 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 	using Independentsoft.Office.Drawing.Tables;
 	using Independentsoft.Office.Presentation;
 	using Independentsoft.Office.Presentation.Drawing;
+using Picture = Independentsoft.Office.Presentation.Drawing.Picture;
+using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 	using NetworkAssessment.IL8N;
 	using NetworkAssessment.Openvas;
 	using NetworkAssessment.Reports.Customization;

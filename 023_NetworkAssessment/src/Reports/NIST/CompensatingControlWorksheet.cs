@@ -30,7 +30,7 @@ namespace NetworkAssessment.Reports.NIST
             MemoryStream ms = new MemoryStream();
 
             data.ShowSectionNumbers = true;
-            Util.ReportModernUtil.GenerateSurveyResultsGDPRDocumentReportModernization(theme, reportStyle, ms, data, true, false);
+            global::NetworkAssessment.Reports.Util.ReportModernUtil.GenerateSurveyResultsGDPRDocumentReportModernization(theme, reportStyle, ms, data, true, false);
             return ms.ToArray();
         }
     }

@@ -10,6 +10,7 @@ using NetworkAssessment.IL8N;
 using System.Windows.Forms;
 using System.Runtime;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.NIST {
 	public partial class EvidenceOfNistComplianceReport {
 

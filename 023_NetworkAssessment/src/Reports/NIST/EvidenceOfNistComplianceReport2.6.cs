@@ -8,12 +8,12 @@ namespace NetworkAssessment.Reports.NIST
     {
         public void TableOfContents(WordDocument doc, List<global::NetworkAssessment.Survey.Model.Survey> surveys, string reportName)
         {
-            Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S886", "Table of Contents"), "Heading 1");
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S886", "Table of Contents"), "Heading 1");
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
             var docOutlineLvl4Cnt = 1;
 
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
                 var tocHelper = new NistEoCToCHelper();
 
@@ -300,7 +300,7 @@ namespace NetworkAssessment.Reports.NIST
 
                 tocHelper.FinishSection(doc);
 
-                Util.OfficeWordAPIUtil.AddPageBreakNewWithSetPageBreakParagraphSpacingEmptyLastParaOnly(doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddPageBreakNewWithSetPageBreakParagraphSpacingEmptyLastParaOnly(doc);
             }
             else
             {
@@ -585,7 +585,7 @@ namespace NetworkAssessment.Reports.NIST
                 lvl6++;
                 AddBookmarkHyperlink(doc, "", NumDots(docOutlineLvl4Cnt, lvl5, lvl6) + IL8N.IL8NHelper._getstring(category, "S878", "Recovery Activity Communication "), 2);
 
-                Util.OfficeWordAPIUtil.AddPageBreakNew(doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddPageBreakNew(doc);
             }
         }
     }

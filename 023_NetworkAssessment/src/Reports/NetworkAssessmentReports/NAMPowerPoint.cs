@@ -6,6 +6,8 @@ using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Drawing.Tables;
 using NetworkAssessment.SQLite.Data;
 using Independentsoft.Office.Presentation.Drawing;
+using Picture = Independentsoft.Office.Presentation.Drawing.Picture;
+using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 using Independentsoft.Office.Presentation;
 using NetworkAssessment.Reports.Util;
 using MindFusion.Charting.WinForms;
@@ -623,7 +625,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             Dictionary<String, PatchSummary> patches = new Dictionary<string, PatchSummary>();
             List<Msba> mbsaList = data.GetMbsaUpdatesOutput();
             mbsaList.AddRange(data.GetMbsaPatchSummaryFromWindowsUpdates());
-            List<NetworkAssessment.SQLite.Data.Computer> computers = data.GetAllComputerDetails();
+            List<global::NetworkAssessment.Computer> computers = data.GetAllComputerDetails();
             // Ensures a computer name is counted once in "Unable to Scan" even if it appears under
             // several IPs. Names are compared in lower case.
             List<string> updateList = new List<string>();
@@ -646,7 +648,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     tempname = tempname.Substring(tempname.IndexOf(@"\") + 1);
                 }
 
-                NetworkAssessment.SQLite.Data.Computer computer = data.GetComputerByName(tempname, computers);
+                global::NetworkAssessment.Computer computer = data.GetComputerByName(tempname, computers);
                 // The matching IDs serve only as an existence test. A record whose IP matches no
                 // known computer is dropped even if its name matched.
                 List<int> computerIds = data.GetComputerIdsMatchingIpWildcardInBetween(msba.Ip);

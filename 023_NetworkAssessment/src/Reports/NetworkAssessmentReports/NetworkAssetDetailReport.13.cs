@@ -74,7 +74,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             if (rowSN < 1)
                 return;
 
-            Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S198", "Network Interfaces"), "Heading 4");
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S198", "Network Interfaces"), "Heading 4");
 
             // Any failure while reading or building the table is swallowed, so the heading may
             // stand alone, but the rest of the report is still produced.
@@ -87,24 +87,24 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     data.db.GetDataTable("select indexNum from mibIndexToAdminStatus where scanRecordId = " + sr.id + " and adminStatus = 1", ref dt);
                     if (dt.Rows.Count > 0)
                     {
-                        Util.OfficeWordAPIUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S199", "Only interfaces with an AdminStatus of 'UP' will be shown in the table below."), HorizontalAlignmentType.Center, false, true, false);
-                        Util.OfficeWordAPIUtil.AddEmptyParagraph(doc);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S199", "Only interfaces with an AdminStatus of 'UP' will be shown in the table below."), HorizontalAlignmentType.Center, false, true, false);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc);
 
-                        Table table = Util.OfficeWordAPIUtil.BasicTable();
+                        Table table = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.BasicTable();
 
                         // Relative widths for the six columns, in header order; they sum to 100.
                         int[] columnWidths = { 8, 20, 12, 18, 12, 30 };
 
                         Paragraph[] headers = {
-                         Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S200", "Index"), HorizontalAlignmentType.Center, false, false, false),
-                         Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S104", "Name"), HorizontalAlignmentType.Center, false, false, false),
-                         Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S201", "OperStatus"), HorizontalAlignmentType.Center, false, false, false),
-                         Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S172", "Type"), HorizontalAlignmentType.Center, false, false, false),
-                         Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S202", "Speed"), HorizontalAlignmentType.Center, false, false, false),
-                         Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S189", "Description"), HorizontalAlignmentType.Center, false, false, false)
+                         global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S200", "Index"), HorizontalAlignmentType.Center, false, false, false),
+                         global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S104", "Name"), HorizontalAlignmentType.Center, false, false, false),
+                         global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S201", "OperStatus"), HorizontalAlignmentType.Center, false, false, false),
+                         global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S172", "Type"), HorizontalAlignmentType.Center, false, false, false),
+                         global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S202", "Speed"), HorizontalAlignmentType.Center, false, false, false),
+                         global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S189", "Description"), HorizontalAlignmentType.Center, false, false, false)
                       };
 
-                        Util.OfficeWordAPIUtil.CreateHeaderRow(headers, columnWidths, "", table);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateHeaderRow(headers, columnWidths, "", table);
 
                         foreach (DataRow dr in dt.Rows)
                         {
@@ -136,23 +136,23 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                             descr = descr.Replace('\0', ' ');
 
                             Paragraph[] cells = {
-                            Util.OfficeWordAPIUtil.CreateParagraph(indexNum, HorizontalAlignmentType.Center, false, false, false),
-                            Util.OfficeWordAPIUtil.CreateParagraph(name, HorizontalAlignmentType.Center, false, false, false),
-                            Util.OfficeWordAPIUtil.CreateParagraph(operStatus, HorizontalAlignmentType.Center, false, false, false),
-                            Util.OfficeWordAPIUtil.CreateParagraph(type, HorizontalAlignmentType.Center, false, false, false),
-                            Util.OfficeWordAPIUtil.CreateParagraph(speed, HorizontalAlignmentType.Center, false, false, false),
-                            Util.OfficeWordAPIUtil.CreateParagraph(descr, HorizontalAlignmentType.Center, false, false, false)
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(indexNum, HorizontalAlignmentType.Center, false, false, false),
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(name, HorizontalAlignmentType.Center, false, false, false),
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(operStatus, HorizontalAlignmentType.Center, false, false, false),
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(type, HorizontalAlignmentType.Center, false, false, false),
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(speed, HorizontalAlignmentType.Center, false, false, false),
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(descr, HorizontalAlignmentType.Center, false, false, false)
                          };
 
-                            Util.OfficeWordAPIUtil.CreateRow(cells, columnWidths, table, "");
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRow(cells, columnWidths, table, "");
                         }
                         // Text size is applied after all rows exist so it covers every cell.
-                        Util.OfficeWordAPIUtil.TableTextSize(table);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.TableTextSize(table);
                         doc.Body.Add(table);
                     }
                     else
                     {
-                        Util.OfficeWordAPIUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S203", "No interfaces with an AdminStatus of 'UP' were detected."), HorizontalAlignmentType.Center, false, true, false);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(doc, IL8N.IL8NHelper._getstring(category, "S203", "No interfaces with an AdminStatus of 'UP' were detected."), HorizontalAlignmentType.Center, false, true, false);
                     }
 
                 }

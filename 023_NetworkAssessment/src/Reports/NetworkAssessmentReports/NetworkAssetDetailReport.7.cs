@@ -7,6 +7,7 @@ using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.SQLite.Data.Model;

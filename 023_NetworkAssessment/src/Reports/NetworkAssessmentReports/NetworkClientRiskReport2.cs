@@ -2056,7 +2056,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             MemoryStream ms = new MemoryStream();
             uploadBitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
             byte[] uploadPng = ms.ToArray();
-            DrawingObject uploadDrawing = NetworkAssessment.Reports.NetworkAssessmentReports.Graphics.GetPicture(uploadPng, uploadBitmap.Width - 100, uploadBitmap.Height - 100);
+            DrawingObject uploadDrawing = global::NetworkAssessment.Graphics.GetPicture(uploadPng, uploadBitmap.Width - 100, uploadBitmap.Height - 100);
 
             string[] downloadParts = data.downloadSpeed.Split(' ');
             Single downloadSpeed = Single.Parse(downloadParts[0]);
@@ -2069,7 +2069,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             MemoryStream ms1 = new MemoryStream();
             downloadBitmap.Save(ms1, System.Drawing.Imaging.ImageFormat.Png);
             byte[] downloadPng = ms1.ToArray();
-            DrawingObject downloadDrawing = NetworkAssessment.Reports.NetworkAssessmentReports.Graphics.GetPicture(downloadPng, downloadBitmap.Width - 100, downloadBitmap.Height - 100);
+            DrawingObject downloadDrawing = global::NetworkAssessment.Graphics.GetPicture(downloadPng, downloadBitmap.Width - 100, downloadBitmap.Height - 100);
 
             Paragraph local_download = null;
             Paragraph local_upload = null;
@@ -2162,14 +2162,14 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             Bitmap uploadBitmap = RiskMeterUtil.DrawInternetSpeedometer2020(uploadSpeed, uploadUnit);
             byte[] uploadPng = OfficeWordAPIUtil.BmpToBytes(uploadBitmap);
             // Both speedometers are placed at a fixed 312 by 297, whatever the bitmap size.
-            DrawingObject uploadDrawing = NetworkAssessment.Reports.NetworkAssessmentReports.Graphics.GetPicture(uploadPng, 312, 297);
+            DrawingObject uploadDrawing = global::NetworkAssessment.Graphics.GetPicture(uploadPng, 312, 297);
 
             string[] downloadParts = data.downloadSpeed.Split(' ');
             Single downloadSpeed = Single.Parse(downloadParts[0]);
             string downloadUnit = downloadParts[1];
             Bitmap downloadBitmap = RiskMeterUtil.DrawInternetSpeedometer2020(downloadSpeed, downloadUnit);
             byte[] downloadPng = OfficeWordAPIUtil.BmpToBytes(downloadBitmap);
-            DrawingObject downloadDrawing = NetworkAssessment.Reports.NetworkAssessmentReports.Graphics.GetPicture(downloadPng, 312, 297);
+            DrawingObject downloadDrawing = global::NetworkAssessment.Graphics.GetPicture(downloadPng, 312, 297);
 
             Independentsoft.Office.Word.Paragraph uploadPar = new Independentsoft.Office.Word.Paragraph();
             Independentsoft.Office.Word.Run uploadRun = new Independentsoft.Office.Word.Run();

@@ -109,7 +109,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                       // policies with 2 enabled gives "Sales (3-GPO, 2-Enabled)".
                       if (newDomainOu.GroupPolicies.Count > 0)
                       {
-                          ouName = ouName + " (" + newDomainOu.GroupPolicies.Count.ToString() + "-" + IL8N._getstring(category, "S45", "GPO") + ", " + enabledGPOs.ToString() + "-" + IL8N._getstring(category, "S46", "Enabled") + ")";
+                          ouName = ouName + " (" + newDomainOu.GroupPolicies.Count.ToString() + "-" + IL8N.IL8NHelper._getstring(category, "S45", "GPO") + ", " + enabledGPOs.ToString() + "-" + IL8N.IL8NHelper._getstring(category, "S46", "Enabled") + ")";
                       }
                       AddListParagraph(ouName, 1, true, "Black", assessmentDoc);
                       if (oldDomainList.IndexOf(newDomainOu) >= 0)
@@ -126,11 +126,11 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                                   // added and changed groups below.
                                   if (gpo.Enabled == bool.TrueString)
                                   {
-                                      AddListParagraph(gpo.DisplayName + " (" + IL8N._getstring(category, "S47", "Deleted") + ")", 2, true, "Green", assessmentDoc);
+                                      AddListParagraph(gpo.DisplayName + " (" + IL8N.IL8NHelper._getstring(category, "S47", "Deleted") + ")", 2, true, "Green", assessmentDoc);
                                   }
                                   else
                                   {
-                                      AddListParagraph(gpo.DisplayName + " (" + IL8N._getstring(category, "S47", "Deleted") + ")", 2, false, "Black", assessmentDoc);
+                                      AddListParagraph(gpo.DisplayName + " (" + IL8N.IL8NHelper._getstring(category, "S47", "Deleted") + ")", 2, false, "Black", assessmentDoc);
                                   }
                               }
                           }
@@ -143,11 +143,11 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                           {
                               if (gpo.Enabled == bool.TrueString)
                               {
-                                  AddListParagraph(gpo.DisplayName + " (" + IL8N._getstring(category, "S48", "Added") + ")", 2, true, "Green", assessmentDoc);
+                                  AddListParagraph(gpo.DisplayName + " (" + IL8N.IL8NHelper._getstring(category, "S48", "Added") + ")", 2, true, "Green", assessmentDoc);
                               }
                               else
                               {
-                                  AddListParagraph(gpo.DisplayName + " (" + IL8N._getstring(category, "S48", "Added") + ")", 2, false, "Black", assessmentDoc);
+                                  AddListParagraph(gpo.DisplayName + " (" + IL8N.IL8NHelper._getstring(category, "S48", "Added") + ")", 2, false, "Black", assessmentDoc);
                               }
                           }
                       }
@@ -162,21 +162,21 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                               var oldgpo = oldDomainOu.GroupPolicies[oldDomainOu.GroupPolicies.IndexOf(gpo)];
                               if (gpo.Enabled == bool.TrueString)
                               {
-                                  AddListParagraph(gpo.DisplayName + " (" + IL8N._getstring(category, "S49", "Changed-New") + ")", 2, true, "Green", assessmentDoc);
+                                  AddListParagraph(gpo.DisplayName + " (" + IL8N.IL8NHelper._getstring(category, "S49", "Changed-New") + ")", 2, true, "Green", assessmentDoc);
                               }
                               else
                               {
-                                  AddListParagraph(gpo.DisplayName + " (" + IL8N._getstring(category, "S49", "Changed-New") + ")", 2, false, "Black", assessmentDoc);
+                                  AddListParagraph(gpo.DisplayName + " (" + IL8N.IL8NHelper._getstring(category, "S49", "Changed-New") + ")", 2, false, "Black", assessmentDoc);
                               }
                               // A changed policy takes two lines, new state first and old state
                               // second, so the reader can compare enabled state and name.
                               if (oldgpo.Enabled == bool.TrueString)
                               {
-                                  AddListParagraph(oldgpo.DisplayName + " (" + IL8N._getstring(category, "S50", "Changed-Old") + ")", 2, true, "Green", assessmentDoc);
+                                  AddListParagraph(oldgpo.DisplayName + " (" + IL8N.IL8NHelper._getstring(category, "S50", "Changed-Old") + ")", 2, true, "Green", assessmentDoc);
                               }
                               else
                               {
-                                  AddListParagraph(oldgpo.DisplayName + " (" + IL8N._getstring(category, "S50", "Changed-Old") + ")", 2, false, "Black", assessmentDoc);
+                                  AddListParagraph(oldgpo.DisplayName + " (" + IL8N.IL8NHelper._getstring(category, "S50", "Changed-Old") + ")", 2, false, "Black", assessmentDoc);
                               }
                           }
                       }
@@ -185,7 +185,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             else
             {
                 // Shown when the domain has no added, deleted or changed policy in any matched OU.
-                OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N._getstring(category, "S51", "No Change"),
+                OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S51", "No Change"),
                     alignment: HorizontalAlignmentType.CENTER);
             }
             Profiler.Trace($"End");
@@ -259,7 +259,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     var oldDomainOu = oldDomainList[oldDomainList.IndexOf(newDomainOu)];
 
                     var newName = newDomainOu.Name;
-                    newName = newName + " (" + IL8N._getstring(category, "S49", "Changed-New") + ") ";
+                    newName = newName + " (" + IL8N.IL8NHelper._getstring(category, "S49", "Changed-New") + ") ";
                     var countdiscription = newDomainOu.GetCountDescription();
                     newName += countdiscription;
                     if (countdiscription != string.Empty)
@@ -272,7 +272,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     }
 
                     var oldName = oldDomainOu.Name;
-                    oldName = oldName + " (" + IL8N._getstring(category, "S50", "Changed-Old") + ") ";
+                    oldName = oldName + " (" + IL8N.IL8NHelper._getstring(category, "S50", "Changed-Old") + ") ";
                     countdiscription = oldDomainOu.GetCountDescription();
                     oldName += countdiscription;
                     if (countdiscription != string.Empty)
@@ -296,10 +296,10 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             var table = ReportModernUtil.BasicTableReportModernization(OfficeWordAPIUtil.ReportModernizationTableType , -1, -1);
             int[] columnwidths = new int[] { 25, 25, 25, 25 };
             Independentsoft.Office.Word.Paragraph[] headings = new Independentsoft.Office.Word.Paragraph[4];
-            headings[0] = OfficeWordAPIUtil.CreateParagraph(IL8N._getstring(category, "S58", "Change Status"), HorizontalAlignmentType.CENTER, true);
-            headings[1] = OfficeWordAPIUtil.CreateParagraph(IL8N._getstring(category, "S52", "Role"), HorizontalAlignmentType.CENTER, true);
-            headings[2] = OfficeWordAPIUtil.CreateParagraph(IL8N._getstring(category, "S53", "Domain Controller"), HorizontalAlignmentType.CENTER, true);
-            headings[3] = OfficeWordAPIUtil.CreateParagraph(IL8N._getstring(category, "S54", "Best Practice"), HorizontalAlignmentType.CENTER, true);
+            headings[0] = OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S58", "Change Status"), HorizontalAlignmentType.CENTER, true);
+            headings[1] = OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S52", "Role"), HorizontalAlignmentType.CENTER, true);
+            headings[2] = OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S53", "Domain Controller"), HorizontalAlignmentType.CENTER, true);
+            headings[3] = OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S54", "Best Practice"), HorizontalAlignmentType.CENTER, true);
             ReportModernUtil.CreateHeaderRowReportModernization(headings, columnwidths, "", table);
             var changesfound = false;
 
@@ -353,14 +353,14 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         var oldFsmorole = fsmoRoles[fsmoRoles.IndexOf(fsmorole)];
                         // A changed role takes two rows, new values first and old values second.
                         Independentsoft.Office.Word.Paragraph[] rownew = new Independentsoft.Office.Word.Paragraph[4];
-                        rownew[0] = OfficeWordAPIUtil.CreateParagraph(IL8N._getstring(category, "S49", "Changed-New"));
+                        rownew[0] = OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S49", "Changed-New"));
                         rownew[1] = OfficeWordAPIUtil.CreateParagraph(fsmorole.Role);
                         rownew[2] = OfficeWordAPIUtil.CreateParagraph(fsmorole.DomainController);
                         rownew[3] = OfficeWordAPIUtil.CreateParagraph(fsmorole.BestPractice.ToString() ?? "");
                         ReportModernUtil.CreateRowReportModernization(rownew, columnwidths, table);
 
                         Independentsoft.Office.Word.Paragraph[] rowold = new Independentsoft.Office.Word.Paragraph[4];
-                        rowold[0] = OfficeWordAPIUtil.CreateParagraph(IL8N._getstring(category, "S50", "Changed-Old"));
+                        rowold[0] = OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S50", "Changed-Old"));
                         rowold[1] = OfficeWordAPIUtil.CreateParagraph(oldFsmorole.Role);
                         rowold[2] = OfficeWordAPIUtil.CreateParagraph(oldFsmorole.DomainController);
                         rowold[3] = OfficeWordAPIUtil.CreateParagraph(oldFsmorole.BestPractice.ToString() ?? "");
@@ -403,9 +403,9 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             // half the width.
             int[] columnwidths = new int[] { 25, 25, 50 };
             Independentsoft.Office.Word.Paragraph[] headings = new Independentsoft.Office.Word.Paragraph[3];
-            headings[0] = OfficeWordAPIUtil.CreateParagraph(IL8N._getstring(category, "S55", "IP Addresses"), HorizontalAlignmentType.CENTER, true);
-            headings[1] = OfficeWordAPIUtil.CreateParagraph(IL8N._getstring(category, "S56", "Server Name"), HorizontalAlignmentType.CENTER, true);
-            headings[2] = OfficeWordAPIUtil.CreateParagraph(IL8N._getstring(category, "S57", "Errors (last 24 hours)"), HorizontalAlignmentType.CENTER, true);
+            headings[0] = OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S55", "IP Addresses"), HorizontalAlignmentType.CENTER, true);
+            headings[1] = OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S56", "Server Name"), HorizontalAlignmentType.CENTER, true);
+            headings[2] = OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S57", "Errors (last 24 hours)"), HorizontalAlignmentType.CENTER, true);
             ReportModernUtil.CreateHeaderRowReportModernization(headings, columnwidths, "", table);
             var changesfound = false;
 
@@ -426,7 +426,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     // the header.
                     Row dtableRow = new Row();
                     Cell cc = new Cell();
-                    cc.Add(OfficeWordAPIUtil.CreateParagraph(dts.Ip + " (" + IL8N._getstring(category, "S47", "Deleted") + ")"));
+                    cc.Add(OfficeWordAPIUtil.CreateParagraph(dts.Ip + " (" + IL8N.IL8NHelper._getstring(category, "S47", "Deleted") + ")"));
                     Cell rr = new Cell();
                     rr.Add(OfficeWordAPIUtil.CreateParagraph(dts.Name));
                     Cell ev = new Cell();
@@ -472,7 +472,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
                     Row dtableRow = new Row();
                     Cell cc = new Cell();
-                    cc.Add(OfficeWordAPIUtil.CreateParagraph(dts.Ip + " (" + IL8N._getstring(category, "S48", "Added") + ")"));
+                    cc.Add(OfficeWordAPIUtil.CreateParagraph(dts.Ip + " (" + IL8N.IL8NHelper._getstring(category, "S48", "Added") + ")"));
                     Cell rr = new Cell();
                     rr.Add(OfficeWordAPIUtil.CreateParagraph(dts.Name));
                     Cell ev = new Cell();
@@ -513,7 +513,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
                     Row dtableRow = new Row();
                     Cell cc = new Cell();
-                    cc.Add(OfficeWordAPIUtil.CreateParagraph(dts.Ip + " (" + IL8N._getstring(category, "S49", "Changed-New") + ")"));
+                    cc.Add(OfficeWordAPIUtil.CreateParagraph(dts.Ip + " (" + IL8N.IL8NHelper._getstring(category, "S49", "Changed-New") + ")"));
                     Cell rr = new Cell();
                     rr.Add(OfficeWordAPIUtil.CreateParagraph(dts.Name));
                     Cell ev = new Cell();
@@ -547,7 +547,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     // row, and shows the old run's events.
                     dtableRow = new Row();
                     cc = new Cell();
-                    cc.Add(OfficeWordAPIUtil.CreateParagraph(olddts.Ip + " (" + IL8N._getstring(category, "S50", "Changed-Old") + ")"));
+                    cc.Add(OfficeWordAPIUtil.CreateParagraph(olddts.Ip + " (" + IL8N.IL8NHelper._getstring(category, "S50", "Changed-Old") + ")"));
                     rr = new Cell();
                     rr.Add(OfficeWordAPIUtil.CreateParagraph(olddts.Name));
                     ev = new Cell();

@@ -81,7 +81,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 NetworkAssessment.Reports.Util.ChartsAndGraphs cag = new NetworkAssessment.Reports.Util.ChartsAndGraphs(theme);
                 WordDocument doc = new WordDocument();
 
-                PageMargins pageMargins = Util.OfficeWordAPIUtil.Margins;
+                PageMargins pageMargins = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.Margins;
                 Section sect = new Section();
                 sect.PageMargins = pageMargins;
                 sect.PageSize = _reportStyle.GetPortraitPageSize();
@@ -97,17 +97,17 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 _reportStyle.ReportName = new List<string> { domainContext, IL8NHelper._getstring(categoryResx, "S1", "IT SWOT Analysis") };
                 _reportStyle.AddCoverTable(doc);
 
-                Util.OfficeWordAPIUtil.AddPageBreak(doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddPageBreak(doc);
 
-                Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8NHelper._getstring(categoryResx, "S4", "About this Report"), "Heading 1");
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc);
-                Util.OfficeWordAPIUtil.AddParagraph(doc, IL8NHelper._getstring(categoryResx, "S5", "The IT SWOT analysis is a structured method used to evaluate the Strengths, Weaknesses, Opportunities, and Threats affecting an IT network. The analysis involves identifying internal and external issues that are favorable and unfavorable to increasing the overall network health and security of the environment. After the SWOT analysis has been performed, a list of recommendations and suggestions will be developed based upon achievable goals and objectives of the organization."), HorizontalAlignmentType.Justified);
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                Util.OfficeWordAPIUtil.AddParagraph(doc, IL8NHelper._getstring(categoryResx, "S6", "Strengths and Weaknesses are internal to the organization and include issues the organization has direct control over. For example, deciding whether to replace old computer hardware, moving to a hosted mail service, or allowing mobile device use or upgrading to a new operating system.  Opportunities and Threats are external to the organization and therefore cannot be controlled directly. For example, evaluating carrier bandwidth, identifying security issues associated with wireless communications, or recognizing risks of being located in geographically unstable areas prone to earthquake or hurricane."), HorizontalAlignmentType.Justified);
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                Util.OfficeWordAPIUtil.AddParagraph(doc, IL8NHelper._getstring(categoryResx, "S7", "Identification of SWOTs is important because they form the basis in planning to achieve realistic IT objectives."), HorizontalAlignmentType.Justified);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8NHelper._getstring(categoryResx, "S4", "About this Report"), "Heading 1");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(doc, IL8NHelper._getstring(categoryResx, "S5", "The IT SWOT analysis is a structured method used to evaluate the Strengths, Weaknesses, Opportunities, and Threats affecting an IT network. The analysis involves identifying internal and external issues that are favorable and unfavorable to increasing the overall network health and security of the environment. After the SWOT analysis has been performed, a list of recommendations and suggestions will be developed based upon achievable goals and objectives of the organization."), HorizontalAlignmentType.Justified);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(doc, IL8NHelper._getstring(categoryResx, "S6", "Strengths and Weaknesses are internal to the organization and include issues the organization has direct control over. For example, deciding whether to replace old computer hardware, moving to a hosted mail service, or allowing mobile device use or upgrading to a new operating system.  Opportunities and Threats are external to the organization and therefore cannot be controlled directly. For example, evaluating carrier bandwidth, identifying security issues associated with wireless communications, or recognizing risks of being located in geographically unstable areas prone to earthquake or hurricane."), HorizontalAlignmentType.Justified);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(doc, IL8NHelper._getstring(categoryResx, "S7", "Identification of SWOTs is important because they form the basis in planning to achieve realistic IT objectives."), HorizontalAlignmentType.Justified);
                 
-                Util.OfficeWordAPIUtil.AddPageBreak(doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddPageBreak(doc);
 
                 // Must run before AddSwotDetail. It fills the Swot Id to key-point number map, and
                 // the detail pages look their numbers up in that map.
@@ -140,8 +140,8 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 note += " (" + IL8NHelper._getstring(categoryResx, "S8", "KP") + kp + ") ";
             }
 
-            Run run = Util.OfficeWordAPIUtil.CreateRun(prefix);
-            Run run2 = Util.OfficeWordAPIUtil.CreateRun(note);
+            Run run = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun(prefix);
+            Run run2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun(note);
 
             Paragraph ret = new Paragraph();
             ret.Add(run);
@@ -182,9 +182,9 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     {
                         // Each included category starts on a new page, so the first category also
                         // starts after the SWOT table page.
-                        Util.OfficeWordAPIUtil.AddPageBreak(doc);
-                        Util.OfficeWordAPIUtil.AddParagraphStyle(doc, category.Name, "Heading 1");
-                        Util.OfficeWordAPIUtil.AddEmptyParagraph(doc);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddPageBreak(doc);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, category.Name, "Heading 1");
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc);
 
                         // The grouping by type comes from GetCategorySwots. The enabled check
                         // above only decides whether the page is created at all.
@@ -303,13 +303,13 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
             // Top-left corner cell. It has no width, so it takes what is left after the two 40%
             // columns in the 100% wide table, which is 20%.
-            var cell1 = Util.OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(categoryResx, "S13", "SWOT"), HorizontalAlignmentType.Center, true, false, false, 20, "");
+            var cell1 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(categoryResx, "S13", "SWOT"), HorizontalAlignmentType.Center, true, false, false, 20, "");
             cell1.VerticalAlignment = VerticalAlignmentType.Center;
 
-            Run swotNumberRun = Util.OfficeWordAPIUtil.ChangeRunFont(IL8NHelper._getstring(categoryResx, "S14", "Helpful"), 28);
-            Paragraph swotNumberParagraph = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true);
+            Run swotNumberRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ChangeRunFont(IL8NHelper._getstring(categoryResx, "S14", "Helpful"), 28);
+            Paragraph swotNumberParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true);
             swotNumberParagraph.Add(swotNumberRun);
-            Paragraph beyondParagraph = Util.OfficeWordAPIUtil.CreateParagraph("…" + IL8NHelper._getstring(categoryResx, "S15", "to achieving the objective"), HorizontalAlignmentType.Center, false,true);
+            Paragraph beyondParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("…" + IL8NHelper._getstring(categoryResx, "S15", "to achieving the objective"), HorizontalAlignmentType.Center, false,true);
 
             var cell2 = new Independentsoft.Office.Word.Tables.Cell() { Width = new Independentsoft.Office.Word.Tables.Width { Type = Independentsoft.Office.Word.Tables.TableWidthUnit.Percent, Value = 40 } };
             cell2.Add(swotNumberParagraph);
@@ -317,10 +317,10 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             cell2.Shading = new Independentsoft.Office.Word.Shading { BackgroundColor = colorGreenish, Pattern = ShadingPattern.Clear };
             cell2.VerticalAlignment = VerticalAlignmentType.Center;
 
-            Run swotNumberRun2 = Util.OfficeWordAPIUtil.ChangeRunFont(IL8NHelper._getstring(categoryResx, "S16","Harmful"), 28);
-            Paragraph swotNumberParagraph2 = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true);
+            Run swotNumberRun2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ChangeRunFont(IL8NHelper._getstring(categoryResx, "S16","Harmful"), 28);
+            Paragraph swotNumberParagraph2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true);
             swotNumberParagraph2.Add(swotNumberRun2);
-            Paragraph beyondParagraph2 = Util.OfficeWordAPIUtil.CreateParagraph("…" + IL8NHelper._getstring(categoryResx, "S15", "to achieving the objective"), HorizontalAlignmentType.Center, false,true);
+            Paragraph beyondParagraph2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("…" + IL8NHelper._getstring(categoryResx, "S15", "to achieving the objective"), HorizontalAlignmentType.Center, false,true);
 
             var cell3 = new Independentsoft.Office.Word.Tables.Cell() { Width = new Independentsoft.Office.Word.Tables.Width { Type = Independentsoft.Office.Word.Tables.TableWidthUnit.Percent, Value = 40 } };
             cell3.Add(swotNumberParagraph2);
@@ -328,11 +328,11 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             cell3.Shading = new Independentsoft.Office.Word.Shading { BackgroundColor = colorReddish, Pattern = ShadingPattern.Clear };
             cell3.VerticalAlignment = VerticalAlignmentType.Center;
 
-            Run tableInternalRun = Util.OfficeWordAPIUtil.ChangeRunFont(IL8NHelper._getstring(categoryResx, "S17", "Internal Origin"), 28);
+            Run tableInternalRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ChangeRunFont(IL8NHelper._getstring(categoryResx, "S17", "Internal Origin"), 28);
 
-            Paragraph paragraphInternal = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, false,true);
+            Paragraph paragraphInternal = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, false,true);
             paragraphInternal.Add(tableInternalRun);
-            Paragraph paragraphInternalSub = Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S18", "(Attributes of the organization)"), HorizontalAlignmentType.Center, false,true);
+            Paragraph paragraphInternalSub = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S18", "(Attributes of the organization)"), HorizontalAlignmentType.Center, false,true);
 
             // Starts a vertical merge. The Continue cell in row 3 (cell8) joins it, so "Internal
             // Origin" spans the strengths and weaknesses heading and list rows.
@@ -343,23 +343,23 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             };
             cell7.VerticalAlignment = VerticalAlignmentType.Center;
             cell7.Add(paragraphInternal);
-            cell7.Add(Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Justified));
+            cell7.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Justified));
             cell7.Add(paragraphInternalSub);
             cell7.Shading = new Independentsoft.Office.Word.Shading { BackgroundColor = colorBluish, Pattern = ShadingPattern.Clear };
             // Wrapping stays allowed so the label and its subtitle can break inside the narrow
             // first column.
             cell7.NoWrap = Independentsoft.Office.ExtendedBoolean.False;
 
-            Run strengthRun = Util.OfficeWordAPIUtil.CreateRunColor(IL8NHelper._getstring(categoryResx, "S19", "STRENGTHS"), true, true, false, "olive");
-            strengthRun = Util.OfficeWordAPIUtil.ChangeRunFont(strengthRun, 40, false);
-            Paragraph paragraphStrength = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true,true);
+            Run strengthRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(IL8NHelper._getstring(categoryResx, "S19", "STRENGTHS"), true, true, false, "olive");
+            strengthRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ChangeRunFont(strengthRun, 40, false);
+            Paragraph paragraphStrength = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true,true);
             paragraphStrength.Add(strengthRun);
             var cell4 = new Independentsoft.Office.Word.Tables.Cell() { Width = new Independentsoft.Office.Word.Tables.Width { Type = Independentsoft.Office.Word.Tables.TableWidthUnit.Percent, Value = 40 }, VerticalAlignment = VerticalAlignmentType.Center };
             cell4.Add(paragraphStrength);
 
-            Run weaknessRun = Util.OfficeWordAPIUtil.CreateRunColor(IL8NHelper._getstring(categoryResx, "S20", "WEAKNESSES"), true, true, false, "orange");
-            weaknessRun = Util.OfficeWordAPIUtil.ChangeRunFont(weaknessRun, 40, false);
-            Paragraph paragraphWeakness = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true,true);
+            Run weaknessRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(IL8NHelper._getstring(categoryResx, "S20", "WEAKNESSES"), true, true, false, "orange");
+            weaknessRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ChangeRunFont(weaknessRun, 40, false);
+            Paragraph paragraphWeakness = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true,true);
             paragraphWeakness.Add(weaknessRun);
             var cell5 = new Independentsoft.Office.Word.Tables.Cell() { Width = new Independentsoft.Office.Word.Tables.Width { Type = Independentsoft.Office.Word.Tables.TableWidthUnit.Percent, Value = 40 }, VerticalAlignment = VerticalAlignmentType.Center };
             cell5.Add(paragraphWeakness);
@@ -376,7 +376,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 NetworkAssessment.Survey.Model.Swot swot = smallerkeypoints[SurveyHelper.SwotType.Strength][i];
                 // The text shows nextSwotNumber before the increment on the next line, so the
                 // printed KP number and the mapped number are the same.
-                Paragraph output = Util.OfficeWordAPIUtil.CreateParagraph((i + 1).ToString() + ". " + swot.Note + " (" + IL8NHelper._getstring(categoryResx, "S8", "KP") + nextSwotNumber.ToString() + ")", HorizontalAlignmentType.Justified);
+                Paragraph output = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph((i + 1).ToString() + ". " + swot.Note + " (" + IL8NHelper._getstring(categoryResx, "S8", "KP") + nextSwotNumber.ToString() + ")", HorizontalAlignmentType.Justified);
                 strengthListCell.Add(output);
                 // Dictionary.Add throws if the same Swot Id occurs twice. That exception ends the
                 // whole report inside GenerateSwotDocument's catch.
@@ -387,10 +387,10 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             // all, and adds nothing to the map.
             if (smallerkeypoints[SurveyHelper.SwotType.Strength].Count == 0)
             {
-                strengthListCell.Add(Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S21", "No strengths identified"),HorizontalAlignmentType.Justified,false,true));
+                strengthListCell.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S21", "No strengths identified"),HorizontalAlignmentType.Justified,false,true));
                 for(int n = 0; n < listSize; n++)
                 {
-                    strengthListCell.Add(Util.OfficeWordAPIUtil.CreateParagraph("",HorizontalAlignmentType.Justified,false,true));
+                    strengthListCell.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("",HorizontalAlignmentType.Justified,false,true));
                 }
             }
             
@@ -400,25 +400,25 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             for (int i = 0; i < smallerkeypoints[SurveyHelper.SwotType.Weakness].Count; i++)
             {
                 NetworkAssessment.Survey.Model.Swot swot = smallerkeypoints[SurveyHelper.SwotType.Weakness][i];
-                Paragraph output = Util.OfficeWordAPIUtil.CreateParagraph((i + 1).ToString() + ". " + swot.Note + " (" + IL8NHelper._getstring(categoryResx, "S8", "KP") + nextSwotNumber.ToString() + ")", HorizontalAlignmentType.Justified);
+                Paragraph output = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph((i + 1).ToString() + ". " + swot.Note + " (" + IL8NHelper._getstring(categoryResx, "S8", "KP") + nextSwotNumber.ToString() + ")", HorizontalAlignmentType.Justified);
                 cell9.Add(output);
                 keyPointDictionary.Add(swot.Id, (nextSwotNumber++).ToString());
             }
 
             if (smallerkeypoints[SurveyHelper.SwotType.Weakness].Count == 0)
             {
-                cell9.Add(Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S22", "No weaknesses identified"),HorizontalAlignmentType.Justified,false,true));
+                cell9.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S22", "No weaknesses identified"),HorizontalAlignmentType.Justified,false,true));
                 for (int n = 0; n < listSize; n++)
                 {
-                    cell9.Add(Util.OfficeWordAPIUtil.CreateParagraph("",HorizontalAlignmentType.Justified,false,true));
+                    cell9.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("",HorizontalAlignmentType.Justified,false,true));
                 }
             }
 
-            Run tableExternalRun = Util.OfficeWordAPIUtil.ChangeRunFont(IL8NHelper._getstring(categoryResx, "S23", "External Origin"), 28);
+            Run tableExternalRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ChangeRunFont(IL8NHelper._getstring(categoryResx, "S23", "External Origin"), 28);
 
-            Paragraph paragraphExternal = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true);
+            Paragraph paragraphExternal = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true);
             paragraphExternal.Add(tableExternalRun);
-            Paragraph paragraphExternalSub = Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S24", "(Attributes of the environment)"), HorizontalAlignmentType.Center, false,true);
+            Paragraph paragraphExternalSub = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S24", "(Attributes of the environment)"), HorizontalAlignmentType.Center, false,true);
 
             // Same merge pattern as cell7. Row 5's cell13 continues it, so "External Origin" spans
             // the opportunities and threats rows.
@@ -429,21 +429,21 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             };
             cell10.VerticalAlignment = VerticalAlignmentType.Center;
             cell10.Add(paragraphExternal);
-            cell10.Add(Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Justified));
+            cell10.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Justified));
             cell10.Add(paragraphExternalSub);
             cell10.Shading = new Independentsoft.Office.Word.Shading { BackgroundColor = colorPurplish, Pattern = ShadingPattern.Clear };
             cell10.NoWrap = Independentsoft.Office.ExtendedBoolean.False;
 
-            Run opportunityRun = Util.OfficeWordAPIUtil.CreateRunColor(IL8NHelper._getstring(categoryResx, "S25","OPPORTUNITIES"), true, true, false, "green");
-            opportunityRun = Util.OfficeWordAPIUtil.ChangeRunFont(opportunityRun, 40, false);
-            Paragraph paragraphOpportunity = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true,true);
+            Run opportunityRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(IL8NHelper._getstring(categoryResx, "S25","OPPORTUNITIES"), true, true, false, "green");
+            opportunityRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ChangeRunFont(opportunityRun, 40, false);
+            Paragraph paragraphOpportunity = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true,true);
             paragraphOpportunity.Add(opportunityRun);
             var cell11 = new Independentsoft.Office.Word.Tables.Cell() { Width = new Independentsoft.Office.Word.Tables.Width { Type = Independentsoft.Office.Word.Tables.TableWidthUnit.Percent, Value = 40 }, VerticalAlignment = VerticalAlignmentType.Center };
             cell11.Add(paragraphOpportunity);
 
-            Run threatRun = Util.OfficeWordAPIUtil.CreateRunColor(IL8NHelper._getstring(categoryResx, "S26","THREATS"), true, true, false, "maroon");
-            threatRun = Util.OfficeWordAPIUtil.ChangeRunFont(threatRun, 40, false);
-            Paragraph paragraphThreat = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true,true);
+            Run threatRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(IL8NHelper._getstring(categoryResx, "S26","THREATS"), true, true, false, "maroon");
+            threatRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ChangeRunFont(threatRun, 40, false);
+            Paragraph paragraphThreat = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true,true);
             paragraphThreat.Add(threatRun);
             var cell12 = new Independentsoft.Office.Word.Tables.Cell() { Width = new Independentsoft.Office.Word.Tables.Width { Type = Independentsoft.Office.Word.Tables.TableWidthUnit.Percent, Value = 40 }, VerticalAlignment = VerticalAlignmentType.Center };
             cell12.Add(paragraphThreat);
@@ -455,17 +455,17 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             for (int i = 0; i < smallerkeypoints[SurveyHelper.SwotType.Opportunity].Count; i++)
             {
                 NetworkAssessment.Survey.Model.Swot swot = smallerkeypoints[SurveyHelper.SwotType.Opportunity][i];
-                Paragraph output = Util.OfficeWordAPIUtil.CreateParagraph((i + 1).ToString() + ". " + swot.Note + " (" + IL8NHelper._getstring(categoryResx, "S8", "KP") + nextSwotNumber.ToString() + ")", HorizontalAlignmentType.Justified);
+                Paragraph output = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph((i + 1).ToString() + ". " + swot.Note + " (" + IL8NHelper._getstring(categoryResx, "S8", "KP") + nextSwotNumber.ToString() + ")", HorizontalAlignmentType.Justified);
                 opportunityListCell.Add(output);
                 keyPointDictionary.Add(swot.Id, (nextSwotNumber++).ToString());
             }
 
             if (smallerkeypoints[SurveyHelper.SwotType.Opportunity].Count == 0)
             {
-                opportunityListCell.Add(Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S27","No opportunities identified"),HorizontalAlignmentType.Justified,false,true));
+                opportunityListCell.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S27","No opportunities identified"),HorizontalAlignmentType.Justified,false,true));
                 for (int n = 0; n < listSize; n++)
                 {
-                    opportunityListCell.Add(Util.OfficeWordAPIUtil.CreateParagraph("",HorizontalAlignmentType.Justified,false,true));
+                    opportunityListCell.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("",HorizontalAlignmentType.Justified,false,true));
                 }
             }
 
@@ -475,24 +475,24 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             for (int i = 0; i < smallerkeypoints[SurveyHelper.SwotType.Threat].Count; i++)
             {
                 NetworkAssessment.Survey.Model.Swot swot = smallerkeypoints[SurveyHelper.SwotType.Threat][i];
-                Paragraph output = Util.OfficeWordAPIUtil.CreateParagraph((i + 1).ToString() + ". " + swot.Note + " (" + IL8NHelper._getstring(categoryResx, "S8", "KP") + nextSwotNumber.ToString() + ")", HorizontalAlignmentType.Justified);
+                Paragraph output = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph((i + 1).ToString() + ". " + swot.Note + " (" + IL8NHelper._getstring(categoryResx, "S8", "KP") + nextSwotNumber.ToString() + ")", HorizontalAlignmentType.Justified);
                 cell14.Add(output);
                 keyPointDictionary.Add(swot.Id,(nextSwotNumber++).ToString());
             }
 
             if (smallerkeypoints[SurveyHelper.SwotType.Threat].Count == 0)
             {
-                cell14.Add(Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S28","No threats identified"),HorizontalAlignmentType.Justified,false,true));
+                cell14.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(categoryResx, "S28","No threats identified"),HorizontalAlignmentType.Justified,false,true));
                 for (int n = 0; n < listSize; n++)
                 {
-                    cell14.Add(Util.OfficeWordAPIUtil.CreateParagraph("",HorizontalAlignmentType.Justified,false,true));
+                    cell14.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("",HorizontalAlignmentType.Justified,false,true));
                 }
             }
 
             Independentsoft.Office.Word.Tables.Table tbl5;
             // The border style depends on the shared report modernization setting, so the grid
             // matches the rest of the report styling.
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
                 tbl5 = new Independentsoft.Office.Word.Tables.Table(StandardBorderStyle.CustomColor2);
             }

@@ -107,7 +107,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 		/// Adds a domain heading and a shared-printer table with one row per trustee, marking full
 		/// control, change and read rights.
 		/// </summary>
-		public static Table AddSharedPrinters(WordDocument assessmentDoc, string domain, List<NetworkAssessment.SQLite.Data.Share> list, bool firstTable, PageChunkManager pcm)
+		public static Table AddSharedPrinters(WordDocument assessmentDoc, string domain, List<global::NetworkAssessment.Share> list, bool firstTable, PageChunkManager pcm)
                  {
                     if (!firstTable)
 			{
@@ -179,7 +179,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
 
 			int count = 0;
-			foreach (NetworkAssessment.SQLite.Data.Share printer in list)
+			foreach (global::NetworkAssessment.Share printer in list)
 			{
 				count++;
 				// A share with no trustees still gets one row, so it appears in the table with

@@ -22,7 +22,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 		public static void AddAgingTable(ref Independentsoft.Office.Word.WordDocument assessmentDoc,
 				SQLite.Data.AssessmentData data, Dictionary<string,int> computers, DateTime runDate, string osType, 
 				bool isHipaa, style.IReportStyle reportStyle, 
-				Util.PageChunkManager pcm)
+				global::NetworkAssessment.Util.PageChunkManager pcm)
         {
             Independentsoft.Office.Word.Tables.Table table = OfficeWordAPIUtil.BasicTable();
             int[] widths = new int[4] { 25, 30, 30, 15 };
@@ -183,7 +183,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 			OfficeWordAPIUtil.AddTableMultiOrSingleCountingColumns(ref assessmentDoc, pcm, table);
 			Profiler.Trace("End");
 		}
-        public static void AddDnsTable(ref Independentsoft.Office.Word.WordDocument assessmentDoc, SQLite.Data.AssessmentData data, SqlDomain domain, bool isHipaa, Util.PageChunkManager pcm, string sectionText)
+        public static void AddDnsTable(ref Independentsoft.Office.Word.WordDocument assessmentDoc, SQLite.Data.AssessmentData data, SqlDomain domain, bool isHipaa, global::NetworkAssessment.Util.PageChunkManager pcm, string sectionText)
         {
             // Only A records for this domain are listed. With none, a note replaces the table and
             // nothing more is written.
@@ -282,7 +282,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 			Profiler.Trace("End");
         }
 		public static void AddSqlServersSection(ref Independentsoft.Office.Word.WordDocument assessmentDoc, SQLite.Data.AssessmentData data, 
-			Util.PageChunkManager pcm, NetworkLargeFullDetail2.NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables)
+			global::NetworkAssessment.Util.PageChunkManager pcm, NetworkLargeFullDetail2.NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables)
 		{
 			var domainSqlServers = data.GetSqlServers();
 			bool first = true;
@@ -316,7 +316,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 			Profiler.Trace("End");
 		}
 		public static void AddSqlServersTable(ref Independentsoft.Office.Word.WordDocument assessmentDoc, SQLite.Data.AssessmentData data, 
-			string domainName, List<SqlServer> servers, bool firstTable, Util.PageChunkManager pcm)
+			string domainName, List<SqlServer> servers, bool firstTable, global::NetworkAssessment.Util.PageChunkManager pcm)
 		{
 			// Every table except the first gets a blank paragraph before its domain heading, to
 			// separate it from the previous table.
@@ -389,7 +389,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 			Profiler.Trace("End");
 		}
 		public static void AddWebServersSection(ref Independentsoft.Office.Word.WordDocument assessmentDoc, SQLite.Data.AssessmentData data, 
-			Util.PageChunkManager pcm, NetworkLargeFullDetail2.NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables)
+			global::NetworkAssessment.Util.PageChunkManager pcm, NetworkLargeFullDetail2.NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables)
 		{
 			// Groups web servers by domain. Unlike SQL servers, the list is sorted by IP inside
 			// each table.
@@ -418,7 +418,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 			Profiler.Trace("End");
 		}
 		public static void AddWebServersTable(ref Independentsoft.Office.Word.WordDocument assessmentDoc, SQLite.Data.AssessmentData data, 
-			string domainName, List<SQLite.Data.SqlWebServer> servers, bool firstTable, Util.PageChunkManager pcm)
+			string domainName, List<SQLite.Data.SqlWebServer> servers, bool firstTable, global::NetworkAssessment.Util.PageChunkManager pcm)
 		{
 			if (!firstTable)
 				OfficeWordAPIUtil.AddParagraph(assessmentDoc, "", HorizontalAlignmentType.Center, false, true);
@@ -478,7 +478,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 			Profiler.Trace("End");
 		}
 		public static void AddExchangeServersSection(ref Independentsoft.Office.Word.WordDocument assessmentDoc, SQLite.Data.AssessmentData data, 
-			Util.PageChunkManager pcm, NetworkLargeFullDetail2.NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables)
+			global::NetworkAssessment.Util.PageChunkManager pcm, NetworkLargeFullDetail2.NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables)
 		{
 			// Only the "No Domain" group is treated specially here as well. Empty groups are
 			// skipped just as in the SQL and web sections.

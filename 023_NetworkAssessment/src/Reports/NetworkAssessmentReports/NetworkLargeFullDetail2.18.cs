@@ -19,7 +19,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         {
             if (data.HasNewNDT7SpeedTestFormat())
             {
-                Independentsoft.Office.Word.Tables.Table assessmentTable = NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType, -1);
+                Independentsoft.Office.Word.Tables.Table assessmentTable = NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType, -1);
                 // Relative column widths; they add up to 100 and line up with the four header
                 // paragraphs below.
                 int[] columnWidths = new int[4] { 40, 30, 15, 15 };
@@ -118,7 +118,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     {
                         // A row that fails is logged and skipped, so one bad speed test result
                         // does not stop the rest of the table.
-                        Util.ReportLogger.Log("Error adding ndt: " + ex);
+                        global::NetworkAssessment.Util.ReportLogger.Log("Error adding ndt: " + ex);
                         continue;
                     }
                 }
@@ -128,7 +128,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             }
             else
             {
-                Independentsoft.Office.Word.Tables.Table assessmentTable = NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType, -1);
+                Independentsoft.Office.Word.Tables.Table assessmentTable = NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType, -1);
                 // Relative widths for the five-column layout; they add up to 100.
                 int[] columnWidths = new int[5] { 20, 30, 10, 10, 30 };
 
@@ -228,7 +228,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     catch (Exception ex)
                     {
                         // Errors are logged per row and the loop goes on to the next speed test.
-                        Util.ReportLogger.Log("Error adding ndt: " + ex);
+                        global::NetworkAssessment.Util.ReportLogger.Log("Error adding ndt: " + ex);
                         continue;
                     }
                 }
@@ -306,7 +306,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 			}
 			catch (Exception ex)
 			{
-				Util.ReportLogger.Log("Error adding section: " + ex);
+				global::NetworkAssessment.Util.ReportLogger.Log("Error adding section: " + ex);
 			}
             // True only when no domain section and no no-domain section was written.
             if (firstTable)
@@ -338,7 +338,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             while (base_index < allKeys.Count)
             {
 
-                Independentsoft.Office.Word.Tables.Table assessmentTable = NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType, -1);
+                Independentsoft.Office.Word.Tables.Table assessmentTable = NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType, -1);
                 // Relative widths; the analysis column takes just over half of the table.
                 int[] columnWidths = new int[5] { 14, 16, 10, 6, 54 };
                 // A fixed layout keeps the set column widths, so a long analysis text wraps

@@ -403,7 +403,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             if (mbsa == null || String.IsNullOrEmpty(mbsa.Ip))
             {
                 mbsa = msbasCalculatedFromWindowsUpdate.Where(m =>
-                    m.ComputerId == computer.Id.ToString()).FirstOrDefault() ?? new global::NetworkAssessment.SQLite.Data.Msba();
+                    m.ComputerId == computer.Id.ToString()).FirstOrDefault() ?? new global::NetworkAssessment.Msba();
             }
 
             return mbsa;

@@ -235,7 +235,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 {
                     // A failing computer lookup only skips this service's row; the rest of the
                     // table is still built.
-                    NetworkAssessment.SQLite.Data.Computer computer = data.GetComputerDetails(service.ComputerId, NetworkAssessment.SQLite.Data.AssessmentData.ComputerParts.Base);
+                    global::NetworkAssessment.Computer computer = data.GetComputerDetails(service.ComputerId, NetworkAssessment.SQLite.Data.AssessmentData.ComputerParts.Base);
                     string displayName = computer.Name;
 
                     Paragraph[] row = new Paragraph[4];

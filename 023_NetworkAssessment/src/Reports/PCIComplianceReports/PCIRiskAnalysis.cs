@@ -12,6 +12,7 @@ using System.Threading;
 using System.Linq;
 using System.Globalization;
 
+using static NetworkAssessment.Issue;
 namespace NetworkAssessment.Reports.PCIComplianceReports
 {
     /// <summary>

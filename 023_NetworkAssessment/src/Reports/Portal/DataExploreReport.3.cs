@@ -27,7 +27,7 @@ namespace NetworkAssessment.Reports.Portal
             // Both finding lists are built even when the gate below fails, because the cyber
             // insurance issues are derived from them.
             List<IssueDetail> networkIssueReport2 = Reports.NetworkAssessmentReports.Util.NetworkIssueUtil.GetIssueDetails(networkData, wifiScans, null, currentSurveys, exceptionWorksheet, externalScansList, savedServices, reportParameterCollection);
-            List<Util.IssueDetail> securityIssueUtil = Reports.SecurityAssessmentReports.Util.SecurityIssueUtil.GetIssueDetails(securityData, reportParameterCollection, wifiScans, null, currentSurveys, exceptionWorksheet, externalScansList, internalScans);
+            List<global::NetworkAssessment.Util.IssueDetail> securityIssueUtil = Reports.SecurityAssessmentReports.Util.SecurityIssueUtil.GetIssueDetails(securityData, reportParameterCollection, wifiScans, null, currentSurveys, exceptionWorksheet, externalScansList, internalScans);
 
             List<Survey.Model.Survey> currentCL = Reports.Consolidated.ConsolidatedRiskReport.SetCLSurveys(currentSurveys);
             List<ManagementPlanDetails> clIssuesDetailList = new List<ManagementPlanDetails>();
@@ -35,7 +35,7 @@ namespace NetworkAssessment.Reports.Portal
             // otherwise the existing dashboard plan is left unchanged.
             if (currentCL.Count == 8 && wifiScans != null)
             {
-                List<Util.IssueDetail> clReport = Reports.CyberLiabilityInsuranceReports.Util.CyberInsuranceIssueUtil.GetIssueDetails(networkData, securityData, currentSurveys, 
+                List<global::NetworkAssessment.Util.IssueDetail> clReport = Reports.CyberLiabilityInsuranceReports.Util.CyberInsuranceIssueUtil.GetIssueDetails(networkData, securityData, currentSurveys, 
                     exceptionWorksheet, externalScansList, networkIssueReport2, securityIssueUtil);
                 clIssuesDetailList = ManagementPlanScan(clReport);
                 clIssuesDetailList = clIssuesDetailList.OrderByDescending(x => x.RiskScore).ToList();
@@ -50,8 +50,8 @@ namespace NetworkAssessment.Reports.Portal
         /// </summary>
         static void NistManagementPlan(SecurityAssessment securityData, ReportParameterCollection reportParameterCollection, AssessmentData networkData, List<Survey.Model.Survey> currentSurveys, List<WifiScan> wifiScans, Survey.Model.Survey exceptionWorksheet, OpenVasBuilder externalScansList, List<OpenVas7Scan> internalScans, Dashboard explore, string[] savedServices)
         {
-            List<Util.IssueDetail> networkIssueReport3 = Reports.NetworkAssessmentReports.Util.NetworkIssueUtil.GetIssueDetails(networkData, wifiScans, null, currentSurveys, exceptionWorksheet, externalScansList, savedServices, reportParameterCollection, true);
-            List<Util.IssueDetail> securityIssueUtil = Reports.SecurityAssessmentReports.Util.SecurityIssueUtil.GetIssueDetails(securityData, reportParameterCollection, wifiScans, null, currentSurveys, exceptionWorksheet, externalScansList, internalScans,true);
+            List<global::NetworkAssessment.Util.IssueDetail> networkIssueReport3 = Reports.NetworkAssessmentReports.Util.NetworkIssueUtil.GetIssueDetails(networkData, wifiScans, null, currentSurveys, exceptionWorksheet, externalScansList, savedServices, reportParameterCollection, true);
+            List<global::NetworkAssessment.Util.IssueDetail> securityIssueUtil = Reports.SecurityAssessmentReports.Util.SecurityIssueUtil.GetIssueDetails(securityData, reportParameterCollection, wifiScans, null, currentSurveys, exceptionWorksheet, externalScansList, internalScans,true);
 
 
             List<Survey.Model.Survey> currentNist = Reports.Consolidated.ConsolidatedRiskReport.SetNistSurveys(currentSurveys);
@@ -60,7 +60,7 @@ namespace NetworkAssessment.Reports.Portal
             // dashboard plan is left unchanged.
             if (currentNist.Count >= 11 && wifiScans != null)
             {
-                List<Util.IssueDetail> nistReport = Reports.NIST.Util.NistIssueUtil.GetIssueDetails(networkData, securityData, currentSurveys, exceptionWorksheet, externalScansList, networkIssueReport3, securityIssueUtil);
+                List<global::NetworkAssessment.Util.IssueDetail> nistReport = Reports.NIST.Util.NistIssueUtil.GetIssueDetails(networkData, securityData, currentSurveys, exceptionWorksheet, externalScansList, networkIssueReport3, securityIssueUtil);
                 nistIssuesDetailList = ManagementPlanScan(nistReport);
                 nistIssuesDetailList = nistIssuesDetailList.OrderByDescending(x => x.RiskScore).ToList();
                 explore.ManagementPlans.NistManagementPlan = nistIssuesDetailList;
@@ -220,10 +220,10 @@ namespace NetworkAssessment.Reports.Portal
         static void TELBEVANManagementPlan(AssessmentData ad, SecurityAssessment security, string[] savedServices, OpenVasBuilder openVasBuilder, List<WifiScan> wifiScans, 
             ReportParameterCollection reportParameterCollection, Dashboard explore)
         {
-            Util.Issues.TELBEVAN.TELBEVANIssueUtil.DataCollection data = new Util.Issues.TELBEVAN.TELBEVANIssueUtil.DataCollection(ad, security, savedServices, openVasBuilder, wifiScans, reportParameterCollection);
+            NetworkAssessment.Util.Issues.TELBEVAN.TELBEVANIssueUtil.DataCollection data = new NetworkAssessment.Util.Issues.TELBEVAN.TELBEVANIssueUtil.DataCollection(ad, security, savedServices, openVasBuilder, wifiScans, reportParameterCollection);
             // Flattens the per-category lists. An issue listed under several categories therefore
             // appears once for each of them.
-            List<TELBEVANIssueDetail> telbevanIssueDetails = Util.Issues.TELBEVAN.TELBEVANIssueUtil.GetAllTelbevanIssuesByCategory(data).Values.SelectMany(v=> v).ToList();
+            List<TELBEVANIssueDetail> telbevanIssueDetails = NetworkAssessment.Util.Issues.TELBEVAN.TELBEVANIssueUtil.GetAllTelbevanIssuesByCategory(data).Values.SelectMany(v=> v).ToList();
             List<IssueDetail> issues = new List<IssueDetail>();
 
             // Copies each issue into a List<IssueDetail>, because List<TELBEVANIssueDetail> cannot be

@@ -401,7 +401,7 @@ namespace NetworkAssessment.Reports.Portal
             {
                 // On any failure the error is logged and an empty map is returned, so every user
                 // then shows no groups.
-                Util.ReportLogger.Log(e);
+                NetworkAssessment.Util.ReportLogger.Log(e);
                 groupsByDisplayNameDictionary = new Dictionary<string, List<Group>>();
             }
             return groupsByDisplayNameDictionary;

@@ -92,7 +92,7 @@ public class DataBreachLiabilityReportExcel
             {
                 string computerName = kvp.Key;
                 int computerId = kvp.Value;
-                NetworkAssessment.SQLite.Data.Computer c = data.GetComputerDetails(computerId, ComputerParts.Nics | ComputerParts.Base);
+                global::NetworkAssessment.Computer c = data.GetComputerDetails(computerId, ComputerParts.Nics | ComputerParts.Base);
 
                 System.Collections.Generic.SortedDictionary<string, System.Collections.Generic.SortedDictionary<string, List<string>>> sensitive_files = 
                 data.GetSensitiveDataForComputerId(computerId);
@@ -207,7 +207,7 @@ public class DataBreachLiabilityReportExcel
             {
                 string computerName = kvp.Key;
                 int computerId = kvp.Value;
-                NetworkAssessment.SQLite.Data.Computer c = data.GetComputerDetails(computerId, ComputerParts.Nics | ComputerParts.Base);
+                global::NetworkAssessment.Computer c = data.GetComputerDetails(computerId, ComputerParts.Nics | ComputerParts.Base);
 
 
                 int missing_critical_patches_count = 0;

@@ -715,7 +715,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 }
                 else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                 {
-                    Bitmap topSuccessesPie = ChartsAndGraphs.PieChartTopFiveBigger(successfulLogins, category._getstring("S14", "Successful Logons"), dayWindow + " (" + category._getstring("S28", "Total") + ": " + totalSuccessLogins.ToString() + ")", 310, 223, true, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                    Bitmap topSuccessesPie = ChartsAndGraphs.PieChartTopFiveBigger(successfulLogins, category._getstring("S14", "Successful Logons"), dayWindow + " (" + category._getstring("S28", "Total") + ": " + totalSuccessLogins.ToString() + ")", 310, 223, true, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
 
                     Independentsoft.Office.Word.Paragraph sipgraph = ChartsAndGraphs.GetParagraphFromImageScale(topSuccessesPie, 310, 223, HorizontalAlignmentType.Left);
                     piesCell1.Add(sipgraph);
@@ -724,7 +724,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 }
                 else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                 {
-                    Bitmap topSuccessesPie = ChartsAndGraphs.PieChartTopFiveBigger(successfulLogins, category._getstring("S14", "Successful Logons"), dayWindow + " (" + category._getstring("S28", "Total") + ": " + totalSuccessLogins.ToString() + ")", 310, 223, true, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                    Bitmap topSuccessesPie = ChartsAndGraphs.PieChartTopFiveBigger(successfulLogins, category._getstring("S14", "Successful Logons"), dayWindow + " (" + category._getstring("S28", "Total") + ": " + totalSuccessLogins.ToString() + ")", 310, 223, true, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
 
                     Independentsoft.Office.Word.Paragraph sipgraph = ChartsAndGraphs.GetParagraphFromImageScale(topSuccessesPie, 310, 223, HorizontalAlignmentType.Left);
                     piesCell1.Add(sipgraph);
@@ -754,7 +754,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 }
                 else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
                 {
-                    Bitmap topFailurePie = ChartsAndGraphs.PieChartTopFiveBigger(failedLogins, category._getstring("S15", "Failed Logons "), dayWindow + " (" + category._getstring("S28", "Total") + ": " + totalFailedLogins.ToString() + ")", 310, 223, true, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                    Bitmap topFailurePie = ChartsAndGraphs.PieChartTopFiveBigger(failedLogins, category._getstring("S15", "Failed Logons "), dayWindow + " (" + category._getstring("S28", "Total") + ": " + totalFailedLogins.ToString() + ")", 310, 223, true, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
 
                     Independentsoft.Office.Word.Paragraph fipgraph = ChartsAndGraphs.GetParagraphFromImageScale(topFailurePie, 310, 223, HorizontalAlignmentType.Left);
                     piesCell2.Add(fipgraph);
@@ -763,7 +763,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 }
                 else if (_reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
                 {
-                    Bitmap topFailurePie = ChartsAndGraphs.PieChartTopFiveBigger(failedLogins, category._getstring("S15", "Failed Logons "), dayWindow + " (" + category._getstring("S28", "Total") + ": " + totalFailedLogins.ToString() + ")", 310, 223, true, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                    Bitmap topFailurePie = ChartsAndGraphs.PieChartTopFiveBigger(failedLogins, category._getstring("S15", "Failed Logons "), dayWindow + " (" + category._getstring("S28", "Total") + ": " + totalFailedLogins.ToString() + ")", 310, 223, true, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
 
                     Independentsoft.Office.Word.Paragraph fipgraph = ChartsAndGraphs.GetParagraphFromImageScale(topFailurePie, 310, 223, HorizontalAlignmentType.Left);
                     piesCell2.Add(fipgraph);

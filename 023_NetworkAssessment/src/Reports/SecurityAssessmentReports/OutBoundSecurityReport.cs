@@ -123,10 +123,10 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports {
 				// would fail.
 				if (protocolCommonNames.Count < 1)
 					LoadProtocolCommonNames();
-				if (NetworkAssessment.Reports.SecurityAssessmentReports.ComplianceHelper.urlCommonNames.Count < 1)
-					NetworkAssessment.Reports.SecurityAssessmentReports.ComplianceHelper.LoadUrlCommonNames();
-				if (NetworkAssessment.Reports.SecurityAssessmentReports.ComplianceHelper.urlCategories.Count < 1)
-					NetworkAssessment.Reports.SecurityAssessmentReports.ComplianceHelper.LoadUrlCategories(Survey.Model.Survey.InFormModule.SA);
+				if (global::NetworkAssessment.Reports.ComplianceHelper.urlCommonNames.Count < 1)
+					global::NetworkAssessment.Reports.ComplianceHelper.LoadUrlCommonNames();
+				if (global::NetworkAssessment.Reports.ComplianceHelper.urlCategories.Count < 1)
+					global::NetworkAssessment.Reports.ComplianceHelper.LoadUrlCategories(Survey.Model.Survey.InFormModule.SA);
 
 				// Table of Contents
 				TableOfContents(assessmentDoc, wifiScans, outBoundSecurityReportVariables);

@@ -17,6 +17,7 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.SecurityAssessmentReports
 {
     public class SecurityManagementPlan

@@ -94,10 +94,10 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             try
             {
                 _reportStyle.IsLandscape = false;
-                Util.OfficeWordAPIUtil util = new Util.OfficeWordAPIUtil(theme);
-                Util.ChartsAndGraphs charts = new Util.ChartsAndGraphs(theme);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil util = new global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil(theme);
+                global::NetworkAssessment.Reports.Util.ChartsAndGraphs charts = new global::NetworkAssessment.Reports.Util.ChartsAndGraphs(theme);
                 WordDocument assessmentDoc = new WordDocument();
-                PageMargins margins = Util.OfficeWordAPIUtil.Margins;
+                PageMargins margins = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.Margins;
 
                 Section section = new Section();
                 section.PageMargins = margins;
@@ -107,7 +107,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
 
 
-                assessmentDoc.StyleDefinitions = Util.ReportModernUtil.CreateStylesReportModernization();
+                assessmentDoc.StyleDefinitions = global::NetworkAssessment.Reports.Util.ReportModernUtil.CreateStylesReportModernization();
 
                 _reportStyle.HeaderPadding = 80;
                 // Headers and report names are set only for these two module names. Any other
@@ -134,11 +134,11 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 _reportStyle.AddCoverTable(assessmentDoc);
 
                 //Page break after title
-                Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
                 // Null scans are accepted because this method never reads them.
                 TableOfContentAndSummarySectionOnly(pcm, assessmentDoc, null, reportName);
 
-                Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S52", "No vulnerability data available."), HorizontalAlignmentType.Left, false, true, false);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S52", "No vulnerability data available."), HorizontalAlignmentType.Left, false, true, false);
 
                 assessmentDoc.Settings.HideGrammaticalErrors = Independentsoft.Office.ExtendedBoolean.False;
                 assessmentDoc.Settings.HideSpellingErrors = Independentsoft.Office.ExtendedBoolean.False;
@@ -179,10 +179,10 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 Random rand = new Random();
 
                 _reportStyle.IsLandscape = false;
-                Util.OfficeWordAPIUtil util = new Util.OfficeWordAPIUtil(theme);
-                Util.ChartsAndGraphs charts = new Util.ChartsAndGraphs(theme);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil util = new global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil(theme);
+                global::NetworkAssessment.Reports.Util.ChartsAndGraphs charts = new global::NetworkAssessment.Reports.Util.ChartsAndGraphs(theme);
                 WordDocument assessmentDoc = new WordDocument();
-                PageMargins margins = Util.OfficeWordAPIUtil.Margins;
+                PageMargins margins = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.Margins;
 
                 Section section = new Section();
                 section.PageMargins = margins;
@@ -192,7 +192,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
 
 
-                assessmentDoc.StyleDefinitions = Util.ReportModernUtil.CreateStylesReportModernization();
+                assessmentDoc.StyleDefinitions = global::NetworkAssessment.Reports.Util.ReportModernUtil.CreateStylesReportModernization();
 
                 _reportStyle.HeaderPadding = 80;
                 if (moduleName == "Security Assessment")
@@ -219,14 +219,14 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 _reportStyle.AddCoverTable(assessmentDoc);
 
                 //Page break after title
-                Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
                 // A null array is checked before the sort is used, but the List constructor above
                 // already rejects null, so the catch handles that case.
                 if (scans == null)
                 {
                     TableOfContentAndSummarySectionOnly(pcm, assessmentDoc, scans, reportName);
 
-                    Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S52", "No vulnerability data available."), HorizontalAlignmentType.Left, false, true, false);
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S52", "No vulnerability data available."), HorizontalAlignmentType.Left, false, true, false);
 
                     assessmentDoc.Settings.HideGrammaticalErrors = Independentsoft.Office.ExtendedBoolean.False;
                     assessmentDoc.Settings.HideSpellingErrors = Independentsoft.Office.ExtendedBoolean.False;
@@ -246,7 +246,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     TableOfContentAndSummarySectionOnly(pcm, assessmentDoc, scans, reportName);
 
                     //No issues were detected
-                    Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S53", "No vulnerabilities detected."), HorizontalAlignmentType.Left, false, true, false);
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S53", "No vulnerabilities detected."), HorizontalAlignmentType.Left, false, true, false);
 
                     assessmentDoc.Settings.HideGrammaticalErrors = Independentsoft.Office.ExtendedBoolean.False;
                     assessmentDoc.Settings.HideSpellingErrors = Independentsoft.Office.ExtendedBoolean.False;
@@ -277,15 +277,15 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 {
                     if (scans.Length > 0)
                     {
-                        Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
-                        Util.OfficeWordAPIUtil.AddBookmark(IL8N.IL8NHelper._getstring(category, "S8", "Summary"), assessmentDoc, bookmarkidAndTargetDict, pcm);
-                        Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, "1 - " + IL8N.IL8NHelper._getstring(category, "S8", "Summary"), "Heading 1");
-                        Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddBookmark(IL8N.IL8NHelper._getstring(category, "S8", "Summary"), assessmentDoc, bookmarkidAndTargetDict, pcm);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, "1 - " + IL8N.IL8NHelper._getstring(category, "S8", "Summary"), "Heading 1");
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
                         // With no issues, both the summary and the details show the no-findings
                         // text and the scanned IPs instead of charts.
                         if (haveIssues)
                         {
-                            Paragraph doeParagraph = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S9", "This report gives details on hosts that were tested and issues that were found. Please follow the recommended steps and procedures to mitigate these threats."), HorizontalAlignmentType.Left, false, false, false);
+                            Paragraph doeParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S9", "This report gives details on hosts that were tested and issues that were found. Please follow the recommended steps and procedures to mitigate these threats."), HorizontalAlignmentType.Left, false, false, false);
                             assessmentDoc.Body.Add(doeParagraph);
 
                             // ADD A LIST OF NDAIDS THAT WERE FOUND IN THE SCAN ID
@@ -294,16 +294,16 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                             // in the host tables use the same numbering.
                             if (ndaIds.Count > 0)
                             {
-                                Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
-                                Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, VulnerabilitiesSummaryReport.appliancesUsedText(), HorizontalAlignmentType.Left, false, false, false);
+                                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
+                                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, VulnerabilitiesSummaryReport.appliancesUsedText(), HorizontalAlignmentType.Left, false, false, false);
 
                                 // NOW ADD A LIST OF THE NDAIDS
                                 for (int i = 0; i < ndaIds.Count; i++)
                                 {
                                     int readable = i + 1;
-                                    Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, readable.ToString() + ". " + ndaIds[i], HorizontalAlignmentType.Left, false, false, false);
+                                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, readable.ToString() + ". " + ndaIds[i], HorizontalAlignmentType.Left, false, false, false);
                                 }
-                                Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
+                                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
                             }
 
                             AddSummaryReportModernization(theme, true, assessmentDoc, scans, false, _reportStyle, false);
@@ -313,11 +313,11 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                             AddNoVulnsFoundWithScanData(assessmentDoc, scans, reportStyle, reportName);
                         }
 
-                        Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
 
-                        Util.OfficeWordAPIUtil.AddBookmark(IL8N.IL8NHelper._getstring(category, "S10", "Details"), assessmentDoc, bookmarkidAndTargetDict, pcm);
-                        Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, "2 - " + IL8N.IL8NHelper._getstring(category, "S11", "Scan Details"), "Heading 1");
-                        Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddBookmark(IL8N.IL8NHelper._getstring(category, "S10", "Details"), assessmentDoc, bookmarkidAndTargetDict, pcm);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, "2 - " + IL8N.IL8NHelper._getstring(category, "S11", "Scan Details"), "Heading 1");
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
                         if (haveIssues)
                         {
                             AddScanDetails(assessmentDoc, scans);
@@ -332,16 +332,16 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                             // The first host page gets a page break only when there are issues.
                             // Without issues the no-findings text sits directly above the first
                             // host, and every later host still starts on a new page.
-                            if (haveIssues || pageNumber > 1) Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
+                            if (haveIssues || pageNumber > 1) global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref assessmentDoc, pcm);
                             // The bookmark name must match the "Toc.2." + N targets built in
                             // TableOfContent and in the host summary table, where N counts from 1
                             // in the same order.
-                            Util.OfficeWordAPIUtil.AddBookmark("Toc.2." + pageNumber.ToString(), assessmentDoc, bookmarkidAndTargetDict, pcm);
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddBookmark("Toc.2." + pageNumber.ToString(), assessmentDoc, bookmarkidAndTargetDict, pcm);
                             string title = scan.ip;
                             if (scan.hostname != "")
                                 title = title + " (" + scan.hostname + ")";
 
-                            Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, "2." + pageNumber.ToString() + " - " + title, "Heading 1");
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, "2." + pageNumber.ToString() + " - " + title, "Heading 1");
                             bool ndaTxt = true;
                             // The scanned-by line and any disclaimer appear only when the host has
                             // an ndaId.
@@ -349,13 +349,13 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                             {
                                 if (scan.isUnitrends)
                                 {
-                                    Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+                                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
                                     AddUnitrendsDisclaimer(assessmentDoc);
                                 }
                                 
-                                assessmentDoc.Body.Add(Util.OfficeWordAPIUtil.CreateParagraph(16, VulnerabilitiesSummaryReport.scannedByText() + scan.ndaId, HorizontalAlignmentType.Left, false, false, false));
+                                assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(16, VulnerabilitiesSummaryReport.scannedByText() + scan.ndaId, HorizontalAlignmentType.Left, false, false, false));
                             }
-                            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
                             AddScanTable(assessmentDoc, scan, scans);
 
                             pageNumber++;
@@ -392,19 +392,19 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         /// </summary>
         public static void AddNoVulnsFoundWithScanData(WordDocument doc, Openvas.OpenVas7.OpenVas7Scan[] scans, style.IReportStyle reportStyle, string reportName)
         {
-            Paragraph noIssues = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S58", "No issues were identified during the scan."), HorizontalAlignmentType.Left,
+            Paragraph noIssues = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S58", "No issues were identified during the scan."), HorizontalAlignmentType.Left,
                 false, false, false);
 
             if (reportName.Equals(IL8N.IL8NHelper._getstring(category, "S2", "External Vulnerability Scan Detail Report")))
             {
-                Paragraph scanPara = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S54", "An External Vulnerability Scan was performed on the IP addresses below."), HorizontalAlignmentType.Left,
+                Paragraph scanPara = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S54", "An External Vulnerability Scan was performed on the IP addresses below."), HorizontalAlignmentType.Left,
                     false, false, false);
                 doc.Body.Add(scanPara);
                 doc.Body.Add(noIssues);
             }
             else if (reportName.Equals(IL8N.IL8NHelper._getstring(category, "S38", "Internal Vulnerability Scan Detail Report")))
             {
-                Paragraph scanPara = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S55", "An Internal Vulnerability Scan was performed on the IP addresses below."), HorizontalAlignmentType.Left,
+                Paragraph scanPara = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S55", "An Internal Vulnerability Scan was performed on the IP addresses below."), HorizontalAlignmentType.Left,
                     false, false, false);
                 doc.Body.Add(scanPara);
                 doc.Body.Add(noIssues);
@@ -416,7 +416,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
             OfficeApiUtil.AddEmptyParagraph(doc, 1);
 
-            Paragraph scansPara = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S56", "IP Addresses Scanned"), HorizontalAlignmentType.Left,
+            Paragraph scansPara = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S56", "IP Addresses Scanned"), HorizontalAlignmentType.Left,
                 true, false, false);
             doc.Body.Add(scansPara);
 
@@ -441,13 +441,13 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                         if (runDate.Length > 0)
                         {
-                            Paragraph scanDatPara = Util.OfficeWordAPIUtil.CreateParagraph(scan.ip + IL8N.IL8NHelper._getstring(category, "S57", " at ") + runDate, HorizontalAlignmentType.Left,
+                            Paragraph scanDatPara = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.ip + IL8N.IL8NHelper._getstring(category, "S57", " at ") + runDate, HorizontalAlignmentType.Left,
                            false, false, false);
                             doc.Body.Add(scanDatPara);
                         }
                         else
                         {
-                            Paragraph scanNoDatPara = Util.OfficeWordAPIUtil.CreateParagraph(scan.ip, HorizontalAlignmentType.Left, false, false, false);
+                            Paragraph scanNoDatPara = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.ip, HorizontalAlignmentType.Left, false, false, false);
                             doc.Body.Add(scanNoDatPara);
                         }
                     }
@@ -466,80 +466,80 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         /// </summary>
         public static void TableOfContentAndSummarySectionOnly(global::NetworkAssessment.Util.PageChunkManager pcm, WordDocument doc, Openvas.OpenVas7.OpenVas7Scan[] scans, string reportName)
         {
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
                 int menu = 1;
 
-                Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S12", "Table of Contents"), "Heading 1");
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S12", "Table of Contents"), "Heading 1");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
                 // The bookmark "Summary.1" is made from the localized word "Summary". The link
                 // matches it only while that string is "Summary".
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("Summary." + 1.ToString(), IL8N.IL8NHelper._getstring(category, "S8", "Summary"),
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("Summary." + 1.ToString(), IL8N.IL8NHelper._getstring(category, "S8", "Summary"),
                          menu,
                      doc, null, null);
 
-                Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref doc, pcm);
-                Util.OfficeWordAPIUtil.AddBookmark(IL8N.IL8NHelper._getstring(category, "S8", "Summary") + "." + 1.ToString(), doc, bookmarkidAndTargetDict, pcm);
-                Util.OfficeWordAPIUtil.AddParagraphStyle(doc, "1 - " + IL8N.IL8NHelper._getstring(category, "S8", "Summary"), "Heading 1");
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref doc, pcm);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddBookmark(IL8N.IL8NHelper._getstring(category, "S8", "Summary") + "." + 1.ToString(), doc, bookmarkidAndTargetDict, pcm);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, "1 - " + IL8N.IL8NHelper._getstring(category, "S8", "Summary"), "Heading 1");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
                 if (reportName.Equals(IL8N.IL8NHelper._getstring(category, "S2", "External Vulnerability Scan Detail Report")))
                 {
                     Paragraph extScan = new Paragraph();
-                    extScan = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S59", "An External Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
+                    extScan = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S59", "An External Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
                     doc.Body.Add(extScan);
                 }
                 else if (reportName.Equals(IL8N.IL8NHelper._getstring(category, "S38", "Internal Vulnerability Scan Detail Report")))
                 {
                     Paragraph intScan = new Paragraph();
-                    intScan = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S60", "An Internal Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
+                    intScan = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S60", "An Internal Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
                     doc.Body.Add(intScan);
                 }
                 else
                 {
                     Paragraph intScan = new Paragraph();
-                    intScan = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S61", "A Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
+                    intScan = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S61", "A Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
                     doc.Body.Add(intScan);
                 }
 
 
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
             }
             else
             {
                 int pageNumber = 1;
 
-                Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S12", "Table of Contents"), "Heading 1");
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S12", "Table of Contents"), "Heading 1");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Summary." + 1.ToString(), IL8N.IL8NHelper._getstring(category, "S8", "Summary"),
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Summary." + 1.ToString(), IL8N.IL8NHelper._getstring(category, "S8", "Summary"),
                          pageNumber.ToString() + " - ",
                      doc);
-                Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref doc, pcm);
-                Util.OfficeWordAPIUtil.AddBookmark(IL8N.IL8NHelper._getstring(category, "S8", "Summary") + "." + 1.ToString(), doc, bookmarkidAndTargetDict, pcm);
-                Util.OfficeWordAPIUtil.AddParagraphStyle(doc, "1 - " + IL8N.IL8NHelper._getstring(category, "S8", "Summary"), "Heading 1");
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddChunkablePageBreak(ref doc, pcm);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddBookmark(IL8N.IL8NHelper._getstring(category, "S8", "Summary") + "." + 1.ToString(), doc, bookmarkidAndTargetDict, pcm);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, "1 - " + IL8N.IL8NHelper._getstring(category, "S8", "Summary"), "Heading 1");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
                 if (reportName.Equals(IL8N.IL8NHelper._getstring(category, "S2", "External Vulnerability Scan Detail Report")))
                 {
                     Paragraph extScan = new Paragraph();
-                    extScan = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S59", "An External Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
+                    extScan = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S59", "An External Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
                     doc.Body.Add(extScan);
                 }
                 else if (reportName.Equals(IL8N.IL8NHelper._getstring(category, "S38", "Internal Vulnerability Scan Detail Report")))
                 {
                     Paragraph intScan = new Paragraph();
-                    intScan = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S60", "An Internal Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
+                    intScan = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S60", "An Internal Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
                     doc.Body.Add(intScan);
                 }
                 else
                 {
                     Paragraph intScan = new Paragraph();
-                    intScan = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S61", "A Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
+                    intScan = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S61", "A Vulnerability Scan was performed."), HorizontalAlignmentType.Left, false, false, false);
                     doc.Body.Add(intScan);
                 }
                 
 
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
             }
         }
 
@@ -550,16 +550,16 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         /// </summary>
         public static void TableOfContent(WordDocument doc, Openvas.OpenVas7.OpenVas7Scan[] scans)
         {
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
 
                 int menu = 1;
                 var subTOCbookmark = new List<KeyValuePair<string, string>>();
 
 
-                Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S12", "Table of Contents"), "Heading 1");
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("Summary", IL8N.IL8NHelper._getstring(category, "S8", "Summary"),
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S12", "Table of Contents"), "Heading 1");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("Summary", IL8N.IL8NHelper._getstring(category, "S8", "Summary"),
                     menu,
                     doc, null, null);
 
@@ -578,7 +578,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     pageNumber++;
                 }
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("Details", IL8N.IL8NHelper._getstring(category, "S10", "Details"),
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("Details", IL8N.IL8NHelper._getstring(category, "S10", "Details"),
                     menu,
                     doc, subTOCbookmark, null);
 
@@ -587,15 +587,15 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 int pageNumber = 1;
 
-                Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S12", "Table of Contents"), "Heading 1");
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Summary." + 1.ToString(), IL8N.IL8NHelper._getstring(category, "S8", "Summary"),
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S12", "Table of Contents"), "Heading 1");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Summary." + 1.ToString(), IL8N.IL8NHelper._getstring(category, "S8", "Summary"),
                         pageNumber.ToString() + " - ",
                     doc);
 
                 pageNumber++;
 
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Details." + 2.ToString(), IL8N.IL8NHelper._getstring(category, "S10", "Details"),
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Details." + 2.ToString(), IL8N.IL8NHelper._getstring(category, "S10", "Details"),
                         pageNumber.ToString() + " - ",
                     doc);
 
@@ -605,7 +605,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 {
                     string title = scan.ip;
                     if (scan.hostname != "") title = title + " (" + scan.hostname + ")";
-                    Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Toc." + pageNumber.ToString() + "." + subPage.ToString(), title,
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Toc." + pageNumber.ToString() + "." + subPage.ToString(), title,
                             pageNumber.ToString() + "." + subPage.ToString() + " - ",
                         doc, 1);
                     subPage++;
@@ -619,7 +619,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         {
             // In the modern layout there is no pie. A three-column table shows the High, Medium
             // and Low counts, and the data and colour lists built above are not drawn.
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
                 Dictionary<string, int> data = new Dictionary<string, int>();
                 List<Color> colors = new List<Color>();
@@ -628,17 +628,17 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 if (totalHigh > 0)
                 {
                     data.Add(IL8N.IL8NHelper._getstring(category, "S4", "High"), totalHigh);
-                    colors.Add(Util.OfficeWordAPIUtil.HighRiskColor.SystemColor);
+                    colors.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.HighRiskColor.SystemColor);
                 }
                 if (totalMedium > 0)
                 {
                     data.Add(IL8N.IL8NHelper._getstring(category, "S5", "Medium"), totalMedium);
-                    colors.Add(Util.OfficeWordAPIUtil.MediumRiskColor.SystemColor);
+                    colors.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.MediumRiskColor.SystemColor);
                 }
                 if (totalLow > 0)
                 {
                     data.Add(IL8N.IL8NHelper._getstring(category, "S6", "Low"), totalLow);
-                    colors.Add(Util.OfficeWordAPIUtil.LowRiskColor.SystemColor);
+                    colors.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.LowRiskColor.SystemColor);
                 }
 
                 Table table = new Table(Independentsoft.Office.Word.StandardBorderStyle.None);
@@ -646,18 +646,18 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 table.Layout = Independentsoft.Office.Word.Tables.TableLayout.Fixed;
 
                 Paragraph[] headers1 = new Paragraph[3];
-                headers1[0] = Util.OfficeWordAPIUtil.CreateParagraph(24, IL8N.IL8NHelper._getstring(category, "S4", "High") + " (" + totalHigh.ToString() + ")",
+                headers1[0] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(24, IL8N.IL8NHelper._getstring(category, "S4", "High") + " (" + totalHigh.ToString() + ")",
                               HorizontalAlignmentType.Center, false, false, false);
-                headers1[1] = Util.OfficeWordAPIUtil.CreateParagraph(24, IL8N.IL8NHelper._getstring(category, "S5", "Medium") + " (" + totalMedium.ToString() + ")",
+                headers1[1] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(24, IL8N.IL8NHelper._getstring(category, "S5", "Medium") + " (" + totalMedium.ToString() + ")",
                               HorizontalAlignmentType.Center, false, false, false);
-                headers1[2] = Util.OfficeWordAPIUtil.CreateParagraph(24, IL8N.IL8NHelper._getstring(category, "S6", "Low") + " (" + totalLow.ToString() + ")",
+                headers1[2] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(24, IL8N.IL8NHelper._getstring(category, "S6", "Low") + " (" + totalLow.ToString() + ")",
                               HorizontalAlignmentType.Center, false, false, false);
                 int[] headerSizes1 = new int[] { 33, 34, 33 };
-                Util.ReportModernUtil.CreateHeaderRowVulSpecialTableReportModernization(headers1, headerSizes1, "", table);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.CreateHeaderRowVulSpecialTableReportModernization(headers1, headerSizes1, "", table);
                 doc.Body.Add(table);
 
 
-                Util.OfficeWordAPIUtil.AddEmptyPara(doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyPara(doc);
 
             }
             else
@@ -668,17 +668,17 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 if (totalHigh > 0)
                 {
                     data.Add(IL8N.IL8NHelper._getstring(category, "S4", "High"), totalHigh);
-                    colors.Add(Util.OfficeWordAPIUtil.HighRiskColor.SystemColor);
+                    colors.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.HighRiskColor.SystemColor);
                 }
                 if (totalMedium > 0)
                 {
                     data.Add(IL8N.IL8NHelper._getstring(category, "S5", "Medium"), totalMedium);
-                    colors.Add(Util.OfficeWordAPIUtil.MediumRiskColor.SystemColor);
+                    colors.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.MediumRiskColor.SystemColor);
                 }
                 if (totalLow > 0)
                 {
                     data.Add(IL8N.IL8NHelper._getstring(category, "S6", "Low"), totalLow);
-                    colors.Add(Util.OfficeWordAPIUtil.LowRiskColor.SystemColor);
+                    colors.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.LowRiskColor.SystemColor);
                 }
                 if (totalFalsePositive > 0)
                 {
@@ -691,20 +691,20 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                 if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Legacy)
                 {
-                    Bitmap image1 = Util.ChartsAndGraphs.PieChartVulnerability(data, colors, "");
-                    doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImage(image1, HorizontalAlignmentType.Center));
+                    Bitmap image1 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.PieChartVulnerability(data, colors, "");
+                    doc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImage(image1, HorizontalAlignmentType.Center));
                     image1.Dispose();
                 }
                 else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Standard2D)
                 {
-                    Bitmap v3 = Util.ChartsAndGraphs.PieChartVulnerabilityBigger(data, colors, "", false, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
-                    doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(v3, 640, 300, HorizontalAlignmentType.Center));
+                    Bitmap v3 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.PieChartVulnerabilityBigger(data, colors, "", false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                    doc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(v3, 640, 300, HorizontalAlignmentType.Center));
                     v3.Dispose();
                 }
                 else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Transparent3D)
                 {
-                    Bitmap v4 = Util.ChartsAndGraphs.PieChartVulnerabilityBigger(data, colors, "", true, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
-                    doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(v4, 640, 300, HorizontalAlignmentType.Center));
+                    Bitmap v4 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.PieChartVulnerabilityBigger(data, colors, "", true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                    doc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(v4, 640, 300, HorizontalAlignmentType.Center));
                     v4.Dispose();
                 }
             }
@@ -718,30 +718,30 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         {
 
             GetTotals(scans);
-            Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S15", "Host Issue Summary"), "Heading 3");
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S15", "Host Issue Summary"), "Heading 3");
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
 
             // The column percentages add up to 100 for the seven columns: host, ports, high, med,
             // low, false and CVSS.
             int[] headerSizes = new int[] { 30, 13, 11, 11, 11, 11, 13 };
-            Table table = Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType);
+            Table table = global::NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
             Paragraph[] headers = new Paragraph[7];
-            headers[0] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S16", "Host"),
+            headers[0] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S16", "Host"),
                           HorizontalAlignmentType.Left, true, false, false);
-            headers[1] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S17", "Open Ports"),
+            headers[1] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S17", "Open Ports"),
                           HorizontalAlignmentType.Left, true, false, false);
-            headers[2] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S4", "High"),
+            headers[2] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S4", "High"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[3] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S18", "Med"),
+            headers[3] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S18", "Med"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[4] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S6", "Low"),
+            headers[4] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S6", "Low"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[5] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S19", "False"),
+            headers[5] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S19", "False"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[6] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S20", "Highest CVSS"),
+            headers[6] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S20", "Highest CVSS"),
                           HorizontalAlignmentType.Center, true, false, false);
-            Util.ReportModernUtil.CreateHeaderRowReportModernization(headers, headerSizes, "center", table, addRow: true, notFixedCell: false,
-                tableStyle: Util.OfficeWordAPIUtil.ReportModernizationTableType, pBPV: null);
+            global::NetworkAssessment.Reports.Util.ReportModernUtil.CreateHeaderRowReportModernization(headers, headerSizes, "center", table, addRow: true, notFixedCell: false,
+                tableStyle: global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType, pBPV: null);
 
             int pageNumber = 1;
             // The highest CVSS across hosts starts at 0, so with no scores above 0 the total row
@@ -768,15 +768,15 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 {
                     if (disableHyperlink)
                     {
-                        tableP = Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
-                            false, false, false, Util.OfficeWordAPIUtil.Stop);
+                        tableP = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
+                            false, false, false, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.Stop);
                     }
                     else
                     {
                         // The link counter advances only when a link is made, once per host in
                         // array order. It then matches the pageNumber used for the "Toc.2."
                         // bookmarks in GenerateDocument.
-                        tableP = Util.OfficeWordAPIUtil.GetHyperlinkToBookmarkParagraphRedColor("Toc.2." + (pageNumber++).ToString(), title, "",
+                        tableP = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.GetHyperlinkToBookmarkParagraphRedColor("Toc.2." + (pageNumber++).ToString(), title, "",
                             assessmentDoc, category);
                     }
                 }
@@ -784,12 +784,12 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 {
                     if (disableHyperlink)
                     {
-                        tableP = Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
+                        tableP = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
                             false, false, false);
                     }
                     else
                     {
-                        tableP = Util.OfficeWordAPIUtil.GetHyperlinkToBookmarkParagraph("Toc.2." + (pageNumber++).ToString(), title, "",
+                        tableP = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.GetHyperlinkToBookmarkParagraph("Toc.2." + (pageNumber++).ToString(), title, "",
                             assessmentDoc, category);
                     }
                 }
@@ -810,7 +810,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                 if (!String.IsNullOrEmpty(ndaText))
                 {
-                    Run ndaSuperscriptRun = Util.OfficeWordAPIUtil.CreateRun(ndaText, false, false, false);
+                    Run ndaSuperscriptRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun(ndaText, false, false, false);
                     ndaSuperscriptRun.VerticalAlignment = Independentsoft.Office.Word.VerticalAlignment.Superscript;
 
                     if (!disableHyperlink)
@@ -854,28 +854,28 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 Paragraph highParagraph;
                 if (scan.totalIssuesHigh > 0)
                 {
-                    Run redRunHigh = Util.OfficeWordAPIUtil.CreateRunColor(scan.totalIssuesHigh.ToString() ?? "", false, false, false, "red");
-                    highParagraph = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
+                    Run redRunHigh = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(scan.totalIssuesHigh.ToString() ?? "", false, false, false, "red");
+                    highParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
                     highParagraph.Add(redRunHigh);
                 }
-                else highParagraph = Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
+                else highParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
                 cell2.Add(highParagraph);
 
                 Paragraph mediumParagrah;
                 if (scan.totalIssuesMedium > 0)
                 {
-                    Run redRunMedium = Util.OfficeWordAPIUtil.CreateRunColor(scan.totalIssuesMedium.ToString() ?? "", false, false, false, "red");
+                    Run redRunMedium = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(scan.totalIssuesMedium.ToString() ?? "", false, false, false, "red");
 
-                    mediumParagrah = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, false, false, false);
+                    mediumParagrah = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, false, false, false);
                     mediumParagrah.Add(redRunMedium);
                 }
-                else mediumParagrah = Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
+                else mediumParagrah = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
                 cell3.Add(mediumParagrah);
-                cell4.Add(Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
-                cell5.Add(Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
-                cell1.Add(Util.OfficeWordAPIUtil.CreateParagraph(scan.totalPorts.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+                cell4.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+                cell5.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+                cell1.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalPorts.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
                 string toDisplay1 = scan.cvssHighest.ToString("0.0");
-                cell6.Add(Util.OfficeWordAPIUtil.CreateParagraph(toDisplay1, HorizontalAlignmentType.Right, false, false, false));
+                cell6.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(toDisplay1, HorizontalAlignmentType.Right, false, false, false));
 
                 row.Add(cell);
                 row.Add(cell1);
@@ -884,17 +884,17 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 row.Add(cell4);
                 row.Add(cell5);
                 row.Add(cell6);
-                Util.ReportModernUtil.AddRowToTableReportModernization(table, row, 1, Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddRowToTableReportModernization(table, row, 1, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
                 // Cell text is recoloured after the row joins the table, so the colour applied
                 // here holds for the row in the table style.
                 if (scan.totalIssuesHigh > 0)
                 {
-                    Util.OfficeWordAPIUtil.ColorCellText(cell2, "red");
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(cell2, "red");
                 }
                 if (scan.totalIssuesMedium > 0)
                 {
-                    Util.OfficeWordAPIUtil.ColorCellText(cell3, "red");
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(cell3, "red");
                 }
             }
 
@@ -912,31 +912,31 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             // GetTotals in the others.
             string summaryText = IL8N.IL8NHelper._getstring(category, "S21", "Total") + ": " + scans.Length.ToString();
 
-            summaryCell.Add(Util.OfficeWordAPIUtil.CreateParagraph(summaryText, HorizontalAlignmentType.Left, false, false, false));
+            summaryCell.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(summaryText, HorizontalAlignmentType.Left, false, false, false));
             Paragraph highParagraph2;
             if (totalHigh > 0)
             {
-                Run redRunHigh2 = Util.OfficeWordAPIUtil.CreateRunColor(totalHigh.ToString() ?? "", false, false, false, "red");
-                highParagraph2 = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
+                Run redRunHigh2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(totalHigh.ToString() ?? "", false, false, false, "red");
+                highParagraph2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
                 highParagraph2.Add(redRunHigh2);
             }
-            else highParagraph2 = Util.OfficeWordAPIUtil.CreateParagraph(totalHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
+            else highParagraph2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
             summaryCell2.Add(highParagraph2);
 
             Paragraph mediumParagrah2;
             if (totalMedium > 0)
             {
-                Run redRunMedium2 = Util.OfficeWordAPIUtil.CreateRunColor(totalMedium.ToString() ?? "", false, false, false, "red");
-                mediumParagrah2 = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
+                Run redRunMedium2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(totalMedium.ToString() ?? "", false, false, false, "red");
+                mediumParagrah2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
                 mediumParagrah2.Add(redRunMedium2);
             }
-            else mediumParagrah2 = Util.OfficeWordAPIUtil.CreateParagraph(totalMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
+            else mediumParagrah2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
             summaryCell3.Add(mediumParagrah2);
-            summaryCell4.Add(Util.OfficeWordAPIUtil.CreateParagraph(totalLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
-            summaryCell5.Add(Util.OfficeWordAPIUtil.CreateParagraph(totalFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
-            summaryCell1.Add(Util.OfficeWordAPIUtil.CreateParagraph(totalOpenPorts.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+            summaryCell4.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+            summaryCell5.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+            summaryCell1.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalOpenPorts.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
             string highestCvss2 = highestOverall.ToString("0.0");
-            summaryCell6.Add(Util.OfficeWordAPIUtil.CreateParagraph(highestCvss2, HorizontalAlignmentType.Right, false, false, false));
+            summaryCell6.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(highestCvss2, HorizontalAlignmentType.Right, false, false, false));
 
             summaryRow.Add(summaryCell);
             summaryRow.Add(summaryCell1);
@@ -945,18 +945,18 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             summaryRow.Add(summaryCell4);
             summaryRow.Add(summaryCell5);
             summaryRow.Add(summaryCell6);
-            Util.ReportModernUtil.AddRowToTableReportModernization(table, summaryRow, 1, Util.OfficeWordAPIUtil.ReportModernizationTableType);
-            Util.OfficeWordAPIUtil.CreateRowWithNewFontSize(summaryRow, Util.OfficeWordAPIUtil.DefaultTableFontSize);
+            global::NetworkAssessment.Reports.Util.ReportModernUtil.AddRowToTableReportModernization(table, summaryRow, 1, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRowWithNewFontSize(summaryRow, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.DefaultTableFontSize);
 
             if (totalHigh > 0)
             {
-                Util.OfficeWordAPIUtil.ColorCellText(summaryCell2, "red");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(summaryCell2, "red");
             }
             if (totalMedium > 0)
             {
-                Util.OfficeWordAPIUtil.ColorCellText(summaryCell3, "red");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(summaryCell3, "red");
             }
-            Util.OfficeWordAPIUtil.TableTextSize(table);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.TableTextSize(table);
 
             return table;
         }
@@ -999,7 +999,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             int highest = os[0].Value;
             int remaining = os.Count;
             int startPos = 0;
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
                 while (true)
                 {
@@ -1018,12 +1018,12 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                     string info = IL8N.IL8NHelper._getstring(category, "S22", "Detected Operating Systems");
                     if (startPos != 0) info = info + " (" + IL8N.IL8NHelper._getstring(category, "S23", "continued") + ")";
-                    Util.OfficeWordAPIUtil.AddH2(assessmentDoc, info);
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddH2(assessmentDoc, info);
                     info = "";
 
                     Dictionary<string, int> data = section.ToDictionary((KeyValuePair<string, int> x) => x.Key, (KeyValuePair<string, int> x) => x.Value);
 
-                    Util.ExtraChartSettingsReportModernization ec= new Util.ExtraChartSettingsReportModernization(true,true,true);
+                    global::NetworkAssessment.Reports.Util.ExtraChartSettingsReportModernization ec= new global::NetworkAssessment.Reports.Util.ExtraChartSettingsReportModernization(true,true,true);
                     if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Legacy)
                     {
                         // The legacy chart adds 20 and then subtracts 2 per system over the whole
@@ -1031,19 +1031,19 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                         // 486.
                         height += 20;
                         height -= os1.Count * 2;
-                        Bitmap image = Util.ChartsAndGraphs.BarChart(data, info, "", height, new Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
+                        Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChart(data, info, "", height, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
 
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap v3 = Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()),ec);
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(v3, 640, v3.Height / 3, HorizontalAlignmentType.Left));
+                        Bitmap v3 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()),ec);
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(v3, 640, v3.Height / 3, HorizontalAlignmentType.Left));
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap v4 = Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()),ec);
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(v4, 640, v4.Height / 3, HorizontalAlignmentType.Left));
+                        Bitmap v4 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()),ec);
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(v4, 640, v4.Height / 3, HorizontalAlignmentType.Left));
                     }
 
                     startPos += toShow;
@@ -1085,20 +1085,20 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                     if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Legacy)
                     {
-                        Bitmap v1 = Util.ChartsAndGraphs.BarChart(data, info, "", height, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(v1, (int)(scale * 640), (int)(scale * (decimal)v1.Height), HorizontalAlignmentType.Left));
+                        Bitmap v1 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChart(data, info, "", height, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(v1, (int)(scale * 640), (int)(scale * (decimal)v1.Height), HorizontalAlignmentType.Left));
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap v3 = Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        Bitmap v3 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
                         // The bigger charts are drawn at a larger pixel size and placed at one
                         // third of their height, so they render sharper at the same page size.
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(v3, (int)(scale * 640), (int)(scale * (decimal)v3.Height / 3M), HorizontalAlignmentType.Left));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(v3, (int)(scale * 640), (int)(scale * (decimal)v3.Height / 3M), HorizontalAlignmentType.Left));
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap v4 = Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(v4, (int)(scale * 640), (int)(scale * (decimal)v4.Height / 3M), HorizontalAlignmentType.Left));
+                        Bitmap v4 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(v4, (int)(scale * 640), (int)(scale * (decimal)v4.Height / 3M), HorizontalAlignmentType.Left));
                     }
 
                     startPos += toShow;
@@ -1157,7 +1157,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
             int startPos = 0;
             int pagesMade = 0;
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
                 while (true)
                 {
@@ -1177,66 +1177,66 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                     Dictionary<string, int> data = section.ToDictionary((KeyValuePair<string, int> x) => x.Key, (KeyValuePair<string, int> x) => x.Value);
 
-                    Util.OfficeWordAPIUtil.AddH2(assessmentDoc, info);
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddH2(assessmentDoc, info);
                     info = "";
-                    Util.ExtraChartSettingsReportModernization ec = new Util.ExtraChartSettingsReportModernization(true, true, true);
+                    global::NetworkAssessment.Reports.Util.ExtraChartSettingsReportModernization ec = new global::NetworkAssessment.Reports.Util.ExtraChartSettingsReportModernization(true, true, true);
                     if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Legacy)
                     {
                         height += 20;
                         height -= os1.Count * 2;
-                        Bitmap image = Util.ChartsAndGraphs.BarChart(data, info, "", height,
-                            new Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
+                        Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChart(data, info, "", height,
+                            new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
                         image.Dispose();
                     }
                     else  if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap image = Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, false,
-                            new Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image, 640, image.Height / 3, HorizontalAlignmentType.Left));
+                        Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, false,
+                            new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image, 640, image.Height / 3, HorizontalAlignmentType.Left));
                         image.Dispose();
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap image = Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, true, 
-                            new Util.ChartSettings(_reportStyle.GetAlphaValue()),
+                        Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, true, 
+                            new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()),
                             ec);
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image, 640, image.Height / 3, HorizontalAlignmentType.Left));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image, 640, image.Height / 3, HorizontalAlignmentType.Left));
                         image.Dispose();
                     }
                     // An empty paragraph separates the chart from its table in the modern layout.
-                    Util.OfficeWordAPIUtil.AddEmptyPara(assessmentDoc);
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyPara(assessmentDoc);
                     //Create the issues by NVT top issues table.
                     //Table for tabular data.
-                    Table dataTable = Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                    Table dataTable = global::NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
                     //Cell00
-                    Cell c0 = Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S49", "Issue"), HorizontalAlignmentType.Left,
+                    Cell c0 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S49", "Issue"), HorizontalAlignmentType.Left,
                         true, isItalic: false, isUnderlined: false, width: 75);
                     //Cell01
-                    Cell c1 = Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S50", "Count"), HorizontalAlignmentType.Center,
+                    Cell c1 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S50", "Count"), HorizontalAlignmentType.Center,
                         true, isItalic: false, isUnderlined: false, width: 25);
                     //Create headers
                     Row summaryTableHeader = new Row();
                     summaryTableHeader.Add(c0);
                     summaryTableHeader.Add(c1);
-                    Util.ReportModernUtil.AddHeaderRowToTableReportModernization(dataTable, summaryTableHeader, 0, theme.ReportModernizationTableType, true, false);
+                    global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHeaderRowToTableReportModernization(dataTable, summaryTableHeader, 0, theme.ReportModernizationTableType, true, false);
                     //Rows
                     foreach (KeyValuePair<string, int> keyValuePair in data)
                     {
                         Row tableRow00 = new Row();
                         Cell rowCell = new Cell();
-                        rowCell.Add(Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Key, HorizontalAlignmentType.Left, false, false, false));
+                        rowCell.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Key, HorizontalAlignmentType.Left, false, false, false));
                         Cell rowCell2 = new Cell();
-                        rowCell2.Add(Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Value.ToString(), HorizontalAlignmentType.Center, false, false, false));
+                        rowCell2.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Value.ToString(), HorizontalAlignmentType.Center, false, false, false));
 
                         tableRow00.Add(rowCell);
                         tableRow00.Add(rowCell2);
-                        Util.ReportModernUtil.AddRowToTableReportModernization(dataTable, tableRow00, 1, theme.ReportModernizationTableType);
+                        global::NetworkAssessment.Reports.Util.ReportModernUtil.AddRowToTableReportModernization(dataTable, tableRow00, 1, theme.ReportModernizationTableType);
                     }
 
                     //End table for Summary table.
-                    Util.OfficeWordAPIUtil.TableTextSize(dataTable);
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.TableTextSize(dataTable);
                     // Each of the at most two pages adds its own table after its chart.
                     assessmentDoc.Body.Add(dataTable);
 
@@ -1266,49 +1266,49 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                     if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Legacy)
                     {
-                        Bitmap image = Util.ChartsAndGraphs.BarChart(data, info, "", height, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
+                        Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChart(data, info, "", height, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
                         image.Dispose();
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap image = Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image, 640, image.Height / 3, HorizontalAlignmentType.Left));
+                        Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image, 640, image.Height / 3, HorizontalAlignmentType.Left));
                         image.Dispose();
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap image = Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()));
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image, 640, image.Height / 3, HorizontalAlignmentType.Left));
+                        Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(data, info, "", height, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image, 640, image.Height / 3, HorizontalAlignmentType.Left));
                         image.Dispose();
                     }
                     //Create the issues by NVT top issues table.
                     //Table for tabular data.
-                    Table dataTable = Util.OfficeWordAPIUtil.BasicTable();
+                    Table dataTable = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.BasicTable();
 
                     //Cell00
-                    Cell c0 = Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S49", "Issue"), HorizontalAlignmentType.Left,
+                    Cell c0 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S49", "Issue"), HorizontalAlignmentType.Left,
                         true, isItalic: false, isUnderlined: false, width: 75);
                     //Cell01
-                    Cell c1 = Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S50", "Count"), HorizontalAlignmentType.Center,
+                    Cell c1 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S50", "Count"), HorizontalAlignmentType.Center,
                         true, isItalic: false, isUnderlined: false, width: 25);
                     //Create headers
                     Row summaryTableHeader = new Row();
                     summaryTableHeader.Add(c0);
                     summaryTableHeader.Add(c1);
-                    Util.OfficeWordAPIUtil.AddHeaderRowToTable(dataTable, summaryTableHeader, 0);
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHeaderRowToTable(dataTable, summaryTableHeader, 0);
                     //Rows
                     foreach (KeyValuePair<string, int> keyValuePair in data)
                     {
                         Row tableRow00 = new Row();
                         Cell rowCell = new Cell();
-                        rowCell.Add(Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Key, HorizontalAlignmentType.Left, false, false, false));
+                        rowCell.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Key, HorizontalAlignmentType.Left, false, false, false));
                         Cell rowCell2 = new Cell();
-                        rowCell2.Add(Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Value.ToString(), HorizontalAlignmentType.Center, false, false, false));
+                        rowCell2.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Value.ToString(), HorizontalAlignmentType.Center, false, false, false));
 
                         tableRow00.Add(rowCell);
                         tableRow00.Add(rowCell2);
-                        Util.OfficeWordAPIUtil.AddRowToTable(dataTable, tableRow00, 1);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddRowToTable(dataTable, tableRow00, 1);
                     }
 
                     //End table for Summary table.
@@ -1335,22 +1335,22 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
             if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Legacy)
             {
-                Bitmap image = Util.ChartsAndGraphs.VulnerabilityChart(data, graphTitle, null);
-                doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
+                Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.VulnerabilityChart(data, graphTitle, null);
+                doc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
 
                 image.Dispose();
             }
             else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Standard2D)
             {
-                Bitmap image3 = Util.ChartsAndGraphs.VulnerabilityChartBigger(data, graphTitle, false, new Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
-                doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
+                Bitmap image3 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.VulnerabilityChartBigger(data, graphTitle, false, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
+                doc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
 
                 image3.Dispose();
             }
             else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Transparent3D)
             {
-                Bitmap image3 = Util.ChartsAndGraphs.VulnerabilityChartBigger(data, graphTitle, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
-                doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
+                Bitmap image3 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.VulnerabilityChartBigger(data, graphTitle, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
+                doc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
 
                 image3.Dispose();
             }
@@ -1392,37 +1392,37 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                     if (overDisplayLimit)
                     {
-                        Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
                         string note = "* " + IL8N.IL8NHelper._getstring(category, "S26", "Only 25 of the") + " " + scan.totalWantedIssues.ToString() + " " + IL8N.IL8NHelper._getstring(category, "S27", "issues can be graphed.");
-                        Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, note, HorizontalAlignmentType.Left, false, true, false);
-                        Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, note, HorizontalAlignmentType.Left, false, true, false);
+                        global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
                     }
                     #endregion
                 }
                 catch { }
             }
 
-            Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S15", "Host Issue Summary"), "Heading 2");
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S15", "Host Issue Summary"), "Heading 2");
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
             int[] headerSizes = new int[] { 30, 13, 11, 11, 11, 11, 13 };
-            Table table = Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType);
+            Table table = global::NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
             Paragraph[] headers = new Paragraph[7];
-            headers[0] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S16", "Host"),
+            headers[0] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S16", "Host"),
                           HorizontalAlignmentType.Left, true, false, false);
-            headers[1] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S17", "Open Ports"),
+            headers[1] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S17", "Open Ports"),
                           HorizontalAlignmentType.Left, true, false, false);
-            headers[2] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S4", "High"),
+            headers[2] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S4", "High"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[3] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S18", "Med"),
+            headers[3] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S18", "Med"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[4] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S6", "Low"),
+            headers[4] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S6", "Low"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[5] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S19", "False"),
+            headers[5] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S19", "False"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[6] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S20", "Highest CVSS"),
+            headers[6] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S20", "Highest CVSS"),
                           HorizontalAlignmentType.Right, true, false, false);
-            Util.ReportModernUtil.CreateHeaderRowReportModernization(headers, headerSizes, "", table, addRow: true, notFixedCell: false,
-                tableStyle: Util.OfficeWordAPIUtil.ReportModernizationTableType);
+            global::NetworkAssessment.Reports.Util.ReportModernUtil.CreateHeaderRowReportModernization(headers, headerSizes, "", table, addRow: true, notFixedCell: false,
+                tableStyle: global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
             string title = scan.ip;
             if (scan.hostname != "") title = title + " (" + scan.hostname + ")";
@@ -1444,13 +1444,13 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             row.Add(cell4);
             row.Add(cell5);
             row.Add(cell6);
-            Util.ReportModernUtil.AddRowToTableReportModernization(table, row, 1, Util.OfficeWordAPIUtil.ReportModernizationTableType);
+            global::NetworkAssessment.Reports.Util.ReportModernUtil.AddRowToTableReportModernization(table, row, 1, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
             bool ndaTxt = true;
 
             // The host title uses the "tabletext" style. High and medium counts above zero switch
             // to the "red" style.
-            Paragraph tableP = Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
+            Paragraph tableP = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
                 false, false, false, "tabletext");
 
             // FIND THE NDAID IN THIS SCAN'S NDAIDS LIST, ADD 1, AND THEN PUT IT IN PARENS
@@ -1464,56 +1464,56 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
             if (!String.IsNullOrEmpty(ndaText))
             {
-                Run ndaSuperscriptRun = Util.OfficeWordAPIUtil.CreateRun(ndaText, false, false, false);
+                Run ndaSuperscriptRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun(ndaText, false, false, false);
                 ndaSuperscriptRun.VerticalAlignment = Independentsoft.Office.Word.VerticalAlignment.Superscript;
                 tableP.Add(ndaSuperscriptRun);
             }
 
             cell.Add(tableP);
-            cell1.Add(Util.OfficeWordAPIUtil.CreateParagraph(scan.nmapData.TotalPortsCount().ToString() ?? "", HorizontalAlignmentType.Left, false, false, false, "tabletext"));
+            cell1.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.nmapData.TotalPortsCount().ToString() ?? "", HorizontalAlignmentType.Left, false, false, false, "tabletext"));
             Paragraph highParagraph;
             if (scan.totalIssuesHigh > 0)
             {
-                highParagraph = Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, true, false, false, "red");
+                highParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, true, false, false, "red");
             }
-            else highParagraph = Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext");
+            else highParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext");
             cell2.Add(highParagraph);
 
             Paragraph mediumParagrah;
             if (scan.totalIssuesMedium > 0)
             {
-                mediumParagrah = Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, true, false, false, "red");
+                mediumParagrah = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, true, false, false, "red");
             }
-            else mediumParagrah = Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext");
+            else mediumParagrah = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext");
             cell3.Add(mediumParagrah);
-            cell4.Add(Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext"));
-            cell5.Add(Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext"));
+            cell4.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext"));
+            cell5.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext"));
             string toDisplay = scan.cvssHighest.ToString("0.0");
-            cell6.Add(Util.OfficeWordAPIUtil.CreateParagraph(toDisplay, HorizontalAlignmentType.Right, false, false, false, "tabletext"));
+            cell6.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(toDisplay, HorizontalAlignmentType.Right, false, false, false, "tabletext"));
 
             if (scan.totalIssuesHigh > 0)
             {
-                Util.OfficeWordAPIUtil.ColorCellText(cell2, "red");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(cell2, "red");
             }
             if (scan.totalIssuesMedium > 0)
             {
-                Util.OfficeWordAPIUtil.ColorCellText(cell3, "red");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(cell3, "red");
             }
-            Util.OfficeWordAPIUtil.TableTextSize(table);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.TableTextSize(table);
             assessmentDoc.Body.Add(table);
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
 
-            Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S28", "Listening Ports"), "Heading 2");
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S28", "Listening Ports"), "Heading 2");
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
             if (scan.nmapData.TotalPortsCount() > 0)
             {
                 int[] headerSizess = new int[] { 100 };
-                Table ts = Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                Table ts = global::NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
                 Paragraph[] headerss = new Paragraph[1];
-                headerss[0] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S29", "Port"), HorizontalAlignmentType.Left,
+                headerss[0] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S29", "Port"), HorizontalAlignmentType.Left,
                     true, false, false);
-                Util.ReportModernUtil.CreateHeaderRowReportModernization(headerss, headerSizess, "", ts, addRow: true, notFixedCell: false,
-                    tableStyle: Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.CreateHeaderRowReportModernization(headerss, headerSizess, "", ts, addRow: true, notFixedCell: false,
+                    tableStyle: global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
                 List<string> results = new List<string>();
 
@@ -1549,42 +1549,42 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                 Paragraph[] rowss = new Paragraph[1];
 
-                rowss[0] = Util.OfficeWordAPIUtil.CreateParagraph(string.Join(", ", results.ToArray()), HorizontalAlignmentType.Left,
+                rowss[0] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(string.Join(", ", results.ToArray()), HorizontalAlignmentType.Left,
                     false, false, false);
 
-                Util.ReportModernUtil.CreateRowReportModernization(rowss, headerSizess, ts, 0, "");
-                Util.OfficeWordAPIUtil.TableTextSize(ts);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.CreateRowReportModernization(rowss, headerSizess, ts, 0, "");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.TableTextSize(ts);
                 assessmentDoc.Body.Add(ts);
             }
             else
             {
-                Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S30", "None detected"), HorizontalAlignmentType.Left, false, true, false);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S30", "None detected"), HorizontalAlignmentType.Left, false, true, false);
             }
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 2);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 2);
 
-            Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S31", "NVT Issues Summary"), "Heading 2");
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S31", "NVT Issues Summary"), "Heading 2");
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
             if (scan.totalWantedIssues > 0)
             {
                 int[] headerSizes1 = new int[] { 30, 13, 11, 11, 11, 11, 13 };
-                Table table1 = Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                Table table1 = global::NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
                 Paragraph[] headers1 = new Paragraph[7];
-                headers1[0] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S32", "NVT"),
+                headers1[0] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S32", "NVT"),
                     HorizontalAlignmentType.Left, true, false, false);
-                headers1[1] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S29", "Port"),
+                headers1[1] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S29", "Port"),
                     HorizontalAlignmentType.Left, true, false, false);
-                headers1[2] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S4", "High"),
+                headers1[2] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S4", "High"),
                     HorizontalAlignmentType.Center, true, false, false);
-                headers1[3] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S18", "Med"),
+                headers1[3] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S18", "Med"),
                     HorizontalAlignmentType.Center, true, false, false);
-                headers1[4] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S6", "Low"),
+                headers1[4] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S6", "Low"),
                     HorizontalAlignmentType.Center, true, false, false);
-                headers1[5] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S19", "False"),
+                headers1[5] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S19", "False"),
                     HorizontalAlignmentType.Center, true, false, false);
-                headers1[6] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S20", "Highest CVSS"),
+                headers1[6] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S20", "Highest CVSS"),
                     HorizontalAlignmentType.Right, true, false, false);
-                Util.ReportModernUtil.CreateHeaderRowReportModernization(headers1, headerSizes1, "", table1, addRow: true, notFixedCell: false,
-                    tableStyle: Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.CreateHeaderRowReportModernization(headers1, headerSizes1, "", table1, addRow: true, notFixedCell: false,
+                    tableStyle: global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
                 foreach (Openvas.OpenVas7.OpenVas7Nvt nvt in scan.nvtList)
                 {
@@ -1608,43 +1608,43 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     row1.Add(cell14);
                     row1.Add(cell15);
                     row1.Add(cell16);
-                    Util.ReportModernUtil.AddRowToTableReportModernization(table1, row1, 1, Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                    global::NetworkAssessment.Reports.Util.ReportModernUtil.AddRowToTableReportModernization(table1, row1, 1, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
-                    cell10.Add(Util.OfficeWordAPIUtil.CreateParagraph(nvt.nvtName, HorizontalAlignmentType.Left,
+                    cell10.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(nvt.nvtName, HorizontalAlignmentType.Left,
                         false, false, false, "tabletext"));
-                    cell11.Add(Util.OfficeWordAPIUtil.CreateParagraph(nvt.portDisplay, HorizontalAlignmentType.Left,
+                    cell11.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(nvt.portDisplay, HorizontalAlignmentType.Left,
                         false, false, false, "tabletext"));
                     Paragraph highParagraph1 = new Paragraph();
                     if (nvt.issuesHigh > 0)
-                        highParagraph1 = Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, true, false, false, "red");
-                    else highParagraph1 = Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext");
+                        highParagraph1 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, true, false, false, "red");
+                    else highParagraph1 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext");
                     cell12.Add(highParagraph1);
                     Paragraph mediumParagrah1 = new Paragraph();
                     if (nvt.issuesMedium > 0)
-                        mediumParagrah1 = Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, true, false, false, "red");
-                    else mediumParagrah1 = Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext");
+                        mediumParagrah1 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, true, false, false, "red");
+                    else mediumParagrah1 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext");
                     cell13.Add(mediumParagrah1);
-                    cell14.Add(Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext"));
-                    cell15.Add(Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext"));
+                    cell14.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext"));
+                    cell15.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(nvt.issuesFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false, "tabletext"));
                     string toDisplay1 = nvt.highestCvss.ToString("0.0");
-                    cell16.Add(Util.OfficeWordAPIUtil.CreateParagraph(toDisplay1, HorizontalAlignmentType.Right, false, false, false, "tabletext"));
+                    cell16.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(toDisplay1, HorizontalAlignmentType.Right, false, false, false, "tabletext"));
 
-                    if (nvt.issuesHigh > 0) Util.OfficeWordAPIUtil.ColorCellText(cell12, "red");
-                    if (nvt.issuesMedium > 0) Util.OfficeWordAPIUtil.ColorCellText(cell13, "red");
+                    if (nvt.issuesHigh > 0) global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(cell12, "red");
+                    if (nvt.issuesMedium > 0) global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(cell13, "red");
 
                 }
-                Util.OfficeWordAPIUtil.TableTextSize(table1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.TableTextSize(table1);
                 assessmentDoc.Body.Add(table1);
             }
             else
             {
-                Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S30", "None detected"), HorizontalAlignmentType.Left, false, true, false);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S30", "None detected"), HorizontalAlignmentType.Left, false, true, false);
             }
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 2);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 2);
 
 
-            Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S33", "Security Issues"), "Heading 2");
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S33", "Security Issues"), "Heading 2");
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
             if (scan.totalWantedIssues > 0)
             {
                 Independentsoft.Office.Word.Color innerGrey = new Independentsoft.Office.Word.Color(Color.FromArgb(204, 204, 204));
@@ -1673,7 +1673,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                                 assessmentDoc.Body.Add(surpressSpace);
                             }
 
-                            Table table1 = Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                            Table table1 = global::NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
                             Row row2 = new Row();
 
                             Cell cell20 = new Cell();
@@ -1683,17 +1683,17 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                             Cell cell22 = new Cell();
                             cell22.Width = new Width(Independentsoft.Office.Word.Tables.TableWidthUnit.Percent, 15);
 
-                            Run severityRun = Util.OfficeWordAPIUtil.CreateRun(result.severity,
+                            Run severityRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun(result.severity,
                                 true, false, false);
-                            Run cvssRun = Util.OfficeWordAPIUtil.CreateRun(" (CVSS: " + result.cvss.ToString() + ")",
+                            Run cvssRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun(" (CVSS: " + result.cvss.ToString() + ")",
                                 false, false, false);
-                            Run returnRun = Util.OfficeWordAPIUtil.CreateRun("\n",
+                            Run returnRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun("\n",
                                 false, false, false);
-                            Run riskPicture = Util.OfficeWordAPIUtil.GetRiskLogo(result.severity);
-                            Paragraph riskParagraph = Util.OfficeWordAPIUtil.CreateParagraph("",
+                            Run riskPicture = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.GetRiskLogo(result.severity);
+                            Paragraph riskParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("",
                                 HorizontalAlignmentType.Center, false, false, false);
                             riskParagraph.Add(riskPicture);
-                            Util.OfficeWordAPIUtil.CellAlignment(cell20, "center");
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CellAlignment(cell20, "center");
                             cell20.Add(riskParagraph);
 
                             Paragraph detailsParagraph = new Paragraph();
@@ -1706,32 +1706,32 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                             // A port of zero or less shows an empty port cell rather than the port
                             // text.
                             if (nvt.port > 0)
-                                portRun = Util.OfficeWordAPIUtil.CreateRun(nvt.portDisplay, false, false, false);
+                                portRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun(nvt.portDisplay, false, false, false);
                             else
-                                portRun = Util.OfficeWordAPIUtil.CreateRun("", false, false, false);
+                                portRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun("", false, false, false);
 
-                            Paragraph portParagraph = Util.OfficeWordAPIUtil.CreateParagraph("",
+                            Paragraph portParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("",
                                 HorizontalAlignmentType.Left, true, false, false);
                             portParagraph.Add(portRun);
                             cell22.Add(portParagraph);
 
-                            Run nvtRun = Util.OfficeWordAPIUtil.CreateRun("NVT: ", true, false, false);
-                            Run nvtNameOidRun = Util.OfficeWordAPIUtil.CreateRun(nvt.nvtName + " (OID: " + nvt.nvtOid + ")", false, false, false);
+                            Run nvtRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun("NVT: ", true, false, false);
+                            Run nvtNameOidRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun(nvt.nvtName + " (OID: " + nvt.nvtOid + ")", false, false, false);
                             Paragraph nvtParagraph = new Paragraph();
                             nvtParagraph.Add(nvtRun);
                             nvtParagraph.Add(nvtNameOidRun);
                             cell21.Add(nvtParagraph);
 
-                            Util.OfficeWordAPIUtil.CellAlignment(cell22, "center");
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CellAlignment(cell22, "center");
                             row2.Add(cell20);
                             row2.Add(cell21);
                             row2.Add(cell22);
-                            Util.ReportModernUtil.AddHeaderRowToTableReportModernization(table1, row2, 0, Util.OfficeWordAPIUtil.ReportModernizationTableType, true, false);
+                            global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHeaderRowToTableReportModernization(table1, row2, 0, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType, true, false);
                             // The port cell is shaded by severity with white text. This runs after
                             // the row is added so the header row styling does not override it.
-                            Util.OfficeWordAPIUtil.ColorCell(cell22, result.severity, "white");
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCell(cell22, result.severity, "white");
 
-                            Table innerTable = Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                            Table innerTable = global::NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
                             AddSubSectionToTable(innerTable, IL8N.IL8NHelper._getstring(category, "S39", "Summary"), result.summary);
                             if (!string.IsNullOrEmpty(result.cves)) AddSubSectionToTable(innerTable, IL8N.IL8NHelper._getstring(category, "S62", "Related CVE"), result.cves);
                             AddSubSectionToTable(innerTable, IL8N.IL8NHelper._getstring(category, "S40", "Vulnerability Detection Result"), result.vulnerabilityDetectionResult);
@@ -1743,11 +1743,11 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                             AddSubSectionToTable(innerTable, IL8N.IL8NHelper._getstring(category, "S46", "References"), result.references);
 
                             assessmentDoc.Body.Add(table1);
-                            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
 
-                            Util.OfficeWordAPIUtil.TableTextSize(innerTable);
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.TableTextSize(innerTable);
                             assessmentDoc.Body.Add(innerTable);
-                            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
+                            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
                             count++;
                         }
                     }
@@ -1756,7 +1756,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             }
             else
             {
-                Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S30", "None detected"), HorizontalAlignmentType.Left, false, true, false);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S30", "None detected"), HorizontalAlignmentType.Left, false, true, false);
             }
         }
 
@@ -2033,58 +2033,58 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             rankLegend.Add(IL8N.IL8NHelper._getstring(category, "S7", "False Positive"));
             if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Legacy)
             {
-                Bitmap image = Util.ChartsAndGraphs.BarChart(combinedData, ports, rankLegend, title, ip, highest);
-                assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
+                Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChart(combinedData, ports, rankLegend, title, ip, highest);
+                assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
                 image.Dispose();
             }
             else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Standard2D)
             {
-                Bitmap image3 = Util.ChartsAndGraphs.BarChartBigger(combinedData, ports, rankLegend, title, ip, highest, false,
-                    new Util.ChartSettings(_reportStyle.GetAlphaValue()));
-                assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
+                Bitmap image3 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(combinedData, ports, rankLegend, title, ip, highest, false,
+                    new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
                 image3.Dispose();
             }
             else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Transparent3D)
             {
-                Bitmap image3 = Util.ChartsAndGraphs.BarChartBigger(combinedData, ports, rankLegend, title, ip, highest, true, 
-                    new Util.ChartSettings(_reportStyle.GetAlphaValue()));
-                assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
+                Bitmap image3 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartBigger(combinedData, ports, rankLegend, title, ip, highest, true, 
+                    new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()));
+                assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
                 image3.Dispose();
             }
 
             //Create the issues by NVT top issues table.
             //Table for tabular  data.
             SortedDictionary<string, int> sorted = new SortedDictionary<string, int>(data);
-            Table dataTable = Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType);
+            Table dataTable = global::NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
             //Cell00
-            Cell c0 = Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S49", "Issue"), HorizontalAlignmentType.Left,
+            Cell c0 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S49", "Issue"), HorizontalAlignmentType.Left,
                 true, isItalic: false, isUnderlined: false, width: 75);
             //Cell01
-            Cell c1 = Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S50", "Count"), HorizontalAlignmentType.Center,
+            Cell c1 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateCell(IL8N.IL8NHelper._getstring(category, "S50", "Count"), HorizontalAlignmentType.Center,
                 true, isItalic: false, isUnderlined: false, width: 25);
             //Create headers
             Row summaryTableHeader = new Row();
             summaryTableHeader.Add(c0);
             summaryTableHeader.Add(c1);
-            Util.ReportModernUtil.AddHeaderRowToTableReportModernization(dataTable, summaryTableHeader, 0, Util.OfficeWordAPIUtil.ReportModernizationTableType, true, false);
+            global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHeaderRowToTableReportModernization(dataTable, summaryTableHeader, 0, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType, true, false);
             //Rows
             foreach (KeyValuePair<string, int> keyValuePair in sorted)
             {
                 Row tableRow00 = new Row();
                 Cell rowCell = new Cell();
-                rowCell.Add(Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Key, HorizontalAlignmentType.Left, false, false, false));
+                rowCell.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(keyValuePair.Key, HorizontalAlignmentType.Left, false, false, false));
                 Cell rowCell2 = new Cell();
-                rowCell2.Add(Util.OfficeWordAPIUtil.CreateParagraph(dataTotal[keyValuePair.Key].ToString(), HorizontalAlignmentType.Center, false, false, false));
+                rowCell2.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(dataTotal[keyValuePair.Key].ToString(), HorizontalAlignmentType.Center, false, false, false));
 
                 tableRow00.Add(rowCell);
                 tableRow00.Add(rowCell2);
-                Util.ReportModernUtil.AddRowToTableReportModernization(dataTable, tableRow00, 1, Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddRowToTableReportModernization(dataTable, tableRow00, 1, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
             }
 
             //End table for Summary table.
             assessmentDoc.Body.Add(dataTable);
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
         }
 
         /// <summary>
@@ -2096,16 +2096,16 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             if (data == "") return;
             Row row2 = new Row();
             Cell cell10 = new Cell();
-            Paragraph summaryParagraph = Util.OfficeWordAPIUtil.CreateParagraph(section + "\n", HorizontalAlignmentType.Left, true, false, false);
+            Paragraph summaryParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(section + "\n", HorizontalAlignmentType.Left, true, false, false);
             // "\n " is removed before "\n" so that indented continuation lines join without their
             // leading space. For example, "abc\n def" becomes "abcdef".
-            Paragraph resultParagraph = Util.OfficeWordAPIUtil.CreateParagraph(data.Replace("\n ", "").Replace("\n", ""), HorizontalAlignmentType.Left, false, false,
+            Paragraph resultParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(data.Replace("\n ", "").Replace("\n", ""), HorizontalAlignmentType.Left, false, false,
                 false);
             cell10.Add(summaryParagraph);
             cell10.Add(resultParagraph);
 
             row2.Add(cell10);
-            Util.ReportModernUtil.AddRowToTableReportModernization(table, row2, 0, Util.OfficeWordAPIUtil.ReportModernizationTableType);
+            global::NetworkAssessment.Reports.Util.ReportModernUtil.AddRowToTableReportModernization(table, row2, 0, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
         }
 
         /// <summary>
@@ -2174,9 +2174,9 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             //Summary table
             Table summaryTable = AddSummaryHostsTableReportModernization(true, assessmentDoc, scans, disableHostSummaryHyperlinks);
             assessmentDoc.Body.Add(summaryTable);
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
 
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
                 // ONLY CREATE THE "Top Highest Risk(# of Hosts Found)" IF THERE ARE HIGHS, MEDS, LOWS 
                 // OTHERWISE DON'T SHOW IT
@@ -2232,38 +2232,38 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     string graphTitle = IL8N.IL8NHelper._getstring(category, "S13", "Top Highest Risk(" + iPtocvss2.Count.ToString() + ")");
                     string legend1 = IL8N.IL8NHelper._getstring(category, "S14", "(By CVSS Score)");
 
-                    Util.OfficeWordAPIUtil.AddH2(assessmentDoc, graphTitle + " " + legend1);
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddH2(assessmentDoc, graphTitle + " " + legend1);
                     // The title and legend are written as a heading above the chart, so they are
                     // cleared to keep the chart from drawing them a second time.
                     graphTitle = "";
                     legend1 = "";
 
 
-                    Util.ExtraChartSettingsReportModernization ec = new Util.ExtraChartSettingsReportModernization(true, true, true);
+                    global::NetworkAssessment.Reports.Util.ExtraChartSettingsReportModernization ec = new global::NetworkAssessment.Reports.Util.ExtraChartSettingsReportModernization(true, true, true);
                     if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Legacy)
                     {
                         height += 20;
                         height -= iPtocvss2.Count * 2;
 
 
-                        Bitmap image = Util.ChartsAndGraphs.BarChartDouble(data, graphTitle, legend1, height, new Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
+                        Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartDouble(data, graphTitle, legend1, height, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
 
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
                         image.Dispose();
                     }
                     else  if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap image2 = Util.ChartsAndGraphs.BarChartDoubleBigger(data, graphTitle, legend1, height, false,
-                            new Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
+                        Bitmap image2 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartDoubleBigger(data, graphTitle, legend1, height, false,
+                            new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
 
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image2, 640, image2.Height / 3, HorizontalAlignmentType.Left));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image2, 640, image2.Height / 3, HorizontalAlignmentType.Left));
                         image2.Dispose();
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap image3 = Util.ChartsAndGraphs.BarChartDoubleBigger(data, graphTitle, legend1, height, true, new Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
+                        Bitmap image3 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartDoubleBigger(data, graphTitle, legend1, height, true, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), ec);
 
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
                         image3.Dispose();
                     }
                 }
@@ -2316,32 +2316,32 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                     if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Legacy)
                     {
-                        Bitmap image = Util.ChartsAndGraphs.BarChartDouble(data, graphTitle, legend1, height, new Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
+                        Bitmap image = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartDouble(data, graphTitle, legend1, height, new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImage(image, HorizontalAlignmentType.Left));
                         image.Dispose();
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Standard2D)
                     {
-                        Bitmap image2 = Util.ChartsAndGraphs.BarChartDoubleBigger(data, graphTitle, legend1, height, false,
-                            new Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image2, 640, image2.Height / 3, HorizontalAlignmentType.Left));
+                        Bitmap image2 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartDoubleBigger(data, graphTitle, legend1, height, false,
+                            new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image2, 640, image2.Height / 3, HorizontalAlignmentType.Left));
                         image2.Dispose();
                     }
                     else if (_reportStyle.GetChartQuality() == style.IReportStyle.ChartQuality.Transparent3D)
                     {
-                        Bitmap image3 = Util.ChartsAndGraphs.BarChartDoubleBigger(data, graphTitle, legend1, height, true,
-                            new Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
-                        assessmentDoc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
+                        Bitmap image3 = global::NetworkAssessment.Reports.Util.ChartsAndGraphs.BarChartDoubleBigger(data, graphTitle, legend1, height, true,
+                            new global::NetworkAssessment.Reports.Util.ChartSettings(_reportStyle.GetAlphaValue()), null);
+                        assessmentDoc.Body.Add(global::NetworkAssessment.Reports.Util.ChartsAndGraphs.GetParagraphFromImageScale(image3, 640, image3.Height / 3, HorizontalAlignmentType.Left));
                         image3.Dispose();
                     }
                 }
             }
 
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
             // The OS chart and the NVT chart follow every summary, whether or not there are
             // issues. Each returns early when it has no entries.
             AddOsChartsReportModernization(true, assessmentDoc, scans, _reportStyle);
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
             AddPortChartsReportModernization(theme,true, assessmentDoc, scans, _reportStyle);
         }
 
@@ -2349,27 +2349,27 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Openvas.OpenVas7.OpenVas7Scan[] scans, bool disableHyperlink = false)
         {
             GetTotals(scans);
-            Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S15", "Host Issue Summary"), "Heading 3");
-            Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, IL8N.IL8NHelper._getstring(category, "S15", "Host Issue Summary"), "Heading 3");
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
             int[] headerSizes = new int[] { 31, 15, 9, 9, 9, 10, 17 };
-            Table table = Util.ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType);
+            Table table = global::NetworkAssessment.Reports.Util.ReportModernUtil.BasicTableReportModernization(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
             Paragraph[] headers = new Paragraph[7];
-            headers[0] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S16", "Host"),
+            headers[0] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S16", "Host"),
                           HorizontalAlignmentType.Left, true, false, false);
-            headers[1] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S17", "Open Ports"),
+            headers[1] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S17", "Open Ports"),
                           HorizontalAlignmentType.Left, true, false, false);
-            headers[2] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S4", "High"),
+            headers[2] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S4", "High"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[3] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S18", "Med"),
+            headers[3] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S18", "Med"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[4] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S6", "Low"),
+            headers[4] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S6", "Low"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[5] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S19", "False"),
+            headers[5] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S19", "False"),
                           HorizontalAlignmentType.Center, true, false, false);
-            headers[6] = Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S20", "Highest CVSS"),
+            headers[6] = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(IL8N.IL8NHelper._getstring(category, "S20", "Highest CVSS"),
                           HorizontalAlignmentType.Center, true, false, false);
-            Util.ReportModernUtil.CreateHeaderRowReportModernization(headers, headerSizes, "center", table, addRow: true, notFixedCell: false,
-                tableStyle: Util.OfficeWordAPIUtil.ReportModernizationTableType, pBPV: null);
+            global::NetworkAssessment.Reports.Util.ReportModernUtil.CreateHeaderRowReportModernization(headers, headerSizes, "center", table, addRow: true, notFixedCell: false,
+                tableStyle: global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType, pBPV: null);
 
             int pageNumber = 1;
             double highestOverall = 0;
@@ -2394,12 +2394,12 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 {
                     if (disableHyperlink)
                     {
-                        tableP = Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
-                            false, false, false, Util.OfficeWordAPIUtil.Stop);
+                        tableP = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
+                            false, false, false, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.Stop);
                     }
                     else
                     {
-                        tableP = Util.OfficeWordAPIUtil.GetHyperlinkToBookmarkParagraphRedColor("Toc.2." + (pageNumber++).ToString(), title, "",
+                        tableP = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.GetHyperlinkToBookmarkParagraphRedColor("Toc.2." + (pageNumber++).ToString(), title, "",
                             assessmentDoc, category);
                     }
                 }
@@ -2407,12 +2407,12 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 {
                     if (disableHyperlink)
                     {
-                        tableP = Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
+                        tableP = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(title, HorizontalAlignmentType.Left,
                             false, false, false);
                     }
                     else
                     {
-                        tableP = Util.OfficeWordAPIUtil.GetHyperlinkToBookmarkParagraph("Toc.2." + (pageNumber++).ToString(), title, "",
+                        tableP = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.GetHyperlinkToBookmarkParagraph("Toc.2." + (pageNumber++).ToString(), title, "",
                             assessmentDoc, category);
                     }
                 }
@@ -2430,7 +2430,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                 if (!String.IsNullOrEmpty(ndaText))
                 {
-                    Run ndaSuperscriptRun = Util.OfficeWordAPIUtil.CreateRun(ndaText, false, false, false);
+                    Run ndaSuperscriptRun = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRun(ndaText, false, false, false);
                     ndaSuperscriptRun.VerticalAlignment = Independentsoft.Office.Word.VerticalAlignment.Superscript;
 
                     if (!disableHyperlink)
@@ -2467,30 +2467,30 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 Paragraph highParagraph;
                 if (scan.totalIssuesHigh > 0)
                 {
-                    Run redRunHigh = Util.OfficeWordAPIUtil.CreateRunColor(scan.totalIssuesHigh.ToString() ?? "", false, false, false, "red");
-                    highParagraph = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
+                    Run redRunHigh = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(scan.totalIssuesHigh.ToString() ?? "", false, false, false, "red");
+                    highParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
                     highParagraph.Add(redRunHigh);
                 }
-                else highParagraph = Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
+                else highParagraph = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
                 cell2.Add(highParagraph);
 
                 Paragraph mediumParagrah;
                 if (scan.totalIssuesMedium > 0)
                 {
-                    Run redRunMedium = Util.OfficeWordAPIUtil.CreateRunColor(scan.totalIssuesMedium.ToString() ?? "", false, false, false, "red");
+                    Run redRunMedium = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(scan.totalIssuesMedium.ToString() ?? "", false, false, false, "red");
 
-                    mediumParagrah = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, false, false, false);
+                    mediumParagrah = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, false, false, false);
                     mediumParagrah.Add(redRunMedium);
                 }
-                else mediumParagrah = Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
+                else mediumParagrah = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
                 cell3.Add(mediumParagrah);
-                cell4.Add(Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
-                cell5.Add(Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+                cell4.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+                cell5.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.totalIssuesFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
                 // Open ports here come from the nmap data count, while the total row sums
                 // scan.totalPorts through GetTotals.
-                cell1.Add(Util.OfficeWordAPIUtil.CreateParagraph(scan.nmapData.TotalPortsCount().ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+                cell1.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(scan.nmapData.TotalPortsCount().ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
                 string toDisplay = scan.cvssHighest.ToString("0.0");
-                cell6.Add(Util.OfficeWordAPIUtil.CreateParagraph(toDisplay, HorizontalAlignmentType.Right, false, false, false));
+                cell6.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(toDisplay, HorizontalAlignmentType.Right, false, false, false));
 
                 row.Add(cell);
                 row.Add(cell1);
@@ -2499,15 +2499,15 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 row.Add(cell4);
                 row.Add(cell5);
                 row.Add(cell6);
-                Util.ReportModernUtil.AddRowToTableReportModernization(table, row, 1, Util.OfficeWordAPIUtil.ReportModernizationTableType);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddRowToTableReportModernization(table, row, 1, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
                 if (scan.totalIssuesHigh > 0)
                 {
-                    Util.OfficeWordAPIUtil.ColorCellText(cell2, "red");
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(cell2, "red");
                 }
                 if (scan.totalIssuesMedium > 0)
                 {
-                    Util.OfficeWordAPIUtil.ColorCellText(cell3, "red");
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(cell3, "red");
                 }
             }
 
@@ -2523,31 +2523,31 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
             string summaryText = IL8N.IL8NHelper._getstring(category, "S21", "Total") + ": " + scans.Length.ToString();
 
-            summaryCell.Add(Util.OfficeWordAPIUtil.CreateParagraph(summaryText, HorizontalAlignmentType.Left, false, false, false));
+            summaryCell.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(summaryText, HorizontalAlignmentType.Left, false, false, false));
             Paragraph highParagraph0;
             if (totalHigh > 0)
             {
-                Run redRunHigh = Util.OfficeWordAPIUtil.CreateRunColor(totalHigh.ToString() ?? "", false, false, false, "red");
-                highParagraph0 = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
+                Run redRunHigh = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(totalHigh.ToString() ?? "", false, false, false, "red");
+                highParagraph0 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
                 highParagraph0.Add(redRunHigh);
             }
-            else highParagraph0 = Util.OfficeWordAPIUtil.CreateParagraph(totalHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
+            else highParagraph0 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalHigh.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
             summaryCell2.Add(highParagraph0);
 
             Paragraph mediumParagrah0;
             if (totalMedium > 0)
             {
-                Run redRunMedium = Util.OfficeWordAPIUtil.CreateRunColor(totalMedium.ToString() ?? "", false, false, false, "red");
-                mediumParagrah0 = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
+                Run redRunMedium = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateRunColor(totalMedium.ToString() ?? "", false, false, false, "red");
+                mediumParagrah0 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
                 mediumParagrah0.Add(redRunMedium);
             }
-            else mediumParagrah0 = Util.OfficeWordAPIUtil.CreateParagraph(totalMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
+            else mediumParagrah0 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalMedium.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false);
             summaryCell3.Add(mediumParagrah0);
-            summaryCell4.Add(Util.OfficeWordAPIUtil.CreateParagraph(totalLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
-            summaryCell5.Add(Util.OfficeWordAPIUtil.CreateParagraph(totalFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
-            summaryCell1.Add(Util.OfficeWordAPIUtil.CreateParagraph(totalOpenPorts.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+            summaryCell4.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalLow.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+            summaryCell5.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalFalsePositive.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
+            summaryCell1.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(totalOpenPorts.ToString() ?? "", HorizontalAlignmentType.Center, false, false, false));
             string highestCvss1 = highestOverall.ToString("0.0");
-            summaryCell6.Add(Util.OfficeWordAPIUtil.CreateParagraph(highestCvss1, HorizontalAlignmentType.Right, false, false, false));
+            summaryCell6.Add(global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(highestCvss1, HorizontalAlignmentType.Right, false, false, false));
 
             summaryRow.Add(summaryCell);
             summaryRow.Add(summaryCell1);
@@ -2556,17 +2556,17 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             summaryRow.Add(summaryCell4);
             summaryRow.Add(summaryCell5);
             summaryRow.Add(summaryCell6);
-            Util.ReportModernUtil.AddRowToTableReportModernization(table, summaryRow, 1, Util.OfficeWordAPIUtil.ReportModernizationTableType);
+            global::NetworkAssessment.Reports.Util.ReportModernUtil.AddRowToTableReportModernization(table, summaryRow, 1, global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType);
 
             if (totalHigh > 0)
             {
-                Util.OfficeWordAPIUtil.ColorCellText(summaryCell2, "red");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(summaryCell2, "red");
             }
             if (totalMedium > 0)
             {
-                Util.OfficeWordAPIUtil.ColorCellText(summaryCell3, "red");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(summaryCell3, "red");
             }
-            Util.OfficeWordAPIUtil.TableTextSize(table);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.TableTextSize(table);
 
             return table;
         }
@@ -2612,17 +2612,17 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 };
                 helpDoc.Add(redirect2);
 
-                Paragraph line2 = Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Left, false, false, false);
-                Paragraph falsePos = Util.OfficeWordAPIUtil.CreateParagraph("Potential False Positives", HorizontalAlignmentType.Left, true, false, false);
-                Paragraph mainPara = Util.OfficeWordAPIUtil.CreateParagraph("This device has been detected as a Unitrends backup appliance running CentOS. CentOS Linux backports " +
+                Paragraph line2 = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Left, false, false, false);
+                Paragraph falsePos = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("Potential False Positives", HorizontalAlignmentType.Left, true, false, false);
+                Paragraph mainPara = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("This device has been detected as a Unitrends backup appliance running CentOS. CentOS Linux backports " +
                     "security updates from RedHat, which does not change external version identification at this time (also called fingerprinting). As a result, " +
                     "vulnerability scanners cannot detect the backport versions of packages for generic scans. However, Unitrends independently " +
                     "verifies the security of its platform, so it is possible this vulnerability should be marked as a false positive from the VulScan admin console. You can " +
                     "independently validate false positives by accessing the appliance via SSH and checking individual package's backport version.", HorizontalAlignmentType.Left, false, false, false);
-                Paragraph learnMore = Util.OfficeWordAPIUtil.CreateParagraph("You can learn more about Backporting security updates at the following resources:", HorizontalAlignmentType.Left, false, false, false);
-                Paragraph backPortRef = Util.OfficeWordAPIUtil.CreateParagraph("RedHat Backporting Security Fixes - ", HorizontalAlignmentType.Left, false, false, false);
+                Paragraph learnMore = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("You can learn more about Backporting security updates at the following resources:", HorizontalAlignmentType.Left, false, false, false);
+                Paragraph backPortRef = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("RedHat Backporting Security Fixes - ", HorizontalAlignmentType.Left, false, false, false);
                 backPortRef.Add(backportRedirect);
-                Paragraph helpDocRef = Util.OfficeWordAPIUtil.CreateParagraph("VulScan KB Article - ", HorizontalAlignmentType.Left, false, false, false);
+                Paragraph helpDocRef = global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph("VulScan KB Article - ", HorizontalAlignmentType.Left, false, false, false);
                 helpDocRef.Add(helpDoc);
                 lineCell.Add(falsePos);
                 lineCell.Add(line2);

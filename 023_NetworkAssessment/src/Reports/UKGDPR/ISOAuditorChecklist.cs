@@ -22,7 +22,7 @@ using System.Threading;
 using Color = System.Drawing.Color;
 using Column = Independentsoft.Office.Spreadsheet.Column;
 using Font = Independentsoft.Office.Spreadsheet.Font;
-using static NetworkAssessment.Reports.UKGDPR.Issue;
+using static global::NetworkAssessment.Issue;
 using static NetworkAssessment.Reports.UKGDPR.ISOAuditorChecklist;
 using static NetworkAssessment.Reports.UKGDPR.ISOStatementOfApplicability;
 using System.Security.Policy;

@@ -11,44 +11,44 @@ namespace NetworkAssessment.Reports.UKGDPR
         {
             int currentPageNumber = 1;
 
-            if (Util.OfficeWordAPIUtil.ReportModernizationEnabled)
+            if (global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled)
             {
-                Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S3", "Table of Contents"), "Heading 1");
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S3", "Table of Contents"), "Heading 1");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("ApplicableLaw", IL8N.IL8NHelper._getstring(category, "S5", "APPLICABLE LAW"), currentPageNumber, doc);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("ApplicableLaw", IL8N.IL8NHelper._getstring(category, "S5", "APPLICABLE LAW"), currentPageNumber, doc);
                 currentPageNumber++;
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("DataProtectionOfficer", IL8N.IL8NHelper._getstring(category, "S11", "DATA PROTECTION OFFICER"), currentPageNumber, doc);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("DataProtectionOfficer", IL8N.IL8NHelper._getstring(category, "S11", "DATA PROTECTION OFFICER"), currentPageNumber, doc);
                 currentPageNumber++;
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("RepresentativeOfController", IL8N.IL8NHelper._getstring(category, "S16", "REPRESENTATIVE OF CONTROLLER OR PROCESSORS NOT ESTABLISHED IN THE UNION"), currentPageNumber, doc);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("RepresentativeOfController", IL8N.IL8NHelper._getstring(category, "S16", "REPRESENTATIVE OF CONTROLLER OR PROCESSORS NOT ESTABLISHED IN THE UNION"), currentPageNumber, doc);
                 currentPageNumber++;
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("PrinciplesRelating", IL8N.IL8NHelper._getstring(category, "S20", "PRINCIPLES RELATING TO PROCESSING OF PERSONAL DATA"), currentPageNumber, doc);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("PrinciplesRelating", IL8N.IL8NHelper._getstring(category, "S20", "PRINCIPLES RELATING TO PROCESSING OF PERSONAL DATA"), currentPageNumber, doc);
                 currentPageNumber++;
 
                 List<KeyValuePair<string, string>> pd = new List<KeyValuePair<string, string>>();
                 pd.Add(new KeyValuePair<string, string>("AutomatedScanForPersonalData", NumDots(currentPageNumber, 1) + IL8N.IL8NHelper._getstring(category, "S30", "AUTOMATED SCAN FOR PERSONAL DATA")));
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("PersonalData", IL8N.IL8NHelper._getstring(category, "S25", "PERSONAL DATA"), currentPageNumber, doc, pd);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("PersonalData", IL8N.IL8NHelper._getstring(category, "S25", "PERSONAL DATA"), currentPageNumber, doc, pd);
                 currentPageNumber++;
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("ChildConsent", IL8N.IL8NHelper._getstring(category, "S35", "CHILD CONSENT"), currentPageNumber, doc); 
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("ChildConsent", IL8N.IL8NHelper._getstring(category, "S35", "CHILD CONSENT"), currentPageNumber, doc); 
                 currentPageNumber++;
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("SpecialCategoriesOfPersonalData", IL8N.IL8NHelper._getstring(category, "S41", "SPECIAL CATEGORIES OF PERSONAL DATA"), currentPageNumber, doc); 
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("SpecialCategoriesOfPersonalData", IL8N.IL8NHelper._getstring(category, "S41", "SPECIAL CATEGORIES OF PERSONAL DATA"), currentPageNumber, doc); 
                 currentPageNumber++;
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("PrivacyPolicyReview", IL8N.IL8NHelper._getstring(category, "S47", "PRIVACY POLICY REVIEW"), currentPageNumber, doc); 
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("PrivacyPolicyReview", IL8N.IL8NHelper._getstring(category, "S47", "PRIVACY POLICY REVIEW"), currentPageNumber, doc); 
                 currentPageNumber++;
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("ProcessorOrSubprocessor", IL8N.IL8NHelper._getstring(category, "S57", "PROCESSOR OR SUB-PROCESSOR"), currentPageNumber, doc); 
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("ProcessorOrSubprocessor", IL8N.IL8NHelper._getstring(category, "S57", "PROCESSOR OR SUB-PROCESSOR"), currentPageNumber, doc); 
                 currentPageNumber++;
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("ImplementationOfControls", IL8N.IL8NHelper._getstring(category, "S61", "IMPLEMENTATION OF CONTROLS FROM ISO 27001"), currentPageNumber, doc); 
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("ImplementationOfControls", IL8N.IL8NHelper._getstring(category, "S61", "IMPLEMENTATION OF CONTROLS FROM ISO 27001"), currentPageNumber, doc); 
                 currentPageNumber++;
 
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("InformationSecurityPolicies", IL8N.IL8NHelper._getstring(category, "S67", "INFORMATION SECURITY POLICIES"), currentPageNumber, doc); 
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("InformationSecurityPolicies", IL8N.IL8NHelper._getstring(category, "S67", "INFORMATION SECURITY POLICIES"), currentPageNumber, doc); 
                 currentPageNumber++;
 
                 List<KeyValuePair<string, string>> osec = new List<KeyValuePair<string, string>>();
@@ -57,7 +57,7 @@ namespace NetworkAssessment.Reports.UKGDPR
                 osec.Add(new KeyValuePair<string, string>("ProjectManagement", NumDots(currentPageNumber, 3) + IL8N.IL8NHelper._getstring(category, "S405", "PROJECT MANAGEMENT")));
                 osec.Add(new KeyValuePair<string, string>("MobileDeviceManagement", NumDots(currentPageNumber, 4) + IL8N.IL8NHelper._getstring(category, "S406", "MOBILE DEVICE MANAGEMENT")));
                 osec.Add(new KeyValuePair<string, string>("Teleworking", NumDots(currentPageNumber, 5) + IL8N.IL8NHelper._getstring(category, "S408", "TELEWORKING")));
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("OrganisationOfInformation", IL8N.IL8NHelper._getstring(category, "S72", "ORGANISATION OF INFORMATION SECURITY"), currentPageNumber, doc, osec);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("OrganisationOfInformation", IL8N.IL8NHelper._getstring(category, "S72", "ORGANISATION OF INFORMATION SECURITY"), currentPageNumber, doc, osec);
                 currentPageNumber++;
 
                 List<KeyValuePair<string, string>> uam = new List<KeyValuePair<string, string>>();
@@ -67,13 +67,13 @@ namespace NetworkAssessment.Reports.UKGDPR
                 uam.Add(new KeyValuePair<string, string>("GenericAccounts", NumDots(currentPageNumber, 4) + IL8N.IL8NHelper._getstring(category, "S115", "GENERIC ACCOUNTS")));
                 uam.Add(new KeyValuePair<string, string>("PasswordManagement", NumDots(currentPageNumber, 5) + IL8N.IL8NHelper._getstring(category, "S119", "PASSWORD MANAGEMENT")));
                 uam.Add(new KeyValuePair<string, string>("UtilityPrograms", NumDots(currentPageNumber, 6) + IL8N.IL8NHelper._getstring(category, "S398", "UTILITY PROGRAMS")));
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("UserAccessManagement", IL8N.IL8NHelper._getstring(category, "S99", "USER ACCESS MANAGEMENT"), currentPageNumber, doc, uam);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("UserAccessManagement", IL8N.IL8NHelper._getstring(category, "S99", "USER ACCESS MANAGEMENT"), currentPageNumber, doc, uam);
                 currentPageNumber++;
 
                 List<KeyValuePair<string, string>> pes = new List<KeyValuePair<string, string>>();
                 pes.Add(new KeyValuePair<string, string>("FacilityWalkthrough", NumDots(currentPageNumber, 1) + IL8N.IL8NHelper._getstring(category, "S384", "PHYSICAL FACILITY WALKTHROUGH RESULTS")));
                 pes.Add(new KeyValuePair<string, string>("ScreenLockSettings", NumDots(currentPageNumber, 2) + IL8N.IL8NHelper._getstring(category, "S128", "SCREEN LOCK SETTINGS")));
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("PhysicalAndEnvironment", IL8N.IL8NHelper._getstring(category, "S127", "PHYSICAL AND ENVIRONMENTAL SECURITY"), currentPageNumber, doc, pes);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("PhysicalAndEnvironment", IL8N.IL8NHelper._getstring(category, "S127", "PHYSICAL AND ENVIRONMENTAL SECURITY"), currentPageNumber, doc, pes);
                 currentPageNumber++;
 
                 List<KeyValuePair<string, string>> logs = new List<KeyValuePair<string, string>>();
@@ -85,7 +85,7 @@ namespace NetworkAssessment.Reports.UKGDPR
                 logs.Add(new KeyValuePair<string, string>("LoggingAndMonitoring", NumDots(currentPageNumber, 6) + IL8N.IL8NHelper._getstring(category, "S168", "LOGGING AND MONITORING")));
                 logs.Add(new KeyValuePair<string, string>("ClockSynchronisation", NumDots(currentPageNumber, 7) + IL8N.IL8NHelper._getstring(category, "S171", "CLOCK SYNCHRONISATION")));
                 logs.Add(new KeyValuePair<string, string>("TechnicalVulnerabilityManagement", NumDots(currentPageNumber, 8) + IL8N.IL8NHelper._getstring(category, "S174", "TECHNICAL VULNERABILITY MANAGEMENT")));
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("OperationsSecurity", IL8N.IL8NHelper._getstring(category, "S132", "OPERATIONS SECURITY"), currentPageNumber, doc, logs);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("OperationsSecurity", IL8N.IL8NHelper._getstring(category, "S132", "OPERATIONS SECURITY"), currentPageNumber, doc, logs);
                 currentPageNumber++;
 
                 List<KeyValuePair<string, string>> cosec = new List<KeyValuePair<string, string>>();
@@ -94,112 +94,112 @@ namespace NetworkAssessment.Reports.UKGDPR
                 {
                     cosec.Add(new KeyValuePair<string, string>("SegregationInNetworks", NumDots(currentPageNumber, 2) + IL8N.IL8NHelper._getstring(category, "S181", "SEGREGATION IN NETWORKS")));
                 }
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("CommunicationSecurity", IL8N.IL8NHelper._getstring(category, "S176", "COMMUNICATION SECURITY"), currentPageNumber, doc, cosec);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("CommunicationSecurity", IL8N.IL8NHelper._getstring(category, "S176", "COMMUNICATION SECURITY"), currentPageNumber, doc, cosec);
                 currentPageNumber++;
 
                 List<KeyValuePair<string, string>> spp = new List<KeyValuePair<string, string>>();
                 spp.Add(new KeyValuePair<string, string>("ExternalApplicationSecurity", NumDots(currentPageNumber, 1) + IL8N.IL8NHelper._getstring(category, "S185", "EXTERNAL APPLICATION SECURITY")));
-                Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("SystemAcquisition", IL8N.IL8NHelper._getstring(category, "S184", "SYSTEM ACQUISITION"), currentPageNumber, doc, spp);
+                global::NetworkAssessment.Reports.Util.ReportModernUtil.AddHyperlinkToBookmarkReportModernization("SystemAcquisition", IL8N.IL8NHelper._getstring(category, "S184", "SYSTEM ACQUISITION"), currentPageNumber, doc, spp);
             }
             else
             {
-                Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S3", "Table of Contents"), "Heading 1");
-                Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8N.IL8NHelper._getstring(category, "S3", "Table of Contents"), "Heading 1");
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
 
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ApplicableLaw", IL8N.IL8NHelper._getstring(category, "S5", "APPLICABLE LAW"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ApplicableLaw", IL8N.IL8NHelper._getstring(category, "S5", "APPLICABLE LAW"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("DataProtectionOfficer", IL8N.IL8NHelper._getstring(category, "S11", "DATA PROTECTION OFFICER"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("DataProtectionOfficer", IL8N.IL8NHelper._getstring(category, "S11", "DATA PROTECTION OFFICER"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("RepresentativeOfController", IL8N.IL8NHelper._getstring(category, "S16", "REPRESENTATIVE OF CONTROLLER OR PROCESSORS NOT ESTABLISHED IN THE UNION"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("RepresentativeOfController", IL8N.IL8NHelper._getstring(category, "S16", "REPRESENTATIVE OF CONTROLLER OR PROCESSORS NOT ESTABLISHED IN THE UNION"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PrinciplesRelating", IL8N.IL8NHelper._getstring(category, "S20", "PRINCIPLES RELATING TO PROCESSING OF PERSONAL DATA"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PrinciplesRelating", IL8N.IL8NHelper._getstring(category, "S20", "PRINCIPLES RELATING TO PROCESSING OF PERSONAL DATA"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PersonalData", IL8N.IL8NHelper._getstring(category, "S25", "PERSONAL DATA"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PersonalData", IL8N.IL8NHelper._getstring(category, "S25", "PERSONAL DATA"), currentPageNumber + " - ", doc);
 
                 int currentPDSubPageNumber = 1;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("AutomatedScanForPersonalData", IL8N.IL8NHelper._getstring(category, "S30", "AUTOMATED SCAN FOR PERSONAL DATA"), currentPageNumber + "." + currentPDSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("AutomatedScanForPersonalData", IL8N.IL8NHelper._getstring(category, "S30", "AUTOMATED SCAN FOR PERSONAL DATA"), currentPageNumber + "." + currentPDSubPageNumber + " - ", doc, 1);
                 currentPageNumber++;
 
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ChildConsent", IL8N.IL8NHelper._getstring(category, "S35", "CHILD CONSENT"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ChildConsent", IL8N.IL8NHelper._getstring(category, "S35", "CHILD CONSENT"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SpecialCategoriesOfPersonalData", IL8N.IL8NHelper._getstring(category, "S41", "SPECIAL CATEGORIES OF PERSONAL DATA"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SpecialCategoriesOfPersonalData", IL8N.IL8NHelper._getstring(category, "S41", "SPECIAL CATEGORIES OF PERSONAL DATA"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PrivacyPolicyReview", IL8N.IL8NHelper._getstring(category, "S47", "PRIVACY POLICY REVIEW"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PrivacyPolicyReview", IL8N.IL8NHelper._getstring(category, "S47", "PRIVACY POLICY REVIEW"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ProcessorOrSubprocessor", IL8N.IL8NHelper._getstring(category, "S57", "PROCESSOR OR SUB-PROCESSOR"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ProcessorOrSubprocessor", IL8N.IL8NHelper._getstring(category, "S57", "PROCESSOR OR SUB-PROCESSOR"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ImplementationOfControls", IL8N.IL8NHelper._getstring(category, "S61", "IMPLEMENTATION OF CONTROLS FROM ISO 27001"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ImplementationOfControls", IL8N.IL8NHelper._getstring(category, "S61", "IMPLEMENTATION OF CONTROLS FROM ISO 27001"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("InformationSecurityPolicies", IL8N.IL8NHelper._getstring(category, "S67", "INFORMATION SECURITY POLICIES"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("InformationSecurityPolicies", IL8N.IL8NHelper._getstring(category, "S67", "INFORMATION SECURITY POLICIES"), currentPageNumber + " - ", doc);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("OrganisationOfInformation", IL8N.IL8NHelper._getstring(category, "S72", "ORGANISATION OF INFORMATION SECURITY"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("OrganisationOfInformation", IL8N.IL8NHelper._getstring(category, "S72", "ORGANISATION OF INFORMATION SECURITY"), currentPageNumber + " - ", doc);
 
                 int currentOISSubPageNumber = 1;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("RelevantAuthorities", IL8N.IL8NHelper._getstring(category, "S467", "RELEVANT AUTHORITIES"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("RelevantAuthorities", IL8N.IL8NHelper._getstring(category, "S467", "RELEVANT AUTHORITIES"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
                 currentOISSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SpecialInterestGroups", IL8N.IL8NHelper._getstring(category, "S404", "SPECIAL INTEREST GROUPS"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SpecialInterestGroups", IL8N.IL8NHelper._getstring(category, "S404", "SPECIAL INTEREST GROUPS"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
                 currentOISSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ProjectManagement", IL8N.IL8NHelper._getstring(category, "S405", "PROJECT MANAGEMENT"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ProjectManagement", IL8N.IL8NHelper._getstring(category, "S405", "PROJECT MANAGEMENT"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
                 currentOISSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("MobileDeviceManagement", IL8N.IL8NHelper._getstring(category, "S406", "MOBILE DEVICE MANAGEMENT"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("MobileDeviceManagement", IL8N.IL8NHelper._getstring(category, "S406", "MOBILE DEVICE MANAGEMENT"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
                 currentOISSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Teleworking", IL8N.IL8NHelper._getstring(category, "S408", "TELEWORKING"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("Teleworking", IL8N.IL8NHelper._getstring(category, "S408", "TELEWORKING"), currentPageNumber + "." + currentOISSubPageNumber + " - ", doc, 1);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("UserAccessManagement", IL8N.IL8NHelper._getstring(category, "S99", "USER ACCESS MANAGEMENT"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("UserAccessManagement", IL8N.IL8NHelper._getstring(category, "S99", "USER ACCESS MANAGEMENT"), currentPageNumber + " - ", doc);
 
                 int currentUAMSubPageNumber = 1;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("TerminatedUsers", IL8N.IL8NHelper._getstring(category, "S103", "TERMINATED USERS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("TerminatedUsers", IL8N.IL8NHelper._getstring(category, "S103", "TERMINATED USERS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
                 currentUAMSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("InactiveUsers", IL8N.IL8NHelper._getstring(category, "S105", "INACTIVE USERS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("InactiveUsers", IL8N.IL8NHelper._getstring(category, "S105", "INACTIVE USERS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
                 currentUAMSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SecurityGroups", IL8N.IL8NHelper._getstring(category, "S107", "SECURITY GROUPS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SecurityGroups", IL8N.IL8NHelper._getstring(category, "S107", "SECURITY GROUPS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
                 currentUAMSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("GenericAccounts", IL8N.IL8NHelper._getstring(category, "S115", "GENERIC ACCOUNTS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("GenericAccounts", IL8N.IL8NHelper._getstring(category, "S115", "GENERIC ACCOUNTS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
                 currentUAMSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PasswordManagement", IL8N.IL8NHelper._getstring(category, "S119", "PASSWORD MANAGEMENT"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PasswordManagement", IL8N.IL8NHelper._getstring(category, "S119", "PASSWORD MANAGEMENT"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
                 currentUAMSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("UtilityPrograms", IL8N.IL8NHelper._getstring(category, "S398", "UTILITY PROGRAMS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("UtilityPrograms", IL8N.IL8NHelper._getstring(category, "S398", "UTILITY PROGRAMS"), currentPageNumber + "." + currentUAMSubPageNumber + " - ", doc, 1);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PhysicalAndEnvironment", IL8N.IL8NHelper._getstring(category, "S127", "PHYSICAL AND ENVIRONMENTAL SECURITY"), currentPageNumber + " - ", doc);
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("FacilityWalkthrough", IL8N.IL8NHelper._getstring(category, "S384", "PHYSICAL FACILITY WALKTHROUGH RESULTS"), currentPageNumber + ".1 - ", doc, 1);
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ScreenLockSettings", IL8N.IL8NHelper._getstring(category, "S128", "SCREEN LOCK SETTINGS"), currentPageNumber + ".2 - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("PhysicalAndEnvironment", IL8N.IL8NHelper._getstring(category, "S127", "PHYSICAL AND ENVIRONMENTAL SECURITY"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("FacilityWalkthrough", IL8N.IL8NHelper._getstring(category, "S384", "PHYSICAL FACILITY WALKTHROUGH RESULTS"), currentPageNumber + ".1 - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ScreenLockSettings", IL8N.IL8NHelper._getstring(category, "S128", "SCREEN LOCK SETTINGS"), currentPageNumber + ".2 - ", doc, 1);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("OperationsSecurity", IL8N.IL8NHelper._getstring(category, "S132", "OPERATIONS SECURITY"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("OperationsSecurity", IL8N.IL8NHelper._getstring(category, "S132", "OPERATIONS SECURITY"), currentPageNumber + " - ", doc);
 
                 int currentOSSubPageNumber = 1;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ApplicationList", IL8N.IL8NHelper._getstring(category, "S134", "APPLICATION LIST"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ApplicationList", IL8N.IL8NHelper._getstring(category, "S134", "APPLICATION LIST"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
                 currentOSSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("OutboundWebFiltering", IL8N.IL8NHelper._getstring(category, "S138", "OUTBOUND WEB FILTERING"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("OutboundWebFiltering", IL8N.IL8NHelper._getstring(category, "S138", "OUTBOUND WEB FILTERING"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
                 currentOSSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("EndpointSecurity", IL8N.IL8NHelper._getstring(category, "S141", "ENDPOINT SECURITY"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("EndpointSecurity", IL8N.IL8NHelper._getstring(category, "S141", "ENDPOINT SECURITY"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
                 currentOSSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("CorporateBackup", IL8N.IL8NHelper._getstring(category, "S158", "CORPORATE BACKUP"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("CorporateBackup", IL8N.IL8NHelper._getstring(category, "S158", "CORPORATE BACKUP"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
                 currentOSSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("EndpointBackup", IL8N.IL8NHelper._getstring(category, "S165", "ENDPOINT BACKUP"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("EndpointBackup", IL8N.IL8NHelper._getstring(category, "S165", "ENDPOINT BACKUP"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
                 currentOSSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("LoggingAndMonitoring", IL8N.IL8NHelper._getstring(category, "S168", "LOGGING AND MONITORING"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("LoggingAndMonitoring", IL8N.IL8NHelper._getstring(category, "S168", "LOGGING AND MONITORING"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
                 currentOSSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ClockSynchronisation", IL8N.IL8NHelper._getstring(category, "S171", "CLOCK SYNCHRONISATION"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ClockSynchronisation", IL8N.IL8NHelper._getstring(category, "S171", "CLOCK SYNCHRONISATION"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
                 currentOSSubPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("TechnicalVulnerabilityManagement", IL8N.IL8NHelper._getstring(category, "S174", "TECHNICAL VULNERABILITY MANAGEMENT"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("TechnicalVulnerabilityManagement", IL8N.IL8NHelper._getstring(category, "S174", "TECHNICAL VULNERABILITY MANAGEMENT"), currentPageNumber + "." + currentOSSubPageNumber + " - ", doc, 1);
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("CommunicationSecurity", IL8N.IL8NHelper._getstring(category, "S176", "COMMUNICATION SECURITY"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("CommunicationSecurity", IL8N.IL8NHelper._getstring(category, "S176", "COMMUNICATION SECURITY"), currentPageNumber + " - ", doc);
 
                 int currentCSSubPageNumber = 1;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("NetworkControls", IL8N.IL8NHelper._getstring(category, "S177", "NETWORK CONTROLS"), currentPageNumber + "." + currentCSSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("NetworkControls", IL8N.IL8NHelper._getstring(category, "S177", "NETWORK CONTROLS"), currentPageNumber + "." + currentCSSubPageNumber + " - ", doc, 1);
                 currentCSSubPageNumber++;
                 if (!isWorkGroup)
                 {
-                    Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SegregationInNetworks", IL8N.IL8NHelper._getstring(category, "S181", "SEGREGATION IN NETWORKS"), currentPageNumber + "." + currentCSSubPageNumber + " - ", doc, 1);
+                    global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SegregationInNetworks", IL8N.IL8NHelper._getstring(category, "S181", "SEGREGATION IN NETWORKS"), currentPageNumber + "." + currentCSSubPageNumber + " - ", doc, 1);
                 }
                 currentPageNumber++;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SystemAcquisition", IL8N.IL8NHelper._getstring(category, "S184", "SYSTEM ACQUISITION"), currentPageNumber + " - ", doc);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("SystemAcquisition", IL8N.IL8NHelper._getstring(category, "S184", "SYSTEM ACQUISITION"), currentPageNumber + " - ", doc);
 
                 int currentSPSubPageNumber = 1;
-                Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ExternalApplicationSecurity", IL8N.IL8NHelper._getstring(category, "S185", "EXTERNAL APPLICATION SECURITY"), currentPageNumber + "." + currentSPSubPageNumber + " - ", doc, 1);
+                global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddHyperlinkToBookmark("ExternalApplicationSecurity", IL8N.IL8NHelper._getstring(category, "S185", "EXTERNAL APPLICATION SECURITY"), currentPageNumber + "." + currentSPSubPageNumber + " - ", doc, 1);
             }
 
-            Util.OfficeWordAPIUtil.AddPageBreak(doc);
+            global::NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddPageBreak(doc);
         }
 
         public static NetworkAssessment.Survey.Model.Topic GetSurveyCategoryTopic(string surveyName, String categoryId, String topicId, List<NetworkAssessment.Survey.Model.Survey> surveys)

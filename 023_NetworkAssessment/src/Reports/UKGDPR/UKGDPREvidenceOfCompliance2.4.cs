@@ -12,6 +12,7 @@ using NetworkAssessment.Util;
 using System.Collections.Generic;
 using System.Linq;
 
+using static NetworkAssessment.Issue;
 namespace NetworkAssessment.Reports.UKGDPR
 {
     public partial class UKGDPREvidenceOfCompliance2

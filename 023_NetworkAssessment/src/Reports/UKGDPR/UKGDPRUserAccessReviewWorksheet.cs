@@ -9,7 +9,7 @@ namespace NetworkAssessment.Reports.UKGDPR {
 
             data.ShowSectionNumbers = true;
 
-            Util.SurveyResults.GenerateSurveyResultsExcelInformTables(reportStyle, ms, data, true);
+            global::NetworkAssessment.Reports.Util.SurveyResults.GenerateSurveyResultsExcelInformTables(reportStyle, ms, data, true);
 
             return ms.ToArray();
         }

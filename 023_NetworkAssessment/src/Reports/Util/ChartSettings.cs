@@ -15,9 +15,9 @@ namespace NetworkAssessment.Reports.Util
         {
             colorAlphaValue = 204;
         }
-        public ChartSettings(int newAlphaValue)
+        public ChartSettings(int alpha)
         {
-            colorAlphaValue = newAlphaValue;
+            colorAlphaValue = alpha;
         }
         public static int GetAlphaValue(int transparencyPercent)
         {

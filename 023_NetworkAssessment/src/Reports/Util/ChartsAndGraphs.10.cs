@@ -11,6 +11,15 @@ namespace NetworkAssessment.Reports.Util
     public partial class ChartsAndGraphs
     {
         /// <summary>
+        /// The colour of a hex string ("BD3231" or "#BD3231"), opaque; the charts apply the settings' transparency
+        /// where they draw (3D bars and slices).
+        /// </summary>
+        public static Color GetSystemDrawingColorFromHexAndChartSettings(string hex, ChartSettings chartSettings)
+        {
+            return ColorTranslator.FromHtml(hex.StartsWith("#") ? hex : "#" + hex);
+        }
+
+        /// <summary>
         /// This draws a single-series horizontal bar chart of issue counts per name, in the
         /// high-versus-low-risk blue. vals1 must not be empty.
         /// </summary>

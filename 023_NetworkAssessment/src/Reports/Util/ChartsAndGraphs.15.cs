@@ -451,7 +451,7 @@ namespace NetworkAssessment.Reports.Util
             return GetParagraphFromImage(bmp, bmp.Width, bmp.Height, horizontalAlignmentType);
         }
 
-        public static Word.Paragraph GetParagraphFromImageScale(System.Drawing.Image bmp, int width, int height, Word.HorizontalAlignmentType horizontalAlignmentType)
+        public static Word.Paragraph GetParagraphFromImageScale(System.Drawing.Image bmp, int width, int height, Word.HorizontalAlignmentType horizontalAlignmentType = Word.HorizontalAlignmentType.Center)
         {
             Drawing::Picture picture = new Drawing::Picture();
 
@@ -541,7 +541,7 @@ namespace NetworkAssessment.Reports.Util
         /// <summary>
         /// Converts an image stream into a Paragraph to be inputted into the word.docx file
         /// </summary>
-        public static Word.Paragraph GetParagraphFromImageStreamScale(MemoryStream memoryStream, int width, int height, Word.HorizontalAlignmentType horizontalAlignmentType)
+        public static Word.Paragraph GetParagraphFromImageStreamScale(MemoryStream memoryStream, int width, int height, Word.HorizontalAlignmentType horizontalAlignmentType = Word.HorizontalAlignmentType.Center)
         {
             Drawing.Picture picture = new Drawing.Picture();
 

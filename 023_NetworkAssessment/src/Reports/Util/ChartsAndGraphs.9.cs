@@ -241,6 +241,35 @@ namespace NetworkAssessment.Reports.Util
         /// <param name="items"></param>
         /// <param name="doc"></param>
         /// <param name="tabelTitle"></param>
+        /// <summary>
+        /// The legend of a pie chart as a table: a title row, then one row per item with its count and its share
+        /// of the total, and a total row.
+        /// </summary>
+        public static void PieChartLegendTable(Dictionary<string, int> items, WordDocument doc, string tabelTitle, bool is3D, ChartSettings chartSettings)
+        {
+            int totalSum = TotalSum(items);
+            var table = OfficeWordAPIUtil.BasicTable();
+            var header = new Row();
+            header.Add(OfficeWordAPIUtil.CreateCell(tabelTitle, HorizontalAlignmentType.Left, true, false, false, 60));
+            header.Add(OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(APIcategory, "S2", "Total"), HorizontalAlignmentType.Right, true, false, false, 20));
+            header.Add(OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(APIcategory, "S3", "Percent"), HorizontalAlignmentType.Right, true, false, false, 20));
+            OfficeWordAPIUtil.AddHeaderRowToTableFirstCellNotShaded(table, header, 0);
+            foreach (var item in items)
+            {
+                var row = new Row();
+                row.Add(OfficeWordAPIUtil.CreateCell(item.Key, HorizontalAlignmentType.Left, false, false, false, 60));
+                row.Add(OfficeWordAPIUtil.CreateCell(item.Value.ToString(), HorizontalAlignmentType.Right, false, false, false, 20));
+                row.Add(OfficeWordAPIUtil.CreateCell(totalSum == 0 ? "0%" : Math.Round(100.0 * item.Value / totalSum) + "%", HorizontalAlignmentType.Right, false, false, false, 20));
+                OfficeWordAPIUtil.AddRowToTableNoShading(table, row);
+            }
+            var totalRow = new Row();
+            totalRow.Add(OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(APIcategory, "S2", "Total"), HorizontalAlignmentType.Left, true, false, false, 60));
+            totalRow.Add(OfficeWordAPIUtil.CreateCell(totalSum.ToString(), HorizontalAlignmentType.Right, true, false, false, 20));
+            totalRow.Add(OfficeWordAPIUtil.CreateCell("100%", HorizontalAlignmentType.Right, true, false, false, 20));
+            OfficeWordAPIUtil.AddRowToTableNoShading(table, totalRow);
+            doc.Body.Add(table);
+        }
+
         public static void PieChartLegendTableTopSix(Bitmap summaryChart, Dictionary<string, int> items,
             WordDocument doc, string tabelTitle, bool is3D, ChartSettings chartSettings)
         {

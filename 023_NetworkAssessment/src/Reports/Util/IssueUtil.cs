@@ -10,7 +10,7 @@ using NetworkAssessment.Survey.Util;
 
 namespace NetworkAssessment.Reports.Util
 {
-    public class IssueUtil
+    public static class IssueUtil
     {
         /// <summary>
         /// Result key 1 means there is no baseline and 2 means there is one. When the new list is
@@ -582,7 +582,7 @@ namespace NetworkAssessment.Reports.Util
         /// value with the same first and third parts that shares at least one comma-separated entry
         /// in the middle part. Any other value needs an exact match.
         /// </summary>
-        public static bool ContainsIssueDetailNewLogic(List<string> oldDetails, string _sValue)
+        public static bool ContainsIssueDetailNewLogic(this List<string> oldDetails, string _sValue)
         {
             bool bContains = false;
 

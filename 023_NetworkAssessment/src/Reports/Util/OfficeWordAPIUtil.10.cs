@@ -1,6 +1,7 @@
 using Independentsoft.Office;
 using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Presentation.Drawing;
+using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.HeaderFooter;
 using Independentsoft.Office.Word.Sections;
@@ -544,7 +545,7 @@ namespace NetworkAssessment.Reports.Util
         /// <param name="ypos"></param>
         /// <param name="addToXpos"></param>
         /// <param name="addToYpos"></param>
-        public static void ConvertLetterToA4Values(IReportStyle reportStyle, ref int pxWidth, ref int pxHeight, ref int xpos, ref int ypos, int addToXpos, int addToYpos)
+        public static void ConvertLetterToA4Values(IReportStyle reportStyle, ref int pxWidth, ref int pxHeight, ref int xpos, ref int ypos, int addToXpos = 0, int addToYpos = 0)
         {
             // Only A4 is changed, and the offsets are added only in that case; Letter values pass
             // through untouched. The width and height scale independently of each other, so the
@@ -702,6 +703,12 @@ namespace NetworkAssessment.Reports.Util
                 }
             }
         }
+
+        // Page sizes in the unit InchesToPoints returns (twentieths of a point).
+        public const int letterPageWidthPts = 12240;
+        public const int letterPageHeightPts = 15840;
+        public const int A4PageWidthPts = 11906;
+        public const int A4PageHeightPts = 16838;
 
         public static int InchesToPoints(float inches)
         {

@@ -283,7 +283,7 @@ namespace NetworkAssessment.Reports.Util
         /// The background goes through SetColor, but the text colour string goes straight to
         /// ColorCellText.
         /// </summary>
-        public static void SetCellShade(Independentsoft.Office.Word.Tables.Cell cell, string colorString, string textString)
+        public static void SetCellShade(Independentsoft.Office.Word.Tables.Cell cell, string colorString, string textString = null)
         {
             var color = SetColor(colorString);
 
@@ -293,7 +293,7 @@ namespace NetworkAssessment.Reports.Util
             cell.Shading = shading;
 
 
-            ColorCellText(cell, textString);
+            if (textString != null) ColorCellText(cell, textString);
         }
 
 

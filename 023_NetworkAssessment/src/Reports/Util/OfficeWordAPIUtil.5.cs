@@ -793,6 +793,24 @@ namespace NetworkAssessment.Reports.Util
             return para;
         }
 
+        /// <summary>
+        /// A paragraph in the paragraph style textStyleName (none when empty). A plaintext paragraph holds the text
+        /// as a bare run, without the bold/italic/underline run formatting.
+        /// </summary>
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType, bool plaintext, bool bold, bool italic, string textStyleName, bool underline = false)
+        {
+            Paragraph para = plaintext ? new Paragraph() : CreateParagraph(text, horizontalAlignmentType, bold, italic, underline);
+            if (plaintext) para.Add(new Run(text));
+            para.HorizontalTextAlignment = horizontalAlignmentType;
+            if (!string.IsNullOrEmpty(textStyleName)) para.StyleName = textStyleName;
+            return para;
+        }
+
+        public static void AddParagraph(WordDocument doc, string text, bool plaintext)
+        {
+            doc.Body.Add(CreateParagraph(text, HorizontalAlignmentType.Left, plaintext, false, false, textStyleName: null));
+        }
+
         public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, Color textColor)
         {
             Run run = CreateRun(text, bold, italic, underline);

@@ -46,7 +46,7 @@ namespace NetworkAssessment.Reports.Util
         /// The text is split only on `Environment.NewLine`, so a lone "\n" stays inside a line.
         /// Each line becomes its own paragraph, and empty text still adds one empty paragraph.
         /// </summary>
-        public static void AddParagraphPreserveNewlines(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline)
+        public static void AddParagraphPreserveNewlines(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold = false, bool italic = false, bool underline = false)
         {
             string[] lines = text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
             foreach(string line in lines)
@@ -138,7 +138,7 @@ namespace NetworkAssessment.Reports.Util
             doc.Body.Add(pg);
         }
 
-        public static void AddParagraphRed(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline)
+        public static void AddParagraphRed(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType = Independentsoft.Office.Word.HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false)
         {
             Independentsoft.Office.Word.Paragraph pg = CreateParagraph(text, horizontalAlignmentType, bold, italic, underline);
             ChangeParagraphTextColor(pg, new RunContentColor(SetColor("red")));
@@ -542,7 +542,7 @@ namespace NetworkAssessment.Reports.Util
             return text;
         }
 
-        public static void AddRun(Independentsoft.Office.Word.Paragraph paragraph, string text, bool bold, bool italic, bool underline)
+        public static void AddRun(Independentsoft.Office.Word.Paragraph paragraph, string text, bool bold = false, bool italic = false, bool underline = false)
         {
             Run run = CreateRun(text, bold, italic, underline);
             paragraph.Add(run);

@@ -2,6 +2,7 @@
 using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
+using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Util;
@@ -921,7 +922,7 @@ namespace NetworkAssessment.Reports.Util
         }
 
         public static TextParagraph GetTextParagraph(string text, TextAlignmentType textAlignmentType,
-            int fontSize, bool isBold, bool isItalics, bool isUnderline, string colorString)
+            int fontSize, bool isBold, bool isItalics, bool isUnderline, string colorString = "")
         {
             TextRun textRun = GetTextRun(text, fontSize, isBold, isItalics, isUnderline, colorString);
             TextParagraph paragraph = new TextParagraph();

@@ -504,8 +504,8 @@ namespace NetworkAssessment.Reports.Util
         /// run first. When a colour is given, the text goes into a separate coloured run, so the
         /// bold, italic and underline flags apply only to the empty base paragraph.
         /// </summary>
-        public static void AddListParagraph(WordDocument document, string text, int paragraphLevel,
-            bool bold, string color, bool italic = false, bool underline = false, bool strikeOut = false)
+        public static void AddListParagraph(WordDocument document, string text, int paragraphLevel = 0,
+            bool bold = false, string color = null, bool italic = false, bool underline = false, bool strikeOut = false)
         {
             NumberingReference numberingReference1 = new NumberingReference();
             numberingReference1.NumberingLevelID = paragraphLevel;
@@ -532,7 +532,7 @@ namespace NetworkAssessment.Reports.Util
         /// paragraph's own text colour.
         /// </summary>
         public static void AddListParagraph(WordDocument document, Independentsoft.Office.Word.Paragraph paragraph,
-            int paragraphLevel, string color)
+            int paragraphLevel = 0, string color = null)
         {
             NumberingReference numberingReference1 = new NumberingReference();
             numberingReference1.NumberingLevelID = paragraphLevel;

@@ -82,9 +82,11 @@ namespace NetworkAssessment.Reports.Util
     /// Returns a paragraph holding a complete PAGEREF field for the bookmark; the separator is
     /// followed directly by the end marker, so the field has no cached result.
     /// </summary>
-    public Paragraph GetPageNumPara(string bookMarkId, bool bold = false, bool italic = false)
+    public Paragraph GetPageNumPara(string bookMarkId, bool bold = false, bool italic = false, bool appendRightTag = false)
     {
       var startComplexFieldPara = new Paragraph();
+      // appendRightTag puts a tab before the number so it stands at the paragraph's right tab stop.
+      if (appendRightTag) { var tabRun = new Independentsoft.Office.Word.Run(); tabRun.Add(new Independentsoft.Office.Word.Tab()); startComplexFieldPara.Add(tabRun); }
       startComplexFieldPara.Add(StartComplexFieldRun);
       var pageField = new PageReference();
       pageField.Value = bookMarkId;

@@ -158,8 +158,9 @@ namespace NetworkAssessment.Reports.Util
         /// cell's existing shading in place in the first two layouts. overrideRowCount lets the
         /// caller choose the stripe parity instead of the table's current row count.
         /// </summary>
-        public static Row AddRowToTableReportModernization(Table table, Row row, int numUnused, string reportModernizationTableType, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool keepBackgroundColor = false, int overrideRowCount = -1, string revisionId = "")
+        public static Row AddRowToTableReportModernization(Table table, Row row, int numUnused = 1, string reportModernizationTableType = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool keepBackgroundColor = false, int overrideRowCount = -1, string revisionId = "")
         {
+            reportModernizationTableType ??= OfficeWordAPIUtil.ReportModernizationTableType;
             // The revision ID is set before the layout check, so it applies to both the modern and
             // the classic path.
             if (!String.IsNullOrEmpty(revisionId))

@@ -270,9 +270,10 @@ namespace NetworkAssessment.Reports.Util
         /// table. Theme colours depend on the table type unless an override colour is given.
         /// </summary>
         public static Independentsoft.Office.Word.Tables.Row AddHeaderRowToTableReportModernization(Independentsoft.Office.Word.Tables.Table table,
-    Independentsoft.Office.Word.Tables.Row row, int num,
-    string reportModernizationTableType, bool ToUpper, bool IsBold,Color overrideHeaderShadingColor = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool addAllCellBorders = false)
+    Independentsoft.Office.Word.Tables.Row row, int num = 0,
+    string reportModernizationTableType = null, bool ToUpper = true, bool IsBold = false,Color overrideHeaderShadingColor = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool addAllCellBorders = false)
         {
+            reportModernizationTableType ??= OfficeWordAPIUtil.ReportModernizationTableType;
             // Write booleans to variables to avoid repeated global API lookups
             bool isModern = OfficeWordAPIUtil.ReportModernizationEnabled;
             if (isModern)
@@ -534,12 +535,34 @@ namespace NetworkAssessment.Reports.Util
         }
 
         /// <summary>
+        /// A bold header row in the table style tableData; with isColumnHeaderMerged the header cells are joined
+        /// into one cell spanning every column.
+        /// </summary>
+        public static Independentsoft.Office.Word.Tables.Row CreateHeaderRowReportModernization(Independentsoft.Office.Word.Paragraph[] contents,
+    int[] pctWidth, string alignment, Independentsoft.Office.Word.Tables.Table table, bool isColumnHeaderMerged, string tableData)
+        {
+            Independentsoft.Office.Word.Tables.Row row = CreateHeaderRowReportModernization(contents, pctWidth, alignment, table, reportModernizationTableType: tableData);
+            if (isColumnHeaderMerged && row.Cells.Count > 1)
+            {
+                Independentsoft.Office.Word.Tables.Cell first = row.Cells[0];
+                for (int i = row.Cells.Count - 1; i > 0; i--)
+                {
+                    foreach (var element in row.Cells[i].Content) first.Add(element);
+                    row.Cells.RemoveAt(i);
+                }
+                first.GridSpan = pctWidth.Length;
+            }
+            return row;
+        }
+
+        /// <summary>
         /// Builds and styles a header row in modern mode. In legacy mode it only passes contents,
         /// widths, alignment and table on.
         /// </summary>
         public static Independentsoft.Office.Word.Tables.Row CreateHeaderRowReportModernization(Independentsoft.Office.Word.Paragraph[] contents,
-    int[] pctWidth, string alignment, Independentsoft.Office.Word.Tables.Table table, bool ToUpper, bool IsBold, string reportModernizationTableType, Color overrideHeaderShadingColor = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool addAllCellBorders = false)
+    int[] pctWidth, string alignment, Independentsoft.Office.Word.Tables.Table table, bool ToUpper = true, bool IsBold = false, string reportModernizationTableType = null, Color overrideHeaderShadingColor = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool addAllCellBorders = false)
         {
+            reportModernizationTableType ??= OfficeWordAPIUtil.ReportModernizationTableType;
             // Write booleans to variables to avoid repeated global API lookups
             bool isModern = OfficeWordAPIUtil.ReportModernizationEnabled;
             if (isModern)

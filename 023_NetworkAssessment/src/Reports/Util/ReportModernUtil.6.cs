@@ -238,7 +238,7 @@ namespace NetworkAssessment.Reports.Util
                 // and a fixed "100%". It is drawn unbolded on the gray background, with the header
                 // repeat flag set.
                 AddHeaderRowToTableReportModernization(gray2MS, grayheader2ms, 0, reportModernizationTableType,
-                    repeatHeader: true, boldHeader: false, graybcbcbc);
+                    IsBold: false, overrideHeaderShadingColor: graybcbcbc);
 
                 OfficeWordAPIUtil.TableTextSize(gray2MS);
                 doc.Body.Add(gray2MS);

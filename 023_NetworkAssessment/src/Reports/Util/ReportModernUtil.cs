@@ -428,7 +428,7 @@ namespace NetworkAssessment.Reports.Util
         /// null or empty type falls into the first branch. Any type not matched leaves a borderless
         /// table with no margins, width or layout set.
         /// </summary>
-        public static Table BasicTableReportModernization(string reportModernizationTableType,
+        public static Table BasicTableReportModernization(string reportModernizationTableType = null,
             int overrideTopMargin = -1, int overrideBottomMargin = -1)
         {
             // When the modern look is off, the type and overrides are ignored and the older basic

@@ -45,7 +45,7 @@ namespace NetworkAssessment.Reports.Util
 
 
 			byte[] bytes = OfficeWordAPIUtil.BmpToBytes(image);
-			var pic3 = NetworkAssessment.Reports.Util.Graphics.GetPicture(bytes, width, height);
+			var pic3 = global::NetworkAssessment.Graphics.GetPicture(bytes, width, height);
 			OfficeWordAPIUtil.AddDrawingObject(doc, pic3);
 		}
 

@@ -487,7 +487,7 @@ namespace NetworkAssessment.Reports.Util {
                                         // except in Select columns, which keep their text so the
                                         // choices still show.
                                         if (!populateResponse) {
-                                            if (topic.Table.Columns[i].ColumnStyle != Survey.Model.InformTableColumn.ColumnType.Select)
+                                            if (topic.Table.Columns[i].ColumnStyle != SurveyHelper.ColumnStyle.MultipleChoice)
                                                 val = " ";
                                         }
                                         ws[iAlphaChar + rowIdx.ToString()] = new Independentsoft.Office.Spreadsheet.Cell(val);

@@ -13,7 +13,7 @@ using NetworkAssessment.style;
 using NetworkAssessment.style.CMC.ReportBackground;
 using NetworkAssessment.Util;
 using NetworkDetectiveHelper;
-using NetworkDetectiveHelper.CvssFilters;
+using static NetworkDetectiveHelper.CvssFilters;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -192,7 +192,7 @@ namespace NetworkAssessment.Reports.VulScan
                 width = 566 * 3;
             }
 
-            using (Bitmap bitmap = NetworkAssessment.Reports.VulScan.Graphics.CreateRedGreenBarVulScanExecutiveSummaryReport(width, TOP_VULNERABILITY_FINDINGS_ISSUE_STRING_FONTSIZE_DOWNSIZED, vars.VulnerablePercent))
+            using (Bitmap bitmap = global::NetworkAssessment.Graphics.CreateRedGreenBarVulScanExecutiveSummaryReport(width, TOP_VULNERABILITY_FINDINGS_ISSUE_STRING_FONTSIZE_DOWNSIZED, vars.VulnerablePercent))
             {
                 Run chartImageRun = OfficeApiUtil.GetRunFromImage(bitmap, width / 3, 7, HorizontalAlignmentType.Center, ImageFormat.Png);
                 Paragraph p = new Paragraph();

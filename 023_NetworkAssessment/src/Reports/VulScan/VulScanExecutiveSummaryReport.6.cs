@@ -6,6 +6,7 @@ using NetworkAssessment.Reports.VulScan;
 using Newtonsoft.Json.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using Color = System.Drawing.Color;
 
 namespace NetworkAssessment.Reports.VulScan
 {

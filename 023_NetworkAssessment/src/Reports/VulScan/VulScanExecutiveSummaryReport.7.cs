@@ -186,7 +186,7 @@ namespace NetworkAssessment.Reports.VulScan
 
         private static void DetailedVulnerabilityCoverageFirstPageMediumSeverityVulnerabilitiesIntExtAgentsBars(ref WordDocument doc, VulScanExecutiveSummaryReportVariables vars)
         {
-            using (Bitmap bmp = NetworkAssessment.Reports.Graphics.CreateIntExtAgentsBars(vars.InternalMedium, vars.ExternalMedium, vars.AgentsMedium, 1716, TOP_VULNERABILITY_FINDINGS_ISSUE_STRING_FONTSIZE_DOWNSIZED))
+            using (Bitmap bmp = global::NetworkAssessment.Graphics.CreateIntExtAgentsBars(vars.InternalMedium, vars.ExternalMedium, vars.AgentsMedium, 1716, TOP_VULNERABILITY_FINDINGS_ISSUE_STRING_FONTSIZE_DOWNSIZED))
             {
                 Run bmpRun = OfficeApiUtil.GetRunFromImage(bmp, Convert.ToInt32(572), Convert.ToInt32(7), HorizontalAlignmentType.Left, System.Drawing.Imaging.ImageFormat.Png);
 
@@ -374,7 +374,7 @@ namespace NetworkAssessment.Reports.VulScan
 
         private static void DetailedVulnerabilityCoverageFirstPageLowSeverityVulnerabilitiesIntExtAgentsBars(ref WordDocument doc, VulScanExecutiveSummaryReportVariables vars)
         {
-            using (Bitmap bmp = NetworkAssessment.Reports.Graphics.CreateIntExtAgentsBars(vars.InternalLow, vars.ExternalLow, vars.AgentsLow, 1716, TOP_VULNERABILITY_FINDINGS_ISSUE_STRING_FONTSIZE_DOWNSIZED))
+            using (Bitmap bmp = global::NetworkAssessment.Graphics.CreateIntExtAgentsBars(vars.InternalLow, vars.ExternalLow, vars.AgentsLow, 1716, TOP_VULNERABILITY_FINDINGS_ISSUE_STRING_FONTSIZE_DOWNSIZED))
             {
                 Run bmpRun = OfficeApiUtil.GetRunFromImage(bmp, Convert.ToInt32(572), Convert.ToInt32(7), HorizontalAlignmentType.Left, System.Drawing.Imaging.ImageFormat.Png);
 

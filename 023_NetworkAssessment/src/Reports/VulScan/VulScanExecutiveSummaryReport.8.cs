@@ -7,6 +7,7 @@ using NetworkAssessment.style;
 using System.Collections.Generic;
 using System.Drawing;
 using Color = System.Drawing.Color;
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.VulScan
 {
     public partial class VulScanExecutiveSummaryReport

@@ -108,7 +108,7 @@ namespace NetworkAssessment.SQLite.Data
         /// entries and T trustees returns F×T rows, so each folder entry is added T times and each
         /// trustee F times.
         /// </summary>
-        public List<Share> GetShares(int? filterByComputerId)
+        public List<Share> GetShares(int? filterByComputerId = null)
         {
             var rValue = new Dictionary<int, Share>();
             var query = "select sh.id as id, sh.computerId as computerId, sh.name as name, sh.type as type, sh.path as path, sfs.identity, sfs.type, sfs.rights, st.name, st.accessMask, st.aceType from shares sh left join sharesFolderSecurity sfs on sh.id = sfs.shareId left join sharesTrustees st on sh.id = st.shareId ";

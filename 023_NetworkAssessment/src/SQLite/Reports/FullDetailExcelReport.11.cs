@@ -1,5 +1,4 @@
 using MindFusion.Diagramming;
-using MindFusion.Diagramming.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;

@@ -348,7 +348,7 @@ namespace NetworkAssessment.SQLite.Reports {
         /// </summary>
         public static CellFormat BuildCellFormat(Color foregroundColor,
             Color backgroundColor, bool bold,
-            VerticalAlignment verticalAlignment, HorizontalAlignment horizontalAlignment, string fontName, bool italic) {
+            VerticalAlignment verticalAlignment, HorizontalAlignment horizontalAlignment, string fontName, bool isItalic) {
             var pf = new PatternFill();
             pf.Type = PatternType.Solid;
             pf.ForegroundColor = new ForegroundColor();
@@ -360,7 +360,7 @@ namespace NetworkAssessment.SQLite.Reports {
             font.Color.Color = foregroundColor;
             font.Bold = bold;
             font.Name = fontName;
-            font.Italic = italic;
+            font.Italic = isItalic;
             var format = new CellFormat();
             format.Fill = fill;
             format.Font = font;

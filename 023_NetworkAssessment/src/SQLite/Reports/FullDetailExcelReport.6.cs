@@ -140,7 +140,7 @@ namespace NetworkAssessment.SQLite.Reports
             // An "Other" key, if present, produces no sheet in this section.
             if (byDomain.ContainsKey("No Domain"))
             {
-                MacOsDatabaseServers(book, Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), byDomain["No Domain"]);
+                MacOsDatabaseServers(book, global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), byDomain["No Domain"]);
             }
         }
         public static void MacOsDatabaseServers(Workbook book, string domainName, List<macos.MacDatabase> list)
@@ -576,7 +576,7 @@ namespace NetworkAssessment.SQLite.Reports
             }
             if (shares.ContainsKey("No Domain"))
             {
-                NetworkShares(book, Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), shares["No Domain"]);
+                NetworkShares(book, global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), shares["No Domain"]);
             }
         }
         public static void NetworkShares(Workbook book, string domainName, List<SQLite.Data.SqlComputer> list)
@@ -648,7 +648,7 @@ namespace NetworkAssessment.SQLite.Reports
             }
             if (shares.ContainsKey("No Domain"))
             {
-                MacOsShares(book, Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), shares["No Domain"]);
+                MacOsShares(book, global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), shares["No Domain"]);
             }
         }
         public static void MacOsShares(Workbook book, string domainName, Dictionary<string,List<string>> list)
@@ -706,7 +706,7 @@ namespace NetworkAssessment.SQLite.Reports
                     //linux and weird, we don't store the information in an easy way, so we need to do multiple domain iterations
                     foreach (SQLite.Data.SqlDomain d in data.domains)
                     {
-                        Dictionary<String, Reports.Application> l = data.GetLinuxOsMajorAppsForDomain(d.id);
+                        Dictionary<String, global::NetworkAssessment.Application> l = data.GetLinuxOsMajorAppsForDomain(d.id);
                         if (l.Count > 0)
                         {
                             //output server list
@@ -714,10 +714,10 @@ namespace NetworkAssessment.SQLite.Reports
                         }
                     }
 
-                    Dictionary<String, Reports.Application> linux = data.GetLinuxOsMajorAppsForDomain(-1);
+                    Dictionary<String, global::NetworkAssessment.Application> linux = data.GetLinuxOsMajorAppsForDomain(-1);
                     if (linux.Count > 0)
                     {
-                        MajorApplicationsForOS(book, Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), linux, "Linux");
+                        MajorApplicationsForOS(book, global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), linux, "Linux");
                     }
                 }
                 // The Windows and Mac OS passes always run, so the sheet order is Linux, then
@@ -725,31 +725,31 @@ namespace NetworkAssessment.SQLite.Reports
                 foreach (SQLite.Data.SqlDomain d in data.domains)
                 {
                     //swindows only works the opposite way
-                    Dictionary<String, Reports.Application> l = data.GetWindowsMajorAppsForDomainAllComputers(d.id);
+                    Dictionary<String, global::NetworkAssessment.Application> l = data.GetWindowsMajorAppsForDomainAllComputers(d.id);
                     if (l.Count > 0)
                     {
                         //output server list
                         MajorApplicationsForOS(book, d.name.ToUpper(), l, "Windows");
                     }
                 }
-                Dictionary<String, Reports.Application> windows = data.GetWindowsMajorAppsForDomainAllComputers(-1);
+                Dictionary<String, global::NetworkAssessment.Application> windows = data.GetWindowsMajorAppsForDomainAllComputers(-1);
                 if (windows.Count > 0)
                 {
-                    MajorApplicationsForOS(book, Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), windows, "Windows");
+                    MajorApplicationsForOS(book, global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), windows, "Windows");
                 }
                 foreach (SQLite.Data.SqlDomain d in data.domains)
                 {
-                    Dictionary<String, Reports.Application> l = data.GetMacOsMajorAppsForDomainAllComputers(d.id);
+                    Dictionary<String, global::NetworkAssessment.Application> l = data.GetMacOsMajorAppsForDomainAllComputers(d.id);
                     if (l.Count > 0)
                     {
                         //output server list
                         MajorApplicationsForOS(book, d.name.ToUpper(), l, "Mac OS");
                     }
                 }
-                Dictionary<String, Reports.Application> macos = data.GetMacOsMajorAppsForDomainAllComputers(-1);
+                Dictionary<String, global::NetworkAssessment.Application> macos = data.GetMacOsMajorAppsForDomainAllComputers(-1);
                 if (macos.Count > 0)
                 {
-                    MajorApplicationsForOS(book, Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), macos, "Mac OS");
+                    MajorApplicationsForOS(book, global::NetworkAssessment.Reports.NetworkAssessmentReports.NetworkLargeFullDetail2.GetOtherOrNoDomainString(GetRenameNoDomainToOther(reportType)), macos, "Mac OS");
                 }
             }
             catch (Exception exc)

@@ -36,6 +36,13 @@ namespace NetworkAssessment.SQLite.Reports
         public static bool _createTables;
         public static bool _onlySummary;
         public static DateTime _runDate;
+        // Sheet colours, as in the other detail workbooks (ExchangeDetailExcelReport).
+        public static Color alternateRowColor = Color.FromArgb(255, 255, 220);
+        public static Color headerRowColor = Color.FromArgb(217, 217, 217);
+        public static Color fadedColor = Color.FromArgb(153, 153, 153);
+        public static Color headerVulnColor = Color.FromArgb(161, 182, 205);
+        public static Color dotGrayColor = Color.FromArgb(192, 192, 192);
+        static string driveCategory = "Asset Detail";
         /// <summary>
         /// These static fields are shared by all reports built in the process. Two reports built at
         /// the same time would read and write the same instances.

@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using Color = System.Drawing.Color;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Security.Reports
 {
     /// <summary>

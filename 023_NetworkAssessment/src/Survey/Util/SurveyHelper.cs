@@ -55,6 +55,9 @@ namespace NetworkAssessment.Survey.Util
             FullEdit,
         }
 
+        /// <summary>Localisation category of the worksheet template strings.</summary>
+        public const string SurveyTemplateResx = "Survey Template";
+
         public enum ColumnStyle
         {
             ReadOnly,

@@ -1236,7 +1236,7 @@ namespace NetworkAssessment.Util.Issues
         /// <param name="percentageOfNetwork"></param>
         /// <param name="returnFormatMode">0 = (domain)\(displayname), 1 = (domain) / (displayname), other = (displayname)</param>
         /// <returns></returns>
-        public static List<string> TooManyDomainAdmins(AssessmentData data, int countOfAdmins, int percentageOfNetwork, int returnFormatMode)
+        public static List<string> TooManyDomainAdmins(AssessmentData data, int countOfAdmins, int percentageOfNetwork, int returnFormatMode = 0)
         {
             List<string> result = new List<string>();
             int numberOfDomainAdmins = 0;

@@ -74,4 +74,28 @@ namespace Independentsoft.Office.Presentation.Drawing
 
         public Independentsoft.Office.Drawing.Tables.Table GraphicObject { get; set; }
     }
+
+    /// <summary>A picture on a slide (p:pic); the slide writes it like any DrawingML picture.</summary>
+    public class Picture : Independentsoft.Office.Drawing.Picture
+    {
+        public Picture()
+        {
+        }
+
+        public Picture(string fileName, byte[] imageData) : base(fileName, imageData)
+        {
+        }
+    }
+
+    /// <summary>Position and size of a slide's graphic frame (p:xfrm).</summary>
+    public class Transform2D : Independentsoft.Office.Drawing.Transform2D
+    {
+        public Transform2D()
+        {
+        }
+
+        public Transform2D(Offset offset, Extents extents) : base(offset, extents)
+        {
+        }
+    }
 }

@@ -14,6 +14,7 @@ using System.Linq;
 using NetworkAssessment.Survey.Util;
 using Independentsoft.Office.Odf;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.CMMC.Util
 {
     public partial class CMMCEoCHelperNA

@@ -26,7 +26,7 @@ namespace NetworkAssessment.Reports.CMMC.Util
             List<IssueDetail> networkIssues,
             List<IssueDetail> securityIssues,
             string[] savedServices,
-            List<IssueDetail> oldIssueList,
+            List<IssueDetail> oldIssueList = null,
             bool planned = false,
             bool forCmmcSnapshotReport = false)
         {
@@ -128,7 +128,7 @@ namespace NetworkAssessment.Reports.CMMC.Util
             Openvas.OpenVasBuilder openVasScan,
             List<IssueDetail> networkIssues,
             List<IssueDetail> securityIssues,
-            List<IssueDetail> oldIssueList,
+            List<IssueDetail> oldIssueList = null,
             bool planned = false,
             bool forCmmcSnapshotReport = false)
         {
@@ -224,7 +224,7 @@ namespace NetworkAssessment.Reports.CMMC.Util
             Openvas.OpenVasBuilder openVasScan,
             List<IssueDetail> networkIssues,
             List<IssueDetail> securityIssues,
-            List<IssueDetail> oldIssueList,
+            List<IssueDetail> oldIssueList = null,
             bool planned = false,
             bool forCmmcSnapshotReport = false)
         {

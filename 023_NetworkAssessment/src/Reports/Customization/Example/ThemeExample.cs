@@ -668,8 +668,8 @@ namespace NetworkAssessment.Reports.Customization.Example
             Row row6 = new Row();
 
             Cell cell10 = new Cell();
-            Cell cell11 = new Cell();
-            Cell cell12 = new Cell();
+            cell11 = new Cell();
+            cell12 = new Cell();
             row6.Add(cell10);
             row6.Add(cell11);
             row6.Add(cell12);
@@ -1037,13 +1037,13 @@ namespace NetworkAssessment.Reports.Customization.Example
             }
             else if (chartQuality == IReportStyle.ChartQuality.Standard2D)
             {
-                System.Drawing.Bitmap standard2DDriveBarChart = ChartsAndGraphs.ClusteredGraphBigger(hostnames, gbUsed, gbFree, graphTitle2, xAxisTitle2, legendLabels, false, false, new ChartSettings(alpha: ChartSettings.GetAlphaValue(chartTransparencyPercent)));
+                System.Drawing.Bitmap standard2DDriveBarChart = ReportModernUtil.ClusteredGraphBiggerReportModernization(hostnames, gbUsed, gbFree, graphTitle2, xAxisTitle2, legendLabels, false, false, new ChartSettings(alpha: ChartSettings.GetAlphaValue(chartTransparencyPercent)));
                 doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(standard2DDriveBarChart, 640, standard2DDriveBarChart.Height / 3, HorizontalAlignmentType.Left));
                 standard2DDriveBarChart.Dispose();
             }
             else if (chartQuality == IReportStyle.ChartQuality.Transparent3D)
             {
-                System.Drawing.Bitmap standard3DDriveBarChart = ChartsAndGraphs.ClusteredGraphBigger(hostnames, gbUsed, gbFree, graphTitle2, xAxisTitle2, legendLabels, false, true, new ChartSettings(alpha: ChartSettings.GetAlphaValue(chartTransparencyPercent)));
+                System.Drawing.Bitmap standard3DDriveBarChart = ReportModernUtil.ClusteredGraphBiggerReportModernization(hostnames, gbUsed, gbFree, graphTitle2, xAxisTitle2, legendLabels, false, true, new ChartSettings(alpha: ChartSettings.GetAlphaValue(chartTransparencyPercent)));
                 doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(standard3DDriveBarChart, 640, standard3DDriveBarChart.Height / 3, HorizontalAlignmentType.Left));
                 standard3DDriveBarChart.Dispose();
             }
@@ -1387,13 +1387,13 @@ namespace NetworkAssessment.Reports.Customization.Example
             }
             else if (chartQuality == IReportStyle.ChartQuality.Standard2D)
             {
-                System.Drawing.Bitmap standard2DDriveBarChart = ChartsAndGraphs.ClusteredGraphBigger(hostnames, gbUsed, gbFree, graphTitle2, xAxisTitle2, legendLabels, false, false, new ChartSettings(alpha: ChartSettings.GetAlphaValue(chartTransparencyPercent)), extraChartSettingsReportModernization2);
+                System.Drawing.Bitmap standard2DDriveBarChart = ReportModernUtil.ClusteredGraphBiggerReportModernization(hostnames, gbUsed, gbFree, graphTitle2, xAxisTitle2, legendLabels, false, false, new ChartSettings(alpha: ChartSettings.GetAlphaValue(chartTransparencyPercent)), extraChartSettingsReportModernization2);
                 doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(standard2DDriveBarChart, 640, standard2DDriveBarChart.Height / 3, HorizontalAlignmentType.Left));
                 standard2DDriveBarChart.Dispose();
             }
             else if (chartQuality == IReportStyle.ChartQuality.Transparent3D)
             {
-                System.Drawing.Bitmap standard3DDriveBarChart = ChartsAndGraphs.ClusteredGraphBigger(hostnames, gbUsed, gbFree, graphTitle2, xAxisTitle2, legendLabels, false, true, new ChartSettings(alpha: ChartSettings.GetAlphaValue(chartTransparencyPercent)), extraChartSettingsReportModernization2);
+                System.Drawing.Bitmap standard3DDriveBarChart = ReportModernUtil.ClusteredGraphBiggerReportModernization(hostnames, gbUsed, gbFree, graphTitle2, xAxisTitle2, legendLabels, false, true, new ChartSettings(alpha: ChartSettings.GetAlphaValue(chartTransparencyPercent)), extraChartSettingsReportModernization2);
                 doc.Body.Add(ChartsAndGraphs.GetParagraphFromImageScale(standard3DDriveBarChart, 640, standard3DDriveBarChart.Height / 3, HorizontalAlignmentType.Left));
                 standard3DDriveBarChart.Dispose();
             }

@@ -20,7 +20,7 @@ namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Util
         /// ignored.
         /// </summary>
         public static List<IssueDetail> GetIssueDetails(AssessmentData data, SecurityAssessment sa, List<Survey.Model.Survey> surveys, Survey.Model.Survey issueExceptionWorksheet, OpenVasBuilder openVasScan,
-            List<IssueDetail> networkIssues, List<IssueDetail> securityIssues, List<IssueDetail> oldIssueList)
+            List<IssueDetail> networkIssues, List<IssueDetail> securityIssues, List<IssueDetail> oldIssueList = null)
         {
             List<IssueDetail> cyberInsuranceList = new List<IssueDetail>();
             List<IssueDetail> inspectedIssueList = new List<IssueDetail>();

@@ -13,6 +13,8 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util.Infographics;
 using NetworkAssessment.Reports.Util.GenericReportObjects;
 
+using static NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessment;
+using static NetworkAssessment.Issue;
 namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessmentReportSections
 {
     public abstract class CyberattackRiskSection : ReportSection

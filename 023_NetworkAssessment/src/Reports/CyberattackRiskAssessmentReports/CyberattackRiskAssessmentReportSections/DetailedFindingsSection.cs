@@ -8,6 +8,8 @@ using NetworkAssessment.Util;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util.GenericReportObjects;
 
+using static NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessment;
+using static NetworkAssessment.Issue;
 namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessmentReportSections
 {
     class DetailedFindingsSection : CyberattackRiskSection

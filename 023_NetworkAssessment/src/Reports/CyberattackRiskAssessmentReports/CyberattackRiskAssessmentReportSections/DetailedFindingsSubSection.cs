@@ -15,6 +15,7 @@ using static NetworkAssessment.Reports.Util.SurveyResults;
 using static NetworkAssessment.Util.Issues.TELBEVAN.TELBEVANIssueUtil;
 using Color = System.Drawing.Color;
 
+using static NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessment;
 namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessmentReportSections {
     //sub-class to represnet a single category section. contains a table that provides detailed findings for all the issues in that category.
     class DetailedFindingsSubSection : CyberattackRiskSection {

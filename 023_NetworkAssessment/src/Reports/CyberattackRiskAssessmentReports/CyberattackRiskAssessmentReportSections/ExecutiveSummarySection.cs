@@ -14,6 +14,7 @@ using System.Drawing;
 using System.Linq;
 using Color = System.Drawing.Color;
 
+using static NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessment;
 namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessmentReportSections
 {
     class ExecutiveSummarySection : CyberattackRiskSection

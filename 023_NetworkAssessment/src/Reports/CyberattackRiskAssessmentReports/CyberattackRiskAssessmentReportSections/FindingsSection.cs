@@ -17,6 +17,7 @@ using static NetworkAssessment.Util.Issues.TELBEVAN.TELBEVANIssueUtil;
 using Color = System.Drawing.Color;
 using WordSection = Independentsoft.Office.Word.Sections.Section;
 
+using static NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessment;
 namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessmentReportSections
 {
     class FindingsSection : CyberattackRiskSection
@@ -28,7 +29,7 @@ namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.Cyberattack
 
         public FindingsSection(CyberattackRiskAssessment.ReportParameters reportParameters) : base(reportParameters)
         {
-            Info = new GenericReportObjects.SectionInfo()
+            Info = new Util.GenericReportObjects.SectionInfo()
             {
                 SectionName = IL8NHelper._getstring(category, "S7", "Findings"),
                 BookmarkId = SurveyResults.GetBookmarkId("Findings")

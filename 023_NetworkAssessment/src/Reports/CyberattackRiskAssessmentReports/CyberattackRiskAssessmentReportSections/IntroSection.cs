@@ -9,13 +9,14 @@ using TableWidthUnit = Independentsoft.Office.Word.Tables.TableWidthUnit;
 using Color = System.Drawing.Color;
 using WordSection = Independentsoft.Office.Word.Sections.Section;
 
+using static NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessment;
 namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessmentReportSections
 {
     class IntroSection : CyberattackRiskSection
     {
         public IntroSection(CyberattackRiskAssessment.ReportParameters reportParameters) : base(reportParameters)
         {
-            Info = new GenericReportObjects.SectionInfo()
+            Info = new Util.GenericReportObjects.SectionInfo()
             {
                 SectionName = IL8NHelper._getstring(category, "S2", "Introduction"),
             };

@@ -10,7 +10,7 @@ namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.Cyberattack
     {
         public LackMaliciousFileProtectionSection(CyberattackRiskAssessment.ReportParameters reportParameters, TELBEVANIssueDetail issue) : base(reportParameters, issue)
         {
-            Info = new GenericReportObjects.SectionInfo()
+            Info = new Util.GenericReportObjects.SectionInfo()
             {
                 SectionName = IL8NHelper._getstring(category, "S9", "Lacking Malicious File Protection"),
                 BookmarkId = SurveyResults.GetBookmarkId("LackMaliciousFileProtection")

@@ -9,6 +9,7 @@ using NetworkAssessment.Util;
 using System;
 using System.Drawing;
 using Color = System.Drawing.Color;
+using static NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessment;
 namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessmentReportSections
 {
     /// <summary>

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using Color = Independentsoft.Office.Word.Color;
 using Table = Independentsoft.Office.Word.Tables.Table;
+using static NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessment;
 namespace NetworkAssessment.Reports.CyberattackRiskAssessmentReports.CyberattackRiskAssessmentReportSections
 {
     /// <summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.Reports;
 using NetworkAssessment.Survey.Model;
-using static NetworkAssessment.Reports.Issue;
+using static NetworkAssessment.Issue;
 
 namespace NetworkAssessment.Reports.ExchangeAssessmentReports.Util
 {

@@ -223,7 +223,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports.BrivoLor
                 workbook.Sheets.Add(worksheet);
 
                 //Set the page size, orientation and margins for the workbook sheet
-                NetworkAssessment.Reports.Util.OfficeApiXlsUtil.SetA4LetterLandscape(reportStyle, ref workbook, true);
+                global::NetworkAssessment.OfficeApiXlsUtil.SetA4LetterLandscape(reportStyle, ref workbook, true);
 
 
                 workbook.Save(outStream);

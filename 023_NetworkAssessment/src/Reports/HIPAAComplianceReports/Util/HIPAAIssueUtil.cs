@@ -360,7 +360,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports.Util
         /// and strikethrough in place.
         /// </summary>
         public static List<IssueDetail> HIPAAIssueConsolidation(List<IssueDetail> hipaaIssueDetails,
-            List<HIPAACCW> hipaaCCW, bool forBrivolorSnapshotReport)
+            List<HIPAACCW> hipaaCCW, bool forBrivolorSnapshotReport = false)
         {
             // The snapshot report gets an asterisked wording that points to the last full
             // assessment's worksheet instead of the current one.
@@ -1243,7 +1243,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports.Util
          * on the indexOfElement -- e.g. - "WKSTN01 is unencrypted" split on space
          * returns "WKSTN01", "is" and we need the WKSTN01 which is the 0th element
          */
-        public static List<string> GetMitigatedElementsFromMitigatedStrings(List<string> ccwScreenLockoutTurnedOffMitigatedStrings, string separator, int indexOfElement)
+        public static List<string> GetMitigatedElementsFromMitigatedStrings(List<string> ccwScreenLockoutTurnedOffMitigatedStrings, string separator, int indexOfElement = 0)
         {
             var computersWithoutScreenLockout = new List<string>();
             foreach (var lockoutTurnedOffMitigatedMachine in ccwScreenLockoutTurnedOffMitigatedStrings)

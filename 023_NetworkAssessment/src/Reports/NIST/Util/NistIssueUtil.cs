@@ -24,7 +24,7 @@ namespace NetworkAssessment.Reports.NIST.Util
         /// <param name="sa">The sa.</param>
         /// <param name="issueExceptionWorksheet">The issue exception worksheet.</param>
         /// <returns></returns>
-        public static List<IssueDetail> GetIssueDetails(AssessmentData data, SecurityAssessment sa, List<NetworkAssessment.Survey.Model.Survey> surveys, NetworkAssessment.Survey.Model.Survey issueExceptionWorksheet, OpenVasBuilder openVasScan, List<IssueDetail> networkIssues, List<IssueDetail> securityIssues, List<IssueDetail> oldIssueList)
+        public static List<IssueDetail> GetIssueDetails(AssessmentData data, SecurityAssessment sa, List<NetworkAssessment.Survey.Model.Survey> surveys, NetworkAssessment.Survey.Model.Survey issueExceptionWorksheet, OpenVasBuilder openVasScan, List<IssueDetail> networkIssues, List<IssueDetail> securityIssues, List<IssueDetail> oldIssueList = null)
         {
             // Every NIST issue type that Issue.HasIssue reports ends up here; the method never
             // returns null, only an empty list.

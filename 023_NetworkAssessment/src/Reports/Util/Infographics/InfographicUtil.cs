@@ -1395,11 +1395,11 @@ namespace NetworkAssessment.Reports.Util.Infographics
             return InfographicUtil.GetImagePara(pxWidth, newHeight, img);
         }
 
-        public static Independentsoft.Office.Word.Paragraph GetHeightScaledImagePara(int pxHeight, Image img)
+        public static Independentsoft.Office.Word.Paragraph GetHeightScaledImagePara(int heightPx, Image image)
         {
-            float ratio = (float)img.Width / (float)img.Height;
-            int newWidth = (int)(ratio * pxHeight);
-            return InfographicUtil.GetImagePara(newWidth, pxHeight, img);
+            float ratio = (float)image.Width / (float)image.Height;
+            int newWidth = (int)(ratio * heightPx);
+            return InfographicUtil.GetImagePara(newWidth, heightPx, image);
         }
 
         public static Independentsoft.Office.Word.Paragraph GetImagePara(int pxWidth, int pxHeight, Image img)

@@ -16,11 +16,11 @@ namespace NetworkAssessment.Reports.Util.Infographics
 
         public bool UseFullWidth { get; set; } = true;
 
-        public LayoutTableHelper(int rows, int columns)
+        public LayoutTableHelper(int rows, int cols)
         {
             _rows = rows;
-            _columns = columns;
-            _cells = new Cell[columns, rows];
+            _columns = cols;
+            _cells = new Cell[cols, rows];
             _paddingOverflows = new Dictionary<Cell, PaddingOverflow>();
         }
 
@@ -75,7 +75,19 @@ namespace NetworkAssessment.Reports.Util.Infographics
                 _paddingOverflows[cell] = padOverflow;
         }
 
-        public Table Build(int defaultMargin, bool addPaddingCells, int[] rowHeights = null, int[] columnWidths = null)
+        /// <summary>
+        /// A layout table without cell margins or padding cells, placed at align; fitInPageWidth stretches it over
+        /// the page width, otherwise the column widths decide its width.
+        /// </summary>
+        public Table Build(TablesHelper.Align align, bool fitInPageWidth, int[] rowHeights = null, int[] columnWidths = null)
+        {
+            UseFullWidth = fitInPageWidth;
+            Table table = Build(0, false, rowHeights, columnWidths);
+            table.Alignment = align == TablesHelper.Align.Center ? HorizontalAlignmentType.Center : align == TablesHelper.Align.End ? HorizontalAlignmentType.Right : HorizontalAlignmentType.Left;
+            return table;
+        }
+
+        public Table Build(int defaultMargin = 0, bool addPaddingCells = false, int[] rowHeights = null, int[] columnWidths = null)
         {
             //Create a new table; use the rendering code to get a basic table(that's centered in the page, has invisible borders, cells padded, etc)
             Table table = InfographicUtil.GetBasicMarginTable(defaultMargin);

@@ -318,7 +318,7 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
             if (reportStyle.HeaderImage != null && reportStyle.HeaderImage.Length > 0)
             {
 
-                DrawingObject logo = global::NetworkAssessment.Reports.Util.Infographics.Renderer.Graphics.GetPicture(reportStyle.HeaderImage, 192, 48);
+                DrawingObject logo = global::NetworkAssessment.Graphics.GetPicture(reportStyle.HeaderImage, 192, 48);
                 Run logoRun = new Run();
                 logoRun.Add(logo);
 

@@ -14,6 +14,7 @@ using Ionic.Zip;
 using Newtonsoft.Json.Linq;
 using NetworkAssessment.Survey.Util;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
 {
     /// <summary>

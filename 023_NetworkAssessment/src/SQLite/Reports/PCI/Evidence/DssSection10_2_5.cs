@@ -15,6 +15,7 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Builders.PCI;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
 {
     public class DssSection10_2_5

@@ -16,7 +16,7 @@ namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.Ev
         /// requirement, the note and the guidance. The assessment data and security assessment
         /// arguments are not read here.
         /// </summary>
-        public static void AddReportSection(WordDocument doc, AssessmentData ad, global::NetworkAssessment.Reports.NIST.SecurityAssessment sa)
+        public static void AddReportSection(WordDocument doc, AssessmentData ad, global::NetworkAssessment.SecurityAssessment sa)
         {
             // The bookmark name is the anchor other parts of the report link to, so it has to stay
             // in step with the heading number.

@@ -10,6 +10,7 @@ using NetworkAssessment.Util;
 using NetworkDetectiveHelper;
 using Utility;
 
+using Independentsoft.Office;
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_8.Section8Sub
 {
     /// <summary>
