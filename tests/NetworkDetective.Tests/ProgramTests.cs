@@ -76,6 +76,23 @@ namespace NetworkDetective.Tests
         }
 
         [Fact]
+        public void Local_run_reads_the_computer_over_wmi_from_the_host_description()
+        {
+            string dir = NewDir(), hosts = Path.Combine(dir, "hosts.json");
+            File.WriteAllText(hosts, @"{ ""."": { ""root\\cimv2"": {
+                ""Win32_OperatingSystem"": [ { ""Caption"": ""Microsoft Windows 10 Pro "", ""Version"": ""10.0.19045"" } ],
+                ""Win32_Processor"": [ { ""Name"": ""Intel(R) Core(TM) i5-8250U CPU @ 1.60GHz"" } ],
+                ""Win32_ComputerSystem"": [], ""Win32_BIOS"": [], ""Win32_TimeZone"": [] } } }");
+            Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", hosts);
+            try { Run("nddc.exe", "-local", "-silent", "-workdir", dir, "-outbase", "pc2"); }
+            finally { Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", null); }
+
+            string cdf = Path.Combine(dir, "pc2.cdf");
+            Assert.Equal("True|Microsoft Windows 10 Pro|10.0.19045|Intel(R) Core(TM) i5-8250U CPU @ 1.60GHz",
+                QueryResult(cdf, "SELECT wmiWorks || '|' || os || '|' || osVersion || '|' || processorName FROM computers"));
+        }
+
+        [Fact]
         public void Network_run_collects_the_hosts_of_the_ranges_into_the_ndf_and_hides_the_password()
         {
             string dir = NewDir();

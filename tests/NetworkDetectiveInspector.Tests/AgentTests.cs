@@ -130,6 +130,34 @@ namespace NetworkDetectiveInspector.Tests
         }
 
         [Fact]
+        public void Info_ReadsTheApplianceOverWmi_FromTheHostDescription()
+        {
+            using var server = new BackendServer().Start();
+            Config(server, "DEV1");
+            server.AddTask(new BackendTask { Id = 301, Name = "cmd", Parameters = { ["opcode"] = "info" } });
+            File.WriteAllText(Path.Combine(dir, "hosts.json"), @"{ ""."": { ""root\\cimv2"": {
+                ""Win32_ComputerSystem"": [ { ""Model"": ""Virtual Machine"" } ],
+                ""Win32_Processor"": [ { ""Name"": ""AMD EPYC 7B13 "", ""NumberOfCores"": 4, ""NumberOfLogicalProcessors"": 8 } ] } } }");
+
+            Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", Path.Combine(dir, "hosts.json"));
+            Process agent = Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "agent.lock") + " NetworkDetectiveInspector.exe");
+            Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", null);
+            Call c;
+            try
+            {
+                c = server.WaitFor(x => x.Method == "SetInternalScan", 60000);
+            }
+            finally
+            {
+                agent.Kill();
+                agent.WaitForExit(10000);
+            }
+            string info = Encoding.UTF8.GetString(Convert.FromBase64String(c.Parameters["scan"].Element(BackendServer.Ns + "BinaryResults").Value));
+            Assert.Contains("Appliance Type: Virtual", info);
+            Assert.Contains("CPU Info: 1 x AMD EPYC 7B13 (4 cores; 8 logical)", info);
+        }
+
+        [Fact]
         public void RemoteDataCollector_Registers_RunsCommands_AndUnregisters()
         {
             using var server = new BackendServer().Start();

@@ -22,6 +22,18 @@ namespace SecurityDetective.Tests
         }
 
         [Fact]
+        public void Os_comes_over_wmi_from_the_host_description()
+        {
+            string dir = Sddc.NewDir(), hosts = Path.Combine(dir, "hosts.json");
+            File.WriteAllText(hosts, @"{ ""localhost"": { ""root\\cimv2"": { ""Win32_OperatingSystem"": [ { ""Caption"": ""Microsoft Windows 11 Pro "" } ] } } }");
+            System.Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", hosts);
+            try { Sddc.Run("-screensaver", "-workdir", dir, "-sdfbase", "o", "-nozip"); }
+            finally { System.Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", null); }
+
+            Assert.Equal("Microsoft Windows 11 Pro", Sddc.Text(Sddc.ReadSdf(Path.Combine(dir, "o.sdf")), Sd + "scanStats/os"));
+        }
+
+        [Fact]
         public void Wifi_and_usb_read_what_the_windows_folder_holds()
         {
             string dir = Sddc.NewDir(), windir = Sddc.NewDir();

@@ -54,6 +54,49 @@ namespace WmiDispatcher.Tests
         }
 
         [Fact]
+        public void PushRunStartsTheProgramsOverWmiOnADescribedHost()
+        {
+            string workdir = Path.Combine(Path.GetTempPath(), "wmid-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(workdir);
+            File.WriteAllText(Path.Combine(workdir, "targets.txt"), "127.0.0.1");
+            File.WriteAllText(Path.Combine(workdir, "NetworkDetectiveDataCollectorNoRun.exe"), "");
+            File.WriteAllText(Path.Combine(workdir, "hosts.json"), @"{ ""127.0.0.1"": { ""root\\cimv2"": {
+                ""Win32_OperatingSystem"": [ { ""WindowsDirectory"": ""C:\\Windows"" } ], ""Win32_Process"": [],
+                ""Win32_Process.Create"": [ { ""out"": { ""ReturnValue"": 0, ""ProcessId"": 4242 } } ] } } }");
+
+            // Under Mono the share \\127.0.0.1\admin$ is the folder /127.0.0.1/admin$.
+            string share = Path.Combine(Path.GetPathRoot(workdir), "127.0.0.1");
+            bool shareWasThere = Directory.Exists(share);
+            TcpListener rpc = new TcpListener(IPAddress.Loopback, 135);
+            rpc.Start();
+            try
+            {
+                string exe = Path.Combine(Path.GetDirectoryName(new Uri(typeof(Dispatcher).Assembly.CodeBase).LocalPath), "WmiDispatcherCmdLine.exe");
+                ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" -workdir \"" + workdir + "\" -targets \"" + Path.Combine(workdir, "targets.txt") +
+                    "\" selfExtractingExe=NetworkDetectiveDataCollectorNoRun.exe exeToRun=nacmdline.exe ignoreSelf=false remotefoldername=NetworkDetective-1 wmiCred=admin=pw");
+                psi.UseShellExecute = false;
+                psi.RedirectStandardInput = true;
+                psi.WorkingDirectory = workdir;
+                psi.EnvironmentVariables["WMI_HOSTS_FILE"] = Path.Combine(workdir, "hosts.json");
+                using (Process p = Process.Start(psi))
+                {
+                    p.StandardInput.Close();
+                    Assert.True(p.WaitForExit(60000));
+                }
+            }
+            finally
+            {
+                rpc.Stop();
+            }
+
+            // Copied to the share, started and waited for through WMI, and the share's folder removed again.
+            Assert.Matches(@"127\.0\.0\.1 \(127\.0\.0\.1\): No files collected\. \r?\n", File.ReadAllText(Path.Combine(workdir, "logs", "mainLog.txt")));
+            Assert.False(Directory.Exists(Path.Combine(share, "admin$", "NetworkDetective-1")));
+            if (!shareWasThere) Directory.Delete(share, true);
+            Directory.Delete(workdir, true);
+        }
+
+        [Fact]
         public void TargetsExpandRangesAndSubnetsOnce()
         {
             List<string> targets = Dispatcher.ExpandTargets(new List<string> { "10.0.0.254-10.0.1.1", "10.0.1.0", "192.168.5.9/30", "pc-01", "PC-01", "10.0.0.9-10.0.0.8" });
