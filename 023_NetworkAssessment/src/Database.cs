@@ -63,7 +63,7 @@ namespace NetworkAssessment
             return Files.FirstOrDefault(f => string.Equals(f.PhysicalName, physicalName, StringComparison.OrdinalIgnoreCase));
         }
 
-        public DatabaseIndex GetDatabaseIndexByTableAndId(string tableName, int id)
+        public DatabaseIndex GetDatabaseIndexByTableAndId(string tableName, long id)
         {
             return Indexes.FirstOrDefault(i => i.TableName == tableName && i.Id == id);
         }

@@ -11,13 +11,13 @@ namespace NetworkAssessment
         [DataMember] public string DatabaseName { get; set; }
         [DataMember] public string TableName { get; set; }
         [DataMember] public string IndexName { get; set; }
-        [DataMember] public int Id { get; set; }
+        [DataMember] public long Id { get; set; }
         [DataMember] public string IndexType { get; set; }
         [DataMember] public decimal AverageFragmentationPct { get; set; }
-        [DataMember] public int FragmentCount { get; set; }
-        [DataMember] public int PageCount { get; set; }
-        [DataMember] public int Reads { get; set; }
-        [DataMember] public int Writes { get; set; }
-        [DataMember] public int FillFactor { get; set; }
+        [DataMember] public long FragmentCount { get; set; }
+        [DataMember] public long PageCount { get; set; }
+        [DataMember] public long Reads { get; set; }
+        [DataMember] public long Writes { get; set; }
+        [DataMember] public long FillFactor { get; set; }
     }
 }

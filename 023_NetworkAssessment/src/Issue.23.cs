@@ -16,6 +16,11 @@ namespace NetworkAssessment
 {
     public partial class Issue
     {
+        public static bool HasIssue(ref CyberInsuranceIssueDetail issueDetail, AssessmentData ad, SecurityAssessment sa, List<global::NetworkAssessment.Survey.Model.Survey> surveys, OpenVasBuilder ovb, List<IssueDetail> networkIssues, List<IssueDetail> securityIssues = null)
+        {
+            return HasIssue(ref issueDetail, ad, sa, surveys, ovb, networkIssues, securityIssues, null, null);
+        }
+
         /// <summary>
         /// Fills in the passed issue detail for its IssueType when the survey answers are
         /// contradicted by scan or assessment data. Returns true only when the three required

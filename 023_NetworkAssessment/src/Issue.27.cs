@@ -322,6 +322,59 @@ namespace NetworkAssessment
         }
 
         /// <summary>
+        /// Raises the issue of one Secure Score control of the control-name table when the newest
+        /// control-score snapshot scores it 0. The title comes from that table; the issue text and
+        /// recommendation from the control's profile, or from its description.
+        /// </summary>
+        private static void SetMicrosoftCloudControlIssue(string controlName, ref MicrosoftCloudIssueDetail issueDetail, CloudData data,
+            Survey.Model.Survey compensatingWorksheet, List<String> mitigatedItemsDetails, bool dontMitigate)
+        {
+            try
+            {
+                string issueCodeId = "MicrosoftCloudIssueType." + controlName;
+                DataTable controlScores = new DataTable();
+                data.db.GetDataTable(@"select c.description as description, sscp.remediation as remediation from controlscores c
+                             left join SecureScoreControlProfile sscp on sscp.id = c.ControlName
+                             where c.controlname = @controlName and c.Score = 0 and c.parentid = (select distinct parentid from controlscores order by parentid desc limit 1)",
+                    ref controlScores, new System.Data.SQLite.SQLiteParameter("@controlName", controlName));
+                bool hasIssue = controlScores.Rows.Count > 0;
+
+                SetIssueDetectedAndMitigatedEntries(compensatingWorksheet, issueCodeId, ref hasIssue, mitigatedItemsDetails, dontMitigate);
+
+                if (hasIssue || DEBUG)
+                {
+                    string description = controlScores.Rows.Count > 0 ? SQLiteDatabase.GetStringFromDataRow(controlScores.Rows[0], "description") : "";
+                    string remediation = controlScores.Rows.Count > 0 ? SQLiteDatabase.GetStringFromDataRow(controlScores.Rows[0], "remediation") : "";
+                    issueDetail.IssueCodeId = issueCodeId;
+                    issueDetail.Probability = 90;
+                    issueDetail.Score = 90;
+                    issueDetail.Severity = 90;
+                    issueDetail.Title = GetMICROSOFT_CLOUD_CONTROL_NAMES_AND_OUTPUT_NAMES()[controlName];
+                    issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
+                    issueDetail.Issue = MicrosoftCloudReportHelperNA.StripHtmlFromControlScoresDescriptions(description);
+                    issueDetail.Recommendation = string.IsNullOrEmpty(remediation)
+                        ? MicrosoftCloudReportHelperNA.FixControlScoreRecommendations(controlName, issueDetail.Issue)
+                        : MicrosoftCloudReportHelperNA.StripHtmlFromControlScoresDescriptions(remediation);
+                }
+            }
+            catch (Exception ex)
+            {
+                ReportLogger.Log(ex);
+            }
+        }
+
+        /// <summary>Property names, as the on-premises sync table shows them, of the tenant's sync flag and last sync time.</summary>
+        public static string GetMicrosoftCloudOnPremiseSyncEnabledString()
+        {
+            return "On-Premises Sync Enabled";
+        }
+
+        public static string GetMicrosoftCloudOnPremiseSyncLastSyncedString()
+        {
+            return "On-Premises Last Sync Date/Time";
+        }
+
+        /// <summary>
         /// Evaluates one Microsoft cloud issue type and fills issueDetail. It returns true only
         /// when the final Score is above 0. Ignored issue codes return false before any scoring.
         /// The default branch handles only control names found in the control-name table, so

@@ -1,6 +1,7 @@
 using Independentsoft.Office.Word;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Util.Issues;
+using NetworkAssessment.Survey.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;

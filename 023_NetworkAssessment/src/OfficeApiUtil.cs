@@ -544,6 +544,13 @@ string fontName, int fontSize, bool bold, bool italic)
         }
 
 
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType,
+    string fontName, int fontSize, bool bold, bool italic, int pctWidth)
+        {
+            return CreateCell(text, horizontalAlignmentType, fontName, fontSize, bold, italic, pctWidth, ShadingPattern.Clear);
+        }
+
+
         public static Cell CreateCell(String inFormType, string text, HorizontalAlignmentType horizontalAlignmentType,
     string fontName, int fontSize, bool bold, bool italic, int pctWidth, ShadingPattern shadingPattern)
         {

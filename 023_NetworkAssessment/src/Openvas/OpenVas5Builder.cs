@@ -597,7 +597,7 @@ namespace NetworkAssessment.Openvas {
             graphicFrame.Transform2D.Extents = new Extents(frameW, frameH);
             RgbHexColor colorBackground = new RgbHexColor(); colorBackground.Value = "D9D9D9";
 
-            DrawingTables.Row headerRow = OfficeApiPptUtil.AddRowToTable(table, 25d, new string[] { IL8N._getstring(SecurityAssessmentPowerPointCategory, "S28", "Host"), IL8N._getstring(SecurityAssessmentPowerPointCategory, "S29", "Analysis") }, new TextAlignmentType[] { TextAlignmentType.Center, TextAlignmentType.Center }, tableFont, 11, true, false, false, "000000");
+            DrawingTables.Row headerRow = OfficeWordAPIUtil.AddRowToTable(table, 25d, new string[] { IL8N._getstring(SecurityAssessmentPowerPointCategory, "S28", "Host"), IL8N._getstring(SecurityAssessmentPowerPointCategory, "S29", "Analysis") }, new TextAlignmentType[] { TextAlignmentType.Center, TextAlignmentType.Center }, tableFont, 11, true, false, false, "000000");
             headerRow.Cells[0].SolidFill = new SolidFill() { ColorChoice = colorBackground };
             headerRow.Cells[1].SolidFill = new SolidFill() { ColorChoice = colorBackground };
 
@@ -618,19 +618,19 @@ namespace NetworkAssessment.Openvas {
                 }
                 else if (scan.resultLow > 0) txtAnalysis2 = IL8N._getstring(SecurityAssessmentPowerPointCategory, "S14", "Low risk");
                 else txtAnalysis2 = IL8N._getstring(SecurityAssessmentPowerPointCategory, "S15", "No issues");
-                DrawingTables.Row row = OfficeApiPptUtil.AddRowToTable(table, 25d, new string[] { ipTxt, txtAnalysis2 }, new TextAlignmentType[] { TextAlignmentType.Center, TextAlignmentType.Center }, tableFont, 11, false, false, false, "000000");
+                DrawingTables.Row row = OfficeWordAPIUtil.AddRowToTable(table, 25d, new string[] { ipTxt, txtAnalysis2 }, new TextAlignmentType[] { TextAlignmentType.Center, TextAlignmentType.Center }, tableFont, 11, false, false, false, "000000");
                 // Red text is chosen by checking whether the localized label starts with the
                 // "High" or "Medium" string, not by checking the counts. The fallback texts "High"
                 // and "Medium" are prefixes of "High risk" and "Medium risk". This match relies on
                 // the localized strings keeping that prefix relationship.
                 if (txtAnalysis2.StartsWith(IL8N._getstring(SecurityAssessmentPowerPointCategory, "S12", "High")) || txtAnalysis2.StartsWith(IL8N._getstring(SecurityAssessmentPowerPointCategory, "S13", "Medium"))) {
-                    OfficeApiPptUtil.SetCellTextColor(row.Cells[1], "FF0000");
+                    OfficeWordAPIUtil.SetCellTextColor(row.Cells[1], "FF0000");
                 }
             }
             // Count() here is the LINQ extension method, which gives the same result as Count.
             // With no scans, a single "No External Scans" row replaces the totals row.
             if (_scans.Count() == 0) {
-                OfficeApiPptUtil.AddRowToTable(table, 25d, new string[] { IL8N._getstring(SecurityAssessmentPowerPointCategory, "S16", "No External Scans"), "" }, new TextAlignmentType[] { TextAlignmentType.Center, TextAlignmentType.Center }, tableFont, 11, true, false, false, "000000");
+                OfficeWordAPIUtil.AddRowToTable(table, 25d, new string[] { IL8N._getstring(SecurityAssessmentPowerPointCategory, "S16", "No External Scans"), "" }, new TextAlignmentType[] { TextAlignmentType.Center, TextAlignmentType.Center }, tableFont, 11, true, false, false, "000000");
             }
             else {
                 string txtAnalysis3 = string.Empty;
@@ -639,9 +639,9 @@ namespace NetworkAssessment.Openvas {
                 if (highTotal > 0) txtAnalysis3 = IL8N._getstring(SecurityAssessmentPowerPointCategory, "S12", "High risk");
                 else if (medTotal > 0) txtAnalysis3 = IL8N._getstring(SecurityAssessmentPowerPointCategory, "S13", "Medium risk");
                 else txtAnalysis3 = IL8N._getstring(SecurityAssessmentPowerPointCategory, "S14", "Low risk");
-                DrawingTables.Row rowTotal = OfficeApiPptUtil.AddRowToTable(table, 25d, new string[] { IL8N._getstring(SecurityAssessmentPowerPointCategory, "S17", "Total") + ": " + _scans.Count.ToString(), txtAnalysis3 }, new TextAlignmentType[] { TextAlignmentType.Center, TextAlignmentType.Center }, tableFont, 11, true, false, false, "000000");
+                DrawingTables.Row rowTotal = OfficeWordAPIUtil.AddRowToTable(table, 25d, new string[] { IL8N._getstring(SecurityAssessmentPowerPointCategory, "S17", "Total") + ": " + _scans.Count.ToString(), txtAnalysis3 }, new TextAlignmentType[] { TextAlignmentType.Center, TextAlignmentType.Center }, tableFont, 11, true, false, false, "000000");
                 if (txtAnalysis3.StartsWith(IL8N._getstring(SecurityAssessmentPowerPointCategory, "S12", "High")) || txtAnalysis3.StartsWith(IL8N._getstring(SecurityAssessmentPowerPointCategory, "S13", "Medium"))) {
-                    OfficeApiPptUtil.SetCellTextColor(rowTotal.Cells[1], "FF0000");
+                    OfficeWordAPIUtil.SetCellTextColor(rowTotal.Cells[1], "FF0000");
                 }
             }
 

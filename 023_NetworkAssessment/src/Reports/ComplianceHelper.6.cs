@@ -271,7 +271,7 @@ namespace NetworkAssessment.Reports
         /// Writes the user-controls intro, a bar chart of unrestricted site categories, a red/other
         /// legend sentence, and the URL table. Returns that table to the caller.
         /// </summary>
-        public static Table AddUserControlsSection(WordDocument assessmentDoc, SecurityAssessment securityAssessment, NetworkAssessment.style.IReportStyle _reportStyle, Survey.InFormModule module, OutBoundSecurityReportVariables outBoundSecurityReportVariables)
+        public static Table AddUserControlsSection(WordDocument assessmentDoc, SecurityAssessment securityAssessment, NetworkAssessment.style.IReportStyle _reportStyle, Survey.InFormModule module, OutBoundSecurityReport.OutBoundSecurityReportVariables outBoundSecurityReportVariables)
         {
             string resxName = "InternalVulnerabilitiesDetail";
             string paragraph1 = IL8N.IL8NHelper._getstring(resxName, "S39", "An analysis of user controls indicates if content-filtering and access filtering has been implemented to prevent users from accessing potentially harmful websites and other Internet resources.");
@@ -359,7 +359,7 @@ namespace NetworkAssessment.Reports
         /// modernised URL table, and reads the custom template from the OutBoundSecurityReport2
         /// variables.
         /// </summary>
-        public static Table AddUserControlsSectionReportModernization(WordDocument assessmentDoc, SecurityAssessment securityAssessment, NetworkAssessment.style.IReportStyle _reportStyle, Survey.InFormModule module, OutBoundSecurityReport2Variables outBoundSecurityReportVariables)
+        public static Table AddUserControlsSectionReportModernization(WordDocument assessmentDoc, SecurityAssessment securityAssessment, NetworkAssessment.style.IReportStyle _reportStyle, Survey.InFormModule module, OutBoundSecurityReport2.OutBoundSecurityReport2Variables outBoundSecurityReportVariables)
         {
             string resxName = "InternalVulnerabilitiesDetail";
             string paragraph1 = IL8N.IL8NHelper._getstring(resxName, "S39", "An analysis of user controls indicates if content-filtering and access filtering has been implemented to prevent users from accessing potentially harmful websites and other Internet resources.");

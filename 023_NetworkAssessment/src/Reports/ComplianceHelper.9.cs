@@ -186,7 +186,7 @@ namespace NetworkAssessment.Reports
                 int computerId = kvp.Value;
 
                 List<SecurityCenter> AVsSC = new List<SecurityCenter>(), ASsSC = new List<SecurityCenter>(), AVsIS = new List<SecurityCenter>(), ASsIS = new List<SecurityCenter>();
-                data.GetEndpointSoftware(computerId, out AVsSC, out ASsSC, out AVsIS, out ASsIS, savedServices);
+                data.GetEndpointSoftware(computerId, ref AVsSC, ref ASsSC, ref AVsIS, ref ASsIS, savedServices);
                 // Each computer gets as many rows as its longest product list, and at least one,
                 // so a computer with no products found still shows one row. Example: 2 SC
                 // antivirus, 0 antispyware, 3 installed-service antivirus gives 3 rows.
@@ -199,7 +199,7 @@ namespace NetworkAssessment.Reports
                 string color = "red";
 
                 string wmiworks = "";
-                data.db.GetStringFromDatabase("computers", "wmiWorks", "id = " + computerId.ToString(), out wmiworks);
+                data.db.GetStringFromDatabase("computers", "wmiWorks", "id = " + computerId.ToString(), ref wmiworks);
                 bool midbold = false;
 
                 // Only a stored "true" (any case) switches the empty-product text to the "None"
@@ -356,7 +356,7 @@ namespace NetworkAssessment.Reports
                     // This lookup runs once per row, not once per computer. Every row of a
                     // computer is checked against the same date, so all its rows turn grey
                     // together.
-                    data.db.GetDataTable("select lastLogon, lastLogonTimestamp from computers where id = " + computerId.ToString(), out dtComputers);
+                    data.db.GetDataTable("select lastLogon, lastLogonTimestamp from computers where id = " + computerId.ToString(), ref dtComputers);
                     if (dtComputers.Rows.Count > 0)
                     {
                         System.Data.DataRow dr = dtComputers.Rows[0];
@@ -366,7 +366,7 @@ namespace NetworkAssessment.Reports
                         // Takes the better of the two logon fields. Example: if runDate is 45 days
                         // after that date, 45 > 30 and the row is greyed. At exactly 30 days it
                         // stays normal.
-                        DateTime dtLastTime = AssessmentData.GetBestDateTime(lastLogon, lastLogonTimestamp, out lastString);
+                        DateTime dtLastTime = AssessmentData.GetBestDateTime(lastLogon, lastLogonTimestamp, ref lastString);
                         // Any failure while reading runDate or comparing dates is swallowed, so
                         // the row keeps its normal colour and the table still gets built.
                         try

@@ -44,7 +44,7 @@ namespace Independentsoft.Office.Word
         Solid1, Solid4, SolidBorderWithShading, Box, BorderAllGrid, BorderApaSingle, BorderStyle2, BoldLine1, Grid, SmallGrid,
         MediumGrid, TableGrid, TableGrid1, TableNormal, Grid1Light_Accent1, Grid2Accent2, GridAccent5, Grid4_Accent1,
         Grid5DarkAccent4, GridTable1LightAccent1, GridTable2Accent1BorderStyle6, GridTable4Accent3, GridTableLight,
-        DocGridLines2Accent1, Plain4_Accent1, Tbl_Grid_Blue, Table_Grid_Accent_1, LightShadingAccent1_Bottom_Top,
+        DocGridLines2Accent1, Plain4_Accent1, Tbl_Grid_Blue, Table_Grid_Accent_1, LightShadingAccent1, LightShadingAccent1_Bottom_Top,
         LightGridAccent5, TableLightListAccent1, AllHorizontalBorder, CustomColor2, Thick2Emphasis,
         Double, Double1, DoubleLine, DoubleTextFlow, DoubleOutset, DoubleWave, DoubleThickLineWithThinLineBetween, Triple,
         None, NoBorder, NIL, Nil, NilBorder,

@@ -85,6 +85,15 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
             AddToSheet(ref sheet, row, contents, format, 1);
         }
 
+        /// <summary>The first cell takes firstFormat, every other cell takes format.</summary>
+        public static void AddToSheet(ref Worksheet sheet, int row, string[] contents, CellFormat firstFormat, CellFormat format)
+        {
+            CellFormat[] formats = new CellFormat[contents.Length];
+            for (int i = 0; i < formats.Length; i++)
+                formats[i] = i == 0 ? firstFormat : format;
+            AddToSheet(ref sheet, row, contents, formats);
+        }
+
         public static void AddToSheet(ref Worksheet sheet, int row, string[] contents, CellFormat[] format)
         {
             for (int i = 0; i < contents.Length; i++)

@@ -5,6 +5,7 @@ using Independentsoft.Office.Spreadsheet.Styles;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 using NetworkAssessment.SQLite.Data;
+using static NetworkAssessment.Reports.ComplianceManagerGRC.TechnicalAssessment;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {

@@ -27,7 +27,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
         public const string NETWORK_FULL_DETAIL_REPORT_CATEGORY_NAME = "Full Detail Report";
         public const string CYBER_RISK_NETWORK_FULL_DETAIL_REPORT_CATEGORY_NAME = "Cyber Risk Full Detail Report";
 
-        public static byte[] GenerateAssessmentDocumentBytes(ReportParameterCollection reportParameterCollection, ReportTheme theme, IReportStyle reportStyle, PageChunkManager pcm, AssessmentData data, OpenVasBuilder openVasBuilder, Survey.Model.Survey userIdentificationWorksheet, string[] savedServices, Survey.Model.Survey applicationInventorySurvey, Survey.Model.Survey assetInventorySurvey, Survey.Model.Survey userAccessSurvey, CustomReportTemplate passedCustomReportTemplate = null)
+        public static byte[] GenerateAssessmentDocumentBytes(Issue.ReportParameterCollection reportParameterCollection, ReportTheme theme, IReportStyle reportStyle, PageChunkManager pcm, AssessmentData data, OpenVasBuilder openVasBuilder, Survey.Model.Survey userIdentificationWorksheet, string[] savedServices, Survey.Model.Survey applicationInventorySurvey, Survey.Model.Survey assetInventorySurvey, Survey.Model.Survey userAccessSurvey, CustomReportTemplate passedCustomReportTemplate = null)
         {
             NetworkLargeFullDetail2Variables nfdv = new NetworkLargeFullDetail2Variables();
             nfdv.customReportTemplate = passedCustomReportTemplate;

@@ -8,6 +8,7 @@ using System.Threading;
 using Independentsoft.Office;
 using Independentsoft.Office.Spreadsheet;
 using Independentsoft.Office.Spreadsheet.Styles;
+using Font = Independentsoft.Office.Spreadsheet.Font;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.ComplianceMonitor.Dtos;
 using NetworkAssessment.Reports.ComplianceMonitor.Interfaces;

@@ -72,7 +72,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports {
         /// compliant.
         /// </summary>
         private static void AddIssueComplianceText(WordDocument doc, Survey.Model.Survey currentSurvey, List<HIPAAIssueUtil.HIPAACCW> ccwIssue, List<IssueDetail> issueList, Issue.AG_HipaaIssueType type,
-            string compliantText, string mitigatedText, string topicID, string borderedText, bool contingencyPlan = false,
+            string compliantText, string mitigatedText, string topicID, string borderedText = "", bool contingencyPlan = false,
             bool hipaaSection = true) {
             // contingencyPlan takes precedence over borderedText and hipaaSection; when it is
             // true, any borderedText passed in is ignored and the fixed 164.308(a)(7) box is

@@ -10,11 +10,15 @@ using System.Linq;
 using System.Data;
 using NetworkDetectiveHelper;
 using NetworkAssessment.IL8N;
+using AuditComputerCategoryScoreAndCount = NetworkAssessment.SecurityAssessment.AuditComputerCategoryScoreAndCount;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
     public partial class EvidenceOfCompliance2
     {
+        /// <summary>Columns of a row of the audit-controls table.</summary>
+        private enum enumCellType { category, kvpResult, kvpItems }
+
         /// <summary>
         /// Looks up the audit exception answer in the survey only when the assessment data reports
         /// no domains.
@@ -22,7 +26,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
         public static bool HasAuditControlsIssue(AssessmentData ad, Survey.Model.Survey securityExceptionSurvey)
         {
             bool hasAuditControlsIssue = true;
-            List<Survey.Model.Domain> deviceDomainLst = ad.GetDomains();
+            List<SqlDomain> deviceDomainLst = ad.GetDomains();
             if (deviceDomainLst.Count == 0)
             {
                 string auditingExceptionAnswer = string.Empty;

@@ -126,7 +126,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 										// Single quotes are doubled so the display name fits
 										// inside the SQL string literal. For example, O'Brien
 										// becomes O''Brien.
-										ad.db.GetStringFromDatabase("users", "name", string.Format("domainID = {0} AND displayname = '{1}'", d.id, user.Replace("'", "''")), out domainname);
+										ad.db.GetStringFromDatabase("users", "name", string.Format("domainID = {0} AND displayname = '{1}'", d.id, user.Replace("'", "''")), ref domainname);
 
 										// This "name\displayname" key is the format that subItem
 										// values must equal exactly for a per-user mitigation to
@@ -241,7 +241,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 									foreach (var user in adminUsers)
 									{
 										var domainname = "";
-										ad.db.GetStringFromDatabase("users", "name", string.Format("domainID = {0} AND displayname = '{1}'", d.id, user.Replace("'", "''")), out domainname);
+										ad.db.GetStringFromDatabase("users", "name", string.Format("domainID = {0} AND displayname = '{1}'", d.id, user.Replace("'", "''")), ref domainname);
 
 										// System accounts are left out of the table, but they were
 										// already counted in numberOfDomainAdmins and the
@@ -472,7 +472,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 				foreach (var user in adminUsers)
 				{
 					var domainname = "";
-					ad.db.GetStringFromDatabase("users", "name", string.Format("domainID = {0} AND displayname = '{1}'", domain.id, user.Replace("'", "''")), out domainname);
+					ad.db.GetStringFromDatabase("users", "name", string.Format("domainID = {0} AND displayname = '{1}'", domain.id, user.Replace("'", "''")), ref domainname);
 
 					if (NdHelper.IsSystemUser(domainname, domain.Name))
 						continue;

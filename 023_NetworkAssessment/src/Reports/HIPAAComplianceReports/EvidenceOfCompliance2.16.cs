@@ -45,7 +45,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
             Paragraph section1Point21Point1Paragraph = new Paragraph();
             // The citation run is bold and the description run plain, and both share one paragraph
             // inside the bordered block.
-            Run section1Point21Point1_1Run = OfficeWordAPIUtil.CreateRun(IL8N._getstringSectional(_category, "S242", "§164.308(a)(5)(ii)(b): "), true, false, false);
+            Run section1Point21Point1_1Run = OfficeWordAPIUtil.CreateRun(IL8N.IL8NHelper._getstringSectional(_category, "S242", "§164.308(a)(5)(ii)(b): "), true, false, false);
             Run section1Point21Point1_2Run = OfficeWordAPIUtil.CreateRun(IL8N.IL8NHelper._getstring(_category, "S243", "Protection from Malicious Software - Procedures for guarding against, detecting, and reporting malicious software."), false, false, false);
             section1Point21Point1Paragraph.Add(section1Point21Point1_1Run);
             section1Point21Point1Paragraph.Add(section1Point21Point1_2Run);

@@ -674,7 +674,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 			Slide slide = new Slide();
 			slide.CommonSlideData = commonSlideData;
 			slide.Layout = layout1;
-			OfficeApiPptUtil.AddSlideNotes(slide, IL8NHelper._getstring(HIPAAPowerPoint.category, "S4", "Click to add notes"));
+			OfficeWordAPIUtil.AddSlideNotes(slide, IL8NHelper._getstring(HIPAAPowerPoint.category, "S4", "Click to add notes"));
 			presentation.Slides.Add(slide);
 		}
 
@@ -778,7 +778,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 				groupShape.Name = "ShapeTree";
 				groupShape.ShapeProperties.TransformGroup2D = new TransformGroup2D();
 				TextParagraph textParagraph = OfficeWordAPIUtil.GetTextParagraph(IL8NHelper._getstring(HIPAAPowerPoint.category, "S36", "Assessment Overview"), TextAlignmentType.Center, 44, false, false, false, "");
-				Shape shape = OfficeApiPptUtil.GetShape(new List<TextParagraph>
+				Shape shape = OfficeWordAPIUtil.GetShape(new List<TextParagraph>
 				{
 					textParagraph
 				}, 0.5d, 0.3d, 9d, 1.25d);
@@ -835,7 +835,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 				textParagraph16.Level = TextIndentLevelType.Indent4;
 				// Left column at 0.83 inches and right column at 5.17 inches, each 3.92 inches
 				// wide. That leaves about 0.4 inches between them and ends at 9.09 inches.
-				Shape shape3 = OfficeApiPptUtil.GetListShape(new List<TextParagraph>
+				Shape shape3 = OfficeWordAPIUtil.GetListShape(new List<TextParagraph>
 				{
 					textParagraph3,
 					textParagraph4,
@@ -868,7 +868,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 				bool hasFirewallMaliciousSoftwareIssue = EvidenceOfCompliance2.HasFirewallProtectionAgainstMaliciousSoftwareIssue(newOnsiteSurvey);
 				TextParagraph textParagraph23 = OfficeWordAPIUtil.GetTextParagraph(IL8NHelper._getstring(HIPAAPowerPoint.category, "S59", "Protection Against Malicious Software"), TextAlignmentType.Left, 12, false, false, false, hasFirewallMaliciousSoftwareIssue ? "red" : "");
 				textParagraph23.Level = TextIndentLevelType.Indent4;
-				Shape shape4 = OfficeApiPptUtil.GetListShape(new List<TextParagraph>
+				Shape shape4 = OfficeWordAPIUtil.GetListShape(new List<TextParagraph>
 				{
 					textParagraph17,
 					textParagraph18,
@@ -896,7 +896,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 			groupShape.Name = "ShapeTree";
 			groupShape.ShapeProperties.TransformGroup2D = new TransformGroup2D();
 			TextParagraph textParagraph = OfficeWordAPIUtil.GetTextParagraph(IL8NHelper._getstring(HIPAAPowerPoint.category, "S36", "Assessment Overview"), TextAlignmentType.Center, 44, false, false, false, "");
-			Shape shape = OfficeApiPptUtil.GetShape(new List<TextParagraph>
+			Shape shape = OfficeWordAPIUtil.GetShape(new List<TextParagraph>
 			{
 				textParagraph
 			}, 0.5d, 0.3d, 9d, 1.25d);
@@ -956,7 +956,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 			bool hasWorkforceSecurityIssue = EvidenceOfCompliance2.HasWirelessworkforceSecurityIssue(newSiteInterview, newOnsiteSurvey);
 			TextParagraph textParagraph17 = OfficeWordAPIUtil.GetTextParagraph(IL8NHelper._getstring(HIPAAPowerPoint.category, "S52", "Workforce Security"), TextAlignmentType.Left, 12, false, false, false, hasWorkforceSecurityIssue ? "red" : "");
 			textParagraph17.Level = TextIndentLevelType.Indent4;
-			Shape shape3 = OfficeApiPptUtil.GetListShape(new List<TextParagraph>
+			Shape shape3 = OfficeWordAPIUtil.GetListShape(new List<TextParagraph>
 			{
 				textParagraph3,
 				textParagraph4,
@@ -997,7 +997,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 			bool hasEmailAnalysisIssue = EvidenceOfCompliance2.HasEmailApplicationsAndDataCriticalityAnalysis();
 			TextParagraph textParagraph26 = OfficeWordAPIUtil.GetTextParagraph(IL8NHelper._getstring(HIPAAPowerPoint.category, "S61", "Applications and Data Criticality Analysis"), TextAlignmentType.Left, 12, false, false, false, hasEmailAnalysisIssue ? "red" : "");
 			textParagraph26.Level = TextIndentLevelType.Indent4;
-			Shape shape4 = OfficeApiPptUtil.GetListShape(new List<TextParagraph>
+			Shape shape4 = OfficeWordAPIUtil.GetListShape(new List<TextParagraph>
 			{
 				textParagraph18,
 				textParagraph19,
@@ -1131,7 +1131,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 				Slide slide = new Slide();
 				slide.CommonSlideData = commonSlideData;
 				slide.Layout = layout1;
-				OfficeApiPptUtil.AddSlideNotes(slide, IL8NHelper._getstring(HIPAAPowerPoint.category, "S4", "Click to add notes"));
+				OfficeWordAPIUtil.AddSlideNotes(slide, IL8NHelper._getstring(HIPAAPowerPoint.category, "S4", "Click to add notes"));
 				presentation.Slides.Add(slide);
 			}
 		}
@@ -1197,7 +1197,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 			// them. It must run after the exception paragraph is added and before the list shape
 			// is built from the list.
 			Issue.AddIssueLineItemsToIssueReviewSlide(issueDetail, ref textParagraph3, ref textParagraph4, ref list, 15);
-			Shape shape2 = OfficeApiPptUtil.GetListShape(list, 0.5d, 1.75d, 9d, 4.95d);
+			Shape shape2 = OfficeWordAPIUtil.GetListShape(list, 0.5d, 1.75d, 9d, 4.95d);
 			groupShape.Elements.Add(shape2);
 			CommonSlideData commonSlideData = new CommonSlideData();
 			commonSlideData.ShapeTree = groupShape;

@@ -7,6 +7,7 @@ using Independentsoft.Office.Drawing.Tables;
 using NetworkAssessment.SQLite.Data;
 using Independentsoft.Office.Presentation.Drawing;
 using Picture = Independentsoft.Office.Presentation.Drawing.Picture;
+using Shape = Independentsoft.Office.Presentation.Drawing.Shape;
 using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 using Independentsoft.Office.Presentation;
 using NetworkAssessment.Reports.Util;
@@ -1426,9 +1427,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             titleI.Content.Add(tr1);
             titleI.Content.Add(tr2);
             titleI.Content.Add(tr3);
-            // Built with OfficeApiPptUtil, while the other slides use OfficeWordAPIUtil for the
-            // same kind of shape.
-            Independentsoft.Office.Presentation.Drawing.Shape shape1 = OfficeApiPptUtil.GetShape(new List<TextParagraph>() { title }, .5, .3, 9, 1.25);
+            Independentsoft.Office.Presentation.Drawing.Shape shape1 = OfficeWordAPIUtil.GetShape(new List<TextParagraph>() { title }, .5, .3, 9, 1.25);
             shapeTree.Elements.Add(shape1);
 
             TextRun tr4 = OfficeWordAPIUtil.GetTextRun(IL8NHelper._getstring(category, "S60", "Issue:") + " ", 20, true, true, false, "");
@@ -1465,7 +1464,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             // issueDetails after this call.
             Issue.AddIssueLineItemsToIssueReviewSlide(issueDetail, ref issueParagraph, ref RecommendationParagraph, ref issueDetails, 15);
 
-            Independentsoft.Office.Presentation.Drawing.Shape shape2 = OfficeApiPptUtil.GetListShape(issueDetails, .5, 1.75, 9, 4.95);
+            Independentsoft.Office.Presentation.Drawing.Shape shape2 = OfficeWordAPIUtil.GetListShape(issueDetails, .5, 1.75, 9, 4.95);
             shapeTree.Elements.Add(shape2);
 
             CommonSlideData slideCommonData = new CommonSlideData();

@@ -1347,7 +1347,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         string lastLogon = SQLiteDatabase.GetStringFromDataRow(r, 0);
                         string lastLogonTimestamp = SQLiteDatabase.GetStringFromDataRow(r, 1);
                         string source = "";
-                        DateTime compareDate = AssessmentData.GetBestDateTime(lastLogon, lastLogonTimestamp, out source);
+                        DateTime compareDate = AssessmentData.GetBestDateTime(lastLogon, lastLogonTimestamp, ref source);
                         try
                         {
                             DateTime assessmentDate = data.runDate;

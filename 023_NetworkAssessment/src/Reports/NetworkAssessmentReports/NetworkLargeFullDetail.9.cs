@@ -152,7 +152,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     List<SecurityCenter> fw = new List<SecurityCenter>();
                     List<SecurityCenter> edr = new List<SecurityCenter>();
                     List<SecurityCenter> spy = new List<SecurityCenter>();
-                    data.GetEndpointSoftware(cid, out av, out fw, out edr, out spy, savedServices);
+                    data.GetEndpointSoftware(cid, ref av, ref fw, ref edr, ref spy, savedServices);
 
                     int totalRows = Math.Max(fw.Count, av.Count);
                     totalRows = Math.Max(totalRows, edr.Count);
@@ -164,7 +164,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     string wmiNote = "";
                     string wmiStyle = "tabletext";
                     string wmiBroken = "";
-                    data.db.GetStringFromDatabase("computers", "wmiWorks", "id = " + cid.ToString(), out wmiBroken);
+                    data.db.GetStringFromDatabase("computers", "wmiWorks", "id = " + cid.ToString(), ref wmiBroken);
                     if (wmiBroken.ToLower() == "true")
                     {
                         wmiNote = IL8NHelper._getstring("Full Detail Report", "S94", "None");
@@ -420,7 +420,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                         //Area Below is the configuration for the disabled color/styles 
                         var lastLoginDts = entry.Value.BestLastLogin;
 
-                        DateTime lastLogin = AssessmentData.GetBestDateTime(entry.Value.LastLogin, entry.Value.LastLoginTimestamp, out lastLoginDts);
+                        DateTime lastLogin = AssessmentData.GetBestDateTime(entry.Value.LastLogin, entry.Value.LastLoginTimestamp, ref lastLoginDts);
 
                         try
                         {

@@ -758,7 +758,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
             {
                 Bitmap chartImage = ChartsAndGraphs.BarChart(dataRepositoriesList, IL8NHelper._getstring(category, "S33", "Top 5 Databases by Data File Size"), "", new ChartSettings(_reportStyle.GetAlphaValue()), chartSettingsExtra);
 
-                Picture pictureTop5DataFiles = OfficeApiPptUtil.GetPicture(chartImage, 0, 0.9, 5.6, 3.19, Color.White);
+                Picture pictureTop5DataFiles = OfficeWordAPIUtil.GetPicture(chartImage, 0, 0.9, 5.6, 3.19, Color.White);
                 chartImage.Dispose();
                 shapeTree.Elements.Add(pictureTop5DataFiles);
             }
@@ -770,11 +770,11 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
                 Picture pictureTop5DataFiles;
                 if (OfficeWordAPIUtil.ReportModernizationEnabled)
                 {
-                    pictureTop5DataFiles = OfficeApiPptUtil.GetPicture(chartImage, 0, 0.9, 5.6, 2.01, Color.White);
+                    pictureTop5DataFiles = OfficeWordAPIUtil.GetPicture(chartImage, 0, 0.9, 5.6, 2.01, Color.White);
                 }
                 else
                 {
-                    pictureTop5DataFiles = OfficeApiPptUtil.GetPicture(chartImage, 0, 0.9, 5.6, 3.19, Color.White);
+                    pictureTop5DataFiles = OfficeWordAPIUtil.GetPicture(chartImage, 0, 0.9, 5.6, 3.19, Color.White);
                 }
 
                 chartImage.Dispose();
@@ -785,7 +785,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
             {
                 Bitmap chartImage = ChartsAndGraphs.BarChartBigger(dataRepositoriesList, IL8NHelper._getstring(category, "S33", "Top 5 Databases by Data File Size"), "", true, new ChartSettings(_reportStyle.GetAlphaValue()), chartSettingsExtra);
 
-                Picture pictureTop5DataFiles = OfficeApiPptUtil.GetPicture(chartImage, 0, 0.9, 5.6, 3.19, Color.White);
+                Picture pictureTop5DataFiles = OfficeWordAPIUtil.GetPicture(chartImage, 0, 0.9, 5.6, 3.19, Color.White);
                 chartImage.Dispose();
                 shapeTree.Elements.Add(pictureTop5DataFiles);
             }

@@ -1602,7 +1602,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             List<SecurityCenter> fwList = new List<SecurityCenter>();
             List<SecurityCenter> bkList = new List<SecurityCenter>();
 
-            data.GetEndpointSoftware(computerNum, out avList, out asList, out fwList, out bkList, savedServices);
+            data.GetEndpointSoftware(computerNum, ref avList, ref asList, ref fwList, ref bkList, savedServices);
 
             var maxRow = Math.Max(asList.Count, avList.Count);
             maxRow = Math.Max(maxRow, fwList.Count);
@@ -1618,7 +1618,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             string wmiWorks = "";
             // The message for an empty list depends on whether WMI worked. If it did, "None" is
             // shown in red. If not, the inability to connect is explained.
-            data.db.GetStringFromDatabase("computers", "wmiWorks", "id = " + computerNum, out wmiWorks);
+            data.db.GetStringFromDatabase("computers", "wmiWorks", "id = " + computerNum, ref wmiWorks);
             if (wmiWorks.EqualsIgnoreCase("true"))
             {
                 nullMsg = IL8NHelper._getstring(category, "S27", "None");
@@ -1777,7 +1777,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 // The last logon is looked up on every row. If the run date is more than 30 days
                 // after the best logon date, the row is greyed out as "disabled". Failures while
                 // comparing are ignored.
-                data.db.GetDataTable("select lastLogon, lastLogonTimestamp from computers where id = " + computerNum, out dt);
+                data.db.GetDataTable("select lastLogon, lastLogonTimestamp from computers where id = " + computerNum, ref dt);
                 if (dt.Rows.Count > 0)
                 {
                     DataRow row = dt.Rows[0];
@@ -1785,7 +1785,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     string lastLogonTimestamp = SQLiteDatabase.GetStringFromDataRow(row, 1);
 
                     String userString = "";
-                    DateTime d1 = AssessmentData.GetBestDateTime(lastLogon, lastLogonTimestamp, out userString);
+                    DateTime d1 = AssessmentData.GetBestDateTime(lastLogon, lastLogonTimestamp, ref userString);
 
                     try
                     {

@@ -636,7 +636,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Slide slide1 = new Slide();
             slide1.CommonSlideData = commonSlideData1;
             slide1.Layout = layout1;
-            OfficeApiPptUtil.AddSlideNotes(slide1, IL8NHelper._getstring(category, "S11", "Click to add notes"));
+            OfficeWordAPIUtil.AddSlideNotes(slide1, IL8NHelper._getstring(category, "S11", "Click to add notes"));
 
             presentation.Slides.Add(slide1);
         }

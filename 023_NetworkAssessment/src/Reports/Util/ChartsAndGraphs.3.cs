@@ -37,15 +37,15 @@ namespace NetworkAssessment.Reports.Util
                         }
 
                         // The three header arguments are passed as empty strings here.
-                        return ReportModernUtil.BarChartBiggerReportModernization(itemsSortedDictionary: items2,
+                        return ReportModernUtil.BarChartBiggerReportModernization(itemsUnsorted: items2,
                             title: title,
                             subTitle: subTitle,
-                            vulnCountHeader: "",
+                            xAxis: "",
                             is3D: is3D,
                             chartSettings: chartSettings,
                             extraChartSettingsReportModernization: extraChartSettingsReportModernization,
-                            vulnKeyStringHeader: "",
-                            vulnMatchesKeyHeader: "");
+                            prefix: "",
+                            suffix: "");
                     }
                 }
             }

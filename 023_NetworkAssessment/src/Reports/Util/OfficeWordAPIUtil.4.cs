@@ -85,6 +85,12 @@ namespace NetworkAssessment.Reports.Util
             return cell;
         }
 
+        /// <summary>The form the callers name: width in percent, valign the cell's vertical alignment.</summary>
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignment = HorizontalAlignmentType.Left, int width = 0, bool bold = false, bool italic = false, bool underline = false, string valign = "top")
+        {
+            return CreateCell(text, horizontalAlignment, bold, italic, underline, width, valign);
+        }
+
         public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, int cellWidthPct, string cellAlignment = "top")
         {
             Cell cell = new Cell();

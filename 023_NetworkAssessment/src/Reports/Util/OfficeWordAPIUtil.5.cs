@@ -784,6 +784,8 @@ namespace NetworkAssessment.Reports.Util
             cell.Shading = shd;
         }
 
+        public const HorizontalAlignmentType CenterAlign = HorizontalAlignmentType.Center;
+
         public static Paragraph CreateParagraph(string text = "", HorizontalAlignmentType horizontalAlignmentType = HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false)
         {
             Run run = CreateRun(text, bold, italic, underline);
@@ -791,6 +793,11 @@ namespace NetworkAssessment.Reports.Util
             para.HorizontalTextAlignment = horizontalAlignmentType;
             para.Add(run);
             return para;
+        }
+
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType, bool isBold)
+        {
+            return CreateParagraph(text, horizontalAlignmentType, isBold, false, false);
         }
 
         /// <summary>
@@ -894,11 +901,11 @@ namespace NetworkAssessment.Reports.Util
             return para;
         }
 
-        public static Run CreateRun(string text, bool bold, bool italic, bool underline, RunContentColor runContentColor, int fontsize, string asciiFont)
+        public static Run CreateRun(string text, bool bold, bool italic, bool underline, RunContentColor runContentColor, int fontsize, string fontName)
         {
             Run run = CreateRun(text, bold, italic, underline);
             run.Color = runContentColor;
-            run.AsciiFont = asciiFont;
+            run.AsciiFont = fontName;
             run.FontSize = fontsize;
             return run;
         }

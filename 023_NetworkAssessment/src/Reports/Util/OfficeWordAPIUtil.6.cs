@@ -42,11 +42,16 @@ namespace NetworkAssessment.Reports.Util
             doc.Body.Add(pg);
         }
 
+        public static void AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool isBold)
+        {
+            AddParagraph(doc, text, horizontalAlignmentType, isBold, false, false);
+        }
+
         /// <summary>
         /// The text is split only on `Environment.NewLine`, so a lone "\n" stays inside a line.
         /// Each line becomes its own paragraph, and empty text still adds one empty paragraph.
         /// </summary>
-        public static void AddParagraphPreserveNewlines(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold = false, bool italic = false, bool underline = false)
+        public static void AddParagraphPreserveNewlines(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType = Independentsoft.Office.Word.HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false)
         {
             string[] lines = text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
             foreach(string line in lines)
@@ -145,7 +150,7 @@ namespace NetworkAssessment.Reports.Util
             doc.Body.Add(pg);
         }
 
-        public static void AddParagraphCCW(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline)
+        public static void AddParagraphCCW(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic = false, bool underline = false)
         {
             Independentsoft.Office.Word.Paragraph pg = CreateParagraph(text, horizontalAlignmentType, bold, italic, underline);
             ChangeParagraphTextColor(pg, new RunContentColor(SetColor("ccw")));
@@ -356,14 +361,19 @@ namespace NetworkAssessment.Reports.Util
             return cell;
         }
 
+        public static void AddParagraph(WordDocument doc, string text, string color, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType = Independentsoft.Office.Word.HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false)
+        {
+            AddParagraph(doc, text, horizontalAlignmentType, bold, italic, underline, color);
+        }
+
         /// <summary>
         /// Unlike the other overloads, this one sets the colour through `SetColor`. `keepNext`
         /// keeps the paragraph on the same page as the following one.
         /// </summary>
-        public static void AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, string colorstring, bool keepNext)
+        public static void AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, string color, bool keepNext = false)
         {
             Run run = CreateRun(text, bold, italic, underline);
-            Independentsoft.Office.Word.Color c = SetColor(colorstring);
+            Independentsoft.Office.Word.Color c = SetColor(color);
             run.Color = new RunContentColor(c);
             Independentsoft.Office.Word.Paragraph pg = new Independentsoft.Office.Word.Paragraph();
             pg.Add(run);
@@ -447,7 +457,7 @@ namespace NetworkAssessment.Reports.Util
             return run;
         }
 
-        public static Run CreateRunColor(string text, bool bold, bool italic, bool underline, string color)
+        public static Run CreateRunColor(string text, bool bold = false, bool italic = false, bool underline = false, string color = "")
         {
             Independentsoft.Office.Word.Color c = SetColor(color);
             Run run = CreateRun(text, bold, italic, underline);

@@ -990,6 +990,25 @@ namespace NetworkAssessment.Reports.Util
             return row;
         }
 
+        public static Independentsoft.Office.Drawing.Tables.Row AddRowToTable(Independentsoft.Office.Drawing.Tables.Table table, double rowHeight,
+            string[] contents, TextAlignmentType[] textAlignments, string fontName,
+            int fontSize, bool isBold, bool isItalics, bool isUnderline, string color)
+        {
+            Independentsoft.Office.Drawing.Tables.Row row = AddRowToTable(table, rowHeight, contents, textAlignments, fontSize, isBold, isItalics, isUnderline, color);
+            foreach (Independentsoft.Office.Drawing.Tables.Cell cell in row.Cells)
+                foreach (TextParagraph par in cell.ShapeTextBody.Paragraphs)
+                    foreach (TextRun run in par.Content)
+                        run.LatinFont = new LatinFont() { Typeface = fontName };
+            return row;
+        }
+
+        public static void SetCellTextColor(Independentsoft.Office.Drawing.Tables.Cell cell, string hexColor)
+        {
+            foreach (TextParagraph par in cell.ShapeTextBody.Paragraphs)
+                foreach (TextRun run in par.Content)
+                    run.SolidFill = new SolidFill() { ColorChoice = new RgbHexColor() { Value = hexColor } };
+        }
+
         public static void AddSlideNotes(Slide slide, string note)
         {
             TextRun textRun = new TextRun(note);

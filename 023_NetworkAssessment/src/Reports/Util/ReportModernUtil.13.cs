@@ -7,7 +7,6 @@ using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.CyberLiabilityInsuranceReports.Util;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Model;
 using NetworkAssessment.Survey.Builders.CyberLiability;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;

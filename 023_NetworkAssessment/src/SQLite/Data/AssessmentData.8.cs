@@ -910,7 +910,7 @@ namespace NetworkAssessment.SQLite.Data
             return c;
         }
 
-        public List<Computer> GetAllComputerDetails(ComputerParts computerParts)
+        public List<Computer> GetAllComputerDetails(ComputerParts computerParts = ComputerParts.Base)
         {
             var list = new List<Computer>();
             // The condition "id >=0" selects every computer that has a non-negative id.

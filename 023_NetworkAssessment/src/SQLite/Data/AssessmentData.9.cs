@@ -17,7 +17,7 @@ namespace NetworkAssessment.SQLite.Data
             return value?.Replace("'", "''");
         }
 
-        public Computer GetComputerDetails(int computerId, ComputerParts computerParts)
+        public Computer GetComputerDetails(int computerId, ComputerParts computerParts = ComputerParts.Base)
         {
             // A cached computer is returned as it is, whatever computerParts asks for, so the
             // caller may get more or fewer parts than requested.

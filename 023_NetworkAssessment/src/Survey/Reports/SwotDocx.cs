@@ -420,7 +420,7 @@ namespace NetworkAssessment.Survey.Reports
 
             // The rows must be added in this order. Each Continue cell merges with the cell above
             // it in the same column, so moving a row would attach a merge to the wrong label.
-            Table swotTable = new Table(DalberexCommon.WorddocUtil.StandardBorderStyle.LightShadingAccent1);
+            Table swotTable = new Table(StandardBorderStyle.LightShadingAccent1);
             swotTable.Width = new Width { Type = TableWidthUnit.Percent, Value = 100 };
 
             // Top Row
@@ -582,7 +582,7 @@ namespace NetworkAssessment.Survey.Reports
                 style.UserInterfacePriority = 9;
                  // This is the only style with a bottom rule under the paragraph. Its colour
                  // matches the text colour passed in.
-                 BottomBorder border = new BottomBorder(DalberexCommon.WorddocUtil.StandardBorderStyle.LightShadingAccent1);
+                 BottomBorder border = new BottomBorder(StandardBorderStyle.LightShadingAccent1);
                  border.Space = 2;
                  border.Width = 4;
                  border.Color = runColor;

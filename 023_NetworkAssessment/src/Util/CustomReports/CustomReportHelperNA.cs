@@ -155,7 +155,7 @@ namespace NetworkAssessment.Util.CustomReports
         // assumes that the sectionId setting is valid
         //
         // crt - Custom Report Template
-        public static void GetSectionTitleAndText(CustomReportTemplate crt, ref string sectionTitle, ref string sectionText, string sectionId, string originalSectionTitleFromReport, string originalSectionTextFromReport)
+        public static void GetSectionTitleAndText(CustomReportTemplate crt, ref string sectionTitle, ref string sectionText, string sectionId, string originalSectionTitleFromReport, string originalSectionTextFromReport = "")
         {
             // The two lookups are independent, so a section can have a custom title with the
             // original text, or the reverse.

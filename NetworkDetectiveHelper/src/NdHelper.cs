@@ -4,7 +4,7 @@ using System.Linq;
 namespace NetworkDetectiveHelper
 {
     /// <summary>Rules shared by the scan readers: which accounts are the system's own, and the best text for a computer's OS.</summary>
-    public static class NdHelper
+    public static partial class NdHelper
     {
         /// <summary>Name prefixes (upper case) of accounts that Windows, Exchange and Azure AD Connect create for themselves.</summary>
         public static readonly string[] SYSTEM_USER_PREFIXES = { "HEALTHMAILBOX", "SM_", "IUSR_", "IWAM_", "SUPPORT_", "MSOL_", "AAD_", "DWM-", "UMFD-" };
