@@ -135,6 +135,11 @@ namespace NetworkDetectiveHelper
             }
         }
 
+        public static string GetStringFromDataRow(DataRow row, int columnNum)
+        {
+            return GetStringFromDataRow(row, columnNum, false);
+        }
+
         public static string GetStringFromDataRow(DataRow row, string columnName, bool trim)
         {
             try

@@ -86,6 +86,28 @@ namespace System.Management
     {
         internal ManagementObject(string className, Dictionary<string, object> values, ManagementScope scope) : base(className, values, scope) { }
 
+        /// <summary>The local instance a relative object path names: Class.Key='value'[,Key2='value2'].</summary>
+        public ManagementObject(string path) : this(path.Split('.')[0], FindByPath(path, new ManagementScope()), new ManagementScope()) { }
+
+        static Dictionary<string, object> FindByPath(string path, ManagementScope scope)
+        {
+            int dot = path.IndexOf('.');
+            string className = dot < 0 ? path : path.Substring(0, dot);
+            string[] keys = dot < 0 ? new string[0] : path.Substring(dot + 1).Split(',');
+            foreach (Dictionary<string, object> values in HostFile.GetInstances(scope.Classes, className))
+            {
+                bool all = true;
+                foreach (string key in keys)
+                {
+                    string[] kv = key.Split(new[] { '=' }, 2);
+                    object v = HostFile.Find(values, kv[0].Trim());
+                    if (kv.Length < 2 || v == null || !string.Equals(Convert.ToString(v), kv[1].Trim().Trim('\'', '"'), StringComparison.OrdinalIgnoreCase)) all = false;
+                }
+                if (all) return values;
+            }
+            throw new ManagementException("Not found ");
+        }
+
         public ManagementScope Scope { get { return scope; } set { scope = value ?? new ManagementScope(); } }
 
         public ManagementPath Path

@@ -103,5 +103,30 @@ namespace DataCollectorGuiV2.Tests
                 Assert.Equal(new[] { local + ".cdf", local + ".ldf", local + ".sdf", "scan-date.txt" }.OrderBy(n => n, StringComparer.Ordinal),
                     z.Entries.Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal));
         }
+
+        [Fact]
+        public void Results_summary_reads_a_network_collector_bundle()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dcg2-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            NetworkDetective.SQLiteOutput db = new NetworkDetective.SQLiteOutput(Path.Combine(dir, "scan.s3db"));
+            db.ObjectToDatabase("computers", new { name = "pc1", domain = "CORP", wmiWorks = true, ipAddresses = "10.0.0.5" });
+            db.ObjectToDatabase("computers", new { name = "pc2", domain = "", wmiWorks = false, ipAddresses = "10.0.0.6" });
+            File.WriteAllText(Path.Combine(dir, "ndc.log"), "log");
+            using (ZipArchive z = ZipFile.Open(Path.Combine(dir, "scan.ndf"), ZipArchiveMode.Create))
+            {
+                z.CreateEntryFromFile(Path.Combine(dir, "scan.s3db"), "scan.s3db");
+                z.CreateEntryFromFile(Path.Combine(dir, "ndc.log"), "ndc.log");
+            }
+            using (DataCollectorGuiV2.ResultSummary.ResultsSummaryForm form = new DataCollectorGuiV2.ResultSummary.ResultsSummaryForm())
+            {
+                string err = "";
+                form.LoadNdf(Path.Combine(dir, "scan.ndf"), ref err);
+                Assert.Equal("", err);
+                DataGridView dgv = (DataGridView)form.Controls.Find("dgv", true).Single();
+                Assert.Equal(new[] { "PC1|CORP|no|yes|no", "PC2||no|no|no" }, dgv.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
+                    .Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Take(5).Select(c => Convert.ToString(c.Value)))).OrderBy(x => x));
+            }
+        }
 }
 }

@@ -82,6 +82,7 @@ namespace NetworkAssessmentParser
                     case "description": c.Description = child.InnerText; break;
                     case "location": c.Location = child.InnerText; break;
                     case "ipaddresses":
+                    case "ipAddresses":
                     case "IpAddresses": c.IpAddresses = child.InnerText; break;
                     case "wmiWorks": c.WmiWorked = IsTrue(child.InnerText); break;
                     case "remoteRegistryWorks": c.RemoteRegistryWorked = IsTrue(child.InnerText); break;
