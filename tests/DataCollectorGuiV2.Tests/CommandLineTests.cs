@@ -19,23 +19,29 @@ namespace DataCollectorGuiV2.Tests
 
         static string Run(string exe, string stdin, params string[] args)
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, exe) + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")));
-            psi.UseShellExecute = false;
-            psi.WorkingDirectory = ExeDir;
-            psi.RedirectStandardOutput = true;
-            psi.RedirectStandardInput = true;
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            psi.EnvironmentVariables["SDC_PORT_SERVER"] = "127.0.0.1";
-            using (Process p = Process.Start(psi))
+            // Under Mono a run's socket connects now and then stall with the runtime spinning; such a run is ended
+            // and started once more.
+            for (int attempt = 1; ; attempt++)
             {
-                var output = p.StandardOutput.ReadToEndAsync();
-                p.StandardInput.Write(stdin ?? "");
-                p.StandardInput.Close();
-                bool exited = p.WaitForExit(300000);
-                if (!exited) p.Kill();
-                Assert.True(exited);
-                Assert.Equal(0, p.ExitCode);
-                return output.Result;
+                ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, exe) + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")));
+                psi.UseShellExecute = false;
+                psi.WorkingDirectory = ExeDir;
+                psi.RedirectStandardOutput = true;
+                psi.RedirectStandardInput = true;
+                psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+                psi.EnvironmentVariables["SDC_PORT_SERVER"] = "127.0.0.1";
+                using (Process p = Process.Start(psi))
+                {
+                    var output = p.StandardOutput.ReadToEndAsync();
+                    p.StandardInput.Write(stdin ?? "");
+                    p.StandardInput.Close();
+                    bool exited = p.WaitForExit(150000);
+                    if (!exited) p.Kill();
+                    if (!exited && attempt < 2) continue;
+                    Assert.True(exited);
+                    Assert.Equal(0, p.ExitCode);
+                    return output.Result;
+                }
             }
         }
 

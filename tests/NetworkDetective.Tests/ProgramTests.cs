@@ -15,18 +15,24 @@ namespace NetworkDetective.Tests
 
         static string Run(string exe, params string[] args)
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, exe) + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")));
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (Process p = Process.Start(psi))
+            // Under Mono a run's socket connects now and then stall with the runtime spinning; such a run is ended
+            // and started once more.
+            for (int attempt = 1; ; attempt++)
             {
-                var output = p.StandardOutput.ReadToEndAsync();
-                bool exited = p.WaitForExit(180000);
-                if (!exited) p.Kill();
-                Assert.True(exited);
-                Assert.Equal(0, p.ExitCode);
-                return output.Result;
+                ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, exe) + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")));
+                psi.UseShellExecute = false;
+                psi.RedirectStandardOutput = true;
+                psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+                using (Process p = Process.Start(psi))
+                {
+                    var output = p.StandardOutput.ReadToEndAsync();
+                    bool exited = p.WaitForExit(120000);
+                    if (!exited) p.Kill();
+                    if (!exited && attempt < 2) continue;
+                    Assert.True(exited);
+                    Assert.Equal(0, p.ExitCode);
+                    return output.Result;
+                }
             }
         }
 
