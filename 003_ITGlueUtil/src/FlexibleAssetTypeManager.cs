@@ -50,7 +50,25 @@ namespace ITGlueUtil
             AwsRds,
             AwsEnabledService,
             AwsIam,
-            AwsRegion
+            AwsRegion,
+            DESKTOP, SERVER, BDR, INTERFACE, PRINTER, ROUTER, SWITCH, UPS, INTERNET, INSPECTED_AT, INSPECTION_RESULTS_SUMMARY,
+            LICENSING, LICENSES, VOLUMES, ALERTS, PERFORMANCE, DEVICES, PATCHES, ANTIVIRUS, NETWORK_ADAPTERS, MOBILE_DEVICES,
+            // names of the same types as used by the exporter
+            DOMAIN_CONTROLLER = DomainController, AD_DOMAIN = ADDomain, AD_COMPUTER = ADComputer, fsmo = FSMORole, AD_USER = ADUser,
+            group_policies = GroupPolicy, dns_record = DNSEntry, WindowsServices = WindowsService, WINDOWS_SERVICES = WindowsService,
+            FEATURES = EnabledServerFeature, EnabledOptionalFeature = EnabledOptionFeature, OPTIONS = EnabledOptionFeature,
+            STARTUP_APPLICATIONS = StartupProgram, exchangeServer = ExchangeServer, dhcpServer = DHCPServer, hyperVServer = HyperVServer,
+            Hyper_V = HyperVServer, Hyper_V_Guest = HyperVGuest, Printer_Attached = PrinterAttached, Printer_Networked = PrinterNetworked,
+            Printer_Share_UP_TO_DATE = PrinterShare, Network_Share_UP_TO_DATE = NetworkShare, NETWORK_SHARES = NetworkShare,
+            Installed_Application_UP_TO_DATE = InstalledApplication, INSTALLED_APPLICATIONS = InstalledApplication,
+            License_Key_UP_TO_DATE = LicenseKey, MicrosoftCloudOrganization = MSCloudOrganization, MSAAD_ORGS = MSCloudOrganization,
+            O365_DOMAINS = MSCloudDomain, MSAAD_APPS = MSCloudApplication, MSCLOUDPROXYADDRESS = MSCloudProxyAddress,
+            O365_ALIASES = MSCloudProxyAddress, MSCLOUDGROUP = MSCloudGroup, O365_GROUPS = MSCloudGroup,
+            MsCloudOpSynGroup = MSCloudOnPremiseGroup, O365_SYNCED_GROUPS = MSCloudOnPremiseGroup, O365_USERS = MSCloudUser,
+            O365_GUESTS = MSCloudGuestUser, MSCloudDevices = MSCloudDevice, MSAAD_DEVICES = MSCloudDevice,
+            MicrosoftCloudPartnerRelationship = MSCloudPartnerRelationship, MSCloudPartner = MSCloudPartnerRelationship,
+            O365_PARTNERS = MSCloudPartnerRelationship, AWS_EC2 = AwsEc2, AWS_S3 = AwsS3, AWS_RDS = AwsRds,
+            AWS_SERVICES = AwsEnabledService, AWS_IAM = AwsIam, AWS_REGIONS = AwsRegion
         }
 
         public const string DELIMITER = "RFTDELIM";

@@ -5,6 +5,7 @@ using NetworkAssessment.SQLite.Data;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 
 namespace NetworkAssessment
@@ -323,6 +324,172 @@ namespace NetworkAssessment
                 book.Sheets.Add(sheet);
             }
             #endregion
+
+            public static void AzureVirtualMachines(Workbook book, AzureData azureData)
+            {
+                AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S499", "Azure Virtual Machines"),
+                    new List<string> {
+                        IL8N.IL8NHelper._getstring(category, "S477", "Id"),
+                        IL8N.IL8NHelper._getstring(category, "S479", "Entity Type"),
+                        IL8N.IL8NHelper._getstring(category, "S495", "Resource Group Id"),
+                        IL8N.IL8NHelper._getstring(category, "S496", "Resource Group Name"),
+                        IL8N.IL8NHelper._getstring(category, "S478", "Subscription Id"),
+                        IL8N.IL8NHelper._getstring(category, "S497", "Subscription Display Name"),
+                        IL8N.IL8NHelper._getstring(category, "S500", "Computer Name"),
+                        IL8N.IL8NHelper._getstring(category, "S489", "Type"),
+                        IL8N.IL8NHelper._getstring(category, "S486", "Location"),
+                        IL8N.IL8NHelper._getstring(category, "S481", "Unique Key"),
+                        IL8N.IL8NHelper._getstring(category, "S501", "Status"),
+                        IL8N.IL8NHelper._getstring(category, "S502", "OS Type"),
+                        IL8N.IL8NHelper._getstring(category, "S503", "Operating System"),
+                        IL8N.IL8NHelper._getstring(category, "S504", "vCPU"),
+                        IL8N.IL8NHelper._getstring(category, "S505", "RAM"),
+                        IL8N.IL8NHelper._getstring(category, "S506", "Host Group"),
+                        IL8N.IL8NHelper._getstring(category, "S507", "Host"),
+                        IL8N.IL8NHelper._getstring(category, "S490", "Public IP Address")
+                    },
+                    MicrosoftAzureReportHelperNA.GetAzureVirtualMachineData(azureData), IL8N.IL8NHelper._getstring(category, "S508", "Azure Virtual Machine Data is not available."));
+            }
+
+            public static void AzureAppServices(Workbook book, AzureData azureData)
+            {
+                AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S509", "Azure App Services"),
+                    new List<string> {
+                        IL8N.IL8NHelper._getstring(category, "S477", "Id"),
+                        IL8N.IL8NHelper._getstring(category, "S479", "Entity Type"),
+                        IL8N.IL8NHelper._getstring(category, "S485", "Name"),
+                        IL8N.IL8NHelper._getstring(category, "S489", "Type"),
+                        IL8N.IL8NHelper._getstring(category, "S486", "Location"),
+                        IL8N.IL8NHelper._getstring(category, "S481", "Unique Key"),
+                        IL8N.IL8NHelper._getstring(category, "S510", "FTP Host Name"),
+                        IL8N.IL8NHelper._getstring(category, "S511", "FTP Username"),
+                        IL8N.IL8NHelper._getstring(category, "S512", "FTPS Host Name"),
+                        IL8N.IL8NHelper._getstring(category, "S513", "Host Name"),
+                        IL8N.IL8NHelper._getstring(category, "S501", "Status"),
+                        IL8N.IL8NHelper._getstring(category, "S495", "Resource Group Id"),
+                        IL8N.IL8NHelper._getstring(category, "S496", "Resource Group Name"),
+                        IL8N.IL8NHelper._getstring(category, "S478", "Subscription Id"),
+                        IL8N.IL8NHelper._getstring(category, "S497", "Subscription Display Name")
+                    },
+                    MicrosoftAzureReportHelperNA.GetAzureAppServiceData(azureData), IL8N.IL8NHelper._getstring(category, "S514", "Azure App Service Data is not available."));
+            }
+
+            public static void AzureSQLServers(Workbook book, AzureData azureData)
+            {
+                AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S515", "Azure SQL Servers"),
+                    new List<string> {
+                        IL8N.IL8NHelper._getstring(category, "S477", "Id"),
+                        IL8N.IL8NHelper._getstring(category, "S485", "Name"),
+                        IL8N.IL8NHelper._getstring(category, "S479", "Entity Type"),
+                        IL8N.IL8NHelper._getstring(category, "S489", "Type"),
+                        IL8N.IL8NHelper._getstring(category, "S486", "Location"),
+                        IL8N.IL8NHelper._getstring(category, "S481", "Unique Key"),
+                        IL8N.IL8NHelper._getstring(category, "S495", "Resource Group Id"),
+                        IL8N.IL8NHelper._getstring(category, "S496", "Resource Group Name"),
+                        IL8N.IL8NHelper._getstring(category, "S497", "Subscription Display Name"),
+                        IL8N.IL8NHelper._getstring(category, "S478", "Subscription Id"),
+                        IL8N.IL8NHelper._getstring(category, "S482", "State"),
+                        IL8N.IL8NHelper._getstring(category, "S516", "Active Directory Admin Login"),
+                        IL8N.IL8NHelper._getstring(category, "S517", "Administrator Login"),
+                        IL8N.IL8NHelper._getstring(category, "S518", "Version")
+                    },
+                    MicrosoftAzureReportHelperNA.GetAzureSQLServerData(azureData), IL8N.IL8NHelper._getstring(category, "S519", "Azure SQL Server Data is not available."));
+            }
+
+            public static void AzureDatabases(Workbook book, AzureData azureData)
+            {
+                AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S520", "Azure Databases"),
+                    new List<string> {
+                        IL8N.IL8NHelper._getstring(category, "S477", "Id"),
+                        IL8N.IL8NHelper._getstring(category, "S479", "Entity Type"),
+                        IL8N.IL8NHelper._getstring(category, "S485", "Name"),
+                        IL8N.IL8NHelper._getstring(category, "S489", "Type"),
+                        IL8N.IL8NHelper._getstring(category, "S486", "Location"),
+                        IL8N.IL8NHelper._getstring(category, "S481", "Unique Key"),
+                        IL8N.IL8NHelper._getstring(category, "S521", "SQL Server Id"),
+                        IL8N.IL8NHelper._getstring(category, "S495", "Resource Group Id"),
+                        IL8N.IL8NHelper._getstring(category, "S496", "Resource Group Name"),
+                        IL8N.IL8NHelper._getstring(category, "S478", "Subscription Id"),
+                        IL8N.IL8NHelper._getstring(category, "S497", "Subscription Display Name"),
+                        IL8N.IL8NHelper._getstring(category, "S522", "Elastic Pool Name"),
+                        IL8N.IL8NHelper._getstring(category, "S501", "Status"),
+                        IL8N.IL8NHelper._getstring(category, "S523", "Restore Point")
+                    },
+                    MicrosoftAzureReportHelperNA.GetAzureDatabaseData(azureData), IL8N.IL8NHelper._getstring(category, "S524", "Azure Database Data is not available."));
+            }
+
+            public static void AzureCloudServices(Workbook book, AzureData azureData)
+            {
+                AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S525", "Azure Cloud Services"),
+                    new List<string> {
+                        IL8N.IL8NHelper._getstring(category, "S477", "Id"),
+                        IL8N.IL8NHelper._getstring(category, "S479", "Entity Type"),
+                        IL8N.IL8NHelper._getstring(category, "S485", "Name"),
+                        IL8N.IL8NHelper._getstring(category, "S489", "Type"),
+                        IL8N.IL8NHelper._getstring(category, "S486", "Location"),
+                        IL8N.IL8NHelper._getstring(category, "S481", "Unique Key"),
+                        IL8N.IL8NHelper._getstring(category, "S513", "Host Name"),
+                        IL8N.IL8NHelper._getstring(category, "S526", "Label"),
+                        IL8N.IL8NHelper._getstring(category, "S527", "Provisioning State"),
+                        IL8N.IL8NHelper._getstring(category, "S501", "Status"),
+                        IL8N.IL8NHelper._getstring(category, "S495", "Resource Group Id"),
+                        IL8N.IL8NHelper._getstring(category, "S496", "Resource Group Name"),
+                        IL8N.IL8NHelper._getstring(category, "S478", "Subscription Id"),
+                        IL8N.IL8NHelper._getstring(category, "S497", "Subscription Display Name")
+                    },
+                    MicrosoftAzureReportHelperNA.GetAzureCloudServiceData(azureData), IL8N.IL8NHelper._getstring(category, "S528", "Azure Cloud Service Data is not available."));
+            }
+
+            public static void AzureCloudServiceSlots(Workbook book, AzureData azureData)
+            {
+                AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S529", "Azure Cloud Service Slots"),
+                    new List<string> {
+                        IL8N.IL8NHelper._getstring(category, "S477", "Id"),
+                        IL8N.IL8NHelper._getstring(category, "S479", "Entity Type"),
+                        IL8N.IL8NHelper._getstring(category, "S485", "Name"),
+                        IL8N.IL8NHelper._getstring(category, "S489", "Type"),
+                        IL8N.IL8NHelper._getstring(category, "S486", "Location"),
+                        IL8N.IL8NHelper._getstring(category, "S481", "Unique Key"),
+                        IL8N.IL8NHelper._getstring(category, "S501", "Status"),
+                        IL8N.IL8NHelper._getstring(category, "S530", "Deployment Id"),
+                        IL8N.IL8NHelper._getstring(category, "S531", "Deployment Name"),
+                        IL8N.IL8NHelper._getstring(category, "S532", "Uri"),
+                        IL8N.IL8NHelper._getstring(category, "S533", "Cloud Service Id"),
+                        IL8N.IL8NHelper._getstring(category, "S495", "Resource Group Id"),
+                        IL8N.IL8NHelper._getstring(category, "S496", "Resource Group Name"),
+                        IL8N.IL8NHelper._getstring(category, "S478", "Subscription Id"),
+                        IL8N.IL8NHelper._getstring(category, "S497", "Subscription Display Name")
+                    },
+                    MicrosoftAzureReportHelperNA.GetAzureCloudServiceSlotData(azureData), IL8N.IL8NHelper._getstring(category, "S534", "Azure Cloud Service Slot Data is not available."));
+            }
+
+            public static void AzureCloudServiceRoles(Workbook book, AzureData azureData)
+            {
+                AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S535", "Azure Cloud Service Roles"),
+                    new List<string> {
+                        IL8N.IL8NHelper._getstring(category, "S477", "Id"),
+                        IL8N.IL8NHelper._getstring(category, "S479", "Entity Type"),
+                        IL8N.IL8NHelper._getstring(category, "S485", "Name"),
+                        IL8N.IL8NHelper._getstring(category, "S489", "Type"),
+                        IL8N.IL8NHelper._getstring(category, "S486", "Location"),
+                        IL8N.IL8NHelper._getstring(category, "S481", "Unique Key"),
+                        IL8N.IL8NHelper._getstring(category, "S536", "Deployment Label"),
+                        IL8N.IL8NHelper._getstring(category, "S490", "Public IP Address"),
+                        IL8N.IL8NHelper._getstring(category, "S533", "Cloud Service Id"),
+                        IL8N.IL8NHelper._getstring(category, "S537", "Slot Id"),
+                        IL8N.IL8NHelper._getstring(category, "S495", "Resource Group Id"),
+                        IL8N.IL8NHelper._getstring(category, "S496", "Resource Group Name"),
+                        IL8N.IL8NHelper._getstring(category, "S478", "Subscription Id"),
+                        IL8N.IL8NHelper._getstring(category, "S497", "Subscription Display Name")
+                    },
+                    MicrosoftAzureReportHelperNA.GetAzureCloudServiceRoleData(azureData), IL8N.IL8NHelper._getstring(category, "S538", "Azure Cloud Service Role Data is not available."));
+            }
+
+            public static void AddToSheet(ref Worksheet sheet, int row, string[] contents, Independentsoft.Office.Spreadsheet.Styles.CellFormat firstColumnFormat, Independentsoft.Office.Spreadsheet.Styles.CellFormat otherColumnsFormat)
+            {
+                AddToSheet(ref sheet, row, new[] { contents[0] }, firstColumnFormat, 1);
+                AddToSheet(ref sheet, row, contents.Skip(1).ToArray(), otherColumnsFormat, 2);
+            }
         }
     }
 }

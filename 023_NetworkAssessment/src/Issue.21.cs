@@ -2928,5 +2928,96 @@ namespace NetworkAssessment
             }
             return issueBool;
         }
+
+        /// <summary>
+        /// For a summary: mitigated findings stay listed (the summary marks them itself), so nothing is mitigated here.
+        /// </summary>
+        public static bool HasIssue(ref ISO27001IssueDetail issueDetail, SecurityAssessment sData, AssessmentData ad, List<Survey.Model.Survey> surveys, List<string> badItemsDetailsWithoutMitigated, List<string> mitigatedItemsDetails, string[] savedServices, IReportStyle reportStyle, List<OpenVas7Scan> externalScanList, List<OpenVas7Scan> internalScanList, bool forSummary, bool forBrivolorSnapshotReport = false)
+            => HasIssue(ref issueDetail, sData, ad, surveys, badItemsDetailsWithoutMitigated, mitigatedItemsDetails, savedServices, reportStyle, externalScanList, internalScanList, null, forSummary, forBrivolorSnapshotReport);
+
+        /// <summary>
+        /// UK GDPR issues. Each questionnaire finding is the GDPR finding of the same name (UKDesignatedUKRep: DesignatedEURep)
+        /// run over the UK GDPR Compliance Questionnaire; SecurityOfProcessing (Article 32) stands for the ISO 27001 findings,
+        /// as in the UK auditor checklist. Compensating controls are read by IssueCodeId as in the ISO 27001 check.
+        /// </summary>
+        public static bool HasIssue(
+            ref UKGDPRIssueDetail issueDetail,
+            SecurityAssessment sData,
+            AssessmentData ad,
+            List<Survey.Model.Survey> surveys,
+            List<string> badItemsDetailsWithoutMitigated,
+            List<string> mitigatedItemsDetails,
+            string[] savedServices,
+            IReportStyle reportStyle,
+            List<OpenVas7Scan> externalScanList,
+            List<OpenVas7Scan> internalScanList,
+            UKGDPRIssueDetail oldIssueDetail = null,
+            bool dontMitigate = false,
+            bool forBrivolorSnapshotReport = false,
+            bool forSummary = false)
+        {
+            badItemsDetailsWithoutMitigated ??= new List<string>();
+            mitigatedItemsDetails ??= new List<string>();
+            var additionalInformation = oldIssueDetail == null ? new List<string>()
+                : oldIssueDetail.AdditionalInformationRuns.SelectMany(r => r.Content.OfType<Text>()).Select(t => t.Value).ToList();
+            dontMitigate |= forSummary;
+            var found = new GDPRIssueDetail();
+            var datas = new List<string>();
+            try
+            {
+                if (issueDetail.IssueType == UKGDPRIssueDetailType.SecurityOfProcessing)
+                {
+                    foreach (ISO27001IssueDetailType isoType in Enum.GetValues(typeof(ISO27001IssueDetailType)))
+                    {
+                        if (forBrivolorSnapshotReport && UKGDPRUtils.IsSnapshotBlacklisted(isoType))
+                            continue;
+                        var iso = new ISO27001IssueDetail { IssueType = isoType };
+                        if (!HasIssue(ref iso, sData, ad, surveys, null, null, savedServices, reportStyle, externalScanList, internalScanList, null, dontMitigate, forBrivolorSnapshotReport))
+                            continue;
+                        datas.Add(iso.Title);
+                        found.Probability = Math.Max(found.Probability, iso.Probability);
+                        found.Severity = Math.Max(found.Severity, iso.Severity);
+                        found.Score = Math.Max(found.Score, iso.Score);
+                    }
+                    found.Title = IL8NHelper._getstring(GDPRIssueTitles, "S77", "Security of processing not ensured");
+                    found.Issue = IL8NHelper._getstring(category, "S1805", "UK GDPR requires technical and organisational measures that ensure a level of security appropriate to the risk. One or more ISO 27001 controls were found not to be in compliance.");
+                    found.Recommendation = IL8NHelper._getstring(category, "S1806", "Remediate the ISO 27001 issues listed to ensure the security of processing.");
+                    found.Cfr = IL8NHelper._getstring(category, "S1807", "UK GDPR Article 32 - Security of processing");
+                }
+                else
+                {
+                    // The tolerant (snapshot) helper: a UK package holds no EU questionnaire. The UK one differs only by the "uk" prefix of its category ids.
+                    var helper = new GDPRSurveyHelper(surveys, sData, ad, internalScanList, externalScanList, true);
+                    var uk = SurveyHelper.GetSurveysWithTitle(surveys, GdprConstants.TITLE_UKCOMPLIANCEWORKSHEET).FirstOrDefault();
+                    if (uk != null)
+                        helper.GDPRComplianceQuestionnaire = new Survey.Model.Survey { Categories = uk.Categories.Select(c => new Survey.Model.Category { Id = c.Id != null && c.Id.StartsWith("uk") ? c.Id.Substring(2) : c.Id, Name = c.Name, Topics = c.Topics }).ToList() };
+                    found.IssueType = (GDPRIssueDetailType)Enum.Parse(typeof(GDPRIssueDetailType), issueDetail.IssueType.ToString().Substring(2).Replace("UKRep", "EURep"));
+                    HasIssue(ref found, ref helper, reportStyle, savedServices, forBrivolorSnapshotReport);
+                    datas = found.LineItemsUnresolved.Concat(found.LineItemsResolved).ToList();
+                }
+            }
+            catch (Exception e)
+            {
+                ReportLogger.Log(e);
+            }
+
+            bool hasIssue = found.Score > 0;
+            string issueCodeId = issueDetail.IssueType.ToString();
+            SetIssueDetectedAndMitigatedEntries(SurveyHelper.GetSurveysWithTitle(surveys, GdprConstants.TITLE_COMPENSATINGWORKSHEET).FirstOrDefault(), issueCodeId, ref hasIssue,
+                mitigatedItemsDetails, dontMitigate);
+            if (hasIssue)
+            {
+                issueDetail.IssueCodeId = issueCodeId;
+                issueDetail.Title = found.Title;
+                issueDetail.Issue = found.Issue;
+                issueDetail.Recommendation = found.Recommendation;
+                issueDetail.Probability = found.Probability;
+                issueDetail.Severity = found.Severity;
+                issueDetail.Score = found.Score;
+                issueDetail.Cfr = found.Cfr;
+                AddExtraInformationByStringsAndMitigatedIssueDetails(issueDetail, datas, ad, badItemsDetailsWithoutMitigated, mitigatedItemsDetails, additionalInformation);
+            }
+            return issueDetail.Score > 0;
+        }
     }
 }

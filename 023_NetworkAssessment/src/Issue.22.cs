@@ -215,7 +215,7 @@ namespace NetworkAssessment
             string issueCodeId,
             ref bool issueDetected,
             List<string> mitigatedItemsDetails,
-            bool dontMitigate)
+            bool dontMitigate = false)
 		{
             if (compensatingWorksheet == null)
 				return;

@@ -16,9 +16,9 @@ namespace NetworkAssessment
 {
     public partial class Issue
     {
-        public static bool HasIssue(ref CyberInsuranceIssueDetail issueDetail, AssessmentData ad, SecurityAssessment sa, List<global::NetworkAssessment.Survey.Model.Survey> surveys, OpenVasBuilder ovb, List<IssueDetail> networkIssues, List<IssueDetail> securityIssues = null)
+        public static bool HasIssue(ref CyberInsuranceIssueDetail issueDetail, AssessmentData ad, SecurityAssessment sa, List<global::NetworkAssessment.Survey.Model.Survey> surveys, OpenVasBuilder ovb, List<IssueDetail> networkIssues = null, List<IssueDetail> securityIssues = null, List<String> rowListString = null)
         {
-            return HasIssue(ref issueDetail, ad, sa, surveys, ovb, networkIssues, securityIssues, null, null);
+            return HasIssue(ref issueDetail, ad, sa, surveys, ovb, networkIssues, securityIssues, rowListString, null);
         }
 
         /// <summary>

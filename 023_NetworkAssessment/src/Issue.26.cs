@@ -14,14 +14,160 @@ namespace NetworkAssessment
     public partial class Issue
     {
 		/// <summary>
+		/// Decides whether one level 2 compliance requirement is an issue. Instead of one case per
+		/// control, the enum name gives the rule: "ResponseIsNo" and "NoCCWResponseIsPlanned" with a
+		/// level 2 code read the family worksheet; the level 3 codes ("NoCCWResponseIsNo",
+		/// "NoCCWResponseIsPlanned" without a "ResponseIsNo" twin, "NoCCWResponseIsYes...D...") read
+		/// the scoring supplement; names without a code mirror the network or security issue of the
+		/// same name. Title, question, practice and reference come from the worksheet topic. Like
+		/// the siblings, it is an issue exactly when issueDetail.Score ends above zero.
+		/// </summary>
+		public static bool HasIssueLevel2(ref CmmcIssueDetail issueDetail, AssessmentData ad, SecurityAssessment sa, List<WifiScan> wifiScans, List<Survey.Model.Survey> surveys, OpenVasBuilder ovb, List<IssueDetail> networkIssues, List<IssueDetail> securityIssues, List<string> badItemsDetailsWithoutMitigated, List<string> mitigatedItemsDetails, CmmcIssueDetail oldIssueDetail = null, bool dontMitigate = false, string[] savedServices = null, bool forNIST = false, bool forCmmcSnapshot = false, bool hasModifiedLogic = false)
+		{
+			// The modified logic detects the issue unmitigated; the caller applies the worksheet.
+			dontMitigate |= hasModifiedLogic;
+			if (forCmmcSnapshot && !cmmcLevel2SnapshotReportWhitelist.Contains(issueDetail.IssueLevel2Type)) return false;
+
+			if (badItemsDetailsWithoutMitigated == null) badItemsDetailsWithoutMitigated = new List<string>();
+			if (mitigatedItemsDetails == null) mitigatedItemsDetails = new List<string>();
+
+			int maxLevel = CMMCAssessorChecklist.CalculateMaxLevel(surveys);
+			if (maxLevel < 2) return false;
+
+			string issueId = issueDetail.IssueLevel2Type.ToString();
+			Survey.Model.Survey compSurvey = SurveyHelper.GetSurveysWithTitle(surveys, "Compensating Control Worksheet").FirstOrDefault();
+			Survey.Model.Survey supplementSurvey = SurveyHelper.GetSurveysWithTitle(surveys, "NIST 800 171 Scoring Supplement").FirstOrDefault();
+			System.Text.RegularExpressions.Match rule = System.Text.RegularExpressions.Regex.Match(issueId,
+				@"^CMMCLevel2IssueType(ResponseIsNo|NoCCWResponseIsPlanned|NoCCWResponseIsNo|NoCCWResponseIsYes)(([A-Z]{2})\d{3})(?:D(\w+))?$");
+
+			// None and NoControlRequirements match no rule and leave issueDetail as passed in.
+			if (rule.Success)
+			{
+				string kind = rule.Groups[1].Value, topicId = rule.Groups[2].Value, followup = rule.Groups[4].Value;
+				// A code with a "ResponseIsNo" member is a level 2 control on its family worksheet.
+				bool onFamilyWorksheet = Enum.IsDefined(typeof(CMMCLevel2IssueType), "CMMCLevel2IssueTypeResponseIsNo" + topicId);
+				Survey.Model.Survey worksheet = onFamilyWorksheet
+					? SurveyHelper.GetSurveysWithTitle(surveys, "CMMC " + cmmcLevel2FamilyWorksheets[rule.Groups[3].Value] + " Worksheet").FirstOrDefault()
+					: supplementSurvey;
+				string[] text = CmmcLevel2TopicText(worksheet, topicId);
+				string badFollowup;
+
+				if (kind == "ResponseIsNo")
+					CmmcDetailSetRiskIfBadAnswer(compSurvey, ref issueDetail, issueId, worksheet, topicId, GetCMMCNoString(), 80, 80, 80,
+						text[0], text[1], text[2], text[3], mitigatedItemsDetails, dontMitigate);
+				else if (onFamilyWorksheet)
+					CmmcDetailSetRiskIfPlannedNoCCW(ref issueDetail, issueId, worksheet, topicId, 80, 80, 80, text[0], text[1],
+						"The organization plans to implement this control requirement per the plan detailed below. Plan to Meet Requirement: ",
+						text[3], mitigatedItemsDetails, dontMitigate);
+				else if (kind != "NoCCWResponseIsYes")
+					CmmcDetailSetSupplementRiskIfBadAnswer(maxLevel, ref issueDetail, issueId, supplementSurvey, topicId, 80, 80, 80,
+						text[0], text[1], text[2], text[3], mitigatedItemsDetails, dontMitigate);
+				else if (cmmcLevel2BadFollowups.TryGetValue(topicId + followup, out badFollowup))
+					// A partial follow-up carries 60 against 80, as in level 3.
+					CmmcDetailSetSupplementRiskIfYesAnswerBadFollowup(maxLevel, ref issueDetail, issueId, supplementSurvey, topicId, badFollowup,
+						followup == "Partial" ? 60 : 80, followup == "Partial" ? 60 : 80, followup == "Partial" ? 60 : 80,
+						text[0], text[1], text[2], text[3], mitigatedItemsDetails, dontMitigate);
+			}
+			else if (issueId.StartsWith("CMMCLevel2IssueType"))
+			{
+				// The caller's network/security issue lists are used when given; otherwise the
+				// issue of the same name is detected here.
+				string baseType = issueId.Substring("CMMCLevel2IssueType".Length);
+				IssueDetail found = null;
+				try
+				{
+					NetworkIssueType networkType;
+					SecurityIssueType securityType;
+					if (Enum.TryParse(baseType, out networkType))
+					{
+						NetworkIssueDetail nid = new NetworkIssueDetail { IssueType = networkType };
+						if (networkIssues != null) found = networkIssues.FirstOrDefault(i => i.IssueCodeId == "NetworkIssueType." + baseType);
+						else if (HasIssue(ref nid, ad, null, false, null, savedServices, null, surveys, forNIST)) found = nid;
+					}
+					else if (Enum.TryParse(baseType, out securityType))
+					{
+						SecurityIssueDetail sid = new SecurityIssueDetail { IssueType = securityType };
+						if (securityIssues != null) found = securityIssues.FirstOrDefault(i => i.IssueCodeId == "SecurityIssueType." + baseType);
+						else if (HasIssue(ref sid, sa, null, ovb, null, wifiScans, null, forNIST)) found = sid;
+					}
+				}
+				catch (Exception exception)
+				{
+					ReportLogger.Log(exception);
+				}
+
+				bool issueDetected = found != null && found.Score > 0;
+				SetIssueDetectedAndMitigatedEntries(compSurvey, issueId, ref issueDetected, mitigatedItemsDetails, dontMitigate);
+				if (issueDetected)
+				{
+					issueDetail.IssueCodeId = issueId;
+					issueDetail.Title = found.Title;
+					issueDetail.Issue = found.Issue;
+					issueDetail.Recommendation = found.Recommendation;
+					issueDetail.Cfr = found.Cfr;
+					issueDetail.Categories = found.Categories;
+					issueDetail.Probability = found.Probability;
+					issueDetail.Score = found.Score;
+					issueDetail.Severity = found.Severity;
+					// Entries of a previous detail that are not reported again are carried forward.
+					List<string> oldIssues = oldIssueDetail == null ? new List<string>()
+						: oldIssueDetail.AdditionalInformationRuns.SelectMany(r => r.Content.OfType<Independentsoft.Office.Word.Text>()).Select(t => t.Value).ToList();
+					AddExtraInformationByStringsAndMitigatedIssueDetails(issueDetail, found.LineItemsUnresolved, ad, badItemsDetailsWithoutMitigated, mitigatedItemsDetails, oldIssues);
+				}
+			}
+
+			return issueDetail.Score > 0;
+		}
+
+		private static readonly Dictionary<string, string> cmmcLevel2FamilyWorksheets = new Dictionary<string, string>
+		{
+			{ "AC", "Access Control" }, { "AM", "Asset Management" }, { "AU", "Audit and Accountability" }, { "AT", "Awareness and Training" },
+			{ "CM", "Configuration Management" }, { "IA", "Identification and Authentication" }, { "IR", "Incident Response" },
+			{ "MA", "Maintenance" }, { "MP", "Media Protection" }, { "PS", "Personnel Security" }, { "PE", "Physical Protection" },
+			{ "RE", "Recovery" }, { "RM", "Risk Management" }, { "CA", "Security Assessment" }, { "SA", "Situational Awareness" },
+			{ "SC", "System and Communications Protection" }, { "SI", "System and Information Integrity" }
+		};
+
+		// The ".D" follow-up answers each "D" suffix stands for, as the CMMC reports compare them.
+		private static readonly Dictionary<string, string> cmmcLevel2BadFollowups = new Dictionary<string, string>
+		{
+			{ "IA008Partial", "Remote and privileged users only" }, { "IA008Neither", "Neither of the above" },
+			{ "SC003Partial", "Partially FIPS validated" }, { "SC003NotFipsValidated", "Not FIPS validated" },
+			{ "SC003NoCrypto", "CUI not protected by cryptography" }, { "SC003None", "None of the above" }
+		};
+
+		/// <summary>
+		/// Title, question, practice and reference of a CMMC worksheet topic. The builders name a
+		/// topic "title - CMMC Ctrl: AC.2.005 - practice. (NIST 800-171 Rev. 2 Ctrl Ref: 3.1.9)"
+		/// and hold the question in its instructions; the reference becomes "AC.2.005: practice.
+		/// (NIST ...)". A missing topic gives nulls.
+		/// </summary>
+		private static string[] CmmcLevel2TopicText(Survey.Model.Survey worksheet, string topicId)
+		{
+			Survey.Model.Topic topic = SurveyHelper.GetTopicOrFollowupTopicWithId(worksheet, topicId).FirstOrDefault();
+			if (topic == null) return new string[4];
+			string name = topic.Name ?? "";
+			int ctrl = name.IndexOf(" - CMMC Ctrl: ");
+			if (ctrl < 0) return new[] { name, topic.Instructions, null, null };
+			string reference = name.Substring(ctrl + " - CMMC Ctrl: ".Length);
+			int dash = reference.IndexOf(" - ");
+			string practice = dash < 0 ? reference : reference.Substring(dash + 3);
+			int nist = practice.IndexOf(" (NIST");
+			return new[] { name.Substring(0, ctrl), topic.Instructions, nist < 0 ? practice : practice.Substring(0, nist),
+				dash < 0 ? reference : reference.Substring(0, dash) + ": " + practice };
+		}
+
+		/// <summary>
 		/// Decides whether one level 3 compliance requirement is an issue. The answer depends only
 		/// on issueDetail.Score after the switch, so a case counts as an issue exactly when it
 		/// leaves a positive score. Before any case runs, the method returns false for two reasons:
 		/// a snapshot request whose type is not whitelisted, and surveys whose computed maximum
 		/// level is below 3.
 		/// </summary>
-		public static bool HasIssueLevel3(ref CmmcIssueDetail issueDetail, AssessmentData ad, SecurityAssessment sa, List<WifiScan> wifiScans, List<Survey.Model.Survey> surveys, OpenVasBuilder ovb, List<IssueDetail> networkIssues, List<IssueDetail> securityIssues, List<string> badItemsDetailsWithoutMitigated, List<string> mitigatedItemsDetails, CmmcIssueDetail oldIssueDetail = null, bool dontMitigate = false, bool forCmmcSnapshot = false)
+		public static bool HasIssueLevel3(ref CmmcIssueDetail issueDetail, AssessmentData ad, SecurityAssessment sa, List<WifiScan> wifiScans, List<Survey.Model.Survey> surveys, OpenVasBuilder ovb, List<IssueDetail> networkIssues, List<IssueDetail> securityIssues, List<string> badItemsDetailsWithoutMitigated, List<string> mitigatedItemsDetails, CmmcIssueDetail oldIssueDetail = null, bool dontMitigate = false, bool forCmmcSnapshot = false, bool hasModifiedLogic = false)
 		{
+			// The modified logic detects the issue unmitigated; the caller applies the worksheet.
+			dontMitigate |= hasModifiedLogic;
 			// This check runs before the old-detail parsing and the worksheet lookups, so skipped
 			// types cost nothing.
 			if (forCmmcSnapshot)

@@ -202,7 +202,7 @@ namespace NetworkAssessment
         /// mitigated control should be added. An empty or null id returns false without any
         /// evaluation.
         /// </summary>
-        public static bool isL1CmmcIssueMitigated(String _sIssueId, Survey.Model.Survey compensatingWorksheet, ref CmmcIssueDetail cid, AssessmentData ad, SecurityAssessment sa, List<WifiScan> wifiScans, List<Survey.Model.Survey> surveys, Openvas.OpenVasBuilder ovb, List<IssueDetail> networkIssues, List<IssueDetail> securityIssues, List<String> badItemsDetailsWithoutMitigated, List<String> mitigatedItemsDetails, string[] savedServices, CmmcIssueDetail oldIssueDetail = null)
+        public static bool isL1CmmcIssueMitigated(String _sIssueId, Survey.Model.Survey compensatingWorksheet, ref CmmcIssueDetail cid, AssessmentData ad, SecurityAssessment sa, List<WifiScan> wifiScans, List<Survey.Model.Survey> surveys, Openvas.OpenVasBuilder ovb, List<IssueDetail> networkIssues, List<IssueDetail> securityIssues, List<String> badItemsDetailsWithoutMitigated, List<String> mitigatedItemsDetails, string[] savedServices = null, CmmcIssueDetail oldIssueDetail = null)
         {
             bool shouldAddMitigatedControl = false;
             if (!String.IsNullOrEmpty(_sIssueId))
@@ -372,6 +372,40 @@ namespace NetworkAssessment
         public static string GetMicrosoftCloudOnPremiseSyncLastSyncedString()
         {
             return "On-Premises Last Sync Date/Time";
+        }
+
+        /// <summary>Pieces of the issue text of a Secure Score control that has no profile: "Unimplemented Microsoft control: X may not be in place; see the recommendation."</summary>
+        public static string GetMicrosoftCloudUnimplementedMicrosoftControlColonString()
+        {
+            return "Unimplemented Microsoft control: ";
+        }
+
+        public static string GetMicrosoftCloudUnimplementedMicrosoftControlColonShortString()
+        {
+            return "Unimplemented control: ";
+        }
+
+        public static string GetMicrosoftCloudMayNotString()
+        {
+            return " may not be in place";
+        }
+
+        public static string GetMicrosoftCloudSeeRecommendationsString()
+        {
+            return "; see the recommendation.";
+        }
+
+        /// <summary>Tail of an Azure AD control's issue text naming the objects it was found on; empty when none is given.</summary>
+        public static string GetMicrosoftCloudRecommendationStringAzureAD(string controlName, string userName, string groupName, string applicationName)
+        {
+            var names = new[] { userName, groupName, applicationName }.Where(n => !string.IsNullOrEmpty(n)).ToList();
+            return names.Count == 0 ? "" : " (" + controlName + ": " + string.Join(", ", names) + ")";
+        }
+
+        /// <summary>Drops the characters that XML, and so the Word document, cannot hold.</summary>
+        public static string ReplaceIllegalChars(string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : OfficeApiUtil.CleanInvalidXmlChars(text);
         }
 
         /// <summary>

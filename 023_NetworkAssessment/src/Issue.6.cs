@@ -162,7 +162,7 @@ namespace NetworkAssessment {
         /// Ignored issue codes are checked first. An ignored type returns false before anything is
         /// written to issueDetail, so the caller gets the detail back unchanged.
         /// </summary>
-        public static bool HasIssue(ref ExchangeIssueDetail issueDetail, ExchangeAssessment2 ea, ExchangeIssueDetail oldIssueDetail, ReportParameterCollection reportParameterCollection) {
+        public static bool HasIssue(ref ExchangeIssueDetail issueDetail, ExchangeAssessment2 ea, ExchangeIssueDetail oldIssueDetail, ReportParameterCollection reportParameterCollection = null) {
             List<string> ignoredIssueCodeIds = GetIgnoredIssueCodeIds(reportParameterCollection);
             // More than one code id can map to the same ExchangeIssueType. Ignoring any one of
             // them suppresses the issue.
@@ -399,6 +399,8 @@ namespace NetworkAssessment {
             return HasIssue(ref issueDetail, sa, reportParameterCollection, openVasBuilder, internalScans, wifiScans, null, false, null, null);
         }
 
+        public static bool HasIssue(ref SecurityIssueDetail issueDetail, SecurityAssessment sa, OpenVasBuilder openVasBuilder, List<OpenVas7Scan> internalScans, List<WifiScan> wifiScans, SecurityIssueDetail oldIssueDetail) => HasIssue(ref issueDetail, sa, null, openVasBuilder, internalScans, wifiScans, oldIssueDetail);
+
         /// <summary>
         /// Formats a line as "Name / IpAddresses / OS". The OS part omits the version, so the same
         /// computer yields the same line across OS version changes.
@@ -490,7 +492,9 @@ namespace NetworkAssessment {
         /// Each line item becomes three runs: a tab, the text, then a line break. The reader of old
         /// additional information depends on the text being the only Text content among them.
         /// </summary>
-        public static void AddExtraInformation(IssueDetail issueDetail, string lineItem, bool resolved) {
+        public static void AddExtraInformation(IssueDetail issueDetail, string lineItem, bool resolved = false, bool IncludePreviousMarker = false) {
+            // An entry kept from the previous report is marked as resolved.
+            resolved |= IncludePreviousMarker;
             Run run = new Run();
             run.Add(new Tab());
             issueDetail.AdditionalInformationRuns.Add(run);

@@ -670,7 +670,7 @@ namespace NetworkAssessment
         public static bool HasIssue(ref NetworkIssueDetail issueDetail,
             AssessmentData data,
             IssueDetail oldIssueDetail, string[] savedServices,
-            ReportParameterCollection reportParameterCollection,
+            ReportParameterCollection reportParameterCollection = null,
             List<Survey.Model.Survey> optionalSurveys = null, bool forNIST = false)
         {
             // Forwards with no specific computer, keeping the previous detail so old items can be

@@ -32,9 +32,12 @@ namespace NetworkAssessment
             string[] savedServices,
             global::NetworkAssessment.Util.CmmcIssueDetail oldIssueDetail = null,
             bool dontMitigate = false,
-            bool forCmmcSnapshotReport = false
+            bool forCmmcSnapshotReport = false,
+            bool hasModifiedLogic = false
             )
         {
+            // The modified logic detects the issue unmitigated; the caller applies the worksheet.
+            dontMitigate |= hasModifiedLogic;
             // Snapshot reports only evaluate types on the whitelist. Any other type returns false
             // before any survey or database lookup.
             if (forCmmcSnapshotReport)

@@ -15,6 +15,8 @@ namespace NetworkAssessment
     /// </summary>
     public class NetworkAssessmentDiffer
     {
+        public static void ApplyDifference<T>(ref T o1, ref T o2) where T : class { object a = o1, b = o2; ApplyDifference(ref a, ref b); }
+
         /// <summary>
         /// The o1 argument is the earlier object and o2 the later one. Both must be non-null and of
         /// exactly the same runtime type, otherwise this throws. Statuses are written onto the

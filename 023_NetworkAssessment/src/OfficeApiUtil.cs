@@ -22,8 +22,54 @@ namespace NetworkAssessment
         public static Independentsoft.Office.Word.Color hyperLinkColor = new Independentsoft.Office.Word.Color("Blue");
         public static string DefaultFontName = "Calibri";
         public static Independentsoft.Office.Word.Color redRunColor = new Independentsoft.Office.Word.Color("Red");
+        public static Independentsoft.Office.Word.Color blueRunColor = new Independentsoft.Office.Word.Color("Blue");
 
         #region AddParagraph, GetParagraph, CreateParagraph
+
+        /// <summary>fontName null takes DefaultFontName; color null keeps the default text colour.</summary>
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+            string fontName = null, int fontSize = 22, bool bold = false, Independentsoft.Office.Word.Color color = null, bool italics = false, bool underline = false)
+        {
+            Paragraph paragraph = CreateParagraph(text, horizontalAlignmentType, fontName ?? DefaultFontName, fontSize, bold, italics, underline);
+            if (color != null) SetParagraphTextColor(paragraph, color);
+            doc.Body.Add(paragraph);
+        }
+
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+            string fontName, float fontSize, bool bold, bool italic, bool underline)
+        {
+            AddParagraph(doc, text, horizontalAlignmentType, fontName, (int)fontSize, bold, italic, underline);
+        }
+
+        /// <summary>A field heading stays on the page of the paragraph after it.</summary>
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+            string fontName, float fontSize, bool bBold, bool bFieldHeading = false, Independentsoft.Office.Word.Color color = null)
+        {
+            Paragraph paragraph = CreateParagraph(text, horizontalAlignmentType, fontName, (int)fontSize, bBold, false);
+            if (color != null) SetParagraphTextColor(paragraph, color);
+            if (bFieldHeading) paragraph.KeepNext = ExtendedBoolean.True;
+            doc.Body.Add(paragraph);
+        }
+
+        /// <summary>red is true for the red run colour or a colour of its own; otherwise blue gives blue text.</summary>
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+            string fontName, int fontSize, bool blue, bool bold, object red = null)
+        {
+            Independentsoft.Office.Word.Color color = red as Independentsoft.Office.Word.Color ?? (red is true ? redRunColor : null);
+            doc.Body.Add(GetParagraph(text, horizontalAlignmentType, fontName, fontSize, blue, bold, color));
+        }
+
+        public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
+            bool bold, bool italic, bool underline, string color, bool keepNext = false)
+        {
+            NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraph(doc, text, horizontalAlignmentType, bold, italic, underline, color, keepNext);
+        }
+
+        public static void SetParagraphTextColor(Paragraph p, Independentsoft.Office.Word.Color textColor)
+        {
+            foreach (var run in p.Content.OfType<Independentsoft.Office.Word.Run>())
+                run.Color = new RunContentColor(textColor);
+        }
 
         public static void AddParagraph(this WordDocument doc, string text, HorizontalAlignmentType horizontalAlignmentType,
             string fontName, int fontSize, bool bold, bool italic, bool underline)
@@ -203,8 +249,21 @@ bool bold, bool italic, bool underline)
         }
 
 
+        public static void AddRun(Paragraph paragraph, string text, string fontName, int fontSize,
+    Independentsoft.Office.Word.Color foregroundColor, bool bold = false)
+        {
+            AddRun(paragraph, text, fontName, fontSize, bold, false, false, foregroundColor);
+        }
+
+        /// <summary>A heading run is bold when bUseBoldFontForHeading is set.</summary>
+        public static Independentsoft.Office.Word.Run CreateRun(string text, string fontName, float fontSize,
+            bool bBold, bool bUseBoldFontForHeading)
+        {
+            return CreateRun(text, fontName, (int)fontSize, bBold || bUseBoldFontForHeading, false);
+        }
+
         public static Independentsoft.Office.Word.Run CreateRun(string text, string fontName, int fontSize,
-            bool bold, bool italic)
+            bool bold = false, bool italic = false)
         {
             Independentsoft.Office.Word.Run paragraphRun1 = new Independentsoft.Office.Word.Run();
             paragraphRun1.AddText(text);
@@ -218,9 +277,9 @@ bool bold, bool italic, bool underline)
 
 
         public static Paragraph GetParagraph(string text, HorizontalAlignmentType horizontalAlignmentType,
-            string fontName, int fontSize, bool bold, bool italic)
+            string fontName, int fontSize = 22, bool bold = false, bool italics = false)
         {
-            Independentsoft.Office.Word.Run paragraphRun1 = CreateRun(text, fontName, fontSize, bold, italic);
+            Independentsoft.Office.Word.Run paragraphRun1 = CreateRun(text, fontName, fontSize, bold, italics);
 
             Paragraph paragraph1 =
                 new Paragraph();
@@ -231,6 +290,14 @@ bool bold, bool italic, bool underline)
             return paragraph1;
         }
 
+
+        public static Paragraph GetParagraph(string text, HorizontalAlignmentType horizontalAlignmentType,
+            string fontName, int fontSize, bool blue, bool bold, Independentsoft.Office.Word.Color fontColor = null)
+        {
+            Paragraph paragraph = GetParagraph(text, horizontalAlignmentType, fontName, fontSize, bold, false);
+            if (fontColor != null || blue) SetParagraphTextColor(paragraph, fontColor ?? blueRunColor);
+            return paragraph;
+        }
 
         public static Paragraph GetParagraph(string text, HorizontalAlignmentType horizontalAlignmentType,
             string fontName, int fontSize, bool bold, bool italic, Independentsoft.Office.Word.Color runColor, bool keepNext)
@@ -352,7 +419,7 @@ string fontName, int fontSize, bool bold, bool italic, bool underline)
 
 
         public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType,
-    string fontName, int fontSize, bool bold, bool italic)
+    string fontName, int fontSize = 22, bool bold = false, bool italic = false)
         {
             Paragraph paragraph = new Paragraph();
             // A null text is turned into an empty string so that the StartsWith checks below
@@ -464,7 +531,32 @@ string fontName, int fontSize, bool bold, bool italic)
             return paragraph;
         }
 
-        public static void AddListParagraph(WordDocument document, string text, int paragraphLevel, string fontName, bool bold, string color)
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, string textColor)
+        {
+            return NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateParagraph(text, horizontalAlignmentType, bold, italic, underline, textColor);
+        }
+
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType,
+    string fontName, int fontSize, Independentsoft.Office.Word.Color foregroundColor, bool bold = false)
+        {
+            return CreateParagraph(text, horizontalAlignmentType, fontName, fontSize, bold, false, foregroundColor);
+        }
+
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType,
+    string fontName, int fontSize, Independentsoft.Office.Word.Color fontColor, bool blue, bool bold)
+        {
+            return GetParagraph(text, horizontalAlignmentType, fontName, fontSize, blue, bold, fontColor);
+        }
+
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType,
+    string fontName, float fontSize, bool bBold, bool bUseBoldFontForHeading, Independentsoft.Office.Word.Color textColor = null)
+        {
+            bool bold = bBold || bUseBoldFontForHeading;
+            return textColor == null ? CreateParagraph(text, horizontalAlignmentType, fontName, (int)fontSize, bold, false)
+                : CreateParagraph(text, horizontalAlignmentType, fontName, (int)fontSize, bold, false, textColor);
+        }
+
+        public static void AddListParagraph(WordDocument document, string text, int paragraphLevel, string fontName, bool bold = false, string color = null)
         {
             Paragraph paragraph = null;
             if (string.IsNullOrEmpty(color)) paragraph = CreateParagraph(text, HorizontalAlignmentType.Left, fontName, 22, bold, false);
@@ -496,12 +588,12 @@ string fontName, int fontSize, bool bold, bool italic)
 
         #region Table Creation
         public static Cell CreateCell(Paragraph paragraph, HorizontalAlignmentType horizontalAlignmentType,
-            string fontName, int fontSize, bool bold, bool italic, int pctWidth, ShadingPattern shadingPattern)
+            string fontName, int fontSize, bool bold = false, bool italic = false, int width = 0, ShadingPattern shadingPattern = null)
         {
 
             Cell topCell = new Cell();
-            topCell.Width = new Independentsoft.Office.Word.Tables.Width(TableWidthUnit.Pct, pctWidth);
-            topCell.Shading = new Shading(shadingPattern);
+            topCell.Width = new Independentsoft.Office.Word.Tables.Width(TableWidthUnit.Pct, width);
+            topCell.Shading = new Shading(shadingPattern ?? ShadingPattern.Clear);
             topCell.Add(paragraph);
 
             return topCell;
@@ -550,6 +642,18 @@ string fontName, int fontSize, bool bold, bool italic)
             return CreateCell(text, horizontalAlignmentType, fontName, fontSize, bold, italic, pctWidth, ShadingPattern.Clear);
         }
 
+
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType,
+    string fontName, int fontSize, bool bold = false, bool italic = false, int width = 0, Independentsoft.Office.Word.Color foregroundColor = null)
+        {
+            return foregroundColor == null ? CreateCell(text, horizontalAlignmentType, fontName, fontSize, bold, italic, width, ShadingPattern.Clear)
+                : CreateCell(text, horizontalAlignmentType, fontName, fontSize, bold, italic, width, ShadingPattern.Clear, foregroundColor);
+        }
+
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, int pctWidth, string cellAlignment)
+        {
+            return NetworkAssessment.Reports.Util.OfficeWordAPIUtil.CreateCell(text, horizontalAlignmentType, bold, italic, underline, pctWidth, cellAlignment);
+        }
 
         public static Cell CreateCell(String inFormType, string text, HorizontalAlignmentType horizontalAlignmentType,
     string fontName, int fontSize, bool bold, bool italic, int pctWidth, ShadingPattern shadingPattern)
@@ -675,6 +779,15 @@ string fontName, int fontSize, bool bold, bool italic)
             return topRow;
         }
 
+        public static Row CreateRow(string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
+    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, Independentsoft.Office.Word.Color runColor)
+        {
+            Row topRow = new Row();
+            for (int index = 0; index < contents.Length; index++)
+                topRow.Add(CreateCell(contents[index], horizontalAlignmentTypes[index], fontName, fontSize, bold, italic, pctWidth[index], ShadingPattern.Clear, runColor));
+            return topRow;
+        }
+
         public static Row CreateRow(string inFormType, string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
     string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern)
         {
@@ -728,7 +841,13 @@ string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPa
 
 
         public static Row CreateRow(string[] contents, HorizontalAlignmentType horizontalAlignmentType,
-    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern)
+    string fontName, float fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern)
+        {
+            return CreateRow(contents, horizontalAlignmentType, fontName, (int)fontSize, bold, italic, pctWidth, shadingPattern);
+        }
+
+        public static Row CreateRow(string[] contents, HorizontalAlignmentType horizontalAlignmentType,
+    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern = null)
         {
 
             Row topRow = new Row();
@@ -736,7 +855,7 @@ string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPa
             foreach (var content in contents)
             {
                 Cell cell1 = CreateCell(content, horizontalAlignmentType,
-                    fontName, fontSize, bold, italic, pctWidth[index++], shadingPattern);
+                    fontName, fontSize, bold, italic, pctWidth[index++], shadingPattern ?? ShadingPattern.Clear);
                 topRow.Add(cell1);
 
             }
@@ -786,12 +905,49 @@ string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPa
             #endregion
         }
 
-        public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType horizontalAlignmentType,
+        public static Row AddRowToTable(this Table table, string[] contents, HorizontalAlignmentType horizontalAlignmentType,
     string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern = null)
         {
             Row row = CreateRow(contents, horizontalAlignmentType, fontName, fontSize, bold, italic, pctWidth, shadingPattern ?? ShadingPattern.Clear);
             table.Add(row);
             return row;
+        }
+
+        public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType horizontalAlignmentType,
+    string fontName, int fontSize, bool fontBold = false, bool italics = false, int[] widths = null)
+        {
+            return AddRowToTable(table, contents, horizontalAlignmentType, fontName, fontSize, fontBold, italics, widths, ShadingPattern.Clear);
+        }
+
+        /// <summary>Heading rows are bold when useBoldFontForHeading is set.</summary>
+        public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType horizontalAlignmentType,
+    string fontName, float fontSize, bool bBold, bool useBoldFontForHeading, int[] widths, ShadingPattern shadingPattern = null)
+        {
+            return AddRowToTable(table, contents, horizontalAlignmentType, fontName, (int)fontSize, bBold || useBoldFontForHeading, false, widths, shadingPattern);
+        }
+
+        public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
+    string fontName, int fontSize, bool fontBold = false, bool italics = false, int[] widths = null)
+        {
+            return AddRowToTable(table, contents, horizontalAlignmentTypes, fontName, fontSize, fontBold, italics, widths, ShadingPattern.Clear);
+        }
+
+        public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType horizontalAlignmentType,
+    string fontName, int fontSize, int[] width)
+        {
+            return AddRowToTable(table, contents, horizontalAlignmentType, fontName, fontSize, false, false, width, ShadingPattern.Clear);
+        }
+
+        public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
+    string fontName, int fontSize, int[] width)
+        {
+            return AddRowToTable(table, contents, horizontalAlignmentTypes, fontName, fontSize, false, false, width, ShadingPattern.Clear);
+        }
+
+        public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
+    string fontName, float fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern = null)
+        {
+            return AddRowToTable(table, contents, horizontalAlignmentTypes, fontName, (int)fontSize, bold, italic, pctWidth, shadingPattern);
         }
 
 
@@ -807,7 +963,7 @@ string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPa
         }
 
 
-        public static Row AddRowToTable(Table table, string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
+        public static Row AddRowToTable(this Table table, string[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
     string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPattern shadingPattern = null)
         {
             Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern ?? ShadingPattern.Clear);
@@ -830,6 +986,13 @@ string fontName, int fontSize, bool bold, bool italic, int[] pctWidth, ShadingPa
             Row row = CreateRow(contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, shadingPattern ?? ShadingPattern.Clear);
             table.Add(row);
             return row;
+        }
+
+        /// <summary>The extension form; a simple-name call under "using static" binds the overload above.</summary>
+        public static Row AddRowToTable(this Table table, Paragraph[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
+    string fontName, int fontSize, bool bold, bool italic, int[] pctWidth)
+        {
+            return AddRowToTable(table, contents, horizontalAlignmentTypes, fontName, fontSize, bold, italic, pctWidth, ShadingPattern.Clear);
         }
 
         public static Row AddRowToTable(Table table, Paragraph[] contents, HorizontalAlignmentType[] horizontalAlignmentTypes,
@@ -1220,13 +1383,13 @@ string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, S
         }
 
         public static Paragraph GetParagraphFromImage(System.Drawing.Image bmp,
-            HorizontalAlignmentType horizontalAlignmentType)
+            HorizontalAlignmentType horizontalAlignmentType = HorizontalAlignmentType.Center)
         {
             return GetParagraphFromImage(bmp, bmp.Width, bmp.Height, horizontalAlignmentType, ImageFormat.Png);
         }
 
         public static Paragraph GetParagraphFromImage(System.Drawing.Image bmp, int width, int height,
-            HorizontalAlignmentType horizontalAlignmentType)
+            HorizontalAlignmentType horizontalAlignmentType = HorizontalAlignmentType.Center)
         {
             return GetParagraphFromImage(bmp, width, height, horizontalAlignmentType, ImageFormat.Png);
         }
@@ -1283,8 +1446,13 @@ string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, S
             return run1;
         }
 
-        public static void SetRowColor(Table table, int rowIndex, Color rowColor, String textColor)
+        public static void SetRowColor(Table table, int rowIndex, Color rowColor, String textColor = null)
         {
+            if (textColor == null)
+            {
+                SetRowColor(table, rowIndex, rowColor);
+                return;
+            }
             try
             {
                 // Every paragraph item is cast to Run. The first hyperlink or other non-run item
@@ -1316,7 +1484,7 @@ string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, S
 
         }
 
-        public static void SetRowColor(Table table, int rowIndex, Color rowColor)
+        public static void SetRowColor(this Table table, int rowIndex, Color rowColor)
         {
             Row aRow = (Row)table.Content[rowIndex];
             foreach (Cell cell in aRow.Content)
@@ -1412,7 +1580,7 @@ string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, S
             SetCellShade(cell, cellColor);
         }
 
-        public static void SetCellShade(Cell cell, Color cellColor)
+        public static void SetCellShade(this Cell cell, Color cellColor)
         {
             ShadingPattern pattern = new ShadingPattern();
             pattern = ShadingPattern.Clear;
@@ -1425,6 +1593,11 @@ string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, S
         {
             Cell cell = (Cell)row.Content[columnIndex];
             SetCellTextColor(cell, textColor);
+        }
+
+        public static void SetCellTextColor(this Cell cell, string textColor)
+        {
+            NetworkAssessment.Reports.Util.OfficeWordAPIUtil.SetCellTextColor(cell, textColor);
         }
 
         public static void SetCellTextColor(Cell cell, Color textColor)
@@ -1446,7 +1619,7 @@ string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, S
             }
         }
 
-        public static void SetColumnColor(Table table, int columnIndex, Color columnColor)
+        public static void SetColumnColor(this Table table, int columnIndex, Color columnColor)
         {
             foreach (Row row in table.Content)
             {
@@ -1502,7 +1675,7 @@ string[] fontName, int[] fontSize, bool[] bold, bool[] italic, int[] pctWidth, S
         }
 
         public static Paragraph CreateParagraphWithImage(System.Drawing.Image bmp, int width, int height, string text, HorizontalAlignmentType horizontalAlignmentType,
-    string fontName, int fontSize, bool bold, bool italic)
+    string fontName, int fontSize, bool bold, bool italic = false)
         {
             Paragraph paragraph = new Paragraph();
             Independentsoft.Office.Word.Run paragraphRun1 = null;
@@ -2011,7 +2184,7 @@ new RunContentColor(mainGray);
             return paragraph;
         }
 
-        public static void AddTableCellBorder(Cell cell, int topWidth, int bottomWidth, int leftWidth, int rightWidth)
+        public static void AddTableCellBorder(Cell cell, int topWidth, int bottomWidth, int leftWidth, int rightWidth = 1)
         {
             if (cell == null)
             {
@@ -2143,7 +2316,7 @@ new RunContentColor(mainGray);
             doc.Body.Add(wrappingTable);
         }
 
-        public static Paragraph GetPCiDssGuidanceParagraph(string text, string fontName, int fontSize)
+        public static Paragraph GetPCiDssGuidanceParagraph(string text, string fontName, int fontSize = 22)
         {
             Paragraph paragraph = new Paragraph();
             Independentsoft.Office.Word.Run run1 = CreateRun("PCI DSS Guidance:", fontName, fontSize, true, true);
@@ -2153,7 +2326,7 @@ new RunContentColor(mainGray);
             return paragraph;
         }
 
-        public static Paragraph GetPCiDssRequirementParagraph(string section, string text, string fontName, int fontSize)
+        public static Paragraph GetPCiDssRequirementParagraph(string section, string text, string fontName, int fontSize = 22)
         {
             Paragraph paragraph = new Paragraph();
             Independentsoft.Office.Word.Run run1 = CreateRun("PCI DSS Requirement " + section + ":", fontName, fontSize, true, false);

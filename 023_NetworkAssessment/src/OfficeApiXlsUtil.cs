@@ -201,6 +201,11 @@ namespace NetworkAssessment
             return v2CellFormat;
         }
 
+        public static CellFormat BuildCellFormat(Color fontColor, Color backColor, bool wrapText, VerticalAlignment vertical, HorizontalAlignment horizantal, String fontName, bool bold = false, bool italic = false)
+        {
+            return BuildCellFormat(fontColor, backColor, bold, vertical, horizantal, fontName, italic, 11, true, wrapText);
+        }
+
         /// <summary>
         /// Each call builds a fresh CellFormat, so callers may mutate the returned cell's format
         /// without touching other cells.

@@ -778,7 +778,7 @@ namespace NetworkAssessment
             return healthScore;
         }
 
-        public int GetSettingsHealthScore(Issue.ReportParameterCollection reportParameterCollection)
+        public int GetSettingsHealthScore(Issue.ReportParameterCollection reportParameterCollection = null)
         {
             List<string> ignoredIssues = Issue.GetIgnoredIssueCodeIds(reportParameterCollection);
 
@@ -816,7 +816,7 @@ namespace NetworkAssessment
             return settingsHealthScore;
         }
 
-        public int GetFileHealthScore(Issue.ReportParameterCollection reportParameterCollection)
+        public int GetFileHealthScore(Issue.ReportParameterCollection reportParameterCollection = null)
         {
             List<string> ignoredIssues = Issue.GetIgnoredIssueCodeIds(reportParameterCollection);
 
@@ -856,7 +856,7 @@ namespace NetworkAssessment
             return fileHealthScore;
         }
 
-        public int GetResourceHealthScore(Issue.ReportParameterCollection reportParameterCollection)
+        public int GetResourceHealthScore(Issue.ReportParameterCollection reportParameterCollection = null)
         {
             List<string> ignoredIssues = Issue.GetIgnoredIssueCodeIds(reportParameterCollection);
 
@@ -876,7 +876,7 @@ namespace NetworkAssessment
             return resourceHealthScore;
         }
 
-        public int GetAgentHealthScore(Issue.ReportParameterCollection reportParameterCollection)
+        public int GetAgentHealthScore(Issue.ReportParameterCollection reportParameterCollection = null)
         {
             List<string> ignoredIssues = Issue.GetIgnoredIssueCodeIds(reportParameterCollection);
 

@@ -192,7 +192,7 @@ namespace NetworkAssessment
             inline.Description = "Chart description";
             inline.EffectExtent = new Independentsoft.Office.Word.Drawing.EffectExtent(0, 0, 0, 0);
 
-            DrawingObject drawing = new DrawingObject(inline);
+            Independentsoft.Office.Word.DrawingObject drawing = new Independentsoft.Office.Word.DrawingObject(inline);
 
             Independentsoft.Office.Word.Run run = new Independentsoft.Office.Word.Run();
             run.Add(drawing);
@@ -586,7 +586,7 @@ namespace NetworkAssessment
             inline.Name = "Chart 1";
             inline.Description = "Chart description";
 
-            DrawingObject drawing = new DrawingObject(inline);
+            Independentsoft.Office.Word.DrawingObject drawing = new Independentsoft.Office.Word.DrawingObject(inline);
 
             Independentsoft.Office.Word.Run run = new Independentsoft.Office.Word.Run();
             run.Add(drawing);

@@ -18,7 +18,7 @@ namespace NetworkAssessment
     {
         public static string GetStringBetween(string s, string a, string b) => global::Utility.MyUtility.GetStringBetween(s, a, b);
 
-        public static string GetStringBefore(string src, string find) => global::Utility.MyUtility.GetStringBefore(src, find);
+        public static string GetStringBefore(this string src, string find) => global::Utility.MyUtility.GetStringBefore(src, find);
 
         public static string GetStringAfter(string src, string find) => global::Utility.MyUtility.GetStringAfter(src, find);
 
@@ -115,7 +115,7 @@ namespace NetworkAssessment
         }
 
         /// <summary>A byte count in the largest decimal unit that keeps it at or above 1 ("1.5 GB").</summary>
-        public static string GetBestBucketSizeString(long sizeInBytes)
+        public static string GetBestBucketSizeString(double sizeInBytes)
         {
             string[] units = { " B", " KB", " MB", " GB", " TB" };
             double val = sizeInBytes;

@@ -1,11 +1,7 @@
 using Independentsoft.Office.Word;
-using NetworkAssessment.BusinessLogic.Reports.ITGlue;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
-using NetworkAssessment.Framework.FileWithDate;
-using NetworkAssessment.Framework.Util;
-using Security.AD;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,9 +1,5 @@
 using ComplianceMonitor.Core;
-using ComplianceMonitor.Core.Aws.Models;
-using ComplianceMonitor.Core.Azure.Models;
-using ComplianceMonitor.Core.MCloud.Models;
 using ITGlueUtil;
-using ITGlueUtil.Models;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using Newtonsoft.Json.Linq;

@@ -137,7 +137,7 @@ namespace NetworkAssessment.Itglue
                         )
                         .WithFieldMappingTextboxList(
                             "Memory Banks",
-                            c => FullDetailExcelReport.GetMemoryBanks(c)
+                            c => Reports.ComplianceManagerGRC.AssetInventory.GetMemoryBanks(c)
                         )
                         .WithFieldMappingTextboxList(
                             "System Slots",
@@ -374,7 +374,7 @@ namespace NetworkAssessment.Itglue
                             attributes["traits"] = traits;
                             createBody["attributes"] = attributes;
                                         
-                            List<string> memoryBanks = FullDetailExcelReport.GetMemoryBanks(computer);
+                            List<string> memoryBanks = Reports.ComplianceManagerGRC.AssetInventory.GetMemoryBanks(computer);
                             
                             if (memoryBanks.Count > 0)
                             {

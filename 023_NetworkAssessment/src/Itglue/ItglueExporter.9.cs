@@ -1,23 +1,15 @@
 using Autofac;
 using Independentsoft.Office.Spreadsheet;
-using ITGlue.API.Entities.Configurations;
 using ITGlueUtil;
 using MindFusion.Diagramming;
-using NetworkAssessment.Filesystem.Impl;
-using NetworkAssessment.Forms;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Reports.Impl.BusinessJudgment;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
-using NetworkAssessment.Reports.OpportunitySummary.SolutionsMapping;
-using NetworkAssessment.Reports.OpportunitySummary.SolutionsSummary;
 using NetworkAssessment.SQLite.Data;
-using NetworkAssessment.SQLite.Models;
 using NetworkAssessment.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
-using SgmlReaderDll;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -26,20 +18,8 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Runtime.Serialization.Json;
 using System.Windows.Forms;
-using Testably.Abstractions;
-using Utility.JSON;
-using static NetworkAssessment.Itglue.ItglueExporter.WarrantyWebIntegration;
-using static NetworkAssessment.Reports.ExchangeOnline.ExchangeOnlineDataReport;
-using static NetworkAssessment.Reports.ExchangeOnline.ExchangeOnlineDataReport.AdminAccounts;
-using static NetworkAssessment.Reports.OpportunitySummary.ProjectsBySolution.ProjectOpportunities;
-using static NetworkAssessment.Reports.OpportunitySummary.ProjectsBySolution.ProjectOpportunities.ProjectOpportunity;
 using static NetworkAssessment.Util.FatMappingSelection;
-using static NetworkAssessment.Util.Flags;
 using static ITGlueUtil.FlexibleAssetTypeManager;
-using ITGlueADLicense = ITGlueUtil.FlexibleAssetTypeManager.ADLicense;
-using ITGlueADLicenseTrait = ITGlueUtil.FlexibleAssetTypeManager.ADLicense.AdLicenseTrait;
-using SSMSClientSetting = ITGlueUtil.FlexibleAssetTypeManager.SSMSClientSetting;
-using SSMSClientSettingTrait = ITGlueUtil.FlexibleAssetTypeManager.SSMSClientSetting.SSMSClientSettingTrait;
 
 namespace NetworkAssessment.Itglue
 {

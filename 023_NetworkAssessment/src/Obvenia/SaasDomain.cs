@@ -1,4 +1,5 @@
 using Newtonsoft.Json.Linq;
+using System.Collections.Generic;
 using NetworkAssessment.Util;
 
 namespace NetworkAssessment.Obvenia
@@ -10,7 +11,7 @@ namespace NetworkAssessment.Obvenia
         /// <summary>"office365", "gsuite" or another product name in camel case.</summary>
         public string ProductType { get; set; }
         public string RetentionType { get; set; }
-        public int Seats { get; set; }
+        public List<SaasCustomerSeat> Seats { get; set; } = new List<SaasCustomerSeat>();
         public int SeatsUsed { get; set; }
         public int ActiveServicesTotal { get; set; }
         public int ActiveServicesBackedup { get; set; }
@@ -21,7 +22,9 @@ namespace NetworkAssessment.Obvenia
             Domain = JsonHelper.GetString(jt, "domain");
             ProductType = JsonHelper.GetString(jt, "productType");
             RetentionType = JsonHelper.GetString(jt, "retentionType");
-            Seats = JsonHelper.GetInt(jt, "seats");
+            if (jt["seats"] is JArray seats)
+                foreach (JToken seat in seats)
+                    Seats.Add(new SaasCustomerSeat(seat));
             SeatsUsed = JsonHelper.GetInt(jt, "seatsUsed");
             ActiveServicesTotal = JsonHelper.GetInt(jt, "activeServicesTotal");
             ActiveServicesBackedup = JsonHelper.GetInt(jt, "activeServicesBackedup");

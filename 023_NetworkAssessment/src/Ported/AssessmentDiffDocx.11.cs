@@ -324,7 +324,7 @@ namespace NetworkAssessment.Ported
                         // Only issues whose status changed between the two scans are listed.
                         // Unchanged issues are skipped before a row is built, so they never take
                         // the computer-name slot.
-                        if (issue.DiffStatus == MbsaIssue.ChangeStatus.None) { continue; }
+                        if (issue.DiffStatus == Diffable.DiffStatusOptions.Unchanged) { continue; }
 
                         Row trRow = new Row();
 
@@ -510,13 +510,13 @@ namespace NetworkAssessment.Ported
             return cleanedUpString;
         }
 
-        public static void AddNoChangeRow(Table table, int numCols)
+        public static void AddNoChangeRow(Table table, int colSpan)
         {
             Row trRow = new Row();
 
-            // The cell spans numCols grid columns, so numCols must match the table's column count
+            // The cell spans colSpan grid columns, so colSpan must match the table's column count
             // for the row to fill it.
-            Cell tdCell = new Cell() { GridSpan = numCols };
+            Cell tdCell = new Cell() { GridSpan = colSpan };
             tdCell.Add(OfficeApiUtil.CreateParagraph(IL8NHelper._getstring(category, "S51", "No Change"), HorizontalAlignmentType.Left, _defaultFontName, 22, false, false));
             trRow.Add(tdCell);
 

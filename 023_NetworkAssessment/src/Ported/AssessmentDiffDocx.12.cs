@@ -13,6 +13,8 @@ using Independentsoft.Office.Word.PageSetup;
 using Independentsoft.Office.Word.Tables;
 
 using Independentsoft.Office.Word.Numbering;
+using Row = Independentsoft.Office.Word.Tables.Row;
+using Run = Independentsoft.Office.Word.Run;
 
 namespace NetworkAssessment.Ported
 {

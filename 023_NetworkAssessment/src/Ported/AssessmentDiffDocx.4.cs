@@ -69,15 +69,15 @@ namespace NetworkAssessment.Ported {
                     }
                 }
 
-                // A group gets a row only if its own status is not Unknown or at least one member
-                // was added or changed. Members whose status is Deleted or Unknown do not cause a
+                // A group gets a row only if its own status is not Unchanged or at least one member
+                // was added or changed. Members whose status is Deleted or Unchanged do not cause a
                 // row by themselves.
-                if (userAdded || userChanged || group.DiffStatus != Diffable.DiffStatusOptions.Unknown) {
+                if (userAdded || userChanged || group.DiffStatus != Diffable.DiffStatusOptions.Unchanged) {
                     row = new Row();
 
                     var diffStatus = new Cell();
                     var diffStatusString = "";
-                    if (group.DiffStatus != Diffable.DiffStatusOptions.Unknown) {
+                    if (group.DiffStatus != Diffable.DiffStatusOptions.Unchanged) {
                         diffStatusString = group.DiffStatus.ToString();
                     }
 

@@ -217,7 +217,7 @@ namespace NetworkAssessment.Ported
                     string stype = IL8NHelper._getstring(category, "S135", "User");
                     if (forServiceAccounts) stype = IL8NHelper._getstring(category, "S121", "Service Account");
 
-                    AddParagraph(assessmentDoc, zu.ToString() + " " + IL8NHelper._getstring(category, "S137", "additional") + 
+                    OfficeApiUtil.AddParagraph(assessmentDoc, zu.ToString() + " " + IL8NHelper._getstring(category, "S137", "additional") + 
                         " " + stype + HasS(zu) + " " + IL8NHelper._getstring(category, "S157", "with Full Report."), 
                         HorizontalAlignmentType.Center, _defaultFontName, 20, false, true);
                 }
@@ -228,7 +228,7 @@ namespace NetworkAssessment.Ported
                 if (forServiceAccounts) stypePlural = IL8NHelper._getstring(category, "S19", "Service Accounts");
 
                 // Print Message
-                AddParagraph(assessmentDoc, IL8NHelper._getstring(category, "S11", "No") + " " + stypePlural + " " + 
+                OfficeApiUtil.AddParagraph(assessmentDoc, IL8NHelper._getstring(category, "S11", "No") + " " + stypePlural + " " + 
                     IL8NHelper._getstring(category, "S117", "were found."), HorizontalAlignmentType.Center, _defaultFontName, 20, false, true);
             }
 
@@ -306,7 +306,7 @@ namespace NetworkAssessment.Ported
             if (onlySummary)
             {
                 int rem = (domain.Users.Count - userRowCount);
-                AddParagraph(assessmentDoc, rem.ToString() + " " + IL8NHelper._getstring(category, "S179", "additional User") + HasS(rem) + 
+                OfficeApiUtil.AddParagraph(assessmentDoc, rem.ToString() + " " + IL8NHelper._getstring(category, "S179", "additional User") + HasS(rem) + 
                     " " + IL8NHelper._getstring(category, "S157","with Full Report."), HorizontalAlignmentType.Center, _defaultFontName, 20, false, true);
             }
         }
@@ -390,7 +390,7 @@ namespace NetworkAssessment.Ported
                 // The remaining count comes from GetNonAdServerCount rather than from the list
                 // that was iterated.
                 int remainingDevices = networkAssessment.GetNonAdServerCount() - maxDeviceCount;
-                AddParagraph(assessmentDoc, remainingDevices.ToString() + " " + IL8NHelper._getstring(category, "S186",
+                OfficeApiUtil.AddParagraph(assessmentDoc, remainingDevices.ToString() + " " + IL8NHelper._getstring(category, "S186",
                     "additional Non-AD Server") + HasS(remainingDevices) + " " + IL8NHelper._getstring(category, "S157", "with Full Report."),
                     HorizontalAlignmentType.Center, _defaultFontName, 20, false, true);
             }
@@ -418,8 +418,8 @@ namespace NetworkAssessment.Ported
             current.Add(CreateParagraph(IL8NHelper._getstring(category, "S187", "Latency Tests") + ": ", HorizontalAlignmentType.Center, _defaultFontName, 20, true, true));
             current.Add(CreateParagraph("      "  + IL8NHelper._getstring(category, "S188", "Retrieval time for Google.com") + ": " + internetAccess.MsToGoogle + " ms", HorizontalAlignmentType.Center, _defaultFontName, 20, false, false));
             current.Add(CreateParagraph("      "  + IL8NHelper._getstring(category, "S190", "Retrieval time for Yahoo.com") + ": " + internetAccess.MsToYahoo + " ms", HorizontalAlignmentType.Center, _defaultFontName, 20, false, false));
-            AddEmptyParagraph(current);
-            AddEmptyParagraph(current);
+            OfficeApiUtil.AddEmptyParagraph(current);
+            OfficeApiUtil.AddEmptyParagraph(current);
             current.Add(CreateParagraph(IL8NHelper._getstring(category, "S191", "Internet trace route to Google.com") + ": ", HorizontalAlignmentType.Center, _defaultFontName, 20, true, true));
 
             // Each run from the trace-route text goes into its own paragraph, so every piece
@@ -454,12 +454,12 @@ namespace NetworkAssessment.Ported
                 // We will add a paragraph break after each domain except the first domain.
                 if (!firstDomain)
                 {
-                    AddParagraph(assessmentDoc, "", HorizontalAlignmentType.Center, _defaultFontName, 20, false, true);
+                    OfficeApiUtil.AddParagraph(assessmentDoc, "", HorizontalAlignmentType.Center, _defaultFontName, 20, false, true);
                 }
                 firstDomain = false;
 
                 // Add the external domain name as a title.
-                AddParagraph(assessmentDoc, externalDomain.Name, HorizontalAlignmentType.Center, _defaultFontName, 20, true, false);
+                OfficeApiUtil.AddParagraph(assessmentDoc, externalDomain.Name, HorizontalAlignmentType.Center, _defaultFontName, 20, true, false);
 
                 // Add a table for Whois.
                 Table whoisTable = new Table(StandardBorderStyle.Grid1Light_Accent1);
@@ -512,10 +512,10 @@ namespace NetworkAssessment.Ported
 
                 // Add table to report
                 assessmentDoc.Body.Add(whoisTable);
-                AddEmptyParagraph(assessmentDoc);
+                OfficeApiUtil.AddEmptyParagraph(assessmentDoc);
                 if (onlySummary)
                 {
-                    AddParagraph(assessmentDoc, IL8NHelper._getstring(category, "S193", "Complete information available with Full Report."), HorizontalAlignmentType.Center, _defaultFontName, 20, false, true);
+                    OfficeApiUtil.AddParagraph(assessmentDoc, IL8NHelper._getstring(category, "S193", "Complete information available with Full Report."), HorizontalAlignmentType.Center, _defaultFontName, 20, false, true);
                 }
 
                 // Add a table for MxRecords.
@@ -551,7 +551,7 @@ namespace NetworkAssessment.Ported
                 if (onlySummary)
                 {
                     int remaining = (externalDomain.MxRecords.Count - maxRows);
-                    AddParagraph(assessmentDoc, remaining.ToString() + " " + IL8NHelper._getstring(category, "S196", "additional MX Record")
+                    OfficeApiUtil.AddParagraph(assessmentDoc, remaining.ToString() + " " + IL8NHelper._getstring(category, "S196", "additional MX Record")
                         + HasS(remaining) + " " + IL8NHelper._getstring(category, "S157", "with Full Report."), HorizontalAlignmentType.Center, _defaultFontName,
                         20, false, true);
                 }
@@ -631,7 +631,7 @@ namespace NetworkAssessment.Ported
             {
                 // Records dropped from the summary, counted from the full sorted list.
                 int remaining = (domain.DnsRecords.Count - maxDnsCount);
-                AddParagraph(assessmentDoc, remaining.ToString() + " " + IL8NHelper._getstring(category, "S198", "additional DNS Record") + HasS(remaining) + " " +
+                OfficeApiUtil.AddParagraph(assessmentDoc, remaining.ToString() + " " + IL8NHelper._getstring(category, "S198", "additional DNS Record") + HasS(remaining) + " " +
                     IL8NHelper._getstring(category, "S157","with Full Report."), HorizontalAlignmentType.Center, _defaultFontName, 20, false, true);
             }
         }

@@ -345,7 +345,7 @@ namespace NetworkAssessment.Reports
 
 
 
-        public static void AddTimeServersSection(ref Independentsoft.Office.Word.WordDocument assessmentDoc, AssessmentData data, Survey.Model.Survey.InFormModule module, PageChunkManager pcm, bool forCm2, bool renameNoDomainToOther)
+        public static void AddTimeServersSection(ref Independentsoft.Office.Word.WordDocument assessmentDoc, AssessmentData data, Survey.Model.Survey.InFormModule module, PageChunkManager pcm = null, bool forCm2 = false, bool renameNoDomainToOther = false)
         {
             string resourcePath = "Full Detail Report";
             string noDomain = IL8NHelper._getstring(resourcePath, "S342", "No Domain");

@@ -257,7 +257,7 @@ namespace NetworkAssessment.Reports
             return combinedDevices;
         }
 
-        public static Table AddNonActiveDirectoryServersTable(ref WordDocument assessmentDoc, AssessmentData data, Survey.Model.Survey.InFormModule module, PageChunkManager pcm, bool forCm2TechnicalAssessmentDocx)
+        public static Table AddNonActiveDirectoryServersTable(ref WordDocument assessmentDoc, AssessmentData data, Survey.Model.Survey.InFormModule module, PageChunkManager pcm = null, bool forCm2TechnicalAssessmentDocx = false)
         {
             // Defaults match the NA strings, so modules other than NA and GDPR fall back to the
             // Full Detail Report text.
@@ -551,7 +551,7 @@ namespace NetworkAssessment.Reports
             return desc;
         }
 
-        public static TreeNode AddToTree(TreeNode pn, string text, string desc)
+        public static TreeNode AddToTree(TreeNode pn, string text, string desc = "")
         {
             foreach (TreeNode n in pn.Nodes)
             {

@@ -170,7 +170,7 @@ namespace NetworkAssessment.Reports
         }
 
         //hipaa remediation specif addition
-        public static global::Independentsoft.Office.Word.Tables.Table LockoutTimeTable(global::Independentsoft.Office.Word.WordDocument doc, SecurityAssessment sa, global::NetworkAssessment.Survey.Model.Survey.InFormModule module, List<HIPAAIssueUtil.HIPAACCW> ccwIssue)
+        public static global::Independentsoft.Office.Word.Tables.Table LockoutTimeTable(global::Independentsoft.Office.Word.WordDocument doc, SecurityAssessment sa, global::NetworkAssessment.Survey.Model.Survey.InFormModule module, List<HIPAAIssueUtil.HIPAACCW> ccwIssue = null)
         {
             // These values are the HIPAA defaults. Any module other than HIPAA or GDPR keeps the
             // HIPAA heading and string keys.

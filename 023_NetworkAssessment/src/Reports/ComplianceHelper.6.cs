@@ -25,7 +25,7 @@ namespace NetworkAssessment.Reports
         /// applications.
         /// </summary>
         public static void AddMajorAppsSection(ref WordDocument assessmentDoc, AssessmentData data,
-            bool isHipaa, Survey.InFormModule module, PageChunkManager pcm, bool forCm2TechnicalAssessmentDocx, bool renameNoDomainToOther)
+            bool isHipaa, Survey.InFormModule module, PageChunkManager pcm = null, bool forCm2TechnicalAssessmentDocx = false, bool renameNoDomainToOther = false)
         {
             string resxName = "Full Detail Report";
             string domainOrWorkgroup = IL8N.IL8NHelper._getstring(resxName, "S485", "No Domain");

@@ -18,7 +18,7 @@ namespace NetworkAssessment.Reports
     public partial class ComplianceHelper
     {
 
-        public static Table AddSecurityGroupsTable(ref WordDocument assessmentDoc, AssessmentData data, SqlDomain domain, Survey.Model.Survey.InFormModule module, PageChunkManager pcm)
+        public static Table AddSecurityGroupsTable(ref WordDocument assessmentDoc, AssessmentData data, SqlDomain domain, Survey.Model.Survey.InFormModule module = Survey.Model.Survey.InFormModule.NA, PageChunkManager pcm = null)
         {
             string section = "Full Detail Report";
             string nameLabel = IL8NHelper._getstring(section, "S181", "Group Name");

@@ -31,7 +31,6 @@ using Border = Independentsoft.Office.Spreadsheet.Styles.Border;
 using BorderColor = Independentsoft.Office.Spreadsheet.Styles.BorderColor;
 using CellFormat = Independentsoft.Office.Spreadsheet.Styles.CellFormat;
 using BorderStyle = Independentsoft.Office.Spreadsheet.Styles.BorderStyle;
-using Section = Independentsoft.Office.Word.Section;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
 using NetworkAssessment.Reports.Util;
 

@@ -13,6 +13,8 @@ namespace NetworkAssessment.Util
     [Serializable]
     public abstract class IssueDetail
     {
+        public const int HighestMediumScoreLessThanOrEqualTo = 70;
+        public const int HighestLowScoreLessThanOrEqualTo = 50;
         public int Score { get; set; }
         public int? OverridingAffectedItems { get; set; }
         public int Severity { get; set; }
@@ -36,6 +38,7 @@ namespace NetworkAssessment.Util
         
             
         public string MitigationReason { get; set; }
+        public int GetRemainingUnMitigated() => IssueUtil.GetRemainingUnMitigated(this);
 
         public List<string> Categories { get; set; }
 

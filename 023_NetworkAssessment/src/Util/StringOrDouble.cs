@@ -73,7 +73,7 @@ namespace NetworkAssessment.Util
     /// <summary>
     /// formats is indexed by position in contents, so it must be at least as long as contents.
     /// </summary>
-    public static void AddToSheet(ref Worksheet sheet, int row, StringOrDouble[] contents, CellFormat[] formats, CellFormat wingDingsFormat, int startColumn)
+    public static void AddToSheet(ref Worksheet sheet, int row, StringOrDouble[] contents, CellFormat[] formats, CellFormat wingDingsFormat, int startColumn = 1)
     {
       int col = startColumn;
       for (int i = 0; i < contents.Length; i++)

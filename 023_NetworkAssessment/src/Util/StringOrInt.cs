@@ -14,7 +14,7 @@ namespace NetworkAssessment.Util
         /// <summary>
         /// IsString decides which field AddToSheet writes, and the other field is ignored.
         /// </summary>
-        public StringOrInt(string stringValue, int intValue, bool isString)
+        public StringOrInt(string stringValue, int intValue = 0, bool isString = true)
         {
             this.StringValue = stringValue;
             this.IntValue = intValue;
@@ -24,7 +24,7 @@ namespace NetworkAssessment.Util
         /// Fills one row from startColumn, one cell per item. Text is trimmed, null text becomes
         /// empty, and number cells get intFormat.
         /// </summary>
-        public static void AddToSheet(ref Worksheet sheet, int row, StringOrInt[] contents, CellFormat stringFormat, CellFormat intFormat, CellFormat wingDingsFormat, int startColumn)
+        public static void AddToSheet(ref Worksheet sheet, int row, StringOrInt[] contents, CellFormat stringFormat, CellFormat intFormat, CellFormat wingDingsFormat, int startColumn = 1)
         {
             int col = startColumn;
             for (int i = 0; i < contents.Length; i++)

@@ -17,5 +17,6 @@ namespace NetworkAssessment.aws
         public bool Encrypted { get; set; }
         public string KMSKeyId { get; set; }
         public string OutpostARN { get; set; }
+        public bool IsArchived => string.Equals(StorageTier, "archive", System.StringComparison.OrdinalIgnoreCase);
     }
 }

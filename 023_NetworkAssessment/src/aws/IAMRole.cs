@@ -12,5 +12,13 @@ namespace NetworkAssessment.aws
         public string LastUsedDate { get; set; }
         public string LastUsedRegion { get; set; }
         public int MaxSessionDurationSeconds { get; set; }
+
+        public string GetMaxSessionDurationFormatted()
+        {
+            int hours = MaxSessionDurationSeconds / 3600;
+            int minutes = MaxSessionDurationSeconds % 3600 / 60;
+            string ret = hours + (hours == 1 ? " hour" : " hours");
+            return minutes == 0 ? ret : ret + " " + minutes + (minutes == 1 ? " minute" : " minutes");
+        }
     }
 }

@@ -26,5 +26,6 @@ namespace NetworkAssessment.aws
         public string Created { get; set; }
         public bool Encrypted { get; set; }
         public int PromotionTier { get; set; }
+        public string InstancePort { get; set; }
     }
 }

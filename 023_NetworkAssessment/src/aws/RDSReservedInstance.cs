@@ -12,5 +12,17 @@ namespace NetworkAssessment.aws
         public string StartTime { get; set; }
         public int DurationInSeconds { get; set; }
         public int DBInstanceCount { get; set; }
+
+        public string GetDurationFormatted()
+        {
+            const int secondsPerYear = 365 * 24 * 3600;
+            if (DurationInSeconds > 0 && DurationInSeconds % secondsPerYear == 0)
+            {
+                int years = DurationInSeconds / secondsPerYear;
+                return years + (years == 1 ? " year" : " years");
+            }
+            int days = DurationInSeconds / (24 * 3600);
+            return days + (days == 1 ? " day" : " days");
+        }
     }
 }

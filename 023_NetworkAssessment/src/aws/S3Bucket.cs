@@ -26,5 +26,10 @@ namespace NetworkAssessment.aws
         public bool RestictPublicBuckets { get; set; }
         public string ARN { get; set; }
         public Dictionary<string, string> Tags { get; set; } = new Dictionary<string, string>();
+
+        public string GetTagValue(string tag)
+        {
+            return tag != null && Tags != null && Tags.TryGetValue(tag, out string value) ? value : "";
+        }
     }
 }

@@ -44,6 +44,22 @@ namespace NetworkDetectiveHelper.FileScanner
         }
 
         /// <summary>
+        /// Names the kind of ID a finding is: the first keyword of the country's check that lists
+        /// the trigger term, else of the country's first check ("" when the country has none).
+        /// </summary>
+        public static string GetFileScanType(string country, string triggerTerm)
+        {
+            FileScanSetting found = null;
+            foreach (FileScanSetting s in fileScanSettingsList)
+            {
+                if (!string.Equals(s.country, country, StringComparison.OrdinalIgnoreCase)) continue;
+                if (s.keywords.Exists(k => string.Equals(k, triggerTerm, StringComparison.OrdinalIgnoreCase))) { found = s; break; }
+                if (found == null) found = s;
+            }
+            return found != null && found.keywords.Count > 0 ? found.keywords[0] : "";
+        }
+
+        /// <summary>
         /// Log files hold one record a line, so a match anywhere in them counts without a keyword
         /// close by.
         /// </summary>

@@ -8,6 +8,7 @@ namespace Independentsoft.Office
         True = 1,
         On = True,
         False = 2,
+        Off = False,
         FALSE = False
     }
 }

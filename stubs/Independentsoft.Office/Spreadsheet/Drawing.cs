@@ -6,7 +6,7 @@ namespace Independentsoft.Office.Spreadsheet.Drawing
 {
     public class DrawingObjects
     {
-        public Collection<TwoCellAnchor> Anchors { get; } = new Collection<TwoCellAnchor>();
+        public Collection<DrawingObject> Anchors { get; } = new Collection<DrawingObject>();
     }
 
     /// <summary>A corner of an anchor: a cell (column and row counted from 0) and an offset into it.</summary>

@@ -323,7 +323,7 @@ namespace NetworkAssessment.Exchange2.Data
         /// the dictionary. When two keys differ only by case, the first in sorted order wins. A
         /// null dictionary or key returns the default, because the exception is swallowed.
         /// </summary>
-        public static string GetDictionaryValue(SortedDictionary<string, string> values, string columnKey, string defaultValue)
+        public static string GetDictionaryValue(SortedDictionary<string, string> values, string columnKey, string defaultValue = "")
         {
             string returnValue = defaultValue;
 

@@ -4,6 +4,7 @@ using NetworkAssessment.style;
 using Independentsoft.Office.Word;
 using NetworkAssessment.Exchange2.Data;
 using System.Drawing;
+using NetworkAssessment.Reports.Util;
 
 namespace NetworkAssessment.Exchange2.Reports
 {
@@ -90,6 +91,18 @@ namespace NetworkAssessment.Exchange2.Reports
             }
 
             return mobileDeviceModels;
+        }
+
+        /// <summary>
+        /// One pie of the five most common device models and one of the device operating systems,
+        /// each titled inside the chart.
+        /// </summary>
+        public static void MobileDeviceUsersPieCharts(WordDocument doc, ExchangeAssessment2 data, Dictionary<string, int> osDictionary, Dictionary<string, int> osTypeDictionary)
+        {
+            using (Bitmap bmp = ChartsAndGraphs.PieChartTopFive(osDictionary, IL8N.IL8NHelper._getstring(category, "S8", "Mobile Device Names"), ""))
+                doc.Body.Add(ChartsAndGraphs.GetParagraphFromImage(bmp, HorizontalAlignmentType.Center));
+            using (Bitmap bmp = ChartsAndGraphs.PieChartTopFive(osTypeDictionary, IL8N.IL8NHelper._getstring(category, "S9", "Mobile Device Operating System"), ""))
+                doc.Body.Add(ChartsAndGraphs.GetParagraphFromImage(bmp, HorizontalAlignmentType.Center));
         }
     }
 }

@@ -229,11 +229,11 @@ namespace NetworkAssessment.Reports.AWSAssessmentReports
             OfficeWordAPIUtil.AddEmptyPara(doc);
             doc.Body.Add(table);
         }
-        private void AddHorizontalComparisonTables<T>(WordDocument doc, KeyValuePair<string, int>[] columnDefs, Func<T, string>[] columnTextSelectors,
+        private void AddHorizontalComparisonTables<T>(WordDocument doc, IEnumerable<KeyValuePair<string, int>> columnDefs, IEnumerable<Func<T, string>> columnTextSelectors,
             List<T> currentItems, List<T> prevItems, Func<T, T, bool> equalityCheck, Func<T, T, int> sortFunc = null) where T : class
         {
             var columnSelectors = columnTextSelectors.Select(s => (Func<T, BasicColumnEntry>)((T t) => new BasicColumnEntry(s(t), false, ""))).ToArray();
-            this.AddHorizontalComparisonTables(doc, columnDefs, columnSelectors, currentItems, prevItems, equalityCheck, sortFunc);
+            this.AddHorizontalComparisonTables(doc, columnDefs.ToArray(), columnSelectors, currentItems, prevItems, equalityCheck, sortFunc);
         }
         private void AddHorizontalComparisonTables<T>(WordDocument doc, KeyValuePair<string, int>[] columnDefs, Func<T, BasicColumnEntry>[] columnSelectors,
             List<T> currentItems, List<T> prevItems, Func<T, T, bool> equalityCheck, Func<T, T, int> sortFunc = null) where T : class

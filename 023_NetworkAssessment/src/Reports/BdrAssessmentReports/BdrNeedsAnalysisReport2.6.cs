@@ -252,6 +252,121 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
             doc.Body.Add(tb1);
         }
 
+        /// <summary>
+        /// The disk space to protect and the time the first full backup takes over the measured
+        /// upload speed, for the whole environment and for the critical systems only. The time
+        /// uses the same estimate as the PowerPoint slide (used GB * 1000 / Mbps seconds).
+        /// </summary>
+        private static void InitialBackupRequirements(WordDocument doc, NetworkAssessment.SQLite.Data.AssessmentData ad,
+            List<NetworkAssessment.Survey.Model.Survey> surveys, bool isQuick, DiskSpaceCalculator dsc, bool isForObvenia, int num)
+        {
+            OfficeWordAPIUtil.AddParagraphStyle(doc, num + " - " + IL8NHelper._getstring(category, "S8", "Initial Backup Requirements"), "Heading 1");
+            OfficeWordAPIUtil.AddEmptyParagraph(doc);
+
+            ad.GetNdtServer();
+            decimal uploadMbps = 0;
+            string[] speed = (ad.uploadSpeed ?? "").Split(' ');
+            if (speed.Length > 1 && decimal.TryParse(speed[0], out decimal amount))
+            {
+                string unit = speed[1].ToUpper();
+                uploadMbps = unit.Contains("M") ? amount : unit.Contains("G") ? amount * 1024 : unit.Contains("K") ? amount / 1024 : 0;
+            }
+
+            string footnote = isForObvenia ? "*" : "";
+            Func<decimal, string> backupTime = usedGb =>
+            {
+                TimeSpan time = TimeSpan.FromSeconds((double)(usedGb * 1000 / (uploadMbps == 0 ? 1 : uploadMbps)));
+                return (time.TotalHours < 1 ? IL8NHelper._getstring(category, "S179", "< 1 hour")
+                    : Math.Ceiling(time.TotalHours) + " " + IL8NHelper._getstring(category, "S178", "hours")) + footnote;
+            };
+
+            int[] widths = { 50, 50 };
+            foreach (bool critical in new[] { false, true })
+            {
+                OfficeWordAPIUtil.AddParagraph(doc, critical ? IL8NHelper._getstring(category, "S156", "Minimal Set (Critical Systems Only)")
+                    : IL8NHelper._getstring(category, "S155", "Complete Environment"), HorizontalAlignmentType.Left, true);
+                OfficeWordAPIUtil.AddEmptyParagraph(doc);
+                Table table = ReportModernUtil.BasicTableReportModernization(OfficeWordAPIUtil.ReportModernizationTableType, -1, -1);
+                table.Width = new Width(TableWidthUnit.Percent, 60);
+                string[,] rows =
+                {
+                    { IL8NHelper._getstring(category, "S175", "Total Disk Space"), string.Format("{0:n0}", Math.Ceiling(critical ? dsc.CriticalTotalDiskSpace : dsc.TotalDiskSpace)) + " GB" },
+                    { IL8NHelper._getstring(category, "S176", "Total Used Disk Space"), string.Format("{0:n0}", Math.Ceiling(critical ? dsc.CriticalTotalUsedDiskSpace : dsc.TotalUsedDiskSpace)) + " GB" },
+                    { IL8NHelper._getstring(category, "S23", "Servers"), (critical ? dsc.CriticalTotalServers : dsc.TotalServers).ToString() },
+                    { IL8NHelper._getstring(category, "S24", "Workstations"), (critical ? dsc.CriticalTotalWorkstations : dsc.TotalWorkstations).ToString() },
+                    { IL8NHelper._getstring(category, "S177", "Estimated Initial Backup Time"), backupTime(critical ? dsc.CriticalTotalUsedDiskSpace : dsc.TotalUsedDiskSpace) },
+                };
+                for (int i = 0; i < rows.GetLength(0); i++)
+                {
+                    AddRow(new[] { OfficeWordAPIUtil.CreateParagraph(rows[i, 0], HorizontalAlignmentType.Center),
+                        OfficeWordAPIUtil.CreateParagraph(rows[i, 1], HorizontalAlignmentType.Center) }, widths, table, i);
+                }
+                doc.Body.Add(table);
+                OfficeWordAPIUtil.AddEmptyParagraph(doc, 2);
+            }
+
+            if (isForObvenia)
+            {
+                OfficeWordAPIUtil.AddParagraph(doc, "*" + IL8NHelper._getstring(category, "S180", "For the initial cloud backup, we recommend sending a removable drive."), HorizontalAlignmentType.Left);
+            }
+        }
+
+        /// <summary>
+        /// The backup solution in place, its last successful backup and how many servers and
+        /// workstations it covers according to the Existing Backup Solution worksheet. A solution
+        /// of "None" covers nothing.
+        /// </summary>
+        private static void ExistingBackupSolution(WordDocument doc, NetworkAssessment.SQLite.Data.AssessmentData ad,
+            List<NetworkAssessment.Survey.Model.Survey> surveys, bool isQuick, int num)
+        {
+            OfficeWordAPIUtil.AddParagraphStyle(doc, num + " - " + IL8NHelper._getstring(category, "S12", "Existing Backup Solution"), "Heading 1");
+            OfficeWordAPIUtil.AddEmptyParagraph(doc);
+
+            string notAvailable = IL8NHelper._getstring(category, "S185", "N/A");
+            string solution = notAvailable, lastBackup = notAvailable;
+            int servers = 0, coveredServers = 0, workstations = 0, coveredWorkstations = 0;
+            if (!isQuick)
+            {
+                var bdrSurvey = SurveyHelper.GetFirstSurveyWithTitle(surveys, BdrConstants.TITLE_BDRNEEDS);
+                foreach (Topic t in SurveyHelper.GetTopicWithId(bdrSurvey, "CURRENT_SOLUTION"))
+                {
+                    solution = t.Response ?? "";
+                }
+                lastBackup = SurveyHelper.GetSelectedChoiceForTopicWithId(bdrSurvey, "LAST_BACKUP");
+
+                var existingSurvey = SurveyHelper.GetFirstSurveyWithTitle(surveys, BdrConstants.TITLE_EXISTINGBACKUP);
+                bool none = solution.ToUpper() == "NONE";
+                foreach (Topic t in SurveyHelper.GetTopicWithId(existingSurvey, "SERVER_COMPUTER"))
+                {
+                    servers++;
+                    if (!none && t.Response != null && t.Response.ToUpper() == "YES") coveredServers++;
+                }
+                foreach (Topic t in SurveyHelper.GetTopicWithId(existingSurvey, "WORKSTATION_COMPUTER"))
+                {
+                    workstations++;
+                    if (!none && t.Response != null && t.Response.ToUpper() == "YES") coveredWorkstations++;
+                }
+            }
+
+            int[] widths = { 50, 50 };
+            Table table = ReportModernUtil.BasicTableReportModernization(OfficeWordAPIUtil.ReportModernizationTableType, -1, -1);
+            table.Width = new Width(TableWidthUnit.Percent, 60);
+            string[,] rows =
+            {
+                { IL8NHelper._getstring(category, "S181", "Backup Solution in Place"), solution },
+                { IL8NHelper._getstring(category, "S182", "Last Successful Backup"), lastBackup },
+                { IL8NHelper._getstring(category, "S183", "Servers Covered"), isQuick ? notAvailable : coveredServers + " / " + servers },
+                { IL8NHelper._getstring(category, "S184", "Workstations Covered"), isQuick ? notAvailable : coveredWorkstations + " / " + workstations },
+            };
+            for (int i = 0; i < rows.GetLength(0); i++)
+            {
+                AddRow(new[] { OfficeWordAPIUtil.CreateParagraph(rows[i, 0], HorizontalAlignmentType.Center),
+                    OfficeWordAPIUtil.CreateParagraph(rows[i, 1], HorizontalAlignmentType.Center) }, widths, table, i);
+            }
+            doc.Body.Add(table);
+            OfficeWordAPIUtil.AddPageBreakNew(doc);
+        }
+
 
         /// <summary>
         /// Display the legacy BDR appliance recommendation.

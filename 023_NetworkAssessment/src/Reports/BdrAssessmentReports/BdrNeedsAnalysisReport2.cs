@@ -15,8 +15,6 @@ using Independentsoft.Office.Word.Sections;
 using MindFusion.Charting;
 using MindFusion.Charting.WinForms;
 using MindFusion.Gauges.WinForms;
-using NetworkAssessment.Configuration;
-using NetworkAssessment.Configuration.Model;
 using NetworkAssessment.IL8N;
 using static NetworkAssessment.Issue;
 using NetworkAssessment.Reports.Customization;
@@ -26,7 +24,6 @@ using NetworkAssessment.Survey.Model;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using Newtonsoft.Json;
-using CheckType = NetworkAssessment.Util.CheckType;
 using HorizontalAlignment = Independentsoft.Office.Word.Enums.HorizontalAlignment;
 using MemberProperty = Independentsoft.Office.Word.Properties.MemberProperty;
 using Run = Independentsoft.Office.Word.Run;
@@ -301,7 +298,7 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
             SortedDictionary<int, List<IssueObj>> flag = IssueUtil.GetIssueList(issueList, oldIssueList);
 
             // previousValue -1 means there is no earlier score to draw against.
-            ExtraChartSettingsReportModernization extraChartSettings = new ExtraChartSettingsReportModernization(mainChart: true, hideWhiteBarIfZero: true, labelCountNonZeros: true, previousValue: -1);
+            ExtraChartSettingsReportModernization extraChartSettings = new ExtraChartSettingsReportModernization(true, true, true, -1);
 
 
             // Exactly one chart is added, chosen by the style's chart quality. Any other quality

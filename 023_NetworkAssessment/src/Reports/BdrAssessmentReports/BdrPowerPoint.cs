@@ -2,7 +2,7 @@ using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Drawing.Tables;
 using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
-using Transform2D = Independentsoft.Office.Drawing.Transform2D;
+using Transform2D = Independentsoft.Office.Presentation.Drawing.Transform2D;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Util;

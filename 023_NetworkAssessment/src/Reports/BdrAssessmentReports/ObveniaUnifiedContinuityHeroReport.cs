@@ -26,6 +26,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Utility;
+using TableBuilder = NetworkAssessment.Reports.Util.TableBuilders.ITableBuilder;
 
 namespace NetworkAssessment.Reports.BdrAssessmentReports
 {

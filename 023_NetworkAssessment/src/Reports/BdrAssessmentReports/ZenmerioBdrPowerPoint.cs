@@ -11,7 +11,7 @@ using Independentsoft.Office;
 using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
 using Picture = Independentsoft.Office.Presentation.Drawing.Picture;
-using Transform2D = Independentsoft.Office.Drawing.Transform2D;
+using Transform2D = Independentsoft.Office.Presentation.Drawing.Transform2D;
 using Independentsoft.Office.Drawing.PathShapes;
 using System.IO;
 using NetworkAssessment.Survey.Model;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NetworkAssessment.SQLite.Data;
 using System.IO;
-using Util;
 using NetworkAssessment.Survey.Util;
 using System.Threading;
 using NetworkAssessment.style;
@@ -16,11 +15,11 @@ using Independentsoft.Office.Spreadsheet.Styles;
 using NetworkAssessment.Util;
 using System.Drawing;
 using NetworkAssessment.Reports.CMMC;
-using NetworkAssessment.Classic.util;
 using NetworkAssessment.IL8N;
 using SecurityAssessment = global::NetworkAssessment.SecurityAssessment;
 using Font = Independentsoft.Office.Spreadsheet.Font;
 using Color = System.Drawing.Color;
+using CMMCLevel1IssueTypeList = System.Collections.Generic.List<NetworkAssessment.Issue.CMMCLevel1IssueType>;
 
 
 namespace NetworkAssessment.Reports.CMMC

@@ -1,18 +1,12 @@
-using NetworkAssessment.Reports.CMMC.Help;
 using NetworkAssessment.SQLite.Data;
 using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Word;
-using Network_Detective.Utility;
 using System.Collections.Generic;
 using NetworkAssessment.Reports.Customization;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
-using Table = Independentsoft.Office.Word.Table;
-using NetworkAssessment.Diagramming;
-using NetworkAssessment.Reports.Mitigation;
 using System.Linq;
 using static NetworkAssessment.Utility;
 using NetworkAssessment.style;
-using static NetworkAssessment.Reports.CMMC.Help.CMMCHelp;
 using NLog;
 using System.Windows.Forms;
 

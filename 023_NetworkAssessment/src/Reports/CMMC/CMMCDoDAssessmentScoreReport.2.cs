@@ -13,6 +13,7 @@ using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
+using NetworkAssessment.Util.Issues;
 using System;
 using System.Collections.Generic;
 using System.IO;

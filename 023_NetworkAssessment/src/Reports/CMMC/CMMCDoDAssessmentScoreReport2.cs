@@ -51,5 +51,11 @@ namespace NetworkAssessment.Reports.CMMC
 
 			return ms.ToArray();
 		}
+
+		// Same report as the first version, which holds the full generator.
+		public void GenerateDocument(ReportTheme theme, IReportStyle reportStyle, Stream outStream, List<Survey.Model.Survey> surveys, AssessmentData ad, SecurityAssessment sa, List<WifiScan> wifiScans, OpenVasBuilder ovb, string[] savedServices)
+		{
+			new CMMCDoDAssessmentScoreReport().GenerateDocument(theme, reportStyle, outStream, surveys, ad, sa, wifiScans, ovb, savedServices);
+		}
 	}
 }

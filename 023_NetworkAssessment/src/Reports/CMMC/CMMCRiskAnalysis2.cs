@@ -545,7 +545,7 @@ namespace NetworkAssessment.Reports.CMMC
             CMMCRiskReportVariables2 cmmcRiskReportVariables)
         {
             Paragraph paragraph = new Paragraph();
-            ExtraChartSettingsReportModernization extraChartSettings = new ExtraChartSettingsReportModernization(border: true, rotatedChart: false, altBackground: false, -1);
+            ExtraChartSettingsReportModernization extraChartSettings = new ExtraChartSettingsReportModernization(true, false, false, -1);
 
             if (cmmcRiskReportVariables._reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Legacy)
             {
@@ -555,13 +555,13 @@ namespace NetworkAssessment.Reports.CMMC
             }
             else if (cmmcRiskReportVariables._reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
             {
-                Bitmap bitmap3 = ChartsAndGraphs.IssueBarGraphBigger(issueDictionary, graphText, transparent3D: false, new ChartSettings(cmmcRiskReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
+                Bitmap bitmap3 = ChartsAndGraphs.IssueBarGraphBigger(issueDictionary, graphText, false, new ChartSettings(cmmcRiskReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
                 paragraph = ChartsAndGraphs.GetParagraphFromImageScale(bitmap3, 640, 150, HorizontalAlignmentType.Center);
                 bitmap3.Dispose();
             }
             else if (cmmcRiskReportVariables._reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
             {
-                Bitmap bitmap4 = ChartsAndGraphs.IssueBarGraphBigger(issueDictionary, graphText, transparent3D: true, new ChartSettings(cmmcRiskReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
+                Bitmap bitmap4 = ChartsAndGraphs.IssueBarGraphBigger(issueDictionary, graphText, true, new ChartSettings(cmmcRiskReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
                 paragraph = ChartsAndGraphs.GetParagraphFromImageScale(bitmap4, 640, 150, HorizontalAlignmentType.Center);
                 bitmap4.Dispose();
             }

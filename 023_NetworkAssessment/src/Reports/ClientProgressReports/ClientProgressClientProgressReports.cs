@@ -172,6 +172,11 @@ namespace NetworkAssessment.Reports.ClientProgressReports
 
         public List<ClientProgressDomainComputer> DomainComputersList = new List<ClientProgressDomainComputer>();
 
+        public List<ClientProgressDomainComputer> GetReportCardGradesForAllComputersDomainComputersList(string[] savedServices)
+        {
+            return GetReportCardGradesForAllComputersDomainComputersList(savedServices, null, null, DateTime.UtcNow);
+        }
+
         /// <summary>
         /// Grades every included computer in each domain and returns one domain/computer pair for
         /// each computer graded successfully.

@@ -536,7 +536,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
             book.Sheets.Add(sheet);
         }
 
-        private static void LocalAccounts(Workbook book, AssessmentData data, SqlDomain domain, IReportStyle reportStyle)
+        internal static void LocalAccounts(Workbook book, AssessmentData data, SqlDomain domain, IReportStyle reportStyle)
         {
             Worksheet sheet = CreateWorksheet(IL8NHelper._getstring(category, "S442", "Local Accounts") +
                     "-" + IfDomainsTableIsEmptyGetEndpointsTitleElseGetDomainNameAndThenTruncate(data, domain));

@@ -714,7 +714,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC {
         }
 
         public static CellFormat BuildCellFormat(Color foregroundColor, Color backgroundColor, bool bold, 
-            VerticalAlignment verticalAlignment, HorizontalAlignment horizontalAlignment, string fontName, bool italic)
+            VerticalAlignment verticalAlignment, HorizontalAlignment horizontalAlignment, string fontName = null, bool isItalic = false)
         {
             PatternFill patternFill = new PatternFill();
             patternFill.Type = PatternType.Solid;
@@ -728,7 +728,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC {
             font.Color.Color = foregroundColor;
             font.Bold = bold;
             font.Name = fontName;
-            font.Italic = italic;
+            font.Italic = isItalic;
 
             CellFormat format = new CellFormat();
             format.Fill = fill;

@@ -5,6 +5,7 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using System.Collections.Generic;
+using static NetworkAssessment.Reports.ComplianceManagerGRC.CM2RiskAnalysis;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC
 {

@@ -608,7 +608,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                 rowPars[3] = OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center, true, false, false);
                 rowPars[3].Add(GetDescription(issue.Probability));
 
-                ReportModernUtil.CreateRowReportModernization(rowPars, header_Width, tbl1, cellValue: "", fontSize: 1);
+                ReportModernUtil.CreateRowReportModernization(rowPars, header_Width, tbl1, "", 1);
             }
 
             doc.Body.Add(tbl1);

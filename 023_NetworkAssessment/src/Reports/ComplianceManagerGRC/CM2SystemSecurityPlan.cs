@@ -29,6 +29,7 @@ using PageSize = DocumentFormat.OpenXml.Wordprocessing.PageSize;
 using Paragraph = DocumentFormat.OpenXml.Wordprocessing.Paragraph;
 using Run = DocumentFormat.OpenXml.Wordprocessing.Run;
 using Text = DocumentFormat.OpenXml.Wordprocessing.Text;
+using Control = NetworkAssessment.Reports.ComplianceManagerGRC.Util.Control;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC {
     public partial class CM2SystemSecurityPlan {

@@ -1366,7 +1366,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
             foreach (var cell in row.Content)
             {
                 int borderSize = 113;
-                foreach (var p2 in cell.Content)
+                foreach (Independentsoft.Office.Word.Paragraph p2 in cell.Content)
                 {
                     p2.Spacing = new Independentsoft.Office.Word.Spacing();
                     p2.Spacing.Before = borderSize;

@@ -16,6 +16,7 @@ using System.IO;
 using System.Threading;
 using Table = Independentsoft.Office.Word.Tables.Table;
 using TableRow = Independentsoft.Office.Word.Tables.Row;
+using ExtraChartSettings = NetworkAssessment.Reports.Util.ExtraChartSettingsReportModernization;
 using System.Linq;
 
 namespace NetworkAssessment.Reports.ComplianceManagerGRC

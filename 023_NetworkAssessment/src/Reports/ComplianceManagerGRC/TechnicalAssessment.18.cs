@@ -189,8 +189,8 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC {
                                                         NetworkAssessment.style.IReportStyle reportStyle, NetworkAssessment.Util.PageChunkManager pcm,
                                                         NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables) {
             Profiler.Trace("Start");
-            List<NetworkAssessment.SQLite.Data.User> ACTIVE_users = new List<NetworkAssessment.SQLite.Data.User>();
-            List<NetworkAssessment.SQLite.Data.User> INACTIVE_users = new List<NetworkAssessment.SQLite.Data.User>();
+            List<NetworkAssessment.User> ACTIVE_users = new List<NetworkAssessment.User>();
+            List<NetworkAssessment.User> INACTIVE_users = new List<NetworkAssessment.User>();
             data.GetSortedUsersForDomain(domain.id, ref ACTIVE_users, ref INACTIVE_users, data.runDate, forServiceAccounts);
 
             // Add any to service accounts that are missing.

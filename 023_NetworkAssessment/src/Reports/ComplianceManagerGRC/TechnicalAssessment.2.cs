@@ -27,7 +27,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
     public partial class TechnicalAssessment
     {
         #region Private_Methods
-        public static void GenerateAssessmentDocument(ReportParameterHelper.Issue.ReportParameterCollection reportParameterCollection, ReportTheme theme, IReportStyle reportStyle, PageChunkManager pcm, AssessmentData data, OpenVasBuilder openVasBuilder, Survey.Model.Survey userIdentificationWorksheet, Stream outStream, String[] savedServices, NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables, Survey.Model.Survey applicationInventorySurvey, Survey.Model.Survey assetInventorySurvey, Survey.Model.Survey userAccessSurvey)
+        public static void GenerateAssessmentDocument(Issue.ReportParameterCollection reportParameterCollection, ReportTheme theme, IReportStyle reportStyle, PageChunkManager pcm, AssessmentData data, OpenVasBuilder openVasBuilder, Survey.Model.Survey userIdentificationWorksheet, Stream outStream, String[] savedServices, NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables, Survey.Model.Survey applicationInventorySurvey, Survey.Model.Survey assetInventorySurvey, Survey.Model.Survey userAccessSurvey)
         {
             Profiler.Trace("Start");
             //Create the bookmark dictionary and put it in networkLargeFullDetail2Variables for safekeeping

@@ -159,9 +159,9 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                         string vmName = SQLiteDatabase.GetStringFromDataRow(vm, "name");
                         string vmOS = SQLiteDatabase.GetStringFromDataRow(vm, "operatingSystem");
                         string notes = SQLiteDatabase.GetStringFromDataRow(vm, "notes");
-                        string state = SQLiteDatabase.GetStringFromDataRow(vm, "state");
+                        string vmState = SQLiteDatabase.GetStringFromDataRow(vm, "state");
                         cells[1].Add(OfficeWordAPIUtil.CreateParagraph(vmName, HorizontalAlignmentType.Left, false, false, false, "tabletext"));
-                        cells[2].Add(OfficeWordAPIUtil.CreateParagraph(state, HorizontalAlignmentType.Center, false, false, false, "tabletext"));
+                        cells[2].Add(OfficeWordAPIUtil.CreateParagraph(vmState, HorizontalAlignmentType.Center, false, false, false, "tabletext"));
                         cells[3].Add(OfficeWordAPIUtil.CreateParagraph(vmOS, HorizontalAlignmentType.Left, false, false, false, "tabletext"));
                         cells[4].Add(OfficeWordAPIUtil.CreateParagraph(notes, HorizontalAlignmentType.Left, false, false, false, "tabletext"));
 

@@ -141,7 +141,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                 var flag = (string) node.Tag;
                 if (flag == "UnlinkedGroupPolicy")
                 {
-                    ComplianceHelper.AddListParagraph(node.Text, node.Level, false, "", doc, null, null);
+                    ComplianceHelper.AddListParagraph(node.Text, node.Level, false, "", doc);
                 }
                 else
                 {
@@ -151,21 +151,21 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
                         {
                             if (isHipaa)
                             {
-                                ComplianceHelper.AddListParagraph(node.Text, node.Level, false, "", doc, null, null);
+                                ComplianceHelper.AddListParagraph(node.Text, node.Level, false, "", doc);
                             }
                             else
                             {
-                                ComplianceHelper.AddListParagraph(node.Text, node.Level, true, "green", doc, null, null);
+                                ComplianceHelper.AddListParagraph(node.Text, node.Level, true, "green", doc);
                             }
                         }
                         else
                         {
-                            ComplianceHelper.AddListParagraph(node.Text, node.Level, false, "", doc, null, null);
+                            ComplianceHelper.AddListParagraph(node.Text, node.Level, false, "", doc);
                         }
                     }
                     else
                     {
-                        ComplianceHelper.AddListParagraph(node.Text, node.Level, true, "", doc, null, null);
+                        ComplianceHelper.AddListParagraph(node.Text, node.Level, true, "", doc);
                     }
                 }
 
@@ -184,7 +184,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
             SqlDomain domain, bool isHipaa)
         {
             Profiler.Trace("Start");
-            ComplianceHelper.AddListParagraph(domain.name ?? "", 0, true, "", doc, null, null);
+            ComplianceHelper.AddListParagraph(domain.name ?? "", 0, true, "", doc);
             var gpoList = data.GetSqlGroupPolicies(domain.id);
             var allGpos = gpoList.Count;
             var maxRows = ComplianceHelper.GetMaxRows(data.onlySummary, gpoList.Count, 10);

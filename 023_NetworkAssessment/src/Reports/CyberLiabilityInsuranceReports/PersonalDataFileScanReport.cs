@@ -6,6 +6,7 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
 using static NetworkAssessment.IL8N.IL8NHelper;
 using Independentsoft.Office.Word.Tables;
+using DataBreachLiabilityReport = NetworkAssessment.Reports.SecurityAssessmentReports.DataBreachLiabilityReport2;
 
 namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
 {
@@ -53,11 +54,11 @@ namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
             var retVal = new Paragraph[]
             {
                 OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Justify, true, false, false),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S6", "Computer"), HorizontalAlignmentType.Center),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S7", "IP Address"), HorizontalAlignmentType.Center),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S8", "Missing Critical Patches"), HorizontalAlignmentType.Center),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S9", "Anti-virus/ Anti-spyware"), HorizontalAlignmentType.Center),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S10", "Sensitive Data Count"), HorizontalAlignmentType.Center)
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S6", "Computer"), HorizontalAlignmentType.Center),
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S7", "IP Address"), HorizontalAlignmentType.Center),
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S8", "Missing Critical Patches"), HorizontalAlignmentType.Center),
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S9", "Anti-virus/ Anti-spyware"), HorizontalAlignmentType.Center),
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S10", "Sensitive Data Count"), HorizontalAlignmentType.Center)
             };
 
             return retVal;
@@ -86,7 +87,7 @@ namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
             var retVal = new Paragraph[]
             {
                 OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Justify, true, false, false),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S12", "Total"), HorizontalAlignmentType.Center),
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S12", "Total"), HorizontalAlignmentType.Center),
                 OfficeWordAPIUtil.CreateParagraph(ipAddressTotal.ToString(), HorizontalAlignmentType.Center),
                 OfficeWordAPIUtil.CreateParagraph(missingCriticalPatchTotal.ToString(), HorizontalAlignmentType.Center),
                 OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Center),
@@ -109,11 +110,11 @@ namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
             var retVal = new Paragraph[]
             {
                 OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Justify, true, false, false),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S6", "Computer"), HorizontalAlignmentType.Center),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S7", "IP Address"), HorizontalAlignmentType.Center),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S8", "Missing Critical Patches"), HorizontalAlignmentType.Center),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S9", "Anti-virus/ Anti-spyware"), HorizontalAlignmentType.Center),
-                OfficeWordAPIUtil.CreateParagraph(_getstring(this.category, "S52", "Sensitive Data Files"), HorizontalAlignmentType.Center)
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S6", "Computer"), HorizontalAlignmentType.Center),
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S7", "IP Address"), HorizontalAlignmentType.Center),
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S8", "Missing Critical Patches"), HorizontalAlignmentType.Center),
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S9", "Anti-virus/ Anti-spyware"), HorizontalAlignmentType.Center),
+                OfficeWordAPIUtil.CreateParagraph(_getstring(category, "S52", "Sensitive Data Files"), HorizontalAlignmentType.Center)
             };
 
             return retVal;

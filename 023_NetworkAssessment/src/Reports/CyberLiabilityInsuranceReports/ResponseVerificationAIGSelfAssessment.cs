@@ -139,12 +139,12 @@ namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
                     // Topics that are not checked still show "Verified Correct" unless showError
                     // is true; the no-issue text is used when the list is empty.
                     CyberInsuranceUtil.AddTopicToDocReplaceResponseCellWithHeadingNumber(doc, cyberLiabilityWorksheet, "CLQ-042",
-                            optionYes: "Yes", messageForCorrect: " Verified Correct", messageForIncorrect: " Verified Incorrect",
-                            messageOfIssue: "The following accounts are still enabled even though the user was marked as terminated:",
-                            userList, showError: (userList.Count > 0) ? true : false,
-                            noUserList: "No enabled terminated user accounts were found during a user access review.",
-                            seeTextOfTopic: "User Access Review Worksheet",
-                            sectionCount, ref topicCount, listIndex: null, makeVerifiedCorrectRed: false
+                            "Yes", " Verified Correct", " Verified Incorrect",
+                            "The following accounts are still enabled even though the user was marked as terminated:",
+                            userList, (userList.Count > 0) ? true : false,
+                            "No enabled terminated user accounts were found during a user access review.",
+                            "User Access Review Worksheet",
+                            sectionCount, ref topicCount, null, false
                             );
                 }
 
@@ -194,13 +194,13 @@ namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
                         }
                     }
                     CyberInsuranceUtil.AddTopicToDocReplaceResponseCellWithHeadingNumber(doc, cyberLiabilityWorksheet, "CLQ-071",
-                            optionYes: "Yes", messageForCorrect: " Verified Correct", messageForIncorrect: " Verified Incorrect",
-                            messageOfIssue: "An external vulnerability scan of Internet facing IP addresses was performed and some medium or critical vulnerabilities were found (CVSS >= 4.0).",
-                            new List<string>(), showError: makeVerifiedCorrectRed,
-                            noUserList: "An external vulnerability scan of Internet facing IP addresses was performed and no medium or critical vulnerabilities were found (CVSS >= 4.0).",
-                            seeTextOfTopic: "External Vulnerability Scan Detail by Issue Report",
-                            sectionCount, ref topicCount, listIndex: null,
-                            makeVerifiedCorrectRed: false
+                            "Yes", " Verified Correct", " Verified Incorrect",
+                            "An external vulnerability scan of Internet facing IP addresses was performed and some medium or critical vulnerabilities were found (CVSS >= 4.0).",
+                            new List<string>(), makeVerifiedCorrectRed,
+                            "An external vulnerability scan of Internet facing IP addresses was performed and no medium or critical vulnerabilities were found (CVSS >= 4.0).",
+                            "External Vulnerability Scan Detail by Issue Report",
+                            sectionCount, ref topicCount, null,
+                            false
                             );
                 }
 
@@ -220,12 +220,12 @@ namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
                                      securityIssues, findings);
                     }
                     CyberInsuranceUtil.AddTopicToDocReplaceResponseCellWithHeadingNumber(doc, cyberLiabilityWorksheet, "CLQ-072",
-                            optionYes: "Yes", messageForCorrect: " Verified Correct", messageForIncorrect: " Verified Incorrect",
-                            messageOfIssue: "A network and security assessment was performed and some critical issues were found:",
-                            findings, showError: (findings.Count > 0) ? true : false,
-                            noUserList: "A network and security assessment was performed and no critical issues were found.",
-                            seeTextOfTopic: "Cyber Risk Analysis",
-                            sectionCount, ref topicCount, listIndex: null, makeVerifiedCorrectRed: false
+                            "Yes", " Verified Correct", " Verified Incorrect",
+                            "A network and security assessment was performed and some critical issues were found:",
+                            findings, (findings.Count > 0) ? true : false,
+                            "A network and security assessment was performed and no critical issues were found.",
+                            "Cyber Risk Analysis",
+                            sectionCount, ref topicCount, null, false
                             );
                 }
 
@@ -252,12 +252,12 @@ namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports
                         }
                     }
                     CyberInsuranceUtil.AddTopicToDocReplaceResponseCellWithHeadingNumber(doc, cyberLiabilityWorksheet, "CLQ-047",
-                            optionYes: "Yes", messageForCorrect: " Verified Correct", messageForIncorrect: " Verified Incorrect",
-                            messageOfIssue: "Not enforced through Group Policy.",
-                            new List<string>(), showError: makeVerifiedCorrectRed,
-                            noUserList: "Enforced through Group Policy.",
-                            seeTextOfTopic: "",
-                            sectionCount, ref topicCount, listIndex: null, makeVerifiedCorrectRed: false);
+                            "Yes", " Verified Correct", " Verified Incorrect",
+                            "Not enforced through Group Policy.",
+                            new List<string>(), makeVerifiedCorrectRed,
+                            "Enforced through Group Policy.",
+                            "",
+                            sectionCount, ref topicCount, null, false);
 // The password policy table is added below the CLQ-047 answer whatever the response was, but only
 // when the topic exists.
 var passwordPolicyRows = sa.GetPasswordPolicyRows();

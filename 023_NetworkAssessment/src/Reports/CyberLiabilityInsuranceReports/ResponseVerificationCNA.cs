@@ -18,6 +18,7 @@ using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.Issues;
 using Utility;
+using EvidenceReport_2_1 = NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_2.Section2Sub.Section2_1;
 
 namespace NetworkAssessment.Reports.CyberLiabilityInsuranceReports {
 	public class ResponseVerificationCNA {

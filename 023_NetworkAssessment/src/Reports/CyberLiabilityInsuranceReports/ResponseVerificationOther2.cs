@@ -12,6 +12,7 @@ using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
+using Issues = NetworkAssessment.Util.Issues;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Survey.Builders.CyberLiability;
 

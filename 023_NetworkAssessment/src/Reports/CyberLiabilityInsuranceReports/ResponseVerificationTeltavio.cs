@@ -1,5 +1,4 @@
 using Independentsoft.Office.Word;
-using Independentsoft.Office.Word.Charts;
 using Independentsoft.Office.Word.Drawing;
 using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Headers_Footers;

@@ -19,7 +19,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
         {
             // Forwards both the current and old assessment data, plus the baseline title and the
             // true flag.
-            return ExchangeManagementPlan.GenerateAssessmentDocumentBytes(theme, reportStyle, 
+            return ExchangeManagementPlan2.GenerateAssessmentDocumentBytes(null, theme, reportStyle, 
                 data, surveyIssues, issueExceptionWorksheet, oldData, oldSurveyIssues, oldIssueExceptionWorksheet, 
                 "Baseline Exchange Management Plan", true);
         }        

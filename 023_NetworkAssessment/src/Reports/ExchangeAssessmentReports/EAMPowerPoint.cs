@@ -20,7 +20,7 @@ using Independentsoft.Office.Odf.Handler;
 using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
 using Picture = Independentsoft.Office.Presentation.Drawing.Picture;
-using Transform2D = Independentsoft.Office.Drawing.Transform2D;
+using Transform2D = Independentsoft.Office.Presentation.Drawing.Transform2D;
 using Independentsoft.Office.Presentation.Handler;
 using Table = Independentsoft.Office.Drawing.Tables.Table;
 using Row = Independentsoft.Office.Drawing.Tables.Row;
@@ -533,7 +533,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
                 Dictionary<string, int> dlDictionary = new Dictionary<string, int>();
                 Dictionary<string, int> dlDictionary2 = new Dictionary<string, int>();
 
-                foreach (DictionaryEntry de in data.distributionGroups)
+                foreach (DictionaryEntry de in (System.Collections.IDictionary)data.distributionGroups)
                 {
                     string name = (string)de.Key;
                     ExchangeDistributionGroup2 model = (ExchangeDistributionGroup2)de.Value;

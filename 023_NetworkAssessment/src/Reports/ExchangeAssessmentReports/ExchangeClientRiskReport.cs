@@ -8,7 +8,6 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using NetworkAssessment.Exchange2.Data;
-using NetworkDetective;
 using NetworkDetectiveHelper;
 using System;
 using System.Collections.Generic;
@@ -1008,7 +1007,7 @@ namespace NetworkAssessment.Reports.ExchangeAssessmentReports
 
                 // data.distributionGroups is a non-generic collection, so each key and value is
                 // cast explicitly.
-                foreach (System.Collections.DictionaryEntry kvp in data.distributionGroups)
+                foreach (System.Collections.DictionaryEntry kvp in (System.Collections.IDictionary)data.distributionGroups)
                 {
                     string dlName = (string)kvp.Key;
                     ExchangeDistributionGroup2 dlGroup = (ExchangeDistributionGroup2)kvp.Value;

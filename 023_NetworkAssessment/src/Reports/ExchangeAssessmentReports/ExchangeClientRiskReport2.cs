@@ -1302,7 +1302,7 @@ reportStyle.SetHeadersAndFootersReportModernization(document, reportNameVariable
             {
                 Dictionary<string, int> groupList = new Dictionary<string, int>();
                 Dictionary<string, int> memberList = new Dictionary<string, int>();
-                var entry2 = data.distributionGroups.GetEnumerator();
+                System.Collections.IDictionaryEnumerator entry2 = data.distributionGroups.GetEnumerator();
                 while (entry2.MoveNext())
                 {
                     String key = (string) entry2.Key;

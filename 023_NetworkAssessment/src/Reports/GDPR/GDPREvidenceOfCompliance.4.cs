@@ -164,7 +164,7 @@ namespace NetworkAssessment.Reports.GDPR
                 {
                     foreach (UserAccess user in formerUsers)
                     {
-                        NetworkAssessment.SQLite.Data.User tbluser = s3dbData.GetUserByDomainAndUserNameIgnoreCase(dom.id, user.UserName);
+                        global::NetworkAssessment.User tbluser = s3dbData.GetUserByDomainAndUserNameIgnoreCase(dom.id, user.UserName);
                         if (tbluser != null)
                         {
                             Independentsoft.Office.Word.Paragraph[] attrs = new Independentsoft.Office.Word.Paragraph[7];

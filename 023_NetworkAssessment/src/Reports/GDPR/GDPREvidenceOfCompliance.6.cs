@@ -21,6 +21,7 @@ using static NetworkAssessment.Survey.Model.Survey;
 using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
 using Image = System.Drawing.Image;
+using OutBoundSecurityReportVariables = NetworkAssessment.Reports.SecurityAssessmentReports.OutBoundSecurityReport.OutBoundSecurityReportVariables;
 
 namespace NetworkAssessment.Reports.GDPR
 {

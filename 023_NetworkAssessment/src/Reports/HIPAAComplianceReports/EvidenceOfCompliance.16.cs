@@ -209,15 +209,15 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
             var widths = new int[] { 55, 15, 15, 15 };
 
             var ssidCell = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S358", "SSID"), HorizontalAlignmentType.Centered, true, false, false, 55);
-            var securedCell = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S359", "Secured"), HorizontalAlignmentType.Centered, true, false, false, 15);
-            var encryptionTypeCell = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S360", "Security"), HorizontalAlignmentType.Centered, true, false, false, 15);
-            var riskLevelCell = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S361", "Risk Level"), HorizontalAlignmentType.Centered, true, false, false, 15);
+            var securedCellHeader = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S359", "Secured"), HorizontalAlignmentType.Centered, true, false, false, 15);
+            var encryptionTypeCellHeader = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S360", "Security"), HorizontalAlignmentType.Centered, true, false, false, 15);
+            var riskLevelCellHeader = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S361", "Risk Level"), HorizontalAlignmentType.Centered, true, false, false, 15);
 
             var headerRow = new Row();
             headerRow.Add(ssidCell);
-            headerRow.Add(securedCell);
-            headerRow.Add(encryptionTypeCell);
-            headerRow.Add(riskLevelCell);
+            headerRow.Add(securedCellHeader);
+            headerRow.Add(encryptionTypeCellHeader);
+            headerRow.Add(riskLevelCellHeader);
             OfficeWordAPIUtil.AddHeaderRowToTable(table, headerRow);
 
             Run starRun = OfficeWordAPIUtil.CreateRun(" *", false, false, false);

@@ -7,6 +7,7 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
+using Issues = NetworkAssessment.Util.Issues;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -15,7 +16,6 @@ using System.Linq;
 using System.ServiceModel.Channels;
 using static NetworkAssessment.Reports.HIPAAComplianceReports.Util.HIPAAIssueUtil;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
-using _LabelStruct = NetworkAssessment.Reports.Util.OfficeWordAPIUtil._LabelStruct;
 
 namespace NetworkAssessment.Reports.HIPAAComplianceReports
 {
@@ -201,7 +201,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                             // counts.
                             if (device.resolved || device.blanketText != null)
                                 doesMitigate = true;
-                            else if (subItem != null && subItem.mitigatesText != null)
+                            else if (subItem.mitigatesText != null)
                                 doesMitigate = true;
                             else
                                 doesMitigate = false;

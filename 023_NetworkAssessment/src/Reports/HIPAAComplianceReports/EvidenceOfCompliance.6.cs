@@ -217,7 +217,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                             }
                             else
                             {
-                                if (mitigate != null && mitigate.mitigatesText != null)
+                                if (mitigate.mitigatesText != null)
                                 {
                                     issueConditionMet = true;
                                     hasCCW = true;

@@ -1,4 +1,5 @@
 using ComplianceMonitor.Core;
+using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Export;

@@ -550,13 +550,13 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 				break;
 			}
 
-			Paragraph citation2 = new Paragraph();
+			Paragraph citation2Para = new Paragraph();
 			Run citation21 = OfficeWordAPIUtil.CreateRun( IL8N.IL8NHelper._getstringSectional(_category, "S193", "§164.308(a)(5)(i): " ), true, false, false );
 			Run citation22 = OfficeWordAPIUtil.CreateRun( IL8N.IL8NHelper._getstring(_category, "S194", "Security awareness and training - Implement a security awareness and training program for all members of its workforce (including management)." ), false, false, false );
-			citation2.Add(citation21);
-			citation2.Add(citation22);
+			citation2Para.Add(citation21);
+			citation2Para.Add(citation22);
 
-			ReportModernUtil.AddBorderedTextBlockReportModernization(doc, new List<Paragraph>() { citation2 } );
+			ReportModernUtil.AddBorderedTextBlockReportModernization(doc, new List<Paragraph>() { citation2Para } );
 
 			foreach( Topic topic in SurveyHelper.GetTopicWithId( onsiteSecuritySurvey, "OSS_AC1001" ) )
 			{

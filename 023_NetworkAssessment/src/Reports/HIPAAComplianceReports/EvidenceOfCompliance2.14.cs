@@ -70,7 +70,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 
 					// This counts every row in the users table, not only rows for domain d, so the
 					// same total is used for each domain.
-					ad.db.GetCountFromTable("users", "id >= 0 ", out numberOfUniqueUsers);
+					ad.db.GetCountFromTable("users", "id >= 0 ", ref numberOfUniqueUsers);
 
 					var adminGroups = ad.GetGroupsAndMembers(d.id);
 					// The match is case-sensitive: "domain admin" must appear in lower case, while
@@ -466,7 +466,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 			{
 				var numberOfDomainAdmins = 0;
 				var numberOfUniqueUsers = 0;
-				ad.db.GetCountFromTable("users", "id >= 0 ", out numberOfUniqueUsers);
+				ad.db.GetCountFromTable("users", "id >= 0 ", ref numberOfUniqueUsers);
 				numberOfDomainAdmins = adminUsers.Count();
 
 				foreach (var user in adminUsers)

@@ -49,7 +49,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 			List<OpenVas7Scan> openvasscandata = null;
 			try
             {
-				openvasscandata = ovb.GetScans();
+				openvasscandata = ((OpenVas7Builder)ovb).GetScans();
 			} catch (Exception e)
             {
 				ReportLogger.Log("Error generating document: " + e.ToString());

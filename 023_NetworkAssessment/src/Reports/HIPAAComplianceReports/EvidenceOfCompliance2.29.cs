@@ -152,7 +152,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                                                         string compliantText,
                                                         string mitigatedText,
                                                         string topicID,
-                                                        string borderedText,
+                                                        string borderedText = "",
                                                         bool contingencyPlan = false,
                                                         bool hipaaSection = true)
         {

@@ -10,9 +10,6 @@ using NetworkAssessment.Survey;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using static NetworkAssessment.Reports.HIPAAComplianceReports.Util.HIPAAIssueUtil;
-using ListByRiskDevice = NetworkAssessment.Reports.HIPAAComplianceReports.EvidenceOfCompliance2.ListByRiskDevice;
-using ListByCategory = NetworkAssessment.Reports.HIPAAComplianceReports.EvidenceOfCompliance2.ListByCategory;
-using ListByUser = NetworkAssessment.Reports.HIPAAComplianceReports.EvidenceOfCompliance2.ListByUser;
 using static NetworkAssessment.Reports.HIPAAComplianceReports.EvidenceOfCompliance2;
 using MindFusion.Diagramming.Export.DocX.Net;
 
@@ -316,7 +313,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                         var ccws = ccwIssue.Find(x => x.issueCodeId == "TerminatedEmployeeAccount");
 
                         //if there ccw blanketed, resolved, or has block text then they will be highlighted
-                        if (ccws != null && (ccws.resolved || ccws.blanketText!= null))
+                        if (ccws.resolved || ccws.blanketText!= null)
                         {
                             hasCcw = true;
                         }
@@ -335,7 +332,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
                         // Former vendors follow the same rules, checked against the
                         // TerminatedVendorAccount issue and its own list of mitigated names.
                         var ccws = ccwIssue.Find(x => x.issueCodeId == "TerminatedVendorAccount");
-                        if (ccws != null && (ccws.resolved || ccws.blanketText != null))
+                        if (ccws.resolved || ccws.blanketText != null)
                         {
                             hasCcw = true;
                         }

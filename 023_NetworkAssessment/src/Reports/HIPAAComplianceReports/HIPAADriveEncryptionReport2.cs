@@ -2,6 +2,7 @@ using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Net;
 using Independentsoft.Office.Word.Sections;
+using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;

@@ -6,7 +6,7 @@ namespace NetworkAssessment.Reports.HIPAAComplianceReports
 	using Independentsoft.Office.Presentation;
 	using Independentsoft.Office.Presentation.Drawing;
 using Picture = Independentsoft.Office.Presentation.Drawing.Picture;
-using Transform2D = Independentsoft.Office.Drawing.Transform2D;
+using Transform2D = Independentsoft.Office.Presentation.Drawing.Transform2D;
 	using NetworkAssessment.IL8N;
 	using NetworkAssessment.Openvas;
 	using NetworkAssessment.Reports.Customization;
@@ -56,7 +56,7 @@ using Transform2D = Independentsoft.Office.Drawing.Transform2D;
 			slideMaster.Layouts.Add(layout);
 			slideMaster.TextStyles = new SlideMasterTextStyles();
 			slideMaster.TextStyles.TitleStyle = new SlideMasterTitleTextStyle();
-			slideMaster.TextStyles.TitleStyle.ListLevel1TextStyle.DefaultTextRunProperties.FontSize = 44d;
+			slideMaster.TextStyles.TitleStyle.ListLevel1TextStyle.DefaultTextRunProperties.FontSize = 44;
 			Survey onsiteSurvey = null;
 			Survey securityExceptionWorksheet = null;
 			Survey userIdentificationWorksheet = null;

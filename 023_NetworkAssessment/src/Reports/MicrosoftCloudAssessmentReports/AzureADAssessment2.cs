@@ -639,7 +639,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports
         /// example, with count 4 the entries run 4.1 Organization, 4.2 Domains and so on. Groups
         /// are one level deeper, using count3.
         /// </summary>
-        public void AzureAdTablesFullDetailReport(ref WordDocument doc, PageChunkManager pcm, NetworkAssessment.style.IReportStyle reportStyle, CloudData data, List<Survey.Model.Survey> currentSurveys, string[] savedServices, AzureADAssessmentVariables azureADAssessmentVariables, ref int count, ref int subCount, Issue.ReportParameterCollection reportParameterCollection, bool forCm2TechnicalAssessmentDocx)
+        public void AzureAdTablesFullDetailReport(ref WordDocument doc, PageChunkManager pcm, NetworkAssessment.style.IReportStyle reportStyle, CloudData data, List<Survey.Model.Survey> currentSurveys, string[] savedServices, AzureADAssessmentVariables azureADAssessmentVariables, ref int count, ref int subCount, Issue.ReportParameterCollection reportParameterCollection, bool calledFromCombinedReport)
         {
             List<KeyValuePair<string, string>> orgInfoKvp = new List<KeyValuePair<string, string>>();
             MicrosoftCloudReportHelperNA.PopulateOrgInfoTable(data, ref orgInfoKvp);

@@ -1,14 +1,11 @@
-using ComplianceMonitor.Core.style.util;
 using System;
 using System.Collections.Generic;
 using System.IO;
 
-using FolderFileStructure;
 using Independentsoft.Office;
 using Independentsoft.Office.Word.Sections;
 using NetworkAssessment;
 using NetworkAssessment.Reports.Customization;
-using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Model;
 
 
 using System.Drawing;
@@ -18,7 +15,6 @@ using Independentsoft.Office.Word;
 
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using NetworkAssessment.style;
-using FolderFileStructure.model;
 using System.Globalization;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;

@@ -320,7 +320,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports
                         _interval,
                         storConverted,
                         IL8NHelper._getstring(category, "S373", "Total Storage Used by Day (180 Day)"),
-                        new ChartSettings(reportStyle.GetAlphaValue()), _displaySecondYAxis: false,
+                        new ChartSettings(reportStyle.GetAlphaValue()),
                         _displayLegend: false);
 
                     if (OfficeWordAPIUtil.ReportModernizationEnabled)

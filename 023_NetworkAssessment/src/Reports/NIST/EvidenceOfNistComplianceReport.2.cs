@@ -998,7 +998,7 @@ namespace NetworkAssessment.Reports.NIST
                 List<string> AdministratorReviewkurlNames = new List<string>();
                 List<string> AdministratorReviewFixDescriptions = new List<string>();
 
-                bool adminGroupTooLarge1 = this.isNetworkIssueMitigated("NetworkIssueType.TooManyDomainAdmins", survey_compensating_control_worksheet, ref nid1, ad, reportParameterCollection, sa, surveys, ovb, null, null, AdministratorReviewkurlNames, AdministratorReviewFixDescriptions, null);
+                bool adminGroupTooLarge1 = isNetworkIssueMitigated("NetworkIssueType.TooManyDomainAdmins", survey_compensating_control_worksheet, ref nid1, ad, reportParameterCollection, sa, surveys, ovb, null, null, AdministratorReviewkurlNames, AdministratorReviewFixDescriptions, null);
 
                 EvidenceOfCompliance.AdministratorReview(newDoc, ad, null, adminGroupTooLarge1, AdministratorReviewFixDescriptions);
 
@@ -1111,7 +1111,7 @@ namespace NetworkAssessment.Reports.NIST
                             nid2.IssueType = NistIssueType.ApplicationAuthenticationNotRequired_PR_AC_6;
                             List<string> AuthenticationkurlNames = new List<string>();
                             List<string> AuthenticationFixDescriptions = new List<string>();
-                            bool AuthenticationisMitigated = this.isNistIssueMitigated("NistIssueType.ApplicationAuthenticationNotRequired_PR_AC_6", survey_compensating_control_worksheet, ref nid2, ad, sa, surveys, ovb, null, null, AuthenticationkurlNames, AuthenticationFixDescriptions, null);
+                            bool AuthenticationisMitigated = isNistIssueMitigated("NistIssueType.ApplicationAuthenticationNotRequired_PR_AC_6", survey_compensating_control_worksheet, ref nid2, ad, sa, surveys, ovb, null, null, AuthenticationkurlNames, AuthenticationFixDescriptions, null);
                             AuthenticationmitigatedKRLs.AddRange(AuthenticationFixDescriptions);
 
                             bool AuthenticationAsmWasChanged = false;
@@ -1230,7 +1230,7 @@ namespace NetworkAssessment.Reports.NIST
                     List<string> PR007FixDescriptions = new List<string>();
                     string issueCodeId = GetNistIssueCodeIdFromTopicId("PR007");
 
-                    bool PR007isMitigated = this.isNistIssueMitigated(issueCodeId, survey_compensating_control_worksheet, ref nid3, ad, sa, surveys, ovb, null, null, PR007kURLs, PR007FixDescriptions, null);
+                    bool PR007isMitigated = isNistIssueMitigated(issueCodeId, survey_compensating_control_worksheet, ref nid3, ad, sa, surveys, ovb, null, null, PR007kURLs, PR007FixDescriptions, null);
 
                     if (PR007isMitigated)
                     {
@@ -2307,31 +2307,31 @@ namespace NetworkAssessment.Reports.NIST
                 nid12.IssueType = NistIssueType.NotInvestigated_RS_AN_1;
                 List<string> NistIssueTypeNotInvestigated_RS_AN_1kurlNames = new List<string>();
                 List<string> NistIssueTypeNotInvestigated_RS_AN_1FixDescriptions = new List<string>();
-                RS009IdPassed = this.isNistIssueMitigated("NistIssueType.NotInvestigated_RS_AN_1", survey_compensating_control_worksheet, ref nid12, ad, sa, surveys, ovb, null, null, NistIssueTypeNotInvestigated_RS_AN_1kurlNames, NistIssueTypeNotInvestigated_RS_AN_1FixDescriptions, null);
+                RS009IdPassed = isNistIssueMitigated("NistIssueType.NotInvestigated_RS_AN_1", survey_compensating_control_worksheet, ref nid12, ad, sa, surveys, ovb, null, null, NistIssueTypeNotInvestigated_RS_AN_1kurlNames, NistIssueTypeNotInvestigated_RS_AN_1FixDescriptions, null);
 
                 NistIssueDetail nid13 = new NistIssueDetail();
                 nid13.IssueType = NistIssueType.NotUnderstood_RS_AN_2;
                 List<string> NistIssueTypeNotUnderstood_RS_AN_2kurlNames = new List<string>();
                 List<string> NistIssueTypeNotUnderstood_RS_AN_2FixDescriptions = new List<string>();
-                RS010IdPassed = this.isNistIssueMitigated("NistIssueType.NotUnderstood_RS_AN_2", survey_compensating_control_worksheet, ref nid13, ad, sa, surveys, ovb, null, null, NistIssueTypeNotUnderstood_RS_AN_2kurlNames, NistIssueTypeNotUnderstood_RS_AN_2FixDescriptions, null);
+                RS010IdPassed = isNistIssueMitigated("NistIssueType.NotUnderstood_RS_AN_2", survey_compensating_control_worksheet, ref nid13, ad, sa, surveys, ovb, null, null, NistIssueTypeNotUnderstood_RS_AN_2kurlNames, NistIssueTypeNotUnderstood_RS_AN_2FixDescriptions, null);
 
                 NistIssueDetail nid14 = new NistIssueDetail();
                 nid14.IssueType = NistIssueType.NotPerformed_RS_AN_3;
                 List<string> NistIssueTypeNotPerformed_RS_AN_3kurlNames = new List<string>();
                 List<string> NistIssueTypeNotPerformed_RS_AN_3FixDescriptions = new List<string>();
-                RS011IdPassed = this.isNistIssueMitigated("NistIssueType.NotPerformed_RS_AN_3", survey_compensating_control_worksheet, ref nid14, ad, sa, surveys, ovb, null, null, NistIssueTypeNotPerformed_RS_AN_3kurlNames, NistIssueTypeNotPerformed_RS_AN_3FixDescriptions, null);
+                RS011IdPassed = isNistIssueMitigated("NistIssueType.NotPerformed_RS_AN_3", survey_compensating_control_worksheet, ref nid14, ad, sa, surveys, ovb, null, null, NistIssueTypeNotPerformed_RS_AN_3kurlNames, NistIssueTypeNotPerformed_RS_AN_3FixDescriptions, null);
 
                 NistIssueDetail nid15 = new NistIssueDetail();
                 nid15.IssueType = NistIssueType.NotCategorized_RS_AN_4;
                 List<string> NistIssueTypeNotCategorized_RS_AN_4kurlNames = new List<string>();
                 List<string> NistIssueTypeNotCategorized_RS_AN_4FixDescriptions = new List<string>();
-                RS012IdPassed = this.isNistIssueMitigated("NistIssueType.NotCategorized_RS_AN_4", survey_compensating_control_worksheet, ref nid15, ad, sa, surveys, ovb, null, null, NistIssueTypeNotCategorized_RS_AN_4kurlNames, NistIssueTypeNotCategorized_RS_AN_4FixDescriptions, null);
+                RS012IdPassed = isNistIssueMitigated("NistIssueType.NotCategorized_RS_AN_4", survey_compensating_control_worksheet, ref nid15, ad, sa, surveys, ovb, null, null, NistIssueTypeNotCategorized_RS_AN_4kurlNames, NistIssueTypeNotCategorized_RS_AN_4FixDescriptions, null);
 
                 NistIssueDetail nid16 = new NistIssueDetail();
                 nid16.IssueType = NistIssueType.NoResponse_RS_AN_5;
                 List<string> NistIssueTypeNoResponse_RS_AN_5kurlNames = new List<string>();
                 List<string> NistIssueTypeNoResponse_RS_AN_5FixDescriptions = new List<string>();
-                RS013IdPassed = this.isNistIssueMitigated("NistIssueType.NoResponse_RS_AN_5", survey_compensating_control_worksheet, ref nid16, ad, sa, surveys, ovb, null, null, NistIssueTypeNoResponse_RS_AN_5kurlNames, NistIssueTypeNoResponse_RS_AN_5FixDescriptions, null);
+                RS013IdPassed = isNistIssueMitigated("NistIssueType.NoResponse_RS_AN_5", survey_compensating_control_worksheet, ref nid16, ad, sa, surveys, ovb, null, null, NistIssueTypeNoResponse_RS_AN_5kurlNames, NistIssueTypeNoResponse_RS_AN_5FixDescriptions, null);
 
                 List<string> resultsRS007 = new List<string>();
 
@@ -2402,19 +2402,19 @@ namespace NetworkAssessment.Reports.NIST
                 nid17.IssueType = NistIssueType.NotContained_RS_MI_1;
                 List<string> NistIssueTypeNotContained_RS_MI_1kurlNames = new List<string>();
                 List<string> NistIssueTypeNotContained_RS_MI_1FixDescriptions = new List<string>();
-                RS008IdPassed = this.isNistIssueMitigated("NistIssueType.NotContained_RS_MI_1", survey_compensating_control_worksheet, ref nid17, ad, sa, surveys, ovb, null, null, NistIssueTypeNotContained_RS_MI_1kurlNames, NistIssueTypeNotContained_RS_MI_1FixDescriptions, null);
+                RS008IdPassed = isNistIssueMitigated("NistIssueType.NotContained_RS_MI_1", survey_compensating_control_worksheet, ref nid17, ad, sa, surveys, ovb, null, null, NistIssueTypeNotContained_RS_MI_1kurlNames, NistIssueTypeNotContained_RS_MI_1FixDescriptions, null);
 
                 NistIssueDetail nid18 = new NistIssueDetail();
                 nid18.IssueType = NistIssueType.NotMitigated_RS_MI_2;
                 List<string> NistIssueTypeNotMitigated_RS_MI_2kurlNames = new List<string>();
                 List<string> NistIssueTypeNotMitigated_RS_MI_2FixDescriptions = new List<string>();
-                RS009_IdPassed = this.isNistIssueMitigated("NistIssueType.NotMitigated_RS_MI_2", survey_compensating_control_worksheet, ref nid18, ad, sa, surveys, ovb, null, null, NistIssueTypeNotMitigated_RS_MI_2kurlNames, NistIssueTypeNotMitigated_RS_MI_2FixDescriptions, null);
+                RS009_IdPassed = isNistIssueMitigated("NistIssueType.NotMitigated_RS_MI_2", survey_compensating_control_worksheet, ref nid18, ad, sa, surveys, ovb, null, null, NistIssueTypeNotMitigated_RS_MI_2kurlNames, NistIssueTypeNotMitigated_RS_MI_2FixDescriptions, null);
 
                 NistIssueDetail nid19 = new NistIssueDetail();
                 nid19.IssueType = NistIssueType.NotMitigated_RS_MI_3;
                 List<string> NistIssueTypeNotMitigated_RS_MI_3kurlNames = new List<string>();
                 List<string> NistIssueTypeNotMitigated_RS_MI_3FixDescriptions = new List<string>();
-                RS010_IdPassed = this.isNistIssueMitigated("NistIssueType.NotMitigated_RS_MI_3", survey_compensating_control_worksheet, ref nid19, ad, sa, surveys, ovb, null, null, NistIssueTypeNotMitigated_RS_MI_3kurlNames, NistIssueTypeNotMitigated_RS_MI_3FixDescriptions, null);
+                RS010_IdPassed = isNistIssueMitigated("NistIssueType.NotMitigated_RS_MI_3", survey_compensating_control_worksheet, ref nid19, ad, sa, surveys, ovb, null, null, NistIssueTypeNotMitigated_RS_MI_3kurlNames, NistIssueTypeNotMitigated_RS_MI_3FixDescriptions, null);
 
                 List<string> resultsRS008 = new List<string>();
 

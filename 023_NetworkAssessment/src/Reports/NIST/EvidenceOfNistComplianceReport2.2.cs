@@ -22,6 +22,7 @@ using NetworkAssessment.Survey.Builders.NIST;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using Run = Independentsoft.Office.Word.Run;
 using Section = Independentsoft.Office.Word.Sections.Section;
+using CompliancePackageReports = NetworkAssessment.Reports;
 
 namespace NetworkAssessment.Reports.NIST
 {
@@ -2326,7 +2327,7 @@ namespace NetworkAssessment.Reports.NIST
 					AddParaBold(document, IL8NHelper._getstring(category, "S383", "Host Summary"));
 					AddEmptyPara(document);
 
-					var scans = new List<OpenVas7.OpenVas7Scan>();
+					var scans = new List<Openvas.OpenVas7.OpenVas7Scan>();
 					if (ovb != null)
 					{
 						scans = ((OpenVas7Builder) ovb).GetScans();

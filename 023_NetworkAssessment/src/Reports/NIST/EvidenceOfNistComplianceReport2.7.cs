@@ -126,7 +126,7 @@ namespace NetworkAssessment.Reports.NIST
             bool seeIncludeOnPassed,
             bool internalAuditorCommentsIncludeOnFail,
             bool italicsSeeWorksheetOnPassed,
-            string italicsSeeWorksheetOnPassedWs)
+            string italicsSeeWorksheetOnPassedWs = null)
         {
             if (TopicPassed(survey, topicId, passedTopicResponse))
             {

@@ -865,13 +865,13 @@ namespace NetworkAssessment.Reports.NIST
             }
             else if (nistRiskReportVariables._reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
             {
-                Bitmap bitmap2 = ChartsAndGraphs.IssueBarGraphBigger(issueDictionary, graphText, usingIs3DChart: false, new ChartSettings(nistRiskReportVariables._reportStyle.GetAlphaValue()), extraChartSettingsReportModernization);
+                Bitmap bitmap2 = ChartsAndGraphs.IssueBarGraphBigger(issueDictionary, graphText, false, new ChartSettings(nistRiskReportVariables._reportStyle.GetAlphaValue()), extraChartSettingsReportModernization);
                 paragraph = ChartsAndGraphs.GetParagraphFromImageScale(bitmap2, 640, bitmap2.Height / 3);
                 bitmap2.Dispose();
             }
             else if (nistRiskReportVariables._reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
             {
-                Bitmap bitmap3 = ChartsAndGraphs.IssueBarGraphBigger(issueDictionary, graphText, usingIs3DChart: true, new ChartSettings(nistRiskReportVariables._reportStyle.GetAlphaValue()), extraChartSettingsReportModernization);
+                Bitmap bitmap3 = ChartsAndGraphs.IssueBarGraphBigger(issueDictionary, graphText, true, new ChartSettings(nistRiskReportVariables._reportStyle.GetAlphaValue()), extraChartSettingsReportModernization);
                 paragraph = ChartsAndGraphs.GetParagraphFromImageScale(bitmap3, 640, bitmap3.Height / 3);
                 bitmap3.Dispose();
             }

@@ -57,7 +57,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             for (int i = 0; i < oldLocalAccounts.Count; i++)
             {
                 LocalAccount user = oldLocalAccounts[i];
-                if (user.DiffStatus == Diffable.Diffable.DiffStatusOptions.Deleted)
+                if (user.DiffStatus == Diffable.DiffStatusOptions.Deleted)
                 {
                     string usersColorString = user.Disabled ? "disabled" : "";
                     string usersStringColorString = usersColorString.Clone() as string;
@@ -129,7 +129,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             for (int i = 0; i < newLocalAccounts.Count; i++)
             {
                 LocalAccount user = newLocalAccounts[i];
-                if (user.DiffStatus == Diffable.Diffable.DiffStatusOptions.Added)
+                if (user.DiffStatus == Diffable.DiffStatusOptions.Added)
                 {
                     string usersColorString = user.Disabled ? "disabled" : "";
                     string usersStringColorString = usersColorString.Clone() as string;
@@ -202,7 +202,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                     oldUser = oldLocalAccounts[oldLocalAccounts.IndexOf(user)];
                 }
 
-                if (user.DiffStatus == Diffable.Diffable.DiffStatusOptions.Changed)
+                if (user.DiffStatus == Diffable.DiffStatusOptions.Changed)
                 {
                     string newUsersColorString = user.Disabled ? "disabled" : "";
                     string oldUsersColorString = oldUser.Disabled ? "disabled" : "";
@@ -373,19 +373,19 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             { 
                 if(!userDisabled)
                 {
-                    if (diffStatus == Diffable.Diffable.DiffStatusOptions.Added)
+                    if (diffStatus == Diffable.DiffStatusOptions.Added)
                     {
                         colorString = "Red";
                         isBold = true;
                     }
 
-                    if (diffStatus == Diffable.Diffable.DiffStatusOptions.Deleted)
+                    if (diffStatus == Diffable.DiffStatusOptions.Deleted)
                     {
                         colorString = "Red";
                         isBold = true;
                     }
 
-                    if (diffStatus == Diffable.Diffable.DiffStatusOptions.Changed)
+                    if (diffStatus == Diffable.DiffStatusOptions.Changed)
                     {
                         if (changedNew) // otherwise it's the old record
                         {
@@ -402,19 +402,19 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
                 if(userDisabled)
                 {
-                    if (diffStatus == Diffable.Diffable.DiffStatusOptions.Added)
+                    if (diffStatus == Diffable.DiffStatusOptions.Added)
                     {
                         colorString = "Red";
                         isBold = false;
                     }
 
-                    if (diffStatus == Diffable.Diffable.DiffStatusOptions.Deleted)
+                    if (diffStatus == Diffable.DiffStatusOptions.Deleted)
                     {
                         colorString = "Red";
                         isBold = false;
                     }
 
-                    if (diffStatus == Diffable.Diffable.DiffStatusOptions.Changed)
+                    if (diffStatus == Diffable.DiffStatusOptions.Changed)
                     {
                         if (changedNew) // otherwise it's the old record
                         {

@@ -26,7 +26,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     /// Computers are grouped by domain, then computers with no domain follow, each group in its own
     /// numbered section.
     /// </summary>
-    public class LargeWindowsPatchChangeReport
+    public class LargeWindowsPatchChangeReport : LargeWindowsPatchChangeReport2
     {
         /// <summary>
         /// Hex RGB value for the yellow run shading that marks changed patch rows. It is used for
@@ -491,6 +491,29 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             OfficeWordAPIUtil.AddParagraphStyle(doc, IL8NHelper._getstring(category, "S12", "Table of Contents"), "Heading 1");
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
             LargeWindowsPatchChangeReport2.NewTableofContentNonModernized(doc, allOldAndNewDomainAndComputerNames, domainNames, allOldAndNewNoDomainAndComputerNames, noDomainNames, ref num, ref nextSet);
+        }
+
+        public static void NewTableofContent(IndepWord.WordDocument doc, AssessmentData oldData, AssessmentData newData)
+        {
+            var names = GetAllOldAndNewDomainAndComputerNames(GetDomainComputerKvpsAndPatchesDict(oldData), GetDomainComputerKvpsAndPatchesDict(newData));
+            var noDomainNames = GetAllOldAndNewDomainAndComputerNames(GetDomainComputerKvpsAndPatchesDict(oldData, true), GetDomainComputerKvpsAndPatchesDict(newData, true));
+            NewTableofContent(doc, names, GetSortedDomainNamesListFromAllOldAndNewDomainAndComputerNames(names), noDomainNames, GetSortedNoDomainNamesListFromAllOldAndNewNoDomainAndComputerNames(noDomainNames));
+        }
+
+        public static IndepTable.Table AddPatchChangeSummaryTable(IndepWord.WordDocument assessmentDoc, AssessmentData oldData, AssessmentData newData, List<KeyValuePair<string, string>> allOldAndNewDomainAndComputerNames, Dictionary<KeyValuePair<string, string>, List<WindowsPatchReport2.PatchStruct>> oldDomainComputerKvpsAndPatchesDict, Dictionary<KeyValuePair<string, string>, List<WindowsPatchReport2.PatchStruct>> newDomainComputerKvpsAndPatchesDict, bool enableHyperlinks, string domainName, bool forNoDomain)
+        {
+            return AddPatchChangeSummaryTable(assessmentDoc, oldData, newData, allOldAndNewDomainAndComputerNames, oldDomainComputerKvpsAndPatchesDict, newDomainComputerKvpsAndPatchesDict, enableHyperlinks, domainName,
+                oldData.GetMbsaPatchSummaryFromWindowsUpdates(), newData.GetMbsaPatchSummaryFromWindowsUpdates(), GetDomainNamesAndComputerListsFromGetDomainCPU(oldData), GetDomainNamesAndComputerListsFromGetDomainCPU(newData), forNoDomain);
+        }
+
+        public static List<WindowsPatchReport2.DomainCpus> CalculateDomainDataSetFromDictionary(AssessmentData scanData, Dictionary<KeyValuePair<string, string>, List<WindowsPatchReport2.PatchStruct>> dict, bool forNoDomain)
+        {
+            return CalculateDomainDataSetFromDictionary(scanData, dict, scanData.GetMbsaPatchSummaryFromWindowsUpdates(), GetDomainNamesAndComputerListsFromGetDomainCPU(scanData), forNoDomain);
+        }
+
+        public static Computer GetComputerByComputerNameAndDomainName(AssessmentData data, string computerName, string domainName, bool forNoDomain)
+        {
+            return GetComputerByComputerNameAndDomainName(data, computerName, domainName, GetDomainNamesAndComputerListsFromGetDomainCPU(data), forNoDomain);
         }
 
         /// <summary>

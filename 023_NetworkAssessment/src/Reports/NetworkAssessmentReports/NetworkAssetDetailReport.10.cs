@@ -18,6 +18,7 @@ using Independentsoft.Office;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using Independentsoft.Office.Word.Drawing;
+using Image = System.Drawing.Image;
 
 using NetworkDetectiveHelper;
 

@@ -10,7 +10,6 @@ using System.Drawing;
 using Color = System.Drawing.Color;
 using System.Linq;
 using NetworkAssessment.IL8N;
-using NetworkAssessment.SQLite.Data.Model;
 using NetworkAssessment.style;
 using NetworkAssessment.Survey.Model;
 

@@ -316,13 +316,13 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 		/// <summary>
 		/// Add a single "No Change" row spanning all columns of a table.
 		/// </summary>
-		public static void AddNoChangeRow ( Independentsoft.Office.Word.Tables.Table table, int numCols )
+		public static void AddNoChangeRow ( Independentsoft.Office.Word.Tables.Table table, int totalColumns )
 		{
 			Independentsoft.Office.Word.Tables.Row row = new Independentsoft.Office.Word.Tables.Row();
 
 			Independentsoft.Office.Word.Tables.Cell noChangeCell = new Independentsoft.Office.Word.Tables.Cell();
 
-			noChangeCell.GridSpan = numCols;
+			noChangeCell.GridSpan = totalColumns;
 
 			noChangeCell.Add( OfficeWordAPIUtil.CreateParagraph( IL8NHelper._getstring( category, "S51", "No Change" ), HorizontalAlignmentType.Center, false, true, false ) );
 			row.Add( noChangeCell );

@@ -1061,7 +1061,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
             
             if (noDomainComputers.Count > 0 || noDomainOldComputers.Count > 0)
             {
-                Computer oldComp = null;
+                oldComp = null;
                 
                 //Sort and output computer information
                 noDomainComputers.Sort();

@@ -141,7 +141,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         }
 
         public static void AddDiscoveryTasksTable(ref WordDocument assessmentDoc, AssessmentData networkAssessment,
-            AssessmentData oldAssessment, Model.VulnerabilityScan vulnData, OpenVasBuilder openVasBuilder, int reportType, OpenVasBuilder previousOpenVasBuilder
+            AssessmentData oldAssessment, VulnerabilityScan vulnData, OpenVasBuilder openVasBuilder, int reportType, OpenVasBuilder previousOpenVasBuilder
             , PageChunkManager pcm)
         {
             Profiler.Trace("Start");

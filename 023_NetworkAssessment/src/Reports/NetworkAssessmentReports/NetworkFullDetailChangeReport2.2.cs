@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NetworkAssessment.DataStorage;
-using NetworkAssessment.HtmlReport;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.Customization;
@@ -10,14 +8,11 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkDetective;
-using NetworkDetectiveDACL;
 using System.Globalization;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Sections;
 using System.IO;
 using System.Threading;
-using static NetworkAssessment.Cloud.VulnerabilityScanningCLRFunctions;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
@@ -227,7 +222,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                                         string sectionText = "";
                                         CustomReportHelperNA.GetSectionTitleAndText(networkFullDetailChangeReportVariables.customReportTemplate, ref sectionTitle, ref sectionText, "Domain Controllers", IL8NHelper._getstring(category, "S7", "Domain Controllers"), "");
 
-                                        List<DomainController> servers = newData.GetDomainControllers(domain.id);
+                                        var servers = newData.GetDomainControllers(domain.id);
 
                                         OfficeWordAPIUtil.AddParagraphStyle(docx, helperListLevel + "." + domainSectionListLevel + " - " + sectionTitle, "Heading 2");
                                         OfficeWordAPIUtil.AddBookmark(id + "DomainControllers", docx);

@@ -17,7 +17,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         public static string ENABLED_STRING = "enabled";
         public static string DISABLED_STRING = "disabled";
 
-        static void AddAssessmentSummaryRow(Table table, string header, string oldVal, string newVal, int indentationLevel)
+        static void AddAssessmentSummaryRow(Table table, string header, string oldVal, string newVal, int indentationLevel = 0)
         {
             Profiler.Trace("Start");
             var widths = new[] { 55, 15, 15, 15 };

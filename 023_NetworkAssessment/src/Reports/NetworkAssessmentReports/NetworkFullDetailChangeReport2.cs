@@ -22,6 +22,17 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         public const int CmmcChangeSummaryReportInt = 5;
         public const int UKGDPRChangeSummaryReportInt = 6;
 
+        public enum ReportType
+        {
+            Full_Detail_Change = NetworkFullDetailChangeReportInt,
+            Full_Detail_Change_GDPR = GDPRNetworkChangeSummaryReportInt,
+            Full_Detail_Change_HIPAA = HIPAAChangeSummaryReportInt,
+            Full_Detail_Change_CyberRisk = CyberRiskChangeSummaryReportInt,
+            Full_Detail_Change_NISTCSF = NISTcsfChangeSummaryReportInt,
+            Full_Detail_Change_CMMC = CmmcChangeSummaryReportInt,
+            Full_Detail_Change_UKGDPR = UKGDPRChangeSummaryReportInt
+        }
+
         public static bool GetRenameNoDomainToOther(int reportType)
         {
             return reportType == NetworkFullDetailChangeReportInt;

@@ -7,6 +7,7 @@ using System.ComponentModel.Design;
 using System.IO;
 using System.Linq;
 using Utility;
+using static NetworkDetectiveHelper.ListViewExtensions;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

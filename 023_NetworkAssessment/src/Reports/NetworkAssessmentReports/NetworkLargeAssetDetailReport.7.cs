@@ -398,9 +398,9 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 if (dhcpEnabled == "Yes")
                 {
                     AddRowIfNotEmpty(table, IL8NHelper._getstring("Asset Detail", "S224", "DHCP Server"), nic.DhcpServer, colWidths);
-                    DateTime leaseObtained = GetDhcpDateTime(nic.DhcpLeaseObtained);
+                    string leaseObtained = GetDhcpDateTime(nic.DhcpLeaseObtained);
                     AddRowIfNotEmpty(table, IL8NHelper._getstring("Asset Detail", "S225", "Lease Obtained"), reportStyle.GetDateFormattedWithTimeNoSeconds(leaseObtained), colWidths);
-                    DateTime leaseExpires = GetDhcpDateTime(nic.DhcpLeaseExpires);
+                    string leaseExpires = GetDhcpDateTime(nic.DhcpLeaseExpires);
                     AddRowIfNotEmpty(table, IL8NHelper._getstring("Asset Detail", "S226", "Lease Expires"), reportStyle.GetDateFormattedWithTimeNoSeconds(leaseExpires), colWidths);
                 }
 

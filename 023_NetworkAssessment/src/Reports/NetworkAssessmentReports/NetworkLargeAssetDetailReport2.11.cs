@@ -12,6 +12,7 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
 using NetworkDetectiveHelper;
+using SqliteHelper = NetworkAssessment.SQLite.Data.SqliteHelper;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

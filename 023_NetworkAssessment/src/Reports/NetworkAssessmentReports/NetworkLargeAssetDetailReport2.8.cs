@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using static NetworkDetectiveHelper.Desearializer;
 using NetworkAssessment.Util;
 
 using NetworkAssessment.Util.CustomReports;
@@ -15,7 +14,6 @@ using NetworkAssessment.style;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.CustomUI;
 using Independentsoft.Office.Word.Tables;
-using ComplianceMonitor.Core.Messages;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {

@@ -15,11 +15,11 @@ using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Util;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.IL8N;
-using OfficeApiUtil = NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using MindFusion.Charting.WinForms;
 
 namespace NetworkAssessment.Reports.NetworkAssessmentReports
 {
+    using OfficeApiUtil = NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
     public partial class NetworkLargeFullDetail
     {
         public static System.Xml.Linq.XNamespace ns = (System.Xml.Linq.XNamespace)"http://schemas.openxmlformats.org/wordprocessingml/2006/main";

@@ -31,6 +31,12 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     /// </summary>
     public partial class NetworkLargeFullDetail2
     {
+        public static List<Table> AddSecurityAndBackupSection(ref WordDocument assessmentDoc, AssessmentData data, Survey.Model.Survey inactiveComputerIdentificationWorksheet,
+            bool isHipaa, string[] savedServices, PageChunkManager pcm, NetworkLargeFullDetail2Variables networkLargeFullDetail2Variables)
+        {
+            return NetworkLargeFullDetail.AddSecurityAndBackupSection(ref assessmentDoc, data, inactiveComputerIdentificationWorksheet, isHipaa, savedServices, pcm, networkLargeFullDetail2Variables);
+        }
+
         /// <summary>
         /// Creates the security and backup information for the assessment document.
         /// </summary>

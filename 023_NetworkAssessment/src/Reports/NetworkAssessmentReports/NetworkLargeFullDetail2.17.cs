@@ -1,4 +1,5 @@
 using Independentsoft.Office.Word;
+using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;

@@ -1,4 +1,5 @@
 using Independentsoft.Office.Word;
+using Independentsoft.Office.Word.Tables;
 
 using NetworkAssessment.style;
 using NetworkAssessment.Util;

@@ -78,7 +78,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
 
             // This merges service accounts into both lists and compares them with the worksheet
             // before the two tables are built.
-            WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(data, domain, ref activeUsers, ref inactiveUsers, forServiceAccounts, compareWithUserIdentificationWorksheet: true);
+            WindowsServiceAccountReport2.AddActiveInactiveServiceAccountUsers(data, domain, ref activeUsers, ref inactiveUsers, forServiceAccounts, true);
 
             AddUsersTableForDomain(ref assessmentDoc, data, activeUsers, domain, forActiveUsers: true, forServiceAccounts, userIdentificationWorksheet, reportStyle, pcm, networkLargeFullDetail2Variables);
 

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
+using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports;
 using NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util;
+using static NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.AzureADAssessment2;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.style;
 using NetworkAssessment.SQLite.Data;
@@ -159,7 +161,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                             List<List<string>> azureResourceGroupsResourceGroupDatas = MicrosoftAzureReportHelperNA.GetAzureResourceGroupDataDocxBySubscriptionId(localAzuredata, azureSubscriptionId);
                             azureResourceGroupsTable = OfficeWordAPIUtil.ReportModernizationEnabled ? MicrosoftCloudReportHelperNA.GetFastTableReportModernization(azureResourceGroupHeaders, azureResourceGroupsResourceGroupDatas) : MicrosoftCloudReportHelperNA.GetFastTable(azureResourceGroupHeaders, azureResourceGroupsResourceGroupDatas);
 
-                            OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, modifiedAzureResourceGroupsSectionTitle, bookmarkidAndTargetDict, ref count, null, azureResourceGroupsTable);
+                            OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, modifiedAzureResourceGroupsSectionTitle, bookmarkidAndTargetDict, ref count, (string)null, azureResourceGroupsTable);
                         }
                     }
                     else
@@ -229,7 +231,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                             List<List<string>> azureLoadBalancerDatas = subscriptionIdsAndLoadBalancerDatas[azureResourceGroupId];
                             azureLoadBalancersTable = OfficeWordAPIUtil.ReportModernizationEnabled ? MicrosoftCloudReportHelperNA.GetFastTableReportModernization(azureLoadBalancerHeaders, azureLoadBalancerDatas) : MicrosoftCloudReportHelperNA.GetFastTable(azureLoadBalancerHeaders, azureLoadBalancerDatas);
 
-                            OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, modifiedAzureLoadBalancersSectionTitle, bookmarkidAndTargetDict, ref count, null, azureLoadBalancersTable);
+                            OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, modifiedAzureLoadBalancersSectionTitle, bookmarkidAndTargetDict, ref count, (string)null, azureLoadBalancersTable);
                         }
                     }
                     else
@@ -301,7 +303,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                             List<List<string>> azureVirtualMachinesDatas = subscriptionIdsAndVirtualMachinesDatas[azureResourceGroupId];
                             azureVirtualMachinesTable = OfficeWordAPIUtil.ReportModernizationEnabled ? MicrosoftCloudReportHelperNA.GetFastTableReportModernization(azureVirtualMachineHeaders, azureVirtualMachinesDatas) : MicrosoftCloudReportHelperNA.GetFastTable(azureVirtualMachineHeaders, azureVirtualMachinesDatas);
 
-                            OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, modifiedAzureVirtualMachinesSectionTitle, bookmarkidAndTargetDict, ref count, null, azureVirtualMachinesTable);
+                            OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, modifiedAzureVirtualMachinesSectionTitle, bookmarkidAndTargetDict, ref count, (string)null, azureVirtualMachinesTable);
 
                             count = count - 1;
                         }
@@ -374,7 +376,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                             List<List<string>> azureAppServiceDatas = subscriptionIdsAndAppServiceDatas[azureResourceGroupId];
                             azureAppServicesTable = OfficeWordAPIUtil.ReportModernizationEnabled ? MicrosoftCloudReportHelperNA.GetFastTableReportModernization(azureAppServiceHeaders, azureAppServiceDatas) : MicrosoftCloudReportHelperNA.GetFastTable(azureAppServiceHeaders, azureAppServiceDatas);
 
-                            OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, modifiedAzureAppServicesSectionTitle, bookmarkidAndTargetDict, ref count, null, azureAppServicesTable);
+                            OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, modifiedAzureAppServicesSectionTitle, bookmarkidAndTargetDict, ref count, (string)null, azureAppServicesTable);
                         }
                     }
                     else

@@ -543,7 +543,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
                 OfficeWordAPIUtil.AddEmptyParagraph(doc);
                 AppendixII(doc, data, networkDevices);
 
-                ((OfficeDocument)doc).Save(outStream);
+                ((Independentsoft.Office.OfficeDocument)doc).Save(outStream);
 
             }
             catch (Exception e)

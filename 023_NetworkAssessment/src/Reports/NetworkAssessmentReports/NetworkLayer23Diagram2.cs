@@ -1458,7 +1458,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
       #endregion MAJOR DEVICES DIAGRAM FUNCTIONS
 
       #region SPECIFIC DEVICE DIAGRAM FUNCTIONS
-      public static MindFusion.Diagramming.Diagram GenerateDeviceDiagram(NetworkAssessment.SQLite.Data.AssessmentData data, NetworkDevice nd, float nodeDistance)
+      public static MindFusion.Diagramming.Diagram GenerateDeviceDiagram(NetworkAssessment.SQLite.Data.AssessmentData data, NetworkDevice nd, float nodeDistance = 10)
       {
          MindFusion.Diagramming.Diagram fullNetworkDiagram = new MindFusion.Diagramming.Diagram();
          /* X,Y,SizeX,SizeY */

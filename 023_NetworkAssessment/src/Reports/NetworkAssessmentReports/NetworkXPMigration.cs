@@ -15,6 +15,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     using System.Linq;
     using Xpmra.Data;
     using Xpmra.SQLite.Data;
+    using Readiness = Xpmra.SQLite.Data.Readiness;
     using IL8N;
     using System.Threading;
     using System.Globalization;

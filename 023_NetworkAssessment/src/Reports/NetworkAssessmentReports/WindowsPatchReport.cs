@@ -23,7 +23,7 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
     /// Returns a list of computers with Missing Critical, Important and Other Patches
     /// and includes the list of Missing Patches for each computer
     /// </summary>
-    public class WindowsPatchReport
+    public class WindowsPatchReport : WindowsPatchReport2
     {
         /// <summary>
         /// Key passed to every IL8NHelper._getstring lookup in this class, so each "S.." id is
@@ -541,6 +541,16 @@ namespace NetworkAssessment.Reports.NetworkAssessmentReports
         /// Eight column widths in percent that add up to 100 (30+7+7+14+7+7+18+10).
         /// </summary>
         private static int[] pctWidth2 = { 30, 7, 7, 14, 7, 7, 18, 10 };
+
+        public static Msba GetMsba(Computer computer, AssessmentData data)
+        {
+            return computer == null ? null : GetMbsa(computer, data, new List<Msba>());
+        }
+
+        public static Table AddPatchTable(WordDocument doc, List<PatchStruct> patches)
+        {
+            return CreatePatchTable(patches);
+        }
     }
 
 

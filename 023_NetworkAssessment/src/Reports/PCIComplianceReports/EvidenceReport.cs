@@ -207,7 +207,7 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
                 // hyperlink whose bookmark name no section defines points nowhere in the finished
                 // document.
                 OfficeWordAPIUtil.AddPageBreak(document);
-                EvidenceReportFolder.EvidenceSection2.EvidenceSection2.AddReportSection(document, surveys, sa, data, ovb.GetScans(), internalScans, reportStyle, savedServices);
+                EvidenceReportFolder.EvidenceSection2.EvidenceSection2.AddReportSection(document, surveys, sa, data, ((Openvas.OpenVas7Builder)ovb).GetScans(), internalScans, reportStyle, savedServices);
                 // Saving happens only after both sections are added, so the stream is written once
                 // with the complete document or not at all.
                 document.Save(outStream);

@@ -212,11 +212,11 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
             return userStatusDictionary;
         }
         /// <summary>
-        /// Groups topics by the domain of the user named in the first tag. With onlyFormer, only
+        /// Groups topics by the domain of the user named in the first tag. With limitToFormerUsers, only
         /// choices containing "FORMER" in any case are kept. Users that cannot be found are
         /// dropped, so a domain key exists only if it holds at least one topic.
         /// </summary>
-        public static Dictionary<int, List<Topic>> GetDomainUserDictionary(AssessmentData ad, List<Topic> userIdentificationTopics, bool onlyFormer)
+        public static Dictionary<int, List<Topic>> GetDomainUserDictionary(AssessmentData ad, List<Topic> userIdentificationTopics, bool limitToFormerUsers)
         {
             string locName = "Section8_1_2";
 
@@ -230,7 +230,7 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
                 {
                     int id = Convert.ToInt32(tags[0]);
 
-                    if (onlyFormer)
+                    if (limitToFormerUsers)
                     {
                         if (!topic.GetSelectedChoice().ToUpper().Contains("FORMER"))
                         {

@@ -129,7 +129,7 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
                 if (ccw != null)
                 {
                     // minimum password length
-                    global::NetworkAssessment.Survey.Model.Topic[] restrictions = SurveyHelper.GetTopicWithId(ccw, "CCW_8_2_3");
+                    List<global::NetworkAssessment.Survey.Model.Topic> restrictions = SurveyHelper.GetTopicWithId(ccw, "CCW_8_2_3");
                     // One filled-in response on the worksheet topic is enough to mark the policy
                     // as covered by a compensating control. The break stops that policy's name
                     // from being added twice.
@@ -194,7 +194,7 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
                 List<string> restrictTerms = new List<string>();
                 if (ccw != null)
                 {
-                    global::NetworkAssessment.Survey.Model.Topic[] restrictions = SurveyHelper.GetTopicWithId(ccw, "CCW_8_2_4");
+                    List<global::NetworkAssessment.Survey.Model.Topic> restrictions = SurveyHelper.GetTopicWithId(ccw, "CCW_8_2_4");
                     foreach (Topic topic in restrictions)
                     {
                         if (!String.IsNullOrEmpty(topic.Response))
@@ -235,7 +235,7 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
                 List<string> restrictTerms = new List<string>();
                 if (ccw != null)
                 {
-                    global::NetworkAssessment.Survey.Model.Topic[] restrictions = SurveyHelper.GetTopicWithId(ccw, "CCW_8_2_5");
+                    List<global::NetworkAssessment.Survey.Model.Topic> restrictions = SurveyHelper.GetTopicWithId(ccw, "CCW_8_2_5");
                     foreach (Topic topic in restrictions)
                     {
                         if (!String.IsNullOrEmpty(topic.Response))

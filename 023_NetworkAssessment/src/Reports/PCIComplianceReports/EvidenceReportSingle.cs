@@ -10,18 +10,14 @@ using System.Net.NetworkInformation;
 using NetworkAssessment.style;
 using Independentsoft.Office;
 using NetworkAssessment;
-using NetworkAssessment.Sanitizers;
 using System.IO;
 using Document = Independentsoft.Office.Word.Document;
-using Table = Independentsoft.Office.Word.Table;
 using TableRow = Independentsoft.Office.Word.TableRow;
 using TableCell = Independentsoft.Office.Word.TableCell;
 using Paragraph = Independentsoft.Office.Word.Paragraph;
 using Independentsoft.Office.Word;
 using NetworkAssessment.Exchange2.Data;
 using Utility;
-using DnsAddress = NetworkAssessment.DnsAddress;
-using NetworkAssessment.Reports.Runbooks;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports
 {
@@ -51,6 +47,12 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
             GenerateAssessmentDocument(theme, reportStyle, ms, data, sa, exchangeData, makeReadOnly, ovb, survey, wifiScans, internalScans, savedServices);
 
             return ms.ToArray();
+        }
+
+        // The full report is built by EvidenceReport, which writes the same evidence sections.
+        public static void GenerateAssessmentDocument(ReportTheme theme, IReportStyle reportStyle, Stream outStream, AssessmentData data, SecurityAssessment sa, ExchangeAssessment2 exchangeData, bool makeReadOnly, OpenVasBuilder ovb, List<Survey.Model.Survey> surveys, List<WifiScan> wifiScans, List<OpenVas7Scan> internalScans, string[] savedServices)
+        {
+            EvidenceReport.GenerateAssessmentDocument(theme, reportStyle, outStream, data, sa, exchangeData, makeReadOnly, ovb, surveys, wifiScans, internalScans, savedServices);
         }
     }
 }

@@ -64,5 +64,11 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
             // are complete even if the document writer leaves the position at the end.
             return stream.ToArray();
         }
+
+        // The full report is built by EvidenceReport, which writes the same evidence sections.
+        public static void GenerateAssessmentDocument(ReportTheme theme, IReportStyle reportStyle, Stream outStream, AssessmentData data, SecurityAssessment sa, ExchangeAssessment2 exchangeData, bool makeReadOnly, OpenVasBuilder ovb, List<Survey.Model.Survey> surveys, List<WifiScan> wifiScans, List<OpenVas7Scan> internalScans, string[] savedServices)
+        {
+            EvidenceReport.GenerateAssessmentDocument(theme, reportStyle, outStream, data, sa, exchangeData, makeReadOnly, ovb, surveys, wifiScans, internalScans, savedServices);
+        }
     }
 }

@@ -3,7 +3,7 @@ using Independentsoft.Office.Drawing;
 using Independentsoft.Office.Drawing.Tables;
 using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
-using Transform2D = Independentsoft.Office.Drawing.Transform2D;
+using Transform2D = Independentsoft.Office.Presentation.Drawing.Transform2D;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;

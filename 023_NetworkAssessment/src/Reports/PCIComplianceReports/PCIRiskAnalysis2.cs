@@ -313,7 +313,7 @@ namespace NetworkAssessment.Reports.PCIComplianceReports
             
             var Issue_List = IssueUtil.GetIssueList(issueList, details);
 
-            var chartSettings = new ExtraChartSettingsReportModernization(includeCounts: true, includeShadow: false, includeLegend: false, font_size: -1);
+            var chartSettings = new ExtraChartSettingsReportModernization(true, false, false, -1);
 
             // Exactly one chart is added for the three listed quality modes. Any other
             // ChartQuality value adds no chart, but the legend table below is still written.

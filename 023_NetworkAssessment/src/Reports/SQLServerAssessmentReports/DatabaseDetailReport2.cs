@@ -10,15 +10,12 @@ using Independentsoft.Office.Word.Fields;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Tables;
-using NetworkAssessment.DataStructures.Policies;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.style;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.Util;
 using NetworkAssessment.Util.CustomReports;
-using NetworkDetective.CommcellInformation;
-using NetworkDetective.DataStorage;
 
 namespace NetworkAssessment.Reports.SQLServerAssessmentReports
 {
@@ -52,7 +49,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// holds.
         /// </summary>
         public static void GenerateDatabaseDetailReportDocument(ReportTheme theme, IReportStyle reportStyle, PageChunkManager pcm,
-                                                                   NetworkDetective.DataStorage.SqlServer data, CustomReportTemplate passedCustomReportTemplate = null)
+                                                                   SqlServer data, CustomReportTemplate passedCustomReportTemplate = null)
         {
             // Create variables class to keep track of variables that will need to be passed from function to function
             DatabaseDetailReportVariables databaseDetailReportVariables = new DatabaseDetailReportVariables();

@@ -150,7 +150,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
             int count = 2;
             
             if (data.MaintenancePlans != null) {
-                foreach (NetworkDetectiveHelper.Database.Models.SQL.DatabaseMaintenancePlan plan in data.MaintenancePlans) {
+                foreach (DatabaseMaintenancePlan plan in data.MaintenancePlans) {
                     if (Reports.Util.OfficeWordAPIUtil.ReportModernizationEnabled) {
                         // The bookmark name is the localized "plan" plus the section number, for
                         // example "plan3" for the second plan. It must match the name AddPlans
@@ -171,7 +171,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// Builds the five-row label/value table for one plan: name, description, sub-plan count,
         /// last run and last run result.
         /// </summary>
-        private static void AddPlanDetailTable(WordDocument doc, NetworkDetectiveHelper.Database.Models.SQL.DatabaseMaintenancePlan plan, IReportStyle reportStyle)
+        private static void AddPlanDetailTable(WordDocument doc, DatabaseMaintenancePlan plan, IReportStyle reportStyle)
         {
 
             var table = ReportModernUtil.BasicTableReportModernization(Reports.Util.OfficeWordAPIUtil.ReportModernizationTableType, -1, -1);
@@ -341,7 +341,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// The "Subplans" heading is written even when a plan has no sub-plans. Each table is
         /// preceded by one empty paragraph to separate consecutive tables.
         /// </summary>
-        private static void AddSubplans(WordDocument doc, NetworkDetectiveHelper.Database.Models.SQL.DatabaseMaintenancePlan plan)
+        private static void AddSubplans(WordDocument doc, DatabaseMaintenancePlan plan)
         {
             NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddParagraphStyle(doc, IL8NHelper._getstring(category, "S12", "Subplans"), "Heading 2");
             foreach (DatabaseMaintenanceSubPlan subplan in plan.SubPlans) {
@@ -374,7 +374,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
             // plan sections.
             if (data.MaintenancePlans != null && data.MaintenancePlans.Count > 0) {
                 for (int i = 0; i < data.MaintenancePlans.Count; i++) {
-                    NetworkDetectiveHelper.Database.Models.SQL.DatabaseMaintenancePlan plan = data.MaintenancePlans[i];
+                    DatabaseMaintenancePlan plan = data.MaintenancePlans[i];
                     // The bookmark goes in before the plan heading so the contents link lands at
                     // the start of the section. The i + 2 offset mirrors the counter in
                     // TableOfContents.

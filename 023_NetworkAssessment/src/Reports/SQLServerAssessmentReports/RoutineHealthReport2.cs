@@ -33,7 +33,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// <summary>
         /// Entry point to create the word document and return as byte array 
         /// </summary>
-        public static byte[] GenerateRoutineHealthReportDocumentBytes(Issue.ReportParameterCollection reportParameterCollection, ReportTheme theme, style.IReportStyle reportStyle, Inventory.SQLServer.SqlServer data,  CustomReportTemplate passedCustomReportTemplate = null)
+        public static byte[] GenerateRoutineHealthReportDocumentBytes(Issue.ReportParameterCollection reportParameterCollection, ReportTheme theme, style.IReportStyle reportStyle, SqlServer data,  CustomReportTemplate passedCustomReportTemplate = null)
         {
             RoutineHealthReportVariables routineHealthReportVariables = new RoutineHealthReportVariables();
             routineHealthReportVariables.customReportTemplate = passedCustomReportTemplate;
@@ -44,7 +44,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// <summary>
         /// Generate the report docx into outStream
         /// </summary>
-        public static void GenerateRoutineHealthReportDocument(Issue.ReportParameterCollection reportParameterCollection, ReportTheme theme, style.IReportStyle reportStyle, Stream outStream, Inventory.SQLServer.SqlServer data, RoutineHealthReportVariables routineHealthReportVariables)
+        public static void GenerateRoutineHealthReportDocument(Issue.ReportParameterCollection reportParameterCollection, ReportTheme theme, style.IReportStyle reportStyle, Stream outStream, SqlServer data, RoutineHealthReportVariables routineHealthReportVariables)
         {
             // Saved before the culture is switched so it can be put back when generation ends.
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
@@ -317,7 +317,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// Two-column label and value table: the server identity header, the version, the database
         /// counts and the job count.
         /// </summary>
-        private static void AddSqlServerSystemSummaryTable(Independentsoft.Office.Word.WordDocument doc, Inventory.SQLServer.SqlServer data)
+        private static void AddSqlServerSystemSummaryTable(Independentsoft.Office.Word.WordDocument doc, SqlServer data)
         {
             Table table = ReportModernUtil.BasicTableReportModernization(Util.OfficeWordAPIUtil.ReportModernizationTableType, -1, -1);
             // Relative column widths that sum to 100, giving the label column 30 and the value
@@ -397,7 +397,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// <summary>
         /// Bar chart of the five databases with the most data-file space.
         /// </summary>
-        private static void AddTop5DatabasesByDataFileSizeChart(Independentsoft.Office.Word.WordDocument doc, Inventory.SQLServer.SqlServer data, RoutineHealthReportVariables routineHealthReportVariables)
+        private static void AddTop5DatabasesByDataFileSizeChart(Independentsoft.Office.Word.WordDocument doc, SqlServer data, RoutineHealthReportVariables routineHealthReportVariables)
         {
             // Only databases with at least one ROWS file are charted. The break keeps a database
             // from being added once per data file.
@@ -445,7 +445,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
             }
             else if (routineHealthReportVariables._reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
             {
-                System.Drawing.Bitmap bitmap = Util.ChartsAndGraphs.BarChartBigger(top5, IL8N.IL8NHelper._getstring(category, "S29", "Top 5 Databases by Data File Size"), IL8N.IL8NHelper._getstring(category, "S100", "Space Used") + " (MB)", height, false, new Util.ChartSettings(_alphaValue: routineHealthReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
+                System.Drawing.Bitmap bitmap = Util.ChartsAndGraphs.BarChartBigger(top5, IL8N.IL8NHelper._getstring(category, "S29", "Top 5 Databases by Data File Size"), IL8N.IL8NHelper._getstring(category, "S100", "Space Used") + " (MB)", height, false, new Util.ChartSettings(routineHealthReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
                 // The image is scaled to a width of 640 and a third of the rendered height. For
                 // example, a 900-pixel bitmap is shown 300 high.
                 doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(bitmap, 640, bitmap.Height / 3, HorizontalAlignmentType.Center));
@@ -453,7 +453,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
             }
             else if (routineHealthReportVariables._reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
             {
-                System.Drawing.Bitmap bitmap = Util.ChartsAndGraphs.BarChartBigger(top5, IL8N.IL8NHelper._getstring(category, "S29", "Top 5 Databases by Data File Size"), IL8N.IL8NHelper._getstring(category, "S100", "Space Used") + " (MB)", height, true, new Util.ChartSettings(_alphaValue: routineHealthReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
+                System.Drawing.Bitmap bitmap = Util.ChartsAndGraphs.BarChartBigger(top5, IL8N.IL8NHelper._getstring(category, "S29", "Top 5 Databases by Data File Size"), IL8N.IL8NHelper._getstring(category, "S100", "Space Used") + " (MB)", height, true, new Util.ChartSettings(routineHealthReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
                 doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(bitmap, 640, bitmap.Height / 3, HorizontalAlignmentType.Center));
                 bitmap.Dispose();
             }
@@ -463,7 +463,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// Same as the data-file chart, but it selects databases that have a LOG file and sums
         /// their log-file sizes.
         /// </summary>
-        private static void AddTop5DatabasesByLogFileSizeChart(Independentsoft.Office.Word.WordDocument doc, Inventory.SQLServer.SqlServer data, RoutineHealthReportVariables routineHealthReportVariables)
+        private static void AddTop5DatabasesByLogFileSizeChart(Independentsoft.Office.Word.WordDocument doc, SqlServer data, RoutineHealthReportVariables routineHealthReportVariables)
         {
             List<Database> databases = new List<Database>();
             foreach (Database database in data.Databases)
@@ -502,13 +502,13 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
             }
             else if (routineHealthReportVariables._reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Standard2D)
             {
-                System.Drawing.Bitmap bitmap = Util.ChartsAndGraphs.BarChartBigger(top5, IL8N.IL8NHelper._getstring(category, "S30", "Top 5 Databases by Log File Size"), IL8N.IL8NHelper._getstring(category, "S100", "Space Used") + " (MB)", height, false, new Util.ChartSettings(_alphaValue: routineHealthReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
+                System.Drawing.Bitmap bitmap = Util.ChartsAndGraphs.BarChartBigger(top5, IL8N.IL8NHelper._getstring(category, "S30", "Top 5 Databases by Log File Size"), IL8N.IL8NHelper._getstring(category, "S100", "Space Used") + " (MB)", height, false, new Util.ChartSettings(routineHealthReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
                 doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(bitmap, 640, bitmap.Height / 3, HorizontalAlignmentType.Center));
                 bitmap.Dispose();
             }
             else if (routineHealthReportVariables._reportStyle.GetChartQuality() == IReportStyle.ChartQuality.Transparent3D)
             {
-                System.Drawing.Bitmap bitmap = Util.ChartsAndGraphs.BarChartBigger(top5, IL8N.IL8NHelper._getstring(category, "S30", "Top 5 Databases by Log File Size"), IL8N.IL8NHelper._getstring(category, "S100", "Space Used") + " (MB)", height, true, new Util.ChartSettings(_alphaValue: routineHealthReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
+                System.Drawing.Bitmap bitmap = Util.ChartsAndGraphs.BarChartBigger(top5, IL8N.IL8NHelper._getstring(category, "S30", "Top 5 Databases by Log File Size"), IL8N.IL8NHelper._getstring(category, "S100", "Space Used") + " (MB)", height, true, new Util.ChartSettings(routineHealthReportVariables._reportStyle.GetAlphaValue()), extraChartSettings);
                 doc.Body.Add(Util.ChartsAndGraphs.GetParagraphFromImageScale(bitmap, 640, bitmap.Height / 3, HorizontalAlignmentType.Center));
                 bitmap.Dispose();
             }
@@ -518,7 +518,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// Writes the system summary section: the heading, optional custom text, the summary table,
         /// and then the data-file and log-file charts.
         /// </summary>
-        private static void AddSqlServerSystemSummary(Independentsoft.Office.Word.WordDocument doc, Inventory.SQLServer.SqlServer data, RoutineHealthReportVariables routineHealthReportVariables, int count)
+        private static void AddSqlServerSystemSummary(Independentsoft.Office.Word.WordDocument doc, SqlServer data, RoutineHealthReportVariables routineHealthReportVariables, int count)
         {
             string title = "";
             string paragraph = "";
@@ -549,7 +549,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// </summary>
         private static void AddOverallHealth(
             Independentsoft.Office.Word.WordDocument doc,
-            Inventory.SQLServer.SqlServer data, int settingsHealthScore, int fileHealthScore,
+            SqlServer data, int settingsHealthScore, int fileHealthScore,
             int resourceHealthScore, int agentHealthScore, RoutineHealthReportVariables routineHealthReportVariables)
         {
 
@@ -566,7 +566,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// Table with one meter row per category. Raw scores are rescaled to a 0–10 rank before
         /// drawing.
         /// </summary>
-        private static void AddCategoryHealth(Independentsoft.Office.Word.WordDocument doc, Inventory.SQLServer.SqlServer data, int settingsHealthScore, int fileHealthScore, int resourceHealthScore, int agentHealthScore, RoutineHealthReportVariables routineHealthReportVariables)
+        private static void AddCategoryHealth(Independentsoft.Office.Word.WordDocument doc, SqlServer data, int settingsHealthScore, int fileHealthScore, int resourceHealthScore, int agentHealthScore, RoutineHealthReportVariables routineHealthReportVariables)
         {
             // Each raw score is divided by that category's maximum and multiplied by 10: 7 for
             // settings, 6 for file and 3 for resource. For example, settings 5 gives 5/7 × 10 =
@@ -675,7 +675,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
 
         private static void AddSqlServerRiskSummary(
             Independentsoft.Office.Word.WordDocument doc,
-            Inventory.SQLServer.SqlServer data, int settingsHealthScore, int fileHealthScore,
+            SqlServer data, int settingsHealthScore, int fileHealthScore,
             int resourceHealthScore, int agentHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count)
         {
             string title = "";
@@ -741,7 +741,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// Settings factors. A factor whose issue code is in the ignored list is left out of the
         /// table entirely.
         /// </summary>
-        private static void AddSettingsHealthDetail(Independentsoft.Office.Word.WordDocument doc, Inventory.SQLServer.SqlServer data, int settingsHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count, int subcount, Issue.ReportParameterCollection reportParameterCollection)
+        private static void AddSettingsHealthDetail(Independentsoft.Office.Word.WordDocument doc, SqlServer data, int settingsHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count, int subcount, Issue.ReportParameterCollection reportParameterCollection)
         {
             List<string> ignoredIssueCodeIds = Issue.GetIgnoredIssueCodeIds(reportParameterCollection);
 
@@ -855,7 +855,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// <summary>
         /// File placement and space factors. Ignored issue codes are skipped in the same way.
         /// </summary>
-        private static void AddFileHealthDetail(Independentsoft.Office.Word.WordDocument doc, Inventory.SQLServer.SqlServer data, int fileHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count, int subcount, Issue.ReportParameterCollection reportParameterCollection)
+        private static void AddFileHealthDetail(Independentsoft.Office.Word.WordDocument doc, SqlServer data, int fileHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count, int subcount, Issue.ReportParameterCollection reportParameterCollection)
         {
             List<string> ignoredIssueCodeIds = Issue.GetIgnoredIssueCodeIds(reportParameterCollection);
 
@@ -967,7 +967,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// <summary>
         /// Wait, task and memory factors.
         /// </summary>
-        private static void AddResourceHealthDetail(Independentsoft.Office.Word.WordDocument doc, Inventory.SQLServer.SqlServer data, int resourceHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count, int subcount, Issue.ReportParameterCollection reportParameterCollection)
+        private static void AddResourceHealthDetail(Independentsoft.Office.Word.WordDocument doc, SqlServer data, int resourceHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count, int subcount, Issue.ReportParameterCollection reportParameterCollection)
         {
             List<string> ignoredIssueCodeIds = Issue.GetIgnoredIssueCodeIds(reportParameterCollection);
 
@@ -1046,7 +1046,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// <summary>
         /// Agent factors. The agent score is drawn on the meter without rescaling.
         /// </summary>
-        private static void AddAgentHealthDetail(Independentsoft.Office.Word.WordDocument doc, Inventory.SQLServer.SqlServer data, int agentHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count, int subcount, Issue.ReportParameterCollection reportParameterCollection)
+        private static void AddAgentHealthDetail(Independentsoft.Office.Word.WordDocument doc, SqlServer data, int agentHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count, int subcount, Issue.ReportParameterCollection reportParameterCollection)
         {
             List<string> ignoredIssueCodeIds = Issue.GetIgnoredIssueCodeIds(reportParameterCollection);
 
@@ -1118,7 +1118,7 @@ namespace NetworkAssessment.Reports.SQLServerAssessmentReports
         /// </summary>
         private static void AddSqlServerHealthDetail(
             Independentsoft.Office.Word.WordDocument doc,
-            Inventory.SQLServer.SqlServer data, int settingsHealthScore, int fileHealthScore,
+            SqlServer data, int settingsHealthScore, int fileHealthScore,
             int resourceHealthScore, int agentHealthScore, RoutineHealthReportVariables routineHealthReportVariables, int count, Issue.ReportParameterCollection reportParameterCollection)
         {
 

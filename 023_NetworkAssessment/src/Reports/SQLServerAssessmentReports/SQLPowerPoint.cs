@@ -4,7 +4,7 @@ using Independentsoft.Office.Drawing.Tables;
 using Independentsoft.Office.Presentation;
 using Independentsoft.Office.Presentation.Drawing;
 using Picture = Independentsoft.Office.Presentation.Drawing.Picture;
-using Transform2D = Independentsoft.Office.Drawing.Transform2D;
+using Transform2D = Independentsoft.Office.Presentation.Drawing.Transform2D;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;

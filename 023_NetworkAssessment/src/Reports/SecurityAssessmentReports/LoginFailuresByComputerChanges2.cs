@@ -342,7 +342,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             ref Independentsoft.Office.Word.WordDocument doc, 
             List<HistoryReportRow> newReportRows, 
             string header, 
-            compliancemonitor.Diffable.Diffable.DiffStatusOptions diffStatus,
+            Diffable.DiffStatusOptions diffStatus,
             bool has7DayDataOld,
             bool has30DayDataOld,
             bool has7DayDataCurrent,
@@ -360,12 +360,12 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             for (int i = 0; i < h1Row.Count(); i++) { h1Row[i] = new Cell(); }
 
             bool has7DayData = false, has30DayData = false;
-            if (diffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added)
+            if (diffStatus == Diffable.DiffStatusOptions.Added)
             {
                 has7DayData = !has7DayDataCurrent;
                 has30DayData = !has30DayDataCurrent;
             }
-            else if (diffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Deleted)
+            else if (diffStatus == Diffable.DiffStatusOptions.Deleted)
             {
                 has7DayData = !has7DayDataOld;
                 has30DayData = !has30DayDataOld;
@@ -410,7 +410,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
             newReportRows.Sort((HistoryReportRow a, HistoryReportRow b) => { return a.Username.CompareTo(b.Username); });
 
-            if (diffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added)
+            if (diffStatus == Diffable.DiffStatusOptions.Added)
             {
                 foreach (var r in newReportRows)
                 {
@@ -418,7 +418,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     ReportModernUtil.AddRowToTableReportModernization(t, newRow, 0, OfficeWordAPIUtil.ReportModernizationTableType);
                 }
             }
-            else if (diffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Deleted)
+            else if (diffStatus == Diffable.DiffStatusOptions.Deleted)
             {
                 foreach (var r in newReportRows)
                 {
@@ -426,7 +426,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     ReportModernUtil.AddRowToTableReportModernization(t, newRow, 0, OfficeWordAPIUtil.ReportModernizationTableType);
                 }
             }
-            else if (diffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Changed)
+            else if (diffStatus == Diffable.DiffStatusOptions.Changed)
             {
                 foreach (var r in newReportRows)
                 {
@@ -447,8 +447,8 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
             String previousMissing = "";
             String currentMissing = "";
-            if (diffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Changed
-                || diffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added)
+            if (diffStatus == Diffable.DiffStatusOptions.Changed
+                || diffStatus == Diffable.DiffStatusOptions.Added)
             {
                 if (!has7DayDataCurrent)
                 {
@@ -459,8 +459,8 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     currentMissing = "30";
                 }
             }
-            if (diffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Changed
-                || diffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Deleted)
+            if (diffStatus == Diffable.DiffStatusOptions.Changed
+                || diffStatus == Diffable.DiffStatusOptions.Deleted)
             {
                 if (!has7DayDataOld)
                 {
@@ -534,14 +534,14 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 foreach (var r in newReportRows)
                 {
-                    if (r.DiffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added)
+                    if (r.DiffStatus == Diffable.DiffStatusOptions.Added)
                     {
                         added.Add(r);
                     }
                 }
                 foreach (var r in newReportRows)
                 {
-                    if (r.DiffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Changed)
+                    if (r.DiffStatus == Diffable.DiffStatusOptions.Changed)
                     {
                         changed.Add(r);
                     }
@@ -551,7 +551,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 foreach (var r in oldReportRows)
                 {
-                    if (r.DiffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Deleted)
+                    if (r.DiffStatus == Diffable.DiffStatusOptions.Deleted)
                     {
                         deleted.Add(r);
                     }
@@ -561,19 +561,19 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             if (added.Count > 0)
             {
                 OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                AddLogonTypeSectionTable(ref doc, added, IL8NHelper._getstring(category, "S15", "Added"), compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added, has7DayDataOld, has30DayDataOld, has7DayDataCurrent, has30DayDataCurrent);
+                AddLogonTypeSectionTable(ref doc, added, IL8NHelper._getstring(category, "S15", "Added"), Diffable.DiffStatusOptions.Added, has7DayDataOld, has30DayDataOld, has7DayDataCurrent, has30DayDataCurrent);
             }
 
             if (deleted.Count > 0)
             {
                 OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                AddLogonTypeSectionTable(ref doc, deleted, IL8NHelper._getstring(category, "S16", "Deleted"), compliancemonitor.Diffable.Diffable.DiffStatusOptions.Deleted, has7DayDataOld, has30DayDataOld, has7DayDataCurrent, has30DayDataCurrent);
+                AddLogonTypeSectionTable(ref doc, deleted, IL8NHelper._getstring(category, "S16", "Deleted"), Diffable.DiffStatusOptions.Deleted, has7DayDataOld, has30DayDataOld, has7DayDataCurrent, has30DayDataCurrent);
             }
 
             if (changed.Count > 0)
             {
                 OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
-                AddLogonTypeSectionTable(ref doc, changed, IL8NHelper._getstring(category, "S17", "Changed"), compliancemonitor.Diffable.Diffable.DiffStatusOptions.Changed, has7DayDataOld, has30DayDataOld, has7DayDataCurrent, has30DayDataCurrent);
+                AddLogonTypeSectionTable(ref doc, changed, IL8NHelper._getstring(category, "S17", "Changed"), Diffable.DiffStatusOptions.Changed, has7DayDataOld, has30DayDataOld, has7DayDataCurrent, has30DayDataCurrent);
             }
 
             if (added.Count == 0 && deleted.Count == 0 && changed.Count == 0)
@@ -757,19 +757,19 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
         public static void GetDiffStatuses(LoginHistory lh, LoginHistory oldLh)
         {
-            if (lh.DiffStatus == compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added)
+            if (lh.DiffStatus == Diffable.DiffStatusOptions.Added)
             {
                 foreach (HistoryReportRow r in lh.InteractiveReportRows)
                 {
-                    r.DiffStatus = compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added;
+                    r.DiffStatus = Diffable.DiffStatusOptions.Added;
                 }
                 foreach (HistoryReportRow r in lh.RemoteReportRows)
                 {
-                    r.DiffStatus = compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added;
+                    r.DiffStatus = Diffable.DiffStatusOptions.Added;
                 }
                 foreach (HistoryReportRow r in lh.NetworkReportRows)
                 {
-                    r.DiffStatus = compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added;
+                    r.DiffStatus = Diffable.DiffStatusOptions.Added;
                 }
             }
             else
@@ -826,7 +826,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
             if (oldRow == null)
             {
-                lrr.DiffStatus = compliancemonitor.Diffable.Diffable.DiffStatusOptions.Added;
+                lrr.DiffStatus = Diffable.DiffStatusOptions.Added;
             }
             else
             {
@@ -837,7 +837,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     || lrr.SuccessfulLogins24Hours != oldRow.SuccessfulLogins24Hours
                     || lrr.FailedLogins24Hours != oldRow.FailedLogins24Hours)
                 {
-                    lrr.DiffStatus = compliancemonitor.Diffable.Diffable.DiffStatusOptions.Changed;
+                    lrr.DiffStatus = Diffable.DiffStatusOptions.Changed;
                 }
             }
         }
@@ -849,7 +849,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             // If we couldn't find the old row in the new one we need to mark it as deleted.
             if (currentAssessmentRow == null)
             {
-                oldRow.DiffStatus = compliancemonitor.Diffable.Diffable.DiffStatusOptions.Deleted;
+                oldRow.DiffStatus = Diffable.DiffStatusOptions.Deleted;
             }
         }
 

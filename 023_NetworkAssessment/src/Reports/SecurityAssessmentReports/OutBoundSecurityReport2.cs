@@ -122,20 +122,20 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                 // Headers are set once with the default localized titles, then set again further
                 // down with the template-adjusted titles.
-                OutBoundSecurityReport2Variables._reportStyle.SetHeadersAndFootersReportModernization(assessmentDoc, IL8NHelper._getstring(_category, S: "S1", Default: "Outbound Security Report"), IL8NHelper._getstring(_category, S: "S2", Default: "SECURITY ASSESSMENT"), reportStyle, theme, "");
+                OutBoundSecurityReport2Variables._reportStyle.SetHeadersAndFootersReportModernization(assessmentDoc, IL8NHelper._getstring(_category, "S1", "Outbound Security Report"), IL8NHelper._getstring(_category, "S2", "SECURITY ASSESSMENT"), reportStyle, theme, "");
                 if (string.IsNullOrEmpty(OutBoundSecurityReport2Variables._reportStyle.PreparedBy)) OutBoundSecurityReport2Variables._reportStyle.PreparedBy = "";
                 if (string.IsNullOrEmpty(OutBoundSecurityReport2Variables._reportStyle.PreparedFor)) OutBoundSecurityReport2Variables._reportStyle.PreparedFor = "";
 
-                string headerText = IL8NHelper._getstring(_category, S: "S1", Default: "Outbound Security Report");
-                string subHeaderText = IL8NHelper._getstring(_category, S: "S2", Default: "SECURITY ASSESSMENT");
-                string reportNameText = IL8NHelper._getstring(_category, S: "S1", Default: "Outbound Security Report");
-                string coverPageText = IL8NHelper._getstring(_category, S: "S3", Default: "Security Assessment");
+                string headerText = IL8NHelper._getstring(_category, "S1", "Outbound Security Report");
+                string subHeaderText = IL8NHelper._getstring(_category, "S2", "SECURITY ASSESSMENT");
+                string reportNameText = IL8NHelper._getstring(_category, "S1", "Outbound Security Report");
+                string coverPageText = IL8NHelper._getstring(_category, "S3", "Security Assessment");
                 // The template can replace each of these four texts. The localized value is passed
                 // in as the fallback.
-                headerText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, sectionName: "Header Title", originalText: IL8NHelper._getstring(_category, S: "S1", Default: "Outbound Security Report"));
-                subHeaderText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, sectionName: "Header Assessment Text", originalText: IL8NHelper._getstring(_category, S: "S2", Default: "SECURITY ASSESSMENT"));
-                reportNameText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, sectionName: "Cover Page Title", originalText: IL8NHelper._getstring(_category, S: "S1", Default: "Outbound Security Report"));
-                coverPageText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, sectionName: "Cover Page Assessment Text", originalText: IL8NHelper._getstring(_category, S: "S3", Default: "Security Assessment"));
+                headerText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, sectionName: "Header Title", originalText: IL8NHelper._getstring(_category, "S1", "Outbound Security Report"));
+                subHeaderText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, sectionName: "Header Assessment Text", originalText: IL8NHelper._getstring(_category, "S2", "SECURITY ASSESSMENT"));
+                reportNameText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, sectionName: "Cover Page Title", originalText: IL8NHelper._getstring(_category, "S1", "Outbound Security Report"));
+                coverPageText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, sectionName: "Cover Page Assessment Text", originalText: IL8NHelper._getstring(_category, "S3", "Security Assessment"));
                 OutBoundSecurityReport2Variables._reportStyle.SetHeadersAndFootersReportModernization(assessmentDoc, headerText, subHeaderText, reportStyle, theme, "");
 
                 // The cover table reads ReportName, so it must be set before AddCoverTable. The
@@ -174,7 +174,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "Summary"))
                 {
-                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Summary", IL8NHelper._getstring(_category, S: "S6", Default: "Summary"));
+                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Summary", IL8NHelper._getstring(_category, "S6", "Summary"));
                     // The bookmark name must match the one used by the table of contents
                     // hyperlink. "Summary", "SystemLeakage", "SystemControls", "UserControls" and
                     // "WirelessAccess" are shared literals.
@@ -191,7 +191,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage"))
                 {
 
-                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage", IL8NHelper._getstring(_category, S: "S7", Default: "System Leakage"));
+                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage", IL8NHelper._getstring(_category, "S7", "System Leakage"));
                     OfficeWordAPIUtil.AddBookmark("SystemLeakage", assessmentDoc);
                     OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, _currentSection + " - " + tempHeadingTitle, "Heading 1");
                     _currentSection++;
@@ -205,7 +205,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls"))
                 {
 
-                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls", IL8NHelper._getstring(_category, S: "S8", Default: "System Controls"));
+                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls", IL8NHelper._getstring(_category, "S8", "System Controls"));
                     OfficeWordAPIUtil.AddBookmark("SystemControls", assessmentDoc);
                     OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, _currentSection + " - " + tempHeadingTitle, "Heading 1");
                     _currentSection++;
@@ -218,7 +218,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "User Controls"))
                 {
-                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "User Controls", IL8NHelper._getstring(_category, S: "S9", Default: "User Controls"));
+                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "User Controls", IL8NHelper._getstring(_category, "S9", "User Controls"));
                     OfficeWordAPIUtil.AddBookmark("UserControls", assessmentDoc);
                     OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, _currentSection + " - " + tempHeadingTitle, "Heading 1");
                     _currentSection++;
@@ -234,7 +234,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
 
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access"))
                 {
-                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access", IL8NHelper._getstring(_category, S: "S10", Default: "Wireless Access"));
+                    string tempHeadingTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access", IL8NHelper._getstring(_category, "S10", "Wireless Access"));
                     // With no scans, the section is skipped entirely and gets no number, bookmark
                     // or heading, even when the template includes it.
                     if (hasWirelessAccess)
@@ -267,7 +267,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             OutBoundSecurityReport2Variables OutBoundSecurityReport2Variables)
         {
             int _currentHypLinkNum = 1;
-            OfficeWordAPIUtil.AddParagraphStyle(doc, IL8NHelper._getstring(_category, S: "S5", Default: "Table of Contents"), "Heading 1");
+            OfficeWordAPIUtil.AddParagraphStyle(doc, IL8NHelper._getstring(_category, "S5", "Table of Contents"), "Heading 1");
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
             // In the modern layout the helper receives the number itself. In the classic layout it
             // receives an "N - " prefix string.
@@ -275,31 +275,31 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "Summary"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Summary", IL8NHelper._getstring(_category, S: "S6", Default: "Summary"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Summary", IL8NHelper._getstring(_category, "S6", "Summary"));
                     ReportModernUtil.AddHyperlinkToBookmarkReportModernization("Summary", tempSectionTitle, _currentHypLinkNum, doc);
                     _currentHypLinkNum++;
                 }
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage", IL8NHelper._getstring(_category, S: "S7", Default: "System Leakage"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage", IL8NHelper._getstring(_category, "S7", "System Leakage"));
                     ReportModernUtil.AddHyperlinkToBookmarkReportModernization("SystemLeakage", tempSectionTitle, _currentHypLinkNum, doc);
                     _currentHypLinkNum++;
                 }
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls", IL8NHelper._getstring(_category, S: "S8", Default: "System Controls"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls", IL8NHelper._getstring(_category, "S8", "System Controls"));
                     ReportModernUtil.AddHyperlinkToBookmarkReportModernization("SystemControls", tempSectionTitle, _currentHypLinkNum, doc);
                     _currentHypLinkNum++;
                 }
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "User Controls"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "User Controls", IL8NHelper._getstring(_category, S: "S9", Default: "User Controls"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "User Controls", IL8NHelper._getstring(_category, "S9", "User Controls"));
                     ReportModernUtil.AddHyperlinkToBookmarkReportModernization("UserControls", tempSectionTitle, _currentHypLinkNum, doc);
                     _currentHypLinkNum++;
                 }
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access", IL8NHelper._getstring(_category, S: "S10", Default: "Wireless Access"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access", IL8NHelper._getstring(_category, "S10", "Wireless Access"));
                     // Mirrors the hasWirelessAccess check in GenerateAssessmentDocument. If one
                     // changes without the other, the link count and the section numbers drift
                     // apart.
@@ -321,31 +321,31 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "Summary"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Summary", IL8NHelper._getstring(_category, S: "S6", Default: "Summary"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Summary", IL8NHelper._getstring(_category, "S6", "Summary"));
                     OfficeWordAPIUtil.AddHyperlinkToBookmark("Summary", tempSectionTitle, _currentHypLinkNum.ToString() + " - ", doc);
                     _currentHypLinkNum++;
                 }
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage", IL8NHelper._getstring(_category, S: "S7", Default: "System Leakage"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage", IL8NHelper._getstring(_category, "S7", "System Leakage"));
                     OfficeWordAPIUtil.AddHyperlinkToBookmark("SystemLeakage", tempSectionTitle, _currentHypLinkNum.ToString() + " - ", doc);
                     _currentHypLinkNum++;
                 }
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls", IL8NHelper._getstring(_category, S: "S8", Default: "System Controls"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls", IL8NHelper._getstring(_category, "S8", "System Controls"));
                     OfficeWordAPIUtil.AddHyperlinkToBookmark("SystemControls", tempSectionTitle, _currentHypLinkNum.ToString() + " - ", doc);
                     _currentHypLinkNum++;
                 }
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "User Controls"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "User Controls", IL8NHelper._getstring(_category, S: "S9", Default: "User Controls"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "User Controls", IL8NHelper._getstring(_category, "S9", "User Controls"));
                     OfficeWordAPIUtil.AddHyperlinkToBookmark("UserControls", tempSectionTitle, _currentHypLinkNum.ToString() + " - ", doc);
                     _currentHypLinkNum++;
                 }
                 if (CustomReportHelperNA.IncludeSection(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access"))
                 {
-                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access", IL8NHelper._getstring(_category, S: "S10", Default: "Wireless Access"));
+                    string tempSectionTitle = CustomReportHelperNA.GetCustomOrOriginalSectionTitle(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access", IL8NHelper._getstring(_category, "S10", "Wireless Access"));
                     bool hasWirelessAccess = false;
                     if (wifiScans.Count > 0)
                     {
@@ -382,7 +382,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             }
             else
             {
-                string tempSectionText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, "Summary", IL8NHelper._getstring(_category, S: "S15", Default: "This report is designed to point out issues that were detected while performing the security assessment.  This includes issues found in the areas of system leakage, system control, and user control."));
+                string tempSectionText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, "Summary", IL8NHelper._getstring(_category, "S15", "This report is designed to point out issues that were detected while performing the security assessment.  This includes issues found in the areas of system leakage, system control, and user control."));
 
                 OfficeWordAPIUtil.AddParagraphPreserveNewlines(assessmentDoc, tempSectionText, HorizontalAlignmentType.Start, false, false, false);
             }
@@ -409,7 +409,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             _rnew = new Row();
 
             _cHeader = new Cell();
-            _cHeader = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, S: "S16", Default: "Assessment Summary"), HorizontalAlignmentType.Start, true, false, false, ibuffer[0]);
+            _cHeader = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S16", "Assessment Summary"), HorizontalAlignmentType.Start, true, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellAlignment(_cHeader, "center");
             _cHeaderValue = new Cell();
             // The header value cell holds a single space, not an empty string, so the bold header
@@ -433,7 +433,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cDataValue;
 
             _cData = new Cell();
-            _cData = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, S: "S17", Default: "End-points in Data Collection"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
+            _cData = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, "S17", "End-points in Data Collection"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
             // Data labels are indented one level under their group header and prefixed with "#" to
             // mark them as counts.
             OfficeWordAPIUtil.CellIndentation(_cData, 1);
@@ -455,7 +455,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cSysLeakageValue;
 
             _cSysLeakage = new Cell();
-            _cSysLeakage = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, S: "S7", Default: "System Leakage"), HorizontalAlignmentType.Start, true, false, false, ibuffer[0]);
+            _cSysLeakage = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S7", "System Leakage"), HorizontalAlignmentType.Start, true, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellAlignment(_cSysLeakage, "center");
             _cSysLeakageValue = new Cell();
             _cSysLeakageValue = OfficeWordAPIUtil.CreateCell(" ", HorizontalAlignmentType.Start, true, false, false, ibuffer[1]);
@@ -473,7 +473,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cEndPValue;
 
             _cEndP = new Cell();
-            _cEndP = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, S: "S18", Default: "End-points with protocol leaks"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
+            _cEndP = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, "S18", "End-points with protocol leaks"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellIndentation(_cEndP, 1);
 
             _cEndPValue = new Cell();
@@ -493,7 +493,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cProtValue;
 
             _cProt = new Cell();
-            _cProt = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, S: "S19", Default: "Protocols leaked by all tested end-points"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
+            _cProt = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, "S19", "Protocols leaked by all tested end-points"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellIndentation(_cProt, 1);
             _cProtValue = new Cell();
             _cProtValue = OfficeWordAPIUtil.CreateCell(securityAssessment.summaryProtocolsLeakedByEndPoints.ToString(), HorizontalAlignmentType.Center, false, false, false, ibuffer[1]);
@@ -512,7 +512,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cSysControlValue;
 
             _cSysControl = new Cell();
-            _cSysControl = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, S: "S8", Default: "System Controls"), HorizontalAlignmentType.Start, true, false, false, ibuffer[0]);
+            _cSysControl = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S8", "System Controls"), HorizontalAlignmentType.Start, true, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellAlignment(_cSysControl, "center");
             _cSysControlValue = new Cell();
             _cSysControlValue = OfficeWordAPIUtil.CreateCell(" ", HorizontalAlignmentType.Start, true, false, false, ibuffer[1]);
@@ -530,7 +530,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cPRProtsValue;
 
             _cPRProts = new Cell();
-            _cPRProts = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, S: "S20", Default: "Partially restricted protocols"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
+            _cPRProts = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, "S20", "Partially restricted protocols"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellIndentation(_cPRProts, 1);
 
             _cPRProtsValue = new Cell();
@@ -551,7 +551,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cUProtsValue;
 
             _cUProts = new Cell();
-            _cUProts = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, S: "S21", Default: "Unrestricted protocols"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
+            _cUProts = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, "S21", "Unrestricted protocols"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellIndentation(_cUProts, 1);
 
             _cUProtsValue = new Cell();
@@ -570,7 +570,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cUserControlValue;
 
             _cUserControl = new Cell();
-            _cUserControl = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, S: "S9", Default: "User Controls"), HorizontalAlignmentType.Start, true, false, false, ibuffer[0]);
+            _cUserControl = OfficeWordAPIUtil.CreateCell(IL8NHelper._getstring(_category, "S9", "User Controls"), HorizontalAlignmentType.Start, true, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellAlignment(_cUserControl, "center");
             _cUserControlValue = new Cell();
             _cUserControlValue = OfficeWordAPIUtil.CreateCell(" ", HorizontalAlignmentType.Start, true, false, false, ibuffer[1]);
@@ -588,7 +588,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cPrSitesValue;
 
             _cPrSites = new Cell();
-            _cPrSites = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, S: "S22", Default: "Partially restricted sites"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
+            _cPrSites = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, "S22", "Partially restricted sites"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellIndentation(_cPrSites, 1);
             _cPrSitesValue = new Cell();
             _cPrSitesValue = OfficeWordAPIUtil.CreateCell(securityAssessment.summaryPartiallyRestrictedSites.ToString(), HorizontalAlignmentType.Center, false, false, false, ibuffer[1]);
@@ -607,7 +607,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             Cell _cUrSitesValue;
 
             _cUrSites = new Cell();
-            _cUrSites = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, S: "S23", Default: "Unrestricted sites"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
+            _cUrSites = OfficeWordAPIUtil.CreateCell("# " + IL8NHelper._getstring(_category, "S23", "Unrestricted sites"), HorizontalAlignmentType.Start, false, false, false, ibuffer[0]);
             OfficeWordAPIUtil.CellIndentation(_cUrSites, 1);
             _cUrSitesValue = new Cell();
             _cUrSitesValue = OfficeWordAPIUtil.CreateCell(securityAssessment.summaryUnrestrictedSites.ToString(), HorizontalAlignmentType.Center, false, false, false, ibuffer[1]);
@@ -634,7 +634,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             // protocolCommonNames are both looked up with this exact string.
             List<string> wantedPorts = new List<string>();
 
-            string tempSectionText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage", IL8NHelper._getstring(_category, S: "S24", Default: "Users inside your network are able to access and transmit to the following ports and protocols") + ":");
+            string tempSectionText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, "System Leakage", IL8NHelper._getstring(_category, "S24", "Users inside your network are able to access and transmit to the following ports and protocols") + ":");
             OfficeWordAPIUtil.AddParagraphPreserveNewlines(assessmentDoc, tempSectionText, HorizontalAlignmentType.Start, false, false, false);
 
             OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
@@ -650,7 +650,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                 string tsp = "";
                 // Fills igp with the heading and tsp with the body text, using the template's
                 // values when present, otherwise the localized defaults given here.
-                CustomReportHelperNA.GetSectionTitleAndText(OutBoundSecurityReport2Variables.customReportTemplate,ref igp,ref tsp, "Windows Protocols", IL8NHelper._getstring(_category, S: "S25", Default: "Windows Protocols"), IL8NHelper._getstring(_category, S: "S26", Default: "Internal Windows protocols in most cases should not be allowed to leave the local network."));
+                CustomReportHelperNA.GetSectionTitleAndText(OutBoundSecurityReport2Variables.customReportTemplate,ref igp,ref tsp, "Windows Protocols", IL8NHelper._getstring(_category, "S25", "Windows Protocols"), IL8NHelper._getstring(_category, "S26", "Internal Windows protocols in most cases should not be allowed to leave the local network."));
                 OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, igp, "Heading 3");
                 OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc);
                 OfficeWordAPIUtil.AddParagraphPreserveNewlines(assessmentDoc,tsp, HorizontalAlignmentType.Start, false, false, false);
@@ -679,7 +679,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 string igp = "";
                 string tsp = "";
-                CustomReportHelperNA.GetSectionTitleAndText(OutBoundSecurityReport2Variables.customReportTemplate, ref igp, ref tsp, "System Management Protocols", IL8NHelper._getstring(_category, S: "S27", Default: "System Management Protocols"), IL8NHelper._getstring(_category, S: "S28", Default: "The following protocols can be leaked externally to an unknown source on the Internet.  These protocols can convey security related information regarding network devices and be used to export configuration information."));
+                CustomReportHelperNA.GetSectionTitleAndText(OutBoundSecurityReport2Variables.customReportTemplate, ref igp, ref tsp, "System Management Protocols", IL8NHelper._getstring(_category, "S27", "System Management Protocols"), IL8NHelper._getstring(_category, "S28", "The following protocols can be leaked externally to an unknown source on the Internet.  These protocols can convey security related information regarding network devices and be used to export configuration information."));
                 OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, igp, "Heading 3");
                 OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
                 OfficeWordAPIUtil.AddParagraphPreserveNewlines(assessmentDoc, tsp, HorizontalAlignmentType.Start, false, false, false);
@@ -701,7 +701,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 string igp = "";
                 string tsp = "";
-                CustomReportHelperNA.GetSectionTitleAndText(OutBoundSecurityReport2Variables.customReportTemplate, ref igp, ref tsp, "Exploitable Protocols", IL8NHelper._getstring(_category, S: "S29", Default: "Exploitable Protocols"), IL8NHelper._getstring(_category, S: "S30", Default: "The following protocols have been known to leak information or can be used to create \"phone home\" scenarios that may permit access to your internal network."));
+                CustomReportHelperNA.GetSectionTitleAndText(OutBoundSecurityReport2Variables.customReportTemplate, ref igp, ref tsp, "Exploitable Protocols", IL8NHelper._getstring(_category, "S29", "Exploitable Protocols"), IL8NHelper._getstring(_category, "S30", "The following protocols have been known to leak information or can be used to create \"phone home\" scenarios that may permit access to your internal network."));
                 OfficeWordAPIUtil.AddParagraphStyle(assessmentDoc, igp, "Heading 3");
                 OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
                 OfficeWordAPIUtil.AddParagraphPreserveNewlines(assessmentDoc, tsp, HorizontalAlignmentType.Start, false, false, false);
@@ -744,9 +744,9 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             
 
             Paragraph[] headerLine = new Paragraph[3];
-            headerLine[0] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S31", Default: "Protocol"), HorizontalAlignmentType.Start, true, false, false);
-            headerLine[1] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S32", Default: "Common Name"), HorizontalAlignmentType.Start, true, false, false);
-            headerLine[2] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S33", Default: "End Point(s)"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[0] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S31", "Protocol"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[1] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S32", "Common Name"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[2] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S33", "End Point(s)"), HorizontalAlignmentType.Start, true, false, false);
 
             ReportModernUtil.CreateHeaderRowReportModernization(headerLine, widths, "", _t, true, false, OfficeWordAPIUtil.ReportModernizationTableType);
 
@@ -803,7 +803,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 Row _r = new Row();
                 Cell _cNoIssues = new Cell();
-                _cNoIssues.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S34", Default: "No issues detected"),
+                _cNoIssues.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S34", "No issues detected"),
                     HorizontalAlignmentType.Start, false, true, false, "tabletext"));
                 // Spans all three columns, so it must match the column count if columns are added.
                 _cNoIssues.GridSpan = 3;
@@ -858,7 +858,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         /// </summary>
         public static void AddSystemControlsSection(WordDocument assessmentDoc, SecurityAssessment securityAssessment, OutBoundSecurityReport2Variables OutBoundSecurityReport2Variables)
         {
-            string tempTextSection = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls", IL8NHelper._getstring(_category, S: "S35", Default: "Some protocols should be highly restricted to systems which rely on them for their operation.  Granting access to more than one system (unless specifically designated to require the protocol) is not recommended.  The following table shows Internet-based protocols and highlights if these \"allow, but limit\" protocols are pervasive."));
+            string tempTextSection = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, "System Controls", IL8NHelper._getstring(_category, "S35", "Some protocols should be highly restricted to systems which rely on them for their operation.  Granting access to more than one system (unless specifically designated to require the protocol) is not recommended.  The following table shows Internet-based protocols and highlights if these \"allow, but limit\" protocols are pervasive."));
 
             OfficeWordAPIUtil.AddParagraphPreserveNewlines(assessmentDoc, tempTextSection, HorizontalAlignmentType.Start, false, false, false);
             
@@ -896,10 +896,10 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             }
             
             Paragraph[] headerLine = new Paragraph[4];
-            headerLine[0] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S31", Default: "Protocol"), HorizontalAlignmentType.Start, true, false, false);
-            headerLine[1] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S32", Default: "Common Name"), HorizontalAlignmentType.Start, true, false, false);
-            headerLine[2] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S33", Default: "End Point(s)"), HorizontalAlignmentType.Start, true, false, false);
-            headerLine[3] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S36", Default: "Analysis"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[0] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S31", "Protocol"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[1] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S32", "Common Name"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[2] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S33", "End Point(s)"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[3] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S36", "Analysis"), HorizontalAlignmentType.Start, true, false, false);
             Row headerRow = ReportModernUtil.CreateHeaderRowReportModernization(headerLine, widths, "Center", _t, true, false, OfficeWordAPIUtil.ReportModernizationTableType);
 
             int NumProbsFound = 0;
@@ -950,12 +950,12 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     Cell _cAnalysis = new Cell();
                     if (everyone)
                     {
-                        _cAnalysis.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S37", Default: "Unrestricted"), HorizontalAlignmentType.Start, true, false, false));
+                        _cAnalysis.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S37", "Unrestricted"), HorizontalAlignmentType.Start, true, false, false));
                         OfficeWordAPIUtil.ColorCellText(_cAnalysis, "red");
                     }
                     else
                     {
-                        _cAnalysis.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S38", Default: "Partially Restricted"), HorizontalAlignmentType.Start, false, false, false));
+                        _cAnalysis.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S38", "Partially Restricted"), HorizontalAlignmentType.Start, false, false, false));
                         OfficeWordAPIUtil.ColorCellText(_cAnalysis, "red");
                     }
 
@@ -973,7 +973,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 Row _r = new Row();
                 Cell _cNoIssues = new Cell();
-                _cNoIssues.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S34", Default: "No issues detected"), HorizontalAlignmentType.Start, false, true, false));
+                _cNoIssues.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S34", "No issues detected"), HorizontalAlignmentType.Start, false, true, false));
                 // Spans all four columns of this table.
                 _cNoIssues.GridSpan = 4;
                 _r.Add(_cNoIssues);
@@ -995,7 +995,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             }
             //Find all the network from the list of WifiScan
             //Use a dictionary to remove duplicate SSIDs
-            string tempSectionText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access", IL8NHelper._getstring(_category, S: "S54", Default: "Providing wireless access enables greater freedom within the workplace but can also pose potential security risks.  The following table shows detected wireless networks and has any possible security issues highlighted.  Some access points which are detected may not be a part of your network and their use should be discouraged as there is an inherent risk in connecting to foreign networks."));
+            string tempSectionText = CustomReportHelperNA.GetCustomOrOriginalSectionText(OutBoundSecurityReport2Variables.customReportTemplate, "Wireless Access", IL8NHelper._getstring(_category, "S54", "Providing wireless access enables greater freedom within the workplace but can also pose potential security risks.  The following table shows detected wireless networks and has any possible security issues highlighted.  Some access points which are detected may not be a part of your network and their use should be discouraged as there is an inherent risk in connecting to foreign networks."));
             OfficeWordAPIUtil.AddParagraphPreserveNewlines(assessmentDoc, tempSectionText, HorizontalAlignmentType.Start, false, false, false);
             OfficeWordAPIUtil.AddEmptyParagraph(assessmentDoc, 1);
             Dictionary<string, WifiNetwork> networks = new Dictionary<string, WifiNetwork>();
@@ -1022,10 +1022,10 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             // Widths are percentages: 48 + 15 + 15 + 22 = 100.
             widths = new int[4] { 48, 15, 15, 22 };
             Paragraph[] headerLine = new Paragraph[4];
-            headerLine[0] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S55", Default: "SSID"), HorizontalAlignmentType.Start, true, false, false);
-            headerLine[1] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S56", Default: "Secured"), HorizontalAlignmentType.Start, true, false, false);
-            headerLine[2] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S57", Default: "Security"), HorizontalAlignmentType.Start, true, false, false);
-            headerLine[3] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S58", Default: "Risk Level"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[0] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S55", "SSID"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[1] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S56", "Secured"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[2] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S57", "Security"), HorizontalAlignmentType.Start, true, false, false);
+            headerLine[3] = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S58", "Risk Level"), HorizontalAlignmentType.Start, true, false, false);
 
             ReportModernUtil.CreateHeaderRowReportModernization(headerLine, widths, "", _t, true, false, OfficeWordAPIUtil.ReportModernizationTableType);
 
@@ -1044,7 +1044,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 Row r = new Row();
                 Cell noWifiNetworks = new Cell();
-                noWifiNetworks.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, S: "S59", Default: "No wireless networks detected"),
+                noWifiNetworks.Add(OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(_category, "S59", "No wireless networks detected"),
                     HorizontalAlignmentType.Start, false, true, false));
                 noWifiNetworks.GridSpan = 4;
                 r.Add(noWifiNetworks);
@@ -1061,18 +1061,18 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
                     {
                         ssid = "<blank>";
                     }
-                    risk = IL8NHelper._getstring(_category, S: "S60", Default: "Low");
+                    risk = IL8NHelper._getstring(_category, "S60", "Low");
                     string color = "low";
                     // "open" is tested before "wep" and the match ignores case. A type containing
                     // both words rates High. A null encryptionType would throw here.
                     if (networks[network].encryptionType.ToLower().IndexOf("open") >= 0)
                     {
-                        risk = IL8NHelper._getstring(_category, S: "S61", Default: "High");
+                        risk = IL8NHelper._getstring(_category, "S61", "High");
                         color = "high";
                     }
                     else if (networks[network].encryptionType.ToLower().IndexOf("wep") >= 0)
                     {
-                        risk = IL8NHelper._getstring(_category, S: "S62", Default: "Medium");
+                        risk = IL8NHelper._getstring(_category, "S62", "Medium");
                         color = "medium";
                     }
 

@@ -376,7 +376,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         {
             string title = "";
             string text = "";
-            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, out title, out text, "Discovery Tasks", IL8NHelper._getstring(category, "S4", "Discovery Tasks"), IL8NHelper._getstring(category, "S5", "The following discovery tasks were performed:"));
+            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, ref title, ref text, "Discovery Tasks", IL8NHelper._getstring(category, "S4", "Discovery Tasks"), IL8NHelper._getstring(category, "S5", "The following discovery tasks were performed:"));
 
             OfficeWordAPIUtil.AddPageBreakH1(doc, title, "Heading 1");
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
@@ -526,7 +526,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         {
             string title = "";
             string text = "";
-            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, out title, out text, "Risk Score", IL8NHelper._getstring(category, "S26", "Risk Score"), IL8NHelper._getstring(category, "S27", "The Risk Score is a value from 0 to 100, where 100 represents significant risk and potential issues.") + " " + IL8NHelper._getstring(category, "S49", "The score is risk associated with the highest risk issue."));
+            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, ref title, ref text, "Risk Score", IL8NHelper._getstring(category, "S26", "Risk Score"), IL8NHelper._getstring(category, "S27", "The Risk Score is a value from 0 to 100, where 100 represents significant risk and potential issues.") + " " + IL8NHelper._getstring(category, "S49", "The score is risk associated with the highest risk issue."));
 
             OfficeWordAPIUtil.AddPageBreakH1(doc, title, "Heading 1");
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
@@ -573,7 +573,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
             {
                 defaultSectionText = defaultSectionText + " " + IL8NHelper._getstring(category, "S85", "Baseline reports do not include new issues that may have arisen since the previous scan."); 
             }
-            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, out title, out text, "Issues Summary", IL8NHelper._getstring(category, "S34", "Issues Summary"), defaultSectionText);
+            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, ref title, ref text, "Issues Summary", IL8NHelper._getstring(category, "S34", "Issues Summary"), defaultSectionText);
 
             OfficeWordAPIUtil.AddPageBreakH1(doc, title, "Heading 1");
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 1);
@@ -628,7 +628,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         {
             string title = "";
             string text = "";
-            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, out title, out text, "External Vulnerabilities", IL8NHelper._getstring(category, "S37", "External Vulnerabilities"), "");
+            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, ref title, ref text, "External Vulnerabilities", IL8NHelper._getstring(category, "S37", "External Vulnerabilities"), "");
 
 			if (headingFormatter != null) {
 				title = headingFormatter(title);
@@ -669,7 +669,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         {
             string title = "";
             string text = "";
-            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, out title, out text, "Internal Vulnerabilities", IL8NHelper._getstring(category, "S38", "Internal Vulnerabilities"), IL8NHelper._getstring(category, "S50", "This section details the issues discovered in order of severity. For each issue, the affected nodes are also listed."));
+            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, ref title, ref text, "Internal Vulnerabilities", IL8NHelper._getstring(category, "S38", "Internal Vulnerabilities"), IL8NHelper._getstring(category, "S50", "This section details the issues discovered in order of severity. For each issue, the affected nodes are also listed."));
 
 			if (headingFormatter != null) {
 				title = headingFormatter(title);
@@ -1010,7 +1010,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         {
             string title = "";
             string text = "";
-            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, out title, out text, "Local Security Policy Consistency", IL8NHelper._getstring(category, "S39", "Local Security Policy Consistency"), "");
+            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, ref title, ref text, "Local Security Policy Consistency", IL8NHelper._getstring(category, "S39", "Local Security Policy Consistency"), "");
 
 			if (headingFormatter != null) {
 				title = headingFormatter(title);
@@ -1058,7 +1058,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports
         {
             string title = "";
             string text = "";
-            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, out title, out text, "Unrestricted Web Content", IL8NHelper._getstring(category, "S68", "Unrestricted Web Content"), IL8NHelper._getstring(category, "S84", "The assessment examined whether computers employ web content filters. The percentages below represent the number of potentially unsafe websites that are unrestricted by content category. A higher score indicates that users have unrestricted access to multiple websites that may pose a security threat. *Note that this data does not reflect the actual browsing activity of employees or users on the network."));
+            CustomReportHelperNA.GetSectionTitleAndText(securityClientRiskReportVariables.customReportTemplate, ref title, ref text, "Unrestricted Web Content", IL8NHelper._getstring(category, "S68", "Unrestricted Web Content"), IL8NHelper._getstring(category, "S84", "The assessment examined whether computers employ web content filters. The percentages below represent the number of potentially unsafe websites that are unrestricted by content category. A higher score indicates that users have unrestricted access to multiple websites that may pose a security threat. *Note that this data does not reflect the actual browsing activity of employees or users on the network."));
 
 			if (headingFormatter != null) {
 				title = headingFormatter(title);

@@ -19,6 +19,9 @@ using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite;
 
 using Independentsoft.Office.Spreadsheet;
+using Row = Independentsoft.Office.Word.Tables.Row;
+using Cell = Independentsoft.Office.Word.Tables.Cell;
+using Run = Independentsoft.Office.Word.Run;
 
 using NetworkDetectiveHelper;
 using NetworkAssessment.IL8N;

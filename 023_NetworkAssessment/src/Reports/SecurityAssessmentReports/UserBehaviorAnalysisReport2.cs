@@ -1020,7 +1020,7 @@ public static void TableofContentsNonmodernized(ref WordDocument doc, Assessment
         /// renameNoDomainToOther is passed through to AssessmentData. With domainId -1 it returns
         /// users whose computers have no domain.
         /// </summary>
-        public static List<string> GetUsernamesWithInteractiveOrRemoteInteractiveLogonEventsForDomain(AssessmentData data, int domainId, bool renameNoDomainToOther)
+        public static List<string> GetUsernamesWithInteractiveOrRemoteInteractiveLogonEventsForDomain(AssessmentData data, int domainId, bool renameNoDomainToOther = false)
         {
             return data.GetUsernamesWithInteractiveOrRemoteInteractiveLogonEventsForDomain(domainId, renameNoDomainToOther);
         }

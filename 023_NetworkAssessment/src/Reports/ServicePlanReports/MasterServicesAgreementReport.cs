@@ -11,14 +11,7 @@ using System.Net.NetworkInformation;
 using NetworkAssessment.Reports;
 using Independentsoft.Office.Word;
 using NetworkAssessment.Reports.Util;
-using NetworkDetectiveHelper.Win32;
-using NetworkAssessment.WMI;
-using NetworkAssessment.MSP.Util;
 using ComplianceMonitor.Core;
-using NetworkAssessment.MSP;
-using NetworkAssessment.Managers.RMM;
-using NetworkAssessment.MSP.Util.RMM;
-using NetworkAssessment.ActiveDirectory;
 
 namespace NetworkAssessment.Reports.ServicePlanReports
 {

@@ -1,5 +1,4 @@
 using NetworkAssessment.IL8N;
-using NetworkAssessment.Logger;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -24,7 +23,6 @@ using Column = Independentsoft.Office.Spreadsheet.Column;
 using Font = Independentsoft.Office.Spreadsheet.Font;
 using static global::NetworkAssessment.Issue;
 using static NetworkAssessment.Reports.UKGDPR.ISOAuditorChecklist;
-using static NetworkAssessment.Reports.UKGDPR.ISOStatementOfApplicability;
 using System.Security.Policy;
 using NetworkAssessment.Openvas.OpenVas7;
 

@@ -522,7 +522,7 @@ namespace NetworkAssessment.Reports.UKGDPR
             {
                 if (riskTreatmentVariables.isForSnapshotBrivolorReport)
                 {
-                    if (type.IsSnapshotBlacklisted()) continue;
+                    if (UKGDPRUtils.IsSnapshotBlacklisted(type)) continue;
                 }
 
                 var affectedCompData = new List<string>();

@@ -16,6 +16,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using Table = Independentsoft.Office.Word.Tables.Table;
+using OutBoundSecurityReport2Variables = NetworkAssessment.Reports.SecurityAssessmentReports.OutBoundSecurityReport2.OutBoundSecurityReport2Variables;
 
 namespace NetworkAssessment.Reports.UKGDPR
 {

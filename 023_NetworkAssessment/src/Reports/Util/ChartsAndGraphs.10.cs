@@ -570,6 +570,10 @@ namespace NetworkAssessment.Reports.Util
             return bmp;
         }
 
+        public static Bitmap ClusteredGraphBigger(string[] name, double[] vals1, double[] vals2, string title, string subTitle, List<string> legend, bool switchColors, bool is3D,
+            ChartSettings chartSettings, ExtraChartSettingsReportModernization extraChartSettingsReportModernization = null)
+            => ReportModernUtil.ClusteredGraphBiggerReportModernization(name, vals1, vals2, title, subTitle, legend, switchColors, is3D, chartSettings, extraChartSettingsReportModernization);
+
         /// <summary>
         /// This draws a fixed-size two-series horizontal bar chart per name. Long names are
         /// truncated, and switchColors swaps the two series colours.

@@ -471,7 +471,7 @@ namespace NetworkAssessment.Reports.Util
         /// This draws a clustered horizontal bar chart of the most recent rows. Unlike the charts
         /// above, trimming keeps the last entries, because RemoveRange starts at 0.
         /// </summary>
-        public static Bitmap BarChartInRowBigger(String title, List<List<int>> dataPoints, List<String> seriesNames, List<String> legendLabels, String subTitle, bool is3D, ChartSettings chartSettings, ExtraChartSettingsReportModernization extraChartSettingsReportModernization = null)
+        public static Bitmap BarChartInRowBigger(String title, List<List<int>> dataPoints, List<String> seriesNames, List<String> legendLabels, String subTitle, bool is3D, ChartSettings chartSettings, ExtraChartSettingsReportModernization extraSettings = null)
         {
             int MAX_SHOW_BARS = 5;
 
@@ -585,7 +585,7 @@ namespace NetworkAssessment.Reports.Util
             chart.XAxisSettings.LabelBrush = chartFontBrush;
 
             chart.BorderType = BorderType.Inset;
-            Bitmap result = GetChartImageBigger(chart, extraChartSettingsReportModernization);
+            Bitmap result = GetChartImageBigger(chart, extraSettings);
 
             chart.Dispose();
             return result;

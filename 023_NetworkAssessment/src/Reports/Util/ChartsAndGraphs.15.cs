@@ -446,7 +446,7 @@ namespace NetworkAssessment.Reports.Util
         /// <summary>
         /// Converts a chart bitmap image into a Paragraph to be inputted into the word.docx file
         /// </summary>
-        public static Word.Paragraph GetParagraphFromImage(System.Drawing.Image bmp, Word.HorizontalAlignmentType horizontalAlignmentType)
+        public static Word.Paragraph GetParagraphFromImage(System.Drawing.Image bmp, Word.HorizontalAlignmentType horizontalAlignmentType = Word.HorizontalAlignmentType.Center)
         {
             return GetParagraphFromImage(bmp, bmp.Width, bmp.Height, horizontalAlignmentType);
         }
@@ -508,7 +508,7 @@ namespace NetworkAssessment.Reports.Util
         /// <summary>
         /// Converts a chart bitmap image into a Paragraph to be inputted into the word.docx file
         /// </summary>
-        public static Word.Paragraph GetParagraphFromImage(System.Drawing.Image bmp, int width, int height, Word.HorizontalAlignmentType horizontalAlignmentType)
+        public static Word.Paragraph GetParagraphFromImage(System.Drawing.Image bmp, int width, int height, Word.HorizontalAlignmentType horizontalAlignmentType = Word.HorizontalAlignmentType.Center)
         {
             return GetParagraphFromImage(bmp, width, height, horizontalAlignmentType, ImageFormat.Png);
         }

@@ -194,7 +194,7 @@ namespace NetworkAssessment.Reports.Util
             string title,
             string subTitle,
             int height,
-            bool is3D,
+            bool transparent3D,
             ChartSettings chartSettings,
             ExtraChartSettingsReportModernization extraChartSettingsReportModernization = null,
             int maxNvtNameLen = 25,
@@ -209,7 +209,7 @@ namespace NetworkAssessment.Reports.Util
             }
             else
             {
-                newColorMapping = BuildColorMapping(items.Count, is3D, chartSettings);
+                newColorMapping = BuildColorMapping(items.Count, transparent3D, chartSettings);
             }
 
             BarChart chart = new BarChart();
@@ -220,7 +220,7 @@ namespace NetworkAssessment.Reports.Util
 
             chart.BackColor = Color.White;
 
-            if (is3D)
+            if (transparent3D)
             {
                 chart.BarType = BarType.Bar3d;
                 chart.Depth3D = 36;

@@ -17,7 +17,7 @@ namespace NetworkAssessment.Reports.Util
     {
         public static Bitmap BarChartVerticalBarChartBigger(string title, List<int> dataPoints, List<string> seriesNames, bool is3D,
             ChartSettings chartSettings, bool maxYValueEnabled = true, bool isClientProgressReportCurrentSecurityGradeDistribution = false,
-            string subTitle = "", ExtraChartSettingsReportModernization extraChartSettingsReportModernization = null)
+            string subTitle = "", ExtraChartSettingsReportModernization extraSettings = null)
         {
             int maxNumberOfElements = 5;
             List<Color> colorsList;
@@ -167,7 +167,7 @@ namespace NetworkAssessment.Reports.Util
             barChart.BorderType = BorderType.Etched;
 
             // The bitmap is produced before the chart control is disposed on the next line.
-            Bitmap chartImage = GetChartImageBiggerFont(barChart, extraChartSettingsReportModernization);
+            Bitmap chartImage = GetChartImageBiggerFont(barChart, extraSettings);
 
             barChart.Dispose();
 

@@ -196,11 +196,11 @@ namespace NetworkAssessment.Reports.Util
         }
 
         /// <summary>
-        /// Larger top-five chart. The w and h arguments are each scaled by three, and the look can
+        /// Larger top-five chart. The globalWidth and globalHeight arguments are each scaled by three, and the look can
         /// be switched between 2D and 3D. When defaulColor is false, the two-colour map is used
         /// instead of the five-colour one.
         /// </summary>
-        public static Bitmap PieChartTopFiveBigger(Dictionary<String, int> items, String title, String subTitle, int w, int h, bool defaulColor, bool is3D, ChartSettings chartSettings)
+        public static Bitmap PieChartTopFiveBigger(Dictionary<String, int> items, String title, String subTitle, int globalWidth, int globalHeight, bool defaulColor = true, bool doChart3D = false, ChartSettings chartAlpha = null)
         {
             Dictionary<String, int> itemsDict = items;
             int dictSum = TotalSum(itemsDict);
@@ -220,7 +220,7 @@ namespace NetworkAssessment.Reports.Util
 
             //setup the chart 
 
-            if (is3D)
+            if (doChart3D)
             {
                 pieChart.PieType = MindFusion.Charting.PieType.D3;
                 // The thickness only affects the 3D pie; the 2D branch leaves it unset.
@@ -233,10 +233,10 @@ namespace NetworkAssessment.Reports.Util
             pieChart.BackColor = System.Drawing.Color.White;
             pieChart.BorderType = MindFusion.Charting.WinForms.BorderType.Thin;
             pieChart.PointerLength = 15;
-            // Because Size is built as (height, width), w ends up horizontal and h vertical. For
-            // example, w=200 and h=100 give a 600 by 300 image.
-            int width = h*3;
-            int height = w*3;
+            // Because Size is built as (height, width), globalWidth ends up horizontal and globalHeight vertical. For
+            // example, globalWidth=200 and globalHeight=100 give a 600 by 300 image.
+            int width = globalHeight*3;
+            int height = globalWidth*3;
             // This section intelligently adds an "other" value if the other calculated value is greater than 0.
             int theRestSum = TotalSum(theRest);
             List<double> pieData = new List<double>();
@@ -268,11 +268,11 @@ namespace NetworkAssessment.Reports.Util
             var brushCollection = new MindFusion.Drawing.BrushCollection();
             foreach (Color color in colors)
             {
-                if (is3D)
+                if (doChart3D)
                 {
                     // In 3D the style's alpha replaces the colour's own alpha while its RGB is
                     // kept, so slices are drawn partly transparent.
-                    brushCollection.Add(new MindFusion.Drawing.SolidBrush(Color.FromArgb(chartSettings.colorAlphaValue, color)));
+                    brushCollection.Add(new MindFusion.Drawing.SolidBrush(Color.FromArgb((chartAlpha ?? new ChartSettings()).colorAlphaValue, color)));
                 }
                 else
                 {
@@ -306,10 +306,10 @@ namespace NetworkAssessment.Reports.Util
         }
 
         /// <summary>
-        /// Top-five chart sized directly by w and h, with no scaling. Long names are shortened so
+        /// Top-five chart sized directly by globalWidth and globalHeight, with no scaling. Long names are shortened so
         /// the legend fits a small image.
         /// </summary>
-        public static Bitmap PieChartTopFive(Dictionary<String, int> items, String title, String subTitle, int w, int h, bool defaulColor)
+        public static Bitmap PieChartTopFive(Dictionary<String, int> items, String title, String subTitle, int globalWidth, int globalHeight, bool defaulColor = true)
         {
             Dictionary<String, int> itemsDict = items;
             int dictSum = TotalSum(itemsDict);
@@ -335,8 +335,8 @@ namespace NetworkAssessment.Reports.Util
             pieChart.BackColor = System.Drawing.Color.White;
             pieChart.BorderType = MindFusion.Charting.WinForms.BorderType.Thin;
             pieChart.PointerLength = 5;
-            int width = h;
-            int height = w;
+            int width = globalHeight;
+            int height = globalWidth;
 
             // This section intelligently adds an "other" value if the other calculated value is greater than 0.
             int theRestSum = TotalSum(theRest);

@@ -318,7 +318,7 @@ namespace NetworkAssessment.Reports.Util
         }//OverwriteChartDateFormatFixedTimeSpan
 
         /// 10x = 10x thicker lines and shapes!
-        public static Bitmap GetBackupLineChartBiggerLines10xThickMMMyyXAxisInterval30Days(NetworkAssessment.style.IReportStyle reportStyle, ChartsAndGraphs.ChartDateTimeInterval chartDateTimeInterval, SortedDictionary<string, SortedDictionary<DateTime, int>> series, string title, ChartSettings chartSettings, bool isClientProgressReportCurrentSecurityGradeTrend = false, bool includePoints = false)
+        public static Bitmap GetBackupLineChartBiggerLines10xThickMMMyyXAxisInterval30Days(NetworkAssessment.style.IReportStyle reportStyle, ChartsAndGraphs.ChartDateTimeInterval chartDateTimeInterval, SortedDictionary<string, SortedDictionary<DateTime, int>> series, string title, ChartSettings chartSettings, bool isClientProgressReportCurrentSecurityGradeTrend = false, bool includePoints = false, bool _displayLegend = true)
         {
             Bitmap result = null;
 
@@ -389,7 +389,8 @@ namespace NetworkAssessment.Reports.Util
 
             chart.XData = xdata;
             chart.YData = ydata;
-            chart.LegendLabels = series.Keys.ToList();
+            // Without labels no legend is drawn.
+            chart.LegendLabels = _displayLegend ? series.Keys.ToList() : new List<string>();
             chart.LegendBrush = text_brush;
 
             // The legend sits above the plot in two centred columns, leaving the full width of the

@@ -241,6 +241,9 @@ namespace NetworkAssessment.Reports.Util
         /// <param name="items"></param>
         /// <param name="doc"></param>
         /// <param name="tabelTitle"></param>
+        public static void PieChartLegendTableNoSort(Dictionary<string, int> items, WordDocument doc, string tabelTitle)
+            => PieChartLegendTable(items, doc, tabelTitle, false, new ChartSettings());
+
         /// <summary>
         /// The legend of a pie chart as a table: a title row, then one row per item with its count and its share
         /// of the total, and a total row.

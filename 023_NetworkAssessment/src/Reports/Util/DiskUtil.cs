@@ -17,7 +17,7 @@ namespace NetworkAssessment.Reports.Util
         /// index-aligned. When reverseList is false, the ten are handed back smallest first, so the
         /// largest ends up last.
         /// </summary>
-        public static void SortDiskByTotal(List<myDisk> diskList, ref string[] names, ref double[] vals1, ref double[] vals2, bool reverseList)
+        public static void SortDiskByTotal(List<myDisk> diskList, ref string[] names, ref double[] vals1, ref double[] vals2, bool reverseList = false)
         {
             // OrderBy is stable and Reverse then flips it, so disks with equal totals come out in
             // the opposite order from diskList.
@@ -71,7 +71,7 @@ namespace NetworkAssessment.Reports.Util
         /// Same ranking as SortDiskByTotal, keyed on pctUsed. vals1 is percent used and vals2 is
         /// percent free, so each pair sums to 100.
         /// </summary>
-        public static void SortDiskByPctUsed(List<myDisk> diskList, ref string[] names, ref double[] vals1, ref double[] vals2, bool reverseList)
+        public static void SortDiskByPctUsed(List<myDisk> diskList, ref string[] names, ref double[] vals1, ref double[] vals2, bool reverseList = false)
         {
             List<myDisk> l = diskList.OrderBy(o => o.pctUsed).ToList();
             l.Reverse();
@@ -122,7 +122,7 @@ namespace NetworkAssessment.Reports.Util
         /// Same ranking as SortDiskByTotal, keyed on available GB. vals1 is available GB and vals2
         /// is used GB, the reverse order from the total ranking.
         /// </summary>
-        public static void SortDiskByFreeSpace(List<myDisk> diskList, ref string[] names, ref double[] vals1, ref double[] vals2, bool reverseList)
+        public static void SortDiskByFreeSpace(List<myDisk> diskList, ref string[] names, ref double[] vals1, ref double[] vals2, bool reverseList = false)
         {
             List<myDisk> l = diskList.OrderBy(o => o.avail).ToList();
             l.Reverse();

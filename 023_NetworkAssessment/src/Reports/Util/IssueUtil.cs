@@ -17,7 +17,7 @@ namespace NetworkAssessment.Reports.Util
         /// null, key 0 holds an empty list.
         /// </summary>
         public static SortedDictionary<int, List<IssueObj>> GetIssueListSingleComputer(List<IssueDetail> newIssueList,
-            List<IssueDetail> oldIssueList)
+            List<IssueDetail> oldIssueList = null)
         {
             SortedDictionary<int, List<IssueObj>> returnDict = new SortedDictionary<int, List<IssueObj>>();
             List<IssueObj> returnList = new List<IssueObj>();
@@ -37,7 +37,7 @@ namespace NetworkAssessment.Reports.Util
             return returnDict;
         }
 
-        public static SortedDictionary<int, List<IssueObj>> GetIssueList(List<IssueDetail> newIssueList, List<IssueDetail> oldIssueList)
+        public static SortedDictionary<int, List<IssueObj>> GetIssueList(List<IssueDetail> newIssueList, List<IssueDetail> oldIssueList = null)
         {
             SortedDictionary<int, List<IssueObj>> returnDict = new SortedDictionary<int, List<IssueObj>>();
             List<IssueObj> returnList = new List<IssueObj>();
@@ -69,7 +69,7 @@ namespace NetworkAssessment.Reports.Util
         /// Same selection as GetIssueList but without the key. When the new list is null, the
         /// result is empty.
         /// </summary>
-        public static List<IssueObj> IssueList(List<IssueDetail> newIssueList, List<IssueDetail> oldIssueList)
+        public static List<IssueObj> IssueList(List<IssueDetail> newIssueList, List<IssueDetail> oldIssueList = null)
         {
             
             List<IssueObj> returnList = new List<IssueObj>();

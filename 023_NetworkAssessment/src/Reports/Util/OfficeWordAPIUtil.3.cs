@@ -152,7 +152,7 @@ namespace NetworkAssessment.Reports.Util
         /// The caller picks the background colour, so there is no alternation here. rowNum is
         /// computed but never read.
         /// </summary>
-        public static void AddRowToTable(Independentsoft.Office.Word.Tables.Table table, Independentsoft.Office.Word.Tables.Row row, int num, Independentsoft.Office.Word.Color iowColor)
+        public static void AddRowToTable(Independentsoft.Office.Word.Tables.Table table, Independentsoft.Office.Word.Tables.Row row, int rowBorderThisColumnOnwards, Independentsoft.Office.Word.Color iowColor)
         {
             int rowNum = table.Content.Count - 1;
             int colNum = 0;
@@ -174,9 +174,9 @@ namespace NetworkAssessment.Reports.Util
                 cell.RightMarginException = new Width(TableWidthUnit.Fiftieth, 50);
                 cell.LeftMarginException = new Width(TableWidthUnit.Fiftieth, 50);
 
-                // Only the first num cells get the right border. Anything left over in the row
+                // Only the first rowBorderThisColumnOnwards cells get the right border. Anything left over in the row
                 // keeps its existing border.
-                if (colNum < num)
+                if (colNum < rowBorderThisColumnOnwards)
                 {
                     cell.RightBorder = rightBorder;
                 }
@@ -194,7 +194,7 @@ namespace NetworkAssessment.Reports.Util
         /// This shades the row with the given colour and draws a bottom border on every cell except
         /// the first.
         /// </summary>
-        public static void AddRowToTableBottomGrayWhiteBorderExceptForFirstCol(Independentsoft.Office.Word.Tables.Table table, Independentsoft.Office.Word.Tables.Row row, int num, Independentsoft.Office.Word.Color iowColor)
+        public static void AddRowToTableBottomGrayWhiteBorderExceptForFirstCol(Independentsoft.Office.Word.Tables.Table table, Independentsoft.Office.Word.Tables.Row row, int rowBorderThisColumnOnwards, Independentsoft.Office.Word.Color iowColor)
         {
             int rowNum = table.Content.Count - 1;
             int colNum = 0;
@@ -233,7 +233,7 @@ namespace NetworkAssessment.Reports.Util
                     cell.BottomBorder = bottomBorder;
                 }
 
-                if (colNum < num)
+                if (colNum < rowBorderThisColumnOnwards)
                 {
                     cell.RightBorder = rightBorder;
                 }

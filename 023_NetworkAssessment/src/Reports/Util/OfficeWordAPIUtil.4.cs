@@ -41,12 +41,17 @@ namespace NetworkAssessment.Reports.Util
             }
         }
 
-        public static Cell CreateCell(Paragraph paragraph, int pctWidth)
+        public static Cell CreateCell(Paragraph paragraph, int widthPer)
         {
             Cell cell = new Cell();
-            cell.Width = new Width(TableWidthUnit.Pct, pctWidth);
+            cell.Width = new Width(TableWidthUnit.Pct, widthPer);
             cell.Add(paragraph);
             return cell;
+        }
+
+        public static Cell CreateCell(Paragraph paragraph, int cellWidth, string verticalAlignment = "top")
+        {
+            return CellAlignment(CreateCell(paragraph, cellWidth), verticalAlignment);
         }
 
         public static Cell CreateCellBold(Paragraph paragraph, int pctWidth)
@@ -85,25 +90,77 @@ namespace NetworkAssessment.Reports.Util
             return cell;
         }
 
-        /// <summary>The form the callers name: width in percent, valign the cell's vertical alignment.</summary>
-        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignment = HorizontalAlignmentType.Left, int width = 0, bool bold = false, bool italic = false, bool underline = false, string valign = "top")
+        /// <summary>The form the callers name: width in percent, valign the cell's vertical alignment, fontSize in half-points (0 keeps the default).</summary>
+        public static Cell CreateCell(string text, HorizontalAlignmentType alignment = HorizontalAlignmentType.Left, int width = 0, bool bold = false, bool italic = false, bool underline = false, string valign = "top", int fontSize = 0)
         {
-            return CreateCell(text, horizontalAlignment, bold, italic, underline, width, valign);
+            if (fontSize > 0)
+                return CreateCell(fontSize, text, alignment, bold, italic, underline, width, valign);
+            return CreateCell(text, alignment, bold, italic, underline, width, valign);
         }
 
-        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, int cellWidthPct, string cellAlignment = "top")
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignment, int width, bool bold)
         {
-            Cell cell = new Cell();
-            cell.Width = new Width(TableWidthUnit.Pct, cellWidthPct);
-            Paragraph paragraph = CreateParagraph(text, horizontalAlignmentType, bold, italic, underline);
-            cell.Add(paragraph);
-            // Vertical alignment is set after the paragraph is added. It applies to the cell as a
-            // whole, not to the paragraph.
-            CellAlignment(cell, cellAlignment);
+            return CreateCell(text, horizontalAlignment, bold, false, false, width);
+        }
+
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, double width, string cellAlignment = "top")
+        {
+            return CreateCell(text, horizontalAlignmentType, bold, italic, underline, (int)Math.Round(width), cellAlignment);
+        }
+
+        public static Cell CreateCell(string text, bool bold, int width, string alignment)
+        {
+            return CreateCell(text, HorizontalAlignmentType.Left, bold, false, false, width, alignment);
+        }
+
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, int widthpct)
+        {
+            return CreateCell(text, horizontalAlignmentType, bold, false, false, widthpct);
+        }
+
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, int widthPer, string textalighment, string textColor = "")
+        {
+            return CreateCell(text, horizontalAlignmentType, false, widthPer, textalighment, textColor);
+        }
+
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, int widthPer, string textalighment, string textColor = "")
+        {
+            return CreateCell(text, horizontalAlignmentType, bold, false, false, widthPer, textalighment, textColor);
+        }
+
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool isHeader, int cellWidth, string verticalAlignment)
+        {
+            return CellAlignment(CreateCell(text, horizontalAlignmentType, isHeader, false, false, cellWidth), verticalAlignment);
+        }
+
+        /// <summary>A header cell is bold; hasBorder draws a single black line on every side.</summary>
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool isHeader, bool isBold, bool hasBorder, int cellWidth, VerticalAlignmentType verticalAlignment = VerticalAlignmentType.Top)
+        {
+            Cell cell = CreateCell(text, horizontalAlignmentType, isHeader || isBold, false, false, cellWidth);
+            cell.VerticalAlignment = verticalAlignment;
+            if (hasBorder) AddAllCellBorders(cell, StandardBorderStyle.Single, Black);
             return cell;
         }
 
-        public static Cell CreateCell(int fontsize, string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, int cellWidthPct, string cellAlignment)
+        /// <summary>Positional calls with six arguments resolve here; the cell is top-aligned.</summary>
+        public static Cell CreateCell(string text, HorizontalAlignmentType alignment, bool bold, bool italic, bool underline, int tableWidth)
+        {
+            return CreateCell(text, alignment, bold, italic, underline, tableWidth, "top");
+        }
+
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool isItalic = false, bool isUnderlined = false, int width = 0, string alignment = "top")
+        {
+            Cell cell = new Cell();
+            cell.Width = new Width(TableWidthUnit.Pct, width);
+            Paragraph paragraph = CreateParagraph(text, horizontalAlignmentType, bold, isItalic, isUnderlined);
+            cell.Add(paragraph);
+            // Vertical alignment is set after the paragraph is added. It applies to the cell as a
+            // whole, not to the paragraph.
+            CellAlignment(cell, alignment);
+            return cell;
+        }
+
+        public static Cell CreateCell(int fontsize, string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, int cellWidthPct, string cellAlignment = "top")
         {
             Cell cell = new Cell();
             cell.Width = new Width(TableWidthUnit.Pct, cellWidthPct);
@@ -139,13 +196,13 @@ namespace NetworkAssessment.Reports.Util
             return cell;
         }
 
-        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, int cellWidthPct, string cellAlignment, string textColor)
+        public static Cell CreateCell(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, int width, string align, string textColor = "")
         {
             Cell cell = new Cell();
-            cell.Width = new Width(TableWidthUnit.Pct, cellWidthPct);
+            cell.Width = new Width(TableWidthUnit.Pct, width);
             Paragraph paragraph = CreateParagraph(text, horizontalAlignmentType, bold, italic, underline, textColor);
             cell.Add(paragraph);
-            CellAlignment(cell, cellAlignment);
+            CellAlignment(cell, align);
             return cell;
         }
 
@@ -162,6 +219,11 @@ namespace NetworkAssessment.Reports.Util
             Cell cell = CreateCell(paragraph, pctWidth);
             cell.VerticalAlignment = VerticalAlignmentType.Bottom;
             return cell;
+        }
+
+        public static void AddEmptyParagraph(Cell cell)
+        {
+            NetworkAssessment.OfficeApiUtil.AddEmptyParagraph(cell);
         }
 
         public static void AddParagraphToCellAtIndex(Row row, Int32 cellIndex, Paragraph paragraph)
@@ -385,7 +447,7 @@ namespace NetworkAssessment.Reports.Util
             return row;
         }
 
-        public static Row CreateBoxedRowFirstCellLeftAlignRestCenterSpecial2nd(List<string> cellTexts, int[] pctWidth, Color iowColor, bool bold)
+        public static Row CreateBoxedRowFirstCellLeftAlignRestCenterSpecial2nd(List<string> cellTexts, int[] pctWidth, Color iowColor, bool bold = false)
         {
             Row row = new Row();
 

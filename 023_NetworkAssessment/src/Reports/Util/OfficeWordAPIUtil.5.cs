@@ -306,6 +306,12 @@ namespace NetworkAssessment.Reports.Util
 
             return row;
         }
+
+        /// <summary>
+        /// The same header row with the names other reports give the arguments; classification is the alignment.
+        /// </summary>
+        public static Row CreateHeaderRow(Table table, Paragraph[] headerRow, int[] sizes, string classification) => CreateHeaderRow(headerRow, sizes, classification, table);
+
         /// <summary>
         /// alignment is compared case-insensitively: "center" or "bottom" picks vertical alignment,
         /// and anything else gives a plain cell. A null alignment throws on ToLower.
@@ -694,7 +700,7 @@ namespace NetworkAssessment.Reports.Util
                 }
             }
         }
-        public static void ColorCellText(Cell cell, string textString)
+        public static void ColorCellText(Cell cell, string textString = "ccw")
         {
             Color textColor = SetColor(textString);
             foreach (Paragraph paragraph in cell.Content)
@@ -786,12 +792,52 @@ namespace NetworkAssessment.Reports.Util
 
         public const HorizontalAlignmentType CenterAlign = HorizontalAlignmentType.Center;
 
-        public static Paragraph CreateParagraph(string text = "", HorizontalAlignmentType horizontalAlignmentType = HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false)
+        /// <summary>
+        /// A color goes through SetColor; with ReportModernizationEnabled an empty color keeps the run's
+        /// default colour, and no color (null) never changes it.
+        /// </summary>
+        public static Paragraph CreateParagraph(string text = "", HorizontalAlignmentType alignment = HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false, string color = null)
         {
             Run run = CreateRun(text, bold, italic, underline);
+            if (color != null && !(ReportModernizationEnabled && color == ""))
+                run.Color = new RunContentColor(SetColor(color));
             Paragraph para = new Paragraph();
-            para.HorizontalTextAlignment = horizontalAlignmentType;
+            para.HorizontalTextAlignment = alignment;
             para.Add(run);
+            return para;
+        }
+
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType alignParagraph) => CreateParagraph(text, alignParagraph, false, false, false, color: null);
+
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType alignment, bool bold, bool italic) => CreateParagraph(text, alignment, bold, italic, false, color: null);
+
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType alignment, bool bold, bool italic, bool underLine) => CreateParagraph(text, alignment, bold, italic, underLine, color: null);
+
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType alignment, bool bold, bool italic, string style) => CreateParagraph(text, alignment, bold, italic, false, style);
+
+        public static Paragraph CreateParagraph(string text, bool center, bool isbold = false) => CreateParagraph(text, center ? HorizontalAlignmentType.Center : HorizontalAlignmentType.Left, isbold, false, false, color: null);
+
+        public static Paragraph CreateParagraph(string text, bool boldTitle) => CreateParagraph(text, HorizontalAlignmentType.Left, boldTitle, false, false, color: null);
+
+        /// <summary>
+        /// styleID and tableStyle name the text colour by its SetColor key ("tabletext"); fontSize is in
+        /// half-points, as in ChangeParagraphFontSize.
+        /// </summary>
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType alignment, bool bold, bool italic, bool underline, string styleID = null, string tableStyle = null, int fontSize = 0)
+        {
+            Paragraph para = CreateParagraph(text, alignment, bold, italic, underline, color: styleID ?? tableStyle);
+            return fontSize > 0 ? ChangeParagraphFontSize(para, fontSize) : para;
+        }
+
+        /// <summary>
+        /// The flag names of other report versions; hasBorder draws a single line under the paragraph.
+        /// </summary>
+        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType, bool isBold = false, bool isItalic = false, bool hasBorder = false,
+            bool boldFont = false, bool text_bold = false, bool text_italic = false, bool text_underline = false)
+        {
+            Paragraph para = CreateParagraph(text, horizontalAlignmentType, isBold || boldFont || text_bold, isItalic || text_italic, text_underline, color: null);
+            if (hasBorder)
+                para.BottomBorder = new BottomBorder(StandardBorderStyle.Single);
             return para;
         }
 
@@ -836,34 +882,6 @@ namespace NetworkAssessment.Reports.Util
             return para;            
         }
 
-        /// <summary>
-        /// With ReportModernizationEnabled, an empty textColor keeps the run's default colour.
-        /// Otherwise SetColor is always called.
-        /// </summary>
-        public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, string textColor)
-        {
-            Run run = CreateRun(text, bold, italic, underline);                        
-            
-            bool noColorAssignment = false;
-            if (ReportModernizationEnabled)
-            {
-                if (string.IsNullOrEmpty(textColor))
-                {
-                    noColorAssignment = true;
-                }
-            }
-
-            if (!noColorAssignment)
-            {
-                Color textColorAssigned = SetColor(textColor);                
-                run.Color = new RunContentColor(textColorAssigned);
-            }
-            Paragraph para = new Paragraph();
-            para.HorizontalTextAlignment = horizontalAlignmentType;
-            para.Add(run);
-            return para;
-        }
-
         public static Paragraph CreateParagraph(string text, HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, string textColor, int fontsize)
         {
             Run run = CreateRun(text, bold, italic, underline);
@@ -885,13 +903,13 @@ namespace NetworkAssessment.Reports.Util
         public static Paragraph CreateParagraph(
             string text, 
             HorizontalAlignmentType horizontalAlignmentType, 
-            bool bold, bool italic, 
-            bool underline, 
+            bool isbold, bool isitalic, 
+            bool isunderline, 
             RunContentColor runContentColor, 
             int fontsize, 
             string asciiFont)
         {
-            Run run = CreateRun(text, bold, italic, underline);
+            Run run = CreateRun(text, isbold, isitalic, isunderline);
             run.Color = runContentColor;
             run.AsciiFont = asciiFont;
             run.FontSize = fontsize;        
@@ -900,6 +918,13 @@ namespace NetworkAssessment.Reports.Util
             para.Add(run);            
             return para;
         }
+
+        /// <summary>
+        /// The same run with its options named as other report versions name them; sizeInPt is the
+        /// run size in the same unit as fontsize above.
+        /// </summary>
+        public static Run CreateRun(string text, RunContentColor color, int sizeInPt, string font, bool bold = false, bool italic = false, bool underline = false)
+            => CreateRun(text, bold, italic, underline, color, sizeInPt, font);
 
         public static Run CreateRun(string text, bool bold, bool italic, bool underline, RunContentColor runContentColor, int fontsize, string fontName)
         {

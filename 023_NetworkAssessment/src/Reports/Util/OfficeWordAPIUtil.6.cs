@@ -19,7 +19,7 @@ namespace NetworkAssessment.Reports.Util
         /// Unlike the `AddParagraph` overloads, `fontsize` is passed through without doubling, so
         /// it must already be in half-points.
         /// </summary>
-        public static Independentsoft.Office.Word.Paragraph CreateParagraph(int fontsize, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline)
+        public static Independentsoft.Office.Word.Paragraph CreateParagraph(int fontsize, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold = false, bool italic = false, bool underline = false)
         {
             Run run = CreateRun(text, bold, italic, underline);
             Independentsoft.Office.Word.Paragraph paragraph = new Independentsoft.Office.Word.Paragraph
@@ -36,10 +36,23 @@ namespace NetworkAssessment.Reports.Util
             return new RunContentColor(new Independentsoft.Office.Word.Color(color));
         }
 
-        public static void AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType = Independentsoft.Office.Word.HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false)
+        /// <summary>
+        /// The parameters after underline carry the flag names of other report versions: horizontalAlignment,
+        /// alignParagraph and align replace alignment, center centres, paragraphAlignmentJustified justifies;
+        /// textColor and resultCustomStyle are SetColor keys; foldIn drops, spacingAfter adds space after the paragraph.
+        /// </summary>
+        public static Independentsoft.Office.Word.Paragraph AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType alignment = Independentsoft.Office.Word.HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false,
+            Independentsoft.Office.Word.HorizontalAlignmentType? horizontalAlignment = null, Independentsoft.Office.Word.HorizontalAlignmentType? alignParagraph = null, Independentsoft.Office.Word.HorizontalAlignmentType? align = null,
+            bool center = false, bool paragraphAlignmentJustified = false, bool italics = false, bool isItalics = false, bool isBold = false, bool isUnderlined = false, bool record = false,
+            string textColor = null, string resultCustomStyle = null, bool foldIn = false, bool spacingAfter = false)
         {
-            Independentsoft.Office.Word.Paragraph pg = CreateParagraph(text, horizontalAlignmentType, bold, italic, underline);
+            Independentsoft.Office.Word.HorizontalAlignmentType a = horizontalAlignment ?? alignParagraph ?? align ?? (center ? Independentsoft.Office.Word.HorizontalAlignmentType.Center
+                : paragraphAlignmentJustified ? Independentsoft.Office.Word.HorizontalAlignmentType.Justified : alignment);
+            Independentsoft.Office.Word.Paragraph pg = CreateParagraph(text, a, bold || isBold || record, italic || italics || isItalics, underline || isUnderlined, color: textColor ?? resultCustomStyle);
+            if (foldIn || spacingAfter)
+                pg.Spacing = new Spacing() { After = spacingAfter ? 240 : 0 };
             doc.Body.Add(pg);
+            return pg;
         }
 
         public static void AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool isBold)
@@ -160,7 +173,7 @@ namespace NetworkAssessment.Reports.Util
         /// <summary>
         /// `FontSize` is in half-points, so the point size is doubled. For example, 11 becomes 22.
         /// </summary>
-        public static void AddParagraph(int fontsize, WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline)
+        public static void AddParagraph(int fontsize, WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold = false, bool italic = false, bool underline = false)
         {
             Independentsoft.Office.Word.Paragraph pg = CreateParagraph(text, horizontalAlignmentType, bold, italic, underline);
             ChangeParagraphFontSize(pg, fontsize * 2);
@@ -361,17 +374,32 @@ namespace NetworkAssessment.Reports.Util
             return cell;
         }
 
-        public static void AddParagraph(WordDocument doc, string text, string color, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType = Independentsoft.Office.Word.HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false)
+        /// <summary>
+        /// align replaces alignment and italics sets italic; caps writes the text in capitals.
+        /// </summary>
+        public static void AddParagraph(WordDocument doc, string text, string color, Independentsoft.Office.Word.HorizontalAlignmentType alignment = Independentsoft.Office.Word.HorizontalAlignmentType.Left, bool bold = false, bool italic = false, bool underline = false,
+            Independentsoft.Office.Word.HorizontalAlignmentType? align = null, bool italics = false, bool caps = false)
         {
-            AddParagraph(doc, text, horizontalAlignmentType, bold, italic, underline, color);
+            AddParagraph(doc, caps ? text.ToUpper() : text, align ?? alignment, bold, italic || italics, underline, color);
+        }
+
+        /// <summary>
+        /// color_print keeps the paragraph with the next one, as the keepNext of the sibling reports.
+        /// </summary>
+        public static void AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, string color, bool isBold = false, bool italic = false, bool underline = false, bool color_print = false)
+        {
+            AddParagraph(doc, text, horizontalAlignmentType, isBold, italic, underline, color, color_print);
         }
 
         /// <summary>
         /// Unlike the other overloads, this one sets the colour through `SetColor`. `keepNext`
-        /// keeps the paragraph on the same page as the following one.
+        /// keeps the paragraph on the same page as the following one; createBookmark puts a bookmark
+        /// named by SurveyResults.GetBookmarkId(text) before it.
         /// </summary>
-        public static void AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, string color, bool keepNext = false)
+        public static Independentsoft.Office.Word.Paragraph AddParagraph(WordDocument doc, string text, Independentsoft.Office.Word.HorizontalAlignmentType horizontalAlignmentType, bool bold, bool italic, bool underline, string color, bool keepNext = false, bool createBookmark = false)
         {
+            if (createBookmark)
+                AddSafeBookmark(text, doc);
             Run run = CreateRun(text, bold, italic, underline);
             Independentsoft.Office.Word.Color c = SetColor(color);
             run.Color = new RunContentColor(c);
@@ -381,14 +409,22 @@ namespace NetworkAssessment.Reports.Util
             if (keepNext)
                 pg.KeepNext = Independentsoft.Office.ExtendedBoolean.True;
             doc.Body.Add(pg);
+            return pg;
         }
+
+        public static Run CreateRun(string text, bool bold, bool italic, bool underline) => CreateRun(text, bold, italic, underline, isBold: false);
 
         /// <summary>
         /// Every run gets the default font size and name for both ASCII and high-ANSI text, so
-        /// mixed text renders in one font.
+        /// mixed text renders in one font. The flags after underline are the names other report
+        /// versions use for bold (prop and justBold as in their sibling reports) and underline.
         /// </summary>
-        public static Run CreateRun(string text, bool bold = false, bool italic = false, bool underline = false)
+        public static Run CreateRun(string text, bool bold = false, bool italic = false, bool underline = false, bool isBold = false, bool justBold = false, bool prop = false,
+            bool addUnderlineStyle = false, bool underlined = false, bool text_bold = false, bool text_italic = false, bool text_underline = false)
         {
+            bold |= isBold || justBold || prop || text_bold;
+            italic |= text_italic;
+            underline |= addUnderlineStyle || underlined || text_underline;
             Run run = new Run();
             run.AddText(text);
             run.FontSize = OfficeWordAPIUtil.DefaultFontSize;
@@ -430,6 +466,18 @@ namespace NetworkAssessment.Reports.Util
             return run;
         }
 
+        /// <summary>
+        /// record emphasises the run in bold, as its sibling report does; fontSize (half-points) sizes it
+        /// unless fixedFontSize keeps the default size.
+        /// </summary>
+        public static Run CreateRun(string text, bool record, bool bold, bool strikethrough, int fontSize = 0, bool fixedFontSize = false)
+        {
+            Run run = CreateRun(text, record || bold, false, false, strikethrough);
+            if (fontSize > 0 && !fixedFontSize)
+                run.FontSize = fontSize;
+            return run;
+        }
+
         public static Run CreateRun(string text, bool bold, bool italic, bool underline, bool strikeOut)
         {
             Run run = CreateRun(text, bold, italic, underline);
@@ -457,10 +505,15 @@ namespace NetworkAssessment.Reports.Util
             return run;
         }
 
-        public static Run CreateRunColor(string text, bool bold = false, bool italic = false, bool underline = false, string color = "")
+        /// <summary>
+        /// colorName and text_color name the colour like color; the other flags are the bold, italic
+        /// and underline names of other report versions (prop is bold, as in the sibling reports).
+        /// </summary>
+        public static Run CreateRunColor(string text, bool bold = false, bool italic = false, bool underline = false, string color = "",
+            string colorName = null, string text_color = null, bool isBold = false, bool prop = false, bool text_bold = false, bool text_italic = false, bool text_underline = false)
         {
-            Independentsoft.Office.Word.Color c = SetColor(color);
-            Run run = CreateRun(text, bold, italic, underline);
+            Independentsoft.Office.Word.Color c = SetColor(colorName ?? text_color ?? color);
+            Run run = CreateRun(text, bold || isBold || prop || text_bold, italic || text_italic, underline || text_underline);
             run.Color = new RunContentColor(c);
             return run;
         }
@@ -598,8 +651,25 @@ namespace NetworkAssessment.Reports.Util
             doc.Body.Add(p);
         }
 
-        public static void AddEmptyParagraph(WordDocument doc, int times)
+        /// <summary>
+        /// Each empty line holds an empty run in the given formatting, so the line takes its height.
+        /// </summary>
+        public static void AddEmptyParagraph(WordDocument doc, int times, bool bold, bool italic, string color = null)
         {
+            for (int i = 0; i < times; i++)
+            {
+                Independentsoft.Office.Word.Paragraph p = new Independentsoft.Office.Word.Paragraph();
+                p.Add(string.IsNullOrEmpty(color) ? CreateRun("", bold, italic, false) : CreateRunColor("", bold, italic, false, color));
+                doc.Body.Add(p);
+            }
+        }
+
+        /// <summary>
+        /// empties, lineBreaks, size and count are other reports' names for times.
+        /// </summary>
+        public static void AddEmptyParagraph(WordDocument doc, int times = 1, int? empties = null, int? lineBreaks = null, int? size = null, int? count = null)
+        {
+            times = empties ?? lineBreaks ?? size ?? count ?? times;
             for (int i = 0; i < times; i++)
                 AddEmptyParagraph(doc);
         }

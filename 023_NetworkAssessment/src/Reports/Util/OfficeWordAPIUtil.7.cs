@@ -61,10 +61,11 @@ namespace NetworkAssessment.Reports.Util
             ref WordDocument doc,
             PageChunkManager pcm,
             Table table,
-            int tableRowFactor = 1)
+            int tableRowFactor = 1,
+            int? inloopElementSize = null)
         {
             if (pcm != null)
-                AddChunkableTable(ref doc, pcm, table, tableRowFactor);
+                AddChunkableTable(ref doc, pcm, table, inloopElementSize ?? tableRowFactor);
             else
                 doc.Body.Add((IDocumentContent)table);
         }

@@ -697,8 +697,9 @@ namespace NetworkAssessment.Reports.Util
 
         }
 
-        public static void AddHyperlinkToBookmark(string bookmarkId, string hyperlinkText, string nonHyperlinkText, WordDocument document, int indent)
+        public static void AddHyperlinkToBookmark(string bookmarkId, string hyperlinkText, string nonHyperlinkText, WordDocument document, int tabbedIn)
         {
+            int indent = tabbedIn;
             // create the paragraph and spacing objects
             Paragraph newParagraph = new Paragraph();
             newParagraph.Spacing = new Spacing() { After = 0 };
@@ -823,7 +824,7 @@ namespace NetworkAssessment.Reports.Util
         /// The last parameter is ignored. The tooltip always uses the VulnerabilityScanDetailReport
         /// string table.
         /// </summary>
-        public static Paragraph GetHyperlinkToBookmarkParagraph(string bookmarkId, string hyperlinkText, string nonHyperlinkText, WordDocument document, string categoryUnused)
+        public static Paragraph GetHyperlinkToBookmarkParagraph(string bookmarkId, string hyperlinkText, string nonHyperlinkText, WordDocument document, string categoryUnused = null)
         {
             // create the paragraph and spacing objects
             Paragraph newParagraph = new Paragraph();

@@ -950,7 +950,7 @@ namespace NetworkAssessment.Reports.Util
         }
         public static Independentsoft.Office.Drawing.Tables.Row AddRowToTable(Independentsoft.Office.Drawing.Tables.Table table, double rowHeight,
             string[] contents, TextAlignmentType[] textAlignments,
-            int fontSize, bool isBold, bool isItalics, bool isUnderline, string color)
+            int fontSize, bool isBold, bool isItalics, bool isUnderline, string color = "")
         {
             Independentsoft.Office.Drawing.Tables.Row row = new Independentsoft.Office.Drawing.Tables.Row();
             // Row height is taken in pixels and not EMUs.
@@ -972,7 +972,7 @@ namespace NetworkAssessment.Reports.Util
         }
         public static Independentsoft.Office.Drawing.Tables.Row AddRowToTable(Independentsoft.Office.Drawing.Tables.Table table, double rowHeight,
             TextParagraph[] contents, TextAlignmentType[] textAlignments,
-            int fontSize, bool isBold, bool isItalics, bool isUnderline, string hexColor)
+            int fontSize, bool isBold, bool isItalics, bool isUnderline, string hexColor = "")
         {
             Independentsoft.Office.Drawing.Tables.Row row = new Independentsoft.Office.Drawing.Tables.Row();
             row.Height = new Unit(rowHeight, UnitType.Pixel);

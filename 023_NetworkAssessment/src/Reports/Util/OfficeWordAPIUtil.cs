@@ -24,6 +24,37 @@ namespace NetworkAssessment.Reports.Util
         public const string TimeStampFormatNoSeconds = " h:mm tt";
         public const string CultureTimeStampFormatNoSeconds = "t"; // same as "h:mm tt"
         public const string TimeStampFormatTZ = " h:mm:ss tt zzz";
+        public const string HEADING_1_TEXT = "Heading 1";
+        public const string HEADING_2_TEXT = "Heading 2";
+        public const string HEADING1 = HEADING_1_TEXT;
+        public const string HEADING2 = HEADING_2_TEXT;
+        public const string HEADING3 = "Heading 3";
+        // SetColor keys.
+        public const string ccwColorString = "ccw";
+        public const string redColorString = "red";
+        public const string blackTextString = "black";
+        /// <summary>
+        /// Width in pixels of an image that fills the text width of a portrait page, as the full-width
+        /// charts are placed (640).
+        /// </summary>
+        public const int DocGridRestrictionDimensionsPortraitWidth = 640;
+
+        /// <summary>
+        /// Paragraph alignments under the lower-case names some reports use.
+        /// </summary>
+        public static class HorizontalAlignment
+        {
+            public const HorizontalAlignmentType left = HorizontalAlignmentType.Left;
+            public const HorizontalAlignmentType center = HorizontalAlignmentType.Center;
+            public const HorizontalAlignmentType right = HorizontalAlignmentType.Right;
+        }
+
+        public static string NumDots(int count, int count2 = -1, int count3 = -1) => NIST.EvidenceOfNistComplianceReport2.NumDots(count, count2, count3);
+
+        /// <summary>
+        /// Ends a section of a modernised report: the rest goes on a new page.
+        /// </summary>
+        public static void ReportModernizationHelperSectionEnd_NewPage(WordDocument doc) => AddPageBreakNew(doc);
         /// <summary>
         /// This counts twentieths of a point (twips) per inch: 72 points × 20 = 1440, so 0.5 inch
         /// is 720.
@@ -220,9 +251,9 @@ namespace NetworkAssessment.Reports.Util
         /// <summary>
         /// Replaces any numbering definitions already on the document, so call it once before
         /// adding list paragraphs. The list paragraph helpers refer to numbering ID 1, which is
-        /// defined here.
+        /// defined here. The new definitions are returned.
         /// </summary>
-        public static void CreateListStyle(WordDocument doc)
+        public static NumberingDefinitions CreateListStyle(WordDocument doc)
         {
             doc.NumberingDefinitions = new NumberingDefinitions();
             NumberingDefinitionInstanceCollection numberings = doc.NumberingDefinitions.Numberings;
@@ -310,7 +341,7 @@ namespace NetworkAssessment.Reports.Util
             // stay equal.
             doc.NumberingDefinitions.Numberings.Add(numbering);
             doc.NumberingDefinitions.AbstractNumberings.Add(abstractNumbering);
-            
+            return doc.NumberingDefinitions;
         }
 
         /// <summary>
@@ -398,8 +429,9 @@ namespace NetworkAssessment.Reports.Util
         /// The last Row found sets the span, so its cell count must equal the table's column count.
         /// If no Row is present, nothing is added.
         /// </summary>
-        public static void CheckForEmptyTable(Table table, int numberOfHeaderRows, string message)
+        public static void CheckForEmptyTable(Table table, int numberOfHeaderRows, string message = null, string noEntriesMesssge = null)
         {
+            message ??= noEntriesMesssge;
             // Counts every content item, not only rows, so the check assumes the table holds rows
             // only.
             if (table.Content.Count == numberOfHeaderRows)
@@ -478,7 +510,7 @@ namespace NetworkAssessment.Reports.Util
             doc.Body.Add(paragraph1);
         }
 
-        public static void AddParagraphStyle(WordDocument doc, string text, string styleName)
+        public static void AddParagraphStyle(WordDocument doc, string text, string styleName = HEADING_1_TEXT)
         {
             Run content = new Run();
             content.AddText(text); //setting Run element text directly
@@ -502,13 +534,19 @@ namespace NetworkAssessment.Reports.Util
         /// <summary>
         /// paragraphLevel picks the bullet level 0 to 5 set up in CreateListStyle, which must have
         /// run first. When a colour is given, the text goes into a separate coloured run, so the
-        /// bold, italic and underline flags apply only to the empty base paragraph.
+        /// bold, italic and underline flags apply only to the empty base paragraph. The text_ flags and
+        /// type (the level) are other reports' names; with bullet false the paragraph gets no bullet.
         /// </summary>
         public static void AddListParagraph(WordDocument document, string text, int paragraphLevel = 0,
-            bool bold = false, string color = null, bool italic = false, bool underline = false, bool strikeOut = false)
+            bool bold = false, string color = null, bool italic = false, bool underline = false, bool strikeOut = false,
+            bool text_bold = false, string text_color = null, bool text_italic = false, bool text_underline = false, int? type = null, bool bullet = true)
         {
+            bold |= text_bold;
+            italic |= text_italic;
+            underline |= text_underline;
+            color = text_color ?? color;
             NumberingReference numberingReference1 = new NumberingReference();
-            numberingReference1.NumberingLevelID = paragraphLevel;
+            numberingReference1.NumberingLevelID = type ?? paragraphLevel;
             numberingReference1.NumberingID = 1;
             Paragraph paragraph1 = null;
             Run Content  = new Run();
@@ -523,7 +561,8 @@ namespace NetworkAssessment.Reports.Util
             }
 
             paragraph1.Spacing = new Spacing() { After = 0 }; //1/5 pt
-            paragraph1.NumberingReference = numberingReference1;
+            if (bullet)
+                paragraph1.NumberingReference = numberingReference1;
             document.Body.Add(paragraph1);
         }
 

@@ -248,12 +248,12 @@ namespace NetworkAssessment.Reports.Util
 
 
         /// <summary>
-        /// Draws the current score as stacked columns, with the max score (when maxScoreEnabled)
+        /// Draws the current score as stacked columns, with the max score (when displaySeries1)
         /// and the average score as thick lines. The inputs are sorted by date first, so callers
         /// may pass them in any order. The date axis spans only the current-score dates, so line
         /// points outside that range are cut off.
         /// </summary>
-        public static void GetMicrosoftCloudSecurityAssessmentHistoricalBarLineLineChartImage(string chartTitleString, MemoryStream memoryStream, IReportStyle reportStyle, List<KeyValuePair<System.DateTime, Decimal>> currentScoreBlueBarDateTimeDecimalListKvp, List<KeyValuePair<System.DateTime, Decimal>> maxScoreGreenLineDateTimeDecimalListKvp, List<KeyValuePair<System.DateTime, Decimal>> averageScoreBlackLineDateTimeDecimalListKvp, bool maxScoreEnabled, List<string> legendStrings = null, bool isSecureScoreTrend = false)
+        public static void GetMicrosoftCloudSecurityAssessmentHistoricalBarLineLineChartImage(string chartTitleString, MemoryStream memoryStream, IReportStyle reportStyle, List<KeyValuePair<System.DateTime, Decimal>> currentScoreBlueBarDateTimeDecimalListKvp, List<KeyValuePair<System.DateTime, Decimal>> maxScoreGreenLineDateTimeDecimalListKvp, List<KeyValuePair<System.DateTime, Decimal>> averageScoreBlackLineDateTimeDecimalListKvp, bool displaySeries1, List<string> seriesLabels = null, bool isSecureScoreTrend = false)
         {
             // Returns only when all three lists are empty. The check further down still returns if
             // the current-score list alone is empty, because the axis range is taken from it.
@@ -272,7 +272,7 @@ namespace NetworkAssessment.Reports.Util
             decimal yAxisMax = 0;
 
             //AdjustChartYAxisMax
-            if (maxScoreEnabled)
+            if (displaySeries1)
             {
                 foreach (KeyValuePair<System.DateTime, Decimal> dateTimeDecimalKvp in maxScoreGreenLineDateTimeDecimalListKvp)
                 {
@@ -331,14 +331,14 @@ namespace NetworkAssessment.Reports.Util
             string currentScoreBlueBarLegendKey = "Your Score";
             string maxScoreGreenLineLegendKey = "Max Score";
             string averageScoreBlackLineLegendKey = "Average Score";
-            // Indexing is used instead of a count check. A null or short legendStrings list throws
+            // Indexing is used instead of a count check. A null or short seriesLabels list throws
             // here, and any labels already copied are kept while the rest stay at their defaults.
             // For example, one entry replaces only "Your Score".
             try
             {
-                currentScoreBlueBarLegendKey = legendStrings[0];
-                maxScoreGreenLineLegendKey = legendStrings[1];
-                averageScoreBlackLineLegendKey = legendStrings[2];
+                currentScoreBlueBarLegendKey = seriesLabels[0];
+                maxScoreGreenLineLegendKey = seriesLabels[1];
+                averageScoreBlackLineLegendKey = seriesLabels[2];
                 
             }
             catch (Exception ex)
@@ -437,7 +437,7 @@ namespace NetworkAssessment.Reports.Util
             }
 
 
-            if (maxScoreEnabled)
+            if (displaySeries1)
             {
                 var maxMBsSeries = chart.Series.Add(maxScoreGreenLineLegendKey);
                 maxMBsSeries.Color = System.Drawing.Color.Green;

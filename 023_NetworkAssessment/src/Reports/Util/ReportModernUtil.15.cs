@@ -285,8 +285,10 @@ namespace NetworkAssessment.Reports.Util
             }
         }
 
-        public static void GDPRAddRowToTableNoEntries(Table table, int tabletextsize)
+        public static void GDPRAddRowToTableNoEntries(Table table, int tabletextsize = -1)
         {
+            // Without a size the theme's table font size is used.
+            if (tabletextsize < 0) tabletextsize = OfficeWordAPIUtil.DefaultTableFontSize;
             if (OfficeWordAPIUtil.ReportModernizationEnabled)
             {
                 Row tableRow1 = (Row)table.Content[0];

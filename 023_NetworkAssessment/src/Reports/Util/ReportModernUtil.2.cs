@@ -158,9 +158,26 @@ namespace NetworkAssessment.Reports.Util
         /// cell's existing shading in place in the first two layouts. overrideRowCount lets the
         /// caller choose the stripe parity instead of the table's current row count.
         /// </summary>
-        public static Row AddRowToTableReportModernization(Table table, Row row, int numUnused = 1, string reportModernizationTableType = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool keepBackgroundColor = false, int overrideRowCount = -1, string revisionId = "")
+        public static Row AddRowToTableReportModernization(Table table, Row row, int numUnused = 1, string reportModernizationTableType = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool keepBackgroundColor = false, int overrideRowCount = -1, string revisionId = "",
+            bool red = false, bool addColWidths = false, int index = -1, int columnfactor = -1, bool appendAfterLastTableIfAvailable = false, int startingRowIndexBasedOnPreviousTables = -1, string modernizationTableType = null)
         {
-            reportModernizationTableType ??= OfficeWordAPIUtil.ReportModernizationTableType;
+            reportModernizationTableType ??= modernizationTableType ?? OfficeWordAPIUtil.ReportModernizationTableType;
+            // index and startingRowIndexBasedOnPreviousTables give the stripe row number like overrideRowCount.
+            if (overrideRowCount < 0) overrideRowCount = index >= 0 ? index : startingRowIndexBasedOnPreviousTables;
+            if (red) OfficeWordAPIUtil.ColorRowText(row, "red");
+            // Cells without a width take the width of the same column in the table's first row.
+            if (addColWidths && table.Content.Count > 0)
+            {
+                for (int c = 0; c < row.Content.Count && c < table.Content[0].Content.Count; c++)
+                    row.Content[c].Width ??= table.Content[0].Content[c].Width?.Clone();
+            }
+            // The row goes into a table nested in the last cell of the table when there is one.
+            if (appendAfterLastTableIfAvailable && table.Content.Count > 0)
+            {
+                Row lastRow = table.Content[table.Content.Count - 1];
+                Cell lastCell = lastRow.Content.Count > 0 ? lastRow.Content[lastRow.Content.Count - 1] : null;
+                if (lastCell != null && lastCell.Content.Count > 0 && lastCell.Content[lastCell.Content.Count - 1] is Table inner) table = inner;
+            }
             // The revision ID is set before the layout check, so it applies to both the modern and
             // the classic path.
             if (!String.IsNullOrEmpty(revisionId))
@@ -470,6 +487,15 @@ namespace NetworkAssessment.Reports.Util
                     table.Add(row);
                 }
 
+                // columnfactor sets the side cell margins in steps of 15 (10 gives the usual 150).
+                if (columnfactor > 0)
+                {
+                    foreach (Cell c in row.Content)
+                    {
+                        c.LeftMarginException = new Width(TableWidthUnit.FiftiethPercent, 15 * columnfactor);
+                        c.RightMarginException = new Width(TableWidthUnit.FiftiethPercent, 15 * columnfactor);
+                    }
+                }
                 return row;
             }
             else

@@ -205,7 +205,7 @@ namespace NetworkAssessment.Reports.Util
         /// through the modern or legacy path.
         /// </summary>
         public static Row CreateRowReportModernization(Independentsoft.Office.Word.Paragraph[] contents, int[] pctWidth,
-    Table table, string revisionId = "", int rightBorderIndexUnused = 1)
+    Table reportModernizationTable, string revisionId = "", int rightBorderIndexUnused = 1)
         {
             // Write booleans to variables to avoid repeated global API lookups
             bool isModern = OfficeWordAPIUtil.ReportModernizationEnabled;
@@ -230,11 +230,11 @@ namespace NetworkAssessment.Reports.Util
                 
                 // rightBorderIndexUnused is not passed on in modern mode. The row is styled by the
                 // globally configured table type with default margins.
-                return AddRowToTableReportModernization(table, row, 1, OfficeWordAPIUtil.ReportModernizationTableType, -1, -1, false, -1, "");
+                return AddRowToTableReportModernization(reportModernizationTable, row, 1, OfficeWordAPIUtil.ReportModernizationTableType, -1, -1, false, -1, "");
 
             }
             // fallback to legacy behavior
-            return OfficeWordAPIUtil.CreateRow(contents, pctWidth, table, revisionId, rightBorderIndexUnused);
+            return OfficeWordAPIUtil.CreateRow(contents, pctWidth, reportModernizationTable, revisionId, rightBorderIndexUnused);
         }
 
         public static Row CreateRowReportModernization(Independentsoft.Office.Word.Paragraph[] contents, int[] pctWidth,
@@ -271,9 +271,11 @@ namespace NetworkAssessment.Reports.Util
         /// </summary>
         public static Independentsoft.Office.Word.Tables.Row AddHeaderRowToTableReportModernization(Independentsoft.Office.Word.Tables.Table table,
     Independentsoft.Office.Word.Tables.Row row, int num = 0,
-    string reportModernizationTableType = null, bool ToUpper = true, bool IsBold = false,Color overrideHeaderShadingColor = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool addAllCellBorders = false)
+    string reportModernizationTableType = null, bool ToUpper = true, bool IsBold = false,Color overrideHeaderShadingColor = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool addAllCellBorders = false,
+    int columnfactor = -1, bool borders = false, bool autoSizesizeAllColumns = false, bool addParagraphAligmentCenterCell = false, bool addColWidths = false)
         {
             reportModernizationTableType ??= OfficeWordAPIUtil.ReportModernizationTableType;
+            addAllCellBorders |= borders;
             // Write booleans to variables to avoid repeated global API lookups
             bool isModern = OfficeWordAPIUtil.ReportModernizationEnabled;
             if (isModern)
@@ -381,6 +383,7 @@ namespace NetworkAssessment.Reports.Util
                     }
                     i++;
                 }
+                ApplyHeaderRowOptions(table, row, columnfactor, autoSizesizeAllColumns, addParagraphAligmentCenterCell, addColWidths);
                 // Marking the row as a header lets Word repeat it at the top of each page the
                 // table spans.
                 row.Header = Independentsoft.Office.ExtendedBoolean.True;
@@ -388,7 +391,31 @@ namespace NetworkAssessment.Reports.Util
                 return row;
             }
             // fallback to legacy behavior
+            ApplyHeaderRowOptions(table, row, columnfactor, autoSizesizeAllColumns, addParagraphAligmentCenterCell, addColWidths);
             return OfficeWordAPIUtil.AddHeaderRowToTable(table, row, num);
+        }
+
+        /// <summary>
+        /// columnfactor sets the side cell margins in steps of 15 (10 gives the usual 150);
+        /// addColWidths gives cells without a width an equal share of the row.
+        /// </summary>
+        private static void ApplyHeaderRowOptions(Table table, Row row, int columnfactor, bool autoSizeAllColumns, bool centerCells, bool addColWidths)
+        {
+            foreach (Cell cell in row.Content)
+            {
+                if (columnfactor > 0)
+                {
+                    cell.LeftMarginException = new Width(TableWidthUnit.dxa, 15 * columnfactor);
+                    cell.RightMarginException = new Width(TableWidthUnit.dxa, 15 * columnfactor);
+                }
+                if (centerCells)
+                {
+                    cell.VerticalAlignment = Independentsoft.Office.Word.VerticalAlignmentType.Center;
+                    foreach (var par in cell.Content.OfType<Independentsoft.Office.Word.Paragraph>()) par.HorizontalTextAlignment = Independentsoft.Office.Word.HorizontalAlignmentType.Center;
+                }
+                if (addColWidths && cell.Width == null) cell.Width = new Width(TableWidthUnit.Pct, 100 / row.Content.Count);
+            }
+            if (autoSizeAllColumns) table.Layout = TableLayout.AutoFit;
         }
 
 
@@ -560,9 +587,11 @@ namespace NetworkAssessment.Reports.Util
         /// widths, alignment and table on.
         /// </summary>
         public static Independentsoft.Office.Word.Tables.Row CreateHeaderRowReportModernization(Independentsoft.Office.Word.Paragraph[] contents,
-    int[] pctWidth, string alignment, Independentsoft.Office.Word.Tables.Table table, bool ToUpper = true, bool IsBold = false, string reportModernizationTableType = null, Color overrideHeaderShadingColor = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool addAllCellBorders = false)
+    int[] pctWidth, string alignment, Independentsoft.Office.Word.Tables.Table table, bool ToUpper = true, bool IsBold = false, string reportModernizationTableType = null, Color overrideHeaderShadingColor = null, int overrideTopMarginException = -1, int overrideBottomMarginException = -1, bool addAllCellBorders = false,
+    string tableType = null, string modernizationTableType = null, string tableStyle = null, string isModernized = null, bool keepRowTogether = false, bool isBold = false, bool addRow = true, bool notFixedCell = false, Independentsoft.Office.Word.Paragraph pBPV = null)
         {
-            reportModernizationTableType ??= OfficeWordAPIUtil.ReportModernizationTableType;
+            reportModernizationTableType ??= tableType ?? modernizationTableType ?? tableStyle ?? isModernized ?? OfficeWordAPIUtil.ReportModernizationTableType;
+            IsBold |= isBold;
             // Write booleans to variables to avoid repeated global API lookups
             bool isModern = OfficeWordAPIUtil.ReportModernizationEnabled;
             if (isModern)
@@ -598,11 +627,47 @@ namespace NetworkAssessment.Reports.Util
                     row.Add(c);
                 }
                 // The index argument is passed as 0. All styling options are forwarded unchanged.
-                return AddHeaderRowToTableReportModernization(table, row, 0, reportModernizationTableType, ToUpper, IsBold, overrideHeaderShadingColor, overrideTopMarginException, overrideBottomMarginException, addAllCellBorders);
+                return FinishHeaderRow(table, AddHeaderRowToTableReportModernization(table, row, 0, reportModernizationTableType, ToUpper, IsBold, overrideHeaderShadingColor, overrideTopMarginException, overrideBottomMarginException, addAllCellBorders),
+                    keepRowTogether, addRow, notFixedCell, pBPV);
 
             }
             // fallback to legacy behavior
-            return OfficeWordAPIUtil.CreateHeaderRow(contents, pctWidth, alignment, table);
+            return FinishHeaderRow(table, OfficeWordAPIUtil.CreateHeaderRow(contents, pctWidth, alignment, table), keepRowTogether, addRow, notFixedCell, pBPV);
+        }
+
+        /// <summary>
+        /// keepRowTogether keeps the row on one page, notFixedCell lets the cells size to their text, pBPV goes
+        /// ahead of the text of the first cell and addRow false takes the row back out of the table.
+        /// </summary>
+        private static Independentsoft.Office.Word.Tables.Row FinishHeaderRow(Table table, Row row, bool keepRowTogether, bool addRow, bool notFixedCell, Independentsoft.Office.Word.Paragraph pBPV)
+        {
+            if (keepRowTogether) row.CantSplit = Independentsoft.Office.ExtendedBoolean.True;
+            if (notFixedCell) foreach (Cell c in row.Content) c.Width = new Width(TableWidthUnit.Auto, 0);
+            if (pBPV != null && row.Content.Count > 0) row.Content[0].Content.Insert(0, pBPV);
+            if (!addRow) table.Content.Remove(row);
+            return row;
+        }
+
+        /// <summary>
+        /// With repeat false the header row is not repeated at the top of each page.
+        /// </summary>
+        public static Independentsoft.Office.Word.Tables.Row CreateHeaderRowReportModernization(Independentsoft.Office.Word.Paragraph[] contents,
+    int[] pctWidth, string alignment, Independentsoft.Office.Word.Tables.Table table, bool? repeat, bool IsBold, string reportModernizationTableType)
+        {
+            Row row = CreateHeaderRowReportModernization(contents, pctWidth, alignment, table, true, IsBold, reportModernizationTableType);
+            if (repeat == false) row.Header = Independentsoft.Office.ExtendedBoolean.False;
+            return row;
+        }
+
+        /// <summary>
+        /// A large header gets twice the header spacing above and below its text; a hidden header is not added to the table.
+        /// </summary>
+        public static Independentsoft.Office.Word.Tables.Row CreateHeaderRowReportModernization(Independentsoft.Office.Word.Paragraph[] contents,
+    int[] pctWidth, string alignment, Independentsoft.Office.Word.Tables.Table table, bool? largeHeader, bool? hiddenHeader, string reportModernizationTableType)
+        {
+            int spacing = largeHeader == true ? 2 * HEADER_TOP_BOTTOM_MARGIN_REPORTMODERNIZATION : -1;
+            return CreateHeaderRowReportModernization(contents, pctWidth, alignment, table, reportModernizationTableType: reportModernizationTableType,
+                overrideTopMarginException: spacing, overrideBottomMarginException: spacing, addRow: hiddenHeader != true);
         }
 
         /// <summary>

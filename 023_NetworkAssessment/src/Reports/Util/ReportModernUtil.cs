@@ -429,8 +429,9 @@ namespace NetworkAssessment.Reports.Util
         /// table with no margins, width or layout set.
         /// </summary>
         public static Table BasicTableReportModernization(string reportModernizationTableType = null,
-            int overrideTopMargin = -1, int overrideBottomMargin = -1)
+            int overrideTopMargin = -1, int overrideBottomMargin = -1, string tableType = null, int columnfactor = -1)
         {
+            reportModernizationTableType ??= tableType;
             // When the modern look is off, the type and overrides are ignored and the older basic
             // table is returned.
             if (OfficeWordAPIUtil.ReportModernizationEnabled)
@@ -517,6 +518,12 @@ namespace NetworkAssessment.Reports.Util
                     table.Alignment = HorizontalAlignmentType.Center;
                 }
 
+                // columnfactor sets the side cell margins in steps of 15 (10 gives the usual 150).
+                if (columnfactor > 0)
+                {
+                    table.CellLeftMargin = new Width(TableWidthUnit.Twentieths, 15 * columnfactor);
+                    table.CellRightMargin = new Width(TableWidthUnit.Twentieths, 15 * columnfactor);
+                }
                 return table;
             }
             else

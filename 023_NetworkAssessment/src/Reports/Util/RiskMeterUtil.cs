@@ -973,6 +973,10 @@ namespace NetworkAssessment.Reports.Util
 			return img;
 		}
 
+		public static Bitmap GetRankedMeter(int score, bool newMeter) => DrawRankedMeterNew(score, newMeter);
+
+		public static Bitmap GetRankedMeterBigger(int score, bool newMeter) => DrawRankedMeterNewBigger(score, newMeter);
+
 		/// <summary>
 		/// This is a three-times-larger version of DrawRankedMeterNew. The text positions from
 		/// NumberPoint are laid out for the 640x150 image, so they are tripled here.

@@ -23,8 +23,9 @@ namespace NetworkAssessment.Reports.Util
         /// Write the inform forms with answers as an excel workbook to the given stream.
         /// </summary>
         public static void GenerateSurveyResultsExcelInformTables(IReportStyle reportStyle,
-            Stream outStream, Survey.Model.Survey data, bool populateResponses = true)
+            Stream outStream, Survey.Model.Survey data, bool populateResponses = true, bool overrideGDPRFlag = false, bool addReviewPrompts = false)
         {
+            if (overrideGDPRFlag) data.Module = Survey.Model.Survey.InFormModule.GDPR;
             // Any exception is written to the console and swallowed, so the caller gets no
             // exception, and the stream may be left empty or only partly written.
             try
@@ -341,9 +342,14 @@ namespace NetworkAssessment.Reports.Util
                                         // are cleared. Text columns keep their content, such as
                                         // question wording. The cleared value is a single space,
                                         // not an empty string.
-                                        if (!populateResponses && s.Table.Columns[i].ColumnStyle != Survey.Model.InformTableColumnStyle.Text)
+                                        if (!populateResponses && s.Table.Columns[i].ColumnStyle != Survey.Util.SurveyHelper.ColumnStyle.Text)
                                         {
                                             value = " ";
+                                        }
+                                        // A blank multiple-choice cell shows its choices for the reviewer to pick from.
+                                        if (addReviewPrompts && string.IsNullOrWhiteSpace(value) && s.Table.Columns[i].ColumnStyle == Survey.Util.SurveyHelper.ColumnStyle.MultipleChoice && s.Table.Columns[i].Choices?.Count > 0)
+                                        {
+                                            value = string.Join(" / ", s.Table.Columns[i].Choices);
                                         }
                                         sheet[columnLetter + (rowPlus).ToString()] = new Cell(value);
                                         sheet[columnLetter + (rowPlus).ToString()].Format = new Independentsoft.Office.Spreadsheet.Styles.CellFormat();

@@ -261,7 +261,7 @@ namespace NetworkAssessment.Reports.Util
         /// <summary>
         /// Handles print cell formatting for cyber liability survey questions when the print version of the survey doesn't match the CRUD version
         /// </summary>
-        public static Table OutputSingleCLTopic(WordDocument doc, Topic topic, Func<Topic, List<Paragraph>> cellFormatter = null, Func<Topic, bool, string, List<Independentsoft.Office.Word.Run>> rowVerifier = null, List<string> exceptFollowupTopicIds = null, int categoryCount = -1, int topicCount = -1)
+        public static Table OutputSingleCLTopic(WordDocument doc, Topic topic, Func<Topic, List<Paragraph>> cellFormatter = null, Func<Topic, bool, string, List<Independentsoft.Office.Word.Run>> getNoChangePrefix = null, List<string> exceptFollowupTopicIds = null, int categoryCount = -1, int topicCount = -1)
         {
             // This returns the table from the last DisplayCLTopics call made. When any follow-up
             // is printed, that is the last follow-up's table rather than the parent topic's.
@@ -295,7 +295,7 @@ namespace NetworkAssessment.Reports.Util
             }
             // The caller's formatter and verifier apply only to the parent topic. Follow-ups below
             // are written with the default formatting.
-            t = DisplayCLTopics(doc, topic, cellFormatter, rowVerifier);
+            t = DisplayCLTopics(doc, topic, cellFormatter, getNoChangePrefix);
             OfficeWordAPIUtil.AddEmptyParagraph(doc, 2);
             if (topic.Style == SurveyHelper.TopicStyle.MultipleChoice)
             {

@@ -55,9 +55,10 @@ namespace NetworkAssessment.Reports.Util {
         /// <summary>
         /// When populateResponses is false, the document is generated without the answers.
         /// </summary>
-        public static byte[] GenerateSurveyResultsGDPRDocumentBytes(ReportTheme theme, IReportStyle reportStyle, Survey.Model.Survey data, bool populateResponses = true) {
+        public static byte[] GenerateSurveyResultsGDPRDocumentBytes(ReportTheme theme, IReportStyle reportStyle, Survey.Model.Survey data, bool populateResponses = true, bool overrideGDPRFlag = false, bool isTemplate = false) {
+            if (overrideGDPRFlag) data.Module = Survey.Model.Survey.InFormModule.GDPR;
             MemoryStream outStream = new MemoryStream();
-            GenerateSurveyResultsGDPRDocument(theme, reportStyle, outStream, data, populateResponses, false);
+            GenerateSurveyResultsGDPRDocument(theme, reportStyle, outStream, data, populateResponses && !isTemplate, false);
             return outStream.ToArray();
         }
 
@@ -251,7 +252,8 @@ namespace NetworkAssessment.Reports.Util {
         /// the category and topic instructions, the respondent, the notes and a styled table. When
         /// populateResponse is false, the answers are blanked out.
         /// </summary>
-        public static void GenerateSurveyResultsExcelInformTablesExternalPortUseWorksheet(IReportStyle reportStyle, System.IO.Stream outStream, Survey.Model.Survey data, bool populateResponse = true) {
+        public static void GenerateSurveyResultsExcelInformTablesExternalPortUseWorksheet(IReportStyle reportStyle, System.IO.Stream outStream, Survey.Model.Survey data, bool populateResponse = true, bool isTemplate = false) {
+            if (isTemplate) populateResponse = false;
             // Any exception is written to the console and the method returns without rethrowing.
             // If the failure happens before Save, nothing is written to outStream.
             try {

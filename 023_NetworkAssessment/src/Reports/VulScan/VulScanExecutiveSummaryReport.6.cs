@@ -27,17 +27,17 @@ namespace NetworkAssessment.Reports.VulScan
 
             OfficeWordAPIUtil.AddRowToTable(outer_table, topRow);
 
-            Paragraph detailed_vulnerability_coverage_title = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(category, "S43", "Detailed Vulnerability Coverage"), HorizontalAlignmentType.Left, isbold: false, isunderline: false, isitalic: false, RCC_BLACK, 28, ROBOTO_MEDIUM_FONT);
+            Paragraph detailed_vulnerability_coverage_title = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(category, "S43", "Detailed Vulnerability Coverage"), HorizontalAlignmentType.Left, isbold: false, isitalic: false, isunderline: false, RCC_BLACK, 28, ROBOTO_MEDIUM_FONT);
             cell1.Add(detailed_vulnerability_coverage_title);
 
-            Paragraph monthToMonthParagraph = OfficeWordAPIUtil.CreateParagraph(vars.MonthToMonthString, HorizontalAlignmentType.Right, isbold: false, isunderline: false, isitalic: false, RCC_BLACK, 22, ROBOTO_MEDIUM_FONT);
+            Paragraph monthToMonthParagraph = OfficeWordAPIUtil.CreateParagraph(vars.MonthToMonthString, HorizontalAlignmentType.Right, isbold: false, isitalic: false, isunderline: false, RCC_BLACK, 22, ROBOTO_MEDIUM_FONT);
             cell2.Add(monthToMonthParagraph);
 
             doc.Body.Add(outer_table);
 
             OfficeWordAPIUtil.AddEmptyParaFontsize(doc, 12);
 
-            Paragraph explain_para = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(category, "S44", "Detailed evaluation of the organization's infrastructure for vulnerabilities across internal, external, and agent-scanned environments."), HorizontalAlignmentType.Left, isbold: false, isunderline: false, isitalic: false, RCC_GRAY, 20, ROBOTO_FONT);
+            Paragraph explain_para = OfficeWordAPIUtil.CreateParagraph(IL8NHelper._getstring(category, "S44", "Detailed evaluation of the organization's infrastructure for vulnerabilities across internal, external, and agent-scanned environments."), HorizontalAlignmentType.Left, isbold: false, isitalic: false, isunderline: false, RCC_GRAY, 20, ROBOTO_FONT);
             OfficeWordAPIUtil.SetParagraphLineSpacing(explain_para, 320);
             doc.Body.Add(explain_para);
         }
@@ -172,7 +172,7 @@ namespace NetworkAssessment.Reports.VulScan
             int sqHeight = 18;
             int shadowThickness = 2;
             using (Bitmap bitmap = Graphics.GetAllRoundedRectImage(sqWidth * 6, sqHeight * 6, sqWidth * 3 / shadowThickness,
-                        color, pen: null, pWidth: 1, bmpResolution: 1))
+                        color, null, 1, 1))
             {
                 byte[] sqImgBytes = OfficeWordAPIUtil.ImageToByte(bitmap);
                 DrawingObject dr = Graphics.GetPicture(sqImgBytes, 12, 12);

@@ -771,7 +771,7 @@ namespace NetworkAssessment.SQLite.Data
             return localAccounts;
         }
 
-        public List<LocalAccount> GetLocalAccountsForDomainWithComputers(int domainId)
+        public List<LocalAccount> GetLocalAccountsForDomainWithComputers(int domainId = -1)
         {
             List<LocalAccount> localAccounts = new List<LocalAccount>();
             DataTable dt = new DataTable();

@@ -330,7 +330,7 @@ namespace NetworkAssessment.SQLite.Data
         /// </summary>
         /// <param name="onlyOnesWithAFailedAttempt">whether to only get ones with failed login attempts</param>
         /// <returns></returns>
-        public Dictionary<string, int> GetComputerIdsWithLogonEventsForDomain(int domainId, bool onlyOnesWithAFailedAttempt)
+        public Dictionary<string, int> GetComputerIdsWithLogonEventsForDomain(int domainId, bool onlyOnesWithAFailedAttempt = true)
         {
             var data = new Dictionary<string, int>();
 
@@ -398,7 +398,7 @@ namespace NetworkAssessment.SQLite.Data
             }
         }
 
-        public Dictionary<int, Dictionary<string, List<LogonEvent>>> GetLogonEventsForUser(int userId, bool renameNoDomainToOther)
+        public Dictionary<int, Dictionary<string, List<LogonEvent>>> GetLogonEventsForUser(int userId, bool renameNoDomainToOther = true)
         {
             // Do some prep work to get the data we need from the DB.
             var logonEvents = new Dictionary<int, Dictionary<string, List<LogonEvent>>>();

@@ -292,9 +292,10 @@ namespace NetworkAssessment.SQLite.Data
 
         #region Exchange
 
-        public SortedDictionary<string, List<ExchangeServer>> GetExchangeServers(bool renameNoDomainToOther)
+        public SortedDictionary<string, List<ExchangeServer>> GetExchangeServers(bool renameNoDomainToOther = false, bool onlyOnPremise = false)
 		{
-
+			if (onlyOnPremise)
+				return GetRealExchangeServers(renameNoDomainToOther);
 			DataTable dt = new DataTable();
 			db.GetDataTable("select domainId, name, version from exchangeServers", ref dt);
 
@@ -412,7 +413,7 @@ namespace NetworkAssessment.SQLite.Data
 		/// Groups Hyper-V hosts by domain, each carrying its guest rows. The left join fills
 		/// ipAddresses only for a guest whose name matches a computer in the host's domain.
 		/// </summary>
-		public SortedDictionary<string, List<SqlHyperVServer>> GetHyperVServers(bool renameNoDomainToOther) {
+		public SortedDictionary<string, List<SqlHyperVServer>> GetHyperVServers(bool renameNoDomainToOther = false) {
 
 			// sort by computer id first in case domains in arbitrary order in database
             DataTable dt = new DataTable();
@@ -517,16 +518,21 @@ namespace NetworkAssessment.SQLite.Data
 		#endregion
 
 		#region Printers
-		public SortedDictionary<string, List<SqlPrinter>> GetPrinters(bool renameNoDomainToOther)
+		public SortedDictionary<string, List<SqlPrinter>> GetPrinters(bool renameNoDomainToOther = false, bool filterOutWindowsPrinters = true)
 		{
-			return GetPrinters(-1, renameNoDomainToOther);
+			return GetPrinters(-1, renameNoDomainToOther, filterOutWindowsPrinters);
 		}
+
+		private const string WindowsPrintersFilter =
+				"AND name not like '%xps%' AND name not like '%document image%' AND name not like '%snagit%' AND name not like '%fax%' " +
+				"AND name not like '%(redirect%' AND name not like '%onenote%' AND name not like '%quickbooks%' AND name not like '%adobe%' " +
+				"AND name not like '%pdf%' AND name not like '%document writer%' AND name not like '%zan image%' ";
 
 		/// <summary>
 		/// A computerId of 0 or more limits the result to that computer's WMI printers; a negative
 		/// id also adds SNMP network printers and Active Directory printers.
 		/// </summary>
-		public SortedDictionary<string, List<SqlPrinter>> GetPrinters(int computerId, bool renameNoDomainToOther)
+		public SortedDictionary<string, List<SqlPrinter>> GetPrinters(int computerId, bool renameNoDomainToOther = false, bool filterOutWindowsPrinters = true)
 		{
             _databaseHelper.CreateIndexIfNotExists("tcpIpPrinterPorts",new[] {"computerId"});
 
@@ -536,10 +542,7 @@ namespace NetworkAssessment.SQLite.Data
 			// Exclude PDF, XPS, Image, Snag It, blank FAX, with FAX but also adobe, snagit, blank fax, or letters with no vowels since there are some print tos that render as unreadable names
 			// Exclude OneNote
 
-            string queryString = "SELECT computerId, name, portName, location, comment from printers where computerId != -1 " +
-				"AND name not like '%xps%' AND name not like '%document image%' AND name not like '%snagit%' AND name not like '%fax%' " +
-				"AND name not like '%(redirect%' AND name not like '%onenote%' AND name not like '%quickbooks%' AND name not like '%adobe%' " +
-				"AND name not like '%pdf%' AND name not like '%document writer%' AND name not like '%zan image%' ";
+            string queryString = "SELECT computerId, name, portName, location, comment from printers where computerId != -1 " + (filterOutWindowsPrinters ? WindowsPrintersFilter : "");
 
             if (computerId >= 0)
 			{
@@ -739,7 +742,7 @@ namespace NetworkAssessment.SQLite.Data
 		/// Printer shares grouped by "&lt;DOMAIN&gt; (from Shares)", each with its trustee entries.
 		/// The index on sharesTrustees.shareId speeds the per-share trustee query.
 		/// </summary>
-		public SortedDictionary<string, List<SqlShare>> GetSharedPrinters(bool renameNoDomainToOther)
+		public SortedDictionary<string, List<SqlShare>> GetSharedPrinters(bool renameNoDomainToOther = false, bool filterOutWindowsPrinters = false)
 		{
 			_databaseHelper.CreateIndexIfNotExists("sharesTrustees", new[] {"shareId"}); 
 			SortedDictionary<string, List<SqlShare>> ret = new SortedDictionary<string, List<SqlShare>>();
@@ -748,7 +751,7 @@ namespace NetworkAssessment.SQLite.Data
 
 			try
 			{
-				string result = db.GetDataTable("select id, computerId, name, path from shares where type like 'printer'", ref dt);
+				string result = db.GetDataTable("select id, computerId, name, path from shares where type like 'printer' " + (filterOutWindowsPrinters ? WindowsPrintersFilter : ""), ref dt);
 				foreach (DataRow rowShare in dt.Rows)
 				{
 					SqlShare sqlShare = new SqlShare();

@@ -112,7 +112,7 @@ namespace NetworkAssessment.SQLite.Data
         /// security updates. A row that fails to read is skipped, and the other rows are still
         /// returned.
         /// </summary>
-        public List<Application> GetWindowsMajorAppsForComputer(int computerId, bool shortenVersion)
+        public List<Application> GetWindowsMajorAppsForComputer(int computerId, bool shortenVersion = false)
         {
             List<Application> applications = new List<Application>();
 

@@ -1102,7 +1102,7 @@ namespace NetworkAssessment.SQLite.Data
             ref List<SecurityCenter> avList,
             ref List<SecurityCenter> asList,
             ref List<SecurityCenter> fwList,
-            ref List<SecurityCenter> buList, string[] savedServices)
+            ref List<SecurityCenter> buList, string[] savedServices = null)
         {
             //only do this once per card.  return all the values each time after the first visit in the caches
             if (computerIdcacheAvListDict.ContainsKey(computerId) &&

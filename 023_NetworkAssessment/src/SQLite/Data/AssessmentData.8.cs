@@ -849,7 +849,7 @@ namespace NetworkAssessment.SQLite.Data
         }
 
 
-        public string GetDomainNameForComputerId(int computerId, bool useNoDomainKeyWhenDomainNameEmpty)
+        public string GetDomainNameForComputerId(int computerId, bool useNoDomainKeyWhenDomainNameEmpty = false)
         {
             // Without the flag, a computer with no domain gives an empty string; with it,
             // NO_DOMAIN_KEY.

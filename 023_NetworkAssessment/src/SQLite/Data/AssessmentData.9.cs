@@ -809,14 +809,14 @@ namespace NetworkAssessment.SQLite.Data
             return list;
         }
 
-        public List<SqlScanRecord> GetNonDomainDevices(bool forCm2 = false)
+        public List<SqlScanRecord> GetNonDomainDevices(bool forCm2 = false, bool filterNmapResults = true)
         {
             List<SqlScanRecord> list = new List<SqlScanRecord>();
             DataTable dataTable = new DataTable();
             string select = "select id, ip, hostname, sysDescr, sysObjectId, webServerType from scanRecords where nonAd = 'True'";
-            // When forCm2 is false, scan records that match known computers are excluded. When it
-            // is true, every non-AD record is returned. The results are then sorted by IP.
-            if (!forCm2)
+            // When forCm2 is false and filterNmapResults is true, scan records that match known computers are excluded.
+            // Otherwise every non-AD record is returned. The results are then sorted by IP.
+            if (!forCm2 && filterNmapResults)
             {
                 select = "select id, ip, hostname, sysDescr, sysObjectId, webServerType from scanRecords where nonAd = 'True'" + GetScanRecordsAndClauseExcludingMatchingComputers();
             }

@@ -531,11 +531,11 @@ namespace NetworkAssessment.SQLite.Data
         }
 
         /// <summary>
-        /// Builds the list of discovery tasks shown in reports. forMonthlyReports drops the
+        /// Builds the list of discovery tasks shown in reports. condensed drops the
         /// detailed tasks. oldAssessment only affects whether local accounts are shown. Any error
         /// part-way returns the tasks gathered so far.
         /// </summary>
-        public List<DiscoveryTask> GetDiscoveryTasks(bool forMonthlyReports = false, AssessmentData oldAssessment = null, bool forCm2TechnicalAssessmentDocxOrAssetInventoryExcel = false)
+        public List<DiscoveryTask> GetDiscoveryTasks(bool condensed = false, AssessmentData oldAssessment = null, bool forCm2TechnicalAssessmentDocxOrAssetInventoryExcel = false)
         {
             var result = new List<DiscoveryTask>();
 
@@ -639,7 +639,7 @@ namespace NetworkAssessment.SQLite.Data
                             _getstring(category, "S136", "Identifies domain controllers and online status."),
                             runOption));
 
-                        if (!forMonthlyReports)
+                        if (!condensed)
                         {
                             result.Add(new DiscoveryTask(
                                 _getstring(category, "S137", "FSMO Role Analysis"),
@@ -660,7 +660,7 @@ namespace NetworkAssessment.SQLite.Data
                         //For Local Accounts - Insert them after this discovery task
                         idxActiveDirectoryTask = result.Count - 1;
 
-                        if (!forMonthlyReports)
+                        if (!condensed)
                         {
                             result.Add(new DiscoveryTask(
                                 _getstring(category, "S143", "Detect Local Mail Servers"),
@@ -734,7 +734,7 @@ namespace NetworkAssessment.SQLite.Data
                     //----------------------------------------------------------
                     else if (property == "runOptionNetwork")
                     {
-                        if (!forMonthlyReports)
+                        if (!condensed)
                         {
                             result.Add(new DiscoveryTask(
                                 _getstring(category, "S151", "Web Server Discovery and Identification"),
@@ -747,7 +747,7 @@ namespace NetworkAssessment.SQLite.Data
                             _getstring(category, "S158", "Lists the non-Active Directory devices responding to network requests."),
                             runOption));
 
-                        if (!forMonthlyReports)
+                        if (!condensed)
                         {
                             result.Add(new DiscoveryTask(
                                 _getstring(category, "S167", "Internet Access and Speed Test"),
@@ -758,7 +758,7 @@ namespace NetworkAssessment.SQLite.Data
                     //----------------------------------------------------------
                     else if (property == "runOptionEventlogs")
                     {
-                        if (!forMonthlyReports)
+                        if (!condensed)
                         {
                             result.Add(new DiscoveryTask(
                                 _getstring(category, "S155", "Detailed Domain Controller Event Log Analysis"),
@@ -769,7 +769,7 @@ namespace NetworkAssessment.SQLite.Data
                     //----------------------------------------------------------
                     else if (property == "runOptionSql")
                     {
-                        if (!forMonthlyReports)
+                        if (!condensed)
                         {
                             result.Add(new DiscoveryTask(
                                 _getstring(category, "S159", "SQL Server Analysis"),
@@ -780,7 +780,7 @@ namespace NetworkAssessment.SQLite.Data
                     //----------------------------------------------------------
                     else if (property == "runOptionWhois")
                     {
-                        if (!forMonthlyReports)
+                        if (!condensed)
                         {
                             result.Add(new DiscoveryTask(
                                 _getstring(category, "S161", "Internet Domain Analysis"),
@@ -817,7 +817,7 @@ namespace NetworkAssessment.SQLite.Data
                     }
                 }
 
-                if (!forMonthlyReports)
+                if (!condensed)
                 {
                     result.Add(new DiscoveryTask(
                         _getstring(category, "S153", "System by System Event Log Analysis"),

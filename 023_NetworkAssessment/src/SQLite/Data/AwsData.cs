@@ -782,6 +782,13 @@ namespace NetworkAssessment.SQLite.Data
                     };
                     ret.Add(database);
                 }
+                // The instance table holds no port; a snapshot of the instance records it.
+                foreach (var snapshot in GetRDSDBSnapshots())
+                {
+                    var database = ret.FirstOrDefault(d => d.InstanceIdentifier == snapshot.DBInstanceIdentifier && d.InstancePort == null);
+                    if (database != null && snapshot.Port > 0)
+                        database.InstancePort = snapshot.Port.ToString();
+                }
             }
             catch (Exception ex)
             {

@@ -13,7 +13,6 @@ using NetworkAssessment.IL8N;
 namespace NetworkAssessment.SQLite.Reports
 {
     using NetworkAssessment.SQLite.Data;
-    using NetworkAssessment.Diagram;
     using NetworkAssessment.style;
 
     using Independentsoft.Office;
@@ -542,6 +541,15 @@ namespace NetworkAssessment.SQLite.Reports
             book.Sheets.Add(worksheet);
         }
 
+
+        // One-based column index to its letters: 1 gives "A", 27 gives "AA".
+        private static string GetColumnNameByIndex(int col)
+        {
+            string name = "";
+            for (; col > 0; col = (col - 1) / 26)
+                name = (char)('A' + (col - 1) % 26) + name;
+            return name;
+        }
 
         public static void AzureSubscriptions(Workbook book, AzureData azureData)
         {

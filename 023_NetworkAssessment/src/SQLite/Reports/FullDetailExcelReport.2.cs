@@ -8,6 +8,7 @@ using NetworkAssessment.Openvas;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
 using NetworkAssessment.Util;
+using static NetworkAssessment.Reports.ComplianceManagerGRC.AssetInventory;
 using HorizontalAlignment = Independentsoft.Office.Spreadsheet.Styles.HorizontalAlignment;
 
 namespace NetworkAssessment.SQLite.Reports {
@@ -206,7 +207,7 @@ namespace NetworkAssessment.SQLite.Reports {
                 AddExchangeServersSection(book, data, reportType);
                 AddDhcpServersSection(book, data);
                 AddHyperVServersSection(book, data, reportType);
-                AddVMwareServersSection(book, data, reportType);
+                AddVMwareServersSection(book, data);
                 if (data.HasMacDataTables()) {
                     AddMacOsDatabaseServersSection(book, data, reportType);
                 }
@@ -219,7 +220,7 @@ namespace NetworkAssessment.SQLite.Reports {
                 }
 
                 AddMajorAppsSection(book, data, reportType);
-                AddProductSerialKeySection(book, data, domains, reportType);
+                AddProductSerialKeySection(book, data, domains);
                 if (data.WasMBSAPasswordsRun() || data.MBSAPasswordsHasValues()) {
                     MbsaAssessment(book, data);
                 }

@@ -13,6 +13,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Independentsoft.Office.Spreadsheet.Drawing.Charts;
 using NetworkAssessment.Reports;
+using Mask = NetworkAssessment.Reports.SecurityAssessmentReports.SecuritySharePermissionReport2.Mask;
 
 // ReSharper disable StringCompareToIsCultureSpecific
 

@@ -11,6 +11,7 @@ using NetworkAssessment;
 using NetworkAssessment.Reports.NetworkAssessmentReports;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
+using static NetworkAssessment.Reports.ComplianceManagerGRC.AssetInventory;
 using MindFusion.Diagramming;
 using MindFusion.Diagramming.Export;
 using MindFusion.Diagramming.Layout;

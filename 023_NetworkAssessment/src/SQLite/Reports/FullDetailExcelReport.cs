@@ -36,6 +36,10 @@ namespace NetworkAssessment.SQLite.Reports
         public static bool _createTables;
         public static bool _onlySummary;
         public static DateTime _runDate;
+        private static IReportStyle _reportStyle = null;
+        // final sheet name -> number of sheets that asked for it, to keep sheet names unique
+        private static System.Collections.Generic.Dictionary<string, int> workSheetNames = new System.Collections.Generic.Dictionary<string, int>();
+        public static System.Collections.Generic.List<TwoCellAnchor> computerCharts = new System.Collections.Generic.List<TwoCellAnchor>();
         // Sheet colours, as in the other detail workbooks (ExchangeDetailExcelReport).
         public static Color alternateRowColor = Color.FromArgb(255, 255, 220);
         public static Color headerRowColor = Color.FromArgb(217, 217, 217);

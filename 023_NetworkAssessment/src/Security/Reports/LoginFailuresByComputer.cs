@@ -264,7 +264,7 @@ namespace NetworkAssessment.Security.Reports
 
             // Fills the three lists by logon type; only the types that have failures get a
             // section.
-            NetworkAssessment.GetLogonEventsForComputer(computer, true, ref interactiveLogonFailureEvents, ref remoteInteractiveLogonFailureEvents, ref networkLogonFailureEvents);
+            NetworkAssessmentModel.GetLogonEventsForComputer(computer, true, ref interactiveLogonFailureEvents, ref remoteInteractiveLogonFailureEvents, ref networkLogonFailureEvents);
 
             if (interactiveLogonFailureEvents.Count > 0) AddLogonTypeSection(doc, interactiveLogonFailureEvents, 
                 IL8NHelper._getstring(category, "S11", "Interactive Logon Failures (logon at keyboard and screen of system)"),

@@ -37,7 +37,7 @@ namespace NetworkAssessment.Security.Reports
         /// exception is swallowed there and this returns whatever bytes were written, possibly
         /// none.
         /// </summary>
-        public static Byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, Security.control.NetworkAssessment data)
+        public static Byte[] GenerateAssessmentDocumentBytes(IReportStyle reportStyle, NetworkAssessmentModel data)
         {
             var ms = new MemoryStream();
             GenerateDocument(reportStyle, ms, data);
@@ -45,7 +45,7 @@ namespace NetworkAssessment.Security.Reports
         }
         private static IReportStyle _reportStyle;
 
-        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, Security.control.NetworkAssessment data)
+        public static void GenerateDocument(IReportStyle reportStyle, Stream outStream, NetworkAssessmentModel data)
         {
             // Captured before the try so the thread's culture is restored after both success and a
             // caught exception.
@@ -107,7 +107,7 @@ namespace NetworkAssessment.Security.Reports
         /// writes the bookmarked sections. Both must skip and number domains and computers
         /// identically or the links point at the wrong bookmarks.
         /// </summary>
-        public static void MainSection(WordDocument doc, Security.control.NetworkAssessment data)
+        public static void MainSection(WordDocument doc, NetworkAssessmentModel data)
         {
             if (data == null)
                 return;
@@ -234,7 +234,7 @@ namespace NetworkAssessment.Security.Reports
             List<LogonEvent> interactiveLogonEvents = new List<LogonEvent>();
             List<LogonEvent> remoteInterativeLogonEvents = new List<LogonEvent>();
             List<LogonEvent> networkLogonEvents = new List<LogonEvent>();
-            Security.control.NetworkAssessment.GetLogonEventsForComputer(computer, false, ref interactiveLogonEvents, ref remoteInterativeLogonEvents, ref networkLogonEvents);
+            NetworkAssessmentModel.GetLogonEventsForComputer(computer, false, ref interactiveLogonEvents, ref remoteInterativeLogonEvents, ref networkLogonEvents);
             if (interactiveLogonEvents.Count > 0)
                 AddLogonTypeSection(doc, interactiveLogonEvents, IL8NHelper._getstring(category, "S9", "Interactive Logon (logon at keyboard and screen of system)"), computer);
             if (remoteInterativeLogonEvents.Count > 0)

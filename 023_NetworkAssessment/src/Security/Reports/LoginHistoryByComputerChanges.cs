@@ -593,7 +593,7 @@ namespace NetworkAssessment.Security.Reports
                 List<LogonEvent> overallNetworkFailure = new List<LogonEvent>();
 
                 // The three lists are filled through ref parameters before being turned into rows.
-                NetworkAssessment.GetLogonEventsForComputer(computer, false,
+                NetworkAssessmentModel.GetLogonEventsForComputer(computer, false,
                                                             ref overallSuccess, ref overallIRFailure, ref overallNetworkFailure);
 
                 //convert logon events into history report rows for each table (Interactive/Remote/Network).

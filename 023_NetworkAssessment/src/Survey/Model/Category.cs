@@ -52,6 +52,14 @@ namespace NetworkAssessment.Survey.Model
             InstructionsLocalized = new Dictionary<string, string>();
         }
 
+        public Topic AddYesNoTopic(string name, string id, string instructions, List<string> tags = null) => SurveyHelper.AddYesNoTopic(this, name, id, instructions, tags);
+
+        public Topic AddYesNoUnknownTopic(string name, string id, string instructions, List<string> tags) => SurveyHelper.AddYesNoUnknownTopic(this, name, id, instructions, tags);
+
+        public Topic AddFreeFormTopic(string name, string id, string instructions, List<string> tags = null) => SurveyHelper.AddFreeFormTopic(this, name, id, instructions, tags);
+
+        public Topic AddMultipleChoiceTopic(string name, string id, string instructions, List<string> tags, params string[] choices) => SurveyHelper.AddMultipleChoiceTopic(this, name, id, instructions, tags, choices);
+
         #region IExtensibleDataObject Members
 
         private System.Runtime.Serialization.ExtensionDataObject extensionData_Value;

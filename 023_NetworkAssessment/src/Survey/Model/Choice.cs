@@ -82,6 +82,10 @@ namespace NetworkAssessment.Survey.Model
 
         }
 
+        public Topic AddFreeFormFollowupTopic(string name, string id, string instructions = "", List<string> tags = null) => SurveyHelper.AddFreeFormFollowupTopic(this, name, id, instructions, tags);
+
+        public Topic AddYesNoFollowupTopic(string name, string id, string instructions, List<string> tags) => SurveyHelper.AddYesNoFollowupTopic(this, name, id, instructions, tags);
+
         /// <summary>
         /// Adds the culture entry or overwrites the one already there, so calling it twice for the
         /// same culture never throws.

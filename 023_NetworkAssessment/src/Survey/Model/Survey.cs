@@ -257,6 +257,10 @@ namespace NetworkAssessment.Survey.Model
             }
         }
 
+        public void EnsureSurveyNotEmpty() => SurveyHelper.EnsureSurveyNotEmpty(this);
+
+        public void SetAllTopicsMandatory(bool isMandatory = true) => SurveyHelper.SetAllTopicsMandatory(this, isMandatory);
+
         #region IExtensibleDataObject Members
 
         private System.Runtime.Serialization.ExtensionDataObject extensionData_Value;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using NetworkAssessment.Survey.Util;
 using static NetworkAssessment.Survey.Util.SurveyHelper;
 
 namespace NetworkAssessment.Survey.Model {
@@ -267,6 +268,8 @@ namespace NetworkAssessment.Survey.Model {
 				localizedProp[culture] = val;
 			}
 		}
+
+		public Topic AddFreeFormFollowupTopic(Choice choice, string name, string id, string instructions = "") => SurveyHelper.AddFreeFormFollowupTopic(choice, name, id, instructions);
 
 		public ExtensionDataObject ExtensionData {
 			get { return extensionData; }

@@ -739,7 +739,7 @@ namespace NetworkAssessment.Survey.Util
             return foundSurveys;
         }
 
-        public static Model.Survey GetFirstSurveyWithTitle(List<Model.Survey> surveys, string surveyTitle)
+        public static Model.Survey GetFirstSurveyWithTitle(this List<Model.Survey> surveys, string surveyTitle)
         {
             Model.Survey survey = null;
             foreach (var rSurvey in surveys)
@@ -756,7 +756,7 @@ namespace NetworkAssessment.Survey.Util
 
         #region Survey Get Items
 
-        public static List<Category> GetCategoryWithId(Model.Survey survey, string categoryId)
+        public static List<Category> GetCategoryWithId(this Model.Survey survey, string categoryId)
         {
             var foundCategories = new List<Category>();
             foreach (var category in survey.Categories)
@@ -1329,7 +1329,7 @@ namespace NetworkAssessment.Survey.Util
             }
         }
 
-        public static List<Topic> GetTopicOrFollowupTopicWithId(Model.Survey survey, string topicId)
+        public static List<Topic> GetTopicOrFollowupTopicWithId(this Model.Survey survey, string topicId)
         {
             var foundTopics = new List<Topic>();
 
@@ -2657,9 +2657,9 @@ namespace NetworkAssessment.Survey.Util
             return t;
         }
 
-        public static Topic AddYesNoTopic(Category c, string name, string id, string instructions, List<string> tags)
+        public static Topic AddYesNoTopic(Category c, string name, string id, string instructions, List<string> tags = null)
         {
-            return AddYesNoTopic(c, name, id, instructions, tags, true);
+            return AddYesNoTopic(c, name, id, instructions, tags ?? new List<string>(), true);
         }
 
         public static Topic AddYesNoTopic(Category c, string name, string id, string instructions, List<string> tags, bool isMandatory)
@@ -2683,9 +2683,9 @@ namespace NetworkAssessment.Survey.Util
             return t;
         }
 
-        public static Topic AddFreeFormFollowupTopic(Choice choice, string name, string id, string instructions, List<string> tags)
+        public static Topic AddFreeFormFollowupTopic(Choice choice, string name, string id, string instructions = "", List<string> tags = null)
         {
-            return AddFreeFormFollowupTopic(choice, name, id, instructions, tags, true);
+            return AddFreeFormFollowupTopic(choice, name, id, instructions, tags ?? new List<string>(), true);
         }
 
         public static Topic AddFreeFormFollowupTopic(Choice choice, string name, string id, string instructions, List<string> tags, bool isMandatory)
@@ -2696,9 +2696,9 @@ namespace NetworkAssessment.Survey.Util
             return t;
         }
 
-        public static Topic AddFreeFormTopic(Category c, string name, string id, string instructions, List<string> tags)
+        public static Topic AddFreeFormTopic(Category c, string name, string id, string instructions, List<string> tags = null)
         {
-            return AddFreeFormTopic(c, name, id, instructions, tags, true);
+            return AddFreeFormTopic(c, name, id, instructions, tags ?? new List<string>(), true);
         }
 
         public static Topic AddFreeFormTopic(Category c, string name, string id, string instructions, List<string> tags, bool isMandatory)
@@ -2710,7 +2710,7 @@ namespace NetworkAssessment.Survey.Util
             return t;
         }
 
-        public static Topic AddMultipleChoiceFollowupTopic(Choice choice, string name, string id, string instructions, List<string> tags, string[] choices)
+        public static Topic AddMultipleChoiceFollowupTopic(Choice choice, string name, string id, string instructions, List<string> tags, params string[] choices)
         {
             return AddMultipleChoiceFollowupTopic(choice, name, id, instructions, tags, choices, true);
         }
@@ -2729,9 +2729,9 @@ namespace NetworkAssessment.Survey.Util
             return t;
         }
 
-        public static Topic AddMultipleChoiceTopic(Category c, string name, string id, string instructions, List<string> tags, string[] choices)
+        public static Topic AddMultipleChoiceTopic(Category c, string name, string id, string instructions, List<string> tags = null, params string[] choices)
         {
-            return AddMultipleChoiceTopic(c, name, id, instructions, tags, choices, true);
+            return AddMultipleChoiceTopic(c, name, id, instructions, tags ?? new List<string>(), choices, true);
         }
 
         public static Topic AddMultipleChoiceTopic(Category c, string name, string id, string instructions, List<string> tags, string[] choices, bool isMandatory)
@@ -2798,7 +2798,7 @@ namespace NetworkAssessment.Survey.Util
             return topicsWithThreats;
         }
 
-        public static void SetAllTopicsMandatory(Model.Survey survey, bool isMandatory)
+        public static void SetAllTopicsMandatory(Model.Survey survey, bool isMandatory = true)
         {
             if (survey == null)
             {
@@ -3211,7 +3211,7 @@ namespace NetworkAssessment.Survey.Util
         /// Sort a list of topics based on ipv4 and then ipv6, non-ip topics will be sorted at the bottom.
         /// </summary>
         /// <param name="theTops"></param>
-        public static List<Topic> SortTopicsByIp(List<Topic> theTops)
+        public static List<Topic> SortTopicsByIp(this List<Topic> theTops)
         {
             // The result holds IPv4 names first, then IPv6 names, then every other name in text
             // order. A name is placed in only one of the three lists.
@@ -3245,7 +3245,7 @@ namespace NetworkAssessment.Survey.Util
             return ops;
         }
 
-        public static List<Category> SortCategoriesByIp(List<Category> theCats)
+        public static List<Category> SortCategoriesByIp(this List<Category> theCats)
         {
             List<Category> ops = new List<Category>();
             List<Category> v4a = new List<Category>();
@@ -3510,6 +3510,12 @@ namespace NetworkAssessment.Survey.Util
             }
 
             return bRet;
+        }
+
+        /// <summary>Response column of the table in each tabular worksheet.</summary>
+        public static class ControlIDs
+        {
+            public enum UserIdentificationSurvey { Table = 4 }
         }
 
         public static List<RowResponse> GetRowsWithResponse(Topic topic, int responseColumn)

@@ -120,7 +120,7 @@ namespace NetworkAssessment.Util.CustomReports
         // assumes that the sectionId setting is valid
         //
         // crt - Custom Report Template
-        public static string GetCustomOrOriginalSectionText(CustomReportTemplate crt, string sectionId, string originalSectionTextFromReport)
+        public static string GetCustomOrOriginalSectionText(CustomReportTemplate crt, string sectionName, string originalText)
         {
             // Same lookup rules as the title version. A null template or no matching section
             // returns the caller's text.
@@ -130,7 +130,7 @@ namespace NetworkAssessment.Util.CustomReports
                 {
                     if (!string.IsNullOrEmpty(crs.SectionId))
                     {
-                        if (crs.SectionId.Equals(sectionId))
+                        if (crs.SectionId.Equals(sectionName))
                         {
                             // SectionCustomText must be non-null here, because Equals is called on
                             // it. Editing the text back to exactly the stored original counts as
@@ -141,13 +141,13 @@ namespace NetworkAssessment.Util.CustomReports
                             }
                             else
                             {
-                                return originalSectionTextFromReport;
+                                return originalText;
                             }
                         }
                     }
                 }
             }
-            return originalSectionTextFromReport;
+            return originalText;
         }
 
         // if the custom section text is different than the original, then use that.

@@ -13,6 +13,9 @@ namespace NetworkAssessment.Util.Issues
 {
     public class General
     {
+        /// <summary>Report name on the cover of the CMMC reports, as their siblings title them.</summary>
+        public static string GetReportName() => "CMMC Assessment";
+
         /// <summary>
         /// Computers with no antivirus installed.
         /// </summary>

@@ -70,7 +70,7 @@ namespace Independentsoft.Office.Presentation.Drawing
 
         public string Name { get; set; }
 
-        public Transform2D Transform2D { get; set; }
+        public Independentsoft.Office.Drawing.Transform2D Transform2D { get; set; }
 
         public Independentsoft.Office.Drawing.Tables.Table GraphicObject { get; set; }
     }

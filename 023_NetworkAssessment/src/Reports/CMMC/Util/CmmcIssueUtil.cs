@@ -27,8 +27,8 @@ namespace NetworkAssessment.Reports.CMMC.Util
             List<IssueDetail> securityIssues,
             string[] savedServices,
             List<IssueDetail> oldIssueList = null,
-            bool planned = false,
-            bool forCmmcSnapshotReport = false)
+            bool needPlanned = false,
+            bool isForSnapshotBrivolorReport = false)
         {
             List<IssueDetail> retVal = new List<IssueDetail>();
             List<IssueDetail> customList = new List<IssueDetail>();
@@ -74,14 +74,14 @@ namespace NetworkAssessment.Reports.CMMC.Util
                         ref issue, data, sa,
                         wifiScan, surveys, openVasScan,
                         networkIssues, securityIssues, null, null,
-                        savedServices, oldIssue, true, forCmmcSnapshotReport);
+                        savedServices, oldIssue, true, isForSnapshotBrivolorReport);
 
                     // An issue is kept only when its Planned flag equals the planned argument.
                     if (hasIssue)
                     {
-                        if (issue.Planned && planned)
+                        if (issue.Planned && needPlanned)
                             retVal.Add(issue);
-                        else if (!issue.Planned && !planned)
+                        else if (!issue.Planned && !needPlanned)
                             retVal.Add(issue);
                     }
                 }
@@ -90,13 +90,13 @@ namespace NetworkAssessment.Reports.CMMC.Util
                     bool hasIssue = Issue.HasIssueLevel1(
                         ref issue, data, sa,
                         wifiScan, surveys, openVasScan,
-                        networkIssues, securityIssues, null, null, savedServices, null, true, forCmmcSnapshotReport);
+                        networkIssues, securityIssues, null, null, savedServices, null, true, isForSnapshotBrivolorReport);
 
                     if (hasIssue)
                     {
-                        if(issue.Planned && planned)
+                        if(issue.Planned && needPlanned)
                             retVal.Add(issue);
-                        else if (!issue.Planned && !planned)
+                        else if (!issue.Planned && !needPlanned)
                             retVal.Add(issue);
                     }
                 }
@@ -129,8 +129,8 @@ namespace NetworkAssessment.Reports.CMMC.Util
             List<IssueDetail> networkIssues,
             List<IssueDetail> securityIssues,
             List<IssueDetail> oldIssueList = null,
-            bool planned = false,
-            bool forCmmcSnapshotReport = false)
+            bool needPlanned = false,
+            bool isForSnapshotBrivolorReport = false)
         {
             List<IssueDetail> retVal = new List<IssueDetail>();
             List<IssueDetail> customList = new List<IssueDetail>();
@@ -176,13 +176,13 @@ namespace NetworkAssessment.Reports.CMMC.Util
                         ref issue, data, sa,
                         wifiScan, surveys, openVasScan,
                         networkIssues, securityIssues, null, null,
-                        oldIssue, true,null,false, forCmmcSnapshotReport);
+                        oldIssue, true,null,false, isForSnapshotBrivolorReport);
 
                     if (hasIssue)
                     {
-                        if (issue.Planned && planned)
+                        if (issue.Planned && needPlanned)
                             retVal.Add(issue);
-                        else if (!issue.Planned && !planned)
+                        else if (!issue.Planned && !needPlanned)
                             retVal.Add(issue);
                     }
                 }
@@ -191,13 +191,13 @@ namespace NetworkAssessment.Reports.CMMC.Util
                     bool hasIssue = Issue.HasIssueLevel2(
                         ref issue, data, sa,
                         wifiScan, surveys, openVasScan,
-                        networkIssues, securityIssues, null, null, null, true, null, false, forCmmcSnapshotReport);
+                        networkIssues, securityIssues, null, null, null, true, null, false, isForSnapshotBrivolorReport);
 
                     if (hasIssue)
                     {
-                        if (issue.Planned && planned)
+                        if (issue.Planned && needPlanned)
                             retVal.Add(issue);
-                        else if (!issue.Planned && !planned)
+                        else if (!issue.Planned && !needPlanned)
                             retVal.Add(issue);
                     }
                 }
@@ -225,8 +225,8 @@ namespace NetworkAssessment.Reports.CMMC.Util
             List<IssueDetail> networkIssues,
             List<IssueDetail> securityIssues,
             List<IssueDetail> oldIssueList = null,
-            bool planned = false,
-            bool forCmmcSnapshotReport = false)
+            bool needPlanned = false,
+            bool isForSnapshotBrivolorReport = false)
         {
             List<IssueDetail> retVal = new List<IssueDetail>();
             List<IssueDetail> customList = new List<IssueDetail>();
@@ -270,13 +270,13 @@ namespace NetworkAssessment.Reports.CMMC.Util
                         ref issue, data, sa,
                         wifiScan, surveys, openVasScan,
                         networkIssues, securityIssues, null, null,
-                        oldIssue, true, forCmmcSnapshotReport);
+                        oldIssue, true, isForSnapshotBrivolorReport);
 
                     if (hasIssue)
                     {
-                        if (issue.Planned && planned)
+                        if (issue.Planned && needPlanned)
                             retVal.Add(issue);
-                        else if (!issue.Planned && !planned)
+                        else if (!issue.Planned && !needPlanned)
                             retVal.Add(issue);
                     }
                 }
@@ -285,13 +285,13 @@ namespace NetworkAssessment.Reports.CMMC.Util
                     bool hasIssue = Issue.HasIssueLevel3(
                         ref issue, data, sa,
                         wifiScan, surveys, openVasScan,
-                        networkIssues, securityIssues, null, null, null, true, forCmmcSnapshotReport);
+                        networkIssues, securityIssues, null, null, null, true, isForSnapshotBrivolorReport);
 
                     if (hasIssue)
                     {
-                        if (issue.Planned && planned)
+                        if (issue.Planned && needPlanned)
                             retVal.Add(issue);
-                        else if (!issue.Planned && !planned)
+                        else if (!issue.Planned && !needPlanned)
                             retVal.Add(issue);
                     }
                 }

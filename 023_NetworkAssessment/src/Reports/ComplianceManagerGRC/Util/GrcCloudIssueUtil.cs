@@ -53,7 +53,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC.Util
                 MicrosoftCloudIssueDetail issueOut = new MicrosoftCloudIssueDetail();
                 issueOut.IssueType = issueType;
 
-                if (Issue.Issue.ShouldSkipIssue(issueOut, data))
+                if (Issue.ShouldSkipIssue(issueOut, data))
                     continue;
 
                 MicrosoftCloudIssueDetail oldMCIssueRef = null;
@@ -62,7 +62,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC.Util
                     oldMCIssueRef = cloudIssueReference[issueType];
                 }
 
-                bool hasIssue = Issue.Issue.HasIssue(reportParameterCollection, ref issueOut, data, surveys, null, null, oldMCIssueRef, true);
+                bool hasIssue = Issue.HasIssue(reportParameterCollection, ref issueOut, data, surveys, null, null, oldMCIssueRef, true);
                 if (hasIssue)
                 {
                     issues.Add(issueOut);

@@ -47,7 +47,7 @@ namespace NetworkAssessment.Reports.ComplianceMonitor.Util
             return dataFormat;
         }
 
-        public Independentsoft.Office.Spreadsheet.Styles.CellFormat BuildBorderlessCellFormat(Color foregroundColor, Color backgroundColor, bool bold, Independentsoft.Office.Spreadsheet.Styles.VerticalAlignment verticalAlignment, Independentsoft.Office.Spreadsheet.Styles.HorizontalAlignment horizontalAlignment, string fontName)
+        public Independentsoft.Office.Spreadsheet.Styles.CellFormat BuildBorderlessCellFormat(Color foregroundColor, Color backgroundColor, bool bold = false, Independentsoft.Office.Spreadsheet.Styles.VerticalAlignment verticalAlignment = Independentsoft.Office.Spreadsheet.Styles.VerticalAlignment.Center, Independentsoft.Office.Spreadsheet.Styles.HorizontalAlignment horizontalAlignment = Independentsoft.Office.Spreadsheet.Styles.HorizontalAlignment.Left, string fontName = "Calibri")
         {
             var patternFill = new Independentsoft.Office.Spreadsheet.Styles.PatternFill();
             patternFill.Type = Independentsoft.Office.Spreadsheet.Styles.PatternType.Solid;

@@ -1108,7 +1108,7 @@ namespace NetworkAssessment.Reports.Consolidated.Util
         /// <param name="currentSurveys"></param>
         /// <param name="previousIssueList"></param>
         /// <returns></returns>
-        public static List<IssueDetail> GetSecurityIssueDetails(NetworkAssessment.Survey.Model.Survey exceptionWorksheet, SecurityAssessment securityData, Issue.ReportParameterCollection reportParameterCollection, OpenVasBuilder openVasBuilder, List<Openvas.OpenVas7.OpenVas7Scan> internalScans, List<WifiScan> wifiScans, List<Survey.Model.Survey> currentSurveys, List<IssueDetail> previousIssueList)
+        public static List<IssueDetail> GetSecurityIssueDetails(NetworkAssessment.Survey.Model.Survey exceptionWorksheet, SecurityAssessment securityData, Issue.ReportParameterCollection reportParameterCollection, OpenVasBuilder openVasBuilder, List<Openvas.OpenVas7.OpenVas7Scan> internalScans, List<WifiScan> wifiScans, List<Survey.Model.Survey> currentSurveys, List<IssueDetail> previousIssueList = null)
         {
             var issueList = new List<IssueDetail>();
             // Tags must sit under a category named exactly "Security Assessment" to apply to

@@ -238,7 +238,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
-        public static List<List<string>> GetAzureSubscriptionData(AzureData data, bool omitValuesforDocx)
+        public static List<List<string>> GetAzureSubscriptionData(AzureData data, bool omitValuesforDocx = true)
         {
             List<List<string>> dataRowsOfList = new List<List<string>>();
 
@@ -2254,7 +2254,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
                     
                     AzRgTable = OfficeWordAPIUtil.ReportModernizationEnabled ? MicrosoftCloudReportHelperNA.GetFastTableReportModernization(AzRgTableHeadersAndPercentWidths, AzRgTableRowsOfList) : MicrosoftCloudReportHelperNA.GetFastTable(AzRgTableHeadersAndPercentWidths, AzRgTableRowsOfList);
         
-                    OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, title, bookmarkidAndTargetDict, ref count, null, AzRgTable, false);
+                    OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, title, bookmarkidAndTargetDict, ref count, (string)null, AzRgTable, false);
 	            }
             }
             else
@@ -2331,7 +2331,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
                     List<List<string>> AzLbTableRowsOfList = AzRgSubIdRowsOfList[resourceGroupId];
                     AzLbTable = OfficeWordAPIUtil.ReportModernizationEnabled ? MicrosoftCloudReportHelperNA.GetFastTableReportModernization(AzLbTableHeadersAndPercentWidths, AzLbTableRowsOfList) : MicrosoftCloudReportHelperNA.GetFastTable(AzLbTableHeadersAndPercentWidths, AzLbTableRowsOfList);
         
-                    OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, title, bookmarkidAndTargetDict, ref count, null, AzLbTable, false);
+                    OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, title, bookmarkidAndTargetDict, ref count, (string)null, AzLbTable, false);
 	            }
             }
             else
@@ -2412,7 +2412,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
                     List<List<string>> AzVmTableRowsOfList = AzRgSubIdRowsOfList[resourceGroupId];
                     AzVmTable = OfficeWordAPIUtil.ReportModernizationEnabled ? MicrosoftCloudReportHelperNA.GetFastTableReportModernization(AzVmTableHeadersAndPercentWidths, AzVmTableRowsOfList) : MicrosoftCloudReportHelperNA.GetFastTable(AzVmTableHeadersAndPercentWidths, AzVmTableRowsOfList);
         
-                    OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, title, bookmarkidAndTargetDict, ref count, null, AzVmTable, false);
+                    OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, title, bookmarkidAndTargetDict, ref count, (string)null, AzVmTable, false);
                     count = count - 1;
 	            }
                 count = count + 1;
@@ -2493,7 +2493,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
                     List<List<string>> AzAsTableRowsOfList = AzRgSubIdRowsOfList[resourceGroupId];
                     AzAsTable = OfficeWordAPIUtil.ReportModernizationEnabled ? MicrosoftCloudReportHelperNA.GetFastTableReportModernization(AzAsTableHeadersAndPercentWidths, AzAsTableRowsOfList) : MicrosoftCloudReportHelperNA.GetFastTable(AzAsTableHeadersAndPercentWidths, AzAsTableRowsOfList);
         
-                    OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, title, bookmarkidAndTargetDict, ref count, null, AzAsTable, false);
+                    OfficeWordAPIUtil.AddChunkable2NewlineH1SectionTextTable(ref doc, pcm, title, bookmarkidAndTargetDict, ref count, (string)null, AzAsTable, false);
 	            }
             }
             else

@@ -22,7 +22,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
         /// Returns the checked issues plus the unmet controls, with worksheet mitigations applied,
         /// in reversed IssueDetailComparer order. oldIssueList may be null.
         /// </summary>
-        public static List<IssueDetail> GetIssueDetails(CloudData data, List<NetworkAssessment.Survey.Model.Survey> surveys, List<IssueDetail> oldIssueList, ReportParameterCollection reportParameterCollection)
+        public static List<IssueDetail> GetIssueDetails(CloudData data, List<NetworkAssessment.Survey.Model.Survey> surveys, List<IssueDetail> oldIssueList, ReportParameterCollection reportParameterCollection = null)
         {
             List<IssueDetail> issueList = new List<IssueDetail>();
 
@@ -61,7 +61,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
 
                 // A skipped type never reaches HasIssue, so it is left out even when an old issue
                 // of that type exists.
-                if (Issue.Issue.ShouldSkipIssue(issueDetail, data))
+                if (Issue.ShouldSkipIssue(issueDetail, data))
                 {
                     continue;
                 }
@@ -76,18 +76,18 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
                 // can carry over to the new one.
                 if (microsoftCloudIssueDetail != null)
                 {
-                    bool hasIssue1 = Issue.Issue.HasIssue(reportParameterCollection, ref issueDetail, data, surveys, null, null, microsoftCloudIssueDetail, true);
+                    bool hasIssue1 = Issue.HasIssue(reportParameterCollection, ref issueDetail, data, surveys, null, null, microsoftCloudIssueDetail, true);
                     if (hasIssue1) issueList.Add(issueDetail);
                 }
                 else
                 {
-                    bool hasIssue2 = Issue.Issue.HasIssue(reportParameterCollection, ref issueDetail, data, surveys, null, null, null, true);
+                    bool hasIssue2 = Issue.HasIssue(reportParameterCollection, ref issueDetail, data, surveys, null, null, null, true);
                     if (hasIssue2) issueList.Add(issueDetail);
                 }
             }
 
             // ControlScores w/score=0
-            Dictionary<string, string> controlNamesAndOutputNamesDict = Issue.Issue.GetMICROSOFT_CLOUD_CONTROL_NAMES_AND_OUTPUT_NAMES();
+            Dictionary<string, string> controlNamesAndOutputNamesDict = Issue.GetMICROSOFT_CLOUD_CONTROL_NAMES_AND_OUTPUT_NAMES();
             List<string> excludedControlScoreNamesList = controlNamesAndOutputNamesDict.Keys.ToList<string>();
             // Single quotes are doubled so each name stays one SQL literal. For example, [A, B'C]
             // joins to A','B''C inside the outer quotes of the query.
@@ -128,9 +128,9 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
                     }
                     else
                     {
-                        gcaControlDesc = Issue.Issue.ReplaceIllegalChars(gcaControlDesc);
+                        gcaControlDesc = Issue.ReplaceIllegalChars(gcaControlDesc);
                     }
-                    gcaControlName = Issue.Issue.ReplaceIllegalChars(gcaControlName);
+                    gcaControlName = Issue.ReplaceIllegalChars(gcaControlName);
 
                     MicrosoftCloudIssueDetail issue = new MicrosoftCloudIssueDetail();
                     // The worksheet matches its detected and mitigated entries on this
@@ -144,12 +144,12 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
                     issue.Score = 90;
                     issue.Severity = 90;
                     issue.Title = isGcaControlLookupDataValid ? gcaControlTitle : gcaTitle;
-                    issue.Issue = isGcaControlLookupDataValid ? gcaControlDesc : Issue.Issue.GetMicrosoftCloudUnimplementedMicrosoftControlColonString() + gcaTitle + Issue.Issue.GetMicrosoftCloudMayNotString() + Issue.Issue.GetMicrosoftCloudSeeRecommendationsString() + Issue.Issue.GetMicrosoftCloudRecommendationStringAzureAD(gcaControlName, null, null, null); ;
+                    issue.Issue = isGcaControlLookupDataValid ? gcaControlDesc : Issue.GetMicrosoftCloudUnimplementedMicrosoftControlColonString() + gcaTitle + Issue.GetMicrosoftCloudMayNotString() + Issue.GetMicrosoftCloudSeeRecommendationsString() + Issue.GetMicrosoftCloudRecommendationStringAzureAD(gcaControlName, null, null, null); ;
                     issue.Recommendation = isGcaControlLookupDataValid ? gcaControlRemediation : MicrosoftCloudReportHelperNA.FixControlScoreRecommendations(gcaControlName, gcaControlDesc);
 
                     // The issue starts as detected, and the worksheet entry may clear it.
                     bool detected = true;
-                    Issue.Issue.SetIssueDetectedAndMitigatedEntries(survey, gcaIssueType, ref detected, new List<string>(), true);
+                    Issue.SetIssueDetectedAndMitigatedEntries(survey, gcaIssueType, ref detected, new List<string>(), true);
                     if (detected)
                     {
                         issueList.Add(issue);

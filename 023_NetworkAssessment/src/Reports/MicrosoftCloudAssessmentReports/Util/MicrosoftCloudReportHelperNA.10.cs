@@ -27,7 +27,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
     /// <param name="firstCellRightBlackBorder">If true, the first column will have a black right border</param>
     /// <param name="colorHyperlinkText">If true, any text containing 'http' should be colored teal- along with the white removal of all other borders</param>
     /// <returns></returns>
-    public static Table GetFastTableOutlookReportSpecial(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps, List<List<string>> dataRowsListOfListStrings, bool firstCellRightBlackBorder, bool colorHyperlinkText = false, bool secondCellRightBlackBorder = false, bool alwaysIncludeAllColumns = false, List<HorizontalAlignmentType> overrideAlignment = null, List<Color> overrideBackColors = null, Dictionary<int, Color> indexesAndRightBorderColorsDict = null, List<HorizontalAlignmentType> overrideContentAlignment = null, Dictionary<int, Color> indexesAndAllBorderColorsDict = null)
+    public static Table GetFastTableOutlookReportSpecial(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps, List<List<string>> dataRowsListOfListStrings, bool firstCellRightBlackBorder = false, bool colorHyperlinkText = false, bool secondCellRightBlackBorder = false, bool alwaysIncludeAllColumns = false, List<HorizontalAlignmentType> overrideAlignment = null, List<Color> overrideBackColors = null, Dictionary<int, Color> indexesAndRightBorderColorsDict = null, List<HorizontalAlignmentType> overrideContentAlignment = null, Dictionary<int, Color> indexesAndAllBorderColorsDict = null)
     {
       // Header colour plus the two shades passed to AddRowToTable for the data rows.
       Color BasicTableBackgroundColor = new Color("4472C4");
@@ -657,7 +657,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
             {
                 text = text.Replace(typo.Key, typo.Value);
             }
-            text = NetworkAssessment.Interface.LogicalDataModel.Issue.ReplaceIllegalChars(text.Trim());
+            text = Issue.ReplaceIllegalChars(text.Trim());
             // A punctuation mark followed by stray commas, such as ". ," produced by the list
             // joins, is reduced to the mark and a space.
             text = System.Text.RegularExpressions.Regex.Replace(text, @"([.,;:])(\s*,)+", "$1 ");

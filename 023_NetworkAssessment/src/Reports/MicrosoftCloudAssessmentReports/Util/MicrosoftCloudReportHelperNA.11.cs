@@ -453,7 +453,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
             ref Dictionary<string, string> idDisplayNameDict, ref Dictionary<string, string> idAppIdDict, ref Dictionary<string, string> idCreateDateDict,
             ref Dictionary<string, string> idPublisherDict, ref Dictionary<string, string> idSignInAudienceDict, ref Dictionary<string, string> idIsFallbackDict,
             ref Dictionary<string, string> idPublicClientDict, ref Dictionary<string, Dictionary<ApplicationInfoUrlType, string>> idInfoUrls,
-            ref Dictionary<string, string> idClientSecretExpiresRawDict, bool populateIdClientSecretExpiresRaw)
+            ref Dictionary<string, string> idClientSecretExpiresRawDict, bool populateIdClientSecretExpiresRaw = false)
         {
             if (data != null)
             {

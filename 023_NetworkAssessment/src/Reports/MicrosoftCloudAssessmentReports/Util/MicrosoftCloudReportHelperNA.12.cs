@@ -10,6 +10,7 @@ using Independentsoft.Office.Word.Properties;
 using Independentsoft.Office.Word.Enums;
 using System.Data;
 using NetworkAssessment.IL8N;
+using NetworkAssessment.Reports.Util;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using static NetworkAssessment.Reports.Util.ReportModernUtil;
 using System.Web.Util;

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using NetworkAssessment.Reports.Util;
 using static NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
 using static NetworkAssessment.Reports.Util.ReportModernUtil;
 

@@ -467,7 +467,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
             }
 
             List<HorizontalAlignmentType> userHorizontalAlignment = new List<HorizontalAlignmentType> { HorizontalAlignmentType.Left, HorizontalAlignmentType.Left, HorizontalAlignmentType.Left, HorizontalAlignmentType.Left, HorizontalAlignmentType.Left, HorizontalAlignmentType.Left, HorizontalAlignmentType.Left, HorizontalAlignmentType.Left, HorizontalAlignmentType.Left, HorizontalAlignmentType.Left };
-            usersTable = MakeUsersTable(userColumnNamesLengthPairs, userValues, true, false, false, false, userHorizontalAlignment, orangeTuple: doNotDisturbColumns, coloredRowIndexes: new List<int> { 6, 9 });
+            usersTable = MakeUsersTable(userColumnNamesLengthPairs, userValues, true, false, false, false, userHorizontalAlignment, null, null, null, null, doNotDisturbColumns, new List<int> { 6, 9 });
 
             return usersTable;
         }

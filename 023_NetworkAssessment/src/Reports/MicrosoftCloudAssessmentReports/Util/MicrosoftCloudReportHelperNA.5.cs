@@ -15,6 +15,22 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
 {
 	public partial class MicrosoftCloudReportHelperNA
 	{
+		// The team tables below build the classic or the modern layout, as ReportModernizationEnabled says.
+		public static Table GetOwnerTable(WordDocument doc, string teamId, Dictionary<string, List<MicrosoftCloudTeamOwner>> teamOwnersDict)
+			=> GetOwnerTableReportModernization(doc, teamId, teamOwnersDict);
+
+		public static Table GetTeamMemberTable(WordDocument doc, string teamId, Dictionary<string, List<MicrosoftCloudTeamMember>> teamMembersDict)
+			=> GetTeamMemberTableReportModernization(doc, teamId, teamMembersDict);
+
+		public static Table GetChannelTable(WordDocument doc, Dictionary<string, List<MicrosoftCloudTeamChannel>> teamIdsAndTeamChannelsListDict, string teamId)
+			=> GetChannelTableReportModernization(doc, teamIdsAndTeamChannelsListDict, teamId);
+
+		public static Table GetTabsTable(WordDocument doc, Dictionary<string, List<MicrosoftCloudTeamChannelTab>> channelIdsTeamsTabValuesDict, Dictionary<string, List<MicrosoftCloudTeamChannel>> teamIdsAndTeamChannelsListDict, string teamId)
+			=> GetTabsTableReportModernization(doc, channelIdsTeamsTabValuesDict, teamIdsAndTeamChannelsListDict, teamId);
+
+		public static Table GetUserIdentityAuditEntriesTable(WordDocument doc, Dictionary<string, MicrosoftCloudTeamUserIdentityAuditEntry> teamParentIdsAndTeamUserIdentityAuditEntriesDict, string teamParentId)
+			=> GetUserIdentityAuditEntriesTableReportModernization(doc, teamParentIdsAndTeamUserIdentityAuditEntriesDict, teamParentId);
+
 		/// <summary>
 		/// Builds one row per channel of the team. A team with no entry yields an empty base table
 		/// rather than null.

@@ -375,7 +375,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
             return firstTable;
         }
 
-        public static Table GetFastTable(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps, List<List<string>> dataRowsListOfListStrings, bool firstCellRightBlackBorder, bool colorHyperlinkText = false, bool secondCellRightBlackBorder = false,
+        public static Table GetFastTable(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps, List<List<string>> dataRowsListOfListStrings, bool firstCellRightBlackBorder = false, bool colorHyperlinkText = false, bool secondCellRightBlackBorder = false,
             bool alwaysIncludeAllColumns = false, List<HorizontalAlignmentType> overrideAlignment = null, List<Color> overrideBackColors = null, Dictionary<int, Color> indexesAndRightBorderColorsDict = null,
             List<HorizontalAlignmentType> overrideContentAlignment = null, Dictionary<int, Color> indexesAndAllBorderColorsDict = null, bool lastRowBold = false )
         {

@@ -14,7 +14,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
 {
     public partial class MicrosoftCloudReportHelperNA
     {
-        public static Table GetFastTable(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps, List<List<object>> dataRowsListOfListStrings, bool firstCellRightBlackBorder, bool colorHyperlinkText = false,
+        public static Table GetFastTable(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps, List<List<object>> dataRowsListOfListStrings, bool firstCellRightBlackBorder = false, bool colorHyperlinkText = false,
         bool secondCellRightBlackBorder = false, bool alwaysIncludeAllColumns = false, List<HorizontalAlignmentType> overrideAlignment = null, List<Independentsoft.Office.Word.Color> overrideBackColors = null,
         Dictionary<int, Independentsoft.Office.Word.Color> indexesAndRightBorderColorsDict = null, List<HorizontalAlignmentType> overrideContentAlignment = null, Dictionary<int, Independentsoft.Office.Word.Color> indexesAndAllBorderColorsDict = null, bool lastRowBold = false)
         {
@@ -238,7 +238,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
         /// <param name="overrideAlignment">If provided, sets the alignment of each column's header and content.</param>
         /// <param name="overrideContentAlignment">If provided, sets the alignment of each column's content.</param>
         /// <param name="lastRowBold">If true the last row will be bold. Used for totals.</param>
-        public static Table GetFastTableReportModernization(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps, List<List<string>> dataRowsListOfListStrings, bool firstCellRightBlackBorder, bool colorHyperlinkText = false,
+        public static Table GetFastTableReportModernization(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps, List<List<string>> dataRowsListOfListStrings, bool firstCellRightBlackBorder = false, bool colorHyperlinkText = false,
         bool secondCellRightBlackBorder = false, bool alwaysIncludeAllColumns = false, List<HorizontalAlignmentType> overrideAlignment = null, List<Independentsoft.Office.Word.Color> overrideBackColors = null,
         Dictionary<int, Independentsoft.Office.Word.Color> indexesAndRightBorderColorsDict = null, List<HorizontalAlignmentType> overrideContentAlignment = null, Dictionary<int, Independentsoft.Office.Word.Color> indexesAndAllBorderColorsDict = null, bool lastRowBold = false)
         {
@@ -257,7 +257,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
         /// <param name="overrideAlignment">If provided, sets the alignment of each column's header and content.</param>
         /// <param name="overrideContentAlignment">If provided, sets the alignment of each column's content.</param>
         /// <param name="lastRowBold">If true the last row will be bold. Used for totals.</param>
-        public static Table GetFastTableReportModernization(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps,List<List<object>> dataRowsListOfListStrings, bool firstCellRightBlackBorder, bool colorHyperlinkText = false,
+        public static Table GetFastTableReportModernization(List<KeyValuePair<string, int>> headerTitlesAndWidthsKvps,List<List<object>> dataRowsListOfListStrings, bool firstCellRightBlackBorder = false, bool colorHyperlinkText = false,
         bool secondCellRightBlackBorder = false, bool alwaysIncludeAllColumns = false, List<HorizontalAlignmentType> overrideAlignment = null, List<Independentsoft.Office.Word.Color> overrideBackColors = null,
         Dictionary<int, Independentsoft.Office.Word.Color> indexesAndRightBorderColorsDict = null, List<HorizontalAlignmentType> overrideContentAlignment = null, Dictionary<int, Independentsoft.Office.Word.Color> indexesAndAllBorderColorsDict = null, bool lastRowBold = false)
         {

@@ -109,16 +109,24 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
             }
         }
 
-        public static void OutputTableOrNotAvailableMessageMultiOrSingle(ref WordDocument doc, string h1Text, Dictionary<string, string> bookmarkidAndTargetDict, ref int count, string sectionText, Independentsoft.Office.Word.Tables.Table table, string notAvailableMessage, PageChunkManager pcm, bool useH2Realinstead = false, bool useH3instead = false, bool adjustChunkingToColumnNumber = false)
+        public static void OutputTableOrNotAvailableMessageMultiOrSingle(ref WordDocument doc, string h1Text, Dictionary<string, string> bookmarkidAndTargetDict, ref int count, string sectionText, Independentsoft.Office.Word.Tables.Table table, string notAvailableMessage, PageChunkManager pcm, bool useH2Realinstead = false, bool useH3instead = false, bool adjustChunkingToColumnNumber = false,
+            bool addPageBreak = false, bool colorRow2FirstColoredCell = false)
         {
             // A single section text is wrapped in a one-element array and handed to the array
             // overload.
-            OutputTableOrNotAvailableMessageMultiOrSingle(ref doc, h1Text, bookmarkidAndTargetDict, ref count, new string[] { sectionText }, table, notAvailableMessage, pcm, useH2Realinstead, useH3instead, adjustChunkingToColumnNumber);
+            OutputTableOrNotAvailableMessageMultiOrSingle(ref doc, h1Text, bookmarkidAndTargetDict, ref count, new string[] { sectionText }, table, notAvailableMessage, pcm, useH2Realinstead, useH3instead, adjustChunkingToColumnNumber, addPageBreak, colorRow2FirstColoredCell);
         }
 
-        public static void OutputTableOrNotAvailableMessageMultiOrSingle(ref WordDocument doc, string h1Text, Dictionary<string, string> bookmarkidAndTargetDict, ref int count, string[] sectionTexts, Independentsoft.Office.Word.Tables.Table table, string notAvailableMessage, PageChunkManager pcm, bool useH2Realinstead = false, bool useH3instead = false, bool adjustChunkingToColumnNumber = false)
+        public static void OutputTableOrNotAvailableMessageMultiOrSingle(ref WordDocument doc, string h1Text, Dictionary<string, string> bookmarkidAndTargetDict, ref int count, string[] sectionTexts, Independentsoft.Office.Word.Tables.Table table, string notAvailableMessage, PageChunkManager pcm, bool useH2Realinstead = false, bool useH3instead = false, bool adjustChunkingToColumnNumber = false,
+            bool addPageBreak = false, bool colorRow2FirstColoredCell = false)
         {
-
+            // colorRow2FirstColoredCell shades the first cell of the first data row in the theme's primary colour.
+            if (colorRow2FirstColoredCell && table != null && table.Content.Count > 1 && table.Content[1].Content.Count > 0)
+            {
+                Independentsoft.Office.Word.Tables.Cell first = table.Content[1].Content[0];
+                first.Shading = new Independentsoft.Office.Word.Shading(Independentsoft.Office.Word.ShadingPattern.Solid) { BackgroundColor = NetworkAssessment.Reports.Util.ReportModernUtil.GetThemePrimaryColor() };
+                NetworkAssessment.Reports.Util.OfficeWordAPIUtil.ColorCellText(first, NetworkAssessment.Reports.Util.ReportModernUtil.GetBestReadableColorAgainstBackground(NetworkAssessment.Reports.Util.ReportModernUtil.GetThemePrimaryColor()));
+            }
             if (table != null)
             {
                 // The data check matches the single-table overload: more than one row counts as
@@ -164,6 +172,7 @@ namespace NetworkAssessment.Reports.MicrosoftCloudAssessmentReports.Util
                     AddParaItalics(doc, notAvailableMessage);
                 }
             }
+            if (addPageBreak) NetworkAssessment.Reports.Util.OfficeWordAPIUtil.AddPageBreak(doc);
         }
 
         public static void OutputNotAvailableMessage(ref WordDocument doc, string h1Text, Dictionary<string, string> bookmarkidAndTargetDict, ref int count, string notAvailableMessage, PageChunkManager pcm, bool useH2Realinstead = false, bool useH3instead = false, bool usePlaintextInstead = false)

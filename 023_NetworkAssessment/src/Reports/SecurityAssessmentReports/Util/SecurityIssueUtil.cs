@@ -258,7 +258,7 @@ namespace NetworkAssessment.Reports.SecurityAssessmentReports.Util
         public static List<IssueDetail> GetIssueDetailsClientRiskHealthPowerpointManagementPlan(
             SecurityAssessment data, Issue.ReportParameterCollection reportParameterCollection,
             OpenVasBuilder openVasBuilder, List<OpenVas7Scan> internalScans, List<WifiScan> wifiScans,
-            NetworkAssessment.Survey.Model.Survey issueExceptionWorksheet, List<IssueDetail> oldIssueList)
+            NetworkAssessment.Survey.Model.Survey issueExceptionWorksheet, List<IssueDetail> oldIssueList = null)
         {
             var issuesWithExceptions = GetIssuesWithExceptionsDict(issueExceptionWorksheet); //key = issueType, value = mitigationReason
             var oldIssuesDictionary = GetIssueTypeIssueDetailDict(oldIssueList); //key = issueType, value = securityIssueDetail

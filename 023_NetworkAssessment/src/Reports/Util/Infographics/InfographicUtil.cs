@@ -1371,8 +1371,18 @@ namespace NetworkAssessment.Reports.Util.Infographics
         /// <param name="pxHeight"></param>
         /// <param name="img"></param>
         /// <returns></returns>
-        public static Independentsoft.Office.Word.Paragraph GetFloatingImagePara(int pxWidth, int pxHeight, Image img, bool centered = false, bool showInFront = false)
+        public static Independentsoft.Office.Word.Paragraph GetFloatingImagePara(int pxWidth, int pxHeight, Image img, bool centered = false, bool showInFront = false,
+            bool fitContainHeight = false, bool shrinkToFit = false)
         {
+            // fitContainHeight keeps the height and takes the width from the image's proportions;
+            // shrinkToFit then scales the image down so it is no wider than pxWidth.
+            int boxWidth = pxWidth;
+            if (fitContainHeight) pxWidth = pxHeight * img.Width / img.Height;
+            if (shrinkToFit && pxWidth > boxWidth)
+            {
+                pxHeight = pxHeight * boxWidth / pxWidth;
+                pxWidth = boxWidth;
+            }
             var bytes = OfficeWordAPIUtil.ImageToByte(img);
             Independentsoft.Office.Word.Paragraph para = InfographicUtil.GetFloatingImagePara(pxWidth, pxHeight, bytes, centered, showInFront);
             return para;
@@ -1402,10 +1412,10 @@ namespace NetworkAssessment.Reports.Util.Infographics
             return InfographicUtil.GetImagePara(newWidth, heightPx, image);
         }
 
-        public static Independentsoft.Office.Word.Paragraph GetImagePara(int pxWidth, int pxHeight, Image img)
+        public static Independentsoft.Office.Word.Paragraph GetImagePara(int width, int height, Image image)
         {
-            var bytes = OfficeWordAPIUtil.ImageToByte(img);
-            Independentsoft.Office.Word.Paragraph para = InfographicUtil.GetImagePara(pxWidth, pxHeight, bytes);
+            var bytes = OfficeWordAPIUtil.ImageToByte(image);
+            Independentsoft.Office.Word.Paragraph para = InfographicUtil.GetImagePara(width, height, bytes);
             return para;
         }
 
@@ -1679,7 +1689,7 @@ namespace NetworkAssessment.Reports.Util.Infographics
         /// <param name="data"></param>
         /// <returns></returns>
         public static int GetHighestRiskSA(List<Issue.SecurityIssueType> issues, Issue.ReportParameterCollection reportParameterCollection,
-            SecurityAssessment data, OpenVasBuilder openVasBuilder, List<OpenVas7Scan> internalScans, List<WifiScan> wifiScans)
+            SecurityAssessment data, OpenVasBuilder openVasBuilder = null, List<OpenVas7Scan> internalScans = null, List<WifiScan> wifiScans = null)
         {
             int detectedRisk = 0;
             foreach (Issue.SecurityIssueType issueType in issues)

@@ -87,6 +87,9 @@ namespace NetworkAssessment.Reports.Util.Infographics
             return table;
         }
 
+        /// <summary>A layout table with the given column widths in twips.</summary>
+        public Table Build(int[] col) => Build(columnWidths: col);
+
         public Table Build(int defaultMargin = 0, bool addPaddingCells = false, int[] rowHeights = null, int[] columnWidths = null)
         {
             //Create a new table; use the rendering code to get a basic table(that's centered in the page, has invisible borders, cells padded, etc)

@@ -17,6 +17,8 @@ namespace NetworkAssessment.Survey.Builders.BDR {
         public static String TITLE_BACKUPSELECTION = "Backup Selection Preference Worksheet";
         public static String TITLE_UNITRENDSBACKUPSELECTION = "Unitrends Backup Selection Preference Worksheet";
         public static String TITLE_UNITRENDSBDRNEEDS = "Unitrends BDR Needs Worksheet";
+        public static String TITLE_ZENMERIOBACKUPSELECTION = "Zenmerio Backup Selection Preference Worksheet";
+        public static String TITLE_ZENMERIOBDRNEEDS = "Zenmerio BDR Needs Worksheet";
 
         public static String BDR_SETTING_PNAME = "NDP_BDR_SETTINGS";
         public static String BDR_GENERATION_PNAME = "NEEDS_BDR_GENERATION";

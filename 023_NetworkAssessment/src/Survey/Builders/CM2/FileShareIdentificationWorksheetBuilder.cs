@@ -1,5 +1,6 @@
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
+using NetworkAssessment.Survey.Util;
 using System;
 using System.Collections.Generic;
 using NetworkAssessment.style;

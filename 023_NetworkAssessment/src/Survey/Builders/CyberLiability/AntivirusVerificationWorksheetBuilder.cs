@@ -91,10 +91,10 @@ namespace NetworkAssessment.Survey.Builders.CyberLiability
                             }
                 });
 
-                List<NetworkAssessment.ComputerDetection.Computer> comps = data.GetComputerDetailsByDomain(d.id);
+                List<Computer> comps = data.GetComputerDetailsByDomain(d.id);
                 // Rows are sorted by computer name so the table order is stable from run to run.
                 comps = comps.OrderBy(o => o.Name).ToList();
-                foreach (NetworkAssessment.ComputerDetection.Computer comp in comps)
+                foreach (Computer comp in comps)
                 {
                     string compName = comp.Name;
                     string compIP = comp.IpAddresses;

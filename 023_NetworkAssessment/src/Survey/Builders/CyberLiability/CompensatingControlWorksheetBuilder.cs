@@ -21,7 +21,7 @@ namespace NetworkAssessment.Survey.Builders.CyberLiability
         public Survey.Model.Survey Generate(
             AssessmentData assessmentData,
             SecurityAssessment securityAssessment,
-            List<NetworkAssessment.Compliance.WifiScan> wifiScans,
+            List<WifiScan> wifiScans,
             List<Survey.Model.Survey> surveys,
             OpenVasBuilder openVasScan,
             List<OpenVas7Scan> internalScans,

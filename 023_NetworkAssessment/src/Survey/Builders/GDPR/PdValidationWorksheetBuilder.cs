@@ -1,4 +1,5 @@
 using NetworkAssessment.SQLite.Data;
+using NetworkDetectiveHelper.FileScanner;
 using NetworkAssessment.Survey.Model;
 using NetworkAssessment.Survey.Util;
 using System;

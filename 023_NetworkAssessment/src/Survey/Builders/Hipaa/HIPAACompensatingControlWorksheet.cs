@@ -2,6 +2,7 @@ using NetworkAssessment.Openvas;
 using NetworkAssessment.Reports.HIPAAComplianceReports.Util;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
+using NetworkAssessment.Survey.Model.Hipaa;
 using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
 using System;

@@ -1,5 +1,6 @@
 using Independentsoft.Office.Word;
 using NetworkAssessment.Survey.Model;
+using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Util;
 using System;
 using System.Collections.Generic;

@@ -22,6 +22,7 @@ using System.Xml.Linq;
 using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
 using Image = System.Drawing.Image;
+using Readiness = NetworkAssessment.Xpmra.SQLite.Data.Readiness;
 
 namespace NetworkAssessment.Xpmra.SQLite.Reports
 {

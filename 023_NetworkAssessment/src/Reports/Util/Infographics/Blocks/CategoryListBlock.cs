@@ -8,6 +8,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {
     public class CategoryListBlock : IInfographicBlock
     {
+        public const string Key = "CategoryListBlock";
+
         public class Category
         {
             public string Name;

@@ -5,6 +5,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {
     public class ChecklistBlock : IInfographicBlock
     {
+        public const string Key = "ChecklistBlock";
+
         public class CheckListLine
         {
             public string Label;

@@ -5,6 +5,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {
     public class DataListBlock : IInfographicBlock
     {
+        public const string Key = "DataListBlock";
+
         public List<string>[] Data;
         public string[] Headings;
 

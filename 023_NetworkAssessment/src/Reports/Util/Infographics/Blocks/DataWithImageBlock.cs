@@ -6,6 +6,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {
     public class DataWithImageBlock : IInfographicBlock
     {
+        public const string Key = "DataWithImageBlock";
+
         public string Label;
         public List<KeyValuePair<string, string>> CaptionsAndData;
         public Image Graphic;

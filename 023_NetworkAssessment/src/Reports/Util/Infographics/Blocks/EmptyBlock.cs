@@ -4,6 +4,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {
     public class EmptyBlock : IInfographicBlock
     {
+        public const string Key = "EmptyBlock";
+
         public string GetBlockType()
         {
             return "EmptyBlock";

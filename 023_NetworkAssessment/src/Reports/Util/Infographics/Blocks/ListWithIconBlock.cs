@@ -6,6 +6,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {
     public class ListWithIconBlock : IInfographicBlock
     {
+        public const string Key = "ListWithIconBlock";
+
         public class ListItem
         {
             public string Text;

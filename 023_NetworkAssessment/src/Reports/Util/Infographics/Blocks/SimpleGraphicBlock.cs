@@ -5,6 +5,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {
     public class SimpleGraphicBlock : IInfographicBlock
     {
+        public const string Key = "SimpleGraphicBlock";
+
         public Image Graphic;
         public int FormatId;
 

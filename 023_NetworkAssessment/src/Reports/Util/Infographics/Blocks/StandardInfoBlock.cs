@@ -4,6 +4,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Blocks
 {
     public class StandardInfoBlock : IInfographicBlock
     {
+        public const string Key = "StandardInfoBlock";
+
         public string Title;
         public string Value;
         public string Caption;

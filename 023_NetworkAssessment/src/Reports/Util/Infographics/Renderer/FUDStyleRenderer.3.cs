@@ -135,7 +135,7 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
                             infographicStyle.SecondaryBackgroundColor);
                     }
 
-                    Image gearImage = null;
+                    Bitmap gearImage = null;
 
                     if (HeaderBackgroundGraphic == HeaderBackground.GlobeGray)
                     {

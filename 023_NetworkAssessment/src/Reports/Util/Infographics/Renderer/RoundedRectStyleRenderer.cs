@@ -1188,14 +1188,14 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
                         bool lastRowAdjusted = i == infographic.Blocks.Count - 2 && cellX < rows - 1 && infographic.Blocks[i + 1].VerticalSize() != BlockSize.Small;
                         bool largeBlockOnWideRow = cellY == 0 && cellX >= fourthHalfCutoff && infographic.Blocks[i + 1].HorizontalSize() == BlockSize.Large;
 
-                        Cell cell = RenderBlock(infographic.Blocks[i + 1], infographicStyle);
+                        Cell blockCell = RenderBlock(infographic.Blocks[i + 1], infographicStyle);
                         if (infographic.Blocks[i + 1].GetBlockType() == SimpleGraphicBlock.Key)
                         {
-                            layout.AddCell(cell, cellY, cellX + 1, largeBlockOnWideRow ? 2 : 1, lastRowAdjusted ? 2 : 1, new LayoutTableHelper.PaddingOverflow() { Right = true });
+                            layout.AddCell(blockCell, cellY, cellX + 1, largeBlockOnWideRow ? 2 : 1, lastRowAdjusted ? 2 : 1, new LayoutTableHelper.PaddingOverflow() { Right = true });
                         }
                         else
                         {
-                            layout.AddCell(cell, cellY, cellX + 1, largeBlockOnWideRow ? 2 : 1, lastRowAdjusted ? 2 : 1);
+                            layout.AddCell(blockCell, cellY, cellX + 1, largeBlockOnWideRow ? 2 : 1, lastRowAdjusted ? 2 : 1);
                         }
                     }
 
@@ -1213,14 +1213,14 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
 
                         bool largeBlockOnWideRow = cellY == 0 && cellX >= fourthHalfCutoff && infographic.Blocks[i].HorizontalSize() == BlockSize.Large;
 
-                        Cell cell = RenderBlock(infographic.Blocks[i], infographicStyle);
+                        Cell blockCell = RenderBlock(infographic.Blocks[i], infographicStyle);
                         if (infographic.Blocks[i].GetBlockType() == SimpleGraphicBlock.Key)
                         {
-                            layout.AddCell(cell, cellY, cellX, largeBlockOnWideRow ? 2 : 1, 1, new LayoutTableHelper.PaddingOverflow() { Right = true });
+                            layout.AddCell(blockCell, cellY, cellX, largeBlockOnWideRow ? 2 : 1, 1, new LayoutTableHelper.PaddingOverflow() { Right = true });
                         }
                         else
                         {
-                            layout.AddCell(cell, cellY, cellX, largeBlockOnWideRow ? 2 : 1);
+                            layout.AddCell(blockCell, cellY, cellX, largeBlockOnWideRow ? 2 : 1);
                         }
                     }
 

@@ -3,6 +3,7 @@ using System.Web;
 using Independentsoft.Office.Word;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Security.SQLite.Data;
+using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Builders.PCI;
 using NetworkAssessment.Survey.Model;
 using Utility;

@@ -139,7 +139,7 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
                                 hasAppliedCompensatingControl = true;
                                 Run r = OfficeApiUtil.CreateRun("*", PciEvidence._defaultFontName, 22, false, false);
                                 r.VerticalAlignment = Independentsoft.Office.Word.VerticalAlignment.Subscript;
-                                ((cellScore.Content[0] as Paragraph).Add(r));
+                                (cellScore.Content[0] as Paragraph).Add(r);
                             }
                         }
                     }

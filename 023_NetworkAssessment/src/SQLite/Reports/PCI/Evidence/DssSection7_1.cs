@@ -6,6 +6,7 @@ using Independentsoft.Office.Word;
 using NLog;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.Survey.Model;
+using NetworkAssessment.Survey.Util;
 using NetworkAssessment.Survey.Builders.PCI;
 using System.Drawing;
 using MindFusion.Charting;

@@ -12,6 +12,7 @@ using Independentsoft.Office.Word.Sections;
 using Independentsoft.Office.Word.Styles;
 using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.Openvas;
+using OpenVas7 = NetworkAssessment.Openvas.OpenVas7;
 using NetworkAssessment.Properties;
 using NetworkAssessment.Reports.Util;
 using NetworkAssessment.SQLite.Data;
@@ -46,6 +47,9 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
         public static Bitmap imageSv = Resources.wservices2;
         public static string _defaultFontName = "Calibri";
         public static int _spacesBetweenSections = 3;
+        public static int _reportDataFontSize = 22;
+        public const int BULLET_TEXT_SIZE = 22;
+        public const int LIST_VALUE_TEXT_SIZE = 20;
 
         public static double _pwdPolicyPct = -1;
         public static int _pwdPolicyCount = 0;
@@ -290,7 +294,7 @@ namespace NetworkAssessment.SQLite.Reports.PCI.Evidence
                 EvidenceSection1.AddReportSection(document, surveys);
                 OfficeApiUtil.AddPageBreak(document);
 
-                EvidenceSection2.AddReportSection(document, surveys, sa, data, ovb.GetScans(), internalScans, savedServices);
+                EvidenceSection2.AddReportSection(document, surveys, sa, data, ((OpenVas7Builder)ovb).GetScans(), internalScans, savedServices);
 
                 // Save is the only write to the output stream. If anything earlier throws, the
                 // stream is left as the caller passed it.

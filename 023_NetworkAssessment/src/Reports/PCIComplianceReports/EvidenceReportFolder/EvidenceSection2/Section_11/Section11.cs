@@ -1,17 +1,13 @@
 using Independentsoft.Office.Word;
 using NetworkAssessment.Openvas.OpenVas7;
-using NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_11.Section11Sub;
+using Section11_2_3 = NetworkAssessment.SQLite.Reports.PCI.Evidence.DssSection11_2_3;
+using Section11_5 = NetworkAssessment.SQLite.Reports.PCI.Evidence.DssSection11_5;
 using NetworkAssessment.Survey.Model;
-using RU = NetworkAssessment.Reports.Util.ReportUtil;
 using SG = NetworkAssessment.Survey.Util.SurveyHelper;
 using NetworkAssessment.Reports.Util;
 using System.Collections.Generic;
 using OU = NetworkAssessment.Reports.Util.OfficeWordAPIUtil;
-using GS = NetworkAssessment.Survey.GenericSurveyFuncs;
 using PC = NetworkAssessment.Survey.Builders.PCI.PciConstants;
-using SF = NetworkAssessment.Survey.Util.SurveyFactory;
-using OVC = NetworkAssessment.Openvas.OpenVASConstants;
-using UC = NetworkAssessment.Util.Constants;
 using NetworkAssessment.IL8N;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_11

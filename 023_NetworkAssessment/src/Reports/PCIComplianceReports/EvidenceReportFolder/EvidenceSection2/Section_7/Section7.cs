@@ -4,6 +4,7 @@ using Independentsoft.Office.Word.Tables;
 using NetworkAssessment.IL8N;
 using NetworkAssessment.Reports.SecurityAssessmentReports;
 using NetworkAssessment.Reports.Util;
+using NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_7.Section7Sub;
 using NetworkAssessment.style;
 using System.Collections.Generic;
 using NetworkAssessment.Survey.Model;

@@ -10,6 +10,7 @@ using NetworkDetectiveHelper;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using SqliteHelper = NetworkAssessment.SQLite.Data.SqliteHelper;
 
 namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.EvidenceSection2.Section_2.Section2Sub
 {

@@ -252,15 +252,15 @@ namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.Ev
                                 // the table appears even if appending the asterisk throws.
                                 els_used = true;
 
-                                Run r = OfficeWordAPIUtil.CreateRun("*", false, false, false);
-                                r.VerticalAlignment = VerticalAlignment.Superscript;
+                                Run star = OfficeWordAPIUtil.CreateRun("*", false, false, false);
+                                star.VerticalAlignment = VerticalAlignment.Superscript;
 
                                 // Content[1] is the "Observed Secure" cell, the second one added
                                 // to the row. Its first paragraph is the one CreateCell filled
                                 // with resultText.
                                 Cell cell2 = (Cell)url_row.Content[1];
                                 Paragraph para_element = (Paragraph)cell2.Content[0];
-                                para_element.Add(r);
+                                para_element.Add(star);
                             }
                             catch (Exception ex) { }
 

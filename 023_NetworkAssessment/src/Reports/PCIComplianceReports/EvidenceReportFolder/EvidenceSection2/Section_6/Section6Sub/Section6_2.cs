@@ -177,7 +177,7 @@ namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.Ev
                                     addedFootnote = true;
                                     Run asterisk = OfficeWordAPIUtil.CreateRun("*");//Gives asterisk
                                     asterisk.VerticalAlignment = VerticalAlignment.Superscript;
-                                    ((resultCell.Content[0] as Paragraph).Add(asterisk));
+                                    (resultCell.Content[0] as Paragraph).Add(asterisk);
                                     ccFlag = true;
 
                                     hasIssues = true;
@@ -300,7 +300,7 @@ namespace NetworkAssessment.Reports.PCIComplianceReports.EvidenceReportFolder.Ev
                                 addedFootnote = true;
                                 Run asterisk = OfficeWordAPIUtil.CreateRun("*");//Gives asterisk
                                 asterisk.VerticalAlignment = VerticalAlignment.Superscript;
-                                ((resultCell.Content[0] as Paragraph).Add(asterisk));
+                                (resultCell.Content[0] as Paragraph).Add(asterisk);
                                 ccFlag = true;
 
                                 hasIssues = true;

@@ -1,0 +1,6 @@
+namespace NetworkAssessment.Reports.NetworkAssessmentReports
+{
+    public class NetworkLayer23DetailedReport : NetworkLayer23DetailedReport2
+    {
+    }
+}
