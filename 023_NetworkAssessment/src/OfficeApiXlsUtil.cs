@@ -694,10 +694,15 @@ namespace NetworkAssessment
         /// unchanged. Passing false for isLandscape does not force portrait; it leaves the
         /// orientation as it is.
         /// </summary>
-        public static void SetA4LetterLandscape(IReportStyle reportStyle, ref Workbook book, bool isLandscape = true)
+        public static void SetA4LetterLandscape(IReportStyle reportStyle, ref Workbook book, bool isLandscape = true, bool setShowRulerLinesOfAllSheets = false)
         {
             foreach (Worksheet worksheet in book.Sheets)
             {
+                if (setShowRulerLinesOfAllSheets)
+                {
+                    worksheet.ShowRuler = true;
+                }
+
                 if (reportStyle.GetReportPaperSize() == IReportStyle.PaperSize.A4)
                 {
                     worksheet.PageSetupSettings.PaperSize = PaperSize.A4;

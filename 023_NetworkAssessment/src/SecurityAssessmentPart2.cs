@@ -78,7 +78,7 @@ namespace NetworkAssessment
             ComputerSecurityAssessment csa = new ComputerSecurityAssessment();
             XmlNodeList nodes = xDoc.GetElementsByTagName("Root");
 
-            XmlNode cultureNode = xDoc.SelectSingleNode("/Root/culture");
+            XmlNode cultureNode = xDoc.SelectSingleNode("/Root/SecurityDetective/culture");
             string cultureString = "";
             if (cultureNode != null) cultureString = cultureNode.InnerText;
             // An unknown culture name makes the CultureInfo constructor throw; the thread culture

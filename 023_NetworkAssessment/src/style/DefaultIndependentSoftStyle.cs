@@ -227,7 +227,7 @@ namespace NetworkAssessment.style
         public override string Footer { get; set; }
         public override List<string> ReportName { get; set; }
         public override bool IsLandscape { get; set; }
-        public override int HeaderPadding { get; set; }
+        public override float HeaderPadding { get; set; }
         public override string AccentColor { get; set; }
         public override string RunDate { get; set; }
 

@@ -51,7 +51,7 @@ namespace NetworkAssessment.style
         abstract public string Footer { get; set; }
         abstract public List<string> ReportName { get; set; }
         abstract public bool IsLandscape { get; set; }
-        abstract public int HeaderPadding { get; set; }
+        abstract public float HeaderPadding { get; set; }
         abstract public string AccentColor { get; set; }
         abstract public string RunDate { get; set; }
         public string ReportDate { get; set; }

@@ -99,6 +99,9 @@ namespace Independentsoft.Office.Spreadsheet
         /// <summary>Default row height in points; 0 keeps the application's default.</summary>
         public int DefaultRowHeight { get; set; }
 
+        /// <summary>Whether the sheet view shows the rulers; null keeps the application's default.</summary>
+        public bool? ShowRuler { get; set; }
+
         /// <summary>The cell at a reference such as "B3", or null when there is none.</summary>
         public Cell this[string reference]
         {

@@ -112,6 +112,7 @@ namespace Independentsoft.Office.Spreadsheet
             using (var w = new StreamWriter(stream, new UTF8Encoding(false)))
             {
                 w.Write("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?><worksheet xmlns=\"" + S + "\" xmlns:r=\"" + R + "\">");
+                if (sheet.ShowRuler.HasValue) w.Write("<sheetViews><sheetView showRuler=\"" + (sheet.ShowRuler.Value ? 1 : 0) + "\" workbookViewId=\"0\"/></sheetViews>");
                 if (sheet.DefaultRowHeight > 0) w.Write("<sheetFormatPr defaultRowHeight=\"" + sheet.DefaultRowHeight + "\" customHeight=\"1\"/>");
                 WriteColumns(sheet, w);
                 w.Write("<sheetData>");

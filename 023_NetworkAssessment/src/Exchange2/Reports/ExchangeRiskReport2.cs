@@ -555,7 +555,7 @@ namespace NetworkAssessment.Exchange2.Reports
         /// The chart is rendered at twice the requested w and h. For example, 320 by 100 gives a
         /// 640 by 200 bitmap. The caller owns the returned bitmap.
         /// </summary>
-        public static System.Drawing.Image GetBarChart(Dictionary<String, int> items, int w, int h, string title)
+        public static System.Drawing.Image GetBarChart(Dictionary<String, int> items, int w, int h, string title, string subTitle = "", string xAxis = "", bool is3D = false)
         {
 
             // Bars take these colors in order, one brush per bar.
@@ -571,11 +571,12 @@ namespace NetworkAssessment.Exchange2.Reports
             MindFusion.Charting.WinForms.BarChart chart = new MindFusion.Charting.WinForms.BarChart();
             chart.BackColor = System.Drawing.Color.White;
                 
-            chart.BarType = MindFusion.Charting.BarType.Column;
+            chart.BarType = is3D ? MindFusion.Charting.BarType.Column3D : MindFusion.Charting.BarType.Column;
             chart.Horizontal = true;
             chart.XAxisSettings.DataFormat = MindFusion.Charting.DataFormat.Custom;
             chart.XAxisSettings.LabelType = MindFusion.Charting.AxisLabelType.General;
             chart.XAxisSettings.AxisLength = 600;
+            chart.XAxisSettings.TitleLabel = xAxis;
 
             chart.DistBtwBars = 5;
             chart.YAxisSettings.DataFormat = MindFusion.Charting.DataFormat.Automatic;
@@ -638,6 +639,7 @@ namespace NetworkAssessment.Exchange2.Reports
             {
                 chart.TitleFont = new System.Drawing.Font(_defaultFontName, 24);
                 chart.TitleText = title;
+                chart.SubTitleText = subTitle;
                 chart.TitleOffset = 40;
             }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NetworkAssessment.style;
 using Independentsoft.Office.Word;
 using NetworkAssessment.Exchange2.Data;
@@ -103,6 +104,21 @@ namespace NetworkAssessment.Exchange2.Reports
                 doc.Body.Add(ChartsAndGraphs.GetParagraphFromImage(bmp, HorizontalAlignmentType.Center));
             using (Bitmap bmp = ChartsAndGraphs.PieChartTopFive(osTypeDictionary, IL8N.IL8NHelper._getstring(category, "S9", "Mobile Device Operating System"), ""))
                 doc.Body.Add(ChartsAndGraphs.GetParagraphFromImage(bmp, HorizontalAlignmentType.Center));
+        }
+
+        /// <summary>
+        /// Bar chart of the pairs, largest at the top, 640 px wide. A leading "N-" or "N - " that
+        /// keeps keys unique is dropped from the label unless two labels would then be the same.
+        /// </summary>
+        public static Image GetBarChartWithRemoveNumberAndDash(List<KeyValuePair<string, int>> items, string title, string subTitle, string xAxis, bool is3D)
+        {
+            Dictionary<string, int> bars = new Dictionary<string, int>();
+            foreach (KeyValuePair<string, int> pair in items.OrderByDescending(p => p.Value))
+            {
+                string label = System.Text.RegularExpressions.Regex.Replace(pair.Key, @"^\d+\s*-\s*", "");
+                bars[bars.ContainsKey(label) ? pair.Key : label] = pair.Value;
+            }
+            return ExchangeRiskReport2.GetBarChart(bars, 320, 50 + 12 * bars.Count, title, subTitle, xAxis, is3D);
         }
     }
 }

@@ -61,8 +61,13 @@ namespace NetworkAssessment.Reports.Util
     /// -1 means no increase to the text length limit.
     /// </summary>
     public int IncreaseMaxTextLength = -1;
+    /// <summary>
+    /// Keep the size the chart helper gives the report's chart (the QBR bars are drawn at three
+    /// times their 350 x 325 slot) rather than a common chart width; no helper here sets one.
+    /// </summary>
+    public bool UseReportCategorySpecificWidth = false;
 
-    public ExtraChartSettingsReportModernization(bool removeBlackLines = false, bool removeGrayLinesAndAxisLabels = false, bool removeXAxisValues = false, int increaseMaxTextLength = -1)
+    public ExtraChartSettingsReportModernization(bool removeBlackLines = false, bool removeGrayLinesAndAxisLabels = false, bool removeXAxisValues = false, int increaseMaxTextLength = -1, bool useReportCategorySpecificWidth = false)
     {
       if (OfficeWordAPIUtil.ReportModernizationEnabled)
       {
@@ -70,6 +75,7 @@ namespace NetworkAssessment.Reports.Util
         RemoveGrayLinesAndAxisLabels = removeGrayLinesAndAxisLabels;
         RemoveXAxisValues = removeXAxisValues;
         IncreaseMaxTextLength = increaseMaxTextLength;
+        UseReportCategorySpecificWidth = useReportCategorySpecificWidth;
       }
     }
   }

@@ -31,12 +31,14 @@ namespace NetworkAssessment.Reports.Util.Infographics
         /// <param name="text"></param>
         /// <param name="endOfPara"></param>
         /// <param name="em"></param>
-        public void AddText(string text, bool endOfPara = true, bool em = false)
+        /// <param name="reverseOrder">Put the text before what was added so far.</param>
+        /// <param name="createBulletedList">Show the text as a bullet point.</param>
+        public void AddText(string text, bool endOfPara = true, bool em = false, bool reverseOrder = false, bool createBulletedList = false)
         {
-            Contents.Add(new RefSectionText()
+            Contents.Insert(reverseOrder ? 0 : Contents.Count, new RefSectionText()
             {
                 Citation = null,
-                Text = text,
+                Text = createBulletedList ? "\u2022 " + text : text,
                 EndOfParagraph = endOfPara,
                 Emphasis = em
             });
