@@ -31,7 +31,7 @@ namespace NetworkDetective
             bool skipZips = false, int pdfTimeoutMins = 5, CyberScanSettings cyberScanSettings = null, bool runEncryptionScan = false)
         {
             ResetRun(_cwd);
-            workdir = workDir != "" ? workDir : cwd;
+            localWorkdir = workDir != "" ? workDir : _cwd;
             MyUtility.CreateDir(workdir);
             localRunOutbase = outbase != "" ? outbase : GetLocalRunOutbase();
             DataCollection.pdfTimeoutMins = pdfTimeoutMins > 0 ? pdfTimeoutMins : 5;
@@ -53,7 +53,7 @@ namespace NetworkDetective
 
             try
             {
-                ndfSql = new SQLiteOutput(dbFile);
+                localSql = new SQLiteOutput(dbFile);
                 string scanType = "cdf";
                 if (forHipaa) scanType += ",hipaa" + (forHipaaDeep ? "deep" : "");
                 if (pciScanType != "" || forPci) scanType += ",pci" + pciScanType;
@@ -206,6 +206,8 @@ namespace NetworkDetective
                 allDone = true;
                 localLog.Close();
                 localLog = null;
+                localWorkdir = null;
+                localSql = null;
             }
         }
     }

@@ -15,7 +15,7 @@ namespace NetworkDetective
     /// to &lt;outbase&gt;.ndf) and the local-computer collector (LDC, RunLocal: this computer and
     /// its files, written to &lt;localname&gt;.cdf). Both write an SQLite database (SQLiteOutput)
     /// that is zipped into the result file with the run's log. State is static, as the GUIs and
-    /// the console programs read and set it while a run goes on.
+    /// the console programs read and set it while a run goes on; a local run's folder and database are its thread's own.
     /// </summary>
     public static partial class DataCollection
     {
@@ -25,7 +25,8 @@ namespace NetworkDetective
         // run state
         public static List<string> argList = new List<string>();
         public static string cwd = "";
-        public static string workdir = "";
+        public static string workdir { get { return localWorkdir ?? networkWorkdir; } set { networkWorkdir = value; } }
+        private static string networkWorkdir = "";
         public static string guid = "";
         public static DateTime runDate = DateTime.Now;
         public static bool wrapItUp = false;
@@ -33,7 +34,11 @@ namespace NetworkDetective
         public static bool allDone = false;
         public static bool silent = false;
         public static Process _guiProcess = null;
-        public static SQLiteOutput ndfSql = null;
+        public static SQLiteOutput ndfSql { get { return localSql ?? networkSql; } set { networkSql = value; } }
+        private static SQLiteOutput networkSql = null;
+        // A local run keeps its folder and database on its own thread, as a network run may go on beside it.
+        [ThreadStatic] private static string localWorkdir;
+        [ThreadStatic] private static SQLiteOutput localSql;
         public static NdLog mainLog = null;
         public static NdLog localLog = null;
         private static readonly object logLock = new object();

@@ -114,6 +114,21 @@ namespace DataCollectorGuiV2.Tests
         }
 
         [Fact]
+        public void Network_and_computer_run_file_keeps_each_collection_in_its_own_file()
+        {
+            string dir = NewDir();
+            File.Delete(Path.Combine(ExeDir, LocalName + ".cdf"));
+            string run = RunFile(dir, "-scantype ndc,ldc", "-outbase net3", "-outdir " + dir, "-workdir " + dir,
+                "-ipranges 127.0.0.1-127.0.0.2", "-skipinternet");
+            Run("DataCollectorGuiV2.exe", null, "-file", run);
+
+            string zip = Path.Combine(dir, "net3.zip");
+            Assert.Equal(new[] { LocalName + ".cdf", "net3.ndf", "scan-date.txt" }.OrderBy(n => n, StringComparer.Ordinal), Entries(zip));
+            Assert.Equal("ndf", Query(zip, "net3.ndf", "SELECT group_concat(value) FROM collectionDetails WHERE property = 'scanType'"));
+            Assert.Equal("cdf", Query(zip, LocalName + ".cdf", "SELECT group_concat(value) FROM collectionDetails WHERE property = 'scanType'"));
+        }
+
+        [Fact]
         public void Nacmdline_takes_its_arguments_from_stdin_and_runs_the_run_file()
         {
             string dir = NewDir();
