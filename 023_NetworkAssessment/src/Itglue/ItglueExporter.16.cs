@@ -260,7 +260,7 @@ namespace NetworkAssessment.Itglue
             long typeId = ctm.GetInstalledTypeId("Computer");
             if (typeId < 0)
             {
-                glueHelper.AddConfigurationType("Computer");
+                typeId = Convert.ToInt64(glueHelper.AddConfigurationType("Computer")["id"]);
             }
 
             var creates = new BulkJobQueue(glueHelper, $"organizations/{organizationId}/relationships/configurations", "POST");
@@ -493,7 +493,7 @@ namespace NetworkAssessment.Itglue
             long typeId = ctm.GetInstalledTypeId("Printer");
             if (typeId < 0)
             {
-                glueHelper.AddConfigurationType("Printer");
+                typeId = Convert.ToInt64(glueHelper.AddConfigurationType("Printer")["id"]);
             }
             // Holds all existing Printer configurations for this organization
             var configurations = glueHelper.GetConfigurations(organizationId, typeId);

@@ -99,7 +99,26 @@ namespace Independentsoft.Office.Word
 
         public IList<IContentElement> GetContentElements() => Tree.Flatten(Content);
 
-        public override string ToString() => string.Concat(GetContentElements().OfType<Text>().Select(t => t.Value));
+        /// <summary>The paragraph's markup with its properties and content, so that an empty paragraph, a page break and
+        /// a paragraph holding only a picture give different strings (callers compare it to spot empty paragraphs).</summary>
+        public override string ToString()
+        {
+            if (scratch == null)
+                scratch = WordprocessingDocument.Create(new System.IO.MemoryStream(), DocumentFormat.OpenXml.WordprocessingDocumentType.Document);
+            MainDocumentPart main = scratch.MainDocumentPart ?? scratch.AddMainDocumentPart();
+            try
+            {
+                return ToXml(new WordWriter(null, main)).OuterXml;
+            }
+            finally
+            {
+                // Pictures and links written for the markup are dropped again.
+                foreach (IdPartPair part in main.Parts.ToList()) main.DeletePart(part.OpenXmlPart);
+                foreach (HyperlinkRelationship link in main.HyperlinkRelationships.ToList()) main.DeleteReferenceRelationship(link);
+            }
+        }
+
+        [System.ThreadStatic] private static WordprocessingDocument scratch;
 
         internal W.Paragraph ToXml(WordWriter w)
         {

@@ -49,8 +49,8 @@ namespace Independentsoft.Office.Word
         private static string Theme(ThemeFont? t)
         {
             if (t == null || t == ThemeFont.None) return null;
-            string s = t.Value.ToString();
-            return char.ToLowerInvariant(s[0]) + s.Substring(1);
+            // By value: the aliased names don't round-trip through ToString, and OOXML spells the high ANSI slots "hAnsi".
+            return new[] { "majorAscii", "majorHAnsi", "majorEastAsia", "majorBidi", "minorAscii", "minorHAnsi", "minorEastAsia", "minorBidi" }[(int)t.Value - 1];
         }
     }
 

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DocumentFormat.OpenXml.Packaging;
+using NetworkAssessment.Openvas.OpenVas7;
+using NetworkAssessment.Reports.Customization;
+using NetworkAssessment.Reports.UKGDPR;
+using NetworkAssessment.SQLite.Data;
+using NetworkAssessment.Survey.Builders.UKGDPR;
+using NetworkAssessment.Util;
+using Xunit;
+
+namespace NetworkAssessment.Tests
+{
+    // J023.17: the UK GDPR risk treatment plan is written from the scans and the UK GDPR questionnaires: the unanswered
+    // ISO 27001 questions raise the security of processing finding, the answered data protection officer raises none.
+    public class CompGdprTests
+    {
+        [Fact]
+        public void UkGdprRiskTreatmentIsWritten()
+        {
+            string db = TestDb.Create("ukgdpr.s3db", CompScanDb.Sql);
+            SecurityAssessment sa = CompScanDb.Security(db);
+            Survey.Model.Survey questionnaire = UKComplianceWorksheetBuilder.Generate();
+            foreach (var topic in questionnaire.Categories.SelectMany(c => c.Topics))
+                topic.Response = topic.Id.StartsWith("UK_GDPR_DATAOFF") ? "Jo Bloggs" : topic.Id.StartsWith("UK_GDPR_PPL_") ? "Yes" : topic.Response;
+            byte[] bytes;
+            using (var data = sa.ad)
+            {
+                ReportLogger.ClearLogs();
+                bytes = RiskTreatment2.GenerateAssessmentDocumentBytes(DefaultTheme.Create(), data.reportStyle, data, sa,
+                    new List<OpenVas7Scan>(), new List<OpenVas7Scan>(), new List<Survey.Model.Survey> { questionnaire, UKIso27001ComplianceQuestionnaireBuilder.Generate() }, new string[0]);
+            }
+            Assert.True(bytes.Length > 0, ReportLogger.GetLogs());
+            using (var doc = WordprocessingDocument.Open(new MemoryStream(bytes), false))
+            {
+                string text = doc.MainDocumentPart.Document.Body.InnerText;
+                Assert.Contains("UK GDPR Article 32 - Security of processing", text);
+                Assert.Contains("Lack of information security awareness training", text);
+                Assert.DoesNotContain("Data protection officer not designated", text);
+            }
+            Directory.Delete(Path.GetDirectoryName(db), true);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.IO;
+using System.Linq;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Spreadsheet;
+
+namespace NetworkAssessment.Tests
+{
+    // Opens a written .xlsx/.docx package and joins its texts with "|", for the report tests.
+    internal static class MspDocText
+    {
+        // Sheet names, then each sheet's cell texts in order (shared strings looked up), joined by "|".
+        public static string Xlsx(byte[] bytes)
+        {
+            using (var doc = SpreadsheetDocument.Open(new MemoryStream(bytes), false))
+            {
+                WorkbookPart book = doc.WorkbookPart;
+                var shared = book.SharedStringTablePart?.SharedStringTable.Elements<SharedStringItem>().Select(i => i.InnerText).ToList();
+                var sheets = book.Workbook.Descendants<Sheet>().ToList();
+                return string.Join("|", sheets.Select(s => s.Name.Value).Concat(sheets
+                    .SelectMany(s => ((WorksheetPart)book.GetPartById(s.Id)).Worksheet.Descendants<Cell>())
+                    .Select(c => c.DataType?.Value == CellValues.SharedString ? shared[int.Parse(c.CellValue.Text)] : c.InnerText)));
+            }
+        }
+
+        public static string Docx(Stream stream)
+        {
+            stream.Position = 0;
+            using (var doc = WordprocessingDocument.Open(stream, false))
+                return string.Join("|", doc.MainDocumentPart.Document.Descendants<DocumentFormat.OpenXml.Wordprocessing.Paragraph>().Select(p => p.InnerText));
+        }
+    }
+}
