@@ -45,6 +45,24 @@ namespace Utility.Tests
         }
 
         [Fact]
+        public void ZipFolderGivenRelativeWithBackslashes()
+        {
+            // as 005's getlogs and lastscan: CompressFolder(@"tmp\x.zip", @"tmp\x", true), then RemovePath
+            string rel = "ziptest-" + Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(rel + "/scan/log");
+            try
+            {
+                File.WriteAllText(rel + "/scan/log/main.dbg", "debug");
+                Zip.CompressFolder(rel + @"\scan.zip", rel + @"\scan", true);
+                Zip.RemovePath(rel + @"\scan.zip", rel + "/scan");
+                string contents = "";
+                Zip.GetFileContentsFromZip(Path.GetFullPath(rel + "/scan.zip"), "log/main.dbg", ref contents);
+                Assert.Equal("debug", contents);
+            }
+            finally { Directory.Delete(rel, true); }
+        }
+
+        [Fact]
         public void EncryptionFormats()
         {
             string text = "pass word ü";

@@ -172,7 +172,7 @@ namespace Utility
         {
             string prefix = ArchivePath(path);
             if (!prefix.EndsWith("/")) prefix += "/";
-            using (ZipFile z = ZipFile.Read(zip))
+            using (ZipFile z = ZipFile.Read(Path.GetFullPath(zip)))
             {
                 List<ZipEntry> entries = new List<ZipEntry>(z.Entries);
                 foreach (ZipEntry e in entries)
@@ -193,8 +193,9 @@ namespace Utility
             using (ZipFile z = new ZipFile())
             {
                 if (!String.IsNullOrEmpty(password)) z.Password = password;
-                AddFolder(z, folder, prefix, recurse, extensions, zipFull);
-                z.Save(zip);
+                // full paths: under Mono, MONO_IOMAP maps no backslash of a relative folder or save path (tmp\x)
+                AddFolder(z, Path.GetFullPath(folder), prefix, recurse, extensions, zipFull);
+                z.Save(zipFull);
             }
         }
 
