@@ -447,10 +447,9 @@ namespace NetworkAssessment.Openvas
                     List<string> morePorts = new List<string>();
                     foreach (int portTcp in tcpPorts)
                     {
-                        // Port descriptions from GetPortList are compared as "number/protocol"
-                        // strings, so a tcp or udp port only counts as already listed when its
-                        // Description has exactly that form, for example "443/tcp".
-                        if (!highMediumPorts.Contains(portTcp + "/tcp"))
+                        // Port descriptions from GetPortList start with "number/protocol", for
+                        // example "443/tcp (https)", so a port already listed is matched by prefix.
+                        if (!highMediumPorts.Exists(d => d.StartsWith(portTcp + "/tcp")))
                         {
                             morePorts.Add(portTcp + "/tcp");
                         }
@@ -459,7 +458,7 @@ namespace NetworkAssessment.Openvas
                     // add remaining udp ports
                     foreach (int portUdp in udpPorts)
                     {
-                        if (!highMediumPorts.Contains(portUdp + "/udp"))
+                        if (!highMediumPorts.Exists(d => d.StartsWith(portUdp + "/udp")))
                         {
                             morePorts.Add(portUdp + "/udp");
                         }
@@ -685,7 +684,7 @@ namespace NetworkAssessment.Openvas
                     List<string> morePorts = new List<string>();
                     foreach (int portTcp in tcpPorts)
                     {
-                        if (!highMediumPorts.Contains(portTcp + "/tcp"))
+                        if (!highMediumPorts.Exists(d => d.StartsWith(portTcp + "/tcp")))
                         {
                             morePorts.Add(portTcp + "/tcp");
                         }
@@ -694,7 +693,7 @@ namespace NetworkAssessment.Openvas
                     // add remaining udp ports
                     foreach (int portUdp in udpPorts)
                     {
-                        if (!highMediumPorts.Contains(portUdp + "/udp"))
+                        if (!highMediumPorts.Exists(d => d.StartsWith(portUdp + "/udp")))
                         {
                             morePorts.Add(portUdp + "/udp");
                         }
@@ -930,7 +929,7 @@ namespace NetworkAssessment.Openvas
                     List<string> morePorts = new List<string>();
                     foreach (int portTcp in tcpPorts)
                     {
-                        if (!highMediumPorts.Contains(portTcp + "/tcp"))
+                        if (!highMediumPorts.Exists(d => d.StartsWith(portTcp + "/tcp")))
                         {
                             morePorts.Add(portTcp + "/tcp");
                         }
@@ -939,7 +938,7 @@ namespace NetworkAssessment.Openvas
                     // add remaining udp ports
                     foreach (int portUdp in udpPorts)
                     {
-                        if (!highMediumPorts.Contains(portUdp + "/udp"))
+                        if (!highMediumPorts.Exists(d => d.StartsWith(portUdp + "/udp")))
                         {
                             morePorts.Add(portUdp + "/udp");
                         }

@@ -420,7 +420,8 @@ namespace Independentsoft.Office.Word.Tables
                 p.TableCellVerticalAlignment = new W.TableCellVerticalAlignment
                 {
                     Val = VerticalAlignment == VerticalAlignmentType.Center ? W.TableVerticalAlignmentValues.Center
-                        : VerticalAlignment == VerticalAlignmentType.Bottom ? W.TableVerticalAlignmentValues.Bottom : new W.TableVerticalAlignmentValues("both")
+                        : VerticalAlignment == VerticalAlignmentType.Bottom ? (EnumValue<W.TableVerticalAlignmentValues>)W.TableVerticalAlignmentValues.Bottom
+                        : new EnumValue<W.TableVerticalAlignmentValues> { InnerText = "both" } // a value this SDK's enum lacks; set as text
                 };
             if (p.HasChildren) tc.Append(p);
             OpenXmlElement last = null;
