@@ -287,7 +287,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
         /// </summary>
         /// <param name="book">Excel work book</param>
         /// <param name="azureData">Azure data</param>
-        static void AzureVirtualMachines(Workbook book, SQLite.Data.AzureData azureData)
+        internal static void AzureVirtualMachines(Workbook book, SQLite.Data.AzureData azureData)
         {
             AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S499", /*LOC("Azure Virtual Machines")*/"Azure Virtual Machines"),
                 new List<string>() {
@@ -318,7 +318,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
         /// </summary>
         /// <param name="book">Excel work book</param>
         /// <param name="azureData">Azure data</param>
-        static void AzureAppServices(Workbook book, SQLite.Data.AzureData azureData)
+        internal static void AzureAppServices(Workbook book, SQLite.Data.AzureData azureData)
         {
             AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S509", /*LOC("Azure App Services")*/"Azure App Services"),
                 new List<string>() {
@@ -347,7 +347,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
         /// </summary>
         /// <param name="book">Excel work book</param>
         /// <param name="azureData">Azure data</param>
-        static void AzureSQLServers(Workbook book, SQLite.Data.AzureData azureData)
+        internal static void AzureSQLServers(Workbook book, SQLite.Data.AzureData azureData)
         {
             AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S515", /*LOC("Azure SQL Servers")*/"Azure SQL Servers"),
                 new List<string>() {
@@ -375,7 +375,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
         /// </summary>
         /// <param name="book">Excel work book</param>
         /// <param name="azureData">Azure data</param>
-        static void AzureDatabases(Workbook book, SQLite.Data.AzureData azureData)
+        internal static void AzureDatabases(Workbook book, SQLite.Data.AzureData azureData)
         {
             AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S520", /*LOC("Azure Databases")*/"Azure Databases"),
             new List<string>() {
@@ -403,7 +403,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
         /// </summary>
         /// <param name="book">Excel work book</param>
         /// <param name="azureData">Azure data</param>
-        static void AzureCloudServices(Workbook book, SQLite.Data.AzureData azureData)
+        internal static void AzureCloudServices(Workbook book, SQLite.Data.AzureData azureData)
         {
             AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S525", /*LOC("Azure Cloud Services")*/"Azure Cloud Services"),
                 new List<string>() {
@@ -430,7 +430,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
         /// </summary>
         /// <param name="book">Excel work book</param>
         /// <param name="azureData">Azure data</param>
-        static void AzureCloudServiceSlots(Workbook book, SQLite.Data.AzureData azureData)
+        internal static void AzureCloudServiceSlots(Workbook book, SQLite.Data.AzureData azureData)
         {
             AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S529", /*LOC("Azure Cloud Service Slots")*/"Azure Cloud Service Slots"),
                 new List<string>() {
@@ -458,7 +458,7 @@ namespace NetworkAssessment.Reports.ComplianceManagerGRC
         /// </summary>
         /// <param name="book">Excel work book</param>
         /// <param name="azureData">Azure data</param>
-        static void AzureCloudServiceRoles(Workbook book, SQLite.Data.AzureData azureData)
+        internal static void AzureCloudServiceRoles(Workbook book, SQLite.Data.AzureData azureData)
         {
             AddAzureTableWorksheet(book, IL8N.IL8NHelper._getstring(category, "S535", /*LOC("Azure Cloud Service Roles")*/"Azure Cloud Service Roles"),
                 new List<string>() {
