@@ -18,6 +18,7 @@ namespace ExchangeDetective
         public string domain = "";
         public string user = "";
         public string pwd = "";
+        public string pwdError = "";
         public string appId = "";
         public string certThumbprint = "";
         public string organization = "";
@@ -48,9 +49,13 @@ namespace ExchangeDetective
             // Passwords as ssdc takes them: -epwd2 (FIPS), -epwd, then plain -pwd.
             string epwd2 = MyUtility.ArgGetString(argList, "-epwd2", "");
             string epwd = MyUtility.ArgGetString(argList, "-epwd", "");
-            if (epwd2 != "") s.pwd = EncryptionUtil.DecryptFIPS(epwd2);
-            else if (epwd != "") s.pwd = EncryptionUtil.Decrypt(epwd);
-            else s.pwd = MyUtility.ArgGetString(argList, "-pwd", "");
+            try
+            {
+                if (epwd2 != "") s.pwd = EncryptionUtil.DecryptFIPS(epwd2);
+                else if (epwd != "") s.pwd = EncryptionUtil.Decrypt(epwd);
+                else s.pwd = MyUtility.ArgGetString(argList, "-pwd", "");
+            }
+            catch (Exception e) { s.pwdError = "Error decoding password: " + e.Message; }
 
             if (s.domain == "" && s.user.Contains("\\")) s.domain = s.user.Substring(0, s.user.IndexOf('\\'));
             s.workdir = Path.GetFullPath(s.workdir == "" ? "." : s.workdir);

@@ -81,7 +81,7 @@ namespace ExchangeDetective
                 MyUtility.FileDelete(settings.EdfFile);
                 edfDir = Path.Combine(settings.workdir, "edf");
 
-                string error = settings.exchangeVersion == "2003" ? Collect2003() : Collect(exchangeShell);
+                string error = settings.pwdError != "" ? settings.pwdError : settings.exchangeVersion == "2003" ? Collect2003() : Collect(exchangeShell);
                 if (error != "")
                 {
                     runLog.Write(error);
@@ -114,7 +114,9 @@ namespace ExchangeDetective
             settings = CollectionSettings.Parse(argList);
             Console.WriteLine("Testing connection to Exchange...");
             string error;
-            if (settings.exchangeVersion == "2003")
+            if (settings.pwdError != "")
+                error = settings.pwdError;
+            else if (settings.exchangeVersion == "2003")
                 error = Exchange2003.TestConnection(settings.server, settings.user, settings.pwd, settings.domain, settings.wmiTimeoutSecs);
             else
             {

@@ -70,7 +70,7 @@ namespace ExchangeDetective.Tests
             return null;
         }
 
-        static string[][] Csv(ZipArchive zip, string entry)
+        internal static string[][] Csv(ZipArchive zip, string entry)
         {
             using (TextFieldParser p = new TextFieldParser(zip.GetEntry(entry).Open()))
             {
@@ -82,7 +82,7 @@ namespace ExchangeDetective.Tests
             }
         }
 
-        static string Field(string[][] csv, int row, string column)
+        internal static string Field(string[][] csv, int row, string column)
         {
             return csv[row][Array.IndexOf(csv[0], column)];
         }
