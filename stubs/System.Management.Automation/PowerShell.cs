@@ -67,7 +67,6 @@ namespace System.Management.Automation
 
         public Collection<PSObject> Invoke()
         {
-            if (Runspace == null) Runspace = RunspaceFactory.CreateRunspace();
             Collection<PSObject> results = new Collection<PSObject>();
             foreach (KeyValuePair<string, List<object>> s in commands.scripts)
                 foreach (object o in new Script(s.Key, Runspace, streams.Error).Run(s.Value))

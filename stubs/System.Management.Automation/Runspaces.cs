@@ -11,7 +11,7 @@ namespace System.Management.Automation.Runspaces
         public TypeTable(IEnumerable<string> typeFiles) { }
     }
 
-    public class Runspace : IDisposable
+    public class Runspace
     {
         internal Dictionary<string, object> Variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         internal Organisation Exchange;
@@ -27,14 +27,10 @@ namespace System.Management.Automation.Runspaces
             Exchange = null;
             Msol = null;
         }
-
-        public void Dispose() { Close(); }
     }
 
     public static class RunspaceFactory
     {
-        public static Runspace CreateRunspace() { return new Runspace(); }
-
         public static Runspace CreateOutOfProcessRunspace(TypeTable typeTable) { return new Runspace(); }
     }
 }
