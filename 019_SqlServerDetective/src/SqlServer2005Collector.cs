@@ -198,7 +198,7 @@ namespace SqlServerDetective
       {
         try
         {
-          var dbName = row.GetString(0);
+          var dbName = row.GetString(1);
 
           var db = s.GetDatabaseByName(dbName);
 
@@ -208,7 +208,7 @@ namespace SqlServerDetective
             s.Databases.Add(db);
           }
 
-          db.Id = Convert.ToInt32(row[1]);
+          db.Id = Convert.ToInt32(row[0]);
           db.RecoveryModel = Convert.ToString(row[2]);
           db.LogReuseWaitDescription = Convert.ToString(row[3]);
           db.LogSizeKb = Convert.ToInt64(row[4]);
@@ -592,6 +592,7 @@ namespace SqlServerDetective
     public SqlServer CollectData(string connectionString, SqlServerCollector parent)
     {
       DbUtil.ConnectionString = connectionString;
+      Status = parent.Status; // the shared queries (QueryJobs) report to the caller
       var s = new SqlServer();
       s.HostComputer = new Computer();
 

@@ -829,6 +829,7 @@ OPTION (RECOMPILE)";
         public SqlServer CollectData(string connectionString, SqlServerCollector parent)
         {
             DbUtil.ConnectionString = connectionString;
+            Status = parent.Status; // the shared queries (QueryJobs) report to the caller
             SqlServer s = new SqlServer();
             s.HostComputer = new NetworkAssessment.Computer();
 

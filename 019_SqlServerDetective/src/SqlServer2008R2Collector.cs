@@ -905,6 +905,7 @@ AND backup_start_date >= DATEADD(MONTH, -12, GETDATE()) GROUP BY [database_name]
         public SqlServer CollectData(String connectionString, SqlServerCollector parent)
         {
             DbUtil.ConnectionString = connectionString;
+            Status = parent.Status; // the shared queries (QueryJobs) report to the caller
 
             var s = new SqlServer
             {

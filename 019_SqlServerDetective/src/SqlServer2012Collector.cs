@@ -480,6 +480,7 @@ namespace SqlServerDetective
         public NetworkAssessment.SqlServer CollectData(string connectionString, SqlServerCollector parent)
         {
             DbUtil.ConnectionString = connectionString;
+            Status = parent.Status; // the shared queries (QueryJobs) report to the caller
             NetworkAssessment.SqlServer s = new NetworkAssessment.SqlServer();
             s.HostComputer = new NetworkAssessment.Computer();
 
@@ -513,7 +514,7 @@ namespace SqlServerDetective
             parent.UpdateStatus("Querying Volumes", step++, tasks);
             DoQuery(s, parent, QueryVolumes);
             parent.UpdateStatus("Querying Database Properties", step++, tasks);
-            QueryDatabaseProperties(s, parent);
+            DoQuery(s, parent, x => QueryDatabaseProperties(x, parent));
             parent.UpdateStatus("Querying Database CPU", step++, tasks);
             DoQuery(s, parent, QueryDatabaseCpu);
             parent.UpdateStatus($@"Querying Database I/O", step++, tasks);
