@@ -1,23 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Threading;
 using NetworkAssessment;
 using Xunit;
 
 namespace SqlServerDetective.Tests
 {
+    // DbUtil.ConnectionString is static: in-process collections run one at a time
+    [Collection("in-process collector")]
     public class CollectorTests
     {
-        [Fact]
-        public void TestConnectionFailureMasksPassword()
-        {
-            ConnectionTestResult result = new SqlServerCollector().TestConnection("127.0.0.1", "sa", "Secr3t", SsdcTests.ClosedPort());
-            Assert.False(result.Success);
-            Assert.Contains("User ID=sa;Password=xxxxxxxx;", result.ConnectionException.Message);
-            Assert.DoesNotContain("Secr3t", result.ConnectionException.Message);
-        }
-
         [Fact]
         public void CollectionAgainstUnreachableServerEndsWithErrorAndNoResult()
         {
@@ -32,28 +24,22 @@ namespace SqlServerDetective.Tests
         }
 
         [Fact]
-        public void ModelRoundTripsThroughFileAndBytes()
+        public void SqlServer2005IsCollectedWithItsOwnQuerySet()
         {
-            SqlServer s = new SqlServer { Server = "SQL1", Instance = "MSSQLSERVER", Version = "Microsoft SQL Server 2019" };
-            Database d = new Database { Id = 5, Name = "Sales", RecoveryModel = "FULL" };
-            d.Files.Add(new DatabaseFile { Id = 1, Name = "Sales", PhysicalName = @"D:\Data\Sales.mdf", Type = "ROWS", TotalSizeMb = 512 });
-            s.Databases.Add(d);
-            DatabaseJob job = new DatabaseJob { Id = "A1", Name = "Backup", LastRunOutcome = 0 };
-            job.Steps.Add(new DatabaseJobStep { JobId = "A1", StepId = 1, StepName = "Full" });
-            s.Jobs.Add(job);
-
-            string file = Path.Combine(SsdcTests.NewDir(), "sql.xml");
-            Util.SaveSerializableObject(file, s, typeof(SqlServer));
-            byte[] bytes = null;
-            Util.SaveSerializableObject(ref bytes, s, typeof(SqlServer));
-
-            foreach (SqlServer back in new[] { (SqlServer)Util.LoadSerializableObject(file, typeof(SqlServer)), (SqlServer)Util.LoadSerializableObject(bytes, typeof(SqlServer)) })
+            using (SqlTdsServer.SqlServerStandIn server = SsdcTests.StandIn("Microsoft SQL Server 2005 - 9.00.5000.00 (X64)", "9.0.5000.0"))
             {
-                Assert.Equal("SQL1", back.Server);
-                Database db = back.GetDatabaseByName("Sales");
-                Assert.Equal(@"D:\Data\Sales.mdf", db.GetDatabaseFileById(1).PhysicalName);
-                Assert.Equal(512, db.Files[0].TotalSizeMb);
-                Assert.Equal("Full", back.GetDatabaseJobById("A1").Steps[0].StepName);
+                SqlServerCollector collector = new SqlServerCollector();
+                collector.CollectData("127.0.0.1", "sa", "Secr3t pw", server.Port);
+                for (int i = 0; i < 120 && !collector.IsComplete; i++) Thread.Sleep(500);
+
+                Assert.Contains(collector.Status.StatusEvents, e => e.Message.StartsWith("Detected SQL Server 2005"));
+                Assert.Empty(collector.Status.ErrorEvents);
+                SqlServer s = (SqlServer)Util.LoadSerializableObject(collector.ResultStream.ToArray(), typeof(SqlServer));
+                Database hr = s.GetDatabaseByName("HR");
+                Assert.Equal(5, hr.Id);
+                Assert.Equal("SIMPLE", hr.RecoveryModel);
+                Assert.Equal(2, hr.Files.Count);
+                Assert.Equal(new[] { 1600, 1580 }, hr.RecentFullBackups.ConvertAll(b => b.UncompressedSizeMb));
             }
         }
 

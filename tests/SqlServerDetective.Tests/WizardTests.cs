@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using SqlServerDataCollector;
 using SqlServerDataCollector.Screens;
 using Utility;
@@ -7,6 +11,7 @@ using Xunit;
 namespace SqlServerDetective.Tests
 {
     // WinForms: run under a display (xvfb-run).
+    [Collection("in-process collector")]
     public class WizardTests
     {
         [Fact]
@@ -30,6 +35,43 @@ namespace SqlServerDetective.Tests
                 screen.GetSettings(ref settings);
                 Assert.Equal(new[] { "-server", "SQL2", "-port", "1433", "-auth", "windows" }, settings);
             }
+        }
+
+        [Fact]
+        public void WizardTestsTheConnectionThenCollectsToDdf()
+        {
+            string outdir = SsdcTests.NewDir();
+            using (SqlTdsServer.SqlServerStandIn server = SsdcTests.StandIn())
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Func<string, Control> find = name => form.Controls.Find(name, true)[0];
+                find("serverTextBox").Text = "127.0.0.1";
+                find("portTextBox").Text = server.Port.ToString();
+                find("pwdTextBox").Text = "wrong";
+                form.MoveNext();
+                Pump(() => find("statusLabel").Text == "CONNECTION FAILED!");
+                Assert.Contains("Login failed for user 'sa'.", find("errorTextBox").Text);
+
+                find("pwdTextBox").Text = "Secr3t pw";
+                form.MoveNext();
+                Pump(() => find("stepLabel").Text == "Collect Data");
+                find("outdirTextBox").Text = outdir;
+                find("outbaseTextBox").Text = "wizard1";
+                form.MoveNext();
+                Pump(() => find("stepLabel").Text == "Finished");
+                Assert.True(File.Exists(Path.Combine(outdir, "wizard1.ddf")));
+            }
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 600 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            Assert.True(done());
         }
     }
 }
