@@ -83,14 +83,14 @@ namespace NetworkAssessment
                             issueDetail.Probability = 98;
                             issueDetail.Score = 97;
                             issueDetail.Severity = 95;
-                            issueDetail.Title = IL8NHelper._getstring(category, "S55", "Unsupported Operating Systems");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S55", "Unsupported Operating Systems");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S58", "Computers found using an operating system that is no longer supported. Unsupported operating systems no longer receive vital security patches and present an inherent risk.");
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S59", "Upgrade or replace computers with operating systems that are no longer supported.");
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S58", "Computers found using an operating system that is no longer supported. Unsupported operating systems no longer receive vital security patches and present an inherent risk.");
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S59", "Upgrade or replace computers with operating systems that are no longer supported.");
                             if(forNIST)
                             {
 
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1693", "Outdated Operating Systems");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1693", "Outdated Operating Systems");
                             }
                             var newIssueDetailNewLogicList = new List<string>(); ;
                             if(specificComputer == null)
@@ -145,15 +145,15 @@ namespace NetworkAssessment
                             issueDetail.Probability = 10;
                             issueDetail.Score = 13;
                             issueDetail.Severity = 15;
-                            issueDetail.Title = IL8NHelper._getstring(category, "S60", "User has not logged on to domain in 30 days");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S60", "User has not logged on to domain in 30 days");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S61", "Users have not logged on to domain in 30 days.")
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S61", "Users have not logged on to domain in 30 days.")
                                 + " " +
-                                IL8NHelper._getstring(category, "S62", "A user that has not logged in for an extended period of time could be a former employee or vendor.");
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S63", "Disable or remove user accounts for users that have not logged on to active directory in 30 days.");
+                                IL8NHelper._getstring(IL8NHelper.category.app, "S62", "A user that has not logged in for an extended period of time could be a former employee or vendor.");
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S63", "Disable or remove user accounts for users that have not logged on to active directory in 30 days.");
                             if(forNIST)
                             {
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1694", "Access Control (Inactive User)");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1694", "Access Control (Inactive User)");
                             }
 
                             var newIssueDetailNewLogicList = new List<string>();
@@ -198,17 +198,17 @@ namespace NetworkAssessment
                             issueDetail.Probability = 30;
                             issueDetail.Score = 30;
                             issueDetail.Severity = 30;
-                            issueDetail.Title = IL8NHelper._getstring(category, "S64", "User password set to never expire");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S64", "User password set to never expire");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S65", "User accounts with passwords set to never expire present a risk of")
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S65", "User accounts with passwords set to never expire present a risk of")
                                 + " " +
-                                IL8NHelper._getstring(category, "S66", "use by unauthorized users. They are more easily compromised than passwords that are")
+                                IL8NHelper._getstring(IL8NHelper.category.app, "S66", "use by unauthorized users. They are more easily compromised than passwords that are")
                                 + " " +
-                                IL8NHelper._getstring(category, "S67", "routinely changed.");
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S68", "Investigate all accounts with passwords set to never expire and configure them to expire regularly.");
+                                IL8NHelper._getstring(IL8NHelper.category.app, "S67", "routinely changed.");
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S68", "Investigate all accounts with passwords set to never expire and configure them to expire regularly.");
                             if(forNIST)
                             {
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1695", "Password Policy");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1695", "Password Policy");
                             }
 
                             var newIssueDetailNewLogicList = new List<string>();
@@ -242,18 +242,18 @@ namespace NetworkAssessment
                         if(results.Count > 0)
                         {
                             issueDetail.IssueCodeId = "NetworkIssueType.TooManyDomainAdmins";
-                            issueDetail.Title = IL8NHelper._getstring(category, "S69", "Significantly high number of Domain Administrators");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S69", "Significantly high number of Domain Administrators");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S70", "Evaluate the need to have more than 30% of users in the Domain Administrator group and limit administrative access to the minimum necessary.");
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S71", "More than 30% of the users are in the Domain Administrator group and have unfettered access to files and system resources.")
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S70", "Evaluate the need to have more than 30% of users in the Domain Administrator group and limit administrative access to the minimum necessary.");
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S71", "More than 30% of the users are in the Domain Administrator group and have unfettered access to files and system resources.")
                                 + " " +
-                                IL8NHelper._getstring(category, "S72", "Compromised Domain Administrator accounts pose a higher threat than typical users and may lead to a breach.");
+                                IL8NHelper._getstring(IL8NHelper.category.app, "S72", "Compromised Domain Administrator accounts pose a higher threat than typical users and may lead to a breach.");
                             issueDetail.Probability = 60;
                             issueDetail.Score = 35;
                             issueDetail.Severity = 15;
                             if(forNIST)
                             {
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1696", "Least-Privilege Policy");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1696", "Least-Privilege Policy");
                             }
 
                             var newIssueDetailNewLogicList = new List<string>();
@@ -296,16 +296,16 @@ namespace NetworkAssessment
                             if(results.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.AntiVirusNotInstalled";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S73", "Anti-virus not installed");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S73", "Anti-virus not installed");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S74", "To prevent both security and productivity issues, we strongly recommend ensuring that anti-virus is deployed to all possible endpoints.");
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S415", "Anti-virus software was not detected on some computers. Without adequate anti-virus and anti-spyware protection on all workstations and servers, the risk of acquiring malicious software is significant.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S74", "To prevent both security and productivity issues, we strongly recommend ensuring that anti-virus is deployed to all possible endpoints.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S415", "Anti-virus software was not detected on some computers. Without adequate anti-virus and anti-spyware protection on all workstations and servers, the risk of acquiring malicious software is significant.");
                                 issueDetail.Probability = 100;
                                 issueDetail.Score = 94;
                                 issueDetail.Severity = 99;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1697", "Malicious Code Protection");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1697", "Malicious Code Protection");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 foreach(var detail in results)
@@ -345,16 +345,16 @@ namespace NetworkAssessment
                             if(results.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.AntiVirusNotEnabled";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S76", "Anti-virus not turned on");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S76", "Anti-virus not turned on");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S77", "Determine if anti-virus is enabled properly.");
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S78", "We were unable to determine if anti-virus software is enabled and running on some computers.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S77", "Determine if anti-virus is enabled properly.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S78", "We were unable to determine if anti-virus software is enabled and running on some computers.");
                                 issueDetail.Probability = 100;
                                 issueDetail.Score = 92;
                                 issueDetail.Severity = 99;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1697", "Malicious Code Protection");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1697", "Malicious Code Protection");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 foreach(var detail in results)
@@ -394,16 +394,16 @@ namespace NetworkAssessment
                             if(results.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.AntiVirusNotUpToDate";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S79", "Anti-virus not up to date");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S79", "Anti-virus not up to date");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S80", "Ensure anti-virus definitions are up to date on specified computers.");
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S81", "Up to date anti-virus definitions are required to properly prevent the spread of malicious software. Some anti-virus definitions were found to not be up to date.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S80", "Ensure anti-virus definitions are up to date on specified computers.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S81", "Up to date anti-virus definitions are required to properly prevent the spread of malicious software. Some anti-virus definitions were found to not be up to date.");
                                 issueDetail.Probability = 100;
                                 issueDetail.Score = 90;
                                 issueDetail.Severity = 99;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1697", "Malicious Code Protection");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1697", "Malicious Code Protection");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 foreach(var detail in results)
@@ -443,16 +443,16 @@ namespace NetworkAssessment
                             if(results.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.AntiSpywareNotInstalled";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S82", "Anti-spyware not installed");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S82", "Anti-spyware not installed");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S83", "Assure that anti-spyware is deployed to all possible endpoints in order to prevent both security and productivity issues.");
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S75", "Anti-spyware software was not detected on some computers. Without adequate anti-virus and anti-spyware protection on all workstations and servers, the risk of acquiring malicious software is significant.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S83", "Assure that anti-spyware is deployed to all possible endpoints in order to prevent both security and productivity issues.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S75", "Anti-spyware software was not detected on some computers. Without adequate anti-virus and anti-spyware protection on all workstations and servers, the risk of acquiring malicious software is significant.");
                                 issueDetail.Probability = 100;
                                 issueDetail.Score = 94;
                                 issueDetail.Severity = 99;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1697", "Malicious Code Protection");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1697", "Malicious Code Protection");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 foreach(var detail in results)
@@ -497,16 +497,16 @@ namespace NetworkAssessment
                             if(results.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.AntiSpywareNotUpToDate";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S84", "Anti-spyware not up to date");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S84", "Anti-spyware not up to date");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S85", "Ensure anti-spyware definitions are up to date on specified computers.");
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S86", "Up to date anti-spyware definitions are required to properly prevent the spread of malicious software. Some anti-spyware definitions were found to not be up to date.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S85", "Ensure anti-spyware definitions are up to date on specified computers.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S86", "Up to date anti-spyware definitions are required to properly prevent the spread of malicious software. Some anti-spyware definitions were found to not be up to date.");
                                 issueDetail.Probability = 100;
                                 issueDetail.Score = 90;
                                 issueDetail.Severity = 99;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1697", "Malicious Code Protection");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1697", "Malicious Code Protection");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 foreach(var detail in results)
@@ -551,16 +551,16 @@ namespace NetworkAssessment
                             if(results.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.AntiSpywareNotEnabled";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S87", "Anti-spyware not turned on");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S87", "Anti-spyware not turned on");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S88", "Determine if anti-spyware is enabled properly.");
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S89", "We were unable to determine if anti-spyware software is enabled and running on some computers.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S88", "Determine if anti-spyware is enabled properly.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S89", "We were unable to determine if anti-spyware software is enabled and running on some computers.");
                                 issueDetail.Probability = 100;
                                 issueDetail.Score = 92;
                                 issueDetail.Severity = 99;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1697", "Malicious Code Protection");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1697", "Malicious Code Protection");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 foreach(var detail in results)
@@ -623,16 +623,16 @@ namespace NetworkAssessment
                             if(issuePatchComputerIds.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.FewSecurityPatches";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S413", "Few Security patches missing on computers.");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S413", "Few Security patches missing on computers.");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S558", "Address patching on computers missing 1-3 security patches.");
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S92", "Security patches are missing on computers. Maintaining proper security patch levels helps prevent unauthorized access and the spread of malicious software. Few is defined as missing 3 or less patches.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S558", "Address patching on computers missing 1-3 security patches.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S92", "Security patches are missing on computers. Maintaining proper security patch levels helps prevent unauthorized access and the spread of malicious software. Few is defined as missing 3 or less patches.");
                                 issueDetail.Probability = 90;
                                 issueDetail.Score = 75;
                                 issueDetail.Severity = 70;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1698", "Flaw Remediation");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1698", "Flaw Remediation");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 IEnumerable<Computer> issuePatchComputerEnumerable = issuePatchComputers.OrderBy(c => c.Name);
@@ -691,16 +691,16 @@ namespace NetworkAssessment
                             if(issuePatchComputerIds.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.LotsSecurityPatches";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S93", "Excessive security patches missing on computers");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S93", "Excessive security patches missing on computers");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S563", "Address patching on computers missing 4+ security patches.");
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S94", "Security patches are missing on computers. Maintaining proper security patch levels helps prevent unauthorized access and the spread of malicious software. Excessive is defined as missing four or more patches.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S563", "Address patching on computers missing 4+ security patches.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S94", "Security patches are missing on computers. Maintaining proper security patch levels helps prevent unauthorized access and the spread of malicious software. Excessive is defined as missing four or more patches.");
                                 issueDetail.Probability = 100;
                                 issueDetail.Score = 90;
                                 issueDetail.Severity = 99;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1698", "Flaw Remediation");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1698", "Flaw Remediation");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 IEnumerable<Computer> issuePatchComputerEnumerable = issuePatchComputers.OrderBy(c => c.Name);
@@ -784,7 +784,7 @@ namespace NetworkAssessment
                                 issueDetail.Severity = 15;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1699", "Access Control (Inactive Computer)");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1699", "Access Control (Inactive Computer)");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 foreach(var computer in issueComputers)
@@ -823,16 +823,16 @@ namespace NetworkAssessment
                         if(total > 20 && unpopulatedOus < 5 || DEBUG)
                         {
                             issueDetail.IssueCodeId = "NetworkIssueType.TooFewOU";
-                            issueDetail.Title = IL8NHelper._getstring(category, "S98", "Too Few Organization Units");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S98", "Too Few Organization Units");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S99", "Evaluate the need to add additional Organization Units.");
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S100", "Fewer than 5 Organization Units were found which is indicator that the computer and user permission management may not be in line with best practices for a network of this size.");
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S99", "Evaluate the need to add additional Organization Units.");
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S100", "Fewer than 5 Organization Units were found which is indicator that the computer and user permission management may not be in line with best practices for a network of this size.");
                             issueDetail.Probability = 8;
                             issueDetail.Score = 8;
                             issueDetail.Severity = 8;
                             if(forNIST)
                             {
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1700", "Delegation Management");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1700", "Delegation Management");
                             }
                         }
                         LogIssueOutput("Line Items: " + issueDetail.AdditionalInformationRuns.Count / 3 + "\n");
@@ -851,16 +851,16 @@ namespace NetworkAssessment
                         if(count == 1 || DEBUG)
                         {
                             issueDetail.IssueCodeId = "NetworkIssueType.TooFewDC";
-                            issueDetail.Title = IL8NHelper._getstring(category, "S101", "Lack of redundant domain controller");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S101", "Lack of redundant domain controller");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S102", "Evaluate the risk, cost, and benefits of implementing a redundant Domain Controller.");
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S103", "Only one domain controller was found on the network. There is a heightened risk of business downtime, loss of data, or service outage due to a lack of redundancy.");
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S102", "Evaluate the risk, cost, and benefits of implementing a redundant Domain Controller.");
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S103", "Only one domain controller was found on the network. There is a heightened risk of business downtime, loss of data, or service outage due to a lack of redundancy.");
                             issueDetail.Probability = 90;
                             issueDetail.Score = 85;
                             issueDetail.Severity = 85;
                             if(forNIST)
                             {
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1701", "Fault Tolerance and Recovery");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1701", "Fault Tolerance and Recovery");
                             }
                         }
                         LogIssueOutput("Line Items: " + issueDetail.AdditionalInformationRuns.Count / 3 + "\n");
@@ -879,16 +879,16 @@ namespace NetworkAssessment
                         if(unpopulatedOUs.Count > 0 || DEBUG)
                         {
                             issueDetail.IssueCodeId = "NetworkIssueType.NotPopulatedOU";
-                            issueDetail.Title = IL8NHelper._getstring(category, "S104", "Un-populated organization units");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S104", "Un-populated organization units");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S105", "Remove or populate empty organizational units.");
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S106", "Empty organizational units (OU) were found in Active Directory. They may not be needed and can lead to misconfiguration.");
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S105", "Remove or populate empty organizational units.");
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S106", "Empty organizational units (OU) were found in Active Directory. They may not be needed and can lead to misconfiguration.");
                             issueDetail.Probability = 10;
                             issueDetail.Score = 10;
                             issueDetail.Severity = 10;
                             if(forNIST)
                             {
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1700", "Delegation Management");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1700", "Delegation Management");
                             }
                             var newIssueDetailNewLogicList = new List<string>();
                             foreach(var ou in unpopulatedOUs)
@@ -939,16 +939,16 @@ namespace NetworkAssessment
                         if(offlineDc.Count > 0 || DEBUG)
                         {
                             issueDetail.IssueCodeId = "NetworkIssueType.OfflineDC";
-                            issueDetail.Title = IL8NHelper._getstring(category, "S107", "Offline Domain Controller");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S107", "Offline Domain Controller");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S108", "Investigate all offline Domain Controllers and determine if they need to be properly un-joined from the domain or if they should be brought back online.");
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S109", "One or more offline Domain Controller were found. This could either be an indication of an error caused by an improperly de-commissioned Domain Controller or a fail-over condition that should be remediated.");
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S108", "Investigate all offline Domain Controllers and determine if they need to be properly un-joined from the domain or if they should be brought back online.");
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S109", "One or more offline Domain Controller were found. This could either be an indication of an error caused by an improperly de-commissioned Domain Controller or a fail-over condition that should be remediated.");
                             issueDetail.Probability = 88;
                             issueDetail.Score = 88;
                             issueDetail.Severity = 88;
                             if(forNIST)
                             {
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1702", "Identification and Authentication");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1702", "Identification and Authentication");
                             }
 
                             var newIssueDetailNewLogicList = new List<string>();
@@ -981,18 +981,18 @@ namespace NetworkAssessment
                         if(computerAccountsWithRisk.Count > 0 || DEBUG)
                         {
                             issueDetail.IssueCodeId = "NetworkIssueType.MBSAPwdPotentialRisk";
-                            issueDetail.Title = IL8NHelper._getstring(category, "S110", "Potential password strength risks");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S110", "Potential password strength risks");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S111", "We recommend placing adequate password strength requirements in place and remediating the immediate password issues on the identified systems.");
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S112", "Local account passwords on")
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S111", "We recommend placing adequate password strength requirements in place and remediating the immediate password issues on the identified systems.");
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S112", "Local account passwords on")
                                 + " " +
                                 computerAccountsWithRisk.Count()
                                 + " " +
                                 (computerAccountsWithRisk.Count() > 1
-                                    ? IL8NHelper._getstring(category, "S859", "accounts")
-                                    : IL8NHelper._getstring(category, "S858", "account"))
+                                    ? IL8NHelper._getstring(IL8NHelper.category.app, "S859", "accounts")
+                                    : IL8NHelper._getstring(IL8NHelper.category.app, "S858", "account"))
                                 + " " +
-                                IL8NHelper._getstring(category, "S113", "were found to be potentially weak. Inadequate or weak passwords on local accounts can allow a hacker to compromise the system. It can also lead to the spread of malicious software that can cause business and productivity affecting issues.");
+                                IL8NHelper._getstring(IL8NHelper.category.app, "S113", "were found to be potentially weak. Inadequate or weak passwords on local accounts can allow a hacker to compromise the system. It can also lead to the spread of malicious software that can cause business and productivity affecting issues.");
                             issueDetail.Probability = 100;
                             issueDetail.Score = 100;
                             issueDetail.Severity = 100;
@@ -1026,14 +1026,14 @@ namespace NetworkAssessment
                         if(computerAccountsWithRisk.Count > 0 || DEBUG)
                         {
                             issueDetail.IssueCodeId = "NetworkIssueType.MBSAPwdSevereRisk";
-                            issueDetail.Title = IL8NHelper._getstring(category, "S114", "Severe Password Strength Risks");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S114", "Severe Password Strength Risks");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S111", "We recommend placing adequate password strength requirements in place and remediate the immediate password issues on the identified systems.");
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S112", "Local account passwords on")
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S111", "We recommend placing adequate password strength requirements in place and remediate the immediate password issues on the identified systems.");
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S112", "Local account passwords on")
                                 + " " +
                                 computerAccountsWithRisk.Count()
                                 + " " +
-                                IL8NHelper._getstring(category, "S115", "were found to have severe risks. There is a potential that these local accounts can allow a hacker to compromise the system. It can also lead to the spread of malicious software that can cause business and productivity affecting issues.");
+                                IL8NHelper._getstring(IL8NHelper.category.app, "S115", "were found to have severe risks. There is a potential that these local accounts can allow a hacker to compromise the system. It can also lead to the spread of malicious software that can cause business and productivity affecting issues.");
                             issueDetail.Probability = 100;
                             issueDetail.Score = 100;
                             issueDetail.Severity = 100;
@@ -1076,16 +1076,16 @@ namespace NetworkAssessment
                             if(lineItems.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.InsecureListeningPorts";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S343", "Insecure listening ports");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S343", "Insecure listening ports");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Issue += IL8NHelper._getstring(category, "S314", "Computers are using potentially insecure protocols.") + " ";
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S400", "There may be a legitimate business need, but these risks should be assessed individually") + ". ";
-                                issueDetail.Recommendation += IL8NHelper._getstring(category, "S401", "Certain protocols are inherently insecure");
-                                issueDetail.Recommendation += " " + IL8NHelper._getstring(category, "S402", "since they often lack encryption. Inside the network, their use should be minimized as much as possible to prevent the spread of malicious software. Of course, there can be reasons these services are needed and other means to protect systems which listen on those ports") + ". ";
-                                issueDetail.Recommendation += IL8NHelper._getstring(category, "S403", "We recommend reviewing the programs listening on the network to ensure their necessity and security. See Listening Ports sheets in Excel Export for details") + ". ";
+                                issueDetail.Issue += IL8NHelper._getstring(IL8NHelper.category.app, "S314", "Computers are using potentially insecure protocols.") + " ";
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S400", "There may be a legitimate business need, but these risks should be assessed individually") + ". ";
+                                issueDetail.Recommendation += IL8NHelper._getstring(IL8NHelper.category.app, "S401", "Certain protocols are inherently insecure");
+                                issueDetail.Recommendation += " " + IL8NHelper._getstring(IL8NHelper.category.app, "S402", "since they often lack encryption. Inside the network, their use should be minimized as much as possible to prevent the spread of malicious software. Of course, there can be reasons these services are needed and other means to protect systems which listen on those ports") + ". ";
+                                issueDetail.Recommendation += IL8NHelper._getstring(IL8NHelper.category.app, "S403", "We recommend reviewing the programs listening on the network to ensure their necessity and security. See Listening Ports sheets in Excel Export for details") + ". ";
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1703", "Network Port Security");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1703", "Network Port Security");
                                 }
                                 issueDetail.Probability = 10;
                                 issueDetail.Score = 10;
@@ -1157,16 +1157,16 @@ namespace NetworkAssessment
                         if(total > 0 || DEBUG)
                         {
                             issueDetail.IssueCodeId = "NetworkIssueType.OSExtendedSupport";
-                            issueDetail.Title = IL8NHelper._getstring(category, "S116", "Operating system in Extended Support");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S116", "Operating system in Extended Support");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S117", "Upgrade computers that have operating systems in Extended Support before end of life.");
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S118", "Computers are using an operating system that is in Extended Support. Extended Support is a warning period before an operating system is no longer supported by the manufacturer and will no longer receive support or patches.");
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S117", "Upgrade computers that have operating systems in Extended Support before end of life.");
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S118", "Computers are using an operating system that is in Extended Support. Extended Support is a warning period before an operating system is no longer supported by the manufacturer and will no longer receive support or patches.");
                             issueDetail.Probability = 20;
                             issueDetail.Score = 20;
                             issueDetail.Severity = 20;
                             if(forNIST)
                             {
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1693", "Outdated Operating Systems");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1693", "Outdated Operating Systems");
                             }
                             var newIssueDetailNewLogicList = new List<string>();
                             foreach(var computer in issueComputers)
@@ -1197,16 +1197,16 @@ namespace NetworkAssessment
                         if(total > 0 || DEBUG)
                         {
                             issueDetail.IssueCodeId = "NetworkIssueType.DHCPErrors";
-                            issueDetail.Title = IL8NHelper._getstring(category, "S119", "DHCP Errors");
+                            issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S119", "DHCP Errors");
                             issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                            issueDetail.Recommendation = IL8NHelper._getstring(category, "S120", "We recommend reviewing the DHCP server logs and remediating any underlying issues") + ".";
-                            issueDetail.Issue = IL8NHelper._getstring(category, "S121", "DHCP errors were found in the Windows Event log and may be an indicator of potential DHCP issues. DHCP is responsible for assigning IP addresses on a network and errors may indicate conflicts or other potential issues. Errors from the DHCP server may prevent computers from successfully joining the network or may be an indicator of a more severe underlying issue.");
+                            issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S120", "We recommend reviewing the DHCP server logs and remediating any underlying issues") + ".";
+                            issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S121", "DHCP errors were found in the Windows Event log and may be an indicator of potential DHCP issues. DHCP is responsible for assigning IP addresses on a network and errors may indicate conflicts or other potential issues. Errors from the DHCP server may prevent computers from successfully joining the network or may be an indicator of a more severe underlying issue.");
                             issueDetail.Probability = 40;
                             issueDetail.Score = 45;
                             issueDetail.Severity = 60;
                             if(forNIST)
                             {
-                                issueDetail.Cfr = IL8NHelper._getstring(category, "S1704", "DHCP Security");
+                                issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1704", "DHCP Security");
                             }
                         }
                         LogIssueOutput("Line Items: " + issueDetail.AdditionalInformationRuns.Count / 3 + "\n");
@@ -1242,16 +1242,16 @@ namespace NetworkAssessment
                             if(issueComputerDrives.Count > 0 || DEBUG)
                             {
                                 issueDetail.IssueCodeId = "NetworkIssueType.DiskSpace";
-                                issueDetail.Title = IL8NHelper._getstring(category, "S122", "Potential disk space issue");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S122", "Potential disk space issue");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S123", "Free or add additional disk space for the specified drives.");
-                                issueDetail.Issue = string.Empty + issueComputerDrives.Count + (issueComputerDrives.Count == 1 ? " " + IL8NHelper._getstring(category, "S56", "computer") : " " + IL8NHelper._getstring(category, "S57", "computers")) + " " + IL8NHelper._getstring(category, "S124", "were found with significantly low free disk space.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S123", "Free or add additional disk space for the specified drives.");
+                                issueDetail.Issue = string.Empty + issueComputerDrives.Count + (issueComputerDrives.Count == 1 ? " " + IL8NHelper._getstring(IL8NHelper.category.app, "S56", "computer") : " " + IL8NHelper._getstring(IL8NHelper.category.app, "S57", "computers")) + " " + IL8NHelper._getstring(IL8NHelper.category.app, "S124", "were found with significantly low free disk space.");
                                 issueDetail.Probability = 50;
                                 issueDetail.Score = 68;
                                 issueDetail.Severity = 80;
                                 if(forNIST)
                                 {
-                                    issueDetail.Cfr = IL8NHelper._getstring(category, "S1697", "Malicious Code Protection");
+                                    issueDetail.Cfr = IL8NHelper._getstring(IL8NHelper.category.app, "S1697", "Malicious Code Protection");
                                 }
                                 var newIssueDetailNewLogicList = new List<string>();
                                 IEnumerable<string> sortedDrives = issueComputerDrives.OrderBy(line => line);
@@ -1307,10 +1307,10 @@ namespace NetworkAssessment
                                 issueDetail.Probability = 98;
                                 issueDetail.Score = 97;
                                 issueDetail.Severity = 95;
-                                issueDetail.Title = IL8NHelper._getstring(category, "S1409", "Unsupported Microsoft Office Version");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S1409", "Unsupported Microsoft Office Version");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S1410", "Computers found using a version of Microsoft Office that is no longer supported. Unsupported software no longer receives vital security patches and present an inherent risk.");
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S1411", "Upgrade Microsoft Office versions that are no longer supported.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S1410", "Computers found using a version of Microsoft Office that is no longer supported. Unsupported software no longer receives vital security patches and present an inherent risk.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S1411", "Upgrade Microsoft Office versions that are no longer supported.");
                                 var newIssueDetailNewLogicList = new List<string>();
                                 foreach(var issueComputerName in issueComputerNames)
                                 {
@@ -1359,10 +1359,10 @@ namespace NetworkAssessment
                                 issueDetail.Probability = 65;
                                 issueDetail.Score = 85;
                                 issueDetail.Severity = 85;
-                                issueDetail.Title = IL8NHelper._getstring(category, "S1721", "Account Credentials Potentially Compromised");
+                                issueDetail.Title = IL8NHelper._getstring(IL8NHelper.category.app, "S1721", "Account Credentials Potentially Compromised");
                                 issueDetail.Categories = IssueCategories.GetIssueCategoryByIssueCodeId(issueDetail.IssueCodeId);
-                                issueDetail.Issue = IL8NHelper._getstring(category, "S1722", "Credentials for the listed users have been found on the Dark Web. The accounts may be at risk since their passwords have not been changed since the latest discovered compromise.");
-                                issueDetail.Recommendation = IL8NHelper._getstring(category, "S1723", "Have users with compromised credentials found since the last password change reset their password. User, password last set date, and latest compromise date are listed below.");
+                                issueDetail.Issue = IL8NHelper._getstring(IL8NHelper.category.app, "S1722", "Credentials for the listed users have been found on the Dark Web. The accounts may be at risk since their passwords have not been changed since the latest discovered compromise.");
+                                issueDetail.Recommendation = IL8NHelper._getstring(IL8NHelper.category.app, "S1723", "Have users with compromised credentials found since the last password change reset their password. User, password last set date, and latest compromise date are listed below.");
                                 var newIssueDetailNewLogicList = new List<string>();
                                 foreach(var issueUserName in issueUserNames)
                                 {

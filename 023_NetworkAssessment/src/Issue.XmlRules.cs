@@ -29,6 +29,8 @@ namespace NetworkAssessment
                     return data.GetEnabledUsersCount() - data.GetEnabledUsersWithinThirtyDaysCount();
                 case IssueType.InactiveComputers:
                     return data.GetComputersCount() - data.GetComputersWithinThirtyDaysCount();
+                case IssueType.OrganizationalUnits:
+                    return data.GetPopulatedOuCount();
                 case IssueType.DomainControllers:
                     return data.GetOfflineDcCount();
                 case IssueType.PasswordStrength:

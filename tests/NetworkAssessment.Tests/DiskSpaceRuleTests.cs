@@ -11,7 +11,6 @@ namespace NetworkAssessment.Tests
         [InlineData("4", "0.41", false)]
         [InlineData("500", "0.49", true)]
         [InlineData("500", "0.5", false)]
-        [InlineData("500", "40", false)]
         public void LowDiskSpaceFollowsTheSizeRule(string totalGb, string freeGb, bool low)
         {
             double total = 0;

@@ -15,6 +15,17 @@ namespace NetworkAssessment.IL8N
     {
         public static bool DEBUG_SHOWCODES = false; // allows reference to strings by code while developing
 
+        // Translation sections named by the issue rules (Issue.10.cs, Issue.17.cs).
+        public static class category
+        {
+            public const string app = "app";
+        }
+
+        public static class Category
+        {
+            public const string CODE_STRING = "CODE_STRING";
+        }
+
         protected Dictionary<string, Dictionary<string, string>> _dictionary;
 
         private static IL8NHelper _instance = null;

@@ -9,8 +9,8 @@ using Xunit;
 
 namespace NetworkAssessment.Tests
 {
-    // J023.7: a parsed OpenVAS 7 scan, handed to the reports through the director's builder, is written by the
-    // full-detail workbook as its vulnerability summary and details sheets.
+    // J023.7, J023.31: a parsed OpenVAS 7 scan, handed to the reports through the director's builder, is written by the
+    // full-detail workbook as its vulnerability summary and details sheets, beside the scan's per-domain computer sheet.
     public class OldOpenVasBuilderTests
     {
         [Fact]
@@ -31,6 +31,8 @@ namespace NetworkAssessment.Tests
             Assert.True(output.Length > 0, ReportLogger.GetLogs());
             string text = MspDocText.Xlsx(output.ToArray());
             // The summary row lists the port with the finding first, then the other open ports, each once.
+            Assert.Contains("Computers-corp|", text);
+            Assert.Contains("|PC1|", text);
             Assert.Contains("Vulnerability Summary|", text);
             Assert.Contains("|10.0.0.7 (web1)|High|1|0|0|443/tcp (https), 22/tcp|", text);
             Assert.Contains("|Security Issues and Fixes: 10.0.0.7|", text);
