@@ -32,7 +32,7 @@ namespace NetworkAssessment.Reports.GDPR
         public const string category = "GDPR Evidence Of Compliance";
         private static IReportStyle _reportStyle = null;
         public static RunContentColor redRunContentColor = null;
-        public static Run periodRedBoldRun = null;
+        public static Run periodRedBoldRun = new Run(".");
 
         public static byte[] GenerateDocumentBytes(ReportTheme theme, IReportStyle reportStyle, NetworkAssessmentModel data, List<Survey.Model.Survey> surveys, AssessmentData s3dbData, SecurityAssessment securityData, List<OpenVas7Scan> internalScanList, List<OpenVas7Scan> externalScansList, string[] savedServices)
         {
