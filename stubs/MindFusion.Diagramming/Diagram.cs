@@ -229,7 +229,8 @@ namespace MindFusion.Diagramming
 
         public ShapeNode CreateShapeNode(RectangleF bounds, Shape shape)
         {
-            var node = new ShapeNode { Bounds = bounds, Shape = shape };
+            // A new node takes its diagram's font, as the code sets only its size or style.
+            var node = new ShapeNode { Bounds = bounds, Shape = shape, Font = diagram.Font };
             diagram.Add(node);
             return node;
         }

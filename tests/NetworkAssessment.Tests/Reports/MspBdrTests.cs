@@ -12,18 +12,21 @@ namespace NetworkAssessment.Tests
     // J023.27: the BDR needs analysis is written from a network scan database, counting the active servers and workstations of the scan.
     public class MspBdrTests
     {
+        // A server and a workstation, both enabled and logged on the day before the scan, in one domain.
+        internal const string Sql =
+            "CREATE TABLE collectionDetails (property TEXT, value TEXT);" +
+            "INSERT INTO collectionDetails VALUES ('culture','en-US'),('guid','g-1'),('protocol','12')," +
+            "('runDateFormatted','2024-03-02 10:30:00');" +
+            "CREATE TABLE domains (id INTEGER, name TEXT, maxPwdAge TEXT, shortName TEXT, isWorkgroup TEXT);" +
+            "INSERT INTO domains VALUES (1,'corp.local','42.00:00:00','CORP','False');" +
+            "CREATE TABLE computers (id INTEGER, name TEXT, domainId INTEGER, os TEXT, wmiWorks TEXT, access TEXT, ipAddresses TEXT, lastLogon TEXT);" +
+            "INSERT INTO computers VALUES (1,'SRV1',1,'Windows Server 2019 Standard','True','enabled','10.0.0.5','2024-03-01 08:00:00')," +
+            "(2,'PC7',1,'Windows 10 Pro','True','enabled','10.0.0.7','2024-03-01 08:00:00');";
+
         [Fact]
         public void BdrNeedsAnalysisIsWritten()
         {
-            string db = TestDb.Create("ndf.s3db",
-                "CREATE TABLE collectionDetails (property TEXT, value TEXT);" +
-                "INSERT INTO collectionDetails VALUES ('culture','en-US'),('guid','g-1'),('protocol','12')," +
-                "('runDateFormatted','2024-03-02 10:30:00');" +
-                "CREATE TABLE domains (id INTEGER, name TEXT, maxPwdAge TEXT, shortName TEXT, isWorkgroup TEXT);" +
-                "INSERT INTO domains VALUES (1,'corp.local','42.00:00:00','CORP','False');" +
-                "CREATE TABLE computers (id INTEGER, name TEXT, domainId INTEGER, os TEXT, wmiWorks TEXT, access TEXT, ipAddresses TEXT);" +
-                "INSERT INTO computers VALUES (1,'SRV1',1,'Windows Server 2019 Standard','True','enabled','10.0.0.5')," +
-                "(2,'PC7',1,'Windows 10 Pro','True','enabled','10.0.0.7');");
+            string db = TestDb.Create("ndf.s3db", Sql);
             byte[] bytes;
             using (var data = new AssessmentData(db))
             {
