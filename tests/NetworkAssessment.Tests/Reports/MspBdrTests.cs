@@ -9,7 +9,8 @@ using Xunit;
 
 namespace NetworkAssessment.Tests
 {
-    // J023.27: the BDR needs analysis is written from a network scan database, counting the active servers and workstations of the scan.
+    // J023.27: the BDR needs analysis and the BDR deck are written from a network scan database, counting the active servers
+    // and workstations of the scan.
     public class MspBdrTests
     {
         // A server and a workstation, both enabled and logged on the day before the scan, in one domain.
@@ -41,6 +42,22 @@ namespace NetworkAssessment.Tests
             Assert.Contains("Server Summary", text);
             Assert.Matches(@"Total Computers\|(Total Computers\|)?2\|", text);
             Assert.Matches(@"\tServers\|(\tServers\|)?\t1\|\tWorkstations\|(\tWorkstations\|)?\t1\|", text);
+            Directory.Delete(Path.GetDirectoryName(db), true);
+        }
+
+        [Fact]
+        public void BdrDeckCountsTheActiveComputers()
+        {
+            string db = TestDb.Create("ndf.s3db", Sql);
+            byte[] bytes;
+            using (var data = new AssessmentData(db))
+            {
+                ReportLogger.ClearLogs();
+                bytes = BdrPowerPoint.GenerateAssessmentDocumentBytes(DefaultTheme.Create(), new DefaultIndependentSoftStyle(), data,
+                    new List<NetworkAssessment.Survey.Model.Survey>(), false, false, new Issue.ReportParameterCollection(new List<string>(), new List<string>()));
+            }
+            Assert.True(bytes.Length > 0, ReportLogger.GetLogs());
+            Assert.Matches(@"\|Total Computers\|2\|\s*Servers\|\s*1\|\s*Workstations\|\s*1\|", MspDocText.Pptx(bytes));
             Directory.Delete(Path.GetDirectoryName(db), true);
         }
     }

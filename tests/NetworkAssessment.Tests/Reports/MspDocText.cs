@@ -5,7 +5,7 @@ using DocumentFormat.OpenXml.Spreadsheet;
 
 namespace NetworkAssessment.Tests
 {
-    // Opens a written .xlsx/.docx package and joins its texts with "|", for the report tests.
+    // Opens a written .xlsx/.docx/.pptx package and joins its texts with "|", for the report tests.
     internal static class MspDocText
     {
         // Sheet names, then each sheet's cell texts in order (shared strings looked up), joined by "|".
@@ -20,6 +20,15 @@ namespace NetworkAssessment.Tests
                     .SelectMany(s => ((WorksheetPart)book.GetPartById(s.Id)).Worksheet.Descendants<Cell>())
                     .Select(c => c.DataType?.Value == CellValues.SharedString ? shared[int.Parse(c.CellValue.Text)] : c.InnerText)));
             }
+        }
+
+        // Each slide's paragraph texts in slide order, joined by "|".
+        public static string Pptx(byte[] bytes)
+        {
+            using (var doc = PresentationDocument.Open(new MemoryStream(bytes), false))
+                return string.Join("|", doc.PresentationPart.Presentation.SlideIdList.Elements<DocumentFormat.OpenXml.Presentation.SlideId>()
+                    .SelectMany(id => ((SlidePart)doc.PresentationPart.GetPartById(id.RelationshipId)).Slide
+                        .Descendants<DocumentFormat.OpenXml.Drawing.Paragraph>().Select(p => p.InnerText)));
         }
 
         public static string Docx(Stream stream)

@@ -1130,7 +1130,7 @@ namespace NetworkAssessment.Reports.BdrAssessmentReports
             // "SERVER" (case-insensitive) is a server, and any other is a workstation. A computer
             // with a null OS value throws inside the try, so it falls into neither count, which
             // means Servers + Workstations can be lower than the total.
-            List<Computer> activeComputer = data.GetActiveComputers(AssessmentData.ComputerParts.None);
+            List<Computer> activeComputer = data.GetActiveComputers(AssessmentData.ComputerParts.Base);
             serverComputers = activeComputer.Count() + "";
 
             int serverCount = 0;
