@@ -10,7 +10,7 @@ namespace MSCloudDataCollector
 {
     public static class DBHelper
     {
-        public static string dbpwd = "DB_PASSWORD_PLACEHOLDER";
+        public static string dbpwd = "<DB_PASSWORD>";
         public static string extraDbParamsNoPwd = "FailIfMissing=True; Connection Timeout=120;Version=3;Pooling=True;Max Pool Size=200; Journal Mode=Off; Synchronous=Full;UTF16Encoding=True;";
         public static string extraDbParams = "FailIfMissing=True; Connection Timeout=120;Version=3;Pooling=True;Max Pool Size=200; Journal Mode=Off; Synchronous=Full;UTF16Encoding=True;Password=" + dbpwd + "";
         public static string extraDbParamsNoFailNoPwd = "Connection Timeout=120;Version=3;Pooling=True;Max Pool Size=200; Journal Mode=Off; Synchronous=Full;UTF16Encoding=True;";

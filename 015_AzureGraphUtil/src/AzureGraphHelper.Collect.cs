@@ -271,6 +271,10 @@ namespace AzureGraphUtil
             s.slh.SaveCollectionDetail(scope.transaction, s.memdb, "StartTime", startTime.ToString("o"));
             s.slh.SaveCollectionDetail(scope.transaction, s.memdb, "EndTime", DateTime.Now.ToString("o"));
             s.slh.SaveCollectionDetail(scope.transaction, s.memdb, "UserCount", userCount.ToString());
+            // What the report library reads back: the scan's id, its run date (UTC) and its culture.
+            s.slh.SaveCollectionDetail(scope.transaction, s.memdb, "Guid", Guid.NewGuid().ToString());
+            s.slh.SaveCollectionDetail(scope.transaction, s.memdb, "RunDateFormattedUtc", startTime.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
+            s.slh.SaveCollectionDetail(scope.transaction, s.memdb, "Culture", System.Globalization.CultureInfo.CurrentCulture.Name);
             foreach (var error in CollectionErrorMessages.Values.Where(e => e.Failures > 0))
                 s.slh.SaveCollectionDetail(scope.transaction, s.memdb, "CollectionError", error.FinalMessage);
         }

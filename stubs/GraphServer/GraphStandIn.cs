@@ -158,11 +158,12 @@ namespace GraphServer
             return page;
         }
 
-        // The item with only the $select-ed properties (and its id and @odata annotations).
+        // The item with only the $select-ed properties (and its id and @odata annotations); without $select, all but
+        // signInActivity, which Graph returns only when it is selected.
         private static JsonObject Select(JsonObject item, string select)
         {
             var names = select?.Split(',').Select(n => n.Trim()).ToList();
-            return new JsonObject(item.Where(p => names == null || p.Key == "id" || p.Key.StartsWith("@odata.")
+            return new JsonObject(item.Where(p => names == null ? p.Key != "signInActivity" : p.Key == "id" || p.Key.StartsWith("@odata.")
                     || names.Contains(p.Key, StringComparer.OrdinalIgnoreCase))
                 .Select(p => new KeyValuePair<string, JsonNode>(p.Key, p.Value?.DeepClone())));
         }

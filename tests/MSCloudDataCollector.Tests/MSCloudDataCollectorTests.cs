@@ -21,7 +21,7 @@ namespace MSCloudDataCollector.Tests
         public const string ClientId = "8e6f4a2c-1d3b-4c5e-9f7a-0b2d4e6f8a1c";
         public const string Secret = "test-secret";
         public const string TenantId = "4D2C8E1A-5B3F-4E6D-9A7C-1F0E2D3C4B5A";
-        public const string DbPassword = "DB_PASSWORD_PLACEHOLDER"; // 010 DBHelper.dbpwd
+        public const string DbPassword = "<DB_PASSWORD>"; // 010 DBHelper.dbpwd
 
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
         private static readonly string Exe = Path.GetFullPath(Path.Combine(Bin, "../../../../../010_MSCloudDataCollector/bin",

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using NetworkAssessment.SQLite.Data;
@@ -8,7 +9,8 @@ namespace NetworkAssessment.Tests
 {
     // J023.2 and J023.3: SQLite-era scans. A .ndf zip holding the scan database is extracted and opened as
     // AssessmentData (collection details, domains without repeats, the counts the reports read with system accounts
-    // left out), also from the database's bytes; a phone database is opened as MobileAssessmentData.
+    // left out), also from the database's bytes; a phone database is opened as MobileAssessmentData; the .adf and .azdf
+    // that msclouddc (010) writes from the Graph and Azure stand-ins are opened as CloudData and AzureData.
     public class AssessmentDataTests
     {
         private const string NdfSql =
@@ -71,6 +73,42 @@ namespace NetworkAssessment.Tests
                 Assert.Equal(new[] { "Maps" }, phone.GetAppsWithPermission("ACCESS_FINE_LOCATION"));
             }
             Directory.Delete(Path.GetDirectoryName(db), true);
+        }
+
+        [Fact]
+        public void CloudScansFromTheCollectorAreLoaded()
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory, dir = Path.Combine(Path.GetTempPath(), "na-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            using (var graph = new GraphServer.GraphStandIn("app", "secret", File.ReadAllText(Path.Combine(bin, "sample-tenant.json"))))
+            using (var azure = new AzureServer.AzureStandIn("app", "secret", File.ReadAllText(Path.Combine(bin, "resources.json"))))
+            {
+                string exe = Path.GetFullPath(Path.Combine(bin, "../../../../../010_MSCloudDataCollector/bin", new DirectoryInfo(bin).Parent.Name, "net48/msclouddc.exe"));
+                var start = new ProcessStartInfo("mono", $"\"{exe}\" -workdir \"{dir}\" -usePlainCreds true -mscloudclientid app -mscloudclientsecret secret " +
+                    $"-mscloudtenantid 4D2C8E1A-5B3F-4E6D-9A7C-1F0E2D3C4B5A -graphbaseurl {graph.BaseUrl} -azurebaseurl {azure.BaseUrl}")
+                    { WorkingDirectory = Path.GetDirectoryName(exe), UseShellExecute = false, RedirectStandardInput = true };
+                start.EnvironmentVariables["MONO_IOMAP"] = "all";
+                using (Process run = Process.Start(start))
+                {
+                    run.StandardInput.Close();
+                    Assert.True(run.WaitForExit(300000), "msclouddc did not finish");
+                }
+            }
+            DateTime scanDate = DateTime.Parse(File.ReadAllText(Path.Combine(dir, "scan-date.txt")), System.Globalization.CultureInfo.InvariantCulture);
+            string adf = null, azdf = null, outDir = Directory.CreateDirectory(Path.Combine(dir, "out")).FullName;
+            SqliteHelper.ExtractS3DB(Path.Combine(dir, "azure-collection.adf"), outDir, ref adf);
+            SqliteHelper.ExtractS3DB(Path.Combine(dir, "azure-collection.azdf"), outDir, ref azdf);
+            using (var cloud = new CloudData(Path.Combine(outDir, adf)))
+            using (var azureData = new AzureData(Path.Combine(outDir, azdf)))
+            {
+                Assert.True(Guid.TryParse(cloud.guid, out _) && Guid.TryParse(azureData.guid, out _));
+                Assert.Equal(scanDate, azureData.runDate);
+                Assert.InRange(cloud.runDate, scanDate.AddMinutes(-1), scanDate.AddMinutes(5));
+                Assert.Equal(new[] { "Ada Admin", "Ben Builder", "Cy Guest" }, cloud.GetUsers().Select(u => u.DisplayName).OrderBy(n => n));
+                Assert.Equal(1, azureData.GetVirtualMachineCount());
+            }
+            System.Data.SQLite.SQLiteConnection.ClearAllPools();
+            Directory.Delete(dir, true);
         }
     }
 }
