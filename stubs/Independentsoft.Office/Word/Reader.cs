@@ -1,5 +1,5 @@
 // Stand-in for Independentsoft.Office.Word (not served): reads an opened .docx into the model. Paragraphs, runs,
-// text, breaks, tabs, hyperlinks, bookmarks and tables become model objects (with their original properties
+// text, breaks, tabs, hyperlinks, bookmarks, tables and content controls become model objects (with their original properties
 // kept); everything else is kept as it was (RawElement).
 using System.Collections.Generic;
 using System.Linq;
@@ -67,11 +67,30 @@ namespace Independentsoft.Office.Word
                     case W.Table t: list.Add(ReadTable(t, part)); break;
                     case W.BookmarkStart s: list.Add(new BookmarkStart { ID = long.TryParse(s.Id?.Value, out long i) ? i : 0, Name = s.Name }); break;
                     case W.BookmarkEnd s: list.Add(new BookmarkEnd { ID = long.TryParse(s.Id?.Value, out long j) ? j : 0 }); break;
+                    case W.SdtBlock s: list.Add(ReadContentControl(s, part)); break;
                     case W.SectionProperties _ when container is W.Body: break;
                     default: list.Add(new RawElement(e, part)); break;
                 }
             }
             return list;
+        }
+
+        /// <summary>A content control with its tag, alias and drop-down list, its properties kept as they were.</summary>
+        private static CustomMarkup.StructuredDocumentTag ReadContentControl(W.SdtBlock s, OpenXmlPart part)
+        {
+            var sdt = new CustomMarkup.StructuredDocumentTag { Original = s.SdtProperties, Source = part };
+            sdt.Properties.Tag = s.SdtProperties?.GetFirstChild<W.Tag>()?.Val;
+            sdt.Properties.Alias = s.SdtProperties?.GetFirstChild<W.SdtAlias>()?.Val;
+            W.SdtContentDropDownList items = s.SdtProperties?.GetFirstChild<W.SdtContentDropDownList>();
+            if (items != null)
+            {
+                sdt.Properties.DropDownList = new CustomMarkup.DropDownList();
+                foreach (W.ListItem i in items.Elements<W.ListItem>())
+                    sdt.Properties.DropDownList.Items.Add(new CustomMarkup.DropDownListItem { DisplayText = i.DisplayText, Value = i.Value });
+            }
+            if (s.SdtContentBlock != null)
+                foreach (IBlockElement b in ReadBlocks(s.SdtContentBlock, part)) sdt.Content.Add(b);
+            return sdt;
         }
 
         private static Paragraph ReadParagraph(W.Paragraph p, OpenXmlPart part)

@@ -34,15 +34,18 @@ namespace Independentsoft.Office.Word.CustomMarkup
     {
         public StructuredDocumentTagProperties Properties { get; } = new StructuredDocumentTagProperties();
         public ContentCollection<IBlockElement> Content { get; } = new ContentCollection<IBlockElement>();
+        internal W.SdtProperties Original;
+        internal DocumentFormat.OpenXml.Packaging.OpenXmlPart Source;
 
         public IList<IContentElement> GetContentElements() => Tree.Flatten(Content);
 
         internal W.SdtBlock ToXml(WordWriter w)
         {
-            var pr = new W.SdtProperties();
-            if (Properties.Alias != null) pr.Append(new W.SdtAlias { Val = Properties.Alias });
-            if (Properties.Tag != null) pr.Append(new W.Tag { Val = Properties.Tag });
-            if (Properties.DropDownList != null)
+            // A control read from a document keeps its properties as they were.
+            var pr = Original != null ? w.CloneFrom(Original, Source) : new W.SdtProperties();
+            if (Original == null && Properties.Alias != null) pr.Append(new W.SdtAlias { Val = Properties.Alias });
+            if (Original == null && Properties.Tag != null) pr.Append(new W.Tag { Val = Properties.Tag });
+            if (Original == null && Properties.DropDownList != null)
                 pr.Append(new W.SdtContentDropDownList(Properties.DropDownList.Items.Select(i => new W.ListItem { DisplayText = i.DisplayText, Value = i.Value })));
             var content = new W.SdtContentBlock(Tree.BlocksXml(Content, w));
             if (!content.HasChildren) content.Append(new W.Paragraph());
