@@ -15,7 +15,9 @@ namespace NetworkAssessment.Survey.Builders.Shared
     /// </summary>
     public class CompensatingControlWorksheetBuilder
     {
-        public virtual List<Category> GetCompensatingCategories(List<IssueDetail> AllIssues, bool OmitCategoryInstructions = false, bool UKGDPR = false, bool CMMC=false, bool NIST = false, bool populateTopicRecommendation = false)
+        /// <param name="isTenantWorksheet">The worksheet of a Microsoft cloud tenant, whose issues come from its cloud
+        /// data; its categories are built as those of the other worksheets.</param>
+        public virtual List<Category> GetCompensatingCategories(List<IssueDetail> AllIssues, bool OmitCategoryInstructions = false, bool UKGDPR = false, bool CMMC=false, bool NIST = false, bool populateTopicRecommendation = false, bool isTenantWorksheet = false)
         {
             List<Category> categories = new List<Category>();
             int categoryNum = 1;

@@ -13,9 +13,12 @@ namespace NetworkAssessment.Reports.Util.Infographics.Blocks
         public Image Graphic;
 
         public int FormatId;
+        /// <summary>Where the image stands beside the data: 0 after it (right), 1 before it (left).</summary>
+        public int BlockImagePosition;
 
-        public DataWithImageBlock(string label, List<KeyValuePair<string, string>> captionAndData, Image graphic, int formatId = -1)
+        public DataWithImageBlock(string label, List<KeyValuePair<string, string>> captionAndData, Image graphic, int formatId = -1, int blockImagePosition = 0)
         {
+            BlockImagePosition = blockImagePosition;
             Label = label;
             CaptionsAndData = captionAndData;
             Graphic = graphic;

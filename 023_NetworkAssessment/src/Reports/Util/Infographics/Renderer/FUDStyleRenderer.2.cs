@@ -143,8 +143,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
             Row row = new Row();
             Cell leftCell = new Cell();
             Cell rightCell = new Cell();
-            row.Add(leftCell);
-            row.Add(rightCell);
+            row.Add(dataImageBlock.BlockImagePosition == 1 ? rightCell : leftCell);
+            row.Add(dataImageBlock.BlockImagePosition == 1 ? leftCell : rightCell);
             table.Add(row);
 
             row.Height = new RowHeight(HeightRule.Exactly, 3200);
@@ -195,6 +195,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
             blockCell.RightMarginException = new Width() { Type = TableWidthUnit.Dxa, Value = 120 };
             blockCell.TopMarginException = new Width() { Type = TableWidthUnit.Dxa, Value = 120 };
 
+            for (int i = 0; i < listWithIconBlock.AddExtraLineBreaksFirst; i++)
+                blockCell.Add(OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Right, false, false, false));
             for (int i = 0; i < listWithIconBlock.Count; i++)
             {
                 if (i < listWithIconBlock.Items.Count)
@@ -207,7 +209,7 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
                     if (item.IconIndex < listWithIconBlock.Icons.Count)
                     {
                         byte[] imgBytes = OfficeWordAPIUtil.ImageToByte(listWithIconBlock.Icons[item.IconIndex].Clone() as Image);
-                        var drawingObj = Graphics.GetPicture(imgBytes, 16, 16);
+                        var drawingObj = Graphics.GetPicture(imgBytes, listWithIconBlock.IconWidth, listWithIconBlock.IconWidth);
                         var run = new Run();
                         run.Add(drawingObj);
                         itemPara.Add(run);

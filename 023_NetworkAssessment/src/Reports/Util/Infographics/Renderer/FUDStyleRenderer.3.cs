@@ -230,7 +230,7 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
                         filledColor);
                 }
 
-                if (HeaderBackgroundGraphic == HeaderBackground.MapBlocks)
+                if (HeaderBackgroundGraphic == HeaderBackground.MapBlocks && !RemoveWatermark)
                 {
                     var overlay = Resources.infographics_world_overlay;
                     // On Letter: 816 / 7 = 116, so x = 116 × 3 × 2 − 20 = 676. The scale divisor
@@ -2650,6 +2650,10 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
             // This removes the break left after the last infographic, so no blank page follows it.
             // With no infographics the document has only its section and styles.
             OfficeWordAPIUtil.RemovePageBreaksOrNewlinesAtEndOfDocx(document);
+
+            if (!LinkActionContent)
+                foreach (Hyperlink link in document.GetContentElements().OfType<Hyperlink>())
+                    link.Target = null;
 
             return document;
         }

@@ -319,7 +319,7 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
 
         private Table GetBlocksTableHorizontal(InfographicContent infographic, InfographicStyle infographicStyle, int[] blockTableRowHeights)
         {
-            LayoutTableHelper tableHelper = new LayoutTableHelper(2, 3);
+            LayoutTableHelper tableHelper = new LayoutTableHelper(2, ColumnCountFirstRow);
 
             Width firstWidth = new Width { Type = TableWidthUnit.Percent, Value = 33 };
             Width secondWidth = new Width { Type = TableWidthUnit.Percent, Value = 67 };

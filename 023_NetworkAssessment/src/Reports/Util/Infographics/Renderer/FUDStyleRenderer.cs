@@ -17,6 +17,9 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
         private int ImageBlockWidth = 240;
         private bool UseFaceBackground = true;
         private HeaderBackground HeaderBackgroundGraphic;
+        private bool RemoveWatermark;
+        private bool LinkActionContent;
+        private int ColumnCountFirstRow;
         private RendererLayout Layout;
         private bool IndentHeaderTitle;
         private int HighlightedHeaderWords;
@@ -24,7 +27,13 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
         private DataListBlockRenderSettings RenderSettingsDataList = new DataListBlockRenderSettings();
         private Paragraph ColorKeyedIconBlockLegendPara = null;
 
-        public FUDStyleRenderer(bool useFaceBackground = true, RendererLayout layout = RendererLayout.TextHighTwoColumn, bool indentHeaderTitle = false, int highlightedHeaderWords = 1, HeaderBackground headerBackgroundGraphic = HeaderBackground.MapBlocks)
+        /// <summary>
+        /// removeWatermark leaves out the faint world map laid over the header; without linkActionContient the
+        /// reference links are shown as text, not links; columnCountFirstRow is the number of columns in the first
+        /// row of the bottom-row blocks table.
+        /// </summary>
+        public FUDStyleRenderer(bool useFaceBackground = true, RendererLayout layout = RendererLayout.TextHighTwoColumn, bool indentHeaderTitle = false, int highlightedHeaderWords = 1, HeaderBackground headerBackground = HeaderBackground.MapBlocks,
+            bool removeWatermark = false, bool linkActionContient = true, int columnCountFirstRow = 3)
         {
             _blockRenderers = new Dictionary<string, Func<IInfographicBlock, InfographicStyle, Cell>>()
             {
@@ -44,7 +53,10 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
             this.Layout = layout;
             this.IndentHeaderTitle = indentHeaderTitle;
             this.HighlightedHeaderWords = highlightedHeaderWords;
-            this.HeaderBackgroundGraphic = headerBackgroundGraphic;
+            this.HeaderBackgroundGraphic = headerBackground;
+            this.RemoveWatermark = removeWatermark;
+            this.LinkActionContent = linkActionContient;
+            this.ColumnCountFirstRow = columnCountFirstRow;
         }
 
         public Cell StandardInfoBlockRenderer(IInfographicBlock block, InfographicStyle style)

@@ -22,10 +22,12 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
         private bool EmphasizeFirstBlock = false;
         private bool AddSpacing = false;
         private bool CenterTextBlocks = false;
+        private bool HideNodeLines = false;
+        private bool HideBorderLines = false;
 
         private int ImageBlockWidth = 240;
 
-        public RoundedRectStyleRenderer(bool emphasizeFirstBlock = false, bool addSpacing = true)
+        public RoundedRectStyleRenderer(bool emphasizeFirstBlock = false, bool addSpacing = true, bool hideNodeLines = false, bool hideBorderLines = false)
         {
             _blockRenderers = new Dictionary<string, Func<IInfographicBlock, InfographicStyle, Cell>>
             {
@@ -41,6 +43,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
 
             this.EmphasizeFirstBlock = emphasizeFirstBlock;
             this.AddSpacing = addSpacing;
+            this.HideNodeLines = hideNodeLines;
+            this.HideBorderLines = hideBorderLines;
         }
 
         public Cell StandardInfoBlockRenderer(IInfographicBlock block, InfographicStyle style)
@@ -562,8 +566,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
 
             Cell textCell = new Cell();
             Cell imageCell = new Cell();
-            row.Add(textCell);
-            row.Add(imageCell);
+            row.Add(dataBlock.BlockImagePosition == 1 ? imageCell : textCell);
+            row.Add(dataBlock.BlockImagePosition == 1 ? textCell : imageCell);
 
             table.Add(row);
 
@@ -631,6 +635,8 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
                 Pattern = ShadingPattern.Clear
             };
 
+            for (int i = 0; i < iconList.AddExtraLineBreaksFirst; i++)
+                listCell.Add(OfficeWordAPIUtil.CreateParagraph("", HorizontalAlignmentType.Right, false, false, false));
             for (int i = 0; i < iconList.Count; i++)
             {
                 if (i >= iconList.Items.Count)
@@ -650,7 +656,7 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
                 if (item.IconIndex < iconList.Icons.Count)
                 {
                     byte[] icon = OfficeWordAPIUtil.ImageToByte(iconList.Icons[item.IconIndex].Clone() as Image);
-                    DrawingObject iconDrawing = Graphics.GetPicture(icon, 16, 16);
+                    DrawingObject iconDrawing = Graphics.GetPicture(icon, iconList.IconWidth, iconList.IconWidth);
                     Run run = new Run();
                     run.Add(iconDrawing);
                     paragraph.Add(run);
@@ -1235,7 +1241,19 @@ namespace NetworkAssessment.Reports.Util.Infographics.Renderer
 
         public Cell RenderBlock(IInfographicBlock block, InfographicStyle style)
         {
-            return GetBlockRenderer(block.GetBlockType()).Invoke(block, style);
+            Cell cell = GetBlockRenderer(block.GetBlockType()).Invoke(block, style);
+            // Node lines are the lines a block draws between its entries; border lines are those around the block.
+            var linedCells = new List<Cell>();
+            if (HideNodeLines) linedCells.AddRange(cell.GetContentElements().OfType<Cell>());
+            if (HideBorderLines) linedCells.Add(cell);
+            foreach (Cell lined in linedCells)
+            {
+                lined.TopBorder = null;
+                lined.BottomBorder = null;
+                lined.LeftBorder = null;
+                lined.RightBorder = null;
+            }
+            return cell;
         }
 
         public static InfographicStyle GetDefaultStyle()
