@@ -66,7 +66,7 @@ namespace Utility
         {
             MyUtility.CreateDir(dir);
             using (ZipFile z = ZipFile.Read(zip))
-                z.ExtractAll(dir, ExtractExistingFileAction.OverwriteSilently);
+                z.ExtractAll(Path.GetFullPath(dir), ExtractExistingFileAction.OverwriteSilently);
         }
 
         public static void Extract(byte[] zip, string dir)
@@ -74,7 +74,7 @@ namespace Utility
             MyUtility.CreateDir(dir);
             using (MemoryStream ms = new MemoryStream(zip))
             using (ZipFile z = ZipFile.Read(ms))
-                z.ExtractAll(dir, ExtractExistingFileAction.OverwriteSilently);
+                z.ExtractAll(Path.GetFullPath(dir), ExtractExistingFileAction.OverwriteSilently);
         }
 
         /// <summary>Writes zip holding folder and everything in it, under the folder's own name ("ddf/ddf.dat").</summary>

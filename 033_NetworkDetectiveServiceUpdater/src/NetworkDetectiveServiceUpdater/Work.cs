@@ -537,7 +537,7 @@ namespace NetworkDetectiveServiceUpdater
 
         private void CheckForManualUpdate()
         {
-            string updateRequestedFile = @"manual-update\\" + updateFile;
+            string updateRequestedFile = Path.Combine(Program.applicationPath, "manual-update", updateFile);
             try
             {
                 if (!File.Exists(updateRequestedFile))

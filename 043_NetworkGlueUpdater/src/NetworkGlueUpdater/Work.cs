@@ -575,7 +575,7 @@ namespace NetworkGlueUpdater
 
         private void CheckForManualUpdate()
         {
-            string updatePath = @"manual-update\\" + updateFile;
+            string updatePath = Path.Combine(Program.applicationPath, "manual-update", updateFile);
 
             try
             {
