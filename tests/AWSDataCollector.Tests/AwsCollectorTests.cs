@@ -13,13 +13,13 @@ using Xunit;
 
 namespace AWSDataCollector.Tests
 {
-    /// <summary>The local AWS stand-in (stubs/AWSServer: moto) on a free 127.0.0.1 port, stopped on Dispose.</summary>
+    /// <summary>The local AWS stand-in (stubs/AWSServer: moto, keys "testing") on a free 127.0.0.1 port, stopped on Dispose.</summary>
     public sealed class AwsServer : IDisposable
     {
         private readonly Process _process;
         public string Url { get; }
 
-        public AwsServer(bool checkCredentials = false)
+        public AwsServer()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -27,8 +27,6 @@ namespace AWSDataCollector.Tests
             listener.Stop();
             Url = "http://127.0.0.1:" + port;
             var start = new ProcessStartInfo("python3", "awsserver.py -H 127.0.0.1 -p " + port) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
-            if (checkCredentials)
-                start.EnvironmentVariables["INITIAL_NO_AUTH_ACTION_COUNT"] = "0";
             _process = Process.Start(start);
             _process.BeginErrorReadLine();
             _process.BeginOutputReadLine();
@@ -46,16 +44,19 @@ namespace AWSDataCollector.Tests
         }
     }
 
-    /// <summary>One stand-in seeded by seed.py with instances, buckets, users, a database and more.</summary>
+    /// <summary>One stand-in seeded by seed.py with instances in two regions, buckets, users, databases and more.</summary>
     public sealed class SeededAws : IDisposable
     {
         public AwsServer Server { get; } = new AwsServer();
         public List<string> InstanceIds { get; }
+        public List<string> InstanceRegions { get; }
 
         public SeededAws()
         {
             var seed = Process.Start(new ProcessStartInfo("python3", "seed.py " + Server.Url) { UseShellExecute = false, RedirectStandardOutput = true });
-            InstanceIds = seed.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            var instances = seed.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(' ')).ToList();
+            InstanceIds = instances.Select(i => i[0]).ToList();
+            InstanceRegions = instances.Select(i => i[1]).ToList();
             seed.WaitForExit();
             Assert.Equal(0, seed.ExitCode);
         }
@@ -138,13 +139,15 @@ namespace AWSDataCollector.Tests
             using (var db = new SQLiteConnection(database + ";Password=<DB_PASSWORD>"))
             {
                 db.Open();
-                Assert.Equal(_aws.InstanceIds.OrderBy(i => i), Column(db, "select distinct InstanceId from EC2InstancesPELMEVAN order by InstanceId"));
+                Assert.Equal(_aws.InstanceIds.OrderBy(i => i), Column(db, "select InstanceId from EC2InstancesPELMEVAN order by InstanceId"));
+                string westId = _aws.InstanceIds[_aws.InstanceRegions.IndexOf("eu-west-1")];
+                Assert.Contains(".eu-west-1.", Column(db, "select PrivateDnsName from EC2InstancesPELMEVAN where InstanceId = '" + westId + "'").Single());
                 Assert.Equal(new[] { "seeded-bucket-one", "seeded-bucket-two" }, Column(db, "select BucketName from RDSBucketsPELMEVAN order by BucketName"));
                 Assert.Equal("4096", Column(db, "select BucketSizeInBytes from RDSBucketsPELMEVAN where BucketName = 'seeded-bucket-one'").Single());
-                Assert.Equal(new[] { "alice", "bob" }, Column(db, "select UserName from IamUsersPELMEVAN order by UserName"));
+                Assert.Equal(new[] { "alice", "bob", "stand-in" }, Column(db, "select UserName from IamUsersPELMEVAN order by UserName"));
                 Assert.Equal(Column(db, "select UserId from IamUsersPELMEVAN where UserName = 'alice'"), Column(db, "select AttachedUsersByID from IamManagedPoliciesPELMEVAN"));
                 Assert.Equal("admins", Column(db, "select GroupName from IamGroupsPELMEVAN").Single());
-                Assert.Equal("seeded-db", Column(db, "select DBInstanceIdentifier from RDSDatabasesPELMEVAN").Single());
+                Assert.Equal(new[] { "seeded-db", "seeded-db-nosubnets" }, Column(db, "select DBInstanceIdentifier from RDSDatabasesPELMEVAN order by DBInstanceIdentifier"));
                 Assert.Equal("seeded-lb", Column(db, "select LoadBalancerName from EBSLoadBalancersPELMEVAN").Single());
                 Assert.Equal("Jane Doe", Column(db, "select FullName from AccountInfoPELMEVAN where ContactType = 'Primary'").Single());
                 Assert.Equal("123456789012", Column(db, "select AccountID from AccountsPELMEVAN").Single());
@@ -157,11 +160,8 @@ namespace AWSDataCollector.Tests
         [Fact]
         public void BadCredentials_FailTheConnectionCheckAndBundleOnlyTheRunLog()
         {
-            using (var checking = new AwsServer(checkCredentials: true))
-            {
-                string key = EncryptionUtil.EncryptFIPS("AKIAUNKNOWNKEY000000");
-                RunCollector("", checking.Url, "-silent", "-workdir", _workdir, "-awsaccesskeyid", key, "-awssecretaccesskey", key);
-            }
+            string key = EncryptionUtil.EncryptFIPS("AKIAUNKNOWNKEY000000");
+            RunCollector("", _aws.Server.Url, "-silent", "-workdir", _workdir, "-awsaccesskeyid", key, "-awssecretaccesskey", key);
             Assert.Contains("ERROR: Connection failed!", File.ReadAllText(Path.Combine(_workdir, "awsCloudRun.log")));
             using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(_workdir, "aws-collection.aws")))
                 Assert.Equal("awsCloudRun.log", zip.Entries.Single().FullName);

@@ -1,4 +1,4 @@
-# Test data: seeds the local AWS stand-in (stubs/AWSServer) through the AWS APIs and prints the instance ids.
+# Test data: seeds the local AWS stand-in (stubs/AWSServer) through the AWS APIs and prints each instance's id and region.
 # Usage: python3 seed.py ENDPOINT_URL
 import datetime, json, sys
 import boto3
@@ -7,7 +7,8 @@ kw = dict(endpoint_url=sys.argv[1], aws_access_key_id="testing", aws_secret_acce
 ec2 = boto3.client("ec2", **kw)
 instances = ec2.run_instances(ImageId="ami-12c6146b", MinCount=2, MaxCount=2, InstanceType="t2.micro",
                               TagSpecifications=[{"ResourceType": "instance", "Tags": [{"Key": "env", "Value": "seeded"}]}])
-print("\n".join(i["InstanceId"] for i in instances["Instances"]))
+west = boto3.client("ec2", **dict(kw, region_name="eu-west-1")).run_instances(ImageId="ami-12c6146b", MinCount=1, MaxCount=1)
+print("\n".join(i["InstanceId"] + " " + i["Placement"]["AvailabilityZone"][:-1] for i in instances["Instances"] + west["Instances"]))
 vpc = ec2.create_vpc(CidrBlock="10.1.0.0/16")["Vpc"]["VpcId"]
 subnets = [ec2.create_subnet(VpcId=vpc, CidrBlock="10.1.%d.0/24" % i, AvailabilityZone="us-east-1" + z)["Subnet"]["SubnetId"]
            for i, z in ((1, "a"), (2, "b"))]
@@ -33,6 +34,8 @@ rds = boto3.client("rds", **kw)
 rds.create_db_subnet_group(DBSubnetGroupName="seeded-subnets", DBSubnetGroupDescription="seeded", SubnetIds=subnets)
 rds.create_db_instance(DBInstanceIdentifier="seeded-db", DBSubnetGroupName="seeded-subnets", DBInstanceClass="db.t3.micro",
                        Engine="postgres", AllocatedStorage=20, MasterUsername="admin", MasterUserPassword="password123")
+rds.create_db_instance(DBInstanceIdentifier="seeded-db-nosubnets", DBInstanceClass="db.t3.micro", Engine="mysql",
+                       AllocatedStorage=20, MasterUsername="admin", MasterUserPassword="password123")
 
 boto3.client("organizations", **kw).create_organization(FeatureSet="ALL")
 boto3.client("account", **kw).put_contact_information(ContactInformation=dict(

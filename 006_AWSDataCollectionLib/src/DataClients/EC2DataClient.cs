@@ -451,7 +451,8 @@ namespace AWSDataCollectionLib.DataClients
             {
                 var amazonEC2Config = new AmazonEC2Config
                 {
-                    RegionEndpoint = Amazon.RegionEndpoint.GetBySystemName(region.RegionName)
+                    RegionEndpoint = Amazon.RegionEndpoint.GetBySystemName(region.RegionName),
+                    AuthenticationRegion = region.RegionName
                 };
                 AmazonEC2Client amazonEC2Client = new AmazonEC2Client(_credentials, amazonEC2Config);
 

@@ -28,7 +28,7 @@ namespace AWSDataCollectionLib.DataBase.Adapters
                 StorageType = instance.StorageType,
                 Iops = instance.Iops,
                 SecurityGroups = UtilityHelperAdapters.ListToString(instance.DBSecurityGroups.Select(sg => sg.DBSecurityGroupName).ToList()),
-                DBSubnetGroupName = instance.DBSubnetGroup.DBSubnetGroupName,
+                DBSubnetGroupName = instance.DBSubnetGroup?.DBSubnetGroupName,
                 PendingChanges = instance.PendingModifiedValues is null,
                 CharacterSetName = instance.CharacterSetName,
                 OptionGroup = UtilityHelperAdapters.ListToString(instance.OptionGroupMemberships.Select(sg => sg.OptionGroupName).ToList()),
