@@ -204,7 +204,7 @@ namespace MSCloudDataCollector
                 }
 
                 Process p = Process.GetProcessById(pid);
-                if (p.ProcessName.ToLower() == "msclouddc")
+                if (ProcessCheck.IsExe(p, "msclouddc"))
                 {
                     Console.WriteLine("Running.");
                     return;

@@ -1096,7 +1096,7 @@ namespace SecurityDetective
                 }
 
                 Process proc = Process.GetProcessById(pidInt);
-                if (proc.ProcessName == "sddc")
+                if (ProcessCheck.IsExe(proc, "sddc"))
                 {
                     Console.WriteLine("Running.");
                     return;

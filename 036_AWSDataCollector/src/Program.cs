@@ -169,7 +169,7 @@ namespace AWSDataCollector
                 }
                 Process process = Process.GetProcessById(PID);
 
-                if (process.ProcessName.ToLower() == "awsclouddc")
+                if (ProcessCheck.IsExe(process, "awsclouddc"))
                 {
                     Console.WriteLine("Running.");
                 }

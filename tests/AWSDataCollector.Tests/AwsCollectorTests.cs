@@ -176,6 +176,21 @@ namespace AWSDataCollector.Tests
             Assert.Empty(Directory.GetFileSystemEntries(_workdir));
         }
 
+        [Fact]
+        public void ChkPid_SaysRunningWhileTheCollectorRuns()
+        {
+            // a collector that waits for its command line on standard input, as the appliance starts it
+            var start = new ProcessStartInfo("mono", "awsclouddc.exe") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            using (var running = Process.Start(start))
+            {
+                File.WriteAllText(Path.Combine(_workdir, "awsclouddc-pid.txt"), running.Id.ToString());
+                Assert.Equal("Running.", RunCollector("", null, "-silent", "-workdir", _workdir, "-chkpid").Trim());
+                running.StandardInput.Write("-v");
+                running.StandardInput.Close();
+                running.WaitForExit();
+            }
+        }
+
         private sealed class Reports : IProgress<string>
         {
             public readonly List<string> Seen = new List<string>();

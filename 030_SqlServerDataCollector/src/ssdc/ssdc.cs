@@ -777,7 +777,7 @@ namespace ssdc
                 }
 
                 Process p = Process.GetProcessById(pid);
-                if (p.ProcessName.ToLower() == "ssdc")
+                if (ProcessCheck.IsExe(p, "ssdc"))
                 {
                     Console.WriteLine("Running.");
                 }
