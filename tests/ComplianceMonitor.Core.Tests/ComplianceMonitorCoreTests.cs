@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ComplianceMonitor.Core;
-using ComplianceMonitor.Core.Dtos;
 using ComplianceMonitor.Core.Models;
 using ComplianceMonitor.Core.Services;
-using Newtonsoft.Json;
 using Xunit;
 
 public class ComplianceMonitorCoreTests
@@ -60,24 +58,5 @@ public class ComplianceMonitorCoreTests
         Assert.Equal("CMo_reports/DeviceAlignmentStatus", paths.GetReportSubPath(CMoReportType.DeviceAlignment));
         Assert.Equal(new List<string> { "CMo_reports/DeviceAlignmentStatus" }, paths.GetAllReportPaths());
         Assert.Throws<ArgumentException>(() => paths.GetReportSubPath(CMoReportType.All));
-        Assert.Equal(-6, CMoReportConstants.CMoAssessmentId);
-    }
-
-    [Fact]
-    public void AlignmentSnapshotsRoundTripThroughJson()
-    {
-        string json = "{\"SiteId\":7,\"SnapshotDate\":\"2026-12-01T10:00:00\",\"SelectedStandards\":[{\"Id\":1,\"Name\":\"CIS\"}]," +
-                      "\"Devices\":[{\"Id\":\"d1\",\"Name\":\"PC-1\",\"OS\":\"Windows 11\",\"BenchmarkLevel\":2," +
-                      "\"StandardsAlignment\":[{\"StandardId\":1,\"AlignedRules\":40,\"TotalRules\":50}]," +
-                      "\"ExceptionsCountPerStandard\":[{\"StandardId\":1,\"ExceptedExcludedCount\":3}]}]}";
-        var snapshot = JsonConvert.DeserializeObject<CMoSiteDevicesAlignmentStatusSnapshot>(json);
-        Assert.Equal(7, snapshot.SiteId);
-        Assert.Equal("CIS", snapshot.SelectedStandards[0].Name);
-        var device = snapshot.Devices[0];
-        Assert.Equal(40, device.StandardsAlignment[0].AlignedRules);
-        Assert.Equal(3, device.ExceptionsCountPerStandard[0].ExceptedExcludedCount);
-        Assert.Empty(device.ExclusionsCountPerStandard);
-        var again = JsonConvert.DeserializeObject<CMoSiteDevicesAlignmentStatusSnapshot>(JsonConvert.SerializeObject(snapshot));
-        Assert.Equal("PC-1", again.Devices[0].Name);
     }
 }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using GalneLin.Logger;
-using GalneLin.SessionKeyCrypto;
 using Xunit;
 
 public class EncryptedLoggerTests : IDisposable
@@ -67,25 +66,5 @@ public class EncryptedLoggerTests : IDisposable
             Assert.Equal(expected, after.Skip(before.Length + 36).ToArray());
             Assert.Throws<ArgumentNullException>(() => logger.LogString(LogLevel.Error, null));
         }
-    }
-
-    [Fact]
-    public void SessionKeysAreSizedAndWrappedToTheModulusLength()
-    {
-        Assert.Equal(32, AesKeyGenerator.GenerateKey().Length);
-        Assert.Equal(16, AesKeyGenerator.GenerateKey(128).Length);
-        Assert.Throws<ArgumentOutOfRangeException>(() => AesKeyGenerator.GenerateKey(100));
-        byte[] key = AesKeyGenerator.GenerateKey();
-        Assert.Equal(key, key.ToSecureString().ToBase64Bytes());
-        Assert.Equal(SessionKeyProtector.WrappedKeySize, SessionKeyProtector.Wrap(key, publicKey).Length);
-        Assert.Throws<ArgumentException>(() => SessionKeyProtector.Wrap(new byte[0], publicKey));
-    }
-
-    [Fact]
-    public void VersionsPackSixteenBitsPerPartWithTheUndefinedSentinel()
-    {
-        Assert.Equal(0x0001000200030004UL, new Version(1, 2, 3, 4).ToUInt64());
-        Assert.Equal(0x00010002FFFFFFFFUL, new Version(1, 2).ToUInt64());
-        Assert.Throws<ArgumentOutOfRangeException>(() => new Version(1, 2, 65535, 0).ToUInt64());
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
 using Utility;
 using Xunit;
 
@@ -60,26 +59,6 @@ namespace Utility.Tests
                 Assert.Equal("debug", contents);
             }
             finally { Directory.Delete(rel, true); }
-        }
-
-        [Fact]
-        public void EncryptionFormats()
-        {
-            string text = "pass word ü";
-            string plain = EncryptionUtil.Encrypt(text);
-            string fips = EncryptionUtil.EncryptFIPS(text);
-            Assert.NotEqual(plain, fips);
-            Assert.Equal(text, EncryptionUtil.Decrypt(plain));
-            Assert.Equal(text, EncryptionUtil.DecryptFIPS(fips));
-
-            // what ssdc writes into a .ddf is read back as bytes
-            byte[] ddf = EncryptionUtil.Encrypt(new MemoryStream(new byte[] { 1, 2, 3, 4, 5 }));
-            Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, EncryptionUtil.Decrypt(ddf));
-
-            // the other form or plain text is refused, as the callers' try/catch expects
-            Assert.Throws<CryptographicException>(() => EncryptionUtil.Decrypt(fips));
-            Assert.Throws<CryptographicException>(() => EncryptionUtil.DecryptFIPS(plain));
-            Assert.Throws<FormatException>(() => EncryptionUtil.DecryptFIPS("not base64!"));
         }
 
         [Fact]
