@@ -38,6 +38,7 @@ namespace NetworkDetective
         public string processorName = "";
         public string ram = "";
         public string domain = "";
+        public string workgroup = "";
         public string timeZoneId = "";
 
         // from Active Directory, when the computer was found there
@@ -175,7 +176,8 @@ namespace NetworkDetective
 
         private ManagementScope GetScope()
         {
-            if (isLocal) return new ManagementScope(@"\\.\root\cimv2");
+            // This computer, named in a network run, is connected to locally: WMI refuses credentials there.
+            if (isLocal || name.ToLower() == DataCollection.localComputerName || DataCollection.localIpList.Contains(name) || name == "127.0.0.1") return new ManagementScope(@"\\.\root\cimv2");
             ConnectionOptions options = new ConnectionOptions();
             options.Impersonation = ImpersonationLevel.Impersonate;
             options.Authentication = AuthenticationLevel.PacketPrivacy;
@@ -210,12 +212,13 @@ namespace NetworkDetective
                 systemDir = MyUtility.GetProperty(mo, "SystemDirectory", "");
                 wmiComputerName = MyUtility.GetProperty(mo, "CSName", "");
             }
-            foreach (ManagementObject mo in Query(scope, "SELECT Manufacturer, Model, TotalPhysicalMemory, Domain FROM Win32_ComputerSystem"))
+            foreach (ManagementObject mo in Query(scope, "SELECT Manufacturer, Model, TotalPhysicalMemory, Domain, Workgroup FROM Win32_ComputerSystem"))
             {
                 manufacturer = MyUtility.GetProperty(mo, "Manufacturer", "");
                 makeModel = MyUtility.GetProperty(mo, "Model", "");
                 ram = MyUtility.GetProperty(mo, "TotalPhysicalMemory", "");
                 domain = MyUtility.GetProperty(mo, "Domain", "");
+                workgroup = MyUtility.GetProperty(mo, "Workgroup", "");
             }
             foreach (ManagementObject mo in Query(scope, "SELECT SerialNumber FROM Win32_BIOS"))
             {

@@ -131,7 +131,7 @@ namespace NetworkDetective
                 }
                 else
                 {
-                    FileScannerEngine engine = new FileScannerEngine(cp, ndfSql, computerId, MyUtility.ArgHave(argList, "-logfilescan"));
+                    FileScannerEngine engine = new FileScannerEngine(cp, ndfSql, computerId, false);
                     if (forCyberScan) engine.LimitedDiskScanForCyberScan(GetLocalProfiles());
                     else if (fullScan) engine.FullDiskScan(partitions);
                     else engine.LimitedDiskScan(partitions);

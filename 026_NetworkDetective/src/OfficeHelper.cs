@@ -210,7 +210,7 @@ namespace NetworkDetective
                 proc.StartInfo.RedirectStandardOutput = true;
                 proc.StartInfo.RedirectStandardError = false;
                 proc.StartInfo.CreateNoWindow = true;
-                proc.StartInfo.FileName = "fileconvert.exe";
+                proc.StartInfo.FileName = Path.Combine(Environment.CurrentDirectory, "fileconvert.exe");
 
                 proc.StartInfo.Arguments = string.Format("-src \"{0}\" -txt \"{1}\"", srcFile, txtFile);
                 proc.StartInfo.WorkingDirectory = Environment.CurrentDirectory;

@@ -20,7 +20,8 @@ namespace NetworkDetective
     public class SQLiteOutput
     {
         private const string schema =
-            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT);" +
+            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, domainId INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS domains (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, shortName TEXT, isWorkgroup TEXT, maxPwdAge TEXT);" +
             "CREATE TABLE IF NOT EXISTS collectionDetails (id INTEGER PRIMARY KEY AUTOINCREMENT, property TEXT, value TEXT);" +
             "CREATE TABLE IF NOT EXISTS hipaaDeepMedicalFiles (id INTEGER PRIMARY KEY AUTOINCREMENT, computerId INTEGER, filename TEXT, " +
             "MatchingExtension TEXT, matchingTriggers TEXT, contentWordsCount INTEGER, termWordsCount INTEGER);" +
@@ -133,13 +134,13 @@ namespace NetworkDetective
         }
 
         /// <summary>
-        /// Writes the computer as a row of the computers table, then every list or dictionary it
-        /// holds into the table named as that member, each row with the computer's id.
+        /// Writes the computer as a row of the computers table, with the id of its domain, then every list or
+        /// dictionary it holds into the table named as that member, each row with the computer's id.
         /// </summary>
         public int ComputerToDatabase(ComputerWorker computer)
         {
             int computerId = -1;
-            ObjectToDatabase("computers", computer, "", -1, ref computerId);
+            ObjectToDatabase("computers", computer, "domainId", GetDomainId(computer), ref computerId);
             if (computerId < 0) return computerId;
 
             lock (writeLock)
@@ -170,6 +171,38 @@ namespace NetworkDetective
                 }
             }
             return computerId;
+        }
+
+        /// <summary>
+        /// The id of the computer's row in the domains table, added when new: the Active Directory domain it
+        /// was found in, else the domain or the workgroup (its name also its short name) WMI gave; -1 for none.
+        /// </summary>
+        private int GetDomainId(ComputerWorker computer)
+        {
+            string name = computer.workgroup != "" ? computer.workgroup : computer.domain;
+            List<string> dcs = new List<string>();
+            foreach (string part in computer.distinguishedName.Split(','))
+            {
+                if (part.Trim().ToLower().StartsWith("dc=")) dcs.Add(part.Trim().Substring(3));
+            }
+            if (dcs.Count > 0) name = string.Join(".", dcs.ToArray()).ToLower();
+            if (name == "") return -1;
+            bool isWorkgroup = dcs.Count == 0 && computer.workgroup != "";
+            lock (writeLock)
+            {
+                using (SQLiteConnection conn = GetSqlConnection())
+                using (SQLiteCommand cmd = new SQLiteCommand("SELECT id FROM domains WHERE name = @name COLLATE NOCASE AND isWorkgroup = @isWorkgroup", conn))
+                {
+                    cmd.Parameters.AddWithValue("@name", name);
+                    cmd.Parameters.AddWithValue("@isWorkgroup", isWorkgroup.ToString());
+                    object id = cmd.ExecuteScalar();
+                    if (id != null) return Convert.ToInt32(id);
+                    cmd.CommandText = "INSERT INTO domains (name, shortName, isWorkgroup) VALUES (@name, @shortName, @isWorkgroup)";
+                    cmd.Parameters.AddWithValue("@shortName", isWorkgroup ? name : "");
+                    cmd.ExecuteNonQuery();
+                    return (int)conn.LastInsertRowId;
+                }
+            }
         }
 
         public Dictionary<string, string> ObjectToDictionary(object obj)

@@ -62,18 +62,20 @@ namespace NetworkDetectiveHelper
         {
             foreach (string parameters in new[] { extraDbParamsNoPwd + "Password=" + dbpwd, extraDbParamsNoPwd })
             {
+                SQLiteDatabase db = new SQLiteDatabase("Data Source=" + dbfile + ";" + parameters);
                 try
                 {
-                    SQLiteDatabase db = new SQLiteDatabase("Data Source=" + dbfile + ";" + parameters);
                     if (db.Open() == "")
                     {
-                        DataTable t = new DataTable();
-                        string sql = "SELECT name FROM sqlite_master WHERE type='table'" + (string.IsNullOrEmpty(table) ? "" : " AND name='" + table.Replace("'", "''") + "'");
-                        if (db.GetDataTable(sql, ref t) == "" && (string.IsNullOrEmpty(table) || t.Rows.Count > 0)) return db;
+                        using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("SELECT COUNT(*) FROM sqlite_master WHERE type='table' AND (@table = '' OR name = @table)", db.Connection))
+                        {
+                            cmd.Parameters.AddWithValue("@table", table ?? "");
+                            if (Convert.ToInt64(cmd.ExecuteScalar()) > 0 || string.IsNullOrEmpty(table)) return db;
+                        }
                     }
                     db.Close();
                 }
-                catch { }
+                catch { db.Close(); }
             }
             return null;
         }

@@ -99,19 +99,55 @@ namespace NetworkDetective.Tests
         }
 
         [Fact]
-        public void Network_run_collects_the_hosts_of_the_ranges_into_the_ndf_and_hides_the_password()
+        public void Network_run_collects_the_hosts_of_the_ranges_with_their_domains_into_the_ndf_and_hides_the_password()
         {
-            string dir = NewDir();
-            Run("nddc.exe", "-silent", "-workdir", dir, "-outbase", "site1", "-ipranges", "127.0.0.1", "-skipinternet",
-                "-credsuser", "CORP\\admin", "-credspwd", "secret", "-skipad");
+            // This computer is scanned with the run's credentials too; 127.0.0.2 is in a workgroup, 127.0.0.3 gives no WMI.
+            string dir = NewDir(), hosts = Path.Combine(dir, "hosts.json");
+            string rest = @"""Win32_OperatingSystem"": [], ""Win32_BIOS"": [], ""Win32_Processor"": [], ""Win32_TimeZone"": [] } }";
+            File.WriteAllText(hosts, @"{ ""."": { ""root\\cimv2"": { ""Win32_ComputerSystem"": [ { ""Domain"": ""corp.local"", ""Workgroup"": """" } ], " + rest +
+                @", ""127.0.0.2"": { ""root\\cimv2"": { ""Win32_ComputerSystem"": [ { ""Domain"": ""WORKGROUP"", ""Workgroup"": ""WORKGROUP"" } ], " + rest + " }");
+            Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", hosts);
+            try
+            {
+                Run("nddc.exe", "-silent", "-workdir", dir, "-outbase", "site1", "-ipranges", "127.0.0.1-127.0.0.3", "-skipinternet",
+                    "-credsuser", "CORP\\admin", "-credspwd", "secret", "-skipad");
+            }
+            finally { Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", null); }
 
             string ndf = Path.Combine(dir, "site1.ndf");
-            Assert.True(File.Exists(ndf));
             Assert.True(File.Exists(Path.Combine(dir, "site1.s3db")));
-            Assert.Equal(1L, QueryResult(ndf, "SELECT COUNT(*) FROM computers WHERE name = '127.0.0.1'"));
+            Assert.Equal("127.0.0.1 True corp.local False|127.0.0.2 True WORKGROUP True|127.0.0.3 False -1", QueryResult(ndf,
+                "SELECT group_concat(c.name || ' ' || c.wmiWorks || ' ' || ifnull(d.name || ' ' || d.isWorkgroup, c.domainId), '|') " +
+                "FROM (SELECT * FROM computers ORDER BY name) AS c LEFT JOIN domains AS d ON d.id = c.domainId"));
             string args = (string)QueryResult(ndf, "SELECT value FROM collectionDetails WHERE property = 'args'");
             Assert.DoesNotContain("secret", args);
             Assert.Contains("-credspwd *", args);
+        }
+
+        [Fact]
+        public void Prescan_with_no_domain_ends_at_once_with_its_database()
+        {
+            string dir = NewDir();
+            Stopwatch watch = Stopwatch.StartNew();
+            Run("nddc.exe", "-silent", "-workdir", dir, "-prescan");
+
+            Assert.True(watch.Elapsed.TotalSeconds < 60, watch.Elapsed.ToString());
+            Assert.True(File.Exists(Path.Combine(dir, "prescan.s3db")));
+            Assert.Contains("ad_computers: 0", File.ReadAllText(Path.Combine(dir, "prescan.txt")));
+        }
+
+        [Fact]
+        public void Local_hipaa_run_scans_the_user_profile_for_mail_files()
+        {
+            string dir = NewDir(), home = Path.Combine(NewDir(), "bob");
+            Directory.CreateDirectory(Path.Combine(home, "Mail"));
+            File.WriteAllText(Path.Combine(home, "Mail", "inbox.pst"), "x");
+            string previous = Environment.GetEnvironmentVariable("HOME");
+            Environment.SetEnvironmentVariable("HOME", home);
+            try { Run("nddc.exe", "-local", "-silent", "-hipaa", "-workdir", dir, "-outbase", "pc3"); }
+            finally { Environment.SetEnvironmentVariable("HOME", previous); }
+
+            Assert.Equal(Path.Combine(home, "Mail", "inbox.pst"), QueryResult(Path.Combine(dir, "pc3.cdf"), "SELECT filename FROM hipaaMailFiles"));
         }
 
         [Fact]

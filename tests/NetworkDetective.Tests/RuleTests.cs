@@ -180,15 +180,21 @@ namespace NetworkDetective.Tests
     public class DocumentTests
     {
         [Fact]
-        public void Pdf_text_comes_back_through_the_pdf_converter_and_a_missing_pdf_is_reported()
+        public void Documents_become_text_through_the_converter_programs_and_a_missing_file_is_reported()
         {
             string dir = Path.Combine(Path.GetTempPath(), "ndpdf-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            string pdf = Path.Combine(dir, "card.pdf");
+            string pdf = Path.Combine(dir, "card.pdf"), docx = Path.Combine(dir, "card.docx"), xlsx = Path.Combine(dir, "card.xlsx");
             UglyToad.PdfPig.Writer.PdfDocumentBuilder builder = new UglyToad.PdfPig.Writer.PdfDocumentBuilder();
             var font = builder.AddStandard14Font(UglyToad.PdfPig.Fonts.Standard14Fonts.Standard14Font.Helvetica);
             builder.AddPage(UglyToad.PdfPig.Content.PageSize.A4).AddText("Card 4111111111111111", 12, new UglyToad.PdfPig.Core.PdfPoint(50, 700), font);
             File.WriteAllBytes(pdf, builder.Build());
+            NPOI.XWPF.UserModel.XWPFDocument doc = new NPOI.XWPF.UserModel.XWPFDocument();
+            doc.CreateParagraph().CreateRun().SetText("Card 4111111111111111");
+            using (FileStream fs = File.Create(docx)) doc.Write(fs);
+            NPOI.XSSF.UserModel.XSSFWorkbook book = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            book.CreateSheet("cards").CreateRow(0).CreateCell(0).SetCellValue("4111111111111111");
+            using (FileStream fs = File.Create(xlsx)) book.Write(fs);
             string txt = Path.Combine(dir, "card.txt");
             string cwd = Environment.CurrentDirectory;
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
@@ -197,6 +203,10 @@ namespace NetworkDetective.Tests
                 Assert.Equal("", PdfHelper.PdfToText(pdf, txt));
                 Assert.Contains("4111111111111111", File.ReadAllText(txt));
                 Assert.Equal("Source file does not exist.", PdfHelper.PdfToText(Path.Combine(dir, "none.pdf"), txt));
+                Assert.Equal("", OfficeHelper.WordToText(docx, txt));
+                Assert.Contains("Card 4111111111111111", File.ReadAllText(txt));
+                Assert.Equal("", OfficeHelper.ExcelToText(xlsx, txt));
+                Assert.Contains("4111111111111111", File.ReadAllText(txt));
             }
             finally
             {

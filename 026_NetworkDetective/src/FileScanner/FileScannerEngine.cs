@@ -97,7 +97,8 @@ namespace NetworkDetective.FileScanner
 
             if (cp.SkipWindowsFolder)
             {
-                var windowsFolder = Directory.GetParent(Environment.GetFolderPath(Environment.SpecialFolder.System)).FullName.ToLower();
+                var systemFolder = Environment.GetFolderPath(Environment.SpecialFolder.System);
+                var windowsFolder = systemFolder != "" ? Directory.GetParent(systemFolder).FullName.ToLower() : "";
                 if (windowsFolder != "")
                 {
                     skipFoldersStartingWithList.Add(windowsFolder);
@@ -115,7 +116,7 @@ namespace NetworkDetective.FileScanner
                 }
             }
 
-            var drive = Environment.SystemDirectory.Substring(0, 1);
+            var drive = Environment.SystemDirectory != "" ? Environment.SystemDirectory.Substring(0, 1) : "";
             skipFoldersStartingWithList.Add(drive + ":\\$Windows.~WS");
             skipFoldersStartingWithList.Add(drive + ":\\$WINDOWS.~BT");
             skipFoldersStartingWithList = skipFoldersStartingWithList.ConvertAll(d => d.ToLower());
@@ -158,7 +159,8 @@ namespace NetworkDetective.FileScanner
                 try
                 {
                     var users = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                    DirectorySearch(users.Substring(0, 2) + "\\Users");
+                    // Off Windows the application data folder has no drive letter: the user profile is searched.
+                    DirectorySearch(users.IndexOf(':') == 1 ? users.Substring(0, 2) + "\\Users" : Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
                 }
                 catch (Exception e)
                 {
@@ -324,7 +326,7 @@ namespace NetworkDetective.FileScanner
                
                 var mLowerPath = dir.ToLower();
 
-                if (ShouldSkipFolder(mLowerPath))
+                if (ShouldSkipFolder(dir))
                     return;
 
                 foreach (var fileHandler in fileHandlers)
@@ -700,10 +702,12 @@ namespace NetworkDetective.FileScanner
 
 
 
-        private bool ShouldSkipFolder(string lowerPath)
+        private bool ShouldSkipFolder(string path)
         {
             try
             {
+                // The names are matched in lower case; the file system is asked with the path as it is, as it may tell case apart.
+                var lowerPath = path.ToLower();
 
                 if (lowerPath.Contains("\\application data\\application data"))
                 {
@@ -738,7 +742,7 @@ namespace NetworkDetective.FileScanner
                 }
 
 
-                DirectoryInfo info = new DirectoryInfo(lowerPath);
+                DirectoryInfo info = new DirectoryInfo(path);
                 var attributes = info.Attributes;
 
 
@@ -750,7 +754,7 @@ namespace NetworkDetective.FileScanner
 
                 if (!cp.SkipDoNotScan)
                 {
-                    var c = Directory.GetFiles(lowerPath, "donotscan.txt");
+                    var c = Directory.GetFiles(path, "donotscan.txt");
                     if (c.Length > 0)
                     {
                         DataCollection.WriteToLocalLog("Asked to skip folder: " + lowerPath);
@@ -760,7 +764,7 @@ namespace NetworkDetective.FileScanner
 
                 if (cp.SkipCloudStorageFolder)
                 {
-                    if (IsCloudStorageDirectory(lowerPath)) return true;
+                    if (IsCloudStorageDirectory(path)) return true;
                 }
 
             }

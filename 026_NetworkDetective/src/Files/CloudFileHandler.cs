@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.Text.RegularExpressions;
 
 namespace NetworkDetective.Files
@@ -8,7 +9,7 @@ namespace NetworkDetective.Files
     /// the HIPAA URL check does, and writes the matches to the cloudUrls table. The patterns are
     /// the service addresses the reports sort the matches by.
     /// </summary>
-    public class CloudFileHandler : HipaaUrlHandler
+    public class CloudFileHandler : HipaaUrlHandler, IFileHandler
     {
         public static readonly List<Regex> cloudUrlRegexs = new List<Regex>()
         {
@@ -23,7 +24,35 @@ namespace NetworkDetective.Files
             new Regex(@"idrive\.com", RegexOptions.IgnoreCase),
         };
 
-        protected override List<Regex> UrlRegexs { get { return cloudUrlRegexs; } }
-        protected override string UrlTable { get { return "cloudUrls"; } }
+        /// <summary>Reads the browser files as the HIPAA URL check does, with the cloud service patterns in place of its own.</summary>
+        public new void HandleDirectory(string directoryPath, SQLiteOutput db)
+        {
+            List<Regex> hipaaPatterns = DataCollection.hipaaUrlRegexs;
+            DataCollection.hipaaUrlRegexs = cloudUrlRegexs;
+            try { base.HandleDirectory(directoryPath, db); }
+            finally { DataCollection.hipaaUrlRegexs = hipaaPatterns; }
+        }
+
+        public new void Complete(int computerId, SQLiteOutput db)
+        {
+            WriteUrls(hipaaUrls, computerId, db);
+        }
+
+        /// <summary>The matches as rows of the cloudUrls table.</summary>
+        public static void WriteUrls(Dictionary<string, MyHipaaUrl> urls, int computerId, SQLiteOutput db)
+        {
+            if (urls.Count < 1) return;
+            SQLiteConnection con = db.GetSqlConnection();
+            using (SQLiteCommand command = new SQLiteCommand(con))
+            using (SQLiteTransaction trans = con.BeginTransaction())
+            {
+                foreach (KeyValuePair<string, MyHipaaUrl> kvp in urls)
+                {
+                    try { SQLiteOutput.ObjectToCommand(command, "cloudUrls", kvp.Value, "computerId", computerId); } catch { }
+                }
+                SQLiteOutput.CommitTransaction(trans, 10);
+            }
+            con.Close();
+        }
     }
 }

@@ -77,7 +77,8 @@ namespace NetworkDetective.Files
 
             if (cp.SkipWindowsFolder)
             {
-                var windowsDir = System.IO.Directory.GetParent(Environment.GetFolderPath(Environment.SpecialFolder.System)).FullName.ToLower();
+                var systemDir = Environment.GetFolderPath(Environment.SpecialFolder.System);
+                var windowsDir = systemDir != "" ? System.IO.Directory.GetParent(systemDir).FullName.ToLower() : "";
                 if (windowsDir != null && windowsDir != "")
                 {
                     Utility.MyUtility.AddToUniqueList(skipFoldersStartingWithList, windowsDir);
@@ -95,7 +96,7 @@ namespace NetworkDetective.Files
                 }
             }
 
-            string cdrive = Environment.SystemDirectory.Substring(0, 1);
+            string cdrive = Environment.SystemDirectory != "" ? Environment.SystemDirectory.Substring(0, 1) : "";
             Utility.MyUtility.AddToUniqueList(skipFoldersStartingWithList, cdrive + @":\$Windows.~WS");
             Utility.MyUtility.AddToUniqueList(skipFoldersStartingWithList, cdrive + @":\$WINDOWS.~BT");
 
@@ -132,7 +133,8 @@ namespace NetworkDetective.Files
                 try
                 {
                     string appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                    string rootFolder = appDataFolder.Substring(0, 2) + "\\Users";
+                    // Off Windows the application data folder has no drive letter: the user profile is searched.
+                    string rootFolder = appDataFolder.IndexOf(':') == 1 ? appDataFolder.Substring(0, 2) + "\\Users" : Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
                     DirectorySearch(rootFolder);
                 }
                 catch (Exception e5)
@@ -244,7 +246,7 @@ namespace NetworkDetective.Files
 
                 if (folder.Contains("programdata\\microsoft\\clicktorun")) return; // infinite loop?
 
-                if (ShouldSkipFolder(folder)) return;
+                if (ShouldSkipFolder(dir)) return;
 
                 foreach (IFileHandler fh in this.fileHandlers)
                 {
@@ -352,10 +354,12 @@ namespace NetworkDetective.Files
             }
         }
 
-        private bool ShouldSkipFolder(string lowerPath)
+        private bool ShouldSkipFolder(string path)
         {
             try
             {
+                // The names are matched in lower case; the file system is asked with the path as it is, as it may tell case apart.
+                string lowerPath = path.ToLower();
                 if (this.CollectionParameters.SkipRecycleBinFolder)
                 {
                     if (lowerPath.Contains(":\\$recycle.bin")) return true;
@@ -369,7 +373,7 @@ namespace NetworkDetective.Files
                     }
                 }
 
-                var dirInfo = new System.IO.DirectoryInfo(lowerPath);
+                var dirInfo = new System.IO.DirectoryInfo(path);
 
                 if ((dirInfo.Attributes & FileAttributes.ReparsePoint) == FileAttributes.ReparsePoint)
                 {
@@ -378,7 +382,7 @@ namespace NetworkDetective.Files
 
                 if (!this.CollectionParameters.SkipDoNotScan)
                 {
-                    string[] doNotScanTxt = System.IO.Directory.GetFiles(lowerPath, "donotscan.txt");
+                    string[] doNotScanTxt = System.IO.Directory.GetFiles(path, "donotscan.txt");
                     if (doNotScanTxt.Length > 0)
                     {
                         DataCollection.WriteToLocalLog("Asked to skip folder: " + lowerPath, 0, true, true);

@@ -28,7 +28,7 @@ namespace NetworkDetective.Prescan
             {
                 sql.ExecuteNonQuery("CREATE TABLE IF NOT EXISTS \"" + table + "\" (id INTEGER PRIMARY KEY AUTOINCREMENT);");
             }
-            sql.ExecuteNonQuery("ALTER TABLE ad_computers ADD COLUMN ips TEXT; ALTER TABLE ad_computers ADD COLUMN notes TEXT;");
+            sql.ExecuteNonQuery("ALTER TABLE ad_computers ADD COLUMN name TEXT; ALTER TABLE ad_computers ADD COLUMN ips TEXT; ALTER TABLE ad_computers ADD COLUMN notes TEXT;");
 
             DataCollection.StatusWrapper("AD:Pre-scan of Active Directory...");
             ActiveDirectory.GetData();

@@ -7,9 +7,28 @@ namespace NetworkDetective.FileScanner.FileHandlers
     /// The cloud-service check of the file scanner engine: browser history and cookies matched
     /// against the cloud service addresses, written to the cloudUrls table.
     /// </summary>
-    public class CloudHandler : HipaaUrlHandler
+    public class CloudHandler : HipaaUrlHandler, IFileScannerHandler
     {
-        protected override List<Regex> UrlRegexs => NetworkDetective.Files.CloudFileHandler.cloudUrlRegexs;
-        protected override string UrlTable => "cloudUrls";
+        private SQLiteOutput db;
+
+        public new void Initialize(SQLiteOutput outputDb, CollectionParameters collectionParameters, List<string> masterFileExts, List<string> masterStreamExts)
+        {
+            db = outputDb;
+            base.Initialize(outputDb, collectionParameters, masterFileExts, masterStreamExts);
+        }
+
+        /// <summary>Reads the browser files as the HIPAA URL check does, with the cloud service patterns in place of its own.</summary>
+        public new void HandleDirectory(string directoryPath)
+        {
+            List<Regex> hipaaPatterns = hipaaUrlRegexs;
+            hipaaUrlRegexs = NetworkDetective.Files.CloudFileHandler.cloudUrlRegexs;
+            try { base.HandleDirectory(directoryPath); }
+            finally { hipaaUrlRegexs = hipaaPatterns; }
+        }
+
+        public new void Complete()
+        {
+            NetworkDetective.Files.CloudFileHandler.WriteUrls(hipaaUrls, 1, db);
+        }
     }
 }
