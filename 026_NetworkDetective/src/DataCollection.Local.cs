@@ -128,6 +128,7 @@ namespace NetworkDetective
                 {
                     FileCollector collector = new FileCollector(cp, ndfSql);
                     if (fullScan) collector.FullDiskScan(partitions); else collector.LimitedDiskScan(partitions);
+                    collector.Complete(computerId);
                 }
                 else
                 {

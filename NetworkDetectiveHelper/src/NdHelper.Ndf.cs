@@ -26,7 +26,7 @@ namespace NetworkDetectiveHelper
         /// Reads a network collector bundle (a zip holding &lt;outbase&gt;.s3db and ndc.log) into the
         /// NDF XML: Root/domains/domain (name, computers, the AD tables, services), one element per
         /// row and one child per column. The computers' domains come from a domains table with
-        /// computers.domainId, else from the computers' domain column. Null when the file is not
+        /// computers.domainId (-1: no domain), else from the computers' domain column. Null when the file is not
         /// such a bundle (file is an .ndf, or the .ndf inside the .zip of the same name).
         /// </summary>
         public static XmlDocument BuildNdfXmlDocFromFile(string file)
@@ -100,14 +100,21 @@ namespace NetworkDetectiveHelper
 
             // (domain id or name, domain name); the id form filters every table on domainId.
             List<KeyValuePair<string, string>> list = new List<KeyValuePair<string, string>>();
+            // Computers in no domain (domainId -1) stand in a domain with no name.
             bool byId = tables.Contains("domains") && HasColumn(db, "computers", "domainId");
             dt = new DataTable();
             if (byId)
-                db.GetDataTable("select id, name from domains order by name COLLATE NOCASE", ref dt);
-            else if (HasColumn(db, "computers", "domain"))
-                db.GetDataTable("select distinct ifnull(domain, '') as d, ifnull(domain, '') from computers order by d COLLATE NOCASE", ref dt);
-            else
-                db.GetDataTable("select '', ''", ref dt);
+                db.GetDataTable("select id, name from domains union all select -1, '' where exists (select 1 from computers where domainId = -1) " +
+                    "order by name COLLATE NOCASE", ref dt);
+            if (dt.Rows.Count == 0)
+            {
+                byId = false;
+                dt = new DataTable();
+                if (HasColumn(db, "computers", "domain"))
+                    db.GetDataTable("select distinct ifnull(domain, '') as d, ifnull(domain, '') from computers order by d COLLATE NOCASE", ref dt);
+                else
+                    db.GetDataTable("select '', ''", ref dt);
+            }
             foreach (DataRow row in dt.Rows)
                 list.Add(new KeyValuePair<string, string>(SqliteHelper.GetStringFromDataRow(row, 0), SqliteHelper.GetStringFromDataRow(row, 1)));
 

@@ -136,15 +136,18 @@ namespace NetworkDetective.Tests
             Assert.Contains("ad_computers: 0", File.ReadAllText(Path.Combine(dir, "prescan.txt")));
         }
 
-        [Fact]
-        public void Local_hipaa_run_scans_the_user_profile_for_mail_files()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Local_hipaa_run_scans_the_user_profile_for_mail_files_with_either_scanner(bool oldScanner)
         {
             string dir = NewDir(), home = Path.Combine(NewDir(), "bob");
             Directory.CreateDirectory(Path.Combine(home, "Mail"));
             File.WriteAllText(Path.Combine(home, "Mail", "inbox.pst"), "x");
             string previous = Environment.GetEnvironmentVariable("HOME");
             Environment.SetEnvironmentVariable("HOME", home);
-            try { Run("nddc.exe", "-local", "-silent", "-hipaa", "-workdir", dir, "-outbase", "pc3"); }
+            string[] args = { "-local", "-silent", "-hipaa", "-workdir", dir, "-outbase", "pc3" };
+            try { Run("nddc.exe", oldScanner ? args.Concat(new[] { "-oldfilescanner" }).ToArray() : args); }
             finally { Environment.SetEnvironmentVariable("HOME", previous); }
 
             Assert.Equal(Path.Combine(home, "Mail", "inbox.pst"), QueryResult(Path.Combine(dir, "pc3.cdf"), "SELECT filename FROM hipaaMailFiles"));
