@@ -128,10 +128,11 @@ namespace NetworkDetective
                 {
                     FileCollector collector = new FileCollector(cp, ndfSql);
                     if (fullScan) collector.FullDiskScan(partitions); else collector.LimitedDiskScan(partitions);
+                    collector.Complete(computerId);
                 }
                 else
                 {
-                    FileScannerEngine engine = new FileScannerEngine(cp, ndfSql, computerId, MyUtility.ArgHave(argList, "-logfilescan"));
+                    FileScannerEngine engine = new FileScannerEngine(cp, ndfSql, computerId, false);
                     if (forCyberScan) engine.LimitedDiskScanForCyberScan(GetLocalProfiles());
                     else if (fullScan) engine.FullDiskScan(partitions);
                     else engine.LimitedDiskScan(partitions);
