@@ -34,7 +34,7 @@ namespace NetworkDetective
         public string systemDir = "";
         public string manufacturer = "";
         public string makeModel = "";
-        public string serialNumber = "";
+        public string serviceTag = "";
         public string processorName = "";
         public string ram = "";
         public string domain = "";
@@ -222,7 +222,7 @@ namespace NetworkDetective
             }
             foreach (ManagementObject mo in Query(scope, "SELECT SerialNumber FROM Win32_BIOS"))
             {
-                serialNumber = MyUtility.GetProperty(mo, "SerialNumber", "");
+                serviceTag = MyUtility.GetProperty(mo, "SerialNumber", "");
             }
             foreach (ManagementObject mo in Query(scope, "SELECT Name FROM Win32_Processor"))
             {
