@@ -667,7 +667,7 @@ namespace NetworkDetectiveInspector.Threads.Reporter
                             scanFolderProcessor.ProcessLabeledFiles(baseFolder, workNdz, scanFiles);
                         }
                         await scanFolderProcessor.ProcessSpecialCollectionFilesAsync(workNdz, baseFolder, false);
-                        scanFolderProcessor.CreateNdfIfNeeded(workNdz, @"collectors\ndc\blank-database.s3db");
+                        scanFolderProcessor.CreateNdfIfNeeded(workNdz, Path.Combine(Work.cwd, "collectors", "ndc", "blank-database.s3db"));
                         log.Write("  Copying previous scan folder...");
                         Utility.MyUtility.CopyDirectory(prevDir, workNdzp);
                         // Set only after every copy step above has finished. Any exception leaves
@@ -687,13 +687,13 @@ namespace NetworkDetectiveInspector.Threads.Reporter
                     {
                         try
                         {
-                            string useReporterExe = Work.cwd + "\\reporter\\ReportGenerator.exe";
+                            string useReporterExe = Path.Combine(Work.cwd, "reporter", "ReportGenerator.exe");
                             // An account on the beta list runs the generator from reporter-beta
                             // instead.
                             if (Work.betaAccountIds.Contains(accountId))
                             {
                                 log.Write("  Account ID " + accountId + " is in the BETA list. Using BETA reporter.");
-                                useReporterExe = Work.cwd + "\\reporter-beta\\ReportGenerator.exe";
+                                useReporterExe = Path.Combine(Work.cwd, "reporter-beta", "ReportGenerator.exe");
                             }
                             log.Write("  Launching report generator...");
                             Process p = new Process();
@@ -716,7 +716,7 @@ namespace NetworkDetectiveInspector.Threads.Reporter
                             {
                                 p.StartInfo.Arguments += "-forfarm ";
                             }
-                            p.StartInfo.WorkingDirectory = Work.cwd + "\\reporter";
+                            p.StartInfo.WorkingDirectory = Path.Combine(Work.cwd, "reporter");
                             p.Start();
                             Work.SendStats(ws, log);
                             DateTime nextStatusSend = DateTime.UtcNow.AddMinutes(2);
@@ -792,7 +792,7 @@ namespace NetworkDetectiveInspector.Threads.Reporter
                     log.Write(ex.Message);
                     // The config is kept under troubleshoot before it is deleted, for later
                     // inspection.
-                    Utility.MyUtility.CopyFile(cfg, "troubleshoot\\reporter\\" + fname);
+                    Utility.MyUtility.CopyFileWithCreateDir(cfg, Path.Combine(Work.cwd, "troubleshoot", "reporter", fname));
                     Utility.MyUtility.FileDelete(cfg);
                     Audit.AddIssue(dbid, "reporter", ex.Message);
                 }
