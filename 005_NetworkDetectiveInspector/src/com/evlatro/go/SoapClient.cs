@@ -55,7 +55,8 @@ namespace NetworkDetectiveInspector.com.evlatro.go
 
         static object FromXml(XElement e, Type t)
         {
-            using (XmlReader r = e.CreateReader())
+            // A text reader: Mono's XElement reader can't read base64 content (byte[] results).
+            using (XmlReader r = XmlReader.Create(new StringReader(e.ToString(SaveOptions.DisableFormatting))))
             {
                 return Serializer(t, e.Name.LocalName).Deserialize(r);
             }
