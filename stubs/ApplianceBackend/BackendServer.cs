@@ -190,7 +190,7 @@ namespace ApplianceBackend
                     string bin = (string)scan.Element(Ns + "BinaryResults");
                     Save("result-" + (string)scan.Element(Ns + "Id") + ".txt", string.IsNullOrEmpty(bin) ? new byte[0] : Convert.FromBase64String(bin));
                     break;
-                case "SendEmail":
+                case "SendEmail": Save("email-" + calls.Count + "-" + call.Get("attachmentName"), call.GetBytes("attachment")); break;
                 case "RemoveOrangeId":
                 case "SetInternalScanStatus":
                 case "SetScan":
