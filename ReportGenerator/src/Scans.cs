@@ -9,6 +9,7 @@ using NetworkAssessment.Exchange2.Data;
 using NetworkAssessment.MsSqlServer.Data;
 using NetworkAssessment.Openvas;
 using NetworkAssessment.Openvas.OpenVas7;
+using NetworkAssessment.Reports.ClientProgressReports;
 using NetworkAssessment.Reports.Customization;
 using NetworkAssessment.SQLite.Data;
 using NetworkAssessment.style;
@@ -63,15 +64,35 @@ namespace ReportGenerator
         public AwsData Aws => aws ?? throw new MissingScanException("AWS scan (.aws)");
         public AwsData PrevAws => prevAws ?? throw new MissingScanException("previous AWS scan (.aws)");
 
-        /// <summary>The worksheet of that name (spaces and case aside).</summary>
-        public SurveyModel W(string name) =>
-            Worksheets.FirstOrDefault(w => Key(w.Name) == Key(name)) ?? throw new MissingScanException("worksheet '" + name + "'");
+        /// <summary>The worksheet of that module and name (spaces and case aside).</summary>
+        public SurveyModel W(SurveyModel.InFormModule module, string name) =>
+            Worksheets.FirstOrDefault(w => w.Module == module && Key(w.Name) == Key(name)) ?? throw new MissingScanException(module + " worksheet '" + name + "'");
+
+        /// <summary>A report made of each worksheet in turn, written as &lt;report&gt;-&lt;worksheet&gt;; nothing is left to write.</summary>
+        public byte[] Each(Func<SurveyModel, byte[]> make)
+        {
+            if (Worksheets.Count == 0) throw new MissingScanException("worksheet");
+            foreach (SurveyModel w in Worksheets)
+            {
+                byte[] bytes = make(w);
+                string name = string.Concat((w.Name ?? "").Split(Path.GetInvalidFileNameChars()));
+                File.WriteAllBytes(Path.Combine(OutDir, Name + "-" + name + Program.Extension(bytes)), bytes);
+            }
+            return null;
+        }
 
         // No vulnerability or Wi-Fi scans are held: their reports' sections stay empty.
         public Issue.ReportParameterCollection Rpc => new Issue.ReportParameterCollection(new List<string>(), new List<string>());
         public OpenVasBuilder Ovb => OpenVasDirector.Construct(new List<OpenVas7Scan>());
         public List<OpenVas7Scan> Vuln => new List<OpenVas7Scan>();
         public List<WifiScan> Wifi => new List<WifiScan>();
+        /// <summary>The previous and the current scan as client progress assessments, graded as the progress reports read them.</summary>
+        public List<ClientProgressAssessment> Progress => new[] { (PrevNet, prevSec), (Net, sec) }.Select(x =>
+        {
+            var a = new ClientProgressAssessment(x.Item1, x.Item2, null, null) { AssessmentDateCreated = x.Item1.runDate };
+            a.DomainComputersList = a.GetReportCardGradesForAllComputersDomainComputersList(Saved);
+            return a;
+        }).ToList();
         /// <summary>Reports too long for one file write their parts into the output folder under their name.</summary>
         public PageChunkManager Pcm => new PageChunkManager { ReportFileName = OutDir, ReportName = Name, ReportExtension = ".docx" };
 
