@@ -200,6 +200,19 @@ namespace NetworkDetectiveInspector
             string password = MyUtility.ArgGetString(args, "-p", "");
             string host = MyUtility.ArgGetString(args, "-d", "");
 
+            try
+            {
+                foreach (Utility.DomainController.DcDomain domain in Utility.DomainController.DcUtilities.GetDomainsAndOus(username, password, host, false, true))
+                {
+                    Console.WriteLine(domain.domainName);
+                    foreach (string ou in domain.ouList)
+                        Console.WriteLine("   " + ou);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Error: " + ex.Message);
+            }
         }
 
         /// <summary>

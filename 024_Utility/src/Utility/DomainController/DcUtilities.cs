@@ -148,7 +148,8 @@ namespace Utility.DomainController
                     debugList.Add("Getting rootDSE");
                     rootDse = GetDirectoryEntry("", dc, user, pwd, useLdaps);
                     debugList.Add("Got it, looking for ldapConfigNC");
-                    ldapConfigNC = "CN=Configuration," + (string)rootDse.Properties["distinguishedName"].Value;
+                    // Mono reads the server's root DSE for a path with no object name, where ADSI binds to the domain.
+                    ldapConfigNC = "CN=Configuration," + (string)(rootDse.Properties["distinguishedName"].Value ?? rootDse.Properties["defaultNamingContext"].Value);
                     debugList.Add("LdapConfigNC: " + ldapConfigNC);
                 }
                 try
@@ -226,7 +227,7 @@ namespace Utility.DomainController
             {
                 DirectoryEntry ent = GetDirectoryEntry(ldapServer, "", user, pwd, useLdaps);
                 DirectorySearcher ouSearch = new DirectorySearcher(ent);
-                ouSearch.Filter = "(|(objectClass=organizationalUnit) (objectClass=builtinDomain) (objectClass=container))"; //more friendly
+                ouSearch.Filter = "(|(objectClass=organizationalUnit)(objectClass=builtinDomain)(objectClass=container))"; //more friendly
                 if (firstLevelOnly)
                     ouSearch.SearchScope = SearchScope.OneLevel;
                 ouSearch.PropertiesToLoad.Add("name");
