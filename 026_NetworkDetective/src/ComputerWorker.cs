@@ -43,6 +43,7 @@ namespace NetworkDetective
         // from Active Directory, when the computer was found there
         public string distinguishedName = "";
         public string lastLogonTimestamp = "";
+        public int domainId = -1;
 
         // for the local run
         public bool cdfRun = false;

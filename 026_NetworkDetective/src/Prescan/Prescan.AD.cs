@@ -130,7 +130,8 @@ namespace NetworkDetective.Prescan
                     // This allows accounts on other domains (child domains sometimes)
                     string LDAPServer = result.Properties["dnsroot"][0].ToString();
                     string domainNcName = result.Properties["ncname"][0].ToString();
-                    string adServer = "LDAP://" + LDAPServer + "/" + domainNcName;
+                    // A domain controller given (-addc) answers for its domain, as DcUtilities asks it.
+                    string adServer = "LDAP://" + (String.IsNullOrEmpty(adDc) ? LDAPServer : adDc) + "/" + domainNcName;
                     string domainShortName = result.Properties["name"][0].ToString();
 
                     DataCollection.WriteToMainLog("AD: Found domain '" + LDAPServer + "'.");
@@ -182,7 +183,10 @@ namespace NetworkDetective.Prescan
                     currentDomainShortName = domainShortName;
 
                     // Explicit credentials are used only when both user and password are
-                    // non-empty. Otherwise the process identity is used.
+                    // non-empty. Otherwise the process identity is used. Mono has no
+                    // DirectoryContext; it is only logged.
+                    try
+                    {
                     if ((adUser != "") && (adPwd != ""))
                     {
                         currentContext = new DirectoryContext(DirectoryContextType.Domain, LDAPServer, adUser, adPwd);
@@ -193,6 +197,8 @@ namespace NetworkDetective.Prescan
                     }
 
                     DataCollection.WriteToMainLog("AD: Current Directory Context: " + currentContext.Name);
+                    }
+                    catch (NotImplementedException) { }
 
                     DataCollection.StatusWrapper("AD: " + domainShortName + ": Getting wanted objects...");
 
@@ -576,17 +582,17 @@ namespace NetworkDetective.Prescan
                 {
                     // LDAP name matching ignores case, so upper case first letters fall into these
                     // passes too.
-                    dirSearcher.Filter = "(&(objectClass=user) (!objectClass=computer) (name=" + startingWith + "*))";
+                    dirSearcher.Filter = "(&(objectClass=user)(!(objectClass=computer))(name=" + startingWith + "*))";
                 }
                 else
                 {
                     // Catch-all filter that excludes every a to z prefix. For example, it picks up
                     // names starting with a digit or an underscore.
-                    dirSearcher.Filter = "(&(objectClass=user) (!objectClass=computer) ";
+                    dirSearcher.Filter = "(&(objectClass=user)(!(objectClass=computer))";
                     for (int i = 97; i <= 122; i++)
                     {
                         char c = (char)i;
-                        dirSearcher.Filter += "(!name=" + c + "*) ";
+                        dirSearcher.Filter += "(!(name=" + c + "*))";
                     }
                     dirSearcher.Filter += ")";
                 }
@@ -597,7 +603,11 @@ namespace NetworkDetective.Prescan
                 // does not cut the list short.
                 dirSearcher.PageSize = 1000;
                 dirSearcher.ClientTimeout = new TimeSpan(0, 30, 0);
+                try
+                {
                 dirSearcher.Sort.PropertyName = "name";
+                }
+                catch (NotImplementedException) { } // Mono sorts nothing
                 Dictionary<string, string> values = new Dictionary<string, string>();
 
                 SearchResultCollection results = dirSearcher.FindAll();
@@ -645,13 +655,17 @@ namespace NetworkDetective.Prescan
             {
                 DirectoryEntry domEntry = Utility.MyUtility.GetDirectoryEntry(currentDomainLdapServer, "", DataCollection.credsUserFq, adPwd);
                 DirectorySearcher dirSearcher = new DirectorySearcher(domEntry);
-                dirSearcher.Filter = "(&(objectClass=computer)(!objectClass=msDS-GroupManagedServiceAccount)(!objectClass=msDS-ManagedServiceAccount))";
+                dirSearcher.Filter = "(&(objectClass=computer)(!(objectClass=msDS-GroupManagedServiceAccount))(!(objectClass=msDS-ManagedServiceAccount)))";
 
                 dirSearcher.PropertiesToLoad.Add("name");
                 dirSearcher.PropertiesToLoad.Add("distinguishedname");
                 dirSearcher.PageSize = 1000;
                 dirSearcher.ClientTimeout = new TimeSpan(0, 30, 0);
+                try
+                {
                 dirSearcher.Sort.PropertyName = "name";
+                }
+                catch (NotImplementedException) { } // Mono sorts nothing
                 Dictionary<string, string> values = new Dictionary<string, string>();
 
                 SearchResultCollection results = dirSearcher.FindAll();
