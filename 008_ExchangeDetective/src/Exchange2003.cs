@@ -113,13 +113,13 @@ namespace ExchangeDetective
                 MyUtility.DeleteDir("edf");   // edf means Exchange Detective Files
 
                 MyUtility.CreateDir("edf");
-                MyUtility.CreateDir("edf\\logs", 0);
-                MyUtility.CreateDir("edf\\users", 0);
-                MyUtility.CreateDir("edf\\mailboxes", 0);
-                MyUtility.CreateDir("edf\\logons", 0);
-                MyUtility.CreateDir("edf\\policies", 0);
-                MyUtility.CreateDir("edf\\distributiongroups", 0);
-                MyUtility.CreateDir("edf\\publicfolders");
+                MyUtility.CreateDir(Path.Combine("edf", "logs"), 0);
+                MyUtility.CreateDir(Path.Combine("edf", "users"), 0);
+                MyUtility.CreateDir(Path.Combine("edf", "mailboxes"), 0);
+                MyUtility.CreateDir(Path.Combine("edf", "logons"), 0);
+                MyUtility.CreateDir(Path.Combine("edf", "policies"), 0);
+                MyUtility.CreateDir(Path.Combine("edf", "distributiongroups"), 0);
+                MyUtility.CreateDir(Path.Combine("edf", "publicfolders"));
 
                 log.Write("Done.");
 
@@ -206,7 +206,7 @@ namespace ExchangeDetective
                         if (!userIdMapping.ContainsKey(uid.ToLower())) continue;
                         string userNo = userIdMapping[uid.ToLower()];
                         Dictionary<string, string> obj = MyUtility.GetAllProperties(mb);
-                        string filename = "edf\\mailboxes\\" + userNo;
+                        string filename = Path.Combine("edf", "mailboxes", userNo);
                         WriteToDisk(filename, obj);
 
                         AddPolicies(mb);
@@ -248,10 +248,14 @@ namespace ExchangeDetective
             {
                 log.Write("Users: START.");
                 DirectorySearcher search = new DirectorySearcher(domainSearchRoot);
-                search.Filter = "(&(objectClass=user) (!objectClass=computer))";
+                search.Filter = "(&(objectClass=user)(!(objectClass=computer)))";
                 search.PageSize = 1000;
                 search.ClientTimeout = new TimeSpan(0, 30, 0); // 30 minutes
+                try
+                {
                 search.Sort.PropertyName = "name";
+                }
+                catch (NotImplementedException) { } // Mono sorts nothing
 
                 SearchResultCollection searchResultCollection = search.FindAll();
                 int i = 1;
@@ -266,7 +270,7 @@ namespace ExchangeDetective
                         if (!serverName.Contains("="))
                         {
                             log.Write("Skipping user, no msExchHomeServerName property.");
-                            MyUtility.LogAllProperties(sr, "edf\\skipped-user-properties-" + name + ".txt");
+                            MyUtility.LogAllProperties(sr, Path.Combine("edf", "skipped-user-properties-" + name + ".txt"));
                             continue;
                         }
 
@@ -281,7 +285,7 @@ namespace ExchangeDetective
 
                         UserSpecificTasks(sr, obj);
 
-                        string filename = "edf\\users\\" + noz;
+                        string filename = Path.Combine("edf", "users", noz);
                         WriteToDisk(filename, obj);
 
                         AddPolicies(sr);
@@ -319,7 +323,7 @@ namespace ExchangeDetective
                         string noz = string.Format("{0:D5}.dat", i);
 
                         Dictionary<string, string> obj = MyUtility.GetAllProperties(mb);
-                        string filename = "edf\\logons\\" + noz;
+                        string filename = Path.Combine("edf", "logons", noz);
                         WriteToDisk(filename, obj);
                     }
                     catch { }
@@ -354,7 +358,7 @@ namespace ExchangeDetective
                         string noz = string.Format("{0:D5}.dat", i);
 
                         Dictionary<string, string> obj = MyUtility.GetAllProperties(mb);
-                        string filename = "edf\\publicfolders\\" + noz;
+                        string filename = Path.Combine("edf", "publicfolders", noz);
                         WriteToDisk(filename, obj);
                     }
                     catch { }
@@ -384,7 +388,7 @@ namespace ExchangeDetective
                     try
                     {
                         Dictionary<string, string> obj = MyUtility.GetAllProperties(mb);
-                        string filename = "edf\\ExchangeServer.dat";
+                        string filename = Path.Combine("edf", "ExchangeServer.dat");
                         WriteToDisk(filename, obj);
                         break;  // only one ExchangeServer object is supposed to be created.
                     }
@@ -405,10 +409,14 @@ namespace ExchangeDetective
             try
             {
                 DirectorySearcher search = new DirectorySearcher(domainSearchRoot);
-                search.Filter = "(&(objectClass=group) (!objectClass=computer))";
+                search.Filter = "(&(objectClass=group)(!(objectClass=computer)))";
                 search.PageSize = 1000;
                 search.ClientTimeout = new TimeSpan(0, 30, 0); // 30 minutes
+                try
+                {
                 search.Sort.PropertyName = "name";
+                }
+                catch (NotImplementedException) { } // Mono sorts nothing
 
                 SearchResultCollection searchResultCollection = search.FindAll();
                 int i = 1;
@@ -420,7 +428,7 @@ namespace ExchangeDetective
                         if (mail == "") continue;
                         string noz = string.Format("{0:D5}.dat", i);
                         Dictionary<string, string> obj = MyUtility.GetAllProperties(sr);
-                        string filename = "edf\\distributiongroups\\" + noz;
+                        string filename = Path.Combine("edf", "distributiongroups", noz);
                         WriteToDisk(filename, obj);
                         AddPolicies(sr);
                     }
@@ -480,7 +488,7 @@ namespace ExchangeDetective
                         myLdapConnection.AuthenticationType = AuthenticationTypes.Secure;
 
                         Dictionary<string, string> obj = MyUtility.GetAllProperties(myLdapConnection.Properties, ";");
-                        string filename = "edf\\policies\\" + noz;
+                        string filename = Path.Combine("edf", "policies", noz);
                         WriteToDisk(filename, obj);
                     }
                     catch (Exception e) { log.Write("Policy Exception: " + e.ToString(), 0, true, true); }
@@ -543,11 +551,15 @@ namespace ExchangeDetective
                 domainSearchRoot.AuthenticationType = AuthenticationTypes.Secure;
 
                 DirectorySearcher search = new DirectorySearcher(domainSearchRoot);
-                search.Filter = "(&(objectClass=user) (!objectClass=computer))";
+                search.Filter = "(&(objectClass=user)(!(objectClass=computer)))";
                 search.PropertiesToLoad.Add("name");
                 search.PageSize = 1000;
                 search.ClientTimeout = new TimeSpan(0, _wmiTimeoutSecs, 0);
+                try
+                {
                 search.Sort.PropertyName = "name";
+                }
+                catch (NotImplementedException) { } // Mono sorts nothing
 
                 SearchResultCollection searchResultCollection = search.FindAll();
             }
@@ -591,7 +603,7 @@ namespace ExchangeDetective
 
         private static bool CheckAdsFlag(AdsUserFlags flagToCheck, DirectoryEntry user)
         {
-            if (((AdsUserFlags)user.Properties["userAccountControl"].Value).ToString().Contains(flagToCheck.ToString()))
+            if (((AdsUserFlags)Convert.ToInt32(user.Properties["userAccountControl"].Value)).ToString().Contains(flagToCheck.ToString()))
                 return false;
             return true;
         }
@@ -608,14 +620,14 @@ namespace ExchangeDetective
             {
                 try
                 {
-                    AdsUserFlags flags = (AdsUserFlags)entry.Properties["userAccountControl"].Value;
+                    AdsUserFlags flags = (AdsUserFlags)Convert.ToInt32(entry.Properties["userAccountControl"].Value);
                     if (CheckAdsFlag(AdsUserFlags.AccountDisabled, entry))
                         isMailboxEnabled = "true";
                     else
                         isMailboxEnabled = "false";
 
 
-                    int val = (int)entry.Properties["userAccountControl"][0];
+                    int val = Convert.ToInt32(entry.Properties["userAccountControl"][0]);
                     if (!Convert.ToBoolean(val & UF_DONT_EXPIRE_PASSWD)) PasswordNeverExpires = "true";
 
 
@@ -625,7 +637,7 @@ namespace ExchangeDetective
             daysInactiveStr = "<never>";
             if (sr.Properties.Contains("lastLogon"))
             {
-                daysInactiveStr = DateTime.FromFileTime((long)sr.Properties["lastLogon"][0]).ToString();
+                daysInactiveStr = DateTime.FromFileTime(Convert.ToInt64(sr.Properties["lastLogon"][0])).ToString();
             }
 
             string passwordChangedDate = "";
@@ -633,7 +645,7 @@ namespace ExchangeDetective
             {
                 if (sr.Properties.Contains("pwdLastSet"))
                 {
-                    passwordChangedDate = DateTime.FromFileTime((long)sr.Properties["pwdLastSet"][0]).ToString();
+                    passwordChangedDate = DateTime.FromFileTime(Convert.ToInt64(sr.Properties["pwdLastSet"][0])).ToString();
                 }
             }
             catch { }

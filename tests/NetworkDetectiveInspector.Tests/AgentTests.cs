@@ -22,7 +22,7 @@ namespace NetworkDetectiveInspector.Tests
             foreach (string f in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
             {
                 string ext = Path.GetExtension(f);
-                if (ext == ".exe" || ext == ".dll" || ext == ".config" || ext == ".so") File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+                if (ext == ".exe" || ext == ".dll" || ext == ".config" || ext == ".so" || ext == ".ldif") File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
             }
         }
 
@@ -55,7 +55,13 @@ namespace NetworkDetectiveInspector.Tests
         public void Switches_Version_GetDomains_Install_TestProxy()
         {
             Assert.Equal("2026.10.23.01", Run("NetworkDetectiveInspector.exe", "-v").Trim());
-            Assert.Equal("", Run("NetworkDetectiveInspector.exe", "-getdomains -u a -p b -d c"));
+            // -getdomains (005 and 037) lists the domains and OUs of the domain controller stand-in (sample-domain.ldif)
+            using (var dc = new DomainController.LdapStandIn(new DomainController.DirectoryData(Path.Combine(dir, "sample-domain.ldif"))))
+            {
+                Assert.Contains("corp.example.com" + Environment.NewLine + "   Builtin", Run("NetworkDetectiveInspector.exe", "-getdomains -u \"CORP\\Administrator\" -p Adm1n!pass -d " + dc.Address));
+                Assert.Contains("   Workstations/Laptops", Run("RemoteDataCollector.exe", "-getdomains -u Administrator@corp.example.com -p Adm1n!pass -d " + dc.Address));
+                Assert.Equal("Error: Invalid Credentials", Run("NetworkDetectiveInspector.exe", "-getdomains -u \"CORP\\Administrator\" -p wrong -d " + dc.Address).Trim());
+            }
             Assert.Contains("No proxy settings found.", Run("NetworkDetectiveInspector.exe", "-testproxy"));
 
             // The service manager is Windows only: the failure lands where Main puts it.
