@@ -67,6 +67,25 @@ namespace DataCollectorGuiV2.Tests
             }
         }
     
+        [Fact] // J038.10: the Active Directory screen signs in to the domain controller stand-in and lists its domain and OUs
+        public void Active_directory_screen_lists_the_domain_and_its_ous_for_the_local_domains_screen()
+        {
+            using (var dc = new DomainController.LdapStandIn(new DomainController.DirectoryData(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample-domain.ldif"))))
+            using (MainForm form = new MainForm(CollectionType.COLLECTION_TYPE_NORMAL))
+            {
+                ActiveDirectoryScreen screen = Find<ActiveDirectoryScreen>(form);
+                screen.LoadSettings(new List<string>() { "-credsuser", "CORP\\Administrator", "-credspwd", "Adm1n!pass", "-addc", dc.Address });
+                Assert.True(screen.ValidateControls(true));
+                Assert.Equal("corp.example.com", screen.domainList.Single().domainName);
+                Assert.Contains("Workstations/Laptops", screen.domainList[0].ouList);
+                screen.OnFinish();
+                LocalDomainsScreen local = Find<LocalDomainsScreen>(form);
+                local.OnShow();
+                Assert.True(local.ValidateControls());
+                Assert.Equal(new[] { "corp.example.com" }, local.selectedDomains);
+            }
+        }
+
         [Fact]
         public void Wizard_runs_the_chosen_collectors_and_bundles_their_files()
         {
