@@ -36,7 +36,18 @@ namespace DomainController
         /// <summary>The address the programs take as their domain controller: 127.0.0.1:port.</summary>
         public string Address { get { return "127.0.0.1:" + Port; } }
 
-        public void Dispose() { listener.Stop(); }
+        readonly List<TcpClient> clients = new List<TcpClient>();
+
+        public void Dispose()
+        {
+            listener.Stop();
+            lock (clients)
+                foreach (TcpClient c in clients)
+                {
+                    try { c.Client.Shutdown(SocketShutdown.Both); } catch (SocketException) { } catch (ObjectDisposedException) { }
+                    c.Close();
+                }
+        }
 
         void Accept()
         {
@@ -45,6 +56,7 @@ namespace DomainController
                 TcpClient client;
                 try { client = listener.AcceptTcpClient(); }
                 catch { return; }
+                lock (clients) clients.Add(client);
                 Thread t = new Thread(() => Serve(client)) { IsBackground = true };
                 t.Start();
             }
@@ -73,16 +85,20 @@ namespace DomainController
                             case 0x50: break;
                             default: replies.Add(Result(op.Number == 23 ? 0x78 : 0x60 | (op.Number + 1), UnwillingToPerform, "", "")); break;
                         }
+                        // A response goes out in one write: Mono's LDAP client fails when it is closed while a message is half read.
+                        MemoryStream response = new MemoryStream();
                         foreach (Ber r in replies)
                         {
                             byte[] b = Ber.Seq(0x30, Ber.Integer(0x02, id), r).Encode();
-                            s.Write(b, 0, b.Length);
+                            response.Write(b, 0, b.Length);
                         }
+                        s.Write(response.GetBuffer(), 0, (int)response.Length);
                     }
                 }
                 catch (IOException) { }
                 catch (ObjectDisposedException) { }
             }
+            lock (clients) clients.Remove(client);
         }
 
         static Ber Result(int tag, int code, string matchedDn, string message)

@@ -53,7 +53,8 @@ namespace System.DirectoryServices.AccountManagement
             LdapConnection conn = new LdapConnection();
             int colon = name.LastIndexOf(':');
             conn.Connect(colon > 0 ? name.Substring(0, colon) : name, colon > 0 ? int.Parse(name.Substring(colon + 1)) : 389);
-            conn.Bind(user, pwd);
+            try { conn.Bind(user, pwd); }
+            catch { conn.Disconnect(); throw; }
             return conn;
         }
 
@@ -100,7 +101,9 @@ namespace System.DirectoryServices.AccountManagement
                 string baseDn = conn.Read("", new string[] { "defaultNamingContext" }).getAttribute("defaultNamingContext").StringValue;
                 LdapSearchResults results = conn.Search(baseDn, LdapConnection.SCOPE_SUB,
                     "(&(objectClass=user)(|(sAMAccountName=" + e + ")(userPrincipalName=" + e + ")(distinguishedName=" + e + ")))", null, false);
-                return results.hasMore() ? new UserPrincipal(context, results.next()) : null;
+                UserPrincipal found = results.hasMore() ? new UserPrincipal(context, results.next()) : null;
+                while (results.hasMore()) results.next(); // read to the end before disconnecting, which Novell's reader needs
+                return found;
             }
             finally { conn.Disconnect(); }
         }

@@ -135,6 +135,40 @@ namespace NetworkDetectiveInspector.Tests
             Assert.Contains("Finished (UTC): 2", File.ReadAllText(audit));
         }
 
+        [Fact] // J005.39: usertask (getinfo, setpwd) against the domain controller stand-in (sample-domain.ldif)
+        public void UserTask_ChecksSignIns_AndSetsPasswords()
+        {
+            using var server = new BackendServer().Start();
+            using var dc = new DomainController.LdapStandIn(new DomainController.DirectoryData(Path.Combine(dir, "sample-domain.ldif")));
+            Config(server, "DEV1");
+            string d = " -dc " + dc.Address;
+            server.AddTask(new BackendTask { Id = 401, Name = "cmd", Parameters = { ["opcode"] = "usertask", ["flags"] = Utility.EncryptionUtil.Encrypt(string.Join("|",
+                "-task getinfo -uid u1 -user CORP\\bob -userpwd B0b!secret" + d,
+                "-task getinfo -uid u2 -user CORP\\bob -userpwd wrong" + d,
+                "-task setpwd -uid u3 -user bob -adminuser CORP\\Administrator -adminpwd Adm1n!pass -newpwd Res3t!pwd" + d,
+                "-task setpwd -uid u4 -user CORP\\bob -userpwd Res3t!pwd -newpwd Own!pwd9" + d,
+                "-task getinfo -uid u5 -user bob@corp.example.com -userpwd Own!pwd9" + d,
+                "-task getinfo -uid u6 -user CORP\\nobody -adminuser CORP\\Administrator -adminpwd Adm1n!pass" + d,
+                "-task unlock -uid u7 -user bob" + d)) } });
+            Process agent = Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "agent.lock") + " NetworkDetectiveInspector.exe");
+            Call c;
+            try
+            {
+                c = server.WaitFor(x => x.Method == "SetInternalScan", 60000);
+            }
+            finally
+            {
+                agent.Kill();
+                agent.WaitForExit(10000);
+            }
+            string result = Encoding.UTF8.GetString(Convert.FromBase64String(c.Parameters["scan"].Element(BackendServer.Ns + "BinaryResults").Value));
+            var data = (Newtonsoft.Json.Linq.JArray)Newtonsoft.Json.Linq.JObject.Parse(result.Substring(0, result.LastIndexOf('}') + 1))["data"];
+            Assert.Equal(new[] { "Successful", "Failed", "Successful", "Successful", "Successful", "Failed", "Failed" },
+                data.Select(x => (string)x["attributes"]["ad_response_status"]));
+            Assert.Equal(new[] { "", "Invalid credentials.", "", "", "", "Failed to find user.", "Invalid task for usertask command." },
+                data.Select(x => (string)x["attributes"]["error_message"]));
+        }
+
         [Fact]
         public void Info_ReadsTheApplianceOverWmi_FromTheHostDescription()
         {
