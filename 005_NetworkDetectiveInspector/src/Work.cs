@@ -177,8 +177,13 @@ namespace NetworkDetectiveInspector
             log.Write("Back end: " + GetBackendUrl(""));
             calteroWs = GetFmitNaWs();
 
-            try { TaskScheduler.ConfigureScheduledTasks(log); }
-            catch (Exception ex) { log.Write("Scheduled tasks: " + ex.Message); }
+            // The Task Scheduler is Windows's own; elsewhere its library fails in a finalizer, which takes the runtime down.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                try { TaskScheduler.ConfigureScheduledTasks(log); }
+                catch (Exception ex) { log.Write("Scheduled tasks: " + ex.Message); }
+            }
+            else log.Write("Scheduled tasks: the Task Scheduler is not available on this system.");
             SendRobotParameters();
 
             StartThreads();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -30,6 +31,11 @@ namespace NetworkDetective
                 if (MyUtility.ArgHave(list, "-v"))
                 {
                     Console.WriteLine(version);
+                    return;
+                }
+                if (MyUtility.ArgHave(list, "-buildipsfile"))
+                {
+                    BuildIpsFile(MyUtility.ArgGetString(list, "-buildipsfile", ""), MyUtility.ArgGetString(list, "-src", ""));
                     return;
                 }
 
@@ -103,6 +109,22 @@ namespace NetworkDetective
                 allDone = true;
                 if (mainLog != null) mainLog.Close();
             }
+        }
+
+        /// <summary>-buildipsfile file -src s3db: the addresses of the run's computers collected over WMI, one a line.</summary>
+        private static void BuildIpsFile(string file, string src)
+        {
+            DataTable t = new DataTable();
+            SQLiteHelper.SQLiteDatabase db = NetworkDetectiveHelper.SqliteHelper.OpenDatabase(src);
+            db.GetDataTable("SELECT ipAddresses FROM computers WHERE wmiWorks = 'True'", ref t);
+            db.Close();
+            List<string> ips = new List<string>();
+            foreach (DataRow row in t.Rows)
+            {
+                foreach (string ip in row[0].ToString().Split(','))
+                    if (ip.Trim() != "") MyUtility.AddToUniqueList(ips, ip.Trim());
+            }
+            File.WriteAllLines(file, ips.ToArray());
         }
 
         /// <summary>Reads the credentials, the Active Directory, network, MBSA and internet switches.</summary>

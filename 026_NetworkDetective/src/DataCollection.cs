@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Utility;
@@ -34,6 +35,8 @@ namespace NetworkDetective
         public static bool allDone = false;
         public static bool silent = false;
         public static Process _guiProcess = null;
+        // Each area's last status, written to status-ndc.txt in the work folder, where the appliance agent reads it.
+        public static CollectionStatus collectionStatus = new CollectionStatus();
         public static SQLiteOutput ndfSql { get { return localSql ?? networkSql; } set { networkSql = value; } }
         private static SQLiteOutput networkSql = null;
         // A local run keeps its folder and database on its own thread, as a network run may go on beside it.
@@ -256,6 +259,14 @@ namespace NetworkDetective
             try
             {
                 MyUtility.SendMessageToGUI(_guiProcess, "NDC:" + status);
+                string area = MyUtility.GetStringBefore(status, ":");
+                FieldInfo field = typeof(CollectionStatus).GetField(area == "AD" ? "ActiveDirectory" : area, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (field == null || localWorkdir != null) return;
+                lock (collectionStatus)
+                {
+                    field.SetValue(collectionStatus, MyUtility.GetStringAfter(status, ":").Trim());
+                    File.WriteAllLines(Path.Combine(workdir, "status-ndc.txt"), collectionStatus.GetLogLines().ToArray());
+                }
             }
             catch { }
         }
@@ -320,6 +331,7 @@ namespace NetworkDetective
             wrapItUp = false;
             cancelCollection = false;
             allDone = false;
+            collectionStatus.Reset();
             localComputerName = Environment.MachineName.ToLower();
             try { localIpList = MyUtility.GetAllIpAddresses(); } catch { localIpList = new List<string>(); }
             try { _guiProcess = Process.GetCurrentProcess(); } catch { }

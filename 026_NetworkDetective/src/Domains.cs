@@ -117,6 +117,7 @@ namespace NetworkDetective
             catch (Exception e)
             {
                 DataCollection.adError = e.Message.Trim();
+                DataCollection.StatusWrapper("AD:Failed: " + DataCollection.adError);
                 DataCollection.WriteToMainLog("AD: " + e.Message, 0, true, true);
             }
             DataCollection.adComputersFinished = true;

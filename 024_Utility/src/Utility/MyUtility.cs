@@ -370,6 +370,9 @@ namespace Utility
 
         #region Files and folders
 
+        // The helpers take the callers' Windows paths through their full path: under Mono, MONO_IOMAP maps the
+        // backslashes of absolute paths only (a relative tmp\x would otherwise become one file name).
+
         public static void FileDelete(string file)
         {
             FileDelete(file, 0);
@@ -380,6 +383,7 @@ namespace Utility
             try
             {
                 if (String.IsNullOrEmpty(file)) return;
+                file = Path.GetFullPath(file);
                 if (File.Exists(file))
                 {
                     File.Delete(file);
@@ -398,6 +402,7 @@ namespace Utility
         {
             try
             {
+                path = Path.GetFullPath(path);
                 if (Directory.Exists(path)) return;
                 Directory.CreateDirectory(path);
                 if (sleepMs > 0) Thread.Sleep(sleepMs);
@@ -414,6 +419,7 @@ namespace Utility
         {
             try
             {
+                dir = Path.GetFullPath(dir);
                 if (Directory.Exists(dir))
                 {
                     Directory.Delete(dir, true);
@@ -430,10 +436,14 @@ namespace Utility
             CreateDir(dir, sleepMs);
         }
 
-        /// <summary>Copies src over dst. Errors are thrown to the caller.</summary>
+        /// <summary>Copies src over dst; a missing src or another error leaves dst as it was.</summary>
         public static void CopyFile(string src, string dst)
         {
-            File.Copy(src, dst, true);
+            try
+            {
+                File.Copy(Path.GetFullPath(src), Path.GetFullPath(dst), true);
+            }
+            catch { }
         }
 
         public static void CopyFileWithOverwrite(string src, string dst)
@@ -452,6 +462,8 @@ namespace Utility
         /// <summary>Copies a folder tree; existing files are overwritten.</summary>
         public static void CopyDirectory(string src, string dst)
         {
+            src = Path.GetFullPath(src);
+            dst = Path.GetFullPath(dst);
             CreateDir(dst);
             foreach (string file in Directory.GetFiles(src))
                 File.Copy(file, Path.Combine(dst, Path.GetFileName(file)), true);
@@ -472,6 +484,8 @@ namespace Utility
         /// <summary>Copies the files of src whose names end in one of the extensions into dst.</summary>
         public static void CopyFilesWithExtenstions(string src, string dst, List<string> extensions)
         {
+            src = Path.GetFullPath(src);
+            dst = Path.GetFullPath(dst);
             CreateDir(dst);
             foreach (string file in Directory.GetFiles(src))
             {
@@ -483,6 +497,8 @@ namespace Utility
         /// <summary>Copies the files of srcDir that match the patterns (e.g. "*.cdf") into dstDir.</summary>
         public static void FileCopyFromFolder(string srcDir, string dstDir, List<string> patterns)
         {
+            srcDir = Path.GetFullPath(srcDir);
+            dstDir = Path.GetFullPath(dstDir);
             CreateDir(dstDir);
             foreach (string pattern in patterns)
             {

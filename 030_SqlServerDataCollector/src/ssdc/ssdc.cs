@@ -281,7 +281,7 @@ namespace ssdc
                 string testfile = MyUtility.ArgGetString(argList, "-testfile");
                 if (testfile != "")
                 {
-                    if (!testfile.Contains(":"))
+                    if (!testfile.Contains(":") && !Path.IsPathRooted(testfile))
                     {
                         testfile = workdir + "\\" + testfile;
                     }

@@ -21,7 +21,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 process.StartInfo.RedirectStandardOutput = true;
                 process.StartInfo.RedirectStandardError = true;
                 process.StartInfo.CreateNoWindow = true;
-                process.StartInfo.FileName = @"collectors\edc\eddc.exe";
+                process.StartInfo.FileName = System.IO.Path.Combine(Work.cwd, "collectors", "edc", "eddc.exe");
                 //add -test params for testing them.
                 process.StartInfo.Arguments = "-test " + string.Join(" ", aflags);
                 

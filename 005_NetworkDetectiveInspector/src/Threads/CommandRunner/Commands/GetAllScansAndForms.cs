@@ -101,8 +101,8 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
 
         private static bool IsInsideRepository(string folder)
         {
-            string baseFolder = Path.GetFullPath(Work.repositoryBase + @"\").TrimEnd('\\') + @"\";
-            string target = Path.GetFullPath(folder).TrimEnd('\\') + @"\";
+            string baseFolder = Path.GetFullPath(Work.repositoryBase + @"\").TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+            string target = Path.GetFullPath(folder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             return target.StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase);
         }
     }

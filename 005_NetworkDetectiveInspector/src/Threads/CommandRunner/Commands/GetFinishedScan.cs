@@ -45,7 +45,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
 
                 // The path is relative to the current directory and is checked before the name
                 // match.
-                if (!Directory.Exists(scanFolder))
+                if (!Directory.Exists(Path.GetFullPath(scanFolder)))
                 {
                     log.Write("ScanFolder does not exist: " + scanFolder);
                     cmd.errorList.Add("ScanFolder does not exist: " + scanFolder);
@@ -154,7 +154,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
 
                 // The dbid is the text between "-" and "." in the returned path. Only the first
                 // file with a non-empty dbid is uploaded.
-                string[] files = Directory.GetFiles(folder, baseName + "-*" + ext);
+                string[] files = Directory.GetFiles(Path.GetFullPath(folder), baseName + "-*" + ext);
                 foreach (string file in files)
                 {
                     string dbid = Utility.MyUtility.GetStringBetween(file, "-", ".");
@@ -182,7 +182,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 log.Write("Looking for file: scanresults.zip");
 
                 string path = folder + "\\scanresults.zip";
-                if (File.Exists(path))
+                if (File.Exists(Path.GetFullPath(path)))
                 {
                     log.Write("Found, getting dbid.");
                     string dbid = "";
@@ -211,7 +211,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 log.Write("Found folder for " + scanType + " scan: " + folder);
                 log.Write("Looking for file: " + baseName + "-*zip");
 
-                string[] files = Directory.GetFiles(folder, baseName + "-*.zip");
+                string[] files = Directory.GetFiles(Path.GetFullPath(folder), baseName + "-*.zip");
                 foreach (string file in files)
                 {
                     // Same rule as network scans: the first match with a non-empty dbid wins, and

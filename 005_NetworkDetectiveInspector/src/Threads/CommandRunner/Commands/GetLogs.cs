@@ -14,7 +14,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
         public static void Run(Cmd cmd, string threadId)
         {
             var tmpFolder = @"tmp\getlogs-" + threadId;
-            var zipFile = @"tmp\" + Work.deviceId + "-logs-" + cmd.id.ToString() + ".zip";
+            var zipFile = Path.GetFullPath(@"tmp\" + Work.deviceId + "-logs-" + cmd.id.ToString() + ".zip");
             try
             {
                 BuildGetLogsZip(zipFile, tmpFolder);
@@ -40,6 +40,8 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
 
         public static void BuildGetLogsZip(string zipFile, string tmpFolder)
         {
+            // the full path: under Mono, MONO_IOMAP maps the backslashes of absolute folder paths only
+            tmpFolder = Path.GetFullPath(tmpFolder);
             try
             {
                 if (Directory.Exists(tmpFolder))
@@ -90,7 +92,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 }
                 else
                 {
-                    var files = Directory.GetFiles(@"C:\rfshare", "*.txt");
+                    var files = Directory.GetFiles(Path.GetFullPath(Work.rfshareBase), "*.txt");
                     foreach (var file in files)
                     {
                         var fi = new FileInfo(file);
@@ -105,7 +107,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
 
                 MyUtility.CopyFile(Work.cwd + @"\changeNetworkSettings.log", tmpFolder + @"\log\changeNetworkSettings.log");
 
-                Zip.CompressFolder(zipFile, tmpFolder, true);
+                Zip.CompressFolder(zipFile, Work.cwd, tmpFolder);
                 Zip.RemovePath(zipFile, @"getlogs/");
             }
             catch (Exception)

@@ -12,8 +12,8 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
         {
             try
             {
-                var tmpFolder = @"tmp\getnotifications-" + threadId;
-                var zipFile = @"tmp\" + Work.deviceId + "-Notifications-" + cmd.id.ToString() + ".zip";
+                var tmpFolder = Path.GetFullPath(@"tmp\getnotifications-" + threadId);
+                var zipFile = Path.GetFullPath(@"tmp\" + Work.deviceId + "-Notifications-" + cmd.id.ToString() + ".zip");
                 try
                 {
                     var lastId = 0;

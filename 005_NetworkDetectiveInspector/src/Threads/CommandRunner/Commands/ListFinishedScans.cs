@@ -34,37 +34,37 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 List<string> data = new List<string>();
 
                 //check for normal scan
-                if(System.IO.Directory.Exists("tmp" + @"\ndc"))
+                if(System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\ndc")))
                     CheckForNetworkScan("tmp" + @"\ndc", "ndscan", ".ndf", ref data, log);
                 //HIPAA net scan
-                if (System.IO.Directory.Exists("tmp" + @"\hdc"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\hdc")))
                     CheckForNetworkScan("tmp" + @"\hdc", "hdscan", ".hdf", ref data, log);
                 //check for internal vulnerability scan
-                if (System.IO.Directory.Exists("tmp" + @"\openvas"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\openvas")))
                     CheckForOpenvasScan("tmp" + @"\openvas", ref data, log);
                 //check for core push
-                if (System.IO.Directory.Exists("tmp" + @"\pushcdf"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\pushcdf")))
                     CheckForFormattedScan("tmp" + @"\pushcdf", "pushcdf", ref data, log);
                 //check for security push
-                if (System.IO.Directory.Exists("tmp" + @"\pushsdf"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\pushsdf")))
                     CheckForFormattedScan("tmp" + @"\pushsdf", "pushsdf", ref data, log);
                 //check for HIPAA push
-                if (System.IO.Directory.Exists("tmp" + @"\pushhdf"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\pushhdf")))
                     CheckForFormattedScan("tmp" + @"\pushhdf", "pushhdf", ref data, log);
                 //check for PCI quick push
-                if (System.IO.Directory.Exists("tmp" + @"\pushpciquick"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\pushpciquick")))
                     CheckForFormattedScan("tmp" + @"\pushpciquick", "pushpciquick", ref data, log);
                 //check for PCI deep push
-                if (System.IO.Directory.Exists("tmp" + @"\pushpcideep"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\pushpcideep")))
                     CheckForFormattedScan("tmp" + @"\pushpcideep", "pushpcideep", ref data, log);
                 //check for db scan
-                if (System.IO.Directory.Exists("tmp" + @"\sqldc"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\sqldc")))
                     CheckForFormattedScan("tmp" + @"\sqldc", "sqlscan", ref data, log);
                 //check for exchange scan
-                if (System.IO.Directory.Exists("tmp" + @"\edc"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\edc")))
                     CheckForFormattedScan("tmp" + @"\edc", "exchangescan", ref data, log);
                 //check for generic push scan
-                if (System.IO.Directory.Exists("tmp" + @"\pushscan"))
+                if (System.IO.Directory.Exists(Path.GetFullPath("tmp" + @"\pushscan")))
                     CheckForFormattedScan("tmp" + @"\pushscan", "pushscan", ref data, log);
 
 
@@ -114,7 +114,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                     log.Write("Looking for file: " + baseName + "-*" + ext);
                     // The pattern needs a "-" between baseName and the extension. Only the first
                     // match that yields a non-empty ID is reported.
-                    foreach (string file in System.IO.Directory.GetFiles(folder, baseName + "-*" + ext))
+                    foreach (string file in System.IO.Directory.GetFiles(Path.GetFullPath(folder), baseName + "-*" + ext))
                     {
                         string dbid = Utility.MyUtility.GetStringBetween(file, "-", ".");
                         if (dbid != "")
@@ -131,7 +131,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                                 // with "-level2" turns the scan into a Layer 2/3 discovery. A
                                 // failed read keeps the plain type.
                                 string fileName = folder + @"\" + "run.ndp";
-                                if (System.IO.File.Exists(fileName))
+                                if (System.IO.File.Exists(Path.GetFullPath(fileName)))
                                 {
                                     string[] lines = System.IO.File.ReadAllLines(fileName);
                                     foreach (string line in lines)
@@ -170,7 +170,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 log.Write("Found folder for openvas scan: " + folder);
                 log.Write("Looking for file: " + "scanresults.zip");
                 string filename = folder + @"\" + "scanresults.zip";
-                if (System.IO.File.Exists(filename))
+                if (System.IO.File.Exists(Path.GetFullPath(filename)))
                 {
                     log.Write("Found, getting dbid.");
                     string dbid = "";
@@ -211,7 +211,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 }
                 log.Write("Found folder for " + scanType + " scan: " + folder);
                 log.Write("Looking for file: " + baseName + "-*zip");
-                foreach (string file in System.IO.Directory.GetFiles(folder, baseName + "-*.zip"))
+                foreach (string file in System.IO.Directory.GetFiles(Path.GetFullPath(folder), baseName + "-*.zip"))
                 {
                     string dbid = Utility.MyUtility.GetStringBetween(file, "-", ".");
                     if (dbid != "")

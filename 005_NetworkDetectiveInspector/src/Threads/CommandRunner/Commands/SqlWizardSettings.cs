@@ -32,7 +32,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 p.StartInfo.RedirectStandardOutput = false;
                 p.StartInfo.RedirectStandardError = false;
                 p.StartInfo.CreateNoWindow = true;
-                p.StartInfo.FileName = @"collectors\sqldc\ssdc.exe";
+                p.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "sqldc", "ssdc.exe");
                 p.StartInfo.Arguments = "-test -testfile " + QuoteArgument(testFile) + " -user " + QuoteArgument(username) + " -epwd " + QuoteArgument(epwdb64) + " -server " + QuoteArgument(server) + " -port " + QuoteArgument(port);
                 p.Start();
                 // Waits with no timeout, and the exit code is not checked.

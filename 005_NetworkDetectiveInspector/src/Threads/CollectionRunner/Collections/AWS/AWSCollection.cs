@@ -82,7 +82,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.AWS
 
                 process.StartInfo.CreateNoWindow = true;
 
-                process.StartInfo.FileName = Work.cwd + "\\collectors\\awsclouddc\\awsclouddc.exe";
+                process.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "awsclouddc", "awsclouddc.exe");
                 process.StartInfo.Arguments = "";
                 process.StartInfo.WorkingDirectory = Work.cwd + "\\collectors\\awsclouddc";
                 // The argument line goes to stdin instead of Arguments. Stdin is closed after one

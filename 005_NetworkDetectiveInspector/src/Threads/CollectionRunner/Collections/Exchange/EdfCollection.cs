@@ -83,7 +83,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.Exchang
 
                 process.StartInfo.CreateNoWindow = true;
 
-                process.StartInfo.FileName = Work.cwd + "\\collectors\\edc\\eddc.exe";
+                process.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "edc", "eddc.exe");
                 process.StartInfo.Arguments = "";
                 process.StartInfo.WorkingDirectory = Work.cwd + "\\collectors\\edc";
                 // Arguments stays empty because the whole argument line goes to the collector's

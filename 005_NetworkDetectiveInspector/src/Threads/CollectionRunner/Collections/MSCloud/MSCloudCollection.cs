@@ -83,7 +83,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.MSCloud
 
                 process.StartInfo.CreateNoWindow = true;
 
-                process.StartInfo.FileName = Work.cwd + "\\collectors\\msclouddc\\msclouddc.exe";
+                process.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "msclouddc", "msclouddc.exe");
                 process.StartInfo.Arguments = "";
                 process.StartInfo.WorkingDirectory = Work.cwd + "\\collectors\\msclouddc";
                 // The argument line goes to stdin instead of Arguments. Stdin is closed after one

@@ -362,8 +362,8 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.NDF
 
             // nddcPath points at prirabex.exe and is used only for the PRIRABEX collector. NDDC itself
             // runs from collectors\ndc.
-            string nddcPath = Work.cwd + "\\collectors\\prirabex\\prirabex.exe";
-            string torlatixPath = Work.cwd + "\\collectors\\torlatix\\torlatix.exe";
+            string nddcPath = Path.Combine(Work.cwd, "collectors", "prirabex", "prirabex.exe");
+            string torlatixPath = Path.Combine(Work.cwd, "collectors", "torlatix", "torlatix.exe");
             string whichNetworkCollector = "NDDC";
             List<string> extraFlags = new List<string>();
 
@@ -444,7 +444,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.NDF
             parentThread.log.Write("Site Name: " + task.siteName);
 
             string exeCwd = Work.cwd + "\\collectors\\ndc";
-            string exePath = exeCwd + "\\nddc.exe";
+            string exePath = Path.Combine(Work.cwd, "collectors", "ndc", "nddc.exe");
             bool ndcUsingCreds = false;
             bool nddcRunOk = false;
 
@@ -863,7 +863,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.NDF
                             makeIpsFileProcess.StartInfo.RedirectStandardOutput = false;
                             makeIpsFileProcess.StartInfo.RedirectStandardError = false;
                             makeIpsFileProcess.StartInfo.CreateNoWindow = true;
-                            makeIpsFileProcess.StartInfo.FileName = Work.cwd + "\\collectors\\ndc\\nddc.exe";
+                            makeIpsFileProcess.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "ndc", "nddc.exe");
                             // Builds the IP list from this run's s3db. For example: -buildipsfile
                             // "<ips file>" -src "<workdir>\ndscan-17.s3db".
                             makeIpsFileProcess.StartInfo.Arguments = "-buildipsfile \"" + Work.accessibleIpsFile + "\" -src \"" + workdir + "\\" + outbase + ".s3db\"";

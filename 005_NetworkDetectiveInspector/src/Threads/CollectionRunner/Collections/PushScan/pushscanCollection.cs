@@ -47,7 +47,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.PushSca
             CollectionRunnerThread.StartCollectionCommonTasks(randomWorkFolder, task, parentThread.log);
 
             // find torlatix if it exists
-            string torlatixExe = Work.cwd + @"\collectors\torlatix\torlatix.exe";
+            string torlatixExe = Path.Combine(Work.cwd, "collectors", "torlatix", "torlatix.exe");
 
             // TORLATIX is used only when it is enabled and its exe exists. Otherwise WmiDispatcher
             // runs.
@@ -185,7 +185,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.PushSca
             }
             else 
             {
-                process.StartInfo.FileName = @"collectors\wmidispatcher\WmiDispatcherCmdLine.exe";
+                process.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "wmidispatcher", "WmiDispatcherCmdLine.exe");
                 process.StartInfo.Arguments = "";
                 process.StartInfo.WorkingDirectory = @"collectors\wmidispatcher";
             }

@@ -35,7 +35,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.RDC
                 p.StartInfo.UseShellExecute = false;
                 p.StartInfo.CreateNoWindow = true;
                 p.StartInfo.RedirectStandardInput = true;
-                p.StartInfo.FileName = Work.cwd + @"\collectors\ndc\nddc.exe";
+                p.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "ndc", "nddc.exe");
                 p.StartInfo.WorkingDirectory = Work.cwd + @"\collectors\ndc";
                 parentThread.log.Write("Starting NDDC for RDC collection...");
                 p.Start();

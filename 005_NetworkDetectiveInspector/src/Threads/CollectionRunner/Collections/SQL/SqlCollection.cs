@@ -83,7 +83,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.SQL
                 process.StartInfo.RedirectStandardOutput = false;
                 process.StartInfo.RedirectStandardError = false;
                 process.StartInfo.CreateNoWindow = true;
-                process.StartInfo.FileName = Work.cwd + @"\collectors\sqldc\ssdc.exe";
+                process.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "sqldc", "ssdc.exe");
                 process.StartInfo.Arguments = "";
 
                 process.StartInfo.WorkingDirectory = Work.cwd + @"\collectors\sqldc";

@@ -162,7 +162,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.WmiDisp
             process.StartInfo.RedirectStandardOutput = false;
             process.StartInfo.RedirectStandardError = false;
             process.StartInfo.CreateNoWindow = true;
-            process.StartInfo.FileName = "collectors\\wmidispatcher\\WmiDispatcherCmdLine.exe";
+            process.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "wmidispatcher", "WmiDispatcherCmdLine.exe");
             // Each path is quoted so that a work folder containing spaces stays a single argument.
             process.StartInfo.Arguments = "-settings \"" + workdir + "\\settings.txt\" -targets \"" + workdir + "\\targets.txt\" -workdir \"" + workdir + "\" -excludes \"" + workdir + "\\excludes.txt\"";
             process.StartInfo.WorkingDirectory = "collectors\\wmidispatcher";
@@ -374,7 +374,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.WmiDisp
             process.StartInfo.RedirectStandardOutput = false;
             process.StartInfo.RedirectStandardError = false;
             process.StartInfo.CreateNoWindow = true;
-            process.StartInfo.FileName = "collectors\\wmidispatcher\\WmiDispatcherCmdLine.exe";
+            process.StartInfo.FileName = Path.Combine(Work.cwd, "collectors", "wmidispatcher", "WmiDispatcherCmdLine.exe");
             process.StartInfo.WorkingDirectory = "collectors\\wmidispatcher";
             process.StartInfo.RedirectStandardInput = true;
 
