@@ -144,8 +144,14 @@ namespace NetworkDetectiveInspector
         /// <summary>The address of one back-end service under the base address.</summary>
         public static string GetBackendUrl(string service)
         {
+            return GetBackendUrl(service, wsHost);
+        }
+
+        /// <summary>The address of a service on a back-end host (wsHost, wcfHost): under backendurl when main.cfg sets it, else https://host/.</summary>
+        public static string GetBackendUrl(string service, string host)
+        {
             if (!configLoaded) LoadConfig();
-            string b = backendUrl != "" ? backendUrl : "https://" + wsHost + "/";
+            string b = backendUrl != "" ? backendUrl : "https://" + host + "/";
             return b.TrimEnd('/') + "/" + service;
         }
 

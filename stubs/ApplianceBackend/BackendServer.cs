@@ -1,7 +1,9 @@
 // Stand-in for the appliance back end (not the real service). A small HTTP server on 127.0.0.1 that answers the
 // SOAP 1.1 calls the agent's clients post (fmit_na_ws.asmx, ScanTransfer.svc, LogTransfer.svc, ZoneScanTransfer.svc,
-// ConnectorStorage.svc): it hands out the tasks it is given, keeps every call and everything the agent sends
-// (command results, statuses, parameters, logs, uploads), and serves the files it is given for download.
+// ConnectorStorage.svc, and under remotewcf/ ConnectorTransfer.svc in MTOM, IndocService.svc, ReporterTransfer.svc)
+// and the JSON calls under remotewcf/<service>/v1/ (scanuploaded, usertaskcomplete): it hands out the tasks it is
+// given, keeps every call and everything the agent sends (command results, statuses, parameters, logs, uploads),
+// and serves the files it is given for download and for the reporter's file keys.
 // A registration code it is given registers a device; the Windows product key is always refused.
 using System;
 using System.Collections.Generic;
@@ -20,7 +22,7 @@ namespace ApplianceBackend
     {
         public string Service;
         public string Method;
-        public Dictionary<string, XElement> Parameters = new Dictionary<string, XElement>();
+        public Dictionary<string, XElement> Parameters = new Dictionary<string, XElement>(StringComparer.OrdinalIgnoreCase);
 
         public string Get(string name) => Parameters.TryGetValue(name, out XElement e) ? e.Value : null;
         public byte[] GetBytes(string name) => Parameters.TryGetValue(name, out XElement e) && e.Value != "" ? Convert.FromBase64String(e.Value) : null;
@@ -49,6 +51,8 @@ namespace ApplianceBackend
         public HashSet<string> RegistrationCodes = new HashSet<string>();
         /// <summary>Files GetScan serves, by id.</summary>
         public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        /// <summary>Files the reporter may fetch, by key "&lt;site&gt;/scans/&lt;name&gt;" or "&lt;site&gt;/forms/&lt;name&gt;".</summary>
+        public Dictionary<string, byte[]> ReporterFiles = new Dictionary<string, byte[]>();
         /// <summary>Add-on codes answered to GetAddonsForAppliance, connectors per site, and the available agent version ("" = none).</summary>
         public List<string> Addons = new List<string>();
         public Dictionary<string, List<string>> Connectors = new Dictionary<string, List<string>>();
@@ -121,23 +125,100 @@ namespace ApplianceBackend
 
         private void Answer(HttpListenerContext ctx)
         {
-            string body;
-            using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
-            XElement op = XDocument.Parse(body).Root.Element(Soap + "Body").Elements().First();
-            Call call = new Call { Service = ctx.Request.Url.AbsolutePath.Trim('/'), Method = op.Name.LocalName };
-            foreach (XElement p in op.Elements()) call.Parameters[p.Name.LocalName] = p;
-            lock (calls) calls.Add(call);
-            Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + call.Service + " " + call.Method);
+            byte[] body;
+            using (var ms = new MemoryStream()) { ctx.Request.InputStream.CopyTo(ms); body = ms.ToArray(); }
+            string path = ctx.Request.Url.AbsolutePath.Trim('/');
+            if (path.Contains("/v1/"))
+            {
+                AnswerJson(ctx, path, body);
+                return;
+            }
+            bool mtom = (ctx.Request.ContentType ?? "").StartsWith("multipart/related");
+            XElement envelope = mtom ? ReadMtom(body, ctx.Request.ContentType) : XDocument.Parse(Encoding.UTF8.GetString(body)).Root;
+            XElement op = envelope.Element(Soap + "Body").Elements().First();
+            // The operation is the SOAPAction's last part (a message contract's body is named for its class), else the body's element.
+            string action = (ctx.Request.Headers["SOAPAction"] ?? "").Trim('"');
+            Call call = new Call { Service = path.Substring(path.LastIndexOf('/') + 1), Method = action != "" ? action.Substring(action.LastIndexOf('/') + 1) : op.Name.LocalName };
+            foreach (XElement p in op.Elements().Concat(envelope.Element(Soap + "Header")?.Elements() ?? new XElement[0])) call.Parameters[p.Name.LocalName] = p;
+            Record(call);
 
             XElement response = new XElement(Ns + (call.Method + "Response"));
             string fault = Handle(call, response, ctx.Request.RemoteEndPoint.Address.ToString());
             XElement content = fault == null ? response
                 : new XElement(Soap + "Fault", new XElement("faultcode", "soap:Server"), new XElement("faultstring", fault));
-            byte[] bytes = Encoding.UTF8.GetBytes(new XDocument(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", Soap), new XElement(Soap + "Body", content))).ToString(SaveOptions.DisableFormatting));
+            string xml = new XDocument(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", Soap), new XElement(Soap + "Body", content))).ToString(SaveOptions.DisableFormatting);
+            string contentType = "text/xml; charset=utf-8";
+            if (mtom)
+            {
+                // as the request came: a multipart/related package whose root part is the envelope
+                xml = "--part\r\nContent-ID: <root>\r\nContent-Transfer-Encoding: 8bit\r\nContent-Type: application/xop+xml;charset=utf-8;type=\"text/xml\"\r\n\r\n" + xml + "\r\n--part--\r\n";
+                contentType = "multipart/related;type=\"application/xop+xml\";boundary=\"part\";start=\"<root>\";start-info=\"text/xml\"";
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(xml);
             ctx.Response.StatusCode = fault == null ? 200 : 500;
-            ctx.Response.ContentType = "text/xml; charset=utf-8";
+            ctx.Response.ContentType = contentType;
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
             ctx.Response.Close();
+        }
+
+        private void Record(Call call)
+        {
+            lock (calls) calls.Add(call);
+            Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + call.Service + " " + call.Method);
+        }
+
+        /// <summary>
+        /// The JSON calls under remotewcf/&lt;service&gt;/v1/&lt;method&gt;[/values...]: the query, the path's values
+        /// ("path") and the JSON body's properties are recorded as parameters; the answer is "true".
+        /// </summary>
+        private void AnswerJson(HttpListenerContext ctx, string path, byte[] body)
+        {
+            string service = path.Substring(0, path.IndexOf("/v1/"));
+            string[] rest = path.Substring(path.IndexOf("/v1/") + 4).Split('/');
+            Call call = new Call { Service = service.Substring(service.LastIndexOf('/') + 1), Method = rest[0] };
+            call.Parameters["path"] = new XElement("path", string.Join("/", rest.Skip(1)));
+            foreach (string key in ctx.Request.QueryString.AllKeys) call.Parameters[key] = new XElement(key, ctx.Request.QueryString[key]);
+            if (body.Length > 0)
+                foreach (var p in Newtonsoft.Json.Linq.JObject.Parse(Encoding.UTF8.GetString(body)).Properties()) call.Parameters[p.Name] = new XElement(p.Name, p.Value.ToString());
+            Record(call);
+            byte[] bytes = Encoding.UTF8.GetBytes("true");
+            ctx.Response.ContentType = "application/json";
+            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            ctx.Response.Close();
+        }
+
+        /// <summary>
+        /// The envelope of an MTOM (multipart/related) request, each xop:Include replaced by its part's bytes in base64.
+        /// The boundary is in the content type, or in the MIME header the package starts with.
+        /// </summary>
+        private static XElement ReadMtom(byte[] body, string contentType)
+        {
+            string text = Encoding.GetEncoding(28591).GetString(body);
+            string boundary = Between(contentType, "boundary=", ";").Trim('"');
+            if (boundary == "") boundary = Between(text, "boundary=\"", "\"");
+            Dictionary<string, string> parts = new Dictionary<string, string>();
+            string root = null;
+            foreach (string part in text.Split(new[] { "--" + boundary }, StringSplitOptions.None))
+            {
+                int split = part.IndexOf("\r\n\r\n");
+                if (split < 0 || !part.Contains("Content-ID:")) continue;
+                string content = part.Substring(split + 4);
+                if (content.EndsWith("\r\n")) content = content.Substring(0, content.Length - 2);
+                if (part.Substring(0, split).Contains("application/xop+xml")) root = content;
+                else parts[Between(part, "Content-ID: <", ">")] = content;
+            }
+            XElement envelope = XElement.Parse(Encoding.UTF8.GetString(Encoding.GetEncoding(28591).GetBytes(root)));
+            foreach (XElement include in envelope.Descendants(XName.Get("Include", "http://www.w3.org/2004/08/xop/include")).ToList())
+                include.Parent.Value = Convert.ToBase64String(Encoding.GetEncoding(28591).GetBytes(parts[((string)include.Attribute("href")).Substring(4)]));
+            return envelope;
+        }
+
+        private static string Between(string s, string a, string b)
+        {
+            int i = s.IndexOf(a);
+            if (i < 0) return "";
+            int j = s.IndexOf(b, i + a.Length);
+            return j < 0 ? s.Substring(i + a.Length) : s.Substring(i + a.Length, j - i - a.Length);
         }
 
         /// <summary>Fills the response for one call; returns a fault text instead when the call fails.</summary>
@@ -156,7 +237,31 @@ namespace ApplianceBackend
                     r.Add(new XElement(Ns + result, (ids ?? new List<string>()).Select(id => new XElement(Ns + "Connector", new XElement(Ns + "ConnectorId", id)))));
                     break;
                 case "GetScanFileKeysForReporter":
-                case "GetFormFileKeysForReporter": r.Add(StringArray(result, new List<string>())); break;
+                case "GetFormFileKeysForReporter":
+                    string prefix = (call.Get("siteName") ?? "") + (call.Method.StartsWith("GetScan") ? "/scans/" : "/forms/");
+                    lock (ReporterFiles) r.Add(StringArray(result, ReporterFiles.Keys.Where(k => k.StartsWith(prefix)).ToList()));
+                    break;
+                case "GetFile":
+                    byte[] reporterFile;
+                    lock (ReporterFiles) ReporterFiles.TryGetValue(call.Get("key") ?? "", out reporterFile);
+                    if (reporterFile == null) return "No file with that key.";
+                    if (!call.Parameters.ContainsKey("Contents")) r.Add(new XElement(Ns + result, Convert.ToBase64String(reporterFile)));
+                    else
+                    {
+                        // the message-contract form (ReporterFileRequest): the file comes back as the response's Contents
+                        r.Name = Ns + "ReporterFileResponse";
+                        r.Add(new XElement(Ns + "Contents", Convert.ToBase64String(reporterFile)));
+                    }
+                    break;
+                case "PutConnectorData":
+                    XElement request = call.Parameters["request"];
+                    Save("connector-" + (string)request.Element(Ns + "ConnectorId") + "-" + (string)request.Element(Ns + "Name"), Convert.FromBase64String((string)request.Element(Ns + "Contents") ?? ""));
+                    r.Add(new XElement(Ns + result, new XElement(Ns + "Message", ""), new XElement(Ns + "Success", "true")));
+                    break;
+                case "PutIndocData":
+                    Save("indoc-" + call.Get("AccountId") + "-" + call.Get("SiteName") + "-" + call.Get("FileName"), call.GetBytes("Contents"));
+                    r.Name = Ns + "IndocResponse";
+                    break;
                 case "AddOrangeId":
                     if (!RegistrationCodes.Contains(call.Get("registrationCode") ?? "")) return "Unknown registration code.";
                     r.Add(new XElement(Ns + result, Guid.NewGuid().ToString("N").Substring(0, 16).ToUpper()));

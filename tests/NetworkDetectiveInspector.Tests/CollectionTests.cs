@@ -28,7 +28,7 @@ namespace NetworkDetectiveInspector.Tests
             Directory.CreateDirectory(dir);
             foreach (string f in Directory.GetFiles(Bin))
                 if (new[] { ".exe", ".dll", ".config", ".so" }.Contains(Path.GetExtension(f))) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-            File.WriteAllText(Path.Combine(dir, "main.cfg"), "deviceid=" + deviceId + "\nbackendurl=" + server.Endpoint + "\ntaskpollsecs=1\nstatusupdatesecs=2\n");
+            File.WriteAllText(Path.Combine(dir, "main.cfg"), "deviceid=" + deviceId + "\nbackendurl=" + server.Endpoint + "\nconnectorid=C1\ntaskpollsecs=1\nstatusupdatesecs=2\n");
         }
 
         public void Dispose()
@@ -38,7 +38,7 @@ namespace NetworkDetectiveInspector.Tests
         }
 
         // Places the collectors, runs the agent until the task's result is uploaded and returns the upload's entries.
-        private Dictionary<string, byte[]> Collect(string collectors, string task, string flags, Dictionary<string, string> env = null)
+        private Dictionary<string, byte[]> Collect(string collectors, string task, string flags, Dictionary<string, string> env = null, string agentExe = "NetworkDetectiveInspector.exe")
         {
             foreach (string collector in collectors.Split(','))
             {
@@ -51,7 +51,7 @@ namespace NetworkDetectiveInspector.Tests
                 }
             }
             server.AddTask(new BackendTask { Id = 700, Name = task, SiteName = "SiteA", Parameters = { ["Flags"] = flags } });
-            var psi = new ProcessStartInfo("mono-service", "--no-daemon -l:" + Path.Combine(dir, "agent.lock") + " NetworkDetectiveInspector.exe")
+            var psi = new ProcessStartInfo("mono-service", "--no-daemon -l:" + Path.Combine(dir, "agent.lock") + " " + agentExe)
             { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             foreach (var kv in env ?? new Dictionary<string, string>()) psi.EnvironmentVariables[kv.Key] = kv.Value;
@@ -59,12 +59,14 @@ namespace NetworkDetectiveInspector.Tests
             using (Process agent = Process.Start(psi))
             {
                 agent.StandardInput.Close();
-                try { upload = server.WaitFor(c => c.Method == "PutScan" && c.Get("id") == "700", 240000); }
+                // the appliance's upload, or the remote data collector's through the connector transfer service
+                try { upload = server.WaitFor(c => (c.Method == "PutScan" && c.Get("id") == "700") || c.Method == "PutConnectorData", 240000); }
                 finally { agent.Kill(); agent.WaitForExit(10000); }
             }
             Assert.NotNull(upload);
             var entries = new Dictionary<string, byte[]>();
-            using (var zip = ZipFile.Read(new MemoryStream(upload.GetBytes("contents"))))
+            byte[] contents = upload.GetBytes("contents") ?? Convert.FromBase64String(upload.Parameters["request"].Element(BackendServer.Ns + "Contents").Value);
+            using (var zip = ZipFile.Read(new MemoryStream(contents)))
                 foreach (ZipEntry e in zip.Entries.Where(e => !e.IsDirectory))
                     using (var ms = new MemoryStream()) { e.Extract(ms); entries[e.FileName] = ms.ToArray(); }
             return entries;
@@ -167,6 +169,14 @@ namespace NetworkDetectiveInspector.Tests
             closed.Stop();
             var entries = Collect("sqldc", "sqlscan", "-server|127.0.0.1|-port|" + port + "|-user|sa|-epwd2|" + Utility.EncryptionUtil.EncryptFIPS("pw"));
             Assert.StartsWith("CONNECTION FAILED!", Encoding.UTF8.GetString(entries["connectionresult.txt"]));
+        }
+
+        [Fact]
+        public void RemoteDataCollector_UploadsItsCollectionThroughTheConnectorTransfer()
+        {
+            var entries = Collect("sqldc", "sqlscan", "-server|127.0.0.1|-port|1|-user|sa|-epwd2|" + Utility.EncryptionUtil.EncryptFIPS("pw"), null, "RemoteDataCollector.exe");
+            Assert.Equal("C1", server.Calls.Single(c => c.Method == "PutConnectorData").Parameters["request"].Element(BackendServer.Ns + "ConnectorId").Value);
+            Assert.Contains("connectionresult.txt", entries.Keys);
         }
 
         [Fact]

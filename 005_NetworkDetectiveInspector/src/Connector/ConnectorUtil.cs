@@ -30,7 +30,7 @@ namespace NetworkDetectiveInspector.Connector
 
             FileInfo f = new FileInfo(localFilePath);
 
-            string wcfUri = $"https://{Work.wcfHost}/remotewcf/ConnectorTransfer.svc";
+            string wcfUri = Work.GetBackendUrl("remotewcf/ConnectorTransfer.svc", Work.wcfHost);
 
             byte[] Bytes = null;
             CALTERO_WCF.ConnectorRequest r = null;
@@ -64,7 +64,7 @@ namespace NetworkDetectiveInspector.Connector
                     }
 
                     // upload
-                    System.ServiceModel.BasicHttpsBinding binding = new System.ServiceModel.BasicHttpsBinding();
+                    System.ServiceModel.BasicHttpBinding binding = new System.ServiceModel.BasicHttpBinding();
                     // TimeSpan takes days, hours, minutes and seconds here, so sends get 1 hour
                     // and opening gets 15 minutes.
                     binding.SendTimeout = new TimeSpan(0, 1, 0, 0);
@@ -77,7 +77,7 @@ namespace NetworkDetectiveInspector.Connector
                     binding.ReaderQuotas.MaxDepth = 999999999;
                     binding.ReaderQuotas.MaxArrayLength = 999999999;
                     binding.MessageEncoding = System.ServiceModel.WSMessageEncoding.Mtom;
-                    binding.Security.Mode = BasicHttpsSecurityMode.Transport;
+                    binding.Security.Mode = wcfUri.StartsWith("https") ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None;
                     System.ServiceModel.EndpointAddress endPoint = new System.ServiceModel.EndpointAddress(wcfUri);
                     System.ServiceModel.ChannelFactory<CALTERO_WCF.IConnectorTransfer> factory = new System.ServiceModel.ChannelFactory<CALTERO_WCF.IConnectorTransfer>(binding, endPoint);
                     CALTERO_WCF.IConnectorTransfer client = factory.CreateChannel();

@@ -1062,7 +1062,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner
 
                 // cipher and domain travel in the query string. Callers log the URI through
                 // UriWithoutQuery so those values stay out of the log.
-                uriUsed = "https://" + Work.wsHost + "/remotewcf/ScanUploadedService.svc/v1/scanuploaded/" + accountId + "/" + applianceId + "/" + filename + "?cipher=" + Work.wsCipher + "&domain=" + Work.wsDomain;
+                uriUsed = Work.GetBackendUrl("remotewcf/ScanUploadedService.svc/v1/scanuploaded/" + accountId + "/" + applianceId + "/" + filename + "?cipher=" + Work.wsCipher + "&domain=" + Work.wsDomain);
 
                 // The response body is ignored. Only an exception counts as failure, and uriUsed
                 // is already set by then so the caller can log it.

@@ -69,7 +69,7 @@ namespace NetworkDetectiveInspector.Threads.Reporter
         {
             _xmlLoader = new XmlLibWrapper();
             var reporterTransferFactory = new NetworkDetectiveHelper.Service.ReporterTransfer.ReporterTransferFactory();
-            _reporterTransfer = reporterTransferFactory.Create(Work.wcfHost);
+            _reporterTransfer = reporterTransferFactory.Create(Work.GetBackendUrl("remotewcf", Work.wcfHost));
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace NetworkDetectiveInspector.Threads.Reporter
             _xmlLoader = loader;
             log = new Utility.Log("TestingLog.txt");
             var reporterTransferFactory = new NetworkDetectiveHelper.Service.ReporterTransfer.ReporterTransferFactory();
-            _reporterTransfer = reporterTransferFactory.Create(Work.wcfHost);
+            _reporterTransfer = reporterTransferFactory.Create(Work.GetBackendUrl("remotewcf", Work.wcfHost));
         }
 
         /// <summary>
@@ -1017,7 +1017,7 @@ namespace NetworkDetectiveInspector.Threads.Reporter
                                                 Thread.Sleep(triesSleepMs);
                                             }
                                             log.Write("    Try " + i.ToString() + " of " + maxTries.ToString() + "...");
-                                            string NewWCFURL = string.Format("https://{0}/remotewcf/IndocService.svc", Work.wcfHost);
+                                            string NewWCFURL = Work.GetBackendUrl("remotewcf/IndocService.svc", Work.wcfHost);
                                             var indocServiceClient = new IndocServiceClient("BasicHttpBinding_IIndocService", NewWCFURL);
                                             string accountIdRef = accountId;
                                             string fileName = "Portal Data.bin";

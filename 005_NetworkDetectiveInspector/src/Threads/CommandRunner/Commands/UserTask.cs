@@ -152,7 +152,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
             using (WebClient wc = new WebClient())
             {
                 SetHeaders(wc.Headers);
-                string url = "https://" + Work.wsHost + "/remotewcf/UserTaskService.svc/v1/usertaskcomplete?cipher=" + Work.wsCipher + "&domain=" + Work.wsDomain;
+                string url = Work.GetBackendUrl("remotewcf/UserTaskService.svc/v1/usertaskcomplete?cipher=" + Work.wsCipher + "&domain=" + Work.wsDomain);
                 JObject json = new JObject();
                 json["account_id"] = Work.accountId;
                 json["agent_id"] = Work.deviceId;
