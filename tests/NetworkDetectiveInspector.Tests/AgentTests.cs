@@ -85,11 +85,18 @@ namespace NetworkDetectiveInspector.Tests
             Config(server, "DEV1");
             int id = 100;
             foreach (var p in new[] { "opcode=info", "opcode=healthcheck", "opcode=setautoupdate|enabled=true", "opcode=listfinishedscans",
-                                      "opcode=maintenance|task=list", "opcode=maintenance|task=clearall", "opcode=nosuchthing" })
+                                      "opcode=maintenance|task=list", "opcode=maintenance|task=clearall", "opcode=nosuchthing",
+                                      "opcode=getlogs", "opcode=getallscansandforms|sitename=SiteB" })
             {
                 server.AddTask(new BackendTask { Id = ++id, Name = "cmd", Parameters = p.Split('|').ToDictionary(s => s.Split('=')[0], s => s.Split('=')[1]) });
             }
 
+            // a finished scan in the agent's tmp\sqldc and a site's current scan, found through the agent's relative Windows paths
+            Directory.CreateDirectory(Path.Combine(dir, "tmp", "sqldc"));
+            File.WriteAllText(Path.Combine(dir, "tmp", "sqldc", "sqlscan-9.zip"), "zip");
+            Directory.CreateDirectory(Path.Combine(dir, "repository", "SiteB", "scans", "current"));
+            File.WriteAllText(Path.Combine(dir, "repository", "SiteB", "scans", "current", "scan.ndf"), "ndf");
+            Directory.CreateDirectory(Path.Combine(dir, "c:", "rfshare")); // the appliance host's share, c:\rfshare under Mono
             Process agent = Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "agent.lock") + " NetworkDetectiveInspector.exe");
             Dictionary<int, string> results = new Dictionary<int, string>();
             try
@@ -113,6 +120,7 @@ namespace NetworkDetectiveInspector.Tests
             Assert.Contains("Appliance Version: 2026.10.23.01", results[101]);
             Assert.Contains("Up-to-date: True", results[101]);
             Assert.Contains("Device ID: DEV1", results[102]);
+            Assert.StartsWith("9 | SQL Server Collection (DDF) | 3 | ", results[104]);
             Assert.Contains("Auto Update Enabled: true", results[103]);
             Assert.Equal("true", File.ReadAllText(Path.Combine(dir, "auto-update.txt")));
             Assert.Equal("", results[105]); // the listing went up as a bundle instead
@@ -121,6 +129,11 @@ namespace NetworkDetectiveInspector.Tests
                 Assert.NotEmpty(zip.Entries);
             Assert.Contains("Report Configs Cleared: 0", results[106]);
             Assert.Equal("Error: Unknown opcode: nosuchthing", results[107]);
+            Assert.Equal("Logs uploaded.", results[108]);
+            using (var zip = ZipFile.Read(new MemoryStream(server.Calls.Single(c => c.Method == "PutLog").GetBytes("contents"))))
+                Assert.Contains(zip.Entries, e => e.FileName.StartsWith("tmp/getlogs-") && e.FileName.EndsWith("/log/getdiag.txt"));
+            using (var zip = ZipFile.Read(new MemoryStream(server.Calls.Single(c => c.Method == "PutScan" && c.Get("id") == "109").GetBytes("contents"))))
+                Assert.Contains(zip.Entries, e => e.FileName == "current/scan.ndf");
             Assert.Contains(server.Calls, c => c.Method == "SaveOrangeParameters" && c.Parameters["parameters"].Value.Contains("LAST_SEEN_UTC"));
 
             string audit = Path.Combine(dir, "audit-107.txt");

@@ -154,7 +154,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
 
                 // The dbid is the text between "-" and "." in the returned path. Only the first
                 // file with a non-empty dbid is uploaded.
-                string[] files = Directory.GetFiles(Path.GetFullPath(folder), baseName + "-*" + ext);
+                string[] files = Directory.GetFiles(folder.Replace('\\', Path.DirectorySeparatorChar), baseName + "-*" + ext);
                 foreach (string file in files)
                 {
                     string dbid = Utility.MyUtility.GetStringBetween(file, "-", ".");
@@ -211,7 +211,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 log.Write("Found folder for " + scanType + " scan: " + folder);
                 log.Write("Looking for file: " + baseName + "-*zip");
 
-                string[] files = Directory.GetFiles(Path.GetFullPath(folder), baseName + "-*.zip");
+                string[] files = Directory.GetFiles(folder.Replace('\\', Path.DirectorySeparatorChar), baseName + "-*.zip");
                 foreach (string file in files)
                 {
                     // Same rule as network scans: the first match with a non-empty dbid wins, and

@@ -114,7 +114,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                     log.Write("Looking for file: " + baseName + "-*" + ext);
                     // The pattern needs a "-" between baseName and the extension. Only the first
                     // match that yields a non-empty ID is reported.
-                    foreach (string file in System.IO.Directory.GetFiles(Path.GetFullPath(folder), baseName + "-*" + ext))
+                    foreach (string file in System.IO.Directory.GetFiles(folder.Replace('\\', Path.DirectorySeparatorChar), baseName + "-*" + ext))
                     {
                         string dbid = Utility.MyUtility.GetStringBetween(file, "-", ".");
                         if (dbid != "")
@@ -211,7 +211,7 @@ namespace NetworkDetectiveInspector.Threads.CommandRunner.Commands
                 }
                 log.Write("Found folder for " + scanType + " scan: " + folder);
                 log.Write("Looking for file: " + baseName + "-*zip");
-                foreach (string file in System.IO.Directory.GetFiles(Path.GetFullPath(folder), baseName + "-*.zip"))
+                foreach (string file in System.IO.Directory.GetFiles(folder.Replace('\\', Path.DirectorySeparatorChar), baseName + "-*.zip"))
                 {
                     string dbid = Utility.MyUtility.GetStringBetween(file, "-", ".");
                     if (dbid != "")
