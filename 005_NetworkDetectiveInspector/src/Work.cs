@@ -144,8 +144,14 @@ namespace NetworkDetectiveInspector
         /// <summary>The address of one back-end service under the base address.</summary>
         public static string GetBackendUrl(string service)
         {
+            return GetBackendUrl(service, wsHost);
+        }
+
+        /// <summary>The address of a service on a back-end host (wsHost, wcfHost): under backendurl when main.cfg sets it, else https://host/.</summary>
+        public static string GetBackendUrl(string service, string host)
+        {
             if (!configLoaded) LoadConfig();
-            string b = backendUrl != "" ? backendUrl : "https://" + wsHost + "/";
+            string b = backendUrl != "" ? backendUrl : "https://" + host + "/";
             return b.TrimEnd('/') + "/" + service;
         }
 
@@ -177,8 +183,13 @@ namespace NetworkDetectiveInspector
             log.Write("Back end: " + GetBackendUrl(""));
             calteroWs = GetFmitNaWs();
 
-            try { TaskScheduler.ConfigureScheduledTasks(log); }
-            catch (Exception ex) { log.Write("Scheduled tasks: " + ex.Message); }
+            // The Task Scheduler is Windows's own; elsewhere its library fails in a finalizer, which takes the runtime down.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                try { TaskScheduler.ConfigureScheduledTasks(log); }
+                catch (Exception ex) { log.Write("Scheduled tasks: " + ex.Message); }
+            }
+            else log.Write("Scheduled tasks: the Task Scheduler is not available on this system.");
             SendRobotParameters();
 
             StartThreads();
