@@ -18,8 +18,8 @@ namespace NetworkDetective
         /// -computerthreads, -computertimeout (minutes), -skipadcomputers, -skipnetwork,
         /// -mbsathreads, -mbsauser, -mbsapwd, -skipinternet, -skipspeedchecks, -ndtservers,
         /// -ndttimeout, -ouresults, -silent, -prescan (pre-scan only, to prescan.s3db) and -local
-        /// (a local run, as RunLocal, instead). Writes &lt;outbase&gt;.s3db and &lt;outbase&gt;.ndf
-        /// (the database and the log, zipped) in the work folder.
+        /// (a local run, as RunLocal, instead). Writes &lt;outbase&gt;.s3db in the work folder and
+        /// &lt;outbase&gt;.ndf (the database and the log, zipped) in -outdir (default: the work folder).
         /// </summary>
         public static void Run(List<string> args, string _cwd, bool isService)
         {
@@ -92,7 +92,7 @@ namespace NetworkDetective
                 WriteScanDate();
                 WriteToMainLog("Network data collection finished; writing " + outbase + ".ndf.");
                 mainLog.Close();
-                Zip.Compress(Path.Combine(workdir, outbase + ".ndf"), new List<string>() { dbFile, workdir + "\\ndc.log" }, Path.Combine(workdir, "ziptmp-ndc"));
+                Zip.Compress(Path.Combine(MyUtility.ArgGetString(list, "-outdir", workdir), outbase + ".ndf"), new List<string>() { dbFile, workdir + "\\ndc.log" }, Path.Combine(workdir, "ziptmp-ndc"));
             }
             catch (Exception e)
             {

@@ -973,6 +973,8 @@ namespace DataCollectorGuiV2
 
             forHipaaDeep = Utility.MyUtility.ArgHave(argList, "-hipaadeep");
             forPii = Utility.MyUtility.ArgHave(argList, "-pii");
+            pciScanType = Utility.MyUtility.ArgGetString(argList, "-pci", forPci ? "quick" : "");
+            gdprScanType = Utility.MyUtility.ArgGetString(argList, "-gdpr", "");
 
             if (outbase == "")
             {
@@ -990,7 +992,7 @@ namespace DataCollectorGuiV2
                 pdfTimeoutMins = 60;
 
 
-            StartCollections(ndc, ldc, sdc, file, comment, forHipaa, pciScanType, forHipaaDeep, false, false, forPii, "", "", "", skipPdfs, skipZips, pdfTimeoutMins, false, argList);
+            StartCollections(ndc, ldc, sdc, file, comment, forHipaa, pciScanType, forHipaaDeep, false, forPci, forPii, gdprScanType, "", "", skipPdfs, skipZips, pdfTimeoutMins, false, argList);
 
 
 

@@ -99,17 +99,21 @@ namespace DataCollectorGuiV2.Tests
             Assert.Equal("first run", Query(hdf, LocalName + ".cdf", "SELECT value FROM collectionDetails WHERE property = 'comment'"));
         }
 
-        [Fact]
-        public void Pci_run_file_network_scan_is_a_zip_with_the_ndf_which_is_then_removed()
+        // A PCI run (PciCmdLine, or a run file's -pci) gives .pci (.pcd when deep); the network result, written
+        // to -outdir though the work folder is the program's, goes into the bundle and is then removed.
+        [Theory]
+        [InlineData("PciCmdLine.exe", "-comment pci", "net1.pci")]
+        [InlineData("DataCollectorGuiV2.exe", "-pci deep", "net1.pcd")]
+        public void Pci_run_file_network_scan_is_a_pci_bundle_with_the_ndf_which_is_then_removed(string exe, string pciLine, string bundle)
         {
             string dir = NewDir();
-            string run = RunFile(dir, "-scantype ndc", "-outbase net1", "-outdir " + dir, "-workdir " + dir,
+            string run = RunFile(dir, "-scantype ndc", "-outbase net1", "-outdir " + dir, pciLine,
                 "-ipranges 127.0.0.1-127.0.0.2", "-skipinternet");
-            Run("PciCmdLine.exe", null, "-f", run);
+            Run(exe, null, "-f", run);
 
-            string zip = Path.Combine(dir, "net1.zip");
+            string zip = Path.Combine(dir, bundle);
             Assert.Equal(new[] { "net1.ndf", "scan-date.txt" }, Entries(zip));
-            Assert.False(File.Exists(Path.Combine(dir, "net1.ndf")));
+            Assert.Equal(new[] { bundle, "run.ndp" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
             Assert.Equal("ndf", Query(zip, "net1.ndf", "SELECT value FROM collectionDetails WHERE property = 'scanType'"));
         }
 

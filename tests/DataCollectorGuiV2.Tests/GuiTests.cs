@@ -71,7 +71,8 @@ namespace DataCollectorGuiV2.Tests
         public void Wizard_runs_the_chosen_collectors_and_bundles_their_files()
         {
             string dir = Path.Combine(Path.GetTempPath(), "dcg2-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            string outdir = Path.Combine(dir, "out");
+            Directory.CreateDirectory(outdir);
             Environment.SetEnvironmentVariable("SDC_PORT_SERVER", "127.0.0.1");
             // the collectors work in the program's folder, which holds the security collector's blank database
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "blank-sdf-database.s3db"), Path.Combine(dir, "blank-sdf-database.s3db"));
@@ -79,14 +80,19 @@ namespace DataCollectorGuiV2.Tests
             {
                 WizardEngine engine = Find<ScanTypeScreen>(form).wizardEngine;
                 WizardData.cwd = dir;
-                WizardData.outdir = dir;
+                WizardData.outdir = outdir;
                 WizardData.outbase = "gui1";
-                WizardData.ndfChecked = false; WizardData.cdfChecked = true; WizardData.sdfChecked = true; WizardData.sdfNetChecked = false;
+                WizardData.ndfChecked = true; WizardData.cdfChecked = true; WizardData.sdfChecked = true; WizardData.sdfNetChecked = false;
+                WizardData.ipRanges = new List<string>() { "127.0.0.1-127.0.0.2" };
+                WizardData.externalDomains = new List<string>() { "example.com" };
+                WizardData.skipWhoIs = true;
+                WizardData.skipInternet = true;
+                WizardData.skipSpeedChecks = true;
                 WizardData.skipSdfPorts = true;
                 WizardData.skipSdfUrls = true;
                 engine.LoadSettings();
                 form.SimulateNext();
-                for (int i = 0; i < 8 && !(engine.CurrentScreen is RunScreen); i++) form.SimulateNext();
+                for (int i = 0; i < 12 && !(engine.CurrentScreen is RunScreen); i++) form.SimulateNext();
                 Assert.IsType<RunScreen>(engine.CurrentScreen);
                 form.SimulateNext();
 
@@ -98,10 +104,12 @@ namespace DataCollectorGuiV2.Tests
                 }
                 Assert.IsType<FinishScreen>(engine.CurrentScreen);
             }
+            // the network result is bundled from the output folder, not left in the work folder
             string local = MainForm.GetLocalName();
-            using (ZipArchive z = ZipFile.OpenRead(Path.Combine(dir, "gui1.zip")))
-                Assert.Equal(new[] { local + ".cdf", local + ".ldf", local + ".sdf", "scan-date.txt" }.OrderBy(n => n, StringComparer.Ordinal),
+            using (ZipArchive z = ZipFile.OpenRead(Path.Combine(outdir, "gui1.zip")))
+                Assert.Equal(new[] { local + ".cdf", local + ".ldf", local + ".sdf", "gui1.ndf", "scan-date.txt" }.OrderBy(n => n, StringComparer.Ordinal),
                     z.Entries.Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal));
+            Assert.Equal(new[] { "gui1.zip" }, Directory.GetFiles(outdir).Select(Path.GetFileName));
         }
 
         [Fact]
