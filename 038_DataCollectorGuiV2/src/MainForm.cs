@@ -597,70 +597,73 @@ namespace DataCollectorGuiV2
         /// The mode decides the title, the version text file and the installer used for the check.
         /// CM GRC and normal mode fall through to the Network Detective Data Collector files.
         /// </summary>
+        /// <summary>Where the version check reads each product's version file and installer (DataCollectorGuiV2.exe.config).</summary>
+        static string versionCheckBaseUrl = System.Configuration.ConfigurationManager.AppSettings["VersionCheckBaseUrl"];
+
         private void latestLinkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             if (forHipaa)
             {
-                VersionCheckForm form = new VersionCheckForm("HIPAA Data Collector - Version Check", "https://downloads.collector-updates.example/download/HIPAADataCollector.txt",
-               "https://downloads.collector-updates.example/download/HIPAADataCollector.exe",
+                VersionCheckForm form = new VersionCheckForm("HIPAA Data Collector - Version Check", versionCheckBaseUrl + "HIPAADataCollector.txt",
+               versionCheckBaseUrl + "HIPAADataCollector.exe",
                NetworkDetective.Version.version, ipCountForWarning);
                 form.ShowDialog();
             }
             else if (forPci)
             {
-                VersionCheckForm form = new VersionCheckForm("PCI Data Collector - Version Check", "https://downloads.collector-updates.example/download/PCIDataCollector.txt",
-               "https://downloads.collector-updates.example/download/PCIDataCollector.exe",
+                VersionCheckForm form = new VersionCheckForm("PCI Data Collector - Version Check", versionCheckBaseUrl + "PCIDataCollector.txt",
+               versionCheckBaseUrl + "PCIDataCollector.exe",
                NetworkDetective.Version.version, ipCountForWarning);
                 form.ShowDialog();
             }
             else if (forAnalyzer)
             {
-                VersionCheckForm form = new VersionCheckForm("Network Detective Pre-scan Analyzer - Version Check", "https://downloads.collector-updates.example/download/NetworkDetectivePreScanAnalyzer.txt",
-               "https://downloads.collector-updates.example/download/NetworkDetectivePreScanAnalyzer.exe",
+                VersionCheckForm form = new VersionCheckForm("Network Detective Pre-scan Analyzer - Version Check", versionCheckBaseUrl + "NetworkDetectivePreScanAnalyzer.txt",
+               versionCheckBaseUrl + "NetworkDetectivePreScanAnalyzer.exe",
                NetworkDetective.Version.version, ipCountForWarning);
                 form.SetMsg("Checking for the latest Analyzer version...");
                 form.ShowDialog();
             }
             else if (forCmAnalyzer)
             {
-                VersionCheckForm form = new VersionCheckForm("Compliance Manager Pre-scan Analyzer - Version Check", "https://downloads.collector-updates.example/download/ComplianceManagerPreScanAnalyzer.txt",
-               "https://downloads.collector-updates.example/download/ComplianceManagerPreScanAnalyzer.exe",
+                VersionCheckForm form = new VersionCheckForm("Compliance Manager Pre-scan Analyzer - Version Check", versionCheckBaseUrl + "ComplianceManagerPreScanAnalyzer.txt",
+               versionCheckBaseUrl + "ComplianceManagerPreScanAnalyzer.exe",
                NetworkDetective.Version.version, ipCountForWarning);
                 form.SetMsg("Checking for the latest Analyzer version...");
                 form.ShowDialog();
             }
             else if (forBdr)
             {
-                VersionCheckForm form = new VersionCheckForm("BDR Data Collector - Version Check", "https://downloads.collector-updates.example/download/NetworkDetectiveBDRDataCollector.txt",
-               "https://downloads.collector-updates.example/download/NetworkDetectiveBDRDataCollector.exe",
+                VersionCheckForm form = new VersionCheckForm("BDR Data Collector - Version Check", versionCheckBaseUrl + "NetworkDetectiveBDRDataCollector.txt",
+               versionCheckBaseUrl + "NetworkDetectiveBDRDataCollector.exe",
                NetworkDetective.Version.version, ipCountForWarning);
                 form.ShowDialog();
             }
             else if (forGdpr)
             {
-                VersionCheckForm form = new VersionCheckForm("GDPR Data Collector - Version Check", "https://downloads.collector-updates.example/download/GDPRDataCollector.txt",
-               "https://downloads.collector-updates.example/download/GDPRDataCollector.exe",
+                VersionCheckForm form = new VersionCheckForm("GDPR Data Collector - Version Check", versionCheckBaseUrl + "GDPRDataCollector.txt",
+               versionCheckBaseUrl + "GDPRDataCollector.exe",
                NetworkDetective.Version.version, ipCountForWarning);
                 form.ShowDialog();
             }
             else if (forBrivoLorHipaa)
             {
-                VersionCheckForm form = new VersionCheckForm("Compliance Manager HIPAA Data Collector - Version Check", "https://downloads.collector-updates.example/download/ComplianceManagerHIPAADataCollector.txt",
-               "https://downloads.collector-updates.example/download/ComplianceManagerHIPAADataCollector.exe",
+                VersionCheckForm form = new VersionCheckForm("Compliance Manager HIPAA Data Collector - Version Check", versionCheckBaseUrl + "ComplianceManagerHIPAADataCollector.txt",
+               versionCheckBaseUrl + "ComplianceManagerHIPAADataCollector.exe",
                NetworkDetective.Version.version, ipCountForWarning);
                 form.ShowDialog();
             }
             else if (forBrivoLor)
             {
-                VersionCheckForm form = new VersionCheckForm("Compliance Manager Data Collector - Version Check", "https://downloads.collector-updates.example/download/ComplianceManagerDataCollector.txt",
-              "https://downloads.collector-updates.example/download/ComplianceManagerDataCollector.exe",
+                VersionCheckForm form = new VersionCheckForm("Compliance Manager Data Collector - Version Check", versionCheckBaseUrl + "ComplianceManagerDataCollector.txt",
+              versionCheckBaseUrl + "ComplianceManagerDataCollector.exe",
               NetworkDetective.Version.version, ipCountForWarning);
                 form.ShowDialog();
             }
             else
             {
-                VersionCheckForm form = new VersionCheckForm("Network Detective Data Collector - Version Check", "https://downloads.collector-updates.example/download/NetworkDetectiveDataCollector.txt",
-            "https://downloads.collector-updates.example/download/NetworkDetectiveDataCollector.exe",
+                VersionCheckForm form = new VersionCheckForm("Network Detective Data Collector - Version Check", versionCheckBaseUrl + "NetworkDetectiveDataCollector.txt",
+            versionCheckBaseUrl + "NetworkDetectiveDataCollector.exe",
             NetworkDetective.Version.version, ipCountForWarning);
                 form.ShowDialog();
             }

@@ -34,7 +34,12 @@ namespace VersionCheck
             downloadLinkLabel.LinkClicked += (s, e) => System.Diagnostics.Process.Start(this.exeUrl);
             Controls.Add(msgLabel);
             Controls.Add(downloadLinkLabel);
+            // checked once shown, so a caller's "Checking..." message stands until the answer replaces it
+            Shown += (s, e) => { Refresh(); Check(txtUrl, version, timeoutMs); };
+        }
 
+        void Check(string txtUrl, string version, int timeoutMs)
+        {
             string latest = "";
             string result = "";
             if (MyUtility.GetUrl(txtUrl, timeoutMs, ref result) && result.Trim() != "")
