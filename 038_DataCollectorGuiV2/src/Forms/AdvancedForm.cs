@@ -44,10 +44,16 @@ namespace DataCollectorGuiV2.Forms
         /// <summary>Shows the tabs of the collectors chosen on the scan-type screen.</summary>
         public void ShowPages()
         {
-            tabs.TabPages.Clear();
-            if (WizardData.ndfChecked || !WizardData.sdfChecked) tabs.TabPages.Add(ndfPage);
-            if (WizardData.sdfChecked) tabs.TabPages.Add(sdfPage);
-            if ((WizardData.ndfChecked || !WizardData.sdfChecked) && speedPage.Enabled) tabs.TabPages.Add(speedPage);
+            // page by page: under Mono, taking away the page that holds the focused box (as Clear does) throws
+            ShowPage(ndfPage, WizardData.ndfChecked || !WizardData.sdfChecked, 0);
+            ShowPage(sdfPage, WizardData.sdfChecked, tabs.TabPages.Contains(ndfPage) ? 1 : 0);
+            ShowPage(speedPage, (WizardData.ndfChecked || !WizardData.sdfChecked) && speedPage.Enabled, tabs.TabPages.Count);
+        }
+
+        void ShowPage(TabPage page, bool show, int index)
+        {
+            if (!show) tabs.TabPages.Remove(page);
+            else if (!tabs.TabPages.Contains(page)) tabs.TabPages.Insert(index, page);
         }
 
         public void EnableSpeedChecks(bool enable)
