@@ -97,6 +97,12 @@ namespace DataCollectorGuiV2
 			return dpi;
 		}
 
+		/// <summary>A column of a query's row as text ("" when missing), read on the row itself.</summary>
+		public static string GetStringFromDataRow(this System.Data.DataRow row, string columnName)
+		{
+			return NetworkDetectiveHelper.SqliteHelper.GetStringFromDataRow(row, columnName, false);
+		}
+
     }// end of  class
 
 

@@ -112,6 +112,48 @@ namespace DataCollectorGuiV2.Tests
             Assert.Equal(new[] { "gui1.zip" }, Directory.GetFiles(outdir).Select(Path.GetFileName));
         }
 
+        // The analyzer's push-deploy check over WMI and ADMIN$ (under Mono \\127.0.0.23\admin$ is the folder
+        // /127.0.0.23/admin$): a host WMI answers, whose share takes the test file and holds the .NET compiler,
+        // counts as successful; one WMI doesn't reach fails. The SQL Server section ends with what the
+        // enumeration found.
+        [Fact]
+        public void Analyzer_counts_the_computers_the_collector_can_be_pushed_to()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dcg2-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "hosts.json"), @"{ ""127.0.0.23"": { ""root\\cimv2"": { ""Win32_OperatingSystem"": [ { ""Caption"": ""Windows 10 Pro"" } ] } } }");
+            Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", Path.Combine(dir, "hosts.json"));
+            string share = Path.Combine(Path.GetPathRoot(dir), "127.0.0.23");
+            bool shareWasThere = Directory.Exists(share);
+            string framework = Path.Combine(share, "admin$", "Microsoft.NET", "Framework", "v4.0.30319");
+            Directory.CreateDirectory(framework);
+            File.WriteAllText(Path.Combine(framework, "csc.exe"), "");
+            try
+            {
+                using (DataCollectorGuiV2.Analyzer.AnalyzerForm form = new DataCollectorGuiV2.Analyzer.AnalyzerForm("Analyzer", null,
+                    new List<string>() { "-ipranges 127.0.0.23-127.0.0.24", "-threads 2" }))
+                {
+                    form.Show();
+                    Func<string, Control> find = name => form.Controls.Find(name, true).Single();
+                    DateTime end = DateTime.Now.AddMinutes(2);
+                    while ((find("pushFailLabel").Text != "1" || !find("pushPanel").Visible || !find("sqlPanel").Visible) && DateTime.Now < end)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    Assert.Equal(new[] { "2", "1", "1" }, new[] { "totalIpsPushLabel", "pushSuccessLabel", "pushFailLabel" }.Select(n => find(n).Text));
+                    Assert.True(find("sqlPanel").Visible);
+                    form.Close();
+                }
+                Assert.False(Directory.Exists(Path.Combine(share, "admin$", "NetworkDetectivePushTest")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", null);
+                if (!shareWasThere) Directory.Delete(share, true);
+            }
+        }
+
         [Fact]
         public void Results_summary_reads_a_network_collector_bundle()
         {

@@ -56,6 +56,12 @@ namespace DataCollectorGuiV2.Properties
             }
         }
 
+        /// <summary>The SQL Server tab's busy indicator: the same spinner.</summary>
+        internal static Bitmap running
+        {
+            get { return ajax_loader; }
+        }
+
         internal static Bitmap icons8_checkmark_50
         {
             get

@@ -61,12 +61,12 @@ namespace Utility.Network
             return File.Exists(Path.Combine(share, path));
         }
 
-        /// <summary>The subfolders of share\path; empty when it can't be read.</summary>
+        /// <summary>The subfolders of share\path, as share\path\name; empty when it can't be read.</summary>
         public static string[] GetDirectories(string share, string path, string user, string pwd)
         {
             if (Connect(share, user, pwd) != "") return new string[0];
             string dir = Path.Combine(share, path);
-            return Directory.Exists(dir) ? Directory.GetDirectories(dir) : new string[0];
+            return Directory.Exists(dir) ? Array.ConvertAll(Directory.GetDirectories(dir), d => dir + "\\" + Path.GetFileName(d)) : new string[0];
         }
     }
 }

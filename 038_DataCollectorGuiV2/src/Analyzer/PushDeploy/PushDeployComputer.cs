@@ -1,6 +1,6 @@
 using System;
 
-namespace DataCollectorGui.Analyzer.PushDeploy
+namespace DataCollectorGuiV2.Analyzer.PushDeploy
 {
     public class PushDeployComputer : ICloneable
     {
@@ -12,7 +12,7 @@ namespace DataCollectorGui.Analyzer.PushDeploy
         public bool changed = true;
         public bool success = false;
         public string canceleStatus = "";
-        public int nextStatusCheck = 0;
+        public long nextStatusCheck = 0;
 
         public string name { get; set; }
         public string ip { get; set; }

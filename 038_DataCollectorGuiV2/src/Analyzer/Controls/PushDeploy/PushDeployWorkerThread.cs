@@ -1,10 +1,10 @@
 using System;
 using System.Management;
 using System.Threading;
-using DataCollectorGui.Analyzer.PushDeploy;
+using DataCollectorGuiV2.Analyzer.PushDeploy;
 using Utility;
 
-namespace DataCollectorGui.Analyzer.Controls.PushDeploy
+namespace DataCollectorGuiV2.Analyzer.Controls.PushDeploy
 {
     public class PushDeployWorkerThread
     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using Microsoft.SqlServer.Management.Smo;
+using System.Data.Sql;
 using System.Linq;
 using System.ComponentModel;
 using System.Security.Principal;
@@ -11,7 +11,7 @@ using SQLiteHelper;
 using NetworkDetective;
 using NetworkDetectiveHelper;
 
-namespace DataCollectorGui.Analyzer.Controls.SqlServer
+namespace DataCollectorGuiV2.Analyzer.Controls.SqlServer
 {
     /// <summary>
     /// Shows database servers found on the network, either from a live scan or from saved results
@@ -64,8 +64,8 @@ namespace DataCollectorGui.Analyzer.Controls.SqlServer
             sqlServerCount = 0;
             try
             {
-                // Passing false asks for servers across the network, not only on this machine.
-                DataTable sqlservers = SmoApplication.EnumAvailableSqlServers(false);
+                // The servers that answer across the network, not only on this machine.
+                DataTable sqlservers = SqlDataSourceEnumerator.Instance.GetDataSources();
                 // The count comes from the returned rows, so a row skipped by the catch below
                 // still counts toward the label.
                 sqlServerCount = sqlservers.Rows.Count;
@@ -76,8 +76,8 @@ namespace DataCollectorGui.Analyzer.Controls.SqlServer
                         try
                         {
                             AnalyzeSqlServer sql = new AnalyzeSqlServer();
-                            sql.server = dr["Server"].ToString();
-                            sql.instance = dr["Instance"].ToString();
+                            sql.server = dr["ServerName"].ToString();
+                            sql.instance = dr["InstanceName"].ToString();
                             sql.isClustered = dr["IsClustered"].ToString();
                             sql.version = dr["Version"].ToString();
                             // A blank version also blanks the clustering column, so neither value
@@ -158,7 +158,7 @@ namespace DataCollectorGui.Analyzer.Controls.SqlServer
         {
             foreach (AnalyzeSqlServer resource in sqlServers)
             {
-                SqliteUtil.ObjectToDatabase(db, "sqlServers", resource);
+                SqliteHelper.ObjectToDatabase(db, "sqlServers", resource);
             }
             af.AddToDetailsTable(db, "sqlServerError", sqlError);
         }
@@ -304,7 +304,7 @@ namespace DataCollectorGui.Analyzer.Controls.SqlServer
             // pictureBox1
             // 
             this.pictureBox1.BackgroundImageLayout = ImageLayout.None;
-            this.pictureBox1.Image = global::DataCollectorGui.Properties.Resources.running;
+            this.pictureBox1.Image = global::DataCollectorGuiV2.Properties.Resources.running;
             this.pictureBox1.Location = new Point(137, 15);
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new Size(36, 35);

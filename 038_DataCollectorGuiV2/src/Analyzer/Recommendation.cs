@@ -1,4 +1,4 @@
-namespace DataCollectorGui.Analyzer
+namespace DataCollectorGuiV2.Analyzer
 {
     /// <summary>
     /// A single assessment finding, with a flag marking it as critical.
