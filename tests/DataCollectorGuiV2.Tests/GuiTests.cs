@@ -85,6 +85,7 @@ namespace DataCollectorGuiV2.Tests
                 WizardData.ndfChecked = true; WizardData.cdfChecked = true; WizardData.sdfChecked = true; WizardData.sdfNetChecked = false;
                 WizardData.ipRanges = new List<string>() { "127.0.0.1-127.0.0.2" };
                 WizardData.externalDomains = new List<string>() { "example.com" };
+                WizardData.credsUser = ""; WizardData.isActiveDirectory = false;
                 WizardData.skipWhoIs = true;
                 WizardData.skipInternet = true;
                 WizardData.skipSpeedChecks = true;
