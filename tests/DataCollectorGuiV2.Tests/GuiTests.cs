@@ -90,7 +90,8 @@ namespace DataCollectorGuiV2.Tests
         public void Wizard_runs_the_chosen_collectors_and_bundles_their_files()
         {
             string dir = Path.Combine(Path.GetTempPath(), "dcg2-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            string outdir = Path.Combine(dir, "out");
+            Directory.CreateDirectory(outdir);
             Environment.SetEnvironmentVariable("SDC_PORT_SERVER", "127.0.0.1");
             // the collectors work in the program's folder, which holds the security collector's blank database
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "blank-sdf-database.s3db"), Path.Combine(dir, "blank-sdf-database.s3db"));
@@ -98,14 +99,20 @@ namespace DataCollectorGuiV2.Tests
             {
                 WizardEngine engine = Find<ScanTypeScreen>(form).wizardEngine;
                 WizardData.cwd = dir;
-                WizardData.outdir = dir;
+                WizardData.outdir = outdir;
                 WizardData.outbase = "gui1";
-                WizardData.ndfChecked = false; WizardData.cdfChecked = true; WizardData.sdfChecked = true; WizardData.sdfNetChecked = false;
+                WizardData.ndfChecked = true; WizardData.cdfChecked = true; WizardData.sdfChecked = true; WizardData.sdfNetChecked = false;
+                WizardData.ipRanges = new List<string>() { "127.0.0.1-127.0.0.2" };
+                WizardData.externalDomains = new List<string>() { "example.com" };
+                WizardData.credsUser = ""; WizardData.isActiveDirectory = false;
+                WizardData.skipWhoIs = true;
+                WizardData.skipInternet = true;
+                WizardData.skipSpeedChecks = true;
                 WizardData.skipSdfPorts = true;
                 WizardData.skipSdfUrls = true;
                 engine.LoadSettings();
                 form.SimulateNext();
-                for (int i = 0; i < 8 && !(engine.CurrentScreen is RunScreen); i++) form.SimulateNext();
+                for (int i = 0; i < 12 && !(engine.CurrentScreen is RunScreen); i++) form.SimulateNext();
                 Assert.IsType<RunScreen>(engine.CurrentScreen);
                 form.SimulateNext();
 
@@ -117,10 +124,54 @@ namespace DataCollectorGuiV2.Tests
                 }
                 Assert.IsType<FinishScreen>(engine.CurrentScreen);
             }
+            // the network result is bundled from the output folder, not left in the work folder
             string local = MainForm.GetLocalName();
-            using (ZipArchive z = ZipFile.OpenRead(Path.Combine(dir, "gui1.zip")))
-                Assert.Equal(new[] { local + ".cdf", local + ".ldf", local + ".sdf", "scan-date.txt" }.OrderBy(n => n, StringComparer.Ordinal),
+            using (ZipArchive z = ZipFile.OpenRead(Path.Combine(outdir, "gui1.zip")))
+                Assert.Equal(new[] { local + ".cdf", local + ".ldf", local + ".sdf", "gui1.ndf", "scan-date.txt" }.OrderBy(n => n, StringComparer.Ordinal),
                     z.Entries.Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal));
+            Assert.Equal(new[] { "gui1.zip" }, Directory.GetFiles(outdir).Select(Path.GetFileName));
+        }
+
+        // The analyzer's push-deploy check over WMI and ADMIN$ (under Mono \\127.0.0.23\admin$ is the folder
+        // /127.0.0.23/admin$): a host WMI answers, whose share takes the test file and holds the .NET compiler,
+        // counts as successful; one WMI doesn't reach fails. The SQL Server section ends with what the
+        // enumeration found.
+        [Fact]
+        public void Analyzer_counts_the_computers_the_collector_can_be_pushed_to()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dcg2-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "hosts.json"), @"{ ""127.0.0.23"": { ""root\\cimv2"": { ""Win32_OperatingSystem"": [ { ""Caption"": ""Windows 10 Pro"" } ] } } }");
+            Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", Path.Combine(dir, "hosts.json"));
+            string share = Path.Combine(Path.GetPathRoot(dir), "127.0.0.23");
+            bool shareWasThere = Directory.Exists(share);
+            string framework = Path.Combine(share, "admin$", "Microsoft.NET", "Framework", "v4.0.30319");
+            Directory.CreateDirectory(framework);
+            File.WriteAllText(Path.Combine(framework, "csc.exe"), "");
+            try
+            {
+                using (DataCollectorGuiV2.Analyzer.AnalyzerForm form = new DataCollectorGuiV2.Analyzer.AnalyzerForm("Analyzer", null,
+                    new List<string>() { "-ipranges 127.0.0.23-127.0.0.24", "-threads 2" }))
+                {
+                    form.Show();
+                    Func<string, Control> find = name => form.Controls.Find(name, true).Single();
+                    DateTime end = DateTime.Now.AddMinutes(2);
+                    while ((find("pushFailLabel").Text != "1" || !find("pushPanel").Visible || !find("sqlPanel").Visible) && DateTime.Now < end)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    Assert.Equal(new[] { "2", "1", "1" }, new[] { "totalIpsPushLabel", "pushSuccessLabel", "pushFailLabel" }.Select(n => find(n).Text));
+                    Assert.True(find("sqlPanel").Visible);
+                    form.Close();
+                }
+                Assert.False(Directory.Exists(Path.Combine(share, "admin$", "NetworkDetectivePushTest")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", null);
+                if (!shareWasThere) Directory.Delete(share, true);
+            }
         }
 
         [Fact]
