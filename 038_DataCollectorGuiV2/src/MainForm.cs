@@ -593,13 +593,13 @@ namespace DataCollectorGuiV2
             try { base.WndProc(ref message); } catch { }
         }
 
+        /// <summary>Where the version check reads each product's version file and installer (DataCollectorGuiV2.exe.config).</summary>
+        static string versionCheckBaseUrl = System.Configuration.ConfigurationManager.AppSettings["VersionCheckBaseUrl"];
+
         /// <summary>
         /// The mode decides the title, the version text file and the installer used for the check.
         /// CM GRC and normal mode fall through to the Network Detective Data Collector files.
         /// </summary>
-        /// <summary>Where the version check reads each product's version file and installer (DataCollectorGuiV2.exe.config).</summary>
-        static string versionCheckBaseUrl = System.Configuration.ConfigurationManager.AppSettings["VersionCheckBaseUrl"];
-
         private void latestLinkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             if (forHipaa)

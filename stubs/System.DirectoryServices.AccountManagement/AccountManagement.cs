@@ -15,7 +15,6 @@ namespace System.DirectoryServices.AccountManagement
     {
         readonly string name, userName, password;
 
-        public PrincipalContext(ContextType contextType, string name) : this(contextType, name, null, ContextOptions.Negotiate, null, null) { }
         public PrincipalContext(ContextType contextType, string name, string container) : this(contextType, name, container, ContextOptions.Negotiate, null, null) { }
         public PrincipalContext(ContextType contextType, string name, string userName, string password) : this(contextType, name, null, ContextOptions.Negotiate, userName, password) { }
 
@@ -26,8 +25,6 @@ namespace System.DirectoryServices.AccountManagement
             this.userName = userName;
             this.password = password;
         }
-
-        public string ConnectedServer { get { return name; } }
 
         public bool ValidateCredentials(string userName, string password) { return ValidateCredentials(userName, password, ContextOptions.Negotiate); }
 
