@@ -27,10 +27,13 @@ namespace NetworkDetective.Files
         /// <summary>Reads the browser files as the HIPAA URL check does, with the cloud service patterns in place of its own.</summary>
         public new void HandleDirectory(string directoryPath, SQLiteOutput db)
         {
-            List<Regex> hipaaPatterns = DataCollection.hipaaUrlRegexs;
-            DataCollection.hipaaUrlRegexs = cloudUrlRegexs;
-            try { base.HandleDirectory(directoryPath, db); }
-            finally { DataCollection.hipaaUrlRegexs = hipaaPatterns; }
+            lock (cloudUrlRegexs)
+            {
+                List<Regex> hipaaPatterns = DataCollection.hipaaUrlRegexs;
+                DataCollection.hipaaUrlRegexs = new List<Regex>(cloudUrlRegexs);
+                try { base.HandleDirectory(directoryPath, db); }
+                finally { DataCollection.hipaaUrlRegexs = hipaaPatterns; }
+            }
         }
 
         public new void Complete(int computerId, SQLiteOutput db)

@@ -62,20 +62,20 @@ namespace NetworkAssessment.SQLite.Data
 				// "Recent" means on or after run date minus 30 days. If the run date is March 31,
 				// for example, the cutoff is March 1.
 				var backTime30Days = GetBackTime30Days(ad);
-				GetCount(ad, "domainControllers", "", ref domainControllers);
-				GetCount(ad, "ous", "isOU = 'True'", ref organizationalUnits);
+				ad.db.GetCountFromTable("domainControllers", "", ref domainControllers);
+				ad.db.GetCountFromTable("ous", "isOU = 'True'", ref organizationalUnits);
 				// The same users filter is appended to every user count, so each "older" count
 				// equals its total minus its recent count.
-				GetCount(ad, "users", "access = 'enabled'" + ad.GetUsersFilteredWhereClause(), ref usersEnabled);
-				GetCount(ad, "users", "access = 'disabled'" + ad.GetUsersFilteredWhereClause(), ref usersDisabled);
+				ad.db.GetCountFromTable("users", "access = 'enabled'" + ad.GetUsersFilteredWhereClause(), ref usersEnabled);
+				ad.db.GetCountFromTable("users", "access = 'disabled'" + ad.GetUsersFilteredWhereClause(), ref usersDisabled);
 				// A logon counts as recent if either lastLogon or lastLogonTimestamp is on or
 				// after the cutoff.
-				GetCount(ad, "users", "access = 'enabled' AND (lastLogon >= '"
+				ad.db.GetCountFromTable("users", "access = 'enabled' AND (lastLogon >= '"
 					+ SQLiteDatabase.SQLiteDateTime(backTime30Days)
 					+ "' OR lastLogonTimestamp >= '" + SQLiteDatabase.SQLiteDateTime(backTime30Days) + "')" + ad.GetUsersFilteredWhereClause()
 					,
 					ref usersEnabledLoginWithinLast30Days);
-				GetCount(ad, "users", "access = 'disabled' AND (lastLogon >= '"
+				ad.db.GetCountFromTable("users", "access = 'disabled' AND (lastLogon >= '"
 					+ SQLiteDatabase.SQLiteDateTime(backTime30Days)
 					+ "' OR lastLogonTimestamp >= '" + SQLiteDatabase.SQLiteDateTime(backTime30Days) + "')" + ad.GetUsersFilteredWhereClause()
 					,
@@ -86,16 +86,16 @@ namespace NetworkAssessment.SQLite.Data
 
 				// The users filter is also applied to local accounts here, so the recent counts
 				// below must follow the same rules for the subtraction to hold.
-				GetCount(ad, "localaccounts", "Disabled = 'False'" + ad.GetUsersFilteredWhereClause(), ref localAccountsEnabled);
-				GetCount(ad, "localaccounts", "Disabled = 'True'" + ad.GetUsersFilteredWhereClause(), ref localAccountsDisabled);
+				ad.db.GetCountFromTable("localaccounts", "Disabled = 'False'" + ad.GetUsersFilteredWhereClause(), ref localAccountsEnabled);
+				ad.db.GetCountFromTable("localaccounts", "Disabled = 'True'" + ad.GetUsersFilteredWhereClause(), ref localAccountsDisabled);
 				localAccountsEnabledLoginWithinLast30Days = ad.GetEnabledLocalAccountsWithinThirtyDaysCount();
 				localAccountsDisabledLoginWithinLast30Days = ad.GetDisabledLocalAccountsWithinThirtyDaysCount();
 				localAccountsEnabledLoginOlderThanLast30Days = localAccountsEnabled - localAccountsEnabledLoginWithinLast30Days;
 				localAccountsDisabledLoginOlderThanLast30Days = localAccountsDisabled - localAccountsDisabledLoginWithinLast30Days;
 
-				GetCount(ad, "groups", "", ref groupsTotal);
+				ad.db.GetCountFromTable("groups", "", ref groupsTotal);
 				// A group counts as having users when its members text is not empty.
-				GetCount(ad, "groups", "members != ''", ref groupsWithUsers);
+				ad.db.GetCountFromTable("groups", "members != ''", ref groupsWithUsers);
 				DomainComputersIsWorkgroupFalseTotal = GetDomainComputersIsWorkgroupFalseTotal(ad);
 				DomainComputersIsWorkgroupFalseLoginWithinLast30Days = GetDomainComputersIsWorkgroupFalseLoginWithinLast30Days(backTime30Days, ad);
 				DomainComputersIsWorkgroupFalseLoginOlderThanLast30Days = GetComputersLoginOlderThanLast30Days(DomainComputersIsWorkgroupFalseTotal, DomainComputersIsWorkgroupFalseLoginWithinLast30Days);
@@ -111,7 +111,7 @@ namespace NetworkAssessment.SQLite.Data
 				OtherComputersLoginOlderThanLast30Days = GetComputersLoginOlderThanLast30Days(OtherComputersTotal, OtherComputersLoginWithinLast30Days);
 				OtherComputersOsCounts = GetOsAndCountForOtherComputers(ad);
 
-				GetCount(ad, "mxRecords", "", ref mxRecords);
+				ad.db.GetCountFromTable("mxRecords", "", ref mxRecords);
 				var sqlServers = ad.GetSqlServers();
 				// Adds up the list sizes across every entry, so msSqlServers is a total over all
 				// keys, not the number of keys.
@@ -119,7 +119,7 @@ namespace NetworkAssessment.SQLite.Data
 				{
 					msSqlServers += item.Value.Count;
 				}
-				GetCount(ad, "exchangeServers", "", ref exchangeServers);
+				ad.db.GetCountFromTable("exchangeServers", "", ref exchangeServers);
 
 				NewNonAdSystems = GetNewNonAdSystems(ad);
 				printers = ad.GetPrinterCount();
@@ -127,23 +127,13 @@ namespace NetworkAssessment.SQLite.Data
 				installedApps = ad.GetWinMacLinuxInstalledAppsCount();
 				webServers = ad.GetCountWinMacLinuxWebServers();
 				// A row is counted if its password output mentions SEVERE or POTENTIAL.
-				GetCount(ad, "mbsas", "passwordOutput like '%SEVERE%' OR passwordOutput like '%POTENTIAL%'", ref securityRisks);
+				ad.db.GetCountFromTable("mbsas", "passwordOutput like '%SEVERE%' OR passwordOutput like '%POTENTIAL%'", ref securityRisks);
 				listeningPortRisks = ad.GetCountRisksFromListeningPortsMacServersListeningPortsLocal();
 			}
 			catch
 			{
 
 			}
-		}
-
-		/// <summary>
-		/// A count whose query fails, on a table or column the scan doesn't hold, stays 0 (the
-		/// database helper marks it -1).
-		/// </summary>
-		private static void GetCount(AssessmentData ad, string table, string whereClause, ref int count)
-		{
-			ad.db.GetCountFromTable(table, whereClause, ref count);
-			count = (count > 0) ? count : 0;
 		}
 
 		public static DateTime GetBackTime30Days(AssessmentData ad)
@@ -155,7 +145,7 @@ namespace NetworkAssessment.SQLite.Data
 		public static int GetDomainComputersIsWorkgroupFalseTotal(AssessmentData ad)
 		{
 			int DomainComputersIsWorkgroupFalseTotal = 0;
-			GetCount(ad, "computers", GetWhereClauseDomainIdNOTEQUALSNegativeOneANDIsWorkgroupFalse(), ref DomainComputersIsWorkgroupFalseTotal);
+			ad.db.GetCountFromTable("computers", GetWhereClauseDomainIdNOTEQUALSNegativeOneANDIsWorkgroupFalse(), ref DomainComputersIsWorkgroupFalseTotal);
 			// A negative count is clamped to zero.
 			DomainComputersIsWorkgroupFalseTotal = (DomainComputersIsWorkgroupFalseTotal > 0) ? DomainComputersIsWorkgroupFalseTotal : 0;
 			return DomainComputersIsWorkgroupFalseTotal;
@@ -169,7 +159,7 @@ namespace NetworkAssessment.SQLite.Data
 		public static int GetDomainComputersIsWorkgroupFalseLoginWithinLast30Days(DateTime backTime30Days, AssessmentData ad)
 		{
 			int DomainComputersIsWorkgroupFalseLoginWithinLast30Days = 0;
-			GetCount(ad, "computers", GetWhereClauseDomainIdNOTEQUALSNegativeOneANDIsWorkgroupFalse() + " AND (lastLogon >= '"
+			ad.db.GetCountFromTable("computers", GetWhereClauseDomainIdNOTEQUALSNegativeOneANDIsWorkgroupFalse() + " AND (lastLogon >= '"
 				+ SQLiteDatabase.SQLiteDateTime(backTime30Days)
 				+ "' OR lastLogonTimestamp >= '" + SQLiteDatabase.SQLiteDateTime(backTime30Days) + "')",
 				ref DomainComputersIsWorkgroupFalseLoginWithinLast30Days);
@@ -188,7 +178,7 @@ namespace NetworkAssessment.SQLite.Data
 		public static int GetWorkgroupComputersTotal(AssessmentData ad)
 		{
 			int WorkgroupComputersTotal = 0;
-			GetCount(ad, "computers", GetWhereClauseDomainIdAboveZeroANDIsWorkgroupTrue(), ref WorkgroupComputersTotal);
+			ad.db.GetCountFromTable("computers", GetWhereClauseDomainIdAboveZeroANDIsWorkgroupTrue(), ref WorkgroupComputersTotal);
 			WorkgroupComputersTotal = (WorkgroupComputersTotal > 0) ? WorkgroupComputersTotal : 0;
 			return WorkgroupComputersTotal;
 		}
@@ -202,7 +192,7 @@ namespace NetworkAssessment.SQLite.Data
 		public static int GetOtherComputersTotal(AssessmentData ad)
 		{
 			int OtherComputersTotal = 0;
-			GetCount(ad, "computers", GetWhereClauseDomainIdEqualsNegativeOne(), ref OtherComputersTotal);
+			ad.db.GetCountFromTable("computers", GetWhereClauseDomainIdEqualsNegativeOne(), ref OtherComputersTotal);
 			OtherComputersTotal = (OtherComputersTotal > 0) ? OtherComputersTotal : 0;
 			return OtherComputersTotal;
 		}
@@ -215,7 +205,7 @@ namespace NetworkAssessment.SQLite.Data
 		public static int GetWorkgroupComputersLoginWithinLast30Days(DateTime backTime30Days, AssessmentData ad)
 		{
 			int WorkgroupComputersLoginWithinLast30Days = 0;
-			GetCount(ad, "computers", GetWhereClauseDomainIdAboveZeroANDIsWorkgroupTrue() + " AND (lastLogon >= '"
+			ad.db.GetCountFromTable("computers", GetWhereClauseDomainIdAboveZeroANDIsWorkgroupTrue() + " AND (lastLogon >= '"
 				+ SQLiteDatabase.SQLiteDateTime(backTime30Days)
 				+ "' OR lastLogonTimestamp >= '" + SQLiteDatabase.SQLiteDateTime(backTime30Days) + "')",
 				ref WorkgroupComputersLoginWithinLast30Days);
@@ -224,7 +214,7 @@ namespace NetworkAssessment.SQLite.Data
 		public static int GetOtherComputersLoginWithinLast30Days(DateTime backTime30Days, AssessmentData ad)
 		{
 			int OtherComputersLoginWithinLast30Days = 0;
-			GetCount(ad, "computers", GetWhereClauseDomainIdEqualsNegativeOne() + " AND (lastLogon >= '"
+			ad.db.GetCountFromTable("computers", GetWhereClauseDomainIdEqualsNegativeOne() + " AND (lastLogon >= '"
 				+ SQLiteDatabase.SQLiteDateTime(backTime30Days)
 				+ "' OR lastLogonTimestamp >= '" + SQLiteDatabase.SQLiteDateTime(backTime30Days) + "')",
 				 ref OtherComputersLoginWithinLast30Days);

@@ -20,10 +20,13 @@ namespace NetworkDetective.FileScanner.FileHandlers
         /// <summary>Reads the browser files as the HIPAA URL check does, with the cloud service patterns in place of its own.</summary>
         public new void HandleDirectory(string directoryPath)
         {
-            List<Regex> hipaaPatterns = hipaaUrlRegexs;
-            hipaaUrlRegexs = NetworkDetective.Files.CloudFileHandler.cloudUrlRegexs;
-            try { base.HandleDirectory(directoryPath); }
-            finally { hipaaUrlRegexs = hipaaPatterns; }
+            lock (NetworkDetective.Files.CloudFileHandler.cloudUrlRegexs)
+            {
+                List<Regex> hipaaPatterns = hipaaUrlRegexs;
+                hipaaUrlRegexs = new List<Regex>(NetworkDetective.Files.CloudFileHandler.cloudUrlRegexs);
+                try { base.HandleDirectory(directoryPath); }
+                finally { hipaaUrlRegexs = hipaaPatterns; }
+            }
         }
 
         public new void Complete()
