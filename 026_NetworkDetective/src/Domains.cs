@@ -259,13 +259,9 @@ namespace NetworkDetective
 
         static int Insert(string table, Dictionary<string, string> row, int domainId)
         {
-            if (domainId >= 0) row["domainId"] = domainId.ToString();
-            using (System.Data.SQLite.SQLiteConnection conn = DataCollection.ndfSql.GetSqlConnection())
-            using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(conn))
-            {
-                SQLiteOutput.FieldsToCommand(cmd, table, row);
-                return (int)conn.LastInsertRowId;
-            }
+            int key = -1;
+            DataCollection.ndfSql.FieldsToDatabase(table, row, domainId >= 0 ? "domainId" : "", domainId, ref key);
+            return key;
         }
 
         static List<string> Values(SearchResult sr, string name)

@@ -15,13 +15,22 @@ namespace NetworkDetective
     /// are written from objects: each public field or property of type string, number or bool is
     /// a column, named as the member with a lower-case first letter. A table or column that the
     /// database does not have yet is added when the first row needs it, as TEXT (INTEGER for "id"
-    /// and names ending in "Id"); the tables that are filled by plain SQL are in the schema below.
+    /// and names ending in "Id"); the tables that are filled by plain SQL, and those the reports count
+    /// whether the collection found any rows or not, are in the schema below.
     /// </summary>
     public class SQLiteOutput
     {
         private const string schema =
-            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, domainId INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, domainId INTEGER, lastLogon TEXT, lastLogonTimestamp TEXT);" +
             "CREATE TABLE IF NOT EXISTS domains (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, shortName TEXT, isWorkgroup TEXT, maxPwdAge TEXT);" +
+            "CREATE TABLE IF NOT EXISTS domainControllers (id INTEGER PRIMARY KEY AUTOINCREMENT);" +
+            "CREATE TABLE IF NOT EXISTS ous (id INTEGER PRIMARY KEY AUTOINCREMENT, domainId INTEGER, isOU TEXT);" +
+            "CREATE TABLE IF NOT EXISTS users (id INTEGER PRIMARY KEY AUTOINCREMENT, domainId INTEGER, name TEXT, access TEXT, lastLogon TEXT, lastLogonTimestamp TEXT);" +
+            "CREATE TABLE IF NOT EXISTS groups (id INTEGER PRIMARY KEY AUTOINCREMENT, domainId INTEGER, members TEXT);" +
+            "CREATE TABLE IF NOT EXISTS localaccounts (id INTEGER PRIMARY KEY AUTOINCREMENT, computerId INTEGER, name TEXT, Disabled TEXT, lastLogon TEXT);" +
+            "CREATE TABLE IF NOT EXISTS mxRecords (id INTEGER PRIMARY KEY AUTOINCREMENT);" +
+            "CREATE TABLE IF NOT EXISTS exchangeServers (id INTEGER PRIMARY KEY AUTOINCREMENT);" +
+            "CREATE TABLE IF NOT EXISTS mbsas (id INTEGER PRIMARY KEY AUTOINCREMENT, computerId INTEGER, passwordOutput TEXT);" +
             "CREATE TABLE IF NOT EXISTS collectionDetails (id INTEGER PRIMARY KEY AUTOINCREMENT, property TEXT, value TEXT);" +
             "CREATE TABLE IF NOT EXISTS hipaaDeepMedicalFiles (id INTEGER PRIMARY KEY AUTOINCREMENT, computerId INTEGER, filename TEXT, " +
             "MatchingExtension TEXT, matchingTriggers TEXT, contentWordsCount INTEGER, termWordsCount INTEGER);" +
@@ -95,7 +104,7 @@ namespace NetworkDetective
             row.Add("property", property);
             row.Add("value", value ?? "");
             int key = -1;
-            FieldsToDatabase("collectionDetails", row, ref key);
+            FieldsToDatabase("collectionDetails", row, "", -1, ref key);
         }
 
         public void ObjectToDatabase(string table, object obj)
@@ -107,12 +116,11 @@ namespace NetworkDetective
         /// <summary>Inserts the object as a row of the table; key gets the row's id (-1 on failure).</summary>
         public void ObjectToDatabase(string table, object obj, string parentIdName, int parentId, ref int key)
         {
-            Dictionary<string, string> fields = ObjectToDictionary(obj);
-            if (parentIdName != "") fields[parentIdName] = parentId.ToString();
-            FieldsToDatabase(table, fields, ref key);
+            FieldsToDatabase(table, ObjectToDictionary(obj), parentIdName, parentId, ref key);
         }
 
-        private void FieldsToDatabase(string table, Dictionary<string, string> fields, ref int key)
+        /// <summary>Inserts the values as a row of the table, with the parent's id when named; key gets the row's id (-1 on failure).</summary>
+        public void FieldsToDatabase(string table, Dictionary<string, string> fields, string parentIdName, int parentId, ref int key)
         {
             key = -1;
             try
@@ -122,7 +130,7 @@ namespace NetworkDetective
                     using (SQLiteConnection conn = GetSqlConnection())
                     using (SQLiteCommand cmd = new SQLiteCommand(conn))
                     {
-                        FieldsToCommand(cmd, table, fields);
+                        FieldsToCommand(cmd, table, fields, parentIdName, parentId);
                         key = (int)conn.LastInsertRowId;
                     }
                 }
@@ -174,20 +182,15 @@ namespace NetworkDetective
         }
 
         /// <summary>
-        /// The id of the computer's row in the domains table, added when new: the Active Directory domain it
-        /// was found in, else the domain or the workgroup (its name also its short name) WMI gave; -1 for none.
+        /// The id of the computer's row in the domains table: that of the Active Directory domain it was found in,
+        /// else that of the domain or the workgroup (its name also its short name) WMI gave, added when new; -1 for none.
         /// </summary>
         private int GetDomainId(ComputerWorker computer)
         {
+            if (computer.domainId >= 0) return computer.domainId;
             string name = computer.workgroup != "" ? computer.workgroup : computer.domain;
-            List<string> dcs = new List<string>();
-            foreach (string part in computer.distinguishedName.Split(','))
-            {
-                if (part.Trim().ToLower().StartsWith("dc=")) dcs.Add(part.Trim().Substring(3));
-            }
-            if (dcs.Count > 0) name = string.Join(".", dcs.ToArray()).ToLower();
             if (name == "") return -1;
-            bool isWorkgroup = dcs.Count == 0 && computer.workgroup != "";
+            bool isWorkgroup = computer.workgroup != "";
             lock (writeLock)
             {
                 using (SQLiteConnection conn = GetSqlConnection())
