@@ -9,7 +9,7 @@ using Xunit;
 namespace NetworkAssessment.Tests
 {
     // J023.11: the NAM deck's environment slide counts what the scan holds: two domain computers, one logged on within
-    // 30 days, and no domain controller, OU or group table (none collected: 0, not the database helper's -1).
+    // 30 days, and no domain controller, OU or group (empty tables, as 026's schema writes them when none is collected).
     public class NetNamDeckTests
     {
         [Fact]
@@ -23,7 +23,11 @@ namespace NetworkAssessment.Tests
                 "INSERT INTO domains VALUES (1,'corp.local','42.00:00:00','CORP','False');" +
                 "CREATE TABLE computers (id INTEGER, name TEXT, domainId INTEGER, os TEXT, lastLogon TEXT, lastLogonTimestamp TEXT);" +
                 "INSERT INTO computers VALUES (1,'PC1',1,'Windows 10 Pro','2024-03-01 08:00:00','')," +
-                "(2,'SRV9',1,'Windows Server 2019 Standard','2023-11-01 08:00:00','');");
+                "(2,'SRV9',1,'Windows Server 2019 Standard','2023-11-01 08:00:00','');" +
+                "CREATE TABLE domainControllers (id INTEGER);CREATE TABLE ous (id INTEGER, domainId INTEGER, isOU TEXT);" +
+                "CREATE TABLE users (id INTEGER, domainId INTEGER, name TEXT, access TEXT, lastLogon TEXT, lastLogonTimestamp TEXT);" +
+                "CREATE TABLE groups (id INTEGER, domainId INTEGER, members TEXT);CREATE TABLE localaccounts (id INTEGER, computerId INTEGER, name TEXT, Disabled TEXT, lastLogon TEXT);" +
+                "CREATE TABLE mxRecords (id INTEGER);CREATE TABLE exchangeServers (id INTEGER);CREATE TABLE mbsas (id INTEGER, computerId INTEGER, passwordOutput TEXT);");
             byte[] bytes;
             using (var data = new AssessmentData(db))
             {
