@@ -436,14 +436,11 @@ namespace Utility
             CreateDir(dir, sleepMs);
         }
 
-        /// <summary>Copies src over dst; a missing src or another error leaves dst as it was.</summary>
+        /// <summary>Copies src over dst; a missing src leaves dst as it was. Other errors are thrown to the caller.</summary>
         public static void CopyFile(string src, string dst)
         {
-            try
-            {
-                File.Copy(Path.GetFullPath(src), Path.GetFullPath(dst), true);
-            }
-            catch { }
+            if (!File.Exists(Path.GetFullPath(src))) return;
+            File.Copy(Path.GetFullPath(src), Path.GetFullPath(dst), true);
         }
 
         public static void CopyFileWithOverwrite(string src, string dst)
