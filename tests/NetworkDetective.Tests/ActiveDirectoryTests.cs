@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
-using System.Diagnostics;
 using System.IO;
 using DomainController;
 using Xunit;
@@ -32,28 +31,14 @@ namespace NetworkDetective.Tests
             }
         }
 
-        // nddc.exe run as a user runs it, in its own process (a stalled run is started once more, as ProgramTests does).
+        // nddc.exe run as a user runs it, in its own process; returns its log.
         string Run(string password, params string[] more)
         {
             List<string> args = new List<string> { "-workdir", dir, "-outbase", "site1", "-credsuser", "CORP\\Administrator", "-credspwd", password,
                 "-addc", dc.Address, "-skipinternet", "-silent", "-computerthreads", "2" };
             args.AddRange(more);
-            for (int attempt = 1; ; attempt++)
-            {
-                ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "nddc.exe") + "\" \"" + string.Join("\" \"", args) + "\"");
-                psi.UseShellExecute = false;
-                psi.RedirectStandardOutput = true;
-                psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-                using (Process p = Process.Start(psi))
-                {
-                    var output = p.StandardOutput.ReadToEndAsync();
-                    bool exited = p.WaitForExit(120000);
-                    if (!exited) p.Kill();
-                    if (!exited && attempt < 2) continue;
-                    Assert.True(exited);
-                    return File.ReadAllText(Path.Combine(dir, "ndc.log"));
-                }
-            }
+            ProgramTests.Run("nddc.exe", args.ToArray());
+            return File.ReadAllText(Path.Combine(dir, "ndc.log"));
         }
 
         [Fact]

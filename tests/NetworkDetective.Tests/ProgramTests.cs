@@ -13,7 +13,7 @@ namespace NetworkDetective.Tests
     {
         static readonly string ExeDir = AppDomain.CurrentDomain.BaseDirectory;
 
-        static string Run(string exe, params string[] args)
+        internal static string Run(string exe, params string[] args)
         {
             // Under Mono a run's socket connects now and then stall with the runtime spinning; such a run is ended
             // and started once more.
