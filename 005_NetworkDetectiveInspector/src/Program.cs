@@ -6,7 +6,7 @@ using Utility;
 
 namespace NetworkDetectiveInspector
 {
-    class Program
+    public class Program
     {
         /// <summary>
         /// File name of the running executable. It is joined with applicationPath to build the
@@ -193,7 +193,7 @@ namespace NetworkDetectiveInspector
             return false;
         }
 
-        private static void RunGetDomains(string[] args)
+        public static void RunGetDomains(string[] args)
         {
 
             string username = MyUtility.ArgGetString(args, "-u", "");

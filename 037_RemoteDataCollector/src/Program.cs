@@ -201,22 +201,7 @@ namespace RemoteDataCollector
         }
         private static void RunGetDomains(string[] args)
         {
-            string username = MyUtility.ArgGetString(args, "-u", "");
-            string password = MyUtility.ArgGetString(args, "-p", "");
-            string server = MyUtility.ArgGetString(args, "-d", "");
-            try
-            {
-                foreach (Utility.DomainController.DcDomain domain in Utility.DomainController.DcUtilities.GetDomainsAndOus(username, password, server, false, true))
-                {
-                    Console.WriteLine(domain.domainName);
-                    foreach (string ou in domain.ouList)
-                        Console.WriteLine("   " + ou);
-                }
-            }
-            catch (Exception ex)
-            {
-                Console.WriteLine("Error: " + ex.Message);
-            }
+            NetworkDetectiveInspector.Program.RunGetDomains(args);
         }
         private static void Id2File(string[] args)
         {
