@@ -97,14 +97,17 @@ namespace AWSDataCollector.Tests
             }
         }
 
-        private static List<string> Column(SQLiteConnection db, string sql)
+        private static List<string> Column(SQLiteConnection db, string sql, params SQLiteParameter[] parameters)
         {
             using (var cmd = new SQLiteCommand(sql, db))
-            using (var reader = cmd.ExecuteReader())
             {
-                var values = new List<string>();
-                while (reader.Read()) values.Add(Convert.ToString(reader.GetValue(0)));
-                return values;
+                cmd.Parameters.AddRange(parameters);
+                using (var reader = cmd.ExecuteReader())
+                {
+                    var values = new List<string>();
+                    while (reader.Read()) values.Add(Convert.ToString(reader.GetValue(0)));
+                    return values;
+                }
             }
         }
 
@@ -141,7 +144,7 @@ namespace AWSDataCollector.Tests
                 db.Open();
                 Assert.Equal(_aws.InstanceIds.OrderBy(i => i), Column(db, "select InstanceId from EC2InstancesPELMEVAN order by InstanceId"));
                 string westId = _aws.InstanceIds[_aws.InstanceRegions.IndexOf("eu-west-1")];
-                Assert.Contains(".eu-west-1.", Column(db, "select PrivateDnsName from EC2InstancesPELMEVAN where InstanceId = '" + westId + "'").Single());
+                Assert.Contains(".eu-west-1.", Column(db, "select PrivateDnsName from EC2InstancesPELMEVAN where InstanceId = @id", new SQLiteParameter("@id", westId)).Single());
                 Assert.Equal(new[] { "seeded-bucket-one", "seeded-bucket-two" }, Column(db, "select BucketName from RDSBucketsPELMEVAN order by BucketName"));
                 Assert.Equal("4096", Column(db, "select BucketSizeInBytes from RDSBucketsPELMEVAN where BucketName = 'seeded-bucket-one'").Single());
                 Assert.Equal(new[] { "alice", "bob", "stand-in" }, Column(db, "select UserName from IamUsersPELMEVAN order by UserName"));
