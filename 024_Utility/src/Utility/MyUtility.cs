@@ -436,11 +436,15 @@ namespace Utility
             CreateDir(dir, sleepMs);
         }
 
-        /// <summary>Copies src over dst; a missing src leaves dst as it was. Other errors are thrown to the caller.</summary>
+        /// <summary>Copies src over dst; a missing src, or dst's folder missing, leaves dst as it was. Other errors are thrown to the caller.</summary>
         public static void CopyFile(string src, string dst)
         {
-            if (!File.Exists(Path.GetFullPath(src))) return;
-            File.Copy(Path.GetFullPath(src), Path.GetFullPath(dst), true);
+            try
+            {
+                File.Copy(Path.GetFullPath(src), Path.GetFullPath(dst), true);
+            }
+            catch (FileNotFoundException) { }
+            catch (DirectoryNotFoundException) { }
         }
 
         public static void CopyFileWithOverwrite(string src, string dst)
