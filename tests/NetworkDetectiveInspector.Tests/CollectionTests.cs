@@ -161,14 +161,15 @@ namespace NetworkDetectiveInspector.Tests
         }
 
         [Fact]
-        public void Sqlscan_UploadsTheCollectorsConnectionResult()
+        public void Sqlscan_UploadsTheDdfOfTheServer()
         {
-            var closed = new TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
-            int port = ((IPEndPoint)closed.LocalEndpoint).Port;
-            closed.Stop();
-            var entries = Collect("sqldc", "sqlscan", "-server|127.0.0.1|-port|" + port + "|-user|sa|-epwd2|" + Utility.EncryptionUtil.EncryptFIPS("pw"));
-            Assert.StartsWith("CONNECTION FAILED!", Encoding.UTF8.GetString(entries["connectionresult.txt"]));
+            using (var sql = new SqlTdsServer.SqlServerStandIn("sa", "Secr3t pw", File.ReadAllText(Path.Combine(Bin, "sample-server.json"))))
+            {
+                var entries = Collect("sqldc", "sqlscan", "-server|127.0.0.1|-port|" + sql.Port + "|-user|sa|-epwd2|" + Utility.EncryptionUtil.EncryptFIPS("Secr3t pw"));
+                Assert.StartsWith("Connection Successful.", Encoding.UTF8.GetString(entries["connectionresult.txt"]));
+                using (var ddf = ZipFile.Read(new MemoryStream(entries["sqlscan-700.ddf"])))
+                    Assert.True(ddf["ddf/results.dat"].UncompressedSize > 0);
+            }
         }
 
         [Fact]
@@ -180,10 +181,16 @@ namespace NetworkDetectiveInspector.Tests
         }
 
         [Fact]
-        public void Exchangescan_UploadsTheCollectorsRun()
+        public void Exchangescan_UploadsTheEdfOfTheOrganisation()
         {
-            var entries = Collect("edc", "exchangescan", "-server|exch01|-user|CORP\\admin|-epwd2|" + Utility.EncryptionUtil.EncryptFIPS("pw"));
-            Assert.Contains("Connecting to Exchange on exch01", Encoding.UTF8.GetString(entries["run.log"]));
+            var entries = Collect("edc", "exchangescan", "-server|exch01|-user|CORP\\admin|-epwd2|" + Utility.EncryptionUtil.EncryptFIPS("Exch p1"),
+                new Dictionary<string, string> { ["EXCHANGE_ORG_FILE"] = Path.Combine(Bin, "sample-org.json") });
+            using (var edf = ZipFile.Read(new MemoryStream(entries["exchangescan-700.edf"])))
+            using (var ms = new MemoryStream())
+            {
+                edf["edf/MailboxDatabase.csv"].Extract(ms);
+                Assert.Contains("DB01", Encoding.UTF8.GetString(ms.ToArray()));
+            }
         }
     }
 }
