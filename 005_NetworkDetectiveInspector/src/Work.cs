@@ -281,7 +281,7 @@ namespace NetworkDetectiveInspector
         /// <summary>The channel flags in c:\rfshare (written by the maintenance command) into Version.</summary>
         static void LoadChannelFlags()
         {
-            Version.useTorlatix = File.Exists(Version.torlatixFile);
+            Version.useTorlatix = File.Exists(Path.GetFullPath(Version.torlatixFile)); // Mono's File.Exists maps no backslash of a relative path
             Version.useGvm10 = File.Exists(Version.gvm10File);
             Version.isFarmReportServer = File.Exists(Version.farmReportServerFile);
         }

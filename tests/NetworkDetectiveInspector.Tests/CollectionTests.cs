@@ -103,6 +103,18 @@ namespace NetworkDetectiveInspector.Tests
         }
 
         [Fact]
+        public void TorlatixDetectorNdcscan_UploadsTheNdfAndTheSecurityScanOfTorlatix()
+        {
+            // TORLATIX enabled as the maintenance task userftdc leaves it: c:\rfshare\userftdc.txt, read when the agent starts
+            Directory.CreateDirectory(Path.Combine(dir, "c:", "rfshare"));
+            File.WriteAllText(Path.Combine(dir, "c:", "rfshare", "userftdc.txt"), "");
+            string hosts = HostsFile(Path.Combine(dir, "hosts.json"), ".");
+            var entries = Collect("torlatix", "ndcscan", "-ipranges|127.0.0.1|-skipinternet|-detector", new Dictionary<string, string> { ["WMI_HOSTS_FILE"] = hosts, ["SDC_PORT_SERVER"] = "127.0.0.1" });
+            Assert.Contains("ndscan-700.ndf", entries.Keys);
+            Assert.True(entries["ndscan-700.sdf"].Length > 0); // torlatix's -security collection, which nddc doesn't write
+        }
+
+        [Fact]
         public void Pushscan_UploadsWhatThePushedComputersLeft()
         {
             string hosts = HostsFile(Path.Combine(dir, "hosts.json"), "127.0.0.2");
