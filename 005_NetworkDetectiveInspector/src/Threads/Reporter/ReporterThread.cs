@@ -1019,6 +1019,7 @@ namespace NetworkDetectiveInspector.Threads.Reporter
                                             log.Write("    Try " + i.ToString() + " of " + maxTries.ToString() + "...");
                                             string NewWCFURL = Work.GetBackendUrl("remotewcf/IndocService.svc", Work.wcfHost);
                                             var indocServiceClient = new IndocServiceClient("BasicHttpBinding_IIndocService", NewWCFURL);
+                                            ((System.ServiceModel.BasicHttpBinding)indocServiceClient.Endpoint.Binding).Security.Mode = NewWCFURL.StartsWith("https") ? System.ServiceModel.BasicHttpSecurityMode.Transport : System.ServiceModel.BasicHttpSecurityMode.None;
                                             string accountIdRef = accountId;
                                             string fileName = "Portal Data.bin";
                                             string siteNameGuid = siteName;
