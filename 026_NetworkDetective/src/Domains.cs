@@ -102,7 +102,7 @@ namespace NetworkDetective
                             ComputerWorker computer = new ComputerWorker(host);
                             computer.distinguishedName = dn;
                             computer.os = MyUtility.GetProperty(sr, "operatingSystem", "");
-                            computer.lastLogonTimestamp = MyUtility.GetProperty(sr, "lastLogonTimestamp", "");
+                            computer.lastLogonTimestamp = LdapDate(sr, "lastLogonTimestamp");
                             computer.domainId = domainId;
                             if (AddComputer(computer))
                             {

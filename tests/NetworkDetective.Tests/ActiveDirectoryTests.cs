@@ -67,6 +67,8 @@ namespace NetworkDetective.Tests
             Assert.Equal("disabled|True", Query(db, "SELECT access || '|' || accountExpired FROM users WHERE name = 'alice'"));
             Assert.Equal(4L, Query(db, "SELECT COUNT(*) FROM computers WHERE domainId = 1"));
             Assert.Equal("Windows 10 Pro", Query(db, "SELECT os FROM computers WHERE name = 'pc01.corp.example.com'"));
+            Assert.Equal(new DateTime(2026, 12, 10, 8, 0, 0, DateTimeKind.Utc).ToLocalTime(),
+                DateTime.Parse((string)Query(db, "SELECT lastLogonTimestamp FROM computers WHERE name = 'pc01.corp.example.com'")));
             Assert.Equal("Distribution - Global|Bob Smith|Alice Jones", Query(db, "SELECT type || '|' || membersRaw FROM groups WHERE name = 'Sales Team'"));
             Assert.Equal("True|2|1", Query(db, "SELECT isOU || '|' || numUser || '|' || numGroup FROM ous WHERE name = 'Sales'"));
             Assert.Equal("Workstation Security|1", Query(db, "SELECT displayName || '|' || flags FROM groupPolicies WHERE guid = '{9D1F3A2B-4C5E-4F60-8A7B-1C2D3E4F5A6B}'"));
