@@ -15,12 +15,13 @@ namespace NetworkDetective
     /// are written from objects: each public field or property of type string, number or bool is
     /// a column, named as the member with a lower-case first letter. A table or column that the
     /// database does not have yet is added when the first row needs it, as TEXT (INTEGER for "id"
-    /// and names ending in "Id"); the tables that are filled by plain SQL are in the schema below.
+    /// and names ending in "Id"); the tables that are filled by plain SQL, and the computers columns that the
+    /// report library (023) reads but no collection here fills, are in the schema below.
     /// </summary>
     public class SQLiteOutput
     {
         private const string schema =
-            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, domainId INTEGER);" +
+            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, domainId INTEGER, access TEXT, lastLogon TEXT, localDomain TEXT, localRun TEXT, osVersionFromRegistry TEXT, rrComputerName TEXT);" +
             "CREATE TABLE IF NOT EXISTS domains (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, shortName TEXT, isWorkgroup TEXT, maxPwdAge TEXT);" +
             "CREATE TABLE IF NOT EXISTS collectionDetails (id INTEGER PRIMARY KEY AUTOINCREMENT, property TEXT, value TEXT);" +
             "CREATE TABLE IF NOT EXISTS hipaaDeepMedicalFiles (id INTEGER PRIMARY KEY AUTOINCREMENT, computerId INTEGER, filename TEXT, " +
