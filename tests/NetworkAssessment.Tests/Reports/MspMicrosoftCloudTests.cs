@@ -13,7 +13,8 @@ namespace NetworkAssessment.Tests
 {
     // J023.21: the Microsoft cloud risk report is written from a cloud scan database; a secure score control at zero
     // is raised as an issue under its profile's title; the tenant's compensating-control worksheet, built from the same
-    // scan and answered, mitigates it in the report.
+    // scan and answered, mitigates it in the report. The practice report counts the tenant's cloud-only groups (those
+    // with a blank on-premises domain) apart from the synced ones.
     public class MspMicrosoftCloudTests
     {
         private const string Sql =
@@ -64,6 +65,21 @@ namespace NetworkAssessment.Tests
             string text = MspDocText.Docx(new MemoryStream(bytes));
             Assert.Contains("|Current Score:  90pts x0 = 0: 0%|", text);
             Assert.Contains("|Exception Explanation:  See MS Cloud Compensating Control Worksheet", text);
+            Directory.Delete(Path.GetDirectoryName(db), true);
+        }
+
+        [Fact]
+        public void PracticeReportCountsCloudOnlyAndSyncedGroups()
+        {
+            string db = TestDb.Create("cloud.s3db", Sql + "CREATE TABLE _group (id TEXT, DisplayName TEXT, OnPremisesDomainName TEXT);" +
+                "INSERT INTO _group VALUES ('g1','Sales',' '),('g2','Support',' '),('g3','Staff','corp.example.com');");
+            byte[] bytes;
+            using (var data = new CloudData(db))
+                bytes = MicrosoftCloudPracticeReportB.GenerateAssessmentDocumentBytes(DefaultTheme.Create(), new DefaultIndependentSoftStyle(), data,
+                    new List<NetworkAssessment.Survey.Model.Survey>());
+            string text = MspDocText.Docx(new MemoryStream(bytes));
+            Assert.Contains("|Azure AD Groups - Cloud Only: 2|", text);
+            Assert.Contains("|Azure AD Groups - On Premise Synced: 1|", text);
             Directory.Delete(Path.GetDirectoryName(db), true);
         }
     }

@@ -58,6 +58,9 @@ namespace NetworkAssessment.SQLite.Data {
 
                 if (!string.IsNullOrEmpty(password)) conn.SetPassword(password);
                 conn.Open();
+                // Some queries quote text in double quotes, which SQLite reads as text only with this on (the bundled
+                // SQLite3MC build has it off).
+                conn.SetConfigurationOption(SQLiteConfigDbOpsEnum.SQLITE_DBCONFIG_DQS_DML, true);
 
                 if (profiler.IsEnabled)
                 {
