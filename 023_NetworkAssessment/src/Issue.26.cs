@@ -104,7 +104,7 @@ namespace NetworkAssessment
 					issueDetail.Title = found.Title;
 					issueDetail.Issue = found.Issue;
 					issueDetail.Recommendation = found.Recommendation;
-					issueDetail.Cfr = found.Cfr;
+					issueDetail.Cfr = found.Cfr ?? "";
 					issueDetail.Categories = found.Categories;
 					issueDetail.Probability = found.Probability;
 					issueDetail.Score = found.Score;

@@ -16,7 +16,9 @@ using Xunit;
 namespace NetworkAssessment.Tests
 {
     // J023.19: the CMMC assessor checklist is written at the level the access control worksheet sets, and a level 2
-    // practice answered "No" there shows as out of compliance while one answered "Yes" shows in compliance.
+    // practice answered "No" there shows as out of compliance while one answered "Yes" shows in compliance. A level 2
+    // issue that mirrors a network issue (an unsupported operating system) becomes a category of the compensating
+    // control worksheet, though the network issue carries no CMMC reference.
     public class CompCmmcTests
     {
         [Fact]
@@ -40,6 +42,21 @@ namespace NetworkAssessment.Tests
             Assert.Equal("CMMC Assessor Checklist (Level 2)", rows[0][0]);
             Assert.Contains("No", rows.Single(r => r.Any(c => c.StartsWith("AC.2.007:"))));
             Assert.Contains("Yes", rows.Single(r => r.Any(c => c.StartsWith("AC.2.005:"))));
+            Directory.Delete(Path.GetDirectoryName(db), true);
+        }
+
+        [Fact]
+        public void CompensatingWorksheetTakesTheMirroredNetworkIssue()
+        {
+            string db = TestDb.Create("cmmc.s3db", CompScanDb.Sql.Replace("INSERT INTO computers VALUES (1,'PC1',1);",
+                "ALTER TABLE computers ADD COLUMN os TEXT; ALTER TABLE computers ADD COLUMN lastLogonTimestamp TEXT;" +
+                "INSERT INTO computers VALUES (1,'PC1',1,'Windows XP Professional','2024-03-01 08:00:00');"));
+            SecurityAssessment sa = CompScanDb.Security(db);
+            Survey.Model.Survey worksheet;
+            using (var data = sa.ad)
+                worksheet = new CompensatingControlWorksheetBuilder().Generate(data, sa, new List<WifiScan>(),
+                    new List<Survey.Model.Survey> { AccessControlWorksheetBuilder.Generate("2") }, OpenVasDirector.Construct(new List<OpenVas7Scan>()), new string[0]);
+            Assert.Equal("Unsupported Operating Systems", worksheet.Categories.Single(c => c.Id == "CMMCLevel2IssueTypeUnsupportedOs").Name);
             Directory.Delete(Path.GetDirectoryName(db), true);
         }
     }
