@@ -102,7 +102,7 @@ namespace ReportGenerator
         {
             Load(ndz, "", log, ref net, ref model, ref sec, ref exch, ref sql, ref cloud, ref azure, ref aws, out Worksheets);
             Load(ndzp, "previous ", log, ref prevNet, ref prevModel, ref prevSec, ref prevExch, ref prevSql, ref prevCloud, ref prevAzure, ref prevAws, out PrevWorksheets);
-            foreach (AssessmentData d in new[] { net, prevNet }.Where(d => d != null)) d.reportStyle = Style;
+            foreach (AssessmentData d in new[] { net, prevNet }.Where(d => d != null)) { d.reportStyle = Style; d.OpenVasBuilder = Ovb; }
         }
 
         void Load(string dir, string which, Utility.Log log, ref AssessmentData ad, ref NetworkAssessmentModel xml, ref SecurityAssessment sa,
