@@ -21,7 +21,8 @@ namespace NetworkDetective
     public class SQLiteOutput
     {
         private const string schema =
-            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, domainId INTEGER, access TEXT, lastLogon TEXT, localDomain TEXT, localRun TEXT, osVersionFromRegistry TEXT, rrComputerName TEXT);" +
+            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, domainId INTEGER, access TEXT, " +
+            "lastLogon TEXT, localDomain TEXT, localRun TEXT, osVersionFromRegistry TEXT, rrComputerName TEXT);" +
             "CREATE TABLE IF NOT EXISTS domains (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, shortName TEXT, isWorkgroup TEXT, maxPwdAge TEXT);" +
             "CREATE TABLE IF NOT EXISTS collectionDetails (id INTEGER PRIMARY KEY AUTOINCREMENT, property TEXT, value TEXT);" +
             "CREATE TABLE IF NOT EXISTS hipaaDeepMedicalFiles (id INTEGER PRIMARY KEY AUTOINCREMENT, computerId INTEGER, filename TEXT, " +
