@@ -15,13 +15,15 @@ namespace NetworkDetective
     /// are written from objects: each public field or property of type string, number or bool is
     /// a column, named as the member with a lower-case first letter. A table or column that the
     /// database does not have yet is added when the first row needs it, as TEXT (INTEGER for "id"
-    /// and names ending in "Id"); the tables that are filled by plain SQL, and those the reports count
-    /// whether the collection found any rows or not, are in the schema below.
+    /// and names ending in "Id"); the tables that are filled by plain SQL, the tables the reports count whether the
+    /// collection found any rows or not, and the computers columns that the report library (023) reads but no
+    /// collection here fills, are in the schema below.
     /// </summary>
     public class SQLiteOutput
     {
         private const string schema =
-            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, domainId INTEGER, lastLogon TEXT, lastLogonTimestamp TEXT);" +
+            "CREATE TABLE IF NOT EXISTS computers (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, domainId INTEGER, access TEXT, " +
+            "lastLogon TEXT, lastLogonTimestamp TEXT, localDomain TEXT, localRun TEXT, osVersionFromRegistry TEXT, rrComputerName TEXT);" +
             "CREATE TABLE IF NOT EXISTS domains (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, shortName TEXT, isWorkgroup TEXT, maxPwdAge TEXT);" +
             "CREATE TABLE IF NOT EXISTS domainControllers (id INTEGER PRIMARY KEY AUTOINCREMENT);" +
             "CREATE TABLE IF NOT EXISTS ous (id INTEGER PRIMARY KEY AUTOINCREMENT, domainId INTEGER, isOU TEXT);" +
