@@ -58,9 +58,7 @@ namespace ReportGenerator
         public SqlServer Sql => sql ?? throw new MissingScanException("SQL Server scan (.ddf)");
         public SqlServer PrevSql => prevSql ?? throw new MissingScanException("previous SQL Server scan (.ddf)");
         public CloudData Cloud => cloud ?? throw new MissingScanException("Microsoft cloud scan (.adf)");
-        public CloudData PrevCloud => prevCloud ?? throw new MissingScanException("previous Microsoft cloud scan (.adf)");
         public AzureData Azure => azure ?? throw new MissingScanException("Azure scan (.azdf)");
-        public AzureData PrevAzure => prevAzure ?? throw new MissingScanException("previous Azure scan (.azdf)");
         public AwsData Aws => aws ?? throw new MissingScanException("AWS scan (.aws)");
         public AwsData PrevAws => prevAws ?? throw new MissingScanException("previous AWS scan (.aws)");
 
