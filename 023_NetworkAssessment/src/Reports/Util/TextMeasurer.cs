@@ -16,6 +16,9 @@ namespace NetworkAssessment.Reports.Util
         private StringFormat _sf = new StringFormat(StringFormatFlags.LineLimit);
         private float _lineHeight;
         private IntPtr? loadedFontPointer;
+        // The collection that holds a font loaded from the resources: it must live as long as the measurer, as
+        // a collected collection takes its families with it.
+        private PrivateFontCollection loadedFonts;
         private bool disposedValue;
 
         /// <summary>
@@ -115,6 +118,7 @@ namespace NetworkAssessment.Reports.Util
             }
 
             var fonts = new PrivateFontCollection();
+            loadedFonts = fonts;
             // The font memory must stay allocated while the family is in use, so it is freed only
             // in Dispose or the finalizer.
             loadedFontPointer = Marshal.AllocCoTaskMem(fontData.Length);
