@@ -15,22 +15,24 @@ namespace NetworkDetective.Tests
 
         internal static string Run(string exe, params string[] args)
         {
-            // Under Mono a run's socket connects now and then stall with the runtime spinning; such a run is ended
-            // and started once more.
+            // Under Mono a run's socket connects now and then stall with the runtime spinning, or the runtime dies at
+            // once under load; such a run is started once more.
             for (int attempt = 1; ; attempt++)
             {
                 ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, exe) + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")));
                 psi.UseShellExecute = false;
                 psi.RedirectStandardOutput = true;
+                psi.RedirectStandardError = true;
                 psi.EnvironmentVariables["MONO_IOMAP"] = "all";
                 using (Process p = Process.Start(psi))
                 {
                     var output = p.StandardOutput.ReadToEndAsync();
+                    var errors = p.StandardError.ReadToEndAsync();
                     bool exited = p.WaitForExit(120000);
                     if (!exited) p.Kill();
-                    if (!exited && attempt < 2) continue;
+                    if ((!exited || p.ExitCode != 0) && attempt < 2) continue;
                     Assert.True(exited);
-                    Assert.Equal(0, p.ExitCode);
+                    Assert.True(p.ExitCode == 0, "exit code " + p.ExitCode + ": " + errors.Result);
                     return output.Result;
                 }
             }

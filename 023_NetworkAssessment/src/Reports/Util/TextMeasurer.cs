@@ -16,9 +16,6 @@ namespace NetworkAssessment.Reports.Util
         private StringFormat _sf = new StringFormat(StringFormatFlags.LineLimit);
         private float _lineHeight;
         private IntPtr? loadedFontPointer;
-        // The collection that holds a font loaded from the resources: it must live as long as the measurer, as
-        // a collected collection takes its families with it.
-        private PrivateFontCollection loadedFonts;
         private bool disposedValue;
 
         /// <summary>
@@ -118,12 +115,14 @@ namespace NetworkAssessment.Reports.Util
             }
 
             var fonts = new PrivateFontCollection();
-            loadedFonts = fonts;
             // The font memory must stay allocated while the family is in use, so it is freed only
             // in Dispose or the finalizer.
             loadedFontPointer = Marshal.AllocCoTaskMem(fontData.Length);
             Marshal.Copy(fontData, 0, loadedFontPointer.Value, fontData.Length);
             fonts.AddMemoryFont(loadedFontPointer.Value, fontData.Length);
+            // libgdiplus (Mono) can't give the metrics of a font loaded from memory and then measures it at random:
+            // such a font counts as not loaded.
+            try { fonts.Families[0].GetEmHeight(FontStyle.Regular); } catch (ArgumentException) { return null; }
             return fonts.Families[0];
         }
 
