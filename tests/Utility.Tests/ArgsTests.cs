@@ -69,5 +69,21 @@ namespace Utility.Tests
                 Assert.Equal("[-silent]", output.Trim());
             }
         }
+
+        // The agent's cancelscan kills its collectors by name (Work.CancelScans); under Mono their process is "mono".
+        [Fact]
+        public void KillProcessByNameFindsAProgramRunUnderMono()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "DomainController.exe") + "\" \"" + Path.Combine(dir, "sample-domain.ldif") + "\"");
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            using (Process p = Process.Start(psi))
+            {
+                p.StandardOutput.ReadLine();
+                MyUtility.KillProcessByName("DomainController");
+                Assert.True(p.WaitForExit(10000));
+            }
+        }
     }
 }

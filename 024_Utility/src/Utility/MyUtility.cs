@@ -629,9 +629,10 @@ namespace Utility
 
         public static void KillProcessByName(string name)
         {
-            foreach (Process p in Process.GetProcessesByName(name))
+            // Under Mono another program's process is named "mono": ProcessCheck finds it by its command line.
+            foreach (Process p in Process.GetProcesses())
             {
-                try { p.Kill(); } catch { }
+                try { if (ProcessCheck.IsExe(p, name)) p.Kill(); } catch { }
             }
         }
 
