@@ -39,7 +39,7 @@ namespace ReportGenerator
         public ExchangeAssessment2 exch, prevExch;      // .edf
         public SqlServer sql, prevSql;                  // .ddf
         public CloudData cloud, prevCloud;              // .adf
-        public AzureData azure, prevAzure;              // .azdf
+        public AzureData azure;                         // .azdf (current only: no report reads a previous one)
         public AwsData aws, prevAws;                    // .aws
         public List<SurveyModel> Worksheets, PrevWorksheets;
         public ReportTheme Theme = DefaultTheme.Create();
@@ -98,13 +98,14 @@ namespace ReportGenerator
 
         public void Load(string ndz, string ndzp, Utility.Log log)
         {
-            Load(ndz, "", log, ref net, ref model, ref sec, ref exch, ref sql, ref cloud, ref azure, ref aws, out Worksheets);
-            Load(ndzp, "previous ", log, ref prevNet, ref prevModel, ref prevSec, ref prevExch, ref prevSql, ref prevCloud, ref prevAzure, ref prevAws, out PrevWorksheets);
+            Load(ndz, "", log, ref net, ref model, ref sec, ref exch, ref sql, ref cloud, ref aws, out Worksheets);
+            if (Directory.Exists(ndz)) azure = Read(log, "", Files(ndz, "*.azdf").FirstOrDefault(), f => new AzureData(Extract(f, Path.Combine(Temp, "current"))));
+            Load(ndzp, "previous ", log, ref prevNet, ref prevModel, ref prevSec, ref prevExch, ref prevSql, ref prevCloud, ref prevAws, out PrevWorksheets);
             foreach (AssessmentData d in new[] { net, prevNet }.Where(d => d != null)) { d.reportStyle = Style; d.OpenVasBuilder = Ovb; }
         }
 
         void Load(string dir, string which, Utility.Log log, ref AssessmentData ad, ref NetworkAssessmentModel xml, ref SecurityAssessment sa,
-            ref ExchangeAssessment2 ea, ref SqlServer ss, ref CloudData cd, ref AzureData az, ref AwsData aw, out List<SurveyModel> worksheets)
+            ref ExchangeAssessment2 ea, ref SqlServer ss, ref CloudData cd, ref AwsData aw, out List<SurveyModel> worksheets)
         {
             worksheets = new List<SurveyModel>();
             if (string.IsNullOrEmpty(dir) || !Directory.Exists(dir)) return;
@@ -124,7 +125,6 @@ namespace ReportGenerator
             ea = Read(log, which, Files(dir, "*.edf").FirstOrDefault(), f => ExchangeAssessmentParser2.ParseEdf(File.ReadAllBytes(f)));
             ss = Read(log, which, Files(dir, "*.ddf").FirstOrDefault(), f => SqlServerAssessmentParser.ParseDdf(File.ReadAllBytes(f)).Data);
             cd = Read(log, which, Files(dir, "*.adf").FirstOrDefault(), f => new CloudData(Extract(f, tmp)));
-            az = Read(log, which, Files(dir, "*.azdf").FirstOrDefault(), f => new AzureData(Extract(f, tmp)));
             aw = Read(log, which, Files(dir, "*.aws").FirstOrDefault(), f => new AwsData(Extract(f, tmp)));
             foreach (string f in Files(dir, "*.xml"))
             {
