@@ -89,7 +89,19 @@ namespace NetworkDetective
                     using (DirectoryEntry root = MyUtility.GetDirectoryEntry("LDAP://" + defaultNc, dc, DataCollection.credsUserFq, DataCollection.credsPwd))
                     using (DirectorySearcher searcher = new DirectorySearcher(root, "(objectCategory=computer)"))
                     {
-                        int domainId = WriteDomainObjects(root, rootDse, dc, defaultNc);
+                        int domainId = -1;
+                        string domainName = defaultNc.ToLower().Replace("dc=", "").Replace(",", ".");
+                        if (DataCollection.wantedDomains.Count == 0 || DataCollection.wantedDomains.Any(w => w.domainName.ToLower() == domainName))
+                        {
+                            try
+                            {
+                                domainId = WriteDomainObjects(root, rootDse, dc, defaultNc);
+                            }
+                            catch (Exception e)
+                            {
+                                DataCollection.WriteToMainLog("AD: " + defaultNc + ": " + e.Message, 0, true, true);
+                            }
+                        }
                         searcher.PageSize = 500;
                         searcher.PropertiesToLoad.AddRange(new string[] { "name", "dNSHostName", "operatingSystem", "distinguishedName", "lastLogonTimestamp" });
                         foreach (SearchResult sr in searcher.FindAll())
@@ -154,10 +166,18 @@ namespace NetworkDetective
 
             List<SearchResult> users = FindAll(root, "(&(objectClass=user)(!(objectClass=computer)))", SearchScope.Subtree);
             List<SearchResult> groups = FindAll(root, "(objectClass=group)", SearchScope.Subtree);
-            List<SearchResult> computers = FindAll(root, "(objectClass=computer)", SearchScope.Subtree);
+            // The names of the users, computers and groups, by distinguished name; each OU's and container's
+            // objects of a kind, by the class each object is last named as.
             Dictionary<string, string> names = new Dictionary<string, string>();
-            foreach (SearchResult sr in users.Concat(groups).Concat(computers))
+            Dictionary<string, Dictionary<string, int>> held = new Dictionary<string, Dictionary<string, int>>();
+            foreach (SearchResult sr in FindAll(root, "(objectClass=*)", SearchScope.Subtree))
             {
+                string parent = MyUtility.GetStringAfter(MyUtility.GetProperty(sr, "distinguishedName", ""), ",").ToLower();
+                List<string> classes = Values(sr, "objectClass");
+                string kind = classes.LastOrDefault() ?? "";
+                if (!held.ContainsKey(parent)) held[parent] = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+                held[parent][kind] = (held[parent].ContainsKey(kind) ? held[parent][kind] : 0) + 1;
+                if (!classes.Any(c => new string[] { "user", "group", "computer" }.Contains(c.ToLower()))) continue;
                 string display = MyUtility.GetProperty(sr, "displayName", "");
                 names[MyUtility.GetProperty(sr, "distinguishedName", "").ToLower()] = display != "" ? display : MyUtility.GetProperty(sr, "name", "");
             }
@@ -204,15 +224,6 @@ namespace NetworkDetective
                 Insert("groups", row, domainId);
             }
 
-            // Each OU's and container's objects of a kind, by the class each object is last named as.
-            Dictionary<string, Dictionary<string, int>> held = new Dictionary<string, Dictionary<string, int>>();
-            foreach (SearchResult sr in FindAll(root, "(objectClass=*)", SearchScope.Subtree))
-            {
-                string parent = MyUtility.GetStringAfter(MyUtility.GetProperty(sr, "distinguishedName", ""), ",").ToLower();
-                string kind = Values(sr, "objectClass").LastOrDefault() ?? "";
-                if (!held.ContainsKey(parent)) held[parent] = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
-                held[parent][kind] = (held[parent].ContainsKey(kind) ? held[parent][kind] : 0) + 1;
-            }
             string[,] counts = { { "numUser", "user" }, { "numComputer", "computer" }, { "numGroup", "group" }, { "numContact", "contact" },
                 { "numInetOrgPerson", "inetOrgPerson" }, { "numMsExchDynamicDistributionList", "msExchDynamicDistributionList" },
                 { "numMsmqQueueAlias", "msMQ-Custom-Recipient" }, { "numPrinter", "printQueue" }, { "numSharedFolder", "volume" } };

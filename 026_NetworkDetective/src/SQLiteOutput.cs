@@ -202,11 +202,14 @@ namespace NetworkDetective
                     cmd.Parameters.AddWithValue("@isWorkgroup", isWorkgroup.ToString());
                     object id = cmd.ExecuteScalar();
                     if (id != null) return Convert.ToInt32(id);
-                    cmd.CommandText = "INSERT INTO domains (name, shortName, isWorkgroup) VALUES (@name, @shortName, @isWorkgroup)";
-                    cmd.Parameters.AddWithValue("@shortName", isWorkgroup ? name : "");
-                    cmd.ExecuteNonQuery();
-                    return (int)conn.LastInsertRowId;
                 }
+                Dictionary<string, string> row = new Dictionary<string, string>();
+                row["name"] = name;
+                row["shortName"] = isWorkgroup ? name : "";
+                row["isWorkgroup"] = isWorkgroup.ToString();
+                int key = -1;
+                FieldsToDatabase("domains", row, "", -1, ref key);
+                return key;
             }
         }
 
