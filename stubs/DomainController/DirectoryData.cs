@@ -53,18 +53,18 @@ namespace DomainController
 
     /// <summary>
     /// The domain's objects. The file is LDIF (entries of "attribute: value" lines, "attribute:: base64" for raw bytes,
-    /// a blank line between entries). Written in readable form and kept as Active Directory holds them: objectSid and
-    /// sIDHistory as "S-1-5-..." (binary SIDs), objectGUID and msExchMailboxGuid as GUIDs (binary), the logon and password
-    /// times (lastLogon, lastLogonTimestamp, pwdLastSet, accountExpires, badPasswordTime, lockoutTime) as dates
+    /// a blank line between entries). Written in readable form and kept as Active Directory holds them: objectSid as
+    /// "S-1-5-..." (a binary SID), objectGUID and msExchMailboxGuid as GUIDs (binary), the logon and password
+    /// times (lastLogon, lastLogonTimestamp, pwdLastSet, accountExpires, badPasswordTime) as dates
     /// (100-ns intervals since 1601) and whenCreated/whenChanged as dates (generalized time). unicodePwd holds the
     /// password a simple bind must give; it is never returned. Every object gets distinguishedName, name and an
     /// objectGUID if the file leaves them out, and memberOf from the groups' member values.
     /// </summary>
     public class DirectoryData
     {
-        static readonly string[] SidAttributes = { "objectSid", "sIDHistory" };
+        static readonly string[] SidAttributes = { "objectSid" };
         static readonly string[] GuidAttributes = { "objectGUID", "msExchMailboxGuid" };
-        static readonly string[] FileTimeAttributes = { "lastLogon", "lastLogonTimestamp", "pwdLastSet", "accountExpires", "badPasswordTime", "lockoutTime" };
+        static readonly string[] FileTimeAttributes = { "lastLogon", "lastLogonTimestamp", "pwdLastSet", "accountExpires", "badPasswordTime" };
         static readonly string[] GeneralizedTimeAttributes = { "whenCreated", "whenChanged" };
 
         public List<Entry> Entries = new List<Entry>();
@@ -164,24 +164,22 @@ namespace DomainController
             return Regex.Replace(dn.Trim(), @"\s*([,=])\s*", "$1").ToLowerInvariant();
         }
 
-        static string RdnValue(string dn)
+        internal static string RdnValue(string dn)
         {
             string rdn = dn.Split(',')[0];
             return rdn.Substring(rdn.IndexOf('=') + 1).Trim();
         }
 
-        /// <summary>The object a base name points at: a distinguished name, or Active Directory's &lt;GUID=...&gt; and &lt;SID=...&gt; forms.</summary>
+        /// <summary>The object a base name points at: a distinguished name, or Active Directory's &lt;GUID=...&gt; form.</summary>
         public Entry Find(string dn)
         {
-            Match m = Regex.Match(dn.Trim(), "^<(GUID|SID)=([^>]*)>$", RegexOptions.IgnoreCase);
+            Match m = Regex.Match(dn.Trim(), "^<GUID=([^>]*)>$", RegexOptions.IgnoreCase);
             if (m.Success)
             {
-                string attr = m.Groups[1].Value.ToUpper() == "GUID" ? "objectGUID" : "objectSid";
                 byte[] wanted;
-                try { wanted = ToStored(attr, m.Groups[2].Value); }
+                try { wanted = ToStored("objectGUID", m.Groups[1].Value); }
                 catch (FormatException) { return null; }
-                catch (ArgumentException) { return null; }
-                return Entries.FirstOrDefault(e => (e.Get(attr) ?? new List<byte[]>()).Any(v => v.SequenceEqual(wanted)));
+                return Entries.FirstOrDefault(e => (e.Get("objectGUID") ?? new List<byte[]>()).Any(v => v.SequenceEqual(wanted)));
             }
             string key = Normalize(dn);
             return Entries.FirstOrDefault(e => e.Key == key);
@@ -262,28 +260,18 @@ namespace DomainController
             }
         }
 
-        /// <summary>The root DSE: the naming contexts and this controller's names, taken from the domain's objects.</summary>
+        /// <summary>The root DSE: the naming contexts, taken from the domain's objects.</summary>
         public Entry RootDse()
         {
             Entry r = new Entry { Dn = "", Key = "" };
             Entry config = Entries.FirstOrDefault(e => e.Key.StartsWith("cn=configuration,"));
             Entry schema = Entries.FirstOrDefault(e => e.Key.StartsWith("cn=schema,cn=configuration,"));
-            Entry dc = Entries.FirstOrDefault(e => long.TryParse(e.First("userAccountControl"), out long f) && (f & 0x2000) != 0);
             string configNc = config != null ? config.Dn : "CN=Configuration," + Domain.Dn;
             string schemaNc = schema != null ? schema.Dn : "CN=Schema," + configNc;
             Action<string, string> add = (n, v) => r.Add(n, Encoding.UTF8.GetBytes(v));
-            add("currentTime", DateTime.UtcNow.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + ".0Z");
             add("defaultNamingContext", Domain.Dn);
-            add("rootDomainNamingContext", Domain.Dn);
             add("configurationNamingContext", configNc);
             add("schemaNamingContext", schemaNc);
-            add("namingContexts", Domain.Dn);
-            add("namingContexts", configNc);
-            add("namingContexts", schemaNc);
-            add("dnsHostName", dc != null ? (dc.First("dNSHostName") ?? dc.First("name") + "." + DnsName) : DnsName);
-            if (dc != null) add("serverName", "CN=" + dc.First("name") + ",CN=Servers,CN=Default-First-Site-Name,CN=Sites," + configNc);
-            add("supportedLDAPVersion", "3");
-            add("isGlobalCatalogReady", "TRUE");
             return r;
         }
     }

@@ -2,7 +2,6 @@
 // simple binds and searches (and password changes) from the domain its file describes.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -224,7 +223,7 @@ namespace DomainController
             return false;
         }
 
-        /// <summary>RFC 4511 filters, with Active Directory's objectCategory short names and bitwise matching rules.</summary>
+        /// <summary>RFC 4511 filters (and, or, not, presence, equality, substrings), with Active Directory's objectCategory short names.</summary>
         public static bool Matches(Ber f, Entry e)
         {
             switch (f.Tag)
@@ -233,27 +232,8 @@ namespace DomainController
                 case 0xa1: return f.Items.Any(i => Matches(i, e));
                 case 0xa2: return !Matches(f[0], e);
                 case 0x87: return f.Text.Equals("objectClass", StringComparison.OrdinalIgnoreCase) || e.Get(f.Text) != null;
-                case 0xa3:
-                case 0xa8: return Values(e, f[0].Text).Any(v => Equal(f[0].Text, v, f[1].Value));
-                case 0xa5: return Values(e, f[0].Text).Any(v => Compare(v, f[1].Value) >= 0);
-                case 0xa6: return Values(e, f[0].Text).Any(v => Compare(v, f[1].Value) <= 0);
+                case 0xa3: return Values(e, f[0].Text).Any(v => Equal(f[0].Text, v, f[1].Value));
                 case 0xa4: return Values(e, f[0].Text).Any(v => Substrings(Encoding.UTF8.GetString(v).ToLowerInvariant(), f[1]));
-                case 0xa9:
-                    {
-                        string rule = "", type = "";
-                        byte[] value = new byte[0];
-                        foreach (Ber i in f.Items)
-                        {
-                            if (i.Tag == 0x81) rule = i.Text;
-                            else if (i.Tag == 0x82) type = i.Text;
-                            else if (i.Tag == 0x83) value = i.Value;
-                        }
-                        long bits;
-                        if ((rule == "1.2.840.113556.1.4.803" || rule == "1.2.840.113556.1.4.804") && long.TryParse(Encoding.UTF8.GetString(value), out bits))
-                            return Values(e, type).Any(v => long.TryParse(Encoding.UTF8.GetString(v), out long n)
-                                && (rule.EndsWith("803") ? (n & bits) == bits : (n & bits) != 0));
-                        return Values(e, type).Any(v => Equal(type, v, value));
-                    }
             }
             return false;
         }
@@ -268,21 +248,8 @@ namespace DomainController
             if (stored.SequenceEqual(asserted)) return true;
             string s = Encoding.UTF8.GetString(stored), a = Encoding.UTF8.GetString(asserted);
             // (objectCategory=computer) names the category by its class's short name, as Active Directory allows.
-            if (attr.Equals("objectCategory", StringComparison.OrdinalIgnoreCase) && !a.Contains("="))
-            {
-                string rdn = s.Split(',')[0];
-                s = rdn.Substring(rdn.IndexOf('=') + 1);
-            }
+            if (attr.Equals("objectCategory", StringComparison.OrdinalIgnoreCase) && !a.Contains("=")) s = DirectoryData.RdnValue(s);
             return s.Contains("=") && a.Contains("=") ? DirectoryData.Normalize(s) == DirectoryData.Normalize(a) : string.Equals(s, a, StringComparison.OrdinalIgnoreCase);
-        }
-
-        static int Compare(byte[] stored, byte[] asserted)
-        {
-            string s = Encoding.UTF8.GetString(stored), a = Encoding.UTF8.GetString(asserted);
-            long x, y;
-            if (long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out x) && long.TryParse(a, NumberStyles.Integer, CultureInfo.InvariantCulture, out y))
-                return x.CompareTo(y);
-            return string.Compare(s, a, StringComparison.OrdinalIgnoreCase);
         }
 
         static bool Substrings(string value, Ber parts)
