@@ -6,10 +6,9 @@ using Novell.Directory.Ldap;
 
 namespace System.DirectoryServices.AccountManagement
 {
-    public enum ContextType { Machine = 0, Domain = 1, ApplicationDirectory = 2 }
+    public enum ContextType { Domain = 1 }
 
-    [Flags]
-    public enum ContextOptions { Negotiate = 1, SimpleBind = 2, SecureSocketLayer = 4, Signing = 8, Sealing = 16, ServerBind = 32 }
+    public enum ContextOptions { Negotiate = 1 }
 
     public class PrincipalContext : IDisposable
     {
@@ -68,21 +67,11 @@ namespace System.DirectoryServices.AccountManagement
         readonly PrincipalContext context;
 
         public string DistinguishedName { get; private set; }
-        public string SamAccountName { get; private set; }
-        public string UserPrincipalName { get; private set; }
 
         UserPrincipal(PrincipalContext context, LdapEntry entry)
         {
             this.context = context;
             DistinguishedName = entry.DN;
-            SamAccountName = Value(entry, "sAMAccountName");
-            UserPrincipalName = Value(entry, "userPrincipalName");
-        }
-
-        static string Value(LdapEntry entry, string name)
-        {
-            LdapAttribute a = entry.getAttribute(name);
-            return a == null ? null : a.StringValue;
         }
 
         /// <summary>The user named by its account name (with or without DOMAIN\), principal name or distinguished name; null when none.</summary>

@@ -188,7 +188,7 @@ namespace System.Management.Automation
                     if (calculated != null)
                     {
                         object name, expression;
-                        if (!calculated.TryGetValue("Name", out name)) calculated.TryGetValue("Label", out name);
+                        calculated.TryGetValue("Name", out name);
                         calculated.TryGetValue("Expression", out expression);
                         Block block = expression as Block;
                         row.Add(name.ToString(), block != null ? Unwrap(RunBlock(block, item)) : Member(item, expression.ToString()));
@@ -295,23 +295,13 @@ namespace System.Management.Automation
             return runspace.Variables.TryGetValue(name, out v) ? v : null;
         }
 
-        /// <summary>A property of an object; of a list, the property of each item.</summary>
+        /// <summary>A property of an object.</summary>
         static object Member(object v, string name)
         {
             PSObject o = v as PSObject;
-            if (o != null)
-            {
-                PSPropertyInfo p = o.Properties[name];
-                return p == null ? null : p.Value;
-            }
-            if (!(v is object[])) return null;
-            List<object> values = new List<object>();
-            foreach (object item in (object[])v)
-            {
-                object m = Member(item, name);
-                if (m != null) values.Add(m);
-            }
-            return Unwrap(values);
+            if (o == null) return null;
+            PSPropertyInfo p = o.Properties[name];
+            return p == null ? null : p.Value;
         }
 
         static List<object> Enumerate(object v)

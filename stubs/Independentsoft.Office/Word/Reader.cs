@@ -75,19 +75,11 @@ namespace Independentsoft.Office.Word
             return list;
         }
 
-        /// <summary>A content control with its tag, alias and drop-down list, its properties kept as they were.</summary>
+        /// <summary>A content control with its tag, its properties kept as they were.</summary>
         private static CustomMarkup.StructuredDocumentTag ReadContentControl(W.SdtBlock s, OpenXmlPart part)
         {
             var sdt = new CustomMarkup.StructuredDocumentTag { Original = s.SdtProperties, Source = part };
             sdt.Properties.Tag = s.SdtProperties?.GetFirstChild<W.Tag>()?.Val;
-            sdt.Properties.Alias = s.SdtProperties?.GetFirstChild<W.SdtAlias>()?.Val;
-            W.SdtContentDropDownList items = s.SdtProperties?.GetFirstChild<W.SdtContentDropDownList>();
-            if (items != null)
-            {
-                sdt.Properties.DropDownList = new CustomMarkup.DropDownList();
-                foreach (W.ListItem i in items.Elements<W.ListItem>())
-                    sdt.Properties.DropDownList.Items.Add(new CustomMarkup.DropDownListItem { DisplayText = i.DisplayText, Value = i.Value });
-            }
             if (s.SdtContentBlock != null)
                 foreach (IBlockElement b in ReadBlocks(s.SdtContentBlock, part)) sdt.Content.Add(b);
             return sdt;
