@@ -113,9 +113,9 @@ namespace SqlTdsServer
                 Q("sys.dm_os_schedulers", db => Rows("Avg Task Count,Avg Runnable Task Count,AvgPendingDiskIOCount", new[] { new object[] { 0L, 0L, 0L } })),
                 Q("sys.dm_os_sys_memory", db => Rows("Physical Memory (MB),Available Memory (MB),Total Page File (MB),Available Page File (MB),System Cache (MB),System Memory State",
                     new[] { new object[] { Num(_host, "memoryMb", 8192), Num(_host, "availableMemoryMb", 4096), Num(_host, "pageFileMb", Num(_host, "memoryMb", 8192)),
-                        Num(_host, "availablePageFileMb", Num(_host, "availableMemoryMb", 4096)), Num(_host, "systemCacheMb", 0), "Available physical memory is high" } })),
+                        Num(_host, "availablePageFileMb", Num(_host, "availableMemoryMb", 4096)), Num(_host, "systemCacheMb", 0), MemoryState } })),
                 Q("sys.dm_os_process_memory", db => Rows("SQL Server Memory Usage (MB),large_page_allocations_kb,locked_page_allocations_kb,page_fault_count,memory_utilization_percentage,available_commit_limit_kb,process_physical_memory_low,process_virtual_memory_low",
-                    new[] { new object[] { Num(_s, "memoryUsedMb", 1024), 0L, 0L, 0L, 100L, Num(_host, "availableMemoryMb", 4096) * 1024, false, false } })),
+                    new[] { new object[] { Num(_s, "memoryUsedMb", 1024), 0L, 0L, 0L, 100L, Num(_host, "availableMemoryMb", 4096) * 1024, MemoryState.EndsWith("low"), false } })),
                 Q("dm_exec_cached_plans", db => Rows("QueryText,objtype,size_in_bytes", new object[0][])),
                 Q("msdb.dbo.sp_help_job", db => Rows("job_id,originating_server,name,enabled,description,start_step_id,category,owner,notify_level_eventlog,notify_level_email,notify_level_netsend,notify_level_page,notify_email_operator,notify_netsend_operator,notify_page_operator,delete_level,date_created,date_modified,version_number,last_run_date,last_run_time,last_run_outcome,next_run_date,next_run_time,next_run_schedule_id,current_execution_status,current_execution_step,current_retry_attempt,has_step,has_schedule,has_target,type",
                     List(_s, "jobs").Select(j => new object[] { Str(j, "id"), Name, Str(j, "name"), Flag(j, "enabled", true) ? 1L : 0L, Str(j, "description"), 1L, Str(j, "category", "[Uncategorized (Local)]"), Str(j, "owner", "sa"),
@@ -251,6 +251,17 @@ namespace SqlTdsServer
         }
 
         private string Machine => Str(_s, "machineName", Name);
+
+        /// <summary>The host's memory state as SQL Server names it: low below a tenth of the memory free, high from a fifth, steady between.</summary>
+        private string MemoryState
+        {
+            get
+            {
+                long total = Num(_host, "memoryMb", 8192), available = Num(_host, "availableMemoryMb", 4096);
+                return available * 10 < total ? "Available physical memory is low" : available * 5 >= total ? "Available physical memory is high" : "Physical memory usage is steady";
+            }
+        }
+
         private IEnumerable<JsonObject> Databases => List(_s, "databases");
         private IEnumerable<JsonObject> Services => List(_s, "services");
         private static bool Running(JsonObject service) => Str(service, "status", "Running") == "Running";
