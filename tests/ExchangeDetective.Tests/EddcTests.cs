@@ -12,7 +12,7 @@ namespace ExchangeDetective.Tests
     // stand-in answering from stubs/System.Management.Automation/sample-org.json.
     public class EddcTests
     {
-        static string Eddc(string stdin, params string[] args)
+        internal static string Eddc(string stdin, params string[] args)
         {
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eddc.exe");
             ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args));

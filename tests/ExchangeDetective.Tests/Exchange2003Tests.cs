@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -15,9 +14,7 @@ namespace ExchangeDetective.Tests
         readonly LdapStandIn dc = new LdapStandIn(new DirectoryData(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample-domain.ldif")));
         readonly string dir = EddcTests.NewDir();
 
-        public void Dispose() { dc.Dispose(); }
-
-        string Eddc(string flags)
+        public Exchange2003Tests()
         {
             string hosts = Path.Combine(dir, "hosts.json");
             File.WriteAllText(hosts, @"{""exch03"": {""root\\MicrosoftExchangeV2"": {
@@ -25,20 +22,13 @@ namespace ExchangeDetective.Tests
                 ""Exchange_Logon"": [{""MailboxDisplayName"": ""Bob Smith"", ""LoggedOnUserAccount"": ""CORP\\bob""}],
                 ""Exchange_PublicFolder"": [{""Name"": ""Sales Docs""}],
                 ""Exchange_Server"": [{""Name"": ""EXCH03"", ""FQDN"": ""exch03.corp.example.com""}]}}}");
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eddc.exe") + "\"" + (flags.StartsWith("-test") ? " " + flags : ""));
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            psi.RedirectStandardInput = true;
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            psi.EnvironmentVariables["WMI_HOSTS_FILE"] = hosts;
-            using (Process p = Process.Start(psi))
-            {
-                if (!flags.StartsWith("-test")) p.StandardInput.WriteLine(flags);
-                p.StandardInput.Close();
-                string output = p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(120000));
-                return output;
-            }
+            Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", hosts);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("WMI_HOSTS_FILE", null);
+            dc.Dispose();
         }
 
         static string Entry(ZipArchive zip, string name)
@@ -49,7 +39,7 @@ namespace ExchangeDetective.Tests
         [Fact]
         public void Collection_writes_the_mailbox_users_groups_policies_and_server_into_the_edf()
         {
-            Eddc("-exchangeversion 2003 -server exch03 -domain " + dc.Address + " -user CORP\\Administrator -pwd Adm1n!pass -outbase ex1 -workdir \"" + dir + "\"");
+            EddcTests.Eddc("-exchangeversion 2003 -server exch03 -domain " + dc.Address + " -user CORP\\Administrator -pwd Adm1n!pass -outbase ex1 -workdir \"" + dir + "\"");
             using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(dir, "ex1.edf")))
             {
                 string bob = Entry(zip, "edf/users/00001.dat"), alice = Entry(zip, "edf/users/00002.dat");
@@ -68,9 +58,9 @@ namespace ExchangeDetective.Tests
         [Fact]
         public void Connection_test_fails_on_a_wrong_password_as_an_ldap_failure()
         {
-            Assert.Contains("Connection Successful.", Eddc("-test -exchangeversion 2003 -server exch03 -domain " + dc.Address + " -user \"CORP\\Administrator\" -pwd Adm1n!pass"));
+            Assert.Contains("Connection Successful.", EddcTests.Eddc(null, "-test -exchangeversion 2003 -server exch03 -domain " + dc.Address + " -user \"CORP\\Administrator\" -pwd Adm1n!pass"));
             Assert.Contains("CONNECTION FAILED!" + Environment.NewLine + "LDAP Failed: Invalid Credentials",
-                Eddc("-test -exchangeversion 2003 -server exch03 -domain " + dc.Address + " -user \"CORP\\Administrator\" -pwd wrong"));
+                EddcTests.Eddc(null, "-test -exchangeversion 2003 -server exch03 -domain " + dc.Address + " -user \"CORP\\Administrator\" -pwd wrong"));
         }
     }
 }
