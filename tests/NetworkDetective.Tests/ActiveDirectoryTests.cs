@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using DomainController;
 using Xunit;
+using static NetworkDetective.Tests.ProgramTests;
 
 namespace NetworkDetective.Tests
 {
@@ -20,15 +20,6 @@ namespace NetworkDetective.Tests
         {
             dc.Dispose();
             try { Directory.Delete(dir, true); } catch { }
-        }
-
-        static object Query(string db, string sql)
-        {
-            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + db + ";Pooling=False;"))
-            {
-                conn.Open();
-                using (SQLiteCommand cmd = new SQLiteCommand(sql, conn)) return cmd.ExecuteScalar();
-            }
         }
 
         // nddc.exe run as a user runs it, in its own process; returns its log.

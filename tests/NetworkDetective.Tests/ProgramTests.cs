@@ -50,7 +50,11 @@ namespace NetworkDetective.Tests
         {
             string dir = NewDir();
             ZipFile.ExtractToDirectory(zip, dir);
-            string db = Directory.GetFiles(dir, "*.s3db").Single();
+            return Query(Directory.GetFiles(dir, "*.s3db").Single(), query);
+        }
+
+        internal static object Query(string db, string query)
+        {
             using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + db + ";Pooling=False;"))
             {
                 conn.Open();
