@@ -12,11 +12,11 @@ namespace NetworkDetectiveInspector.Tests
 {
     // The agent's programs (005 NetworkDetectiveInspector.exe, 037 RemoteDataCollector.exe) run as child processes in a
     // folder of their own, against the local back-end stand-in (stubs/ApplianceBackend).
-    public class AgentTests : IDisposable
+    public abstract class AgentFolder : IDisposable
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "nda-" + Guid.NewGuid().ToString("N"));
+        protected readonly string dir = Path.Combine(Path.GetTempPath(), "nda-" + Guid.NewGuid().ToString("N"));
 
-        public AgentTests()
+        protected AgentFolder()
         {
             Directory.CreateDirectory(dir);
             foreach (string f in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
@@ -26,20 +26,25 @@ namespace NetworkDetectiveInspector.Tests
             }
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             try { Directory.Delete(dir, true); } catch { }
         }
 
-        private void Config(BackendServer server, string deviceId) =>
-            File.WriteAllText(Path.Combine(dir, "main.cfg"), "deviceid=" + deviceId + "\nbackendurl=" + server.Endpoint + "\ntaskpollsecs=1\n");
+        protected void Config(BackendServer server, string deviceId, string more = "") =>
+            File.WriteAllText(Path.Combine(dir, "main.cfg"), "deviceid=" + deviceId + "\nbackendurl=" + server.Endpoint + "\ntaskpollsecs=1\n" + more);
 
-        private Process Start(string file, string args)
+        protected Process Start(string file, string args, Dictionary<string, string> env = null)
         {
             var psi = new ProcessStartInfo(file, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            foreach (var kv in env ?? new Dictionary<string, string>()) psi.EnvironmentVariables[kv.Key] = kv.Value;
             return Process.Start(psi);
         }
+    }
+
+    public class AgentTests : AgentFolder
+    {
 
         private string Run(string exe, string args)
         {

@@ -16,25 +16,18 @@ namespace NetworkDetectiveInspector.Tests
 {
     // Each kind of collection as the agent runs it: a task from the back-end stand-in, the collector started from
     // collectors\<name>\ beside the agent (as the build places it), and the upload the stand-in receives.
-    public class CollectionTests : IDisposable
+    public class CollectionTests : AgentFolder
     {
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "ndac-" + Guid.NewGuid().ToString("N"));
         private readonly string deviceId = "DEV" + new Random().Next(100000, 999999);
         private readonly BackendServer server = new BackendServer().Start();
 
-        public CollectionTests()
-        {
-            Directory.CreateDirectory(dir);
-            foreach (string f in Directory.GetFiles(Bin))
-                if (new[] { ".exe", ".dll", ".config", ".so" }.Contains(Path.GetExtension(f))) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-            File.WriteAllText(Path.Combine(dir, "main.cfg"), "deviceid=" + deviceId + "\nbackendurl=" + server.Endpoint + "\nconnectorid=C1\ntaskpollsecs=1\nstatusupdatesecs=2\n");
-        }
+        public CollectionTests() { Config(server, deviceId, "connectorid=C1\nstatusupdatesecs=2\n"); }
 
-        public void Dispose()
+        public override void Dispose()
         {
             server.Dispose();
-            try { Directory.Delete(dir, true); } catch { }
+            base.Dispose();
         }
 
         // Places the collectors, runs the agent until the task's result is uploaded and returns the upload's entries.
@@ -51,14 +44,9 @@ namespace NetworkDetectiveInspector.Tests
                 }
             }
             server.AddTask(new BackendTask { Id = 700, Name = task, SiteName = "SiteA", Parameters = { ["Flags"] = flags } });
-            var psi = new ProcessStartInfo("mono-service", "--no-daemon -l:" + Path.Combine(dir, "agent.lock") + " " + agentExe)
-            { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            foreach (var kv in env ?? new Dictionary<string, string>()) psi.EnvironmentVariables[kv.Key] = kv.Value;
             Call upload;
-            using (Process agent = Process.Start(psi))
+            using (Process agent = Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "agent.lock") + " " + agentExe, env))
             {
-                agent.StandardInput.Close();
                 // the appliance's upload, or the remote data collector's through the connector transfer service
                 try { upload = server.WaitFor(c => (c.Method == "PutScan" && c.Get("id") == "700") || c.Method == "PutConnectorData", 240000); }
                 finally { agent.Kill(); agent.WaitForExit(10000); }
