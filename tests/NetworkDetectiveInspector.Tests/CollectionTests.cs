@@ -47,6 +47,8 @@ namespace NetworkDetectiveInspector.Tests
             Call upload;
             using (Process agent = Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "agent.lock") + " " + agentExe, env))
             {
+                agent.BeginOutputReadLine();
+                agent.BeginErrorReadLine();
                 // the appliance's upload, or the remote data collector's through the connector transfer service
                 try { upload = server.WaitFor(c => (c.Method == "PutScan" && c.Get("id") == "700") || c.Method == "PutConnectorData", 240000); }
                 finally { agent.Kill(); agent.WaitForExit(10000); }
