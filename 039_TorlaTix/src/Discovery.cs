@@ -73,16 +73,8 @@ namespace TalroDex
         {
             List<string> settings = new List<string> { "selfExtractingExe=NetworkDetectiveDataCollectorNoRun.exe", "exeToRun=nacmdline.exe", exeArgs, remoteExt, "remotefoldername=NetworkDetective-" };
             string fqnCreds = Path.Combine(workdir, "fqn-creds.txt");
-            List<string> creds = File.Exists(fqnCreds) ? MyUtility.FileToList(fqnCreds) : new List<string>();
-            if (!File.Exists(fqnCreds))
-            {
-                if (MyUtility.ArgGetString(list, "-credsuser", "") != "")
-                    creds.Add(MyUtility.ArgGetString(list, "-credsuser", "") + "=" + MyUtility.ArgGetString(list, "-credsepwd", ""));
-                for (int i = 0; i < list.Count - 1; i++)
-                {
-                    if (list[i] == "-wmicred" && !creds.Contains(list[i + 1])) creds.Add(list[i + 1]);
-                }
-            }
+            List<string> creds = File.Exists(fqnCreds) ? MyUtility.FileToList(fqnCreds)
+                : NdHelper.BuildWmiCredList(MyUtility.ArgGetString(list, "-credsuser", ""), MyUtility.ArgGetString(list, "-credsepwd", ""), list);
             foreach (string cred in creds)
                 settings.Add("wmiCred=" + cred);
 

@@ -100,7 +100,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.PushSca
 
                 string excludes = MyUtility.ArgGetString(flags, "-excludeips", "");
 
-                List<string> fixedWmiCreds = NetworkDetectiveInspector.Threads.CollectionRunner.Collections.WmiDispatcher.WmiDispatcherCollection.BuildWmiCredList(credsUser, credsPwd, flags);
+                List<string> fixedWmiCreds = NdHelper.BuildWmiCredList(credsUser, credsPwd, flags);
 
                 string scanMyComputer = "true";
 

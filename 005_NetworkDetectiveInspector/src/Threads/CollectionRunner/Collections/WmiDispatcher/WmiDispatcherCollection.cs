@@ -70,7 +70,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.WmiDisp
                 string computers = MyUtility.ArgGetString(flagList, "-computers", "");
                 string excludeips = MyUtility.ArgGetString(flagList, "-excludeips", "");
 
-                List<string> wmiCredsList = BuildWmiCredList(credsUser, credsPwd, flagList);
+                List<string> wmiCredsList = NdHelper.BuildWmiCredList(credsUser, credsPwd, flagList);
                 List<string> targetsList = MyUtility.StringToList(computers);
                 List<string> excludeList = MyUtility.StringToList(excludeips);
 
@@ -513,7 +513,7 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.WmiDisp
                     string credsUser = MyUtility.ArgGetString(flagList, "-credsuser", "");
                     string credsPwd = MyUtility.ArgGetString(flagList, "-credsepwd", "");
 
-                    wmiCred = BuildWmiCredList(credsUser, credsPwd, flagList);
+                    wmiCred = NdHelper.BuildWmiCredList(credsUser, credsPwd, flagList);
                 }
 
                 //
@@ -660,50 +660,6 @@ namespace NetworkDetectiveInspector.Threads.CollectionRunner.Collections.WmiDisp
                 }
             }
             return string.Join(" ", masked.ToArray());
-        }
-
-        /// <summary>
-        /// Builds "user=password" entries, with the password part empty when not given, for example
-        /// "admin=". An empty user adds no primary entry.
-        /// </summary>
-        public static List<string> BuildWmiCredList(string wmiUser, string wmiPwd, List<string> flagList)
-        {
-            List<string> wmiCredList = new List<string>();
-
-            if (wmiUser != "")
-            {
-                string wmiCred = wmiUser + "=";
-                if (wmiPwd != "")
-                {
-                    wmiCred += wmiPwd;
-                }
-
-                wmiCredList.Add(wmiCred);
-            }
-
-            //
-            // Get additional wmi creds
-            //
-            for (int i = 0; i < flagList.Count; i++)
-            {
-                try
-                {
-                    if (flagList[i] == "-wmicred")
-                    {
-                        // Duplicates, including one matching the primary entry, are dropped. A
-                        // trailing -wmicred with no value throws out of range here and is ignored
-                        // by the catch.
-                        if (!wmiCredList.Contains(flagList[i + 1]))
-                        {
-                            wmiCredList.Add(flagList[i + 1]);
-                        }
-                        i++;
-                    }
-                }
-                catch { }
-            }
-
-            return wmiCredList;
         }
     }
 }
