@@ -629,10 +629,15 @@ namespace Utility
 
         public static void KillProcessByName(string name)
         {
-            // Under Mono another program's process is named "mono": ProcessCheck finds it by its command line.
-            foreach (Process p in Process.GetProcesses())
+            foreach (Process p in Process.GetProcessesByName(name))
             {
-                try { if (ProcessCheck.IsExe(p, name)) p.Kill(); } catch { }
+                try { p.Kill(); } catch { }
+            }
+            // Under Mono another program's process is named "mono": ProcessCheck finds it by its command line.
+            foreach (string proc in Directory.Exists("/proc") ? Directory.GetDirectories("/proc") : new string[0])
+            {
+                int pid;
+                try { if (int.TryParse(Path.GetFileName(proc), out pid) && ProcessCheck.IsExe(pid, name)) Process.GetProcessById(pid).Kill(); } catch { }
             }
         }
 

@@ -12,8 +12,13 @@ namespace Utility
         /// </summary>
         public static bool IsExe(Process p, string exeName)
         {
-            if (String.Compare(p.ProcessName, exeName, true) == 0) return true;
-            string cmdline = "/proc/" + p.Id + "/cmdline";
+            return String.Compare(p.ProcessName, exeName, true) == 0 || IsExe(p.Id, exeName);
+        }
+
+        /// <summary>True when the first .exe on the command line of process pid is exeName (under Mono).</summary>
+        public static bool IsExe(int pid, string exeName)
+        {
+            string cmdline = "/proc/" + pid + "/cmdline";
             if (!File.Exists(cmdline)) return false;
             foreach (string arg in File.ReadAllText(cmdline).Split('\0'))
             {
